@@ -1,0 +1,47 @@
+using System;
+using System.Data;
+using AisDatabaseCore;
+using AisIssoCore;
+using AisModuleCore;
+using AisSysUtils;
+using DevExpress.Utils;
+using DevExpress.XtraReports.UI;
+using Ais7ReportCore;
+using Ais7Utils;
+using Ais7Price.PriceTSP;
+
+namespace Ais7ClientModuleReportCommon.Passport.subReports
+{
+    /// <summary>
+    /// Подотчет "Характеризующая таблица уклонов, продольных (в створе проезжей части) участков автомобильных дорог при въезде/выезде из подземного паркинга (9)" для паспорта ТСП
+    /// </summary>
+    public class ais7ReportDrivewaySlope : ais7ReportBase
+    {
+        protected override string myReportTypeName => "ais7XtraReportDrivewaySlope";
+        /// <summary>
+        /// Исполнение отчета
+        /// </summary>
+        public override XtraReport Execute(ais7ReportParams rParams)
+        {
+            IaisDatabase IPR;
+            IPR = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
+            DataTable xc9 = IPR.ExecSQLReader(@"select I_TON_YKL_35.N as I_TON_YKL_35_N,I_TON_YKL_35.L_PRTYPYKL as I_TON_YKL_35_L_PRTYPYKL,I_TON_YKL_35.PRYKL as I_TON_YKL_35_PRYKL,I_TON_YKL_35.PRYKL_MAX as I_TON_YKL_35_PRYKL_MAX,I_TON_YKL_C_POPTYPYKL_S_TYPYKL.N_TYPYKL as I_TON_YKL_C_POPTYPYKL_S_TYPYKL_N_TYPYKL,I_TON_YKL_35.POPYKL as I_TON_YKL_35_POPYKL,I_TON_YKL_35.PRIM as I_TON_YKL_35_PRIM,I_TON_YKL_35.C_ISSO as I_TON_YKL_35_C_ISSO from I_TON_YKL I_TON_YKL_35 left outer join S_TYPYKL I_TON_YKL_C_POPTYPYKL_S_TYPYKL on (I_TON_YKL_C_POPTYPYKL_S_TYPYKL.C_TYPYKL = I_TON_YKL_35.C_POPTYPYKL)where I_TON_YKL_35.C_ISSO = " + Convert.ToString(rParams.SingleIsso) + @" order by 1 ");
+            ais7ReportDataSetPasport dsReports = new ais7ReportDataSetPasport();
+
+
+            foreach (DataRow cw in xc9.Rows)
+            {
+                ais7ReportDataSetPasport.DrivewaySlopeRow nd = dsReports.DrivewaySlope.NewDrivewaySlopeRow();
+                nd.DS01N = Convert.ToInt16(cw["I_TON_YKL_35_N"]);
+                nd["DS02Length"] = cw["I_TON_YKL_35_L_PRTYPYKL"];
+                nd["DS03MainSlope"] = cw["I_TON_YKL_35_PRYKL"];
+                nd["DS04MaxSlope"] = cw["I_TON_YKL_35_PRYKL_MAX"];
+                nd.DS05SlopeType = cw["I_TON_YKL_C_POPTYPYKL_S_TYPYKL_N_TYPYKL"].ToString();
+                nd["DS06CrossSlope"] = cw["I_TON_YKL_35_POPYKL"];
+                nd.DS07Extra = cw["I_TON_YKL_35_PRIM"].ToString();
+                dsReports.DrivewaySlope.Rows.Add(nd);
+            }
+            return base.Execute(rParams.Clone(dsReports));
+        }
+    }
+}

@@ -1,0 +1,50 @@
+using System;
+using System.Data;
+using AisDatabaseCore;
+using AisIssoCore;
+using AisModuleCore;
+using AisSysUtils;
+using DevExpress.Utils;
+using DevExpress.XtraReports.UI;
+using Ais7ReportCore;
+using Ais7Utils;
+using Ais7Price.PriceTSP;
+
+namespace Ais7ClientModuleReportCommon.Passport.subReports
+{
+    /// <summary>
+    /// Подотчет "Характеризующая таблица проездов и геометрических параметров автомобильной дороги при въезде/выезде на подземный паркинг (8)" для паспорта ТСП
+    /// </summary>
+    public class ais7ReportDrivewaysGeometry : ais7ReportBase
+    {
+        protected override string myReportTypeName => "ais7XtraReportDrivewaysGeometry";
+        /// <summary>
+        /// Исполнение отчета
+        /// </summary>
+        public override XtraReport Execute(ais7ReportParams rParams)
+        {
+            IaisDatabase IPR;
+            IPR = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
+            DataTable xc8 = IPR.ExecSQLReader(@"select N_WHE, I_PROEZD_TO_21.N_YCH_PROEZD as I_PROEZD_TO_21_N_YCH_PROEZD,I_PROEZD_TO_21.L_PROEZD as I_PROEZD_TO_21_L_PROEZD,I_PROEZD_TO_21.B_PROEZD as I_PROEZD_TO_21_B_PROEZD,I_PROEZD_TO_21.B_LPB as I_PROEZD_TO_21_B_LPB,I_PROEZD_TO_21.B_RPB as I_PROEZD_TO_21_B_RPB,I_PROEZD_TO_21.Y_TROT as I_PROEZD_TO_21_Y_TROT,I_PROEZD_TO_21.PRIM as I_PROEZD_TO_21_PRIM,I_PROEZD_TO_C_ISSO_I_PROEZD.W_PROEZD as I_PROEZD_TO_C_ISSO_I_PROEZD_W_PROEZD from I_PROEZD_TO I_PROEZD_TO_21 left outer join s_whe on s_whe.c_whe = w_proezd left outer join I_PROEZD I_PROEZD_TO_C_ISSO_I_PROEZD on (I_PROEZD_TO_C_ISSO_I_PROEZD.C_ISSO = I_PROEZD_TO_21.C_ISSO)where I_PROEZD_TO_21.C_ISSO = " + Convert.ToString(rParams.SingleIsso) + @" order by 1,2 ");
+            ais7ReportDataSetPasport dsReports = new ais7ReportDataSetPasport();
+
+
+            foreach (DataRow cw in xc8.Rows)
+            {
+                ais7ReportDataSetPasport.DrivewayGeometryRow nd = dsReports.DrivewayGeometry.NewDrivewayGeometryRow();
+                nd.DG01Pos = cw["N_WHE"].ToString();
+
+                nd.DG02N = Convert.ToInt16(cw["I_PROEZD_TO_21_N_YCH_PROEZD"]);
+                nd["DG03Length"] = cw["I_PROEZD_TO_21_L_PROEZD"];
+                nd["DG04Width"] = cw["I_PROEZD_TO_21_B_PROEZD"];
+                nd["DG05LeftWidth"] = cw["I_PROEZD_TO_21_B_LPB"];
+                nd["DG06RightWidth"] = cw["I_PROEZD_TO_21_B_RPB"];
+                nd.DG07HasPedestrian = BooleanValue(cw["I_PROEZD_TO_21_Y_TROT"], "есть");
+                nd.DG08Extra = cw["I_PROEZD_TO_21_PRIM"].ToString();
+
+                dsReports.DrivewayGeometry.Rows.Add(nd);
+            }
+            return base.Execute(rParams.Clone(dsReports));
+        }
+    }
+}

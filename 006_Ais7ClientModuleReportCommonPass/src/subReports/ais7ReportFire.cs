@@ -1,0 +1,43 @@
+using System;
+using System.Data;
+using AisDatabaseCore;
+using AisIssoCore;
+using AisModuleCore;
+using AisSysUtils;
+using DevExpress.Utils;
+using DevExpress.XtraReports.UI;
+using Ais7ReportCore;
+using Ais7Utils;
+using Ais7Price.PriceTSP;
+
+namespace Ais7ClientModuleReportCommon.Passport.subReports
+{
+    /// <summary>
+    /// Подотчет "Системы противопожарного водоснабжения (50)" для паспорта ТСП
+    /// </summary>
+    public class ais7ReportFire : ais7ReportBase
+    {
+        protected override string myReportTypeName => "ais7XtraReportFire";
+        /// <summary>
+        /// Исполнение отчета
+        /// </summary>
+        public override XtraReport Execute(ais7ReportParams rParams)
+        {
+            IaisDatabase IPR;
+            IPR = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
+            DataTable xc50 = IPR.ExecSQLReader(@"select I_S_FIRE_50.N as I_S_FIRE_50_N,I_S_FIRE_C_S_FIRE_S_S_FIRE.N_S_FIRE as I_S_FIRE_C_S_FIRE_S_S_FIRE_N_S_FIRE,I_S_FIRE_50.PRIM as I_S_FIRE_50_PRIM,I_S_FIRE_50.C_ISSO as I_S_FIRE_50_C_ISSO from I_S_FIRE I_S_FIRE_50 left outer join S_S_FIRE I_S_FIRE_C_S_FIRE_S_S_FIRE on (I_S_FIRE_C_S_FIRE_S_S_FIRE.C_S_FIRE = I_S_FIRE_50.C_S_FIRE)where I_S_FIRE_50.C_ISSO = " + Convert.ToString(rParams.SingleIsso) + @" order by 1 ");
+            ais7ReportDataSetPasport dsReports = new ais7ReportDataSetPasport();
+
+            short i = 0;
+            foreach (DataRow cw in xc50.Rows)
+            {
+                ais7ReportDataSetPasport.FireRow nd = dsReports.Fire.NewFireRow();
+                nd.N = (++i).ToString() + ".";
+                nd.FType = Convert.ToString(cw["I_S_FIRE_C_S_FIRE_S_S_FIRE_N_S_FIRE"]);
+                nd.FExtra = Convert.ToString(cw["I_S_FIRE_50_PRIM"]);
+                dsReports.Fire.Rows.Add(nd);
+            }
+            return base.Execute(rParams.Clone(dsReports));
+        }
+    }
+}

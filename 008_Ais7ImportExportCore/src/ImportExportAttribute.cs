@@ -1,0 +1,10 @@
+using System;
+
+namespace Ais7ImportExportCore
+{
+  [AttributeUsage(AttributeTargets.Class)]
+  public class ImportExportAttribute: Attribute
+  {
+    public OperationType OpType { get; set; }
+  }
+}

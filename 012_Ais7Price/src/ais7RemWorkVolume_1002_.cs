@@ -1,0 +1,12 @@
+namespace Ais7Price
+{
+    using AisIssoEnum;
+
+    internal class ais7RemWorkVolume_1002_ : ais7RemWorkVolume
+    {
+        public override bool IsNesessary(int cIsso)
+        {
+            return true;
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Ais7Price
+{
+    internal class ais7RemWorkVolume_100_ : ais7RemWorkVolume_95_
+    {
+    }
+}

@@ -1,0 +1,4 @@
+namespace AisClientModuleIssoView
+{
+	public delegate void SelectHandler(object sender, SelectArgs e);
+}

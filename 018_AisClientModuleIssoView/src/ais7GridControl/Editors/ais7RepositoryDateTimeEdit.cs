@@ -1,0 +1,115 @@
+using System;
+using System.Windows.Forms;
+using DevExpress.Utils;
+using DevExpress.XtraEditors.Repository;
+using DevExpress.XtraEditors;
+using AisDatabaseCore.dbObjects;
+
+namespace AisClientModuleIssoView.ais7GridControl.Editors
+{
+    /// <summary>
+    /// Редактор для ячеек типа DATE_TIME
+    /// </summary>
+    public class ais7RepositoryDateTimeEdit : DevExpress.XtraEditors.Repository.RepositoryItemDateEdit, Iais7RepositoryEdit
+    {
+        /// <summary>
+        /// Колонка таблицы, которая отображается в данном редакторе
+        /// </summary>
+        private aisDbColumn column;
+        /// <summary>
+        /// Грид в который помещается редактор
+        /// </summary>
+        private ais7VGridControlBase grid;
+        /// <summary>
+        /// Имя сл поля. В просто случае, равно Column.DbName, но с объектами иногда бывает по-другому
+        /// </summary>
+        private string FieldName;
+
+        /// <summary>
+        /// Событие вызывается перед сохранением новой вставленной клиентом ячейки
+        /// </summary>
+        public event ais7EditValueChangeEventHandler BeforeChange;
+        /// <summary>
+        /// Событие вызывается после следующего сохранения новой вставленной клиентом ячейки
+        /// </summary>
+        public event ais7EditValueChangeEventHandler AfterChange;
+
+        /// <summary>
+        /// Данное поле останавливает обработку изменений, производимых кодом.
+        /// Позволяет не попасть в бесконечную рекурсию.
+        /// </summary>
+        private bool lockEditChanged;
+
+        /// <summary>
+        /// Конструктор редактора
+        /// </summary>
+        /// <param name="column">Колонка таблицы, которая отображается в данном редакторе</param>
+        /// <param name="grid">Грид, в который помещается данный редактор</param>
+        /// <param name="live">True, если изменения в ячейке предпочтительно сохранять немедленно</param>
+        public ais7RepositoryDateTimeEdit(aisDbColumn column, ais7VGridControlBase grid, bool live, string fieldName = null)
+        {
+            lockEditChanged = false;
+            this.column = column;
+            this.grid = grid;
+            this.NullDate = DateTime.MinValue;
+            if (column.MinV != 0)
+                Console.WriteLine("");
+            this.MinValue = column.MinV != 0 ? DateTime.FromOADate(column.MinV) : DateTime.MinValue;
+            this.MaxValue = column.MaxV != Double.MaxValue ? DateTime.FromOADate(column.MaxV) : DateTime.MaxValue;
+
+            if (live)
+                EditValueChanged += new EventHandler(ais7RepositoryCheckEdit_EditValueChanged);
+            FieldName = fieldName;
+        }
+
+        private void ais7RepositoryCheckEdit_EditValueChanged(object sender, EventArgs e)
+        {
+            string fName = string.IsNullOrEmpty(FieldName) ? this.column.Name : FieldName;
+            if (lockEditChanged)
+                return;
+            ais7EditValueChangeEventArgs args = new ais7EditValueChangeEventArgs(grid.FocusedRecord, this.column,
+                grid.FocusedRecord[fName], (sender as DevExpress.XtraEditors.DateEdit).DateTime);
+            bool messageMustBeShown = false;
+
+            if ((((sender as DevExpress.XtraEditors.DateEdit).EditValue == null) || ((sender as DevExpress.XtraEditors.DateEdit).DateTime == DateTime.MinValue)) && (this.column.NotNull))//проверка CustomDateTime (не null)
+            {
+                MessageBox.Show("Параметр \""+this.column.Caption+"\" не может содержать пустое значение", "Редактирование", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);                
+                messageMustBeShown = true;
+            }
+            if ((!messageMustBeShown) && (BeforeChange != null))
+                BeforeChange(this, args);
+            if ((!args.cancelEdit) && (!messageMustBeShown))
+            {
+                grid.FocusedRecord[fName] = ((sender as DevExpress.XtraEditors.DateEdit).DateTime == DateTime.MinValue) ? (object)DBNull.Value :
+                    (object)(sender as DevExpress.XtraEditors.DateEdit).DateTime;
+                grid.DataSource.EndEdit();
+                (sender as DevExpress.XtraEditors.DateEdit).IsModified = false;
+                if (AfterChange != null)
+                    AfterChange(this, args);
+            }
+            else
+            {
+                lockEditChanged = true;
+                if (grid.FocusedRecord[fName] != (object)DBNull.Value)
+                    (sender as DevExpress.XtraEditors.DateEdit).DateTime = Convert.ToDateTime(grid.FocusedRecord[fName]);
+                else (sender as DevExpress.XtraEditors.DateEdit).DateTime = DateTime.MinValue;
+                (sender as DevExpress.XtraEditors.DateEdit).IsModified = false;
+                lockEditChanged = false;
+            }
+        }
+
+
+        /// <summary>
+        /// Общий метод для сбора общей информации с ячейки. Используется, например, Clipboard'ом.
+        /// В данном редакторе использует CreateEditor().EditValue, где value - данные из БД.
+        /// </summary>
+        /// <param name="value">Данные из БД</param>
+        /// <returns>Текстовую информацию об ячейке</returns>
+        public string GetText(object value)
+        {
+            BaseEdit edit = this.CreateEditor();
+            edit.EditValue = value;
+            return edit.Text;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+using DevExpress.XtraGrid.Views.Base;
+
+namespace AisClientModuleIssoView.ais7GridControl
+{
+    //Родительский класс для определения метода обработки событий
+    public delegate void ais7RowHandler(object sender, ais7RowArgs e);
+}

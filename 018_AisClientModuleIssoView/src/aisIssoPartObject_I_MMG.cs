@@ -1,0 +1,44 @@
+namespace AisClientModuleIssoView
+{
+    public class aisIssoPartObject_I_MMG : aisIssoPartObjectWithPhotos
+    {
+        protected override string fotoTableName
+        {
+            get { return "i_mmg_foto"; }
+        }
+
+
+        protected override string rootKeyColumnName
+        {
+            get { return "n"; }
+        }
+
+
+        protected override string fotoColumnName
+        {
+            get { return "foto"; }
+        }
+
+
+        protected override string titrColumnName
+        {
+            get { return "title"; }
+        }
+
+
+        protected override string childKeyColumnName
+        {
+            get { return "n_foto"; }
+        }
+
+
+        protected override string dateColumnName
+        {
+            get { return "date"; }
+        }
+
+        public aisIssoPartObject_I_MMG(aisIssoViewForm form)
+            : base(form)
+        { }
+    }
+}

@@ -1,0 +1,33 @@
+using System;
+using AisModuleCore;
+using System.ServiceModel;
+using LannoVan.ais7SenseLockFem;
+using LannoVan.ServerModule;
+
+namespace AisClientModules
+{
+    public partial class aisSenseLockClient:aisClientModule,Iais7SenseLock
+    {
+        public override bool Start(aisModuleParams mParams)
+        {
+            var binding = IAis7Connect.aisBinding.GetBinding(true);
+
+            try
+            {
+                proxy = IAis7Connect.aisBinding.GetChannel<Iais7SenseLock>();
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine(ex.Message);
+                return false;
+            }
+
+            return true;
+        }
+
+        public int GetOrgByKeyID(long keyID)
+        {
+            return proxy.GetOrgByKeyID(keyID);
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using AisModuleCore.aisConfig;
+using IAisModule;
+using IAisModule.Enum;
+using Ais7PortalIntegration.Data;
+using MFO_IAisModule.aisDbDrivers;
+
+namespace AisDatabaseCore.Drivers
+{
+    public class aisDataTableDriver_I_KNIGATREE : aisDataTableDriver
+    {
+        public override int ExportIssoCount => 200;
+        public override int SyncMaxReadRowsCount => 200;
+    }
+}

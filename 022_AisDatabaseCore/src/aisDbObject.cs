@@ -1,0 +1,72 @@
+using AisModuleCore;
+using System.Runtime.Serialization;
+
+namespace AisDatabaseCore
+{
+    [DataContract]
+    public class aisDbObject: IaisDbObject
+    {
+        [DataMember]
+        protected aisAccess access;
+
+        public IaisDbObject Owner { get; protected set; }
+        public aisDatabase Database
+        {
+            get
+            {
+                if (aisAppCoordinator.Instance.IsModuleTypeLoaded(typeof(aisDatabase), true))
+                    return aisAppCoordinator.Instance.GetModule<aisDatabase>();
+
+                return internalDb;
+            }
+        }
+
+        protected aisDatabase internalDb => Owner is aisDatabase ? (aisDatabase)Owner : (Owner as aisDbObject).internalDb;
+        public void InitOwner(IaisDbObject newOwner) { Owner = newOwner; }
+
+        [DataMember]
+        public virtual string Name { get; protected set; }
+        public string GetObjectName() { return Name; }
+
+        [DataMember]
+        public string Caption { get; protected set; }
+        
+
+        public aisDbObject(IaisDbObject owner, string name, string caption)
+        {
+            Owner = owner;
+            Name = name;
+            Caption = caption;
+            Access = aisAccess.Full;
+        }        
+        public override string ToString()
+        {
+            if (Caption != "")
+                return Caption;
+            else
+                return Name;
+        }
+
+        public aisAccess Access
+        {
+            get { return getAccess(); }
+            set { access = value; }
+        }
+
+        public virtual void GrantAccess(aisAccess value)
+        {
+            Access = value;
+        }
+        protected virtual aisAccess getAccess()
+        {
+            return access;
+        }
+
+        public virtual void InitChildren()
+        {
+
+        }
+
+        public virtual string DDL() => "";        
+    }
+}

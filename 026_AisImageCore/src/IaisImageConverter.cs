@@ -1,0 +1,7 @@
+namespace AisImageCore
+{
+    public interface IaisImageConverter
+    {
+        byte[] PackImageToPreview(byte[] source, int Width);
+    }
+}

@@ -1,0 +1,24 @@
+using System.ComponentModel;
+
+namespace AisIssoCore.IssoShema
+{
+    public enum ais7PsShemaItemType
+    {
+        [Description("Левое ОБ")]
+        LeftOb = 0,
+        [Description("Правое ОБ")]
+        RightOb = 1,
+        [Description("Полоса безопасности слева")]
+        SafetyLineLeft = 2,
+        [Description("Полоса безопасности справа")]
+        SafetyLineRight = 3,
+        [Description("Проезд")]
+        Proezd = 4,
+        [Description("Огражденная зона между проездами")]
+        ObLine = 5,
+        [Description("Левый тротуар")]
+        LeftTrot = 6,
+        [Description("Правый тротуар")]
+        RightTrot = 7,
+    }
+}

@@ -1,0 +1,22 @@
+using System.Collections.Generic;
+using System.Windows.Forms;
+using AisModuleCoreUI;
+
+namespace AisIssoManagementUI.IssoTree
+{
+    public class aisIssoTreeNodeSelect
+    {
+        public static List<string> SelectNodes(List<string> selectedNodes)
+        {
+            using (var frm = new aisIssoTreeForm(selectedNodes))
+            {
+                frm.Parent = aisUICoordinator.Instance.ApplicationForm;
+                frm.StartPosition = FormStartPosition.CenterParent;
+                if (frm.ShowDialog() != DialogResult.OK)
+                    return selectedNodes;
+                else
+                    return frm.SelectedParams;
+            }
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System.ComponentModel;
+namespace AisQueryCore
+{
+    public enum aisQueryTableOptions
+    {
+        [Description("Внешнее объединение")]
+        TableOptionOuterJoin,
+        [Description("Внутреннее объединение")]
+        TableOptionInnerJoin
+    }
+}

@@ -1,0 +1,11 @@
+using System.ServiceModel;
+
+namespace LannoVan.ServerModule
+{
+    [ServiceContract]
+    public interface Iais7SenseLock
+    {
+        [OperationContract]
+        int GetOrgByKeyID(long keyID);
+    }
+}

@@ -1,0 +1,76 @@
+using PridalinLog;
+using PridalinSysUtils;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace LannoVan
+{
+    public class pridalinKeyInfoData
+    {
+        public pridalinKeyInfoData()
+        {
+        }
+        public long KeyId { get; set; }
+        public string OrgName { get; set; }
+        public string DopInfo { get; set; }
+
+        public pridalinKeyStatus KeyStatus { get; set; }
+        public DateTime KeyStatusGetDate { get; set; }
+    }
+
+    public class pridalinSKeyInfoClient : pridalinBaseApiClient
+    {
+        static Dictionary<long, int> keys = new Dictionary<long, int>();
+
+        protected override string controllerName
+        {
+            get { return "Master"; }
+        }
+
+        protected override int timeout
+        {
+            get { return 3500; }
+        }
+
+        /// <summary>
+        /// Only non-zero answers are cached; a zero answer returns -1 and is asked for again on the
+        /// next call.
+        /// </summary>
+        public int GetKeyOrg(long keyId)
+        {
+            if (!keys.ContainsKey(keyId))
+            {
+                var org = Get<Int32>("GetKeyOrg", new { keyId });
+                if (org!=0)
+                {
+                    // The lookup before this lock is not inside it, so two threads asking for the
+                    // same new key can both reach Add, which throws on a duplicate key.
+                    lock (keys)
+                    {
+                        keys.Add(keyId, org);
+                    }
+
+                    return org;
+
+                }
+                else
+                {
+                    return -1;
+                }
+            }else return keys[keyId];
+        }
+
+        public pridalinKeyInfoData GetKeyInfoEx(long keyId)
+        {
+            var key = Get<pridalinKeyInfoData>("GetKeyInfoEx", new { keyId });
+            return key;
+        }
+
+        public pridalinKeyInfoData[] GetKeysInfoEx(long[] keysId)
+        {
+            // One request per ID, made one after another.
+            return keysId.Select(i=>GetKeyInfoEx(i)).ToArray();
+        }
+    }
+}

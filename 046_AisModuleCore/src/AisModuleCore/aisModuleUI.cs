@@ -1,0 +1,6 @@
+namespace AisModuleCore
+{
+    internal class aisModuleUI : aisModule
+    {
+    }
+}

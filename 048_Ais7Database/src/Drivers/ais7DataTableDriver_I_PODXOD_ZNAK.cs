@@ -1,0 +1,24 @@
+using AisDatabaseCore;
+using System;
+using System.Linq;
+
+namespace Ais7Database.Drivers
+{
+    public class ais7DataTableDriver_I_PODXOD_ZNAK : ais7DataTableDriver
+    {
+        public override int[] FreeKeys(int cIsso, string filter)
+        {
+            if (string.IsNullOrEmpty(filter)) return base.FreeKeys(cIsso, filter);
+
+            var dbase = AisModuleCore.aisAppCoordinator.Instance.GetModule<Iais7Database>();
+
+            string sql = string.Format("select N_ZNAK from i_podxod where {0}", filter);
+
+            object val = dbase.ExecSQLScalar(sql);
+
+            if (val != DBNull.Value && Convert.ToBoolean(val)) return base.FreeKeys(cIsso, filter);
+
+            return new int[] { };
+        }
+    }
+}

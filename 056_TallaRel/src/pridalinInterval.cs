@@ -1,0 +1,274 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace TallaRel
+{
+    [System.Runtime.Serialization.DataContract]
+    public class pridalinInterval
+    {
+        [System.Runtime.Serialization.DataMember]
+        public double X1 { get; set; }
+        [System.Runtime.Serialization.DataMember]
+        public double X2 { get; set; }
+
+        public pridalinInterval() { }
+        public pridalinInterval(double x1, double x2)
+        {
+            X1 = x1;
+            X2 = x2;
+        }
+        public double Length { get { return X2 - X1; } }
+        public bool IsPointInside(double x)
+        {
+            double xx1 = Math.Round(X1, 4);
+            double xx2 = Math.Round(X2, 4);
+            return (x >= xx1) && (x <= xx2);
+        }
+        public pridalinInterval And(pridalinInterval source)
+        {
+            pridalinInterval interval1 = this;
+            pridalinInterval interval2 = source;
+            if (interval1.X1 > interval2.X1)
+            {
+                interval1 = source; interval2 = this;
+            }
+            if (interval1.X2 < interval2.X1) return null;
+            if (interval1.X2 > interval2.X2) return interval2;
+            return new pridalinInterval(interval2.X1, interval1.X2);
+        }
+        public pridalinInterval Or(pridalinInterval source)
+        {
+            pridalinInterval interval1 = this;
+            pridalinInterval interval2 = source;
+            if (interval1.X1 > interval2.X1)
+            {
+                interval1 = source; interval2 = this;
+            }
+            if (interval1.X2 < interval2.X1) return null;
+            return new pridalinInterval(Math.Min(interval1.X1, interval2.X1), Math.Max(interval1.X2, interval2.X2));
+        }
+        public pridalinIntervals Add(pridalinInterval source)
+        {
+            if (And(source) == null) return new pridalinIntervals(new pridalinInterval[] { this, source });
+            pridalinInterval interval1 = this;
+            pridalinInterval interval2 = source;
+            if (interval1.X1 > interval2.X1)
+            {
+                interval1 = source; interval2 = this;
+            }
+            if (interval1.X2 > interval2.X2) return new pridalinIntervals(interval1);
+            return new pridalinIntervals(new pridalinInterval(interval1.X1, interval2.X2));
+        }
+        public pridalinIntervals Minus(pridalinInterval source)
+        {
+            if (And(source) == null)
+                return new pridalinIntervals(new pridalinInterval[] { this });
+            if (IsPointInside(source.X1) && IsPointInside(source.X2)) return new pridalinIntervals(new pridalinInterval[] { new pridalinInterval(X1, source.X1), new pridalinInterval(source.X2, X2) });
+            if (IsPointInside(source.X1)) return new pridalinIntervals(new pridalinInterval(X1, source.X1));
+            if (IsPointInside(source.X2)) return new pridalinIntervals(new pridalinInterval(source.X2, X2));
+            return new pridalinIntervals();
+        }
+        public override string ToString()
+        {
+            return string.Format("{0:f2}-{1:f2} ({2:f2})", X1, X2, Length);
+        }
+        public virtual pridalinExtreme[] Filter(pridalinExtreme[] ExData, pridalinPoints2D profile)
+        {
+            if (profile != null)
+            {
+                pridalinVector2D val = null;
+                foreach (pridalinExtreme item in ExData.ToList().Where(item => item.X >= X1 && item.X <= X2))
+                {
+                    double ii = profile.GetOrdinat(item.X);
+                    if (val == null || val.Y < ii) val = new pridalinVector2D(item.X, ii);
+                }
+
+                return val != null ? new pridalinExtreme[] { new pridalinExtreme(val.X, profile) } : new pridalinExtreme[] { };
+            }
+            else
+                return ExData.Length > 0 ? ExData.ToList().Where(item => item.X >= X1 && item.X <= X2).ToArray() : new pridalinExtreme[] { };
+        }
+        public override bool Equals(object obj)
+        {
+            return obj is pridalinInterval ? (Math.Abs((obj as pridalinInterval).X1 - X1) < 0.001 && Math.Abs((obj as pridalinInterval).X2 - X2) < 0.001) : false;
+
+        }
+        public bool Contains(double value)
+        {
+            return value >= X1 && value <= X2;
+        }
+        public bool Contains(pridalinExtreme value)
+        {
+            return value.X >= X1 && value.X <= X2;
+        }
+        public bool Contains(pridalinInterval value)
+        {
+            return value.X1 >= X1 && value.X2 <= X2;
+        }
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+
+    public class pridalinIntervals : List<pridalinInterval>
+    {
+        public pridalinIntervals() : base() { }
+        public pridalinIntervals(pridalinIntervals source)
+        {
+            foreach (pridalinInterval interval in source)
+                Add(interval);
+        }
+        public pridalinIntervals(pridalinInterval source)
+        {
+            Add(source);
+        }
+        public pridalinIntervals(pridalinInterval[] source)
+        {
+            foreach (pridalinInterval interval in source)
+                Add(interval);
+        }
+        public new void Add(pridalinInterval interval)
+        {
+            if (interval != null && interval.Length > 0) base.Add(interval);
+        }
+        public new void AddRange(IEnumerable<pridalinInterval> collection)
+        {
+            foreach (pridalinInterval col in collection)
+                Add(col);
+        }
+        public void And(pridalinIntervals source)
+        {
+            pridalinIntervals inter = new pridalinIntervals();
+            foreach (pridalinInterval interval in this)
+            {
+                foreach (pridalinInterval i in source)
+                {
+                    pridalinInterval et = interval.And(i);
+                    if (et != null && et.Length > 0.001) inter.Add(et);
+                }
+            }
+            Clear();
+            if (inter.Count() > 0) AddRange(inter);
+        }
+        public void And(pridalinInterval source)
+        {
+            And(new pridalinIntervals(source));
+        }
+        public void Or(pridalinInterval source)
+        {
+            if (Count == 0)
+            {
+                Add(source); return;
+            }
+            pridalinIntervals inter = new pridalinIntervals();
+            foreach (pridalinInterval interval in this)
+            {
+                pridalinInterval et = interval.Or(source);
+                inter.Add((et != null && et.Length > 0.001) ? et : interval);
+            }
+            Clear();
+            if (inter.Count() > 0) AddRange(inter);
+        }
+        public pridalinInterval Max
+        {
+            get
+            {
+                pridalinInterval res = null;
+                foreach (pridalinInterval i in this)
+                    if (res == null || res.Length < i.Length) res = i;
+                return res;
+            }
+        }
+        public pridalinInterval Locate(double x)
+        {
+            foreach (pridalinInterval interval in this)
+                if (interval.IsPointInside(x)) return interval;
+            return null;
+        }
+        public bool Contains(double x) => this.Any(i => i.Contains(x));
+        public double[][] ToArray()
+        {
+            return this.ToList().ConvertAll(item => new double[] { item.X1, item.X2 }).ToArray();
+        }
+        public override string ToString()
+        {
+            string res = "";
+            foreach (pridalinInterval interval in this)
+            {
+                res += string.Format("{0:f2}:{1:f2}; ", interval.X1, interval.X2);
+            }
+            return res.Length >= 2 ? res.Substring(0, res.Length - 2) : "";
+        }
+        public double[] ColumnsLocation(double NWidth)
+        {
+            List<double> res = new List<double>();
+            foreach (pridalinInterval interval in this)
+            {
+                for (int i = 0; i < Convert.ToInt32(Math.Truncate(interval.Length / (NWidth))); i++) res.Add((i * NWidth) + NWidth / 2);
+            }
+            return res.ToArray();
+        }
+        public pridalinIntervals Join(int p)
+        {
+            pridalinIntervals res = new pridalinIntervals(); bool fl = false;
+            for (int i = 0; i < Count; i++)
+            {
+                if (i < Count - 1 && this[i].X2 + p > this[i + 1].X1)
+                {
+                    res.Add(new pridalinInterval(this[i].X1, this[i + 1].X2));
+                    fl = true;
+                    i++;
+                }
+                else
+                    res.Add(this[i]);
+            }
+            if (res.Count > 1 && fl) res = res.Join(p);
+            return res;
+        }
+        public static pridalinIntervals FromArray(double[] array, double maxStep)
+        {
+            pridalinIntervals res = new pridalinIntervals();
+            pridalinInterval current = null;
+            for (int i = 0; i < array.Length - 1; i++)
+            {
+                double dx = array[i + 1] - array[i];
+                if (dx > maxStep || current == null)
+                {
+                    if (current != null) i += 1;
+                    current = new pridalinInterval { X1 = array[i], X2 = array[i + 1] };
+                    res.Add(current);
+                }
+                else
+                    current.X2 += dx;
+            }
+            return res;
+        }
+
+        public double MinX { get { return Count > 0 ? this.ConvertAll(i => i.X1).Min() : double.MinValue; } }
+
+        public double MaxX { get { return Count > 0 ? this.ConvertAll(i => i.X1).Max() : double.MaxValue; } }
+        public void Divide(double[] exList, double[] pExList, double minDy)
+        {
+            foreach (double ex in exList)
+            {
+                pridalinInterval ii = Locate(ex);
+                if (ii != null)
+                {
+                    double[] foundValues = pExList.Where(i => ii.Contains(i)).Distinct().ToArray();
+                    double minDx1 = foundValues.Where(i => i < ex).Count() > 0 ? foundValues.Where(i => i < ex).Max() : ii.X1;
+                    double minDx2 = foundValues.Where(i => i > ex).Count() > 0 ? foundValues.Where(i => i > ex).Min() : ii.X2;//разделить если возле есть экстремумы далее не соседние
+                    if (foundValues.Length > 1 && minDx2 - minDx1 > minDy)
+                    {
+                        int iii = IndexOf(ii);
+                        Insert(iii, new pridalinInterval(ex, ii.X2));
+                        Insert(iii, new pridalinInterval(ii.X1, ex));
+                        Remove(ii);
+                    }
+                }
+            }
+            RemoveAll(i => i.Length <= 0);
+        }
+    }
+}

@@ -1,0 +1,44 @@
+using System;
+
+namespace TallaRel
+{
+    public static class pridalinMathExtension
+    {
+        public static bool Beetween(this double source, double v1, double v2)
+        {
+            return source >= Math.Min(v1, v2) && source <= Math.Max(v1, v2);
+        }
+        public static bool Eq(this double x, double y, double exp)
+        {
+            return Math.Abs(x - y) < exp;
+        }
+        public static bool Eq(this double x, double y)
+        {
+            return x.Eq(y, 0.001);
+        }
+    }
+
+    public static class tallaRel
+    {
+
+        public static pridalinVector2D Scale(pridalinVector2D v, double sx, double sy)
+        {
+            return new pridalinVector2D(v.X * sx, v.Y * sy);
+        }
+        public static pridalinBox Scale(pridalinBox box, pridalinVector3D scale)
+        {
+            return new pridalinBox(box.minX * scale.X, box.maxX * scale.X, box.minY * scale.Y, box.maxY * scale.Y, box.minZ * scale.Z, box.maxZ * scale.Z);
+        }
+
+        public static pridalinPoints2D Scale(pridalinPoints2D pts, double sx, double sy)
+        {
+            pridalinPoints2D points = new pridalinPoints2D();
+            for (int i = 0; i < pts.Count; i++)
+            {
+                points.Add(Scale(pts[i], sx, sy));
+            }
+            return points;
+        }
+    }
+
+}
