@@ -32,6 +32,14 @@ namespace Ais7Utils
         Close2,
         [Description("Перечень заблокированных сооружений изменился")]
         LockListChanged,
+        [Description("Отложенное закрытие приложения")]
+        ClosingClientMessageDelayed,
+        Information = Text,
+        saText = Text,
+        ClosingClientRequest = Close,
+        saUsersExit = Close,
+        ClosingClientMessage = Close2,
+        saKillUsers = Close2,
     }
 
     public enum ais7FotoView {
@@ -40,6 +48,21 @@ namespace Ais7Utils
         [Description("Модуль для отображения чертежей")]
         Sxema,
         [Description("Модуль для отображения фотографий \"Оценка ситуации\"")]
-        RatingFoto
+        RatingFoto,
+        PreviewFoto,
+        Temporary,
+        fotoDecrease,
+        SetupOtc,
+        ProtocolOtv,
+        Photo = Foto,
+        foto = Foto,
+        eFoto = Foto,
+        AllFoto = Foto,
+        Permanent = Foto,
+        CAD = Sxema,
+        eSxema = Sxema,
+        Rating = RatingFoto,
+        FotoRating = RatingFoto,
+        Istgeo = RatingFoto,
     }
 }

@@ -471,7 +471,7 @@ namespace TallaRel
         {
             // The constructor copies the points, so mirroring leaves this region unchanged; it
             // also reorders the copy to counterclockwise if needed.
-            aisRegion LowerPart = new aisRegion(this);
+            aisRegion LowerPart = new aisRegion(this.ConvertAll(p => (aisPoint)p));
             // Mirroring about y = 0 turns the part below y into the part above −y, so GetSxUpper
             // can be reused.
             LowerPart.MirrorX(0);

@@ -2,7 +2,7 @@ using System;
 
 namespace TallaRel
 {
-    public static class pridalinMathExtension
+    public static class aisMathExtension
     {
         public static bool Beetween(this double source, double v1, double v2)
         {
@@ -21,18 +21,18 @@ namespace TallaRel
     public static class tallaRel
     {
 
-        public static pridalinVector2D Scale(pridalinVector2D v, double sx, double sy)
+        public static aisVector2D Scale(aisVector2D v, double sx, double sy)
         {
-            return new pridalinVector2D(v.X * sx, v.Y * sy);
+            return new aisVector2D(v.X * sx, v.Y * sy);
         }
-        public static pridalinBox Scale(pridalinBox box, pridalinVector3D scale)
+        public static aisBox Scale(aisBox box, aisVector3D scale)
         {
-            return new pridalinBox(box.minX * scale.X, box.maxX * scale.X, box.minY * scale.Y, box.maxY * scale.Y, box.minZ * scale.Z, box.maxZ * scale.Z);
+            return new aisBox(box.minX * scale.X, box.maxX * scale.X, box.minY * scale.Y, box.maxY * scale.Y, box.minZ * scale.Z, box.maxZ * scale.Z);
         }
 
-        public static pridalinPoints2D Scale(pridalinPoints2D pts, double sx, double sy)
+        public static aisPoints2D Scale(aisPoints2D pts, double sx, double sy)
         {
-            pridalinPoints2D points = new pridalinPoints2D();
+            aisPoints2D points = new aisPoints2D();
             for (int i = 0; i < pts.Count; i++)
             {
                 points.Add(Scale(pts[i], sx, sy));

@@ -18,7 +18,35 @@ namespace AisModuleCore
     /// <summary>
     /// Не требуется
     /// </summary>
-    NotNeeded
+    NotNeeded,
+    OK = Success,
+    Ok = Success,
+    success = Success,
+    SUCCESS = Success,
+    Normal = Success,
+    aisOK = Success,
+    S_OK = Success,
+    IMR_OK = Success,
+    Done = Success,
+    aismiDone = Success,
+    mirOk = Success,
+    aisInitResult_OK = Success,
+    eModuleInitSucces = Success,
+    Loaded = Success,
+    Initiated = Success,
+    error = Error,
+    InitError = Error,
+    mirError = Error,
+    objectDbError = Error,
+    storeError = Error,
+    aisInitFailure = Error,
+    DoNotAddToCollection = NotNeeded,
+    aisInitNotNeccessary = NotNeeded,
+    CancelLoaded = NotNeeded,
+    Impossible = NotNeeded,
+    IncompatibleAppType = NotNeeded,
+    InvalidAppType = NotNeeded,
+    initConstructor = NotNeeded,
   }
 
   /// <summary>
@@ -69,7 +97,32 @@ namespace AisModuleCore
     /// <summary>
     /// Приказ загружать стандартный рк из папки постоянных отчетов
     /// </summary>
-    ForceStandardIssoView
+    ForceStandardIssoView,
+    PresetDate,
+    showSingleIssoView,
+    ePlanUseControlDate,
+    keyIssoGAH_IssoList,
+    Ais7FotoView = FotoOrSxema,
+    ModuleType = FotoOrSxema,
+    FotoType = FotoOrSxema,
+    FotoDate = PresetDate,
+    Isso = CIsso,
+    ISSOCode = CIsso,
+    aisIssoID = CIsso,
+    issoId = CIsso,
+    eIssoId = CIsso,
+    RootModule = ModuleParent,
+    SubModules = ModuleParent,
+    IssoTypeOp = IssoRequestType,
+    RequestOperation = IssoRequestType,
+    CloseOnChange = IssoRequestType,
+    issoListType = IssoListStartOption,
+    startOption = IssoListStartOption,
+    ListIsViewedMode = IssoListStartOption,
+    remontPlan = RemontPlan,
+    AddToPlanRemontNew = RemontPlan,
+    eClientName = ModuleID,
+    IssoShortView = showSingleIssoView,
   }
 
 
@@ -107,6 +160,7 @@ namespace AisModuleCore
     /// Обычный запуск
     /// </summary>
     Normal = 1000,
+    Simple = Normal,
     /// <summary>
     /// Пониженная важность
     /// </summary>
@@ -123,7 +177,34 @@ namespace AisModuleCore
     /// <summary>
     /// Обычная важность, стартует последним в группе запуска
     /// </summary>
-    Last = 100000
+    Last = 100000,
+    aisStartOrder_ais7SenseLockKeyManager = Critical_I,
+    MainServerModule = Critical_II,
+    _LAST_ = Critical_II,
+    Secuity = Critical_III,
+    aissoThird = Critical_III,
+    configuration = First,
+    FORBASEMODULES = First,
+    issostates = Higher,
+    eAfterIssoList = Higher_II,
+    PlannerStart = Normal,
+    Other = Normal,
+    databaseData = Normal,
+    WORK_IN_OVERALLMODE = Normal,
+    Custom = Normal,
+    STO_SERVER = Normal,
+    DataCacheLow = Lower,
+    OptionalModule = Lower,
+    SecondPlan = Lower,
+    After = Lower,
+    reportModule = Lower,
+    Lowest = Lower_II,
+    BEFORE_CLIENT = Lower_II,
+    ClientStart_ClientButton = ClientModule,
+    soRibbon = ClientInterfaceModule,
+    LAST = Last,
+    serverLast = Last,
+    After_UI = Last,
   }
 
   /// <summary>
@@ -181,13 +262,13 @@ namespace AisModuleCore
     HiddenQuery = 22,
     [Description("Ais7ReportCore.ais7ClientModuleReport")]
     ClientReport = 23,
-    [Description("Ais7Database.ais7Database")]
+    [Description("Ais7Database.aisDatabase462")]
     Database = 24,
     [Description("Ais7IssoManagement.IssoContracts.ais7IssoContractsClientModule")]
     IssoContracts = 25,
     [Description("Ais7PortalIntegration.ais7PortalIntegrationClient")]
     PortalIntegration = 26,
-    [Description("Ais7Database.WCF.aisDatabaseClient")]
+    [Description("AisDatabaseCore.WCF.aisDatabaseClient")]
     DatabaseClient = 27,
     [Description("AisClientModuleDocuments.aisClientModuleDocuments")]
     IssoDocs = 28,
@@ -213,6 +294,108 @@ namespace AisModuleCore
     IssoNotes = 38,
     [Description("Ais7ClientModuleFoto.ais7ClientModuleFoto")]
     Sxema = 39,
+    [Description("Ais7ClientModuleFoto.ais7ClientModuleFoto")]
+    IssoSpecs = 40,
+    [Description("Ais7ClientModuleFoto.ais7ClientModuleFoto")]
+    IssoProtocol = 41,
+    [Description("Ais7PortalIntegration.aisPortalIntegrationAtClient")]
+    UserRightsModule = 42,
+    [Description("Ais7Admin.ServerModules.ais7AdminServer")]
+    aisKeyServer = 43,
+    [Description("Ais7Price.aisResourcePrice")]
+    ais7Price = 44,
+    [Description("AisClientModules.aisSenseLockClient")]
+    EmpOtOs = 45,
+    BruStatisticPlanPeriod = 46,
+    ClientFirmIssueList = 47,
+    ClientISSOPreview = 48,
+    ClientISSOTemporaryFoto = 49,
+    ClientIssoNewDefect = 50,
+    ClientModuleCriticalDefect = 51,
+    ClientModuleFotoGIFGallery = 52,
+    ClientModuleFotoPDF = 53,
+    ClientModuleIssoBackup = 54,
+    ClientModuleIssoCatallog = 55,
+    ClientModuleIssoListCollective = 56,
+    ClientModuleOperativeTask = 57,
+    ClientModuleRoadCondition = 58,
+    ClientModuleSensors = 59,
+    Doc2Ais = 60,
+    DynamicTips = 61,
+    ISSOShowOnMap = 62,
+    mtClientIssoGAH = 63,
+    [Description("Ais7Admin.ClientModules.ais7Admin")]
+    Administration = Admin,
+    [Description("Ais7Admin.WCF.ais7AdminClient")]
+    AisBDPlan = AdminClient,
+    [Description("Ais7Admin.WCF.ais7AdminClient")]
+    Protection = AdminClient,
+    [Description("Ais7Admin.WCF.ais7AdminClient")]
+    aisKeyClient = AdminClient,
+    [Description("Ais7Statistics.ais7Sniffer")]
+    AUTHORIZATIONSTATISTIC = Sniffer,
+    [Description("Ais7ClientModuleFoto.ais7ClientModuleFoto")]
+    ClientModuleFoto = Foto,
+    [Description("Ais7ClientModuleFoto.ais7ClientModuleFoto")]
+    ClientISSOPhotos = Foto,
+    [Description("Ais7ClientModuleFoto.ais7ClientModuleFoto")]
+    ClientModulePhotoAlbum = Foto,
+    [Description("Ais7ClientModuleFoto.ais7ClientModuleFoto")]
+    eFoto = Foto,
+    [Description("Ais7ClientModuleFoto.ais7ClientModuleFoto")]
+    eSxema = Sxema,
+    [Description("AisClientModuleIssoView.SubModules.ais7ClientModuleChangesRequest")]
+    ClientModuleCommonIssoCard = ChangesRequest,
+    [Description("AisClientModuleIssoView.SubModules.ais7ClientModuleChangesRequest")]
+    ClientModuleRequestForChangesIsso = ChangesRequest,
+    [Description("AisClientModuleIssoView.SubModules.ais7ClientModuleChangesRequest")]
+    ClientModuleIssoRequestNew = ChangesRequest,
+    [Description("AisClientModuleIssoView.aisClientModuleIssoView")]
+    ClientModuleIssoView = IssoView,
+    [Description("Ais7UserConfig.ais7UserSettingsModule")]
+    Isso = UserSettings,
+    [Description("Ais7ClientModulePlaning.ais7ClientModulePlaning")]
+    ClientModuleRemontPlan = Planning,
+    [Description("Ais7ClientModulePlaning.ais7ClientModulePlaning")]
+    ePlan = Planning,
+    [Description("Ais7ClientModulePlaning.ais7ClientModulePlaning")]
+    planing = Planning,
+    [Description("Ais7Sequrity.ais7ConnectedUsersData")]
+    Connect = ConnectedUsersData,
+    [Description("Ais7Sequrity.ais7ConnectedUsersData")]
+    startConnector = ConnectedUsersData,
+    [Description("Ais7Sequrity.ais7ConnectedUsersData")]
+    WCFHost = ConnectedUsersData,
+    [Description("Ais7IssoManagement.IssoContracts.ais7IssoContractsClientModule")]
+    Contracts = IssoContracts,
+    [Description("AisIssoManagementUI.IssoDocs.aisClientModuleDocManager")]
+    Documents = DocManager,
+    [Description("AisIssoManagementUI.IssoDocs.aisClientModuleDocManager")]
+    Word = DocManager,
+    [Description("AisIssoManagementUI.IssoDocs.aisClientModuleDocManager")]
+    ModDocMgr = DocManager,
+    [Description("AisIssoManagementUI.IssoDocs.aisClientModuleDocManager")]
+    ModDesktop = DocManager,
+    [Description("Ais7ClientModuleQuery.aisHiddenModuleQuery")]
+    QueryModule = HiddenQuery,
+    [Description("Ais7ClientModuleQuery.aisHiddenModuleQuery")]
+    UserSelectQuery = HiddenQuery,
+    [Description("Ais7ClientModuleIssoList.ais7ClientModuleTable")]
+    Registry = IssoTable,
+    [Description("Ais7ClientModuleIssoList.ais7ClientModuleTable")]
+    commonIssoList = IssoTable,
+    [Description("Ais7ClientModuleIssoList.ais7ClientModuleTable")]
+    eTable = IssoTable,
+    [Description("Ais7ClientModuleIssoList.ais7ClientModuleIssoList")]
+    eList = IssoList,
+    [Description("AisClientModuleNotes.aisClientModuleNotes")]
+    eNotes = IssoNotes,
+    [Description("AisClientModuleDocuments.aisClientModuleDocuments")]
+    eDocument = IssoDocs,
+    [Description("Ais7Database.aisDatabase462")]
+    aisExtDataService = Database,
+    [Description("AisDatabaseCore.WCF.aisDatabaseClient")]
+    aisLoginForm = DatabaseClient,
   }
 
   /// <summary>

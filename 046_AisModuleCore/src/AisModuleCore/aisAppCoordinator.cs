@@ -101,10 +101,17 @@ namespace AisModuleCore
             {
                 string[] path = new string[] { "ServiceSecurityContext", "WindowsIdentity", "User" };
 
-                if (isPropNull(OperationContext.Current, path))
-                    return WindowsIdentity.GetCurrent().User.ToString();
-                else
-                    return OperationContext.Current.ServiceSecurityContext.WindowsIdentity.User.ToString();
+                try
+                {
+                    if (isPropNull(OperationContext.Current, path))
+                        return WindowsIdentity.GetCurrent().User.ToString();
+                    else
+                        return OperationContext.Current.ServiceSecurityContext.WindowsIdentity.User.ToString();
+                }
+                catch (NotImplementedException) // Mono: SID нет, идентифицируем по имени пользователя
+                {
+                    return WindowsIdentity.GetCurrent().Name;
+                }
             }
         }
 
@@ -523,7 +530,7 @@ namespace AisModuleCore
         public bool LoadModuleTypes(Type baseModuleType, Type[] skipTypes, bool withStart)
         {
             List<string> dlls = Directory.GetFiles(AppDir, "Ais*.dll").ToList();
-            dlls.Add(Process.GetCurrentProcess().MainModule.FileName);
+            if (Assembly.GetEntryAssembly() != null) dlls.Add(Assembly.GetEntryAssembly().Location); // под Mono MainModule - сам mono
 
             return LoadModuleTypes(baseModuleType, dlls.ToList(), skipTypes, withStart);
         }
@@ -531,7 +538,7 @@ namespace AisModuleCore
         public bool LoadModuleTypes(Type baseModuleType, bool withStart)
         {
             List<string> dlls = Directory.GetFiles(AppDir, "Ais*.dll").ToList();
-            dlls.Add(Process.GetCurrentProcess().MainModule.FileName);
+            if (Assembly.GetEntryAssembly() != null) dlls.Add(Assembly.GetEntryAssembly().Location); // под Mono MainModule - сам mono
 
             return LoadModuleTypes(baseModuleType, dlls.ToList(), (Type[])null, withStart);
         }

@@ -1,4 +1,3 @@
-using AisIO;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -19,6 +19,44 @@ namespace AisModuleCore
     Read = 3,
     [Description("Запись")]
     Write = 4,
+    DEFAULT = Empty,
+    Forbidden = Empty,
+    DENY = Deny,
+    DENY_NoRenew = Deny,
+    Denided = Deny,
+    NoAccess = Deny,
+    NotAccess = Deny,
+    None = Deny,
+    none = Deny,
+    HIDDEN = Deny,
+    Hide = Deny,
+    READ = Read,
+    READONLY = Read,
+    ReadOnly = Read,
+    readOnly = Read,
+    SysRead = Read,
+    ApplicationRead = Read,
+    ViewExport = Read,
+    ExportAccess = Read,
+    Insert = Read,
+    enQuery = Read,
+    WRITE = Write,
+    FULL = Write,
+    Full = Write,
+    FullAccess = Write,
+    fullControl = Write,
+    aisFullAccess = Write,
+    ReadWrite = Write,
+    RW = Write,
+    Edit = Write,
+    ModifyValue = Write,
+    DataManage = Write,
+    AdminAccess = Write,
+    Admin = Write,
+    withAccess = Write,
+    ACCESS = Write,
+    aisAllowed = Write,
+    ViewEdit = Write,
   }
   /// <summary>
   /// Типы приложений для AisConfig
@@ -68,8 +106,29 @@ namespace AisModuleCore
     /// Утилита генерации всяких данных для ИССО
     /// </summary>
     [Description("Утилита генерации всяких данных для ИССО")]
-    DataGen = 3000
-
+    DataGen = 3000,
+    OrganizationManager = 3001,
+    Smartroad = 3002,
+    Integration = 3003,
+    Standard = 3004,
+    ReportViewerServer = 3005,
+    aisApp_Updater = 3006,
+    aisStandAlone = 3007,
+    Extended = 3008,
+    workShop = 3009,
+    OTHER = 3010,
+    [Description("АБДМ КДС")]
+    Client = ABDM,
+    [Description("Серверное приложение АБДМ")]
+    Service = ServerABDM,
+    [Description("Серверное приложение АБДМ")]
+    server = ServerABDM,
+    [Description("Мастер-сервер")]
+    main = MasterServer,
+    [Description("Web приложение")]
+    WebClient = WebPortal,
+    [Description("Web приложение")]
+    appWebNTS = WebPortal,
   }//aisApplicationType
 
   /// <summary>
@@ -91,7 +150,17 @@ namespace AisModuleCore
     /// Текущий фокусированный шифр
     /// </summary>
     [Description("Текущее")]
-    Focused = 2
+    Focused = 2,
+    eAll = All,
+    full = All,
+    Get = All,
+    selected = Selected,
+    fromSelection = Selected,
+    ePossibleSelection = Selected,
+    Feasible = Selected,
+    PLANOBJ = Selected,
+    focused = Focused,
+    eFocused = Focused,
   }//aisGetIssoListType
 
   /// <summary>
@@ -115,6 +184,27 @@ namespace AisModuleCore
     Mode3Small = 6,
     [Description("Большая кнопка режим 3")]
     Mode3Big = 7,
+    Default = Small,
+    DefaultButton = Small,
+    Menu = Small,
+    Popup = Small,
+    Op = Small,
+    Start = Small,
+    remontPlan = Small,
+    Main = Big,
+    Child = Big,
+    Open = Big,
+    SmallButton = Big,
+    SingleIsso = Big,
+    issoToAdd = Big,
+    subModuleRun = Big,
+    eAddIssoList = Big,
+    eIssoImport = Big,
+    eOpenForm = Big,
+    Add = Mode1Small,
+    planToEval = Mode1Small,
+    Set = Mode1Big,
+    planEvaluation = Mode1Big,
   }//aisModuleButtonType
 
   /// <summary>

@@ -5,15 +5,15 @@ using System.Linq;
 namespace TallaRel
 {
     [System.Runtime.Serialization.DataContract]
-    public class pridalinInterval
+    public class aisInterval
     {
         [System.Runtime.Serialization.DataMember]
         public double X1 { get; set; }
         [System.Runtime.Serialization.DataMember]
         public double X2 { get; set; }
 
-        public pridalinInterval() { }
-        public pridalinInterval(double x1, double x2)
+        public aisInterval() { }
+        public aisInterval(double x1, double x2)
         {
             X1 = x1;
             X2 = x2;
@@ -25,84 +25,84 @@ namespace TallaRel
             double xx2 = Math.Round(X2, 4);
             return (x >= xx1) && (x <= xx2);
         }
-        public pridalinInterval And(pridalinInterval source)
+        public aisInterval And(aisInterval source)
         {
-            pridalinInterval interval1 = this;
-            pridalinInterval interval2 = source;
+            aisInterval interval1 = this;
+            aisInterval interval2 = source;
             if (interval1.X1 > interval2.X1)
             {
                 interval1 = source; interval2 = this;
             }
             if (interval1.X2 < interval2.X1) return null;
             if (interval1.X2 > interval2.X2) return interval2;
-            return new pridalinInterval(interval2.X1, interval1.X2);
+            return new aisInterval(interval2.X1, interval1.X2);
         }
-        public pridalinInterval Or(pridalinInterval source)
+        public aisInterval Or(aisInterval source)
         {
-            pridalinInterval interval1 = this;
-            pridalinInterval interval2 = source;
+            aisInterval interval1 = this;
+            aisInterval interval2 = source;
             if (interval1.X1 > interval2.X1)
             {
                 interval1 = source; interval2 = this;
             }
             if (interval1.X2 < interval2.X1) return null;
-            return new pridalinInterval(Math.Min(interval1.X1, interval2.X1), Math.Max(interval1.X2, interval2.X2));
+            return new aisInterval(Math.Min(interval1.X1, interval2.X1), Math.Max(interval1.X2, interval2.X2));
         }
-        public pridalinIntervals Add(pridalinInterval source)
+        public aisIntervals Add(aisInterval source)
         {
-            if (And(source) == null) return new pridalinIntervals(new pridalinInterval[] { this, source });
-            pridalinInterval interval1 = this;
-            pridalinInterval interval2 = source;
+            if (And(source) == null) return new aisIntervals(new aisInterval[] { this, source });
+            aisInterval interval1 = this;
+            aisInterval interval2 = source;
             if (interval1.X1 > interval2.X1)
             {
                 interval1 = source; interval2 = this;
             }
-            if (interval1.X2 > interval2.X2) return new pridalinIntervals(interval1);
-            return new pridalinIntervals(new pridalinInterval(interval1.X1, interval2.X2));
+            if (interval1.X2 > interval2.X2) return new aisIntervals(interval1);
+            return new aisIntervals(new aisInterval(interval1.X1, interval2.X2));
         }
-        public pridalinIntervals Minus(pridalinInterval source)
+        public aisIntervals Minus(aisInterval source)
         {
             if (And(source) == null)
-                return new pridalinIntervals(new pridalinInterval[] { this });
-            if (IsPointInside(source.X1) && IsPointInside(source.X2)) return new pridalinIntervals(new pridalinInterval[] { new pridalinInterval(X1, source.X1), new pridalinInterval(source.X2, X2) });
-            if (IsPointInside(source.X1)) return new pridalinIntervals(new pridalinInterval(X1, source.X1));
-            if (IsPointInside(source.X2)) return new pridalinIntervals(new pridalinInterval(source.X2, X2));
-            return new pridalinIntervals();
+                return new aisIntervals(new aisInterval[] { this });
+            if (IsPointInside(source.X1) && IsPointInside(source.X2)) return new aisIntervals(new aisInterval[] { new aisInterval(X1, source.X1), new aisInterval(source.X2, X2) });
+            if (IsPointInside(source.X1)) return new aisIntervals(new aisInterval(X1, source.X1));
+            if (IsPointInside(source.X2)) return new aisIntervals(new aisInterval(source.X2, X2));
+            return new aisIntervals();
         }
         public override string ToString()
         {
             return string.Format("{0:f2}-{1:f2} ({2:f2})", X1, X2, Length);
         }
-        public virtual pridalinExtreme[] Filter(pridalinExtreme[] ExData, pridalinPoints2D profile)
+        public virtual aisExtreme[] Filter(aisExtreme[] ExData, aisPoints2D profile)
         {
             if (profile != null)
             {
-                pridalinVector2D val = null;
-                foreach (pridalinExtreme item in ExData.ToList().Where(item => item.X >= X1 && item.X <= X2))
+                aisVector2D val = null;
+                foreach (aisExtreme item in ExData.ToList().Where(item => item.X >= X1 && item.X <= X2))
                 {
                     double ii = profile.GetOrdinat(item.X);
-                    if (val == null || val.Y < ii) val = new pridalinVector2D(item.X, ii);
+                    if (val == null || val.Y < ii) val = new aisVector2D(item.X, ii);
                 }
 
-                return val != null ? new pridalinExtreme[] { new pridalinExtreme(val.X, profile) } : new pridalinExtreme[] { };
+                return val != null ? new aisExtreme[] { new aisExtreme(val.X, profile) } : new aisExtreme[] { };
             }
             else
-                return ExData.Length > 0 ? ExData.ToList().Where(item => item.X >= X1 && item.X <= X2).ToArray() : new pridalinExtreme[] { };
+                return ExData.Length > 0 ? ExData.ToList().Where(item => item.X >= X1 && item.X <= X2).ToArray() : new aisExtreme[] { };
         }
         public override bool Equals(object obj)
         {
-            return obj is pridalinInterval ? (Math.Abs((obj as pridalinInterval).X1 - X1) < 0.001 && Math.Abs((obj as pridalinInterval).X2 - X2) < 0.001) : false;
+            return obj is aisInterval ? (Math.Abs((obj as aisInterval).X1 - X1) < 0.001 && Math.Abs((obj as aisInterval).X2 - X2) < 0.001) : false;
 
         }
         public bool Contains(double value)
         {
             return value >= X1 && value <= X2;
         }
-        public bool Contains(pridalinExtreme value)
+        public bool Contains(aisExtreme value)
         {
             return value.X >= X1 && value.X <= X2;
         }
-        public bool Contains(pridalinInterval value)
+        public bool Contains(aisInterval value)
         {
             return value.X1 >= X1 && value.X2 <= X2;
         }
@@ -112,78 +112,78 @@ namespace TallaRel
         }
     }
 
-    public class pridalinIntervals : List<pridalinInterval>
+    public class aisIntervals : List<aisInterval>
     {
-        public pridalinIntervals() : base() { }
-        public pridalinIntervals(pridalinIntervals source)
+        public aisIntervals() : base() { }
+        public aisIntervals(aisIntervals source)
         {
-            foreach (pridalinInterval interval in source)
+            foreach (aisInterval interval in source)
                 Add(interval);
         }
-        public pridalinIntervals(pridalinInterval source)
+        public aisIntervals(aisInterval source)
         {
             Add(source);
         }
-        public pridalinIntervals(pridalinInterval[] source)
+        public aisIntervals(aisInterval[] source)
         {
-            foreach (pridalinInterval interval in source)
+            foreach (aisInterval interval in source)
                 Add(interval);
         }
-        public new void Add(pridalinInterval interval)
+        public new void Add(aisInterval interval)
         {
             if (interval != null && interval.Length > 0) base.Add(interval);
         }
-        public new void AddRange(IEnumerable<pridalinInterval> collection)
+        public new void AddRange(IEnumerable<aisInterval> collection)
         {
-            foreach (pridalinInterval col in collection)
+            foreach (aisInterval col in collection)
                 Add(col);
         }
-        public void And(pridalinIntervals source)
+        public void And(aisIntervals source)
         {
-            pridalinIntervals inter = new pridalinIntervals();
-            foreach (pridalinInterval interval in this)
+            aisIntervals inter = new aisIntervals();
+            foreach (aisInterval interval in this)
             {
-                foreach (pridalinInterval i in source)
+                foreach (aisInterval i in source)
                 {
-                    pridalinInterval et = interval.And(i);
+                    aisInterval et = interval.And(i);
                     if (et != null && et.Length > 0.001) inter.Add(et);
                 }
             }
             Clear();
             if (inter.Count() > 0) AddRange(inter);
         }
-        public void And(pridalinInterval source)
+        public void And(aisInterval source)
         {
-            And(new pridalinIntervals(source));
+            And(new aisIntervals(source));
         }
-        public void Or(pridalinInterval source)
+        public void Or(aisInterval source)
         {
             if (Count == 0)
             {
                 Add(source); return;
             }
-            pridalinIntervals inter = new pridalinIntervals();
-            foreach (pridalinInterval interval in this)
+            aisIntervals inter = new aisIntervals();
+            foreach (aisInterval interval in this)
             {
-                pridalinInterval et = interval.Or(source);
+                aisInterval et = interval.Or(source);
                 inter.Add((et != null && et.Length > 0.001) ? et : interval);
             }
             Clear();
             if (inter.Count() > 0) AddRange(inter);
         }
-        public pridalinInterval Max
+        public aisInterval Max
         {
             get
             {
-                pridalinInterval res = null;
-                foreach (pridalinInterval i in this)
+                aisInterval res = null;
+                foreach (aisInterval i in this)
                     if (res == null || res.Length < i.Length) res = i;
                 return res;
             }
         }
-        public pridalinInterval Locate(double x)
+        public aisInterval Locate(double x)
         {
-            foreach (pridalinInterval interval in this)
+            foreach (aisInterval interval in this)
                 if (interval.IsPointInside(x)) return interval;
             return null;
         }
@@ -195,7 +195,7 @@ namespace TallaRel
         public override string ToString()
         {
             string res = "";
-            foreach (pridalinInterval interval in this)
+            foreach (aisInterval interval in this)
             {
                 res += string.Format("{0:f2}:{1:f2}; ", interval.X1, interval.X2);
             }
@@ -204,20 +204,20 @@ namespace TallaRel
         public double[] ColumnsLocation(double NWidth)
         {
             List<double> res = new List<double>();
-            foreach (pridalinInterval interval in this)
+            foreach (aisInterval interval in this)
             {
                 for (int i = 0; i < Convert.ToInt32(Math.Truncate(interval.Length / (NWidth))); i++) res.Add((i * NWidth) + NWidth / 2);
             }
             return res.ToArray();
         }
-        public pridalinIntervals Join(int p)
+        public aisIntervals Join(int p)
         {
-            pridalinIntervals res = new pridalinIntervals(); bool fl = false;
+            aisIntervals res = new aisIntervals(); bool fl = false;
             for (int i = 0; i < Count; i++)
             {
                 if (i < Count - 1 && this[i].X2 + p > this[i + 1].X1)
                 {
-                    res.Add(new pridalinInterval(this[i].X1, this[i + 1].X2));
+                    res.Add(new aisInterval(this[i].X1, this[i + 1].X2));
                     fl = true;
                     i++;
                 }
@@ -227,17 +227,17 @@ namespace TallaRel
             if (res.Count > 1 && fl) res = res.Join(p);
             return res;
         }
-        public static pridalinIntervals FromArray(double[] array, double maxStep)
+        public static aisIntervals FromArray(double[] array, double maxStep)
         {
-            pridalinIntervals res = new pridalinIntervals();
-            pridalinInterval current = null;
+            aisIntervals res = new aisIntervals();
+            aisInterval current = null;
             for (int i = 0; i < array.Length - 1; i++)
             {
                 double dx = array[i + 1] - array[i];
                 if (dx > maxStep || current == null)
                 {
                     if (current != null) i += 1;
-                    current = new pridalinInterval { X1 = array[i], X2 = array[i + 1] };
+                    current = new aisInterval { X1 = array[i], X2 = array[i + 1] };
                     res.Add(current);
                 }
                 else
@@ -253,7 +253,7 @@ namespace TallaRel
         {
             foreach (double ex in exList)
             {
-                pridalinInterval ii = Locate(ex);
+                aisInterval ii = Locate(ex);
                 if (ii != null)
                 {
                     double[] foundValues = pExList.Where(i => ii.Contains(i)).Distinct().ToArray();
@@ -262,8 +262,8 @@ namespace TallaRel
                     if (foundValues.Length > 1 && minDx2 - minDx1 > minDy)
                     {
                         int iii = IndexOf(ii);
-                        Insert(iii, new pridalinInterval(ex, ii.X2));
-                        Insert(iii, new pridalinInterval(ii.X1, ex));
+                        Insert(iii, new aisInterval(ex, ii.X2));
+                        Insert(iii, new aisInterval(ii.X1, ex));
                         Remove(ii);
                     }
                 }

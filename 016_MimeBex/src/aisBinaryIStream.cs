@@ -7,7 +7,7 @@ using System.IO;
 
 namespace MimeBex
 {
-	public class pridalinBinaryIStream : IDisposable
+	public class aisBinaryIStream : IDisposable
 	{
 		private readonly BinaryReader reader;
 		public bool EOF
@@ -25,14 +25,14 @@ namespace MimeBex
 			}
 		}
 
-		public pridalinBinaryIStream(Stream fs)
+		public aisBinaryIStream(Stream fs)
 		{
 			this.reader = new BinaryReader(fs);
 		}
 
 		public static DataTable DesirializeToDataTable(MemoryStream source)
 		{
-			return new pridalinBinaryIStream(source).ReadDataTable();
+			return new aisBinaryIStream(source).ReadDataTable();
 		}
 
 		public void Seek(Int64 offcet, SeekOrigin origin)

@@ -3,35 +3,35 @@ using System.Linq;
 namespace TallaRel
 {
     [System.Runtime.Serialization.DataContract]
-    public class pridalin7Triang3D
+    public class ais7Triang3D
     {
         [System.Runtime.Serialization.DataMember]
-        public pridalinVector3D point1 { get; set; }
+        public aisVector3D point1 { get; set; }
         [System.Runtime.Serialization.DataMember]
-        public pridalinVector3D point2 { get; set; }
+        public aisVector3D point2 { get; set; }
         [System.Runtime.Serialization.DataMember]
-        public pridalinVector3D point3 { get; set; }
-        public pridalinVector3D[] points { get { return new pridalinVector3D[] { point1, point2, point3 }; } }
-        public bool IsPointAtAngle(pridalinVector3D point) { return point1.Equals(point) || point2.Equals(point) || point3.Equals(point); }
+        public aisVector3D point3 { get; set; }
+        public aisVector3D[] points { get { return new aisVector3D[] { point1, point2, point3 }; } }
+        public bool IsPointAtAngle(aisVector3D point) { return point1.Equals(point) || point2.Equals(point) || point3.Equals(point); }
         int i1 = -1; int i2 = -1; int i3 = -1;
-        public int point1Index(pridalinPolygon<pridalinVector3D> points)
+        public int point1Index(aisPolygon<aisVector3D> points)
         {
             if (i1 == -1) i1 = points.IndexOf(point1);
             return i1;
         }
-        public int point2Index(pridalinPolygon<pridalinVector3D> points)
+        public int point2Index(aisPolygon<aisVector3D> points)
         {
             if (i2 == -1) i2 = points.IndexOf(point2);
             return i2;
         }
-        public int point3Index(pridalinPolygon<pridalinVector3D> points)
+        public int point3Index(aisPolygon<aisVector3D> points)
         {
             if (i3 == -1) i3 = points.IndexOf(point3);
             return i3;
         }
-        public pridalin7Triang3D() { }
-        public pridalin7Triang3D(int point1Index, int point2Index, int point3Index, System.Collections.Generic.List<pridalinVector3D> pt) : this(pt[point1Index], pt[point2Index], pt[point3Index]) { i1 = point1Index; i2 = point2Index; i3 = point3Index; }
-        public pridalin7Triang3D(pridalinVector3D point1, pridalinVector3D point2, pridalinVector3D point3)
+        public ais7Triang3D() { }
+        public ais7Triang3D(int point1Index, int point2Index, int point3Index, System.Collections.Generic.List<aisVector3D> pt) : this(pt[point1Index], pt[point2Index], pt[point3Index]) { i1 = point1Index; i2 = point2Index; i3 = point3Index; }
+        public ais7Triang3D(aisVector3D point1, aisVector3D point2, aisVector3D point3)
         {
             this.point1 = point1;
             this.point2 = point2;
@@ -42,37 +42,37 @@ namespace TallaRel
             MaxY = Math.Max(point1.Y, Math.Max(point2.Y, point3.Y));
             LineOrtX = null;
             LineOrtY = null;
-            foreach (pridalin7Line3D line in Lines)
+            foreach (ais7Line3D line in Lines)
             {
                 if (line.point1.Y == line.point2.Y) LineOrtX = line;
                 if (line.point1.X == line.point2.X) LineOrtY = line;
             }
             JustRealPoints = true;
         }
-        public pridalin7Line3D line1 { get { return new pridalin7Line3D(point1, point2); } }
-        public pridalin7Line3D line2 { get { return new pridalin7Line3D(point2, point3); } }
-        public pridalin7Line3D line3 { get { return new pridalin7Line3D(point3, point1); } }
+        public ais7Line3D line1 { get { return new ais7Line3D(point1, point2); } }
+        public ais7Line3D line2 { get { return new ais7Line3D(point2, point3); } }
+        public ais7Line3D line3 { get { return new ais7Line3D(point3, point1); } }
 
-        public pridalin7Line3D[] Lines { get { return new pridalin7Line3D[] { line1, line2, line3 }; } }
-        public pridalin7Line3D LineOrtX { get; set; }
-        public pridalin7Line3D LineOrtY { get; set; }
+        public ais7Line3D[] Lines { get { return new ais7Line3D[] { line1, line2, line3 }; } }
+        public ais7Line3D LineOrtX { get; set; }
+        public ais7Line3D LineOrtY { get; set; }
         [System.Runtime.Serialization.DataMember]
         public bool JustRealPoints { get; set; }
-        public bool IsInsideTriangle(pridalinVector2D point)
+        public bool IsInsideTriangle(aisVector2D point)
         {
-            pridalin7Line3D line1 = new pridalin7Line3D(point1, point2);
-            bool s1 = line1.ClassifyInPlan(point) != pridalinMathVectorMutual.left;
-            pridalin7Line3D line2 = new pridalin7Line3D(point2, point3);
-            bool s2 = line2.ClassifyInPlan(point) != pridalinMathVectorMutual.left;
-            pridalin7Line3D line3 = new pridalin7Line3D(point3, point1);
-            bool s3 = line3.ClassifyInPlan(point) != pridalinMathVectorMutual.left;
+            ais7Line3D line1 = new ais7Line3D(point1, point2);
+            bool s1 = line1.ClassifyInPlan(point) != aisMathVectorMutual.left;
+            ais7Line3D line2 = new ais7Line3D(point2, point3);
+            bool s2 = line2.ClassifyInPlan(point) != aisMathVectorMutual.left;
+            ais7Line3D line3 = new ais7Line3D(point3, point1);
+            bool s3 = line3.ClassifyInPlan(point) != aisMathVectorMutual.left;
             return s1 && s2 && s3;
         }
-        public pridalinVector2D[] LinesCenterPoints
+        public aisVector2D[] LinesCenterPoints
         {
             get
             {
-                return Lines.ToList().ConvertAll(item => new pridalinVector2D((item.point1.X + item.point2.X) / 2, (item.point1.Y + item.point2.Y) / 2)).ToArray();
+                return Lines.ToList().ConvertAll(item => new aisVector2D((item.point1.X + item.point2.X) / 2, (item.point1.Y + item.point2.Y) / 2)).ToArray();
             }
         }
         public bool IsCrossedByX(double X)
@@ -88,7 +88,7 @@ namespace TallaRel
         public double MinY { get; set; }
         [System.Runtime.Serialization.DataMember]
         public double MaxY { get; set; }
-        public double GetZ(pridalinVector2D point)
+        public double GetZ(aisVector2D point)
         {
 
             double x1 = point1.X, y1 = point1.Y, z1 = point1.Z;
@@ -100,7 +100,7 @@ namespace TallaRel
 
             return ((point.X - point1.X) * a + (point.Y - point1.Y) * b) / c + point1.Z;
         }
-        public bool IsInCircumcircle(pridalinVector2D point)
+        public bool IsInCircumcircle(aisVector2D point)
         {
             {
                 if ((Math.Abs(point1.Y - point2.Y) < double.Epsilon) && (Math.Abs(point2.Y - point3.Y) < double.Epsilon))
@@ -141,8 +141,8 @@ namespace TallaRel
         }
         public override bool Equals(object obj)
         {
-            if (!(obj is pridalin7Triang3D)) return false;
-            pridalin7Triang3D triag = (pridalin7Triang3D)obj;
+            if (!(obj is ais7Triang3D)) return false;
+            ais7Triang3D triag = (ais7Triang3D)obj;
             return (triag.point1.Equals(point1) && triag.point2.Equals(point2) && triag.point3.Equals(point3)) || (triag.point1.Equals(point2) && triag.point2.Equals(point3) && triag.point3.Equals(point1)) || (triag.point1.Equals(point3) && triag.point2.Equals(point1) && triag.point3.Equals(point2));
         }
         public override int GetHashCode()

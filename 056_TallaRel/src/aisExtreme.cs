@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace TallaRel
 {
-    public class pridalinExtreme
+    public class aisExtreme
     {
         public double X { get; set; }
         public double GradAtLeft { get; set; }
@@ -20,24 +20,24 @@ namespace TallaRel
                 return 0;
             }
         }
-        public class EqualityComparer : IEqualityComparer<pridalinExtreme>
+        public class EqualityComparer : IEqualityComparer<aisExtreme>
         {
-            public bool Equals(pridalinExtreme x, pridalinExtreme y)
+            public bool Equals(aisExtreme x, aisExtreme y)
             {
                 return Math.Abs(x.X - y.X) < 0.0001;
             }
 
-            public int GetHashCode(pridalinExtreme obj)
+            public int GetHashCode(aisExtreme obj)
             {
                 return obj.X.GetHashCode();
             }
         }
-        public pridalinExtreme(double x, pridalinPoints2D profile)
+        public aisExtreme(double x, aisPoints2D profile)
         {
             X = x;
             double Y = profile.GetOrdinat(X);
-            pridalinVector2D leftPoint = profile.Where(i => i.X < X).LastOrDefault();
-            pridalinVector2D rightPoint = profile.Where(i => i.X > X).FirstOrDefault();
+            aisVector2D leftPoint = profile.Where(i => i.X < X).LastOrDefault();
+            aisVector2D rightPoint = profile.Where(i => i.X > X).FirstOrDefault();
             if (leftPoint != null)
             {
                 double dY = Y - leftPoint.Y;
@@ -53,16 +53,16 @@ namespace TallaRel
         }
         public override bool Equals(object obj)
         {
-            return obj is pridalinExtreme ? (Math.Abs((obj as pridalinExtreme).X - X) < 0.0001) : false;
+            return obj is aisExtreme ? (Math.Abs((obj as aisExtreme).X - X) < 0.0001) : false;
         }
         public override int GetHashCode()
         {
             return base.GetHashCode();
         }
     }
-    public static class pridalin7ExtremeStatic
+    public static class ais7ExtremeStatic
     {
-        public static bool Contains(this IEnumerable<pridalinExtreme> source, double x)
+        public static bool Contains(this IEnumerable<aisExtreme> source, double x)
         {
             return source.ToList().ConvertAll(i => i.X).Contains(x);
         }

@@ -3,11 +3,11 @@ using System.Linq;
 
 namespace TallaRel
 {
-    public class pridalinMatrix44
+    public class aisMatrix44
     {
         public float[] m = new float[16];
         /* Set the value of the matrix identity. */
-        public pridalinMatrix44 identify()
+        public aisMatrix44 identify()
         {
             int i;
             for (i = 0; i < 4; ++i)
@@ -29,7 +29,7 @@ namespace TallaRel
         m4  m8  m12  m16
         That  is,  the  values  are  stored  in  column-major  order.*/
 
-        public pridalinMatrix44 orthoProjection(float width, float height, float znear, float zfar)
+        public aisMatrix44 orthoProjection(float width, float height, float znear, float zfar)
         {
             m[0] = 2f / width;
             m[1] = 0f;
@@ -61,7 +61,7 @@ namespace TallaRel
         from  the  viewer  to  the  near  clipping  plane  (always  positive)  and
         the  far  clipping  plane  (always  positive)  respectively.*/
 
-        public pridalinMatrix44 fovProjection(float fov, float aspect, float znear, float zfar)
+        public aisMatrix44 fovProjection(float fov, float aspect, float znear, float zfar)
         {
             float k = (float)(1.0 / Math.Tan(fov * Math.PI / 360.0));
 

@@ -3,7 +3,7 @@ using System;
 
 namespace TallaRel
 {
-    public class pridalinBox
+    public class aisBox
     {
         public double minX { get; protected set; }
         public double maxX { get; protected set; }
@@ -13,7 +13,7 @@ namespace TallaRel
         public double maxZ { get; protected set; }
         public double SizeX { get { return maxX - minX; } }
         public double SizeY { get { return maxY - minY; } }
-        public pridalinBox()
+        public aisBox()
         {
             minX = double.MaxValue;
             maxX = double.MinValue;
@@ -22,7 +22,7 @@ namespace TallaRel
             minZ = double.MaxValue;
             maxZ = double.MinValue;
         }
-        public pridalinBox(pridalin7Rectangle rect)
+        public aisBox(ais7Rectangle rect)
         {
             minX = rect.Left;
             maxX = rect.Right;
@@ -31,7 +31,7 @@ namespace TallaRel
             minZ = 0;
             maxZ = 0;
         }
-        public pridalinBox(double minX, double maxX, double minY, double maxY, double minZ, double maxZ)
+        public aisBox(double minX, double maxX, double minY, double maxY, double minZ, double maxZ)
         {
             this.minX = minX;
             this.maxX = maxX;
@@ -41,7 +41,7 @@ namespace TallaRel
             this.maxZ = maxZ;
         }
 
-        public pridalinBox(pridalinBox source)
+        public aisBox(aisBox source)
         {
             minX = source.minX;
             maxX = source.maxX;
@@ -50,7 +50,7 @@ namespace TallaRel
             minZ = source.minZ;
             maxZ = source.maxZ;
         }
-        public pridalinBox(pridalinVector3D v1, pridalinVector3D v2)
+        public aisBox(aisVector3D v1, aisVector3D v2)
         {
             minX = Math.Min(v1.X, v2.X);
             minY = Math.Min(v1.Y, v2.Y);
@@ -61,9 +61,9 @@ namespace TallaRel
             maxZ = Math.Max(v1.Z, v2.Z);
 
         }
-        public pridalinBox Merge(pridalinBox mergeObject)
+        public aisBox Merge(aisBox mergeObject)
         {
-            pridalinBox result = new pridalinBox(this);
+            aisBox result = new aisBox(this);
             result.minX = Math.Min(minX, mergeObject.minX);
             result.minY = Math.Min(minY, mergeObject.minY);
             result.minZ = Math.Min(minZ, mergeObject.minZ);
@@ -74,20 +74,20 @@ namespace TallaRel
 
             return result;
         }
-        public pridalinVector3D Center { get { return new pridalinVector3D((maxX + minX) / 2, (maxY + minY) / 2, (maxZ + minZ) / 2); } }
+        public aisVector3D Center { get { return new aisVector3D((maxX + minX) / 2, (maxY + minY) / 2, (maxZ + minZ) / 2); } }
       public   double Radius { get { return (Math.Sqrt((maxX - minX) * (maxX - minX) + (maxY - minY) * (maxY - minY) + (maxZ - minZ) * (maxZ - minZ))) / 2; } }
 
-        public pridalinVector3D[] Vertices
+        public aisVector3D[] Vertices
         {
             get {
-                return new pridalinVector3D[] { new pridalinVector3D(minX, minY, minZ),
-                    new pridalinVector3D(maxX,minY,minZ),
-                    new pridalinVector3D(minX,maxY,minZ),
-                    new pridalinVector3D(maxX,maxY,minZ),
-                    new pridalinVector3D(minX,minY,maxZ),
-                    new pridalinVector3D(maxX,minY,maxZ),
-                    new pridalinVector3D(minX,maxY,maxZ),
-                    new pridalinVector3D(maxX,maxY,maxZ)
+                return new aisVector3D[] { new aisVector3D(minX, minY, minZ),
+                    new aisVector3D(maxX,minY,minZ),
+                    new aisVector3D(minX,maxY,minZ),
+                    new aisVector3D(maxX,maxY,minZ),
+                    new aisVector3D(minX,minY,maxZ),
+                    new aisVector3D(maxX,minY,maxZ),
+                    new aisVector3D(minX,maxY,maxZ),
+                    new aisVector3D(maxX,maxY,maxZ)
                 };
             }
         }

@@ -6,7 +6,7 @@ using System.Text;
 
 namespace MimeBex
 {
-    public class pridalinBinaryOStream : IDisposable
+    public class aisBinaryOStream : IDisposable
     {
         private BinaryWriter writer = null;
 
@@ -19,7 +19,7 @@ namespace MimeBex
 
         public long Position { get { return writer.BaseStream.Position; } set { writer.BaseStream.Position = value; } }
 
-        public pridalinBinaryOStream(Stream fs)
+        public aisBinaryOStream(Stream fs)
         {
             writer = new BinaryWriter(fs);
         }
@@ -29,7 +29,7 @@ namespace MimeBex
             MemoryStream outStream;
             using (var inStream = new MemoryStream())
             {
-                new pridalinBinaryOStream(inStream).Write(source);
+                new aisBinaryOStream(inStream).Write(source);
                 outStream = new MemoryStream(inStream.ToArray());
             }
             return outStream;

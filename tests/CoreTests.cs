@@ -1,0 +1,17 @@
+using AisConfig;
+using Xunit;
+
+namespace AisTests
+{
+  public class ConfigTests
+  {
+    [Fact]
+    public void KeyValueReadsConfigThenSectionThenDefault()
+    {
+      Assert.Equal("9995", aisConfig.keyValue("port"));
+      Assert.Equal("127.0.0.1", aisConfig.keyValue("DbConnect_Main.dbHost"));
+      Assert.Equal("9992", aisConfig.keyValue("MasterPort"));
+      Assert.Null(aisConfig.keyValue("noSuchKey"));
+    }
+  }
+}

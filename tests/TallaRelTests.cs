@@ -1,0 +1,39 @@
+using System;
+using TallaRel;
+using Xunit;
+
+namespace AisTests
+{
+  public class TallaRelTests
+  {
+    [Fact]
+    public void RectangleSectionProperties()
+    {
+      // 2 x 4 rectangle with its lower left corner at (-1, 0)
+      var r = new ais7Rectangle(new aisVector2D(-1, 0), 0, 2, 4);
+      Assert.Equal(8, r.A, 6);
+      Assert.Equal(2 * 64 / 12.0, r.Ix, 6);   // b·h³/12
+      Assert.Equal(4 * 8 / 12.0, r.Iy, 6);    // h·b³/12
+      Assert.Equal(2, r.Region.Cy, 6);
+      Assert.Equal(0, r.Region.Cx, 6);
+      Assert.Equal(4, r.Top - r.Bottom, 6);
+      Assert.Equal(7.324, r.It, 3);           // β·h·b³, β(h/b = 2) ≈ 0.229
+
+      // the same rectangle turned by 90° swaps the axes
+      var t = new ais7Rectangle(new aisVector2D(0, 0), Math.PI / 2, 2, 4);
+      Assert.Equal(r.Ix, t.Iy, 5);
+      Assert.Equal(r.Iy, t.Ix, 5);
+    }
+
+    [Fact]
+    public void ConjugationRoundsCornerByArc()
+    {
+      var sq = new aisRegion(new[] { new aisPoint(0, 0), new aisPoint(10, 0), new aisPoint(10, 10), new aisPoint(0, 10) });
+      sq.Conjugation(new aisVector2D(0, 0), 2);
+      // 90° arc of radius 2 in 12 chords of 7.5°: the corner loses r² − 12·(r²/2)·sin 7.5°
+      Assert.Equal(100 - (4 - 24 * Math.Sin(7.5 * Math.PI / 180)), sq.A, 4);
+      Assert.Equal(4 + 13 - 1, sq.Count);
+      Assert.Throws<Exception>(() => sq.Conjugation(new aisVector2D(5, 5), 1));
+    }
+  }
+}
