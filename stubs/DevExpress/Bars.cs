@@ -1,0 +1,437 @@
+// Stand-in for DevExpress XtraBars and XtraBars.Ribbon: bar items become tool strip items; a ribbon is a tab per page,
+// each holding one ToolStrip with the page's groups; bars of a BarManager are ToolStrips docked on its form.
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.XtraEditors;
+using DevExpress.XtraEditors.Controls;
+using DevExpress.XtraEditors.Repository;
+
+namespace DevExpress.XtraBars
+{
+  public enum BarButtonStyle { Default, DropDown, Check, CheckDropDown }
+  [Flags] public enum BarCanDockStyle { Floating = 1, Left = 2, Top = 4, Right = 8, Bottom = 16, Standalone = 32, All = 63 }
+  public enum BarDockStyle { None, Left, Top, Right, Bottom, Standalone }
+
+  public class BarShortcut
+  {
+    public BarShortcut(Keys key) { Key = key; }
+    public Keys Key { get; }
+  }
+
+  public delegate void ItemClickEventHandler(object sender, ItemClickEventArgs e);
+  public class ItemClickEventArgs : EventArgs
+  {
+    public ItemClickEventArgs(BarItem item, BarItemLink link) { Item = item; Link = link; }
+    public BarItem Item { get; }
+    public BarItemLink Link { get; }
+  }
+
+  /// <summary>A command; each place that shows it (a link) gets its own tool strip item, kept in step with it.</summary>
+  public class BarItem : Component
+  {
+    string caption = "", hint;
+    Image glyph, largeGlyph;
+    internal readonly List<ToolStripItem> views = new List<ToolStripItem>();
+
+    public string Caption { get => caption; set { caption = value; Refresh(); } }
+    public string Hint { get => hint; set { hint = value; Refresh(); } }
+    public Image Glyph { get => glyph; set { glyph = value; Refresh(); } }
+    public Image LargeGlyph { get => largeGlyph; set { largeGlyph = value; Refresh(); } }
+    public BarShortcut ItemShortcut { get; set; }
+    public object Tag { get; set; }
+    public int Id { get; set; }
+
+    public event ItemClickEventHandler ItemClick;
+    internal void OnClick(BarItemLink link) => ItemClick?.Invoke(this, new ItemClickEventArgs(this, link));
+
+    /// <summary>Makes a tool strip item showing this item (for a menu when inMenu).</summary>
+    internal ToolStripItem CreateView(BarItemLink link, bool inMenu)
+    {
+      var view = CreateViewCore(link, inMenu);
+      view.Tag = this;
+      views.Add(view);
+      UpdateView(view);
+      return view;
+    }
+
+    internal virtual ToolStripItem CreateViewCore(BarItemLink link, bool inMenu)
+    {
+      var view = inMenu ? (ToolStripItem)new ToolStripMenuItem() : new ToolStripButton();
+      view.Click += (s, e) => OnClick(link);
+      return view;
+    }
+
+    internal virtual void UpdateView(ToolStripItem view)
+    {
+      view.Text = caption;
+      view.ToolTipText = hint ?? caption;
+      bool large = !(view is ToolStripMenuItem) && largeGlyph != null;
+      view.Image = large ? largeGlyph : glyph;
+      view.ImageScaling = large ? ToolStripItemImageScaling.None : ToolStripItemImageScaling.SizeToFit;
+      view.TextImageRelation = large ? TextImageRelation.ImageAboveText : TextImageRelation.ImageBeforeText;
+    }
+
+    void Refresh() { foreach (var v in views) UpdateView(v); }
+
+    /// <summary>Forgets the views among these strip items (the strip is being rebuilt).</summary>
+    internal static void Forget(IEnumerable<ToolStripItem> items)
+    {
+      foreach (var v in items) (v.Tag as BarItem)?.views.Remove(v);
+    }
+  }
+
+  public class BarBaseButtonItem : BarItem { }
+
+  /// <summary>A button; with ButtonStyle DropDown and a DropDownControl it gets an arrow that opens the menu or panel.</summary>
+  public class BarButtonItem : BarBaseButtonItem
+  {
+    public BarButtonStyle ButtonStyle { get; set; }
+    public object DropDownControl { get; set; }
+
+    internal override ToolStripItem CreateViewCore(BarItemLink link, bool inMenu)
+    {
+      if (ButtonStyle != BarButtonStyle.DropDown || DropDownControl == null) return base.CreateViewCore(link, inMenu);
+      ToolStripDropDownItem view;
+      if (inMenu) view = new ToolStripMenuItem();
+      else
+      {
+        var split = new ToolStripSplitButton();
+        split.ButtonClick += (s, e) => OnClick(link);
+        view = split;
+      }
+      if (DropDownControl is PopupMenu menu) menu.Attach(view);
+      else if (DropDownControl is PopupControlContainer panel) view.DropDownItems.Add(new ToolStripControlHost(panel) { AutoSize = false, Size = panel.Size });
+      return view;
+    }
+  }
+
+  /// <summary>A button that stays pressed after a click.</summary>
+  public class BarCheckItem : BarBaseButtonItem
+  {
+    internal override ToolStripItem CreateViewCore(BarItemLink link, bool inMenu)
+    {
+      var view = base.CreateViewCore(link, inMenu);
+      if (view is ToolStripButton b) b.CheckOnClick = true;
+      if (view is ToolStripMenuItem m) m.CheckOnClick = true;
+      return view;
+    }
+  }
+
+  public class BarStaticItem : BarItem
+  {
+    public StringAlignment TextAlignment { get; set; }
+
+    internal override ToolStripItem CreateViewCore(BarItemLink link, bool inMenu)
+    {
+      var view = new ToolStripLabel();
+      view.Click += (s, e) => OnClick(link);
+      return view;
+    }
+  }
+
+  /// <summary>An editor (made from Edit) on a bar; its value is EditValue.</summary>
+  public class BarEditItem : BarItem
+  {
+    object editValue;
+
+    public RepositoryItem Edit { get; set; }
+    public int Width { get; set; } = 100;
+    public event EventHandler EditValueChanged;
+
+    public object EditValue
+    {
+      get => editValue;
+      set
+      {
+        if (Equals(editValue, value)) return;
+        editValue = value;
+        foreach (var host in views.OfType<ToolStripControlHost>())
+          host.Control.Controls.OfType<BaseEdit>().First().LoadValue(value);
+        EditValueChanged?.Invoke(this, EventArgs.Empty);
+      }
+    }
+
+    internal override ToolStripItem CreateViewCore(BarItemLink link, bool inMenu)
+    {
+      var editor = (Edit ?? new RepositoryItemTextEdit()).CreateEditor();
+      editor.LoadValue(editValue);
+      editor.EditValueChanged += (s, e) => EditValue = editor.EditValue;
+      var label = new Label { Text = Caption, AutoSize = true, Dock = DockStyle.Left, TextAlign = ContentAlignment.MiddleLeft };
+      editor.Dock = DockStyle.Fill;
+      var panel = new Panel { Height = editor.Height, Width = Width };
+      panel.Controls.Add(editor);
+      panel.Controls.Add(label);
+      return new ToolStripControlHost(panel) { AutoSize = false, Size = panel.Size };
+    }
+
+    internal override void UpdateView(ToolStripItem view)
+    {
+      view.ToolTipText = Hint ?? Caption;
+      var host = (ToolStripControlHost)view;
+      host.Control.Controls.OfType<Label>().First().Text = Caption;
+      host.Control.MinimumSize = new Size(Width + TextRenderer.MeasureText(Caption, host.Control.Font).Width, host.Control.Height);
+      host.Size = host.Control.MinimumSize;
+    }
+  }
+
+  public class BarItemLink
+  {
+    internal BarItemLink(BarItem item, bool beginGroup) { Item = item; BeginGroup = beginGroup; }
+    public BarItem Item { get; }
+    public bool BeginGroup { get; set; }
+  }
+
+  public class BarItemLinkCollection : OwnedCollection<BarItemLink>
+  {
+    public BarItemLink Add(BarItem item) { var link = new BarItemLink(item, false); Add(link); return link; }
+    public BarItemLink Insert(int index, BarItem item) { var link = new BarItemLink(item, false); Insert(index, link); return link; }
+
+    /// <summary>Puts one view per link into the strip items, a separator before each group start.</summary>
+    internal void Fill(ToolStripItemCollection target, bool inMenu)
+    {
+      foreach (var link in this)
+      {
+        if (link.BeginGroup && target.Count > 0) target.Add(new ToolStripSeparator());
+        target.Add(link.Item.CreateView(link, inMenu));
+      }
+    }
+  }
+
+  public class BarItems : Collection<BarItem> { }
+
+  /// <summary>A menu of bar items, shown as the drop-down of the buttons it is attached to.</summary>
+  public class PopupMenu : Component
+  {
+    readonly List<ToolStripDropDownItem> owners = new List<ToolStripDropDownItem>();
+
+    public PopupMenu() { ItemLinks = new BarItemLinkCollection { Changed = Refill }; }
+    public BarItemLinkCollection ItemLinks { get; }
+    public BarItemLink AddItem(BarItem item) => ItemLinks.Add(item);
+    public void BeginInit() { }
+    public void EndInit() { }
+
+    internal void Attach(ToolStripDropDownItem owner) { owners.Add(owner); Fill(owner); }
+
+    void Refill() { foreach (var o in owners) Fill(o); }
+
+    void Fill(ToolStripDropDownItem owner)
+    {
+      BarItem.Forget(owner.DropDownItems.Cast<ToolStripItem>());
+      owner.DropDownItems.Clear();
+      ItemLinks.Fill(owner.DropDownItems, true);
+    }
+  }
+
+  /// <summary>A panel shown as a button's drop-down.</summary>
+  public class PopupControlContainer : Panel
+  {
+    public PopupControlContainer() { BorderStyle = BorderStyle.FixedSingle; }
+    public void HidePopup() { (Parent as ToolStripDropDown)?.Close(); }
+  }
+
+  public class BarOptions
+  {
+    public bool AllowQuickCustomization { get; set; } = true;
+    public bool DrawDragBorder { get; set; } = true;
+    public bool UseWholeRow { get; set; }
+  }
+
+  public class LinkPersistInfo
+  {
+    public LinkPersistInfo(BarItem item, bool beginGroup) { Item = item; BeginGroup = beginGroup; }
+    public BarItem Item { get; }
+    public bool BeginGroup { get; }
+  }
+
+  public class LinksInfo : OwnedCollection<LinkPersistInfo> { }
+
+  /// <summary>A bar: a ToolStrip docked on the manager's form at DockStyle.</summary>
+  public class Bar : Component
+  {
+    readonly BarManager manager;
+    internal readonly ToolStrip strip = new ToolStrip { GripStyle = ToolStripGripStyle.Hidden };
+    bool visible = true;
+    BarDockStyle dockStyle = BarDockStyle.Top;
+
+    public Bar(BarManager manager)
+    {
+      this.manager = manager;
+      manager.bars.Add(this);
+      LinksPersistInfo = new LinksInfo { Changed = Rebuild };
+    }
+
+    public string BarName { get; set; }
+    public string Text { get => strip.Text; set => strip.Text = value; }
+    public BarCanDockStyle CanDockStyle { get; set; }
+    public int DockCol { get; set; }
+    public int DockRow { get; set; }
+    public BarDockStyle DockStyle { get => dockStyle; set { dockStyle = value; Attach(); } }
+    public BarOptions OptionsBar { get; } = new BarOptions();
+    public bool Visible { get => visible; set { visible = value; Attach(); } }
+    public LinksInfo LinksPersistInfo { get; }
+
+    void Rebuild()
+    {
+      BarItem.Forget(strip.Items.Cast<ToolStripItem>());
+      strip.Items.Clear();
+      var links = new BarItemLinkCollection();
+      foreach (var info in LinksPersistInfo) links.Add(new BarItemLink(info.Item, info.BeginGroup));
+      links.Fill(strip.Items, false);
+    }
+
+    internal void Attach()
+    {
+      strip.Dock = dockStyle == BarDockStyle.Bottom ? System.Windows.Forms.DockStyle.Bottom : System.Windows.Forms.DockStyle.Top;
+      strip.Visible = visible;
+      if (manager.Form != null && strip.Parent != manager.Form) manager.Form.Controls.Add(strip);
+    }
+  }
+
+  public class BarDockControl : Control { }
+
+  /// <summary>Owns bars and items; the bars show on Form.</summary>
+  public class BarManager : Component, ISupportInitialize
+  {
+    internal readonly List<Bar> bars = new List<Bar>();
+    Control form;
+
+    public BarManager() { }
+    public BarManager(IContainer container) { container.Add(this); }
+
+    public BarItems Items { get; } = new BarItems();
+    public Collection<RepositoryItem> RepositoryItems { get; } = new Collection<RepositoryItem>();
+    public Collection<BarDockControl> DockControls { get; } = new Collection<BarDockControl>();
+    public int MaxItemId { get; set; }
+    public Bar StatusBar { get; set; }
+    public Bar MainMenu { get; set; }
+    public Control Form { get => form; set { form = value; foreach (var b in bars) b.Attach(); } }
+
+    public void BeginInit() { }
+    public void EndInit() { foreach (var b in bars) b.Attach(); }
+  }
+}
+
+namespace DevExpress.XtraBars.Ribbon
+{
+  /// <summary>
+  /// The ribbon: a control docked at the top, one tab per page; each tab holds a ToolStrip listing the page's groups
+  /// (caption, then the items of the group); PageHeaderItemLinks sit on a strip above the tabs.
+  /// </summary>
+  public class RibbonControl : Panel
+  {
+    internal readonly TabControl tabs = new TabControl { Dock = DockStyle.Fill };
+    readonly ToolStrip header = new ToolStrip { Dock = DockStyle.Top, GripStyle = ToolStripGripStyle.Hidden, Visible = false };
+
+    public RibbonControl()
+    {
+      Dock = DockStyle.Top;
+      Height = 96;
+      Controls.Add(tabs);
+      Controls.Add(header);
+      Pages = new RibbonPageCollection(this);
+      PageHeaderItemLinks = new BarItemLinkCollection { Changed = RebuildHeader };
+      tabs.SelectedIndexChanged += (s, e) => SelectedPageChanged?.Invoke(this, EventArgs.Empty);
+    }
+
+    public RibbonPageCollection Pages { get; }
+    public BarItems Items { get; } = new BarItems();
+    public BarItemLinkCollection PageHeaderItemLinks { get; }
+    public event EventHandler SelectedPageChanged;
+
+    public RibbonPage SelectedPage
+    {
+      get => Pages.FirstOrDefault(p => p.tab == tabs.SelectedTab);
+      set { if (value != null && Pages.Contains(value)) tabs.SelectedTab = value.tab; }
+    }
+
+    void RebuildHeader()
+    {
+      BarItem.Forget(header.Items.Cast<ToolStripItem>());
+      header.Items.Clear();
+      PageHeaderItemLinks.Fill(header.Items, false);
+      foreach (ToolStripItem i in header.Items) i.Alignment = ToolStripItemAlignment.Right;
+      header.Visible = header.Items.Count > 0;
+    }
+  }
+
+  public class RibbonPageCollection : Collection<RibbonPage>
+  {
+    readonly RibbonControl ribbon;
+    internal RibbonPageCollection(RibbonControl ribbon) { this.ribbon = ribbon; }
+
+    public RibbonPage GetPageByText(string text) => this.FirstOrDefault(p => p.Text == text);
+
+    protected override void InsertItem(int index, RibbonPage page)
+    {
+      base.InsertItem(index, page);
+      page.Ribbon = ribbon;
+      ribbon.tabs.TabPages.Insert(index, page.tab);
+    }
+
+    protected override void RemoveItem(int index)
+    {
+      var page = this[index];
+      base.RemoveItem(index);
+      page.Ribbon = null;
+      ribbon.tabs.TabPages.Remove(page.tab);
+    }
+  }
+
+  public class RibbonPage : Component
+  {
+    internal readonly TabPage tab = new TabPage();
+    readonly ToolStrip strip = new ToolStrip { Dock = DockStyle.Fill, GripStyle = ToolStripGripStyle.Hidden, ImageScalingSize = new Size(32, 32) };
+
+    public RibbonPage() { tab.Controls.Add(strip); Groups = new RibbonPageGroupCollection(this); }
+    public RibbonPage(string text) : this() { Text = text; }
+
+    public string Text { get => tab.Text; set => tab.Text = value; }
+    public string Name { get => tab.Name; set => tab.Name = value; }
+    public object Tag { get; set; }
+    public RibbonControl Ribbon { get; internal set; }
+    public RibbonPageGroupCollection Groups { get; }
+
+    internal void Rebuild()
+    {
+      BarItem.Forget(strip.Items.Cast<ToolStripItem>());
+      strip.Items.Clear();
+      foreach (var group in Groups)
+      {
+        if (strip.Items.Count > 0) strip.Items.Add(new ToolStripSeparator());
+        strip.Items.Add(new ToolStripLabel(group.Text) { ForeColor = SystemColors.GrayText });
+        group.ItemLinks.Fill(strip.Items, false);
+      }
+    }
+  }
+
+  public class RibbonPageGroupCollection : Collection<RibbonPageGroup>
+  {
+    readonly RibbonPage page;
+    internal RibbonPageGroupCollection(RibbonPage page) { this.page = page; }
+
+    public RibbonPageGroup GetGroupByText(string text) => this.FirstOrDefault(g => g.Text == text);
+
+    protected override void InsertItem(int index, RibbonPageGroup group) { base.InsertItem(index, group); group.Page = page; page.Rebuild(); }
+    protected override void RemoveItem(int index) { this[index].Page = null; base.RemoveItem(index); page.Rebuild(); }
+  }
+
+  public class RibbonPageGroup : Component
+  {
+    string text = "";
+
+    public RibbonPageGroup() { ItemLinks = new BarItemLinkCollection { Changed = () => Page?.Rebuild() }; }
+    public RibbonPageGroup(string text) : this() { this.text = text; }
+
+    public string Text { get => text; set { text = value; Page?.Rebuild(); } }
+    public string Name { get; set; }
+    public bool ShowCaptionButton { get; set; } = true;
+    public BarItemLinkCollection ItemLinks { get; }
+    public RibbonPage Page { get; internal set; }
+    public RibbonControl Ribbon => Page?.Ribbon;
+  }
+}

@@ -1,0 +1,319 @@
+// Stand-in for DevExpress XtraEditors repository items, editor registry, view infos and painters:
+// repository items hold editor settings and events and make editors; painters and view infos draw nothing (plain stand-ins).
+using System;
+using System.Collections;
+using System.ComponentModel;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Globalization;
+using System.Windows.Forms;
+using DevExpress.Utils;
+using DevExpress.XtraEditors.ViewInfo;
+using DevExpress.XtraEditors.Controls;
+using DevExpress.XtraEditors.Drawing;
+using DevExpress.XtraEditors.Mask;
+using DevExpress.XtraEditors.Registrator;
+
+namespace DevExpress.XtraEditors.Repository
+{
+  /// <summary>Editor settings shared by the editors it makes; their events are raised with the editor as sender.</summary>
+  public class RepositoryItem : Component
+  {
+    bool readOnly;
+    int updateCount;
+
+    public virtual string EditorTypeName => "BaseEdit";
+    public bool ReadOnly { get => readOnly; set { readOnly = value; OnPropertiesChanged(); } }
+    public AppearanceObject Appearance { get; } = new AppearanceObject();
+    public EditValueChangedFiringMode EditValueChangedFiringMode { get; set; }
+    public virtual HorzAlignment DefaultAlignment => HorzAlignment.Near;
+    public virtual bool ValidateOnEnterKey => false;
+
+    public event EventHandler EditValueChanged;
+    public event KeyPressEventHandler KeyPress;
+    internal event EventHandler PropertiesChanged;
+
+    internal void RaiseEditValueChanged(object editor, EventArgs e) => EditValueChanged?.Invoke(editor, e);
+    internal void RaiseKeyPress(object editor, KeyPressEventArgs e) => KeyPress?.Invoke(editor, e);
+
+    public void BeginUpdate() { updateCount++; }
+    public void EndUpdate() { if (--updateCount == 0) OnPropertiesChanged(); }
+    protected void OnPropertiesChanged() { if (updateCount == 0) PropertiesChanged?.Invoke(this, EventArgs.Empty); }
+    internal void Changed() => OnPropertiesChanged();
+
+    public virtual void Assign(RepositoryItem item)
+    {
+      BeginUpdate();
+      ReadOnly = item.ReadOnly;
+      Appearance.Assign(item.Appearance);
+      EditValueChangedFiringMode = item.EditValueChangedFiringMode;
+      EndUpdate();
+    }
+
+    protected virtual bool IsNullValue(object editValue) => editValue == null || editValue is DBNull;
+
+    public virtual string GetDisplayText(FormatInfo format, object editValue) => IsNullValue(editValue) ? "" : FormatValue(editValue);
+
+    internal virtual string FormatValue(object editValue) => editValue.ToString();
+
+    /// <summary>Makes the editor registered under EditorTypeName, bound to this item.</summary>
+    public virtual BaseEdit CreateEditor()
+    {
+      var info = EditorRegistrationInfo.Default.Editors[EditorTypeName];
+      var editor = info != null ? (BaseEdit)Activator.CreateInstance(info.EditorType) : new TextEdit();
+      editor.Bind(this);
+      return editor;
+    }
+  }
+
+  public class RepositoryItemTextEdit : RepositoryItem
+  {
+    char passwordChar;
+
+    public RepositoryItemTextEdit() { Mask = new MaskProperties(); }
+    public override string EditorTypeName => "TextEdit";
+    public MaskProperties Mask { get; }
+    public char PasswordChar { get => passwordChar; set { passwordChar = value; OnPropertiesChanged(); } }
+
+    internal override string FormatValue(object editValue)
+    {
+      if (PasswordChar != '\0') return new string(PasswordChar, editValue.ToString().Length);
+      if (Mask.UseMaskAsDisplayFormat && Mask.MaskType == MaskType.Numeric && Mask.EditMask != "" && editValue is IFormattable f)
+      {
+        try { return f.ToString(Mask.EditMask, CultureInfo.CurrentCulture); } catch (FormatException) { }
+      }
+      return base.FormatValue(editValue);
+    }
+  }
+
+  public class RepositoryItemButtonEdit : RepositoryItemTextEdit
+  {
+    TextEditStyles textEditStyle;
+
+    public RepositoryItemButtonEdit()
+    {
+      Buttons = new EditorButtonCollection { Changed = Changed };
+      Buttons.Add(new EditorButton(ButtonPredefines.Ellipsis));
+    }
+
+    public override string EditorTypeName => "ButtonEdit";
+    public EditorButtonCollection Buttons { get; }
+    public TextEditStyles TextEditStyle { get => textEditStyle; set { textEditStyle = value; OnPropertiesChanged(); } }
+
+    public event ButtonPressedEventHandler ButtonClick;
+    public event ButtonPressedEventHandler ButtonPressed;
+    internal void RaiseButtonClick(object editor, ButtonPressedEventArgs e) => ButtonClick?.Invoke(editor, e);
+    internal void RaiseButtonPressed(object editor, ButtonPressedEventArgs e) => ButtonPressed?.Invoke(editor, e);
+  }
+
+  public class RepositoryItemPopupBase : RepositoryItemButtonEdit
+  {
+    public RepositoryItemPopupBase() { Buttons[0].Kind = ButtonPredefines.Combo; }
+  }
+
+  public class RepositoryItemSpinEdit : RepositoryItemButtonEdit
+  {
+    public RepositoryItemSpinEdit()
+    {
+      Buttons[0].Kind = ButtonPredefines.SpinUp;
+      Mask.MaskType = MaskType.Numeric;
+    }
+
+    public override string EditorTypeName => "SpinEdit";
+    public bool IsFloatValue { get; set; } = true;
+  }
+
+  public class RepositoryItemComboBox : RepositoryItemPopupBase
+  {
+    public RepositoryItemComboBox() { Items = new ComboBoxItemCollection { Changed = Changed }; }
+    public override string EditorTypeName => "ComboBoxEdit";
+    public ComboBoxItemCollection Items { get; }
+
+    public event EventHandler SelectedValueChanged;
+    internal void RaiseSelectedValueChanged(object editor, EventArgs e) => SelectedValueChanged?.Invoke(editor, e);
+  }
+
+  /// <summary>A look-up list: rows of DataSource (a list or an IListSource), shown by DisplayMember, valued by ValueMember.</summary>
+  public class RepositoryItemLookUpEdit : RepositoryItemPopupBase
+  {
+    object dataSource;
+    string valueMember = "", displayMember = "";
+
+    public RepositoryItemLookUpEdit() { Columns = new LookUpColumnInfoCollection(); }
+    public override string EditorTypeName => "LookUpEdit";
+    public object DataSource { get => dataSource; set { dataSource = value; OnPropertiesChanged(); } }
+    public string ValueMember { get => valueMember; set { valueMember = value; OnPropertiesChanged(); } }
+    public string DisplayMember { get => displayMember; set { displayMember = value; OnPropertiesChanged(); } }
+    public LookUpColumnInfoCollection Columns { get; }
+
+    internal IEnumerable<LookUpRow> GetRows()
+    {
+      var list = dataSource is IListSource source ? source.GetList() : dataSource as IEnumerable;
+      if (list == null) yield break;
+      foreach (var row in list)
+        yield return new LookUpRow(Member(row, valueMember), Convert.ToString(Member(row, displayMember)));
+    }
+
+    static object Member(object row, string name)
+    {
+      if (string.IsNullOrEmpty(name)) return row;
+      return TypeDescriptor.GetProperties(row)[name]?.GetValue(row);
+    }
+
+    public override string GetDisplayText(FormatInfo format, object editValue)
+    {
+      foreach (var row in GetRows())
+        if (Equals(row.Value, editValue)) return row.Text;
+      return base.GetDisplayText(format, editValue);
+    }
+  }
+
+  public class RepositoryItemDateEdit : RepositoryItemPopupBase
+  {
+    public override string EditorTypeName => "DateEdit";
+    internal override string FormatValue(object editValue) => editValue is DateTime d ? d.ToShortDateString() : base.FormatValue(editValue);
+  }
+
+  public class RepositoryItemCheckedComboBoxEdit : RepositoryItemPopupBase
+  {
+    public override string EditorTypeName => "CheckedComboBoxEdit";
+  }
+
+  public class RepositoryItemHyperLinkEdit : RepositoryItemButtonEdit
+  {
+    public RepositoryItemHyperLinkEdit() { Buttons.Clear(); }
+    public override string EditorTypeName => "HyperLinkEdit";
+    public bool SingleClick { get; set; }
+
+    public event OpenLinkEventHandler OpenLink;
+    internal void RaiseOpenLink(object editor, OpenLinkEventArgs e) => OpenLink?.Invoke(editor, e);
+  }
+
+  public class RepositoryItemCheckEdit : RepositoryItem
+  {
+    string caption = "";
+    HorzAlignment glyphAlignment = HorzAlignment.Near;
+
+    public override string EditorTypeName => "CheckEdit";
+    public string Caption { get => caption; set { caption = value; OnPropertiesChanged(); } }
+    public HorzAlignment GlyphAlignment { get => glyphAlignment; set { glyphAlignment = value; OnPropertiesChanged(); } }
+  }
+
+  public class RepositoryItemProgressBar : RepositoryItem
+  {
+    public override string EditorTypeName => "ProgressBarControl";
+  }
+}
+
+namespace DevExpress.XtraEditors.Registrator
+{
+  [AttributeUsage(AttributeTargets.Class)]
+  public class UserRepositoryItemAttribute : Attribute
+  {
+    public UserRepositoryItemAttribute(string registerMethodName) { RegisterMethodName = registerMethodName; }
+    public string RegisterMethodName { get; }
+  }
+
+  public class EditorClassInfo
+  {
+    public EditorClassInfo(string name, Type editorType, Type propertiesType, Type viewInfoType, BaseControlPainter painter, bool designTimeVisible, Image image)
+    {
+      Name = name; EditorType = editorType; PropertiesType = propertiesType;
+    }
+    public string Name { get; }
+    public Type EditorType { get; }
+    public Type PropertiesType { get; }
+  }
+
+  public class EditorClassInfoCollection : System.Collections.ObjectModel.Collection<EditorClassInfo>
+  {
+    /// <summary>The last registration under that name.</summary>
+    public EditorClassInfo this[string name]
+    {
+      get { for (int i = Count - 1; i >= 0; i--) if (this[i].Name == name) return this[i]; return null; }
+    }
+  }
+
+  /// <summary>Which editor class and repository item stand behind an editor name.</summary>
+  public class EditorRegistrationInfo
+  {
+    public static EditorRegistrationInfo Default { get; } = new EditorRegistrationInfo();
+
+    EditorRegistrationInfo()
+    {
+      var standard = new (string, Type, Type)[]
+      {
+        ("TextEdit", typeof(TextEdit), typeof(Repository.RepositoryItemTextEdit)),
+        ("ButtonEdit", typeof(ButtonEdit), typeof(Repository.RepositoryItemButtonEdit)),
+        ("SpinEdit", typeof(SpinEdit), typeof(Repository.RepositoryItemSpinEdit)),
+        ("ComboBoxEdit", typeof(ComboBoxEdit), typeof(Repository.RepositoryItemComboBox)),
+        ("LookUpEdit", typeof(LookUpEdit), typeof(Repository.RepositoryItemLookUpEdit)),
+        ("DateEdit", typeof(DateEdit), typeof(Repository.RepositoryItemDateEdit)),
+        ("CheckedComboBoxEdit", typeof(CheckedComboBoxEdit), typeof(Repository.RepositoryItemCheckedComboBoxEdit)),
+        ("HyperLinkEdit", typeof(HyperLinkEdit), typeof(Repository.RepositoryItemHyperLinkEdit)),
+        ("CheckEdit", typeof(CheckEdit), typeof(Repository.RepositoryItemCheckEdit)),
+        ("ProgressBarControl", typeof(ProgressBarControl), typeof(Repository.RepositoryItemProgressBar)),
+      };
+      foreach (var (name, editor, item) in standard) Editors.Add(new EditorClassInfo(name, editor, item, null, null, true, null));
+    }
+
+    public EditorClassInfoCollection Editors { get; } = new EditorClassInfoCollection();
+
+    internal Repository.RepositoryItem CreateRepositoryItem(string editorName)
+    {
+      var info = Editors[editorName];
+      return info != null ? (Repository.RepositoryItem)Activator.CreateInstance(info.PropertiesType) : new Repository.RepositoryItemTextEdit();
+    }
+  }
+}
+
+namespace DevExpress.XtraEditors.ViewInfo
+{
+  public class BaseEditViewInfo
+  {
+    public BaseEditViewInfo(Repository.RepositoryItem item) { Item = item; }
+    public Repository.RepositoryItem Item { get; }
+    public string DisplayText { get; set; } = "";
+    public AppearanceObject Appearance => Item.Appearance;
+    protected virtual void CalcContentRect(Rectangle bounds) { }
+  }
+
+  public class TextEditViewInfo : BaseEditViewInfo { public TextEditViewInfo(Repository.RepositoryItem item) : base(item) { } }
+  public class ButtonEditViewInfo : TextEditViewInfo { public ButtonEditViewInfo(Repository.RepositoryItem item) : base(item) { } }
+  public class BaseSpinEditViewInfo : ButtonEditViewInfo { public BaseSpinEditViewInfo(Repository.RepositoryItem item) : base(item) { } }
+  public class LookUpEditViewInfo : ButtonEditViewInfo { public LookUpEditViewInfo(Repository.RepositoryItem item) : base(item) { } }
+  public class HyperLinkEditViewInfo : ButtonEditViewInfo { public HyperLinkEditViewInfo(Repository.RepositoryItem item) : base(item) { } }
+
+  public class CheckEditViewInfo : BaseEditViewInfo
+  {
+    public CheckEditViewInfo(Repository.RepositoryItem item) : base(item) { }
+    public HorzAlignment GlyphAlignment => (Item as Repository.RepositoryItemCheckEdit)?.GlyphAlignment ?? HorzAlignment.Near;
+  }
+}
+
+namespace DevExpress.XtraEditors.Drawing
+{
+  public class ControlGraphicsInfoArgs
+  {
+    public ControlGraphicsInfoArgs(BaseEditViewInfo viewInfo, Graphics graphics, Rectangle bounds) { ViewInfo = viewInfo; Graphics = graphics; Bounds = bounds; }
+    public BaseEditViewInfo ViewInfo { get; }
+    public Graphics Graphics { get; }
+    public Rectangle Bounds { get; }
+  }
+
+  public class BaseControlPainter { }
+  public class BaseEditPainter : BaseControlPainter { }
+
+  public class TextEditPainter : BaseEditPainter
+  {
+    protected virtual void DrawContent(ControlGraphicsInfoArgs info) { }
+  }
+
+  public class ButtonEditPainter : TextEditPainter
+  {
+    protected virtual void DrawString(ControlGraphicsInfoArgs info, Rectangle bounds, string text, AppearanceObject appearance) { }
+  }
+
+  public class CheckEditPainter : BaseEditPainter { }
+  public class HyperLinkEditPainter : ButtonEditPainter { }
+}

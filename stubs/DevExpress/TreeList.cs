@@ -1,0 +1,381 @@
+// Stand-in for DevExpress XtraTreeList: a TreeView whose nodes carry one value per column, drawn side by side
+// (the first column after the tree indent); a click on an editable cell opens the repository item's editor over it.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.LookAndFeel;
+using DevExpress.Utils;
+using DevExpress.XtraEditors;
+using DevExpress.XtraEditors.Repository;
+using DevExpress.XtraTreeList.Columns;
+using DevExpress.XtraTreeList.Nodes;
+
+namespace DevExpress.XtraTreeList
+{
+  public class TreeListAppearanceCollection
+  {
+    public AppearanceObject FocusedRow { get; } = new AppearanceObject();
+    public AppearanceObject SelectedRow { get; } = new AppearanceObject();
+    public AppearanceObject HideSelectionRow { get; } = new AppearanceObject();
+    public AppearanceObject FocusedCell { get; } = new AppearanceObject();
+  }
+
+  public class TreeListOptionsView
+  {
+    readonly TreeList tree;
+    internal TreeListOptionsView(TreeList tree) { this.tree = tree; }
+    public bool ShowIndicator { get; set; } = true;
+    public bool ShowRoot { get => tree.ShowRootLines; set => tree.ShowRootLines = value; }
+    public bool ShowColumns { get; set; } = true;
+    public bool ShowHorzLines { get; set; } = true;
+    public bool ShowVertLines { get; set; } = true;
+  }
+
+  public class TreeListOptionsSelection { public bool MultiSelect { get; set; } }
+
+  public delegate void GetCustomNodeCellEditEventHandler(object sender, GetCustomNodeCellEditEventArgs e);
+  public class GetCustomNodeCellEditEventArgs : EventArgs
+  {
+    public GetCustomNodeCellEditEventArgs(TreeListNode node, TreeListColumn column, RepositoryItem item) { Node = node; Column = column; RepositoryItem = item; }
+    public TreeListNode Node { get; }
+    public TreeListColumn Column { get; }
+    public RepositoryItem RepositoryItem { get; set; }
+  }
+
+  public class DropInfo { public bool Valid { get; set; } = true; }
+
+  public delegate void DragObjectOverEventHandler(object sender, DragObjectOverEventArgs e);
+  public class DragObjectOverEventArgs : EventArgs
+  {
+    public object DragObject { get; set; }
+    public DropInfo DropInfo { get; } = new DropInfo();
+  }
+
+  public class TreeListHitInfo
+  {
+    public TreeListNode Node { get; internal set; }
+    public TreeListColumn Column { get; internal set; }
+  }
+
+  public class TreeList : TreeView, ISupportInitialize
+  {
+    readonly HashSet<TreeListNode> selection = new HashSet<TreeListNode>();
+    TreeListNode editNode;
+    TreeListColumn editColumn;
+    bool posting;
+
+    public TreeList()
+    {
+      DrawMode = TreeViewDrawMode.OwnerDrawText;
+      HideSelection = false;
+      FullRowSelect = true;
+      ItemHeight = 22;
+      Columns = new TreeListColumnCollection(this);
+      Nodes = new TreeListNodes(this, null);
+      OptionsView = new TreeListOptionsView(this);
+    }
+
+    public new TreeListNodes Nodes { get; }
+    internal TreeNodeCollection BaseNodes => base.Nodes;
+    public TreeListColumnCollection Columns { get; }
+    public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
+    public TreeListAppearanceCollection Appearance { get; } = new TreeListAppearanceCollection();
+    public TreeListOptionsView OptionsView { get; }
+    public TreeListOptionsSelection OptionsSelection { get; } = new TreeListOptionsSelection();
+    public int FixedLineWidth { get; set; }
+    public int MinWidth { get; set; }
+    public int TreeLevelWidth { get => Indent; set => Indent = value; }
+    public TreeListNode FocusedNode { get => SelectedNode as TreeListNode; set => SelectedNode = value; }
+    public TreeListColumn FocusedColumn { get; set; }
+    public BaseEdit ActiveEditor { get; private set; }
+
+    public event EventHandler ShownEditor;
+    public event GetCustomNodeCellEditEventHandler CustomNodeCellEdit;
+    public event GetCustomNodeCellEditEventHandler CustomNodeCellEditForEditing;
+    public event DragObjectOverEventHandler DragObjectOver;
+
+    public void BeginInit() { }
+    public void EndInit() { }
+
+    /// <summary>Adds a node; nodeData is an array with one value per column (by column index).</summary>
+    public TreeListNode AppendNode(object nodeData, TreeListNode parentNode)
+    {
+      var node = new TreeListNode(nodeData as object[] ?? new[] { nodeData });
+      (parentNode == null ? BaseNodes : parentNode.BaseNodes).Add(node);
+      node.RefreshText();
+      return node;
+    }
+
+    public TreeListNode AppendNode(object nodeData, int parentNodeId) => AppendNode(nodeData, (TreeListNode)null);
+
+    internal IEnumerable<TreeListColumn> VisibleColumns => Columns.Where(c => c.VisibleIndex >= 0).OrderBy(c => c.VisibleIndex);
+
+    internal bool IsSelected(TreeListNode node) => selection.Contains(node) || SelectedNode == node;
+
+    internal void Select(TreeListNode node, bool selected)
+    {
+      if (selected) selection.Add(node); else selection.Remove(node);
+      Invalidate();
+    }
+
+    /// <summary>The text shown for a cell: CustomNodeCellEdit may name the repository item that formats it.</summary>
+    internal string CellText(TreeListNode node, TreeListColumn column)
+    {
+      var value = node.GetValue(column);
+      var e = new GetCustomNodeCellEditEventArgs(node, column, null);
+      CustomNodeCellEdit?.Invoke(this, e);
+      return e.RepositoryItem != null ? e.RepositoryItem.GetDisplayText(null, value) : Convert.ToString(value);
+    }
+
+    /// <summary>Left edges of the visible columns; the first starts where the node's text starts.</summary>
+    IEnumerable<(TreeListColumn column, Rectangle bounds)> Cells(TreeListNode node)
+    {
+      int x = 0;
+      foreach (var c in VisibleColumns)
+      {
+        int left = x == 0 ? node.Bounds.X : x;
+        x += c.Width;
+        yield return (c, new Rectangle(left, node.Bounds.Y, Math.Max(x - left, 0), node.Bounds.Height));
+      }
+    }
+
+    protected override void OnDrawNode(DrawTreeNodeEventArgs e)
+    {
+      var node = e.Node as TreeListNode;
+      if (node == null || Columns.Count == 0 || e.Bounds.IsEmpty) { e.DrawDefault = true; base.OnDrawNode(e); return; }
+      bool selected = IsSelected(node);
+      var row = Appearance.FocusedRow;
+      var back = selected ? (row.Options.UseBackColor ? row.BackColor : SystemColors.Highlight) : BackColor;
+      var fore = selected ? (row.Options.UseForeColor ? row.ForeColor : SystemColors.HighlightText) : ForeColor;
+      using (var brush = new SolidBrush(back))
+        e.Graphics.FillRectangle(brush, new Rectangle(e.Bounds.X, e.Bounds.Y, ClientSize.Width - e.Bounds.X, e.Bounds.Height));
+      foreach (var (column, bounds) in Cells(node))
+        TextRenderer.DrawText(e.Graphics, CellText(node, column), Font, bounds, fore,
+          TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis | TextFormatFlags.NoPrefix);
+      base.OnDrawNode(e);
+    }
+
+    TreeListNode NodeAtY(int y)
+    {
+      for (var n = TopNode; n != null; n = n.NextVisibleNode)
+        if (n.Bounds.Top <= y && y < n.Bounds.Bottom) return n as TreeListNode;
+      return null;
+    }
+
+    public TreeListHitInfo CalcHitInfo(Point pt)
+    {
+      var node = NodeAtY(pt.Y);
+      return new TreeListHitInfo { Node = node, Column = node == null ? null : Cells(node).FirstOrDefault(c => c.bounds.Left <= pt.X && pt.X < c.bounds.Right).column };
+    }
+
+    protected override void OnAfterSelect(TreeViewEventArgs e)
+    {
+      if (!OptionsSelection.MultiSelect || (ModifierKeys & Keys.Control) == 0) selection.Clear();
+      if (e.Node is TreeListNode node) selection.Add(node);
+      Invalidate();
+      base.OnAfterSelect(e);
+    }
+
+    protected override void OnMouseDown(MouseEventArgs e)
+    {
+      base.OnMouseDown(e);
+      var hit = CalcHitInfo(e.Location);
+      if (hit.Node == null || e.Button != MouseButtons.Left) return;
+      if (OptionsSelection.MultiSelect && (ModifierKeys & Keys.Control) != 0 && hit.Node == SelectedNode)
+        Select(hit.Node, !selection.Contains(hit.Node));
+      SelectedNode = hit.Node;
+      if (hit.Column != null) FocusedColumn = hit.Column;
+      // after the TreeView has taken the focus for this click
+      if (hit.Column != null && e.X >= hit.Node.Bounds.X) BeginInvoke((Action)(() => ShowEditor(hit.Node, hit.Column)));
+    }
+
+    /// <summary>Opens the editor of the cell (CustomNodeCellEditForEditing picks it) over the cell.</summary>
+    void ShowEditor(TreeListNode node, TreeListColumn column)
+    {
+      EndEdit(ActiveEditor, true);
+      if (!column.OptionsColumn.AllowEdit || column.OptionsColumn.ReadOnly) return;
+      var e = new GetCustomNodeCellEditEventArgs(node, column, new RepositoryItemTextEdit());
+      CustomNodeCellEditForEditing?.Invoke(this, e);
+      if (e.RepositoryItem == null || e.RepositoryItem.ReadOnly) return;
+      var editor = e.RepositoryItem.CreateEditor();
+      editor.Bind(e.RepositoryItem);
+      editNode = node;
+      editColumn = column;
+      editor.Bounds = Cells(node).First(c => c.column == column).bounds;
+      Controls.Add(editor);
+      editor.LoadValue(node.GetValue(column));
+      ActiveEditor = editor;
+      editor.Focus();
+      editor.Leave += (s, a) => EndEdit(editor, true);
+      editor.KeyDown += (s, a) =>
+      {
+        if (a.KeyCode != Keys.Enter && a.KeyCode != Keys.Escape) return;
+        EndEdit(editor, a.KeyCode == Keys.Enter);
+        Focus();
+      };
+      ShownEditor?.Invoke(this, EventArgs.Empty);
+    }
+
+    /// <summary>Writes the open editor's value into its cell.</summary>
+    public void PostEditor()
+    {
+      if (ActiveEditor == null || posting) return;
+      posting = true;
+      try
+      {
+        ActiveEditor.DoValidate();
+        editNode.SetValue(editColumn, ActiveEditor.EditValue);
+      }
+      finally { posting = false; }
+    }
+
+    /// <summary>Closes the editor (posting its value first when post); it is removed once its own events are done.</summary>
+    void EndEdit(BaseEdit editor, bool post)
+    {
+      if (editor == null || ActiveEditor != editor) return;
+      if (post) PostEditor();
+      ActiveEditor = null;
+      BeginInvoke((Action)(() => { Controls.Remove(editor); editor.Dispose(); }));
+    }
+
+    internal void Removed(TreeListNode node)
+    {
+      selection.Remove(node);
+      if (editNode == node) EndEdit(ActiveEditor, false);
+    }
+  }
+}
+
+namespace DevExpress.XtraTreeList.Columns
+{
+  public class TreeListOptionsColumn
+  {
+    public bool AllowEdit { get; set; } = true;
+    public bool ReadOnly { get; set; }
+    public bool FixedWidth { get; set; }
+  }
+
+  public class TreeListColumn
+  {
+    int visibleIndex = -1;
+
+    public TreeList TreeList { get; internal set; }
+    public string Caption { get; set; } = "";
+    public string FieldName { get; set; } = "";
+    public string Name { get; set; } = "";
+    public int MinWidth { get; set; }
+    public int Width { get; set; } = 75;
+    public TreeListOptionsColumn OptionsColumn { get; } = new TreeListOptionsColumn();
+    public int VisibleIndex { get => visibleIndex; set { visibleIndex = value; TreeList?.Invalidate(); } }
+
+    public bool Visible
+    {
+      get => visibleIndex >= 0;
+      set
+      {
+        if (value == Visible) return;
+        VisibleIndex = value ? (TreeList?.Columns.Count(c => c.Visible) ?? 0) : -1;
+      }
+    }
+
+    internal int AbsoluteIndex => TreeList?.Columns.IndexOf(this) ?? -1;
+  }
+
+  public class TreeListColumnCollection : Collection<TreeListColumn>
+  {
+    readonly TreeList tree;
+    internal TreeListColumnCollection(TreeList tree) { this.tree = tree; }
+
+    public TreeListColumn Add() { var column = new TreeListColumn(); Add(column); return column; }
+    public void AddRange(TreeListColumn[] columns) { foreach (var c in columns) Add(c); }
+
+    protected override void InsertItem(int index, TreeListColumn column)
+    {
+      base.InsertItem(index, column);
+      column.TreeList = tree;
+      tree.Invalidate();
+    }
+  }
+}
+
+namespace DevExpress.XtraTreeList.Nodes
+{
+  /// <summary>A node holding one value per column.</summary>
+  public class TreeListNode : TreeNode
+  {
+    object[] values;
+
+    internal TreeListNode(object[] values) { this.values = values; Nodes = new TreeListNodes(null, this); }
+
+    public new TreeListNodes Nodes { get; }
+    internal TreeNodeCollection BaseNodes => base.Nodes;
+    public TreeList TreeList => TreeView as TreeList;
+    public bool Expanded { get => IsExpanded; set { if (value) Expand(); else Collapse(); } }
+    public bool Selected { get => TreeList != null && TreeList.IsSelected(this); set => TreeList?.Select(this, value); }
+
+    int Index(object columnId)
+    {
+      switch (columnId)
+      {
+        case int i: return i;
+        case TreeListColumn c: return c.AbsoluteIndex;
+        case string name: return TreeList?.Columns.ToList().FindIndex(c => c.FieldName == name) ?? -1;
+        default: return -1;
+      }
+    }
+
+    /// <summary>The value of a column given by index, column or field name.</summary>
+    public object GetValue(object columnId)
+    {
+      int i = Index(columnId);
+      return i >= 0 && i < values.Length ? values[i] : null;
+    }
+
+    public void SetValue(object columnId, object value)
+    {
+      int i = Index(columnId);
+      if (i < 0) return;
+      if (i >= values.Length) Array.Resize(ref values, i + 1);
+      values[i] = value;
+      RefreshText();
+      TreeList?.Invalidate();
+    }
+
+    internal void RefreshText()
+    {
+      var tree = TreeList;
+      Text = tree == null || tree.Columns.Count == 0 ? Convert.ToString(GetValue(0))
+        : string.Join("   ", tree.VisibleColumns.Select(c => tree.CellText(this, c)));
+    }
+  }
+
+  public class TreeListNodes : IEnumerable<TreeListNode>
+  {
+    readonly TreeList tree;
+    readonly TreeListNode owner;
+    internal TreeListNodes(TreeList tree, TreeListNode owner) { this.tree = tree; this.owner = owner; }
+
+    TreeNodeCollection Base => owner != null ? owner.BaseNodes : tree.BaseNodes;
+    TreeList Tree => tree ?? owner.TreeList;
+
+    public int Count => Base.Count;
+    public TreeListNode this[int index] => (TreeListNode)Base[index];
+
+    public TreeListNode Add(params object[] nodeData) => Tree.AppendNode(nodeData, owner);
+
+    public void RemoveAt(int index)
+    {
+      var node = this[index];
+      Base.RemoveAt(index);
+      Tree?.Removed(node);
+    }
+
+    public IEnumerator<TreeListNode> GetEnumerator() => Base.Cast<TreeListNode>().ToList().GetEnumerator();
+    IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+  }
+}
