@@ -72,8 +72,8 @@ namespace AisDatabaseCore
 	[Serializable()]
 	public abstract class ais7DbSchemaObject : ais7DbObject
 	{
-		public ais7DbObjectName FullName { get; protected set; }
-		public override string Name { get => FullName != null ? FullName.ToString() : base.Name; protected set { if (FullName == null) FullName = new ais7DbObjectName(value); FullName.SetName(value); } }
+		public aisDbObjectName FullName { get; protected set; }
+		public override string Name { get => FullName != null ? FullName.ToString() : base.Name; protected set { if (FullName == null) FullName = new aisDbObjectName(value); FullName.SetName(value); } }
 		public ais7DbSchemaObject(object owner, string schemeName, string name, string caption) :
 									base(owner, name, caption)
 		{

@@ -1,7 +1,6 @@
 using MimeBex;
 using AisDatabaseCore.dbObjects;
 using AisIssoEnum;
-using IAisConnect;
 
 using AisConfig;
 using AisLog;

@@ -25,7 +25,7 @@ namespace AisDatabaseCore
             while (!aisAppCoordinator.Instance.IsModuleStarted<aisDatabase>(new aisModuleParams(), false))
                 Thread.Sleep(100);
 
-            aisDatabase db = aisAppCoordinator.Instance.GetModule<aisDatabase>(true);
+            aisDatabase db = aisAppCoordinator.Instance.GetModule<aisDatabase>(new aisModuleParams(), true, true);
             while (!db.InitComplete)
                 Thread.Sleep(100);
 

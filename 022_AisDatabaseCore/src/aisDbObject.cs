@@ -3,7 +3,10 @@ using System.Runtime.Serialization;
 
 namespace AisDatabaseCore
 {
+    // список объектов (GetTablesList) передается по WCF: Mono не берет ServiceKnownType операции
     [DataContract]
+    [KnownType(typeof(dbObjects.aisDbTable)), KnownType(typeof(dbObjects.aisDbView)), KnownType(typeof(dbObjects.aisDbFunction)),
+     KnownType(typeof(dbObjects.aisDbColumn)), KnownType(typeof(dbObjects.aisDbVColumn))]
     public class aisDbObject: IaisDbObject
     {
         [DataMember]
@@ -15,7 +18,7 @@ namespace AisDatabaseCore
             get
             {
                 if (aisAppCoordinator.Instance.IsModuleTypeLoaded(typeof(aisDatabase), true))
-                    return aisAppCoordinator.Instance.GetModule<aisDatabase>();
+                    return aisAppCoordinator.Instance.GetModule<aisDatabase>(new aisModuleParams(), false, true);
 
                 return internalDb;
             }

@@ -4,6 +4,7 @@ using System.Linq;
 using AisModuleCore;
 using AisSysUtils;
 using System.Reflection;
+using System.Runtime.Serialization;
 
 namespace AisDatabaseCore
 {
@@ -17,28 +18,32 @@ namespace AisDatabaseCore
         }
     }
 
+    // DataContract: при приеме по WCF объект создается без конструктора (он читает ключ и SID вызывающего)
+    [DataContract]
     public class aisDbSettings
     {
-        [DbID(0)]
+        [DbID(0), DataMember]
         public int SkipTriggers { get; set; } = 0;
 
-        [DbID(10)]
+        [DbID(10), DataMember]
         public string UserID { get; set; } = "";
 
-        [DbID(20)]
+        [DbID(20), DataMember]
         public long KeyID { get; set; } = 0;
 
-        [DbID(21)]
+        [DbID(21), DataMember]
         public int ContractId { get; set; } = 0;
 
-        [DbID(10000)]
+        [DbID(10000), DataMember]
         public bool UseFullDorName { get; set; } = true;
 
-        [DbID(30)]
+        [DbID(30), DataMember]
         public int IssoByMaterial { get; set; } = 0;
 
+        [DataMember]
         public int DatabaseID { get; set; } = aisAppCoordinator.Instance.DatabaseId;
 
+        [DataMember]
         public int ExecuteTimeout { get; set; } = 600;
 
         public aisDbSettings()

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
@@ -11,6 +12,27 @@ namespace AisSysUtils
     /// </summary>
     public static class aisExtensions
     {
+        // Значения в текст SQL и обратно (инвариантная культура)
+        public static string DateTimeToDbString(this DateTime value, bool withMs = false) =>
+          "'" + value.ToString(withMs ? "yyyy-MM-dd HH:mm:ss.fff" : "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+
+        public static string DateToDbString(this DateTime value) => "'" + value.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + "'";
+
+        public static string ToDbString(this double value, string format = null) => value.ToString(format, CultureInfo.InvariantCulture);
+
+        public static string ToStringN(this int value, int digits) => value.ToString("D" + digits, CultureInfo.InvariantCulture);
+
+        public static double ParseDouble(this string value) => double.Parse(value.Trim().Replace(',', '.'), CultureInfo.InvariantCulture);
+
+        /// <summary>
+        /// Градусы в вид DD˚MMʹSS.Sʺ
+        /// </summary>
+        public static string AsGeoString(this double value)
+        {
+          long tenths = (long)Math.Round(Math.Abs(value) * 36000);
+          return string.Format(CultureInfo.InvariantCulture, "{0}{1}˚{2:00}ʹ{3:00.0}ʺ", value < 0 ? "-" : "", tenths / 36000, tenths / 600 % 60, tenths % 600 / 10.0);
+        }
+
         static T attr<T>(PropertyInfo pi) where T : Attribute => (T)Attribute.GetCustomAttribute(pi, typeof(T));
 
         public static string Description(this PropertyInfo pi) => attr<DescriptionAttribute>(pi)?.Description ?? pi.Name;

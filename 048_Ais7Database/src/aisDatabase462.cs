@@ -8,11 +8,9 @@ using AisDatabaseCore;
 using System.Threading;
 using System.Data.Common;
 using MimeBex;
-using AisDatabaseCore.Driver;
 using AisDatabaseCore.Drivers;
 using AisLog;
 using AisModuleCore;
-using AisModuleCore.WorkingModes;
 using AisSysUtils;
 
 namespace Ais7Database

@@ -109,7 +109,7 @@ namespace Ais7Database
         {
             var values = getConfigItems(DatabaseType.Main);
             return ConnectionFromValues(host: values.ContainsKey(dbConfigItem.dbHost) ? values[dbConfigItem.dbHost] : "",
-                                        port: values.ContainsKey(dbConfigItem.dbPort) ? Convert.ToInt32(values[dbConfigItem.dbPort]) : 543,
+                                        port: values.ContainsKey(dbConfigItem.dbPort) ? Convert.ToInt32(values[dbConfigItem.dbPort]) : 5432,
                                         name: string.IsNullOrEmpty(dbName) ? (values.ContainsKey(dbConfigItem.dbName) ? values[dbConfigItem.dbName] : "") : dbName,
                                         user: values.ContainsKey(dbConfigItem.dbUser) ? values[dbConfigItem.dbUser] : "",
                                         pass: values.ContainsKey(dbConfigItem.dbPass) ? values[dbConfigItem.dbPass] : "");

@@ -27,7 +27,12 @@ namespace Ais7PortalIntegration
         /// </summary>
         [Description("Пользователи мобильного приложения АИС ИССО-SX")]
         AisIssoSx = 2,
-        None = 100
+        None = 100,
+        AisUsers = AisIsso,
+        Auth = None,
+        All = None,
+        Portal = None,
+        Job = None
     }
 
     [DataContract]

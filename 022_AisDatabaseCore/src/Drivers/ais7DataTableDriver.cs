@@ -110,7 +110,7 @@ namespace AisDatabaseCore.Drivers
         {
             List<string> selectList = new List<string>();
             List<string> fromList = new List<string>();
-            var db = aisAppCoordinator.Instance.GetModule<aisDatabase>();
+            var db = aisAppCoordinator.Instance.GetModule<aisDatabase>(new aisModuleParams(), false, true);
 
             if (db == null)
                 return GetSql();

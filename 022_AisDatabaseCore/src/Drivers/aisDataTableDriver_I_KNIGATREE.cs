@@ -1,9 +1,3 @@
-using AisModuleCore.aisConfig;
-using IAisModule;
-using IAisModule.Enum;
-using Ais7PortalIntegration.Data;
-using MFO_IAisModule.aisDbDrivers;
-
 namespace AisDatabaseCore.Drivers
 {
     public class aisDataTableDriver_I_KNIGATREE : aisDataTableDriver

@@ -35,7 +35,7 @@ namespace AisDatabaseCore.Drivers
 
             int[] value = new int[ds.Rows.Count];
             for (int i = 0; i < ds.Rows.Count; i++)
-                value[i] = Convert.ToInt32(ds.Rows[i]["n_ps"]);
+                value[i] = System.Convert.ToInt32(ds.Rows[i]["n_ps"]);
             return value;
         }
 

@@ -20,7 +20,7 @@ namespace AisDatabaseCore.Drivers
 
             int[] value = new int[ds.Rows.Count];
             for (int i = 0; i < ds.Rows.Count; i++)
-                value[i] = Convert.ToInt32(ds.Rows[i]["w_proezd"]);
+                value[i] = System.Convert.ToInt32(ds.Rows[i]["w_proezd"]);
             return value;
         }
     }

@@ -18,7 +18,7 @@ namespace AisDatabaseCore.Drivers
 
             var dataObj = db.ExecSQLScalar(sql);
 
-            if (dataObj != DBNull.Value && Convert.ToBoolean(dataObj))
+            if (dataObj != DBNull.Value && System.Convert.ToBoolean(dataObj))
                 return null;
 
             return new int[0];

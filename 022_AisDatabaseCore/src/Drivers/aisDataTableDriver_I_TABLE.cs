@@ -1,5 +1,4 @@
 using AisModuleCore;
-using AisModuleCore.AppSpecific;
 
 namespace AisDatabaseCore.Drivers
 {

@@ -1,6 +1,5 @@
 using AisDatabaseCore.dbObjects;
 using AisModuleCore;
-using AisModuleCore.AppSpecific;
 
 namespace AisDatabaseCore.Drivers
 {

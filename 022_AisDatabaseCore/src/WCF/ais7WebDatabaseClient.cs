@@ -8,7 +8,7 @@ namespace AisDatabaseCore.WCF
     {
         public override aisModuleInitResult Init()
         {
-            if (aisAppCoordinator.Instance.AppType != AppTypes.WCF)
+            if (aisAppCoordinator.Instance.AppType != aisApplicationType.WebPortal)
                 return aisModuleInitResult.InvalidAppType;
             else
                 return aisModuleInitResult.Ok;

@@ -194,7 +194,7 @@ namespace AisDatabaseCore.dbObjects
         /// Драйвер, который содержит текущее поле
         /// </summary>
         public ais7DataColumnDriver ColumnDriver => Owner != null ?
-                        ais7DataColumnDriver.Create((Owner as dbObjects.aisDbObject).Name, this.Name) : null;
+                        ais7DataColumnDriver.Create((Owner as aisDbObject).Name, this.Name) : null;
 
 
         /// <summary>

@@ -1,4 +1,3 @@
-using AisDatabaseCore.Providers;
 using System.Runtime.Serialization;
 using System.Linq;
 using AisSysUtils;
@@ -79,7 +78,7 @@ namespace AisDatabaseCore.dbObjects
             get
             {
                 var myTable = (aisDbTable)Owner;
-                foreach (var col in myTable.Columns)
+                foreach (aisDbColumn col in myTable.Columns)
                     if (col.PrimaryKey && isColumnInKey(col.Name)) return true;
                 return false;
             }

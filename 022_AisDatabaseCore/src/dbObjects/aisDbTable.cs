@@ -2,7 +2,6 @@ using MimeBex;
 using AisSysUtils;
 using AisIssoEnum;
 using AisLog;
-using AisSysClasses;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -108,7 +108,7 @@ namespace AisModuleCore
                     else
                         return OperationContext.Current.ServiceSecurityContext.WindowsIdentity.User.ToString();
                 }
-                catch (NotImplementedException) // Mono: SID нет, идентифицируем по имени пользователя
+                catch (Exception ex) when (ex is NotImplementedException || ex is TargetInvocationException) // Mono: SID нет, идентифицируем по имени пользователя
                 {
                     return WindowsIdentity.GetCurrent().Name;
                 }
@@ -257,7 +257,7 @@ namespace AisModuleCore
 
             lock(ModuleTypes)
             {
-                result = ModuleTypes.Any(item => item == mType || item.GetInterface(mType.ToString()) != null || (withSubclass && item.IsSubclassOf(mType)));
+                result = ModuleTypes.Any(item => item == mType || item.GetInterface(mType.ToString()) != null || ((withSubclass || mType.IsAbstract) && item.IsSubclassOf(mType)));
             }
 
             return result;
