@@ -1,6 +1,9 @@
 using AisConfig;
 using Xunit;
 
+// модули и координатор - общие для процесса: тесты идут по одному
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace AisTests
 {
   public class ConfigTests
