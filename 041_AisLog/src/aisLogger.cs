@@ -68,6 +68,16 @@ namespace AisLog
                 return Path.Combine(directory, defaultFileName);
             }
         }
+        /// <summary>
+        /// Удалить файлы журналов старше заданного числа месяцев
+        /// </summary>
+        public static void ClearLogFiles(int months)
+        {
+            foreach (var file in new DirectoryInfo(getDefDirectory()).GetFiles("*.log"))
+                if (file.LastWriteTime < DateTime.Now.AddMonths(-months))
+                    file.Delete();
+        }
+
         private static string getDefDirectory()
         {
             if (!string.IsNullOrEmpty(defDirectory)) return defDirectory;

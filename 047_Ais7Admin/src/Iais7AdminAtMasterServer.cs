@@ -11,7 +11,16 @@ namespace Ais7Admin
 		// краткий
 		Short,
 		// полный
-		Full
+		Full,
+		shell = Short,
+		full = Full,
+		SERVER = Short
+	}
+
+	// сведения об изменениях версии (мастер-сервер)
+	[System.Runtime.Serialization.DataContract]
+	public class ais7UpdateVersionInfo
+	{
 	}
 
 		[ServiceContract(ProtectionLevel = ProtectionLevel.None)]

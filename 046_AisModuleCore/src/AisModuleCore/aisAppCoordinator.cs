@@ -600,7 +600,7 @@ namespace AisModuleCore
         {
             get
             {
-                var configModule = (aisClientModule)GetModule(aisModuleEnum.Config);
+                var configModule = GetModule(aisModuleEnum.Config);
                 var result = configModule?.GetType().GetMethod("KeyValueString", new Type[] { typeof(string) }).Invoke(configModule, new object[] { "Portal" });
                 return result != null ? result.ToString() : AppType == aisApplicationType.ABDM ? "https://portal.example": "" ;
             }
@@ -611,7 +611,7 @@ namespace AisModuleCore
             get
             {
                 string result = null;
-                var configModule = (aisClientModule)GetModule(aisModuleEnum.Config);
+                var configModule = GetModule(aisModuleEnum.Config);
                 if (configModule!=null && configModule.GetType().GetMethod("KeyValueString", new Type[] { typeof(string) }) != null)
                     result = (string)configModule.GetType().GetMethod("KeyValueString", new Type[] { typeof(string) }).Invoke(configModule, new object[] { "SupportAddress" });
                 return result ?? PortalAddress;

@@ -26,10 +26,10 @@ namespace IAis7Connect
       {
         host = new ServiceHost(typeof(TSvc), new Uri(string.Format("http://localhost:{0}/", port)));
         var debug = host.Description.Behaviors.Find<ServiceDebugBehavior>();
-        if (debug != null)
-          debug.IncludeExceptionDetailInFaults = true;
-        else
-          host.Description.Behaviors.Add(new ServiceDebugBehavior { IncludeExceptionDetailInFaults = true });
+        if (debug == null)
+          host.Description.Behaviors.Add(debug = new ServiceDebugBehavior());
+        debug.IncludeExceptionDetailInFaults = true;
+        debug.HttpHelpPageEnabled = false; // страница справки заняла бы корень общего порта
         host.AddServiceEndpoint(typeof(TContract), binding, typeof(TContract).ToString());
         if (withMetadata)
         {

@@ -6,7 +6,18 @@ using AisLog;
 using IAis7Connect;
 
 namespace Ais7Admin.ClientModules
-{	
+{
+	/// <summary>
+	/// Контракт канала команд клиента (net.pipe://localhost/ABDMpipe)
+	/// </summary>
+	[ServiceContract]
+	public interface IaisCommandExecutor
+	{
+		[OperationContract]
+		void Execute(string command);
+	}
+
+
 	public class ais7ClientCommandExecutor : aisClientModule
 	{
 		Dictionary<string, Action<string>> commands = new Dictionary<string, Action<string>>();

@@ -27,6 +27,7 @@ namespace Ais7Admin.ServerModules
 		{
 			[Description("Блокирование механизма автоматического обновления")]
 			ServerUpdateLock,
+			UpdateProcessLocked = ServerUpdateLock,
 		}
 
 		private Dictionary<ServerParamItem, Object> sParams = new Dictionary<ServerParamItem, object>();

@@ -89,9 +89,9 @@ namespace Ais7Admin.ServerModules
 
 			sw.WriteLine("Информационные таблицы");
 			// информационные таблицы
-			var tbl = db.GetTablesList(aisDbObjectType.ReferenceInformation); tbl.Sort(new iTbalesComparer());
+			var tbl = db.GetTablesList(aisDbObjectType.InformationTable); tbl.Sort(new iTbalesComparer());
 			var items = db
-				.GetTablesList(aisDbObjectType.ReferenceInformation)
+				.GetTablesList(aisDbObjectType.InformationTable)
 				.Where(i => !exceptNames.Contains(i.Name))
 				.OrderBy(i => (i as aisDbTable).C_gr_constr);
 			foreach (aisDbTable item in items)

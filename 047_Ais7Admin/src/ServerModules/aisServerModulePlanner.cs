@@ -213,7 +213,7 @@ namespace Ais7Admin.ServerModules
 
 			lock (planners)
 			{
-				planner = planners.FirstOrDefault(i => i.PlannerCaption.Equals(name, StringComparison.InvariantCultureIgnoreCase));
+				planner = planners.FirstOrDefault(i => i.PlannerName.Equals(name, StringComparison.InvariantCultureIgnoreCase));
 			}
 
 			if (planner != null)
