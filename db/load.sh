@@ -10,8 +10,8 @@ pg_ctlcluster 15 main status >/dev/null 2>&1 || pg_ctlcluster 15 main start
 runuser -u postgres -- psql -q -v ON_ERROR_STOP=1 -d postgres <<SQL
 SET client_min_messages = warning;
 DROP DATABASE IF EXISTS $DB_NAME WITH (FORCE);
-DROP ROLE IF EXISTS $DB_USER;
-CREATE ROLE $DB_USER LOGIN PASSWORD '$DB_PASS';
+SELECT 'CREATE ROLE $DB_USER LOGIN' WHERE NOT EXISTS (SELECT FROM pg_roles WHERE rolname = '$DB_USER') \\gexec
+ALTER ROLE $DB_USER PASSWORD '$DB_PASS';
 CREATE DATABASE $DB_NAME OWNER $DB_USER ENCODING 'UTF8' TEMPLATE template0;
 SQL
 
