@@ -44,6 +44,21 @@ namespace Ais7ImportExportCore
         }
     }
 
+    public class OperationResultWarning : OperationResultBase
+    {
+        public OperationResultWarning(string message)
+        {
+            Message = message;
+        }
+
+        public override int StateImage { get { return 1; } }
+
+        public override string ToString()
+        {
+            return "Внимание! " + this.Message;
+        }
+    }
+
     public class OperationResultError : OperationResultBase
     {
         public override int StateImage { get { return 2; } }

@@ -1,6 +1,7 @@
 using AisDatabaseCore;
 using AisLog;
 using AisModuleCore;
+using dbObjects = AisDatabaseCore.dbObjects;
 
 namespace Ais7ImportExportCore
 {

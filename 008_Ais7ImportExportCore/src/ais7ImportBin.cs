@@ -336,7 +336,7 @@ namespace Ais7ImportExportCore
 
             foreach (DataRow sourceRow in (filter == null) ? sourceTable.Select() : sourceTable.Select(filter))
             {
-                string existKeyPredicate = TableInfo.GetKeysSQL(sourceRow, aisDbValueString.OracleQuery);
+                string existKeyPredicate = TableInfo.GetKeysSQL(sourceRow, aisDbValueString.ProgramFilter);
                 DataRow destRow = destTable.Select(existKeyPredicate).FirstOrDefault();
                 if (destRow == null)
                 {
@@ -384,10 +384,10 @@ namespace Ais7ImportExportCore
             while (i < destTable.Rows.Count)
             {
                 DataRow destRow = destTable.Rows[i];
-                string existKeyPredicate = TableInfo.GetKeysSQL(destRow, removal.ToArray(), aisDbValueString.OracleQuery);
+                string existKeyPredicate = TableInfo.GetKeysSQL(destRow, removal.ToArray(), aisDbValueString.ProgramFilter);
                 if (sourceTable.Select(existKeyPredicate).Length == 0)
                 {
-                    dbObject.ExecSQL(String.Format("delete from {0} where {1}", TableInfo.Name, TableInfo.GetKeysSQL(destRow, aisDbValueString.OracleNoReplace)));
+                    dbObject.ExecSQL(String.Format("delete from {0} where {1}", TableInfo.Name, TableInfo.GetKeysSQL(destRow, aisDbValueString.SQLquery)));
                     destTable.Rows.Remove(destRow);
                 }
                 else

@@ -10,7 +10,6 @@ using AisDatabaseCore.Drivers;
 using AisDatabaseCore.dbObjects;
 using AisModuleCore;
 using Ais7Sequrity;
-using Ais7Utils.Module;
 
 namespace Ais7ImportExportCore
 {
@@ -184,7 +183,7 @@ namespace Ais7ImportExportCore
                     aisDbTable dbTable = (aisDbTable)iSequrity.DbTableInfo(importClass);
 
 
-                    if (dbTable != null && dbTable.TableType == aisDbObjectType.Table)
+                    if (dbTable != null && dbTable.TableType == aisDbObjectType.InformationTable)
                     {
                         dbTable.InitChildren();
 
@@ -200,7 +199,7 @@ namespace Ais7ImportExportCore
             }
             else
             {
-                foreach (aisDbObject dbTable in iDatabase.GetTablesList(aisDbObjectType.All))
+                foreach (aisDbObject dbTable in iDatabase.GetTablesList(aisDbObjectType.None))
                 {
                     if (dbTable is aisDbView)
                         continue;

@@ -1,8 +1,8 @@
 using LannoVan;
 using LannoVan.ServerModule;
-using PridalinConfig;
-using PridalinModuleCore;
-using IPridalin7Connect;
+using AisConfig;
+using AisModuleCore;
+using IAis7Connect;
 using System;
 using System.ServiceModel.Channels;
 
@@ -17,25 +17,25 @@ namespace PriraLio
             return null;
         }
 
-        public pridalinStartOrder StartOrder()
+        public aisStartOrder StartOrder()
         {
-            return pridalinStartOrder.AfterBaseServers;
+            return aisStartOrder.AfterBaseServers;
         }
 
-        public pridalinModuleInitResult Init()
+        public aisModuleInitResult Init()
         {
-            return pridalinModuleInitResult.ok;
+            return aisModuleInitResult.ok;
         }
 
-        public void UpdateParams(pridalinModuleParams mParams)
+        public void UpdateParams(aisModuleParams mParams)
         {
         }
 
-        public bool Start(pridalinModuleParams mParams)
+        public bool Start(aisModuleParams mParams)
         {
-            int port = Convert.ToInt32(pridalinConfig.keyValue("port"));
-            host = new pridalinServiceHosting<pridalin7SenseLockServerModule, Iais7SenseLock>(false);
-            return host.StartService(port, (Binding)pridalinBinding.GetBinding(true));
+            int port = Convert.ToInt32(aisConfig.keyValue("port"));
+            host = new aisServiceHosting<pridalin7SenseLockServerModule, Iais7SenseLock>(false);
+            return host.StartService(port, (Binding)aisBinding.GetBinding(true));
         }
 
         public void Terminate()
@@ -46,7 +46,7 @@ namespace PriraLio
             }
         }
 
-        public bool Equals(pridalinModuleParams mParams)
+        public bool Equals(aisModuleParams mParams)
         {
             return true;
         }
@@ -66,18 +66,18 @@ namespace PriraLio
 
         public double[] PassConditionOperation1(double p1, double[][] p2)
         {
-            pridalin7SenseLockPassCondition atzp = new pridalin7SenseLockPassCondition();
+            ais7SenseLockPassCondition atzp = new ais7SenseLockPassCondition();
             return atzp.Calculate(p1, p2);
         }
 
         public int GetOrgByKeyID(long keyID)
         {
-            pridalin7SenseLockGetKeyOrg atzo = new pridalin7SenseLockGetKeyOrg();
+            ais7SenseLockGetKeyOrg atzo = new ais7SenseLockGetKeyOrg();
             return atzo.GetKeyOrgEx(keyID);
         }
 
         #endregion
 
-        private pridalinServiceHosting<pridalin7SenseLockServerModule, Iais7SenseLock> host = null;
+        private aisServiceHosting<pridalin7SenseLockServerModule, Iais7SenseLock> host = null;
     }
 }

@@ -178,9 +178,9 @@ namespace Ais7UserConfig
                 // a value in cell 1, and each value is written back under its `Param`.
                 foreach (DevExpress.XtraTreeList.Nodes.TreeListNode rootNode in this.treeListSettings.Nodes)
 				{
-					foreach (DevExpress.XtraTreeList.Nodes.TreeListNode node in rootNode.Nodes)
+					foreach (DevExpress.XtraTreeList.Nodes.TreeListNode paramNode in rootNode.Nodes)
 					{
-						settings[(ais7UserSettings.Param)node.GetValue(2)] = node.GetValue(1);
+						settings[(ais7UserSettings.Param)paramNode.GetValue(2)] = paramNode.GetValue(1);
 					}
 				}
 				settings.Save();
@@ -233,7 +233,7 @@ namespace Ais7UserConfig
 			Dictionary<string, DevExpress.XtraTreeList.Nodes.TreeListNode> roots = new Dictionary<string, DevExpress.XtraTreeList.Nodes.TreeListNode>();
 			foreach (ais7UserSettings.Param enm in settings.GetByAttribute<EditableParameterAttribute>())
 			{
-				EditableParameterAttribute attr = enm.GetEnumAttibute<EditableParameterAttribute>();
+				EditableParameterAttribute attr = aisEnum.GetEnumAttibute<EditableParameterAttribute>(enm);
 
 				// проверяем, показывать ли параметр
 				if (!attr.CanShow())

@@ -1,7 +1,7 @@
 using System;
 using AisModuleCore;
 using System.ServiceModel;
-using LannoVan.ais7SenseLockFem;
+using static LannoVan.ais7SenseLockFem;
 using LannoVan.ServerModule;
 
 namespace AisClientModules

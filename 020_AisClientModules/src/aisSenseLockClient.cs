@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using LannoVan.ais7SenseLockFem;
+using static LannoVan.ais7SenseLockFem;
 using LannoVan.ServerModule;
 
 namespace AisClientModules

@@ -158,6 +158,16 @@ namespace AisDatabaseCore
         db_json,
         db_interval,
         db_timestamp_with_time_zone,
-        db_ARRAY
+        db_ARRAY,
+        Short = db_smallint,
+        Int = db_integer,
+        Float = db_decimal,
+        Currency = db_numeric,
+        Double = db_double_precision,
+        DateTime = db_timestamp_without_time_zone,
+        Date = db_date,
+        VarChar = db_character_varying,
+        Bool = db_boolean,
+        BLOB = db_bytea
     };
 }

@@ -237,7 +237,7 @@ namespace AisDatabaseCore
         /// <param name="value">Значение для преобразования</param>
         /// <param name="vlString">Указывает, каким образом следует оформить возвращаемое значение: SQLQuery(для выполнения SQL-запросов) или ProgramFilter(для использования в программе)</param>
         /// <returns></returns>
-        public static string ValueToSQLString(aisDbDataType valueType, object value, aisDbValueString vlString)
+        public static string ValueToSQLString(aisDbDataType valueType, object value, aisDbValueString vlString = aisDbValueString.SQLquery)
         {
             if ((value == null || value == DBNull.Value) && vlString == aisDbValueString.SQLquery)
                 return "null";

@@ -1,3 +1,5 @@
+using AisSysUtils;
+
 namespace AisIssoCore
 {
     public enum aisIssoColors

@@ -79,7 +79,7 @@ namespace AisModuleCoreUI
             using (progressPanel)
             {
 
-            IaisModule module = base.GetModule<T>(mParams, noActive, withSubclass);
+            IaisModule module = (IaisModule)base.GetModule<T>(mParams, noActive, withSubclass);
 
             if (!noActive && module is aisClientInterfaceModule)
                 (module as aisClientInterfaceModule).Activate();

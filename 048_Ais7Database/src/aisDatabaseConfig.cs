@@ -61,7 +61,8 @@ namespace Ais7Database
             AisIsso,
             [Description("notes")]
             [DatabaseName("Заметки Иссо")]
-            Notes
+            Notes,
+            Server
         };
 
         //Здесь хранятся считанные значения

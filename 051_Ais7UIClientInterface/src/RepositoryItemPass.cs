@@ -7,7 +7,6 @@ using DevExpress.XtraEditors.Repository;
 using System.Windows.Forms;
 using System.Drawing;
 using DevExpress.Utils;
-using DevExpress.Utils.Drawing;
 using System.Reflection;
 
 namespace Ais7UI.ClientInterface

@@ -9,7 +9,6 @@ using DevExpress.XtraEditors.Repository;
 using System.Windows.Forms;
 using System.Drawing;
 using DevExpress.Utils;
-using DevExpress.Utils.Drawing;
 using System.Reflection;
 using DevExpress.XtraEditors.Controls;
 using Ais7PortalIntegration;

@@ -164,8 +164,8 @@ namespace Ais7UI.ClientInterface
             view.Appearance.VertLine.BackColor = Color.DarkGray;
             view.Appearance.VertLine.Options.UseBackColor = true;
 
-            var sets = aisAppUI.Instance.GetModule<Ais7UserConfig.ais7UserSettingsModule>();
-            if (sets?.Settings.FilterType == Ais7UserConfig.ais7UserSettings.ColumnFilterType.Excel)
+            var sets = aisUICoordinator.Instance.GetModule<Ais7UserConfig.ais7UserSettingsModule>();
+            if (sets?.Settings.FilterType == Ais7UserConfig.ais7UserSettings.ColumnFilterType.Checkboxes)
             {
                 foreach (GridColumn c in view.Columns)
                     c.OptionsFilter.FilterPopupMode = FilterPopupMode.CheckedList;

@@ -23,7 +23,6 @@ using DevExpress.XtraEditors.ViewInfo;
 using DevExpress.XtraSpellChecker;
 using DevExpress.XtraSpellChecker.Forms;
 using DevExpress.XtraSpellChecker.Native;
-using DevExpress.XtraSpellChecker.Rules;
 using DevExpress.XtraSpellChecker.Strategies;
 using System.Xml.Linq;
 using System.Xml;

@@ -81,7 +81,7 @@ namespace Ais7Sequrity
 
             var proxy = AisModuleCore.aisAppCoordinator.Instance.GetModule<IaisSequrity>();
 
-            var tbls = AisModuleCore.aisAppCoordinator.Instance.GetModule<aisDatabase>().GetTablesList(aisDbObjectType.Table);
+            var tbls = AisModuleCore.aisAppCoordinator.Instance.GetModule<aisDatabase>().GetTablesList(aisDbObjectType.InformationTable);
             foreach (aisDbObject obj in tbls)
             {
                 if (obj is aisDbTable && (obj as aisDbTable).C_gr_constr == cGrConstr)

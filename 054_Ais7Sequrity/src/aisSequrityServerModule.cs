@@ -28,11 +28,15 @@ namespace Ais7Sequrity
         public ais7UserRoleList CheckUser(WindowsIdentity userIdentity, int dbSet, out ais7SecurityItems itemsToCheck)
         {
             itemsToCheck = new ais7SecurityItems();
-            itemsToCheck.AddUser(userIdentity.Name, userIdentity.User);
+            SecurityIdentifier userSid = null;
+            IdentityReferenceCollection groups = new IdentityReferenceCollection();
+            try { userSid = userIdentity.User; groups = userIdentity.Groups; }
+            catch (NotImplementedException) { } // Mono: SID и групп Windows нет, пользователь определяется по имени
+            itemsToCheck.AddUser(userIdentity.Name, userSid);
 
-            aisAppCoordinator.Instance.GetModule<aisDatabase>().ClearUserCache(userIdentity.User.ToString());
+            aisAppCoordinator.Instance.GetModule<aisDatabase>().ClearUserCache(userSid?.ToString() ?? userIdentity.Name);
 
-            foreach (IdentityReference aux in userIdentity.Groups)
+            foreach (IdentityReference aux in groups)
             {
                 try
                 {
@@ -59,7 +63,7 @@ namespace Ais7Sequrity
 
             var db = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
 
-            foreach (var i in itemsToCheck)
+            foreach (var i in itemsToCheck.Where(i => i.ItemSID != null))
             {
                 String sql = "select c_item from sys_item where lower(guid) = '" + i.ItemSID.ToString().ToLower() + "'";
                 DataTable dt = db.ExecSQLReader(sql);
@@ -290,10 +294,20 @@ namespace Ais7Sequrity
                 return aisAccess.ExportAccess;
 
             var user = aisAppCoordinator.Instance.GetModule<ais7ConnectedUsersData>().GetUserInfo(aisAppCoordinator.Instance.UserSid, aisAppCoordinator.Instance.UserIpAddress);
-            WindowsPrincipal principal = new WindowsPrincipal(ServiceSecurityContext.Current.WindowsIdentity);
+            WindowsPrincipal principal = new WindowsPrincipal(callerIdentity);
 
             aisAccess acc = GetModuleAcces(moduleName, user.roleList, principal.IsInRole(WindowsBuiltInRole.Administrator));
             return acc;
+        }
+
+        // Mono: без защиты транспорта контекста безопасности вызова нет - пользователь процесса сервера
+        private static WindowsIdentity callerIdentity
+        {
+            get
+            {
+                try { return ServiceSecurityContext.Current?.WindowsIdentity ?? WindowsIdentity.GetCurrent(); }
+                catch (NullReferenceException) { return WindowsIdentity.GetCurrent(); }
+            }
         }
 
         public void AddRule(IssoAccessRule rule)
@@ -312,7 +326,7 @@ namespace Ais7Sequrity
 
         public Tuple<aisAccess, String> GetIssoAccess(int cIsso, accessParams exData)
         {
-            var userName = ServiceSecurityContext.Current?.WindowsIdentity.User.ToString();
+            var userName = aisAppCoordinator.Instance.UserSid;
 
             if (exData == null) exData = new accessParams() { userName = userName };
             else exData.userName = userName;
@@ -324,7 +338,7 @@ namespace Ais7Sequrity
             aisAccess acc = (accessRules.Count == 0) ? aisAccess.ExportAccess : accessRules.Min(i => i.Item1);
             if (acc == aisAccess.ExportAccess) return new Tuple<aisAccess, String>(acc, joinReasons(accessRules, acc));
 
-            List<Tuple<aisAccess, String>> denyRules = rules.Where(r => r.RType == IssoAccessRule.RuleType.Deny).ToList().ConvertAll(r => r.Match(cIsso, exData));
+            List<Tuple<aisAccess, String>> denyRules = rules.Where(r => r.RType == IssoAccessRule.RuleType.Deny).ToList().ConvertAll(r => r.Match(cIsso, exData)).FindAll(i => i != null);
             if (denyRules.Count > 0)
             {
                 var denyAcc = (aisAccess)Math.Min((int)acc, (int)denyRules.Min(i => i.Item1));
@@ -337,7 +351,7 @@ namespace Ais7Sequrity
 
         public bool LockIssoGroup(int cIsso, string group, bool state)
         {
-            var userName = ServiceSecurityContext.Current?.WindowsIdentity.User.ToString();
+            var userName = aisAppCoordinator.Instance.UserSid;
             var ipAdress = aisAppCoordinator.Instance.UserIpAddress;
 
             var lockRule = rules.OfType<issoAccessLockGroup>().FirstOrDefault();
@@ -345,6 +359,20 @@ namespace Ais7Sequrity
             if (state) return lockRule.addLock(cIsso, group, userName, ipAdress);
             else return lockRule.removeLock(cIsso, group, userName, ipAdress);
         }
+
+        public void LockIssoHRestore(int[] issoList)
+        {
+            lock (rulesLock) hRestoreList = hRestoreList.Union(issoList).ToArray();
+            AddRule(new issoAccessHistoryRestore(hRestoreList));
+        }
+
+        public void UnLockIssoHRestore(int[] issoList)
+        {
+            lock (rulesLock) hRestoreList = hRestoreList.Except(issoList).ToArray();
+            AddRule(new issoAccessHistoryRestore(hRestoreList));
+        }
+
+        private static int[] hRestoreList = new int[0];
 
         internal static List<IssoAccessRule> rules = new List<IssoAccessRule>();
         internal static Object rulesLock = new Object();

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using AisDatabaseCore;
 using AisModuleCore;
-using Ais7Admin.Adm_Controller;
 using System.Data;
 using AisConfig;
 

@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace TallaRel
 {
-    public static class aisMathUtils
+    public static partial class aisMathUtils
     {
         /// <summary>
         /// Момент инерции при кручении прямоугольника a x b

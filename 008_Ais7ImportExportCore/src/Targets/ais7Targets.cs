@@ -159,6 +159,15 @@ namespace Ais7ImportExportCore.Targets
             return true;
         }
 
+        public override bool WriteItemHeader(DataTable table)
+        {
+            writer.WriteStartElement("SourceTable");
+            writer.WriteStartElement("Name");
+            writer.WriteString(table.TableName);
+            writer.WriteEndElement();
+            return true;
+        }
+
         public override int WriteItemData(DataTable table)
         {
 

@@ -5,7 +5,6 @@ using System.Reflection;
 using AisDatabaseCore;
 using AisModuleCore;
 using AisLog;
-using IAis7Remote;
 using AisSysUtils;
 
 namespace Ais7IssoManagement.IssoCheck

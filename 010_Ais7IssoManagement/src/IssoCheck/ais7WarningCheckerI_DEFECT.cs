@@ -8,7 +8,6 @@ namespace Ais7IssoManagement.IssoCheck
     using System.Collections.Generic;
     using System.Data;
     using System.Linq;
-    using AisModuleCore.AccessControl;
     using AisIssoCore.IssoOb;
     using AisIssoEnum;
     using Ais7Sequrity;

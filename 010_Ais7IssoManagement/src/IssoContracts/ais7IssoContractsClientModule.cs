@@ -1,12 +1,10 @@
 using AisConfig;
 using AisIssoEnum;
 using AisModuleCore;
-using AisSystemID;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using IAisConnect;
 using System.ServiceModel;
 
 namespace Ais7IssoManagement.IssoContracts

@@ -20,5 +20,10 @@ namespace Ais7IssoManagement.Requests
         {
             return Post<ais7IssoModifyRequest, WebResponse<int>>("IssoModify", request);
         }
+
+        public WebResponse<int> NewRemontExec(ais7RemontExecRequest request)
+        {
+            return Post<ais7RemontExecRequest, WebResponse<int>>("NewRemontExec", request);
+        }
     }
 }

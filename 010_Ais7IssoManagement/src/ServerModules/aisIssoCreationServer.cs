@@ -14,6 +14,7 @@ using AisLog;
 using System.Threading;
 using AisDatabaseCore;
 using Ais7Database;
+using AisDatabaseCore.dbObjects;
 using Ais7Sequrity;
 using System.ServiceModel.Description;
 
@@ -126,7 +127,7 @@ namespace Ais7IssoManagement.ServerModules
         /// </summary>
         private void UpdateDbStruct()
         {
-            var db = aisAppCoordinator.Instance.GetModule<ais7Database>();
+            var db = aisAppCoordinator.Instance.GetModule<aisDatabase>();
             int i = 0;
             while (!db.InitComplete && i++ < 200) Thread.Sleep(2000);
             // ждем создания объектов
@@ -169,7 +170,7 @@ namespace Ais7IssoManagement.ServerModules
 
             int min = SenseCode * 100000;
             int max = (SenseCode + 1) * 100000 - 1;
-            Iais7Database db = aisAppCoordinator.Instance.GetModule<Iais7Database>();
+            IaisDatabase db = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
 
             int NewIsso = db.ExecSQLScalar<int>(string.Format("select max(c_isso) from i_isso where c_isso>{0} and c_isso<{1}", min, max));
             NewIsso = NewIsso != 0 ? NewIsso + 1 : min + 1;
@@ -196,7 +197,7 @@ namespace Ais7IssoManagement.ServerModules
             if (NewIsso == -1) return -1;
 
 
-            Iais7DatabaseAtServer dbisso = aisAppCoordinator.Instance.GetModule<Iais7DatabaseAtServer>();
+            IaisDatabaseAtServer dbisso = aisAppCoordinator.Instance.GetModule<IaisDatabaseAtServer>();
             ais7ConnectedUser user = aisAppCoordinator.Instance.GetModule<ais7ConnectedUsersData>().GetUserInfo(aisAppCoordinator.Instance.UserSid, aisAppCoordinator.Instance.UserIpAddress);
             dbisso.ExecSQL(settings, string.Format("insert into i_isso (c_isso, c_database, upr, c_typisso, kra, c_dor, w_isso, vrem) values ({0},{1},{2},{3},{4},{5},{6}, false)",
                 NewIsso, dbId, upr, c_typisso, kra, c_dor, w_isso));
@@ -211,7 +212,7 @@ namespace Ais7IssoManagement.ServerModules
                 string ColumnsWithNotNull = "";
                 string ColumnsWithNotNullValue = "";
                 IaisSequrity sequrity = aisAppCoordinator.Instance.GetModule<IaisSequrity>();
-                foreach (ais7DbColumn col in sequrity.DbTableInfo(table).Columns)
+                foreach (aisDbColumn col in sequrity.DbTableInfo(table).Columns)
                 {
                     if (col.NotNull)
                     {
@@ -246,7 +247,7 @@ namespace Ais7IssoManagement.ServerModules
             if (destCIsso == -1) return -1;
 
             // таблицы, которые нельзя копировать
-            ais7Database sourceDb = aisAppCoordinator.Instance.GetModule<ais7Database>();
+            aisDatabase sourceDb = aisAppCoordinator.Instance.GetModule<aisDatabase>();
             List<string> skipTables = new List<string>();
             skipTables.AddRange(new string[] { "I_TABLE", "I_OGR" });
             skipTables.AddRange(new string[] { "I_FOTO", "I_SXEMA", "I_KNIGA" });
@@ -284,20 +285,20 @@ namespace Ais7IssoManagement.ServerModules
         /// <param name="skipTables">Таблицы, в которых <paramref name="sourceId"/> не нужно менять</param>
         protected void CopyTable(aisDbSettings settings, string tableName, int sourceId, int destId, List<string> skipTables)
         {
-            Iais7DatabaseAtServer db = aisAppCoordinator.Instance.GetModule<Iais7DatabaseAtServer>();
+            IaisDatabaseAtServer db = aisAppCoordinator.Instance.GetModule<IaisDatabaseAtServer>();
 
-            ais7DbTable table = aisAppCoordinator.Instance.GetModule<ais7Database>()[tableName];
+            aisDbTable table = aisAppCoordinator.Instance.GetModule<aisDatabase>()[tableName];
             // количество записей для КС
             int count = (int)db.ExecSQLScalar(settings, string.Format("select count(*) from {0} where c_isso = {1}", table.Name, sourceId));
             if (count > 0)
             {
-                if (!skipTables.Contains(tableName) && table.GetType() != typeof(ais7DbView))
+                if (!skipTables.Contains(tableName) && table.GetType() != typeof(aisDbView))
                 {
                     // часть sql для колонок таблицы
                     string colsForQuery = "";
                     string colsFromQuery = "";
 
-                    foreach (ais7DbColumn col in table.Columns)
+                    foreach (aisDbColumn col in table.Columns)
                     {
                         colsForQuery += col.Name + ",";
                         if (col.Name.ToLower() == "c_isso")

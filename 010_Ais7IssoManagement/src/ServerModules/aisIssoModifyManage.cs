@@ -112,7 +112,7 @@ namespace Ais7IssoManagement.ServerModules
         /// <returns>Перечислитель для запросов</returns>
         public IEnumerable<ais7IssoModifyRequest> GetRList(string filter, int dbId)
         {
-            ais7Database db = new ais7Database(aisDatabaseConfig.DatabaseType.Server);
+            var db = new aisDatabase462(aisDatabaseConfig.DatabaseType.Server);
             string typeFilter = " typeRequest in (null, 0,1,2,3) ";
             string sql =
                 string.Format(
@@ -151,7 +151,7 @@ namespace Ais7IssoManagement.ServerModules
         /// <returns></returns>
         public byte[] LoadDoc(int id)
         {
-            ais7Database db = new ais7Database(aisDatabaseConfig.DatabaseType.Server);
+            var db = new aisDatabase462(aisDatabaseConfig.DatabaseType.Server);
             return db.ExecSQLScalar<byte[]>("select doc from requests where id = " + id);
         }
     }

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using aisIssoEnum = aisEnvironmentEnum.issoEnum;
 
 namespace AisIssoCore.ColumnsRule
 {

@@ -3,7 +3,6 @@ using AisDatabaseCore.dbObjects;
 using System;
 using System.Data;
 
-using aisIssoEnum = aisEnvironmentEnum.issoEnum;
 
 namespace AisIssoCore.ColumnsRule
 {

@@ -10,7 +10,6 @@ using AisIssoEnum;
 using AisDatabaseCore.Drivers;
 using AisModuleCore;
 using AisSysUtils;
-using AisIssoCore.Database.Functions;
 
 namespace AisIssoCore.IssoOTC
 {

@@ -87,7 +87,7 @@ namespace AisIssoCore.IssoRecommendations
             if (ir != null && isspeed.Execute())
                 foreach (var vt in new ais7ICValueType[] { ais7ICValueType.Calculate, ais7ICValueType.Expert })
                 {
-                    short Vb = Convert.ToInt16(Math.Round(isspeed.Speed[vt, ais7ICDefValueType.All] / 10) * 10);
+                    short Vb = Convert.ToInt16(Math.Round(isspeed.Speed[vt, ais7ICDefValueType.All] / 10.0) * 10);
                     ais7EnumKat cat = (ais7EnumKat)Convert.ToInt16(ir["c_kat"]);
                     double rast = (ir["rast"] != DBNull.Value) ? Convert.ToDouble(ir["rast"]) : 0;
                     bool highway = (ir["highway"] != DBNull.Value) ? Convert.ToBoolean(ir["highway"]) : false;

@@ -20,5 +20,9 @@ namespace AisIssoCore.IssoShema
         LeftTrot = 6,
         [Description("Правый тротуар")]
         RightTrot = 7,
+        Проезд = Proezd,
+        V1 = LeftOb,
+        V2 = RightOb,
+        RP = ObLine,
     }
 }

@@ -24,5 +24,12 @@ namespace AisIssoCore.IssoShema
         MpClothingHeight = 8,
         [Description("Толщина дополнительного слоя покрытия")]
         MpAdditionalHeight = 9,
+        MaterialOb = ExtType,
+        FenceType = HandrailType,
+        MaterialRoad = Insulation,
+        MaterialWhe = MpClothing,
+        WheDecorationType = MpCover,
+        fType = MaterialOb,
+        fType_end = Double,
     }
 }

@@ -2,7 +2,6 @@ using AisIssoEnum;
 using TallaRel;
 using TorvoTra.SfData;
 using AisSysUtils;
-using AisSysUtils.Settings;
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;

@@ -6,7 +6,6 @@ using TorvoTra.Base;
 using TorvoTra.Calculate;
 using TorvoTra.SfData;
 using AisSysUtils;
-using AisSysUtils.Settings;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

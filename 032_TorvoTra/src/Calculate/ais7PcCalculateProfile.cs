@@ -3,7 +3,6 @@ using TallaRel.Model;
 using TorvoTra.Base;
 using TorvoTra.SfData;
 using AisSysUtils;
-using AisSysUtils.Settings;
 using System.Collections.Generic;
 using System.Linq;
 

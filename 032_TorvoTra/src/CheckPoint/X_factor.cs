@@ -11,31 +11,31 @@ namespace TorvoTra.CheckPoint
         {
             double[] ξ5_v = new double[] { 0.0, 0.5, 1.0, 1.5, 2.0, 3.0, 4.0};
             double[] ω1_v = new double[] { 1.0, 1.05, 1.1, 1.15, 1.2, 1.3, 1.4};
-            return pridalinMathUtils.InterpolAr(ξ5_v, ω1_v, ξ_value);
+            return aisMathUtils.InterpolAr(ξ5_v, ω1_v, ξ_value);
         }
 
         // Формула (5.11)
-        public static double Get_σ_cr(pridalin7SteelClass steelClass, double σ_cr_ef_value, double E_value, double m_Value)
+        public static double Get_σ_cr(ais7SteelClass steelClass, double σ_cr_ef_value, double E_value, double m_Value)
         {
             double σ_margin = 0.9 * σ_cr_ef_value;
 
             switch (steelClass)
             {
-                case pridalin7SteelClass.C235:
+                case ais7SteelClass.C235:
                     if (σ_cr_ef_value >= 196.0)
                         σ_margin = (-170.7 * Math.Pow(σ_cr_ef_value / E_value, 2.0) + 0.6375 * (σ_cr_ef_value / E_value) + 0.0004048) * E_value;
                     if (σ_cr_ef_value > 385)
                         σ_margin = (0.03114 * (σ_cr_ef_value / E_value) + 0.0009419) * E_value;
                     break;
 
-                case pridalin7SteelClass.C235_345:
+                case ais7SteelClass.C235_345:
                     if (σ_cr_ef_value >= 207.0)
                         σ_margin = (-201.2 * Math.Pow(σ_cr_ef_value / E_value, 2.0) + 1.024 * (σ_cr_ef_value / E_value) + 7.95E-05) * E_value;
                     if (σ_cr_ef_value > 524)
                         σ_margin = (0.03572 * (σ_cr_ef_value / E_value) + 0.00129) * E_value;
                     break;
 
-                case pridalin7SteelClass.C390:
+                case ais7SteelClass.C390:
                     if (σ_cr_ef_value >= 229.0)
                         σ_margin = (-215.8 * Math.Pow(σ_cr_ef_value / E_value, 2.0) + 1.238 * (σ_cr_ef_value / E_value) - 0.0001091) * E_value;
                     if (σ_cr_ef_value > 591.0)
@@ -53,7 +53,7 @@ namespace TorvoTra.CheckPoint
 
             double[] γ4_v = new double[] { 0.25, 0.5, 1.0, 2.0, 4.0, 10.0, 10.01 };
             double[] X4_v = new double[] { 1.21, 1.33, 1.46, 1.55, 1.60, 1.63, 1.65 };
-            return pridalinMathUtils.InterpolAr(γ4_v, X4_v, γ_value);
+            return aisMathUtils.InterpolAr(γ4_v, X4_v, γ_value);
         }
 
         // Формула 5.12
@@ -72,7 +72,7 @@ namespace TorvoTra.CheckPoint
 
             if (ξ_value > 4.0)
                 ξ5 = 4.0;
-            return pridalinMathUtils.InterpolAr2D(ξ5_array, μ5_array, ε5_values, ξ5, μ5);
+            return aisMathUtils.InterpolAr2D(ξ5_array, μ5_array, ε5_values, ξ5, μ5);
         }
 
         // Формула 5.15
@@ -93,7 +93,7 @@ namespace TorvoTra.CheckPoint
             if (ρ_value > 0.35)
                 ρ6 = 0.35;
 
-            return pridalinMathUtils.InterpolAr2D(μ6_array, ρ6_array, ζ6_values, μ6, ρ6);
+            return aisMathUtils.InterpolAr2D(μ6_array, ρ6_array, ζ6_values, μ6, ρ6);
         }
 
         // Формула 5.16
@@ -114,7 +114,7 @@ namespace TorvoTra.CheckPoint
             if (γ_value > 10.0)
                 γ7 = 10.0;
 
-            return pridalinMathUtils.InterpolAr2D(γ7_array, μ7_array, χ7_values, γ7, μ7);
+            return aisMathUtils.InterpolAr2D(γ7_array, μ7_array, χ7_values, γ7, μ7);
         }
 
         // Формула 5.14
@@ -128,7 +128,7 @@ namespace TorvoTra.CheckPoint
 
             double[] μ6_v = new double[] { 0.4, 0.5, 0.6, 0.7, 0.8, 1.0, 1.2, 1.4, 1.6, 1.8, 2.05, 2.5 };
             double[] z6_v = new double[] { 4.88, 5.12, 5.37, 5.59, 5.8, 6.26, 6.87, 7.69, 8.69, 9.86, 11.21, 15.28 };
-            return pridalinMathUtils.InterpolAr(μ6_v, z6_v, μ_value);
+            return aisMathUtils.InterpolAr(μ6_v, z6_v, μ_value);
         }
 
 
@@ -154,7 +154,7 @@ namespace TorvoTra.CheckPoint
             if (γ_value > 10.5)
                 γ9 = 10.5;
 
-            return pridalinMathUtils.InterpolAr2D(γ9_array, μ9_array, χ9_values, γ9, μ9);
+            return aisMathUtils.InterpolAr2D(γ9_array, μ9_array, χ9_values, γ9, μ9);
         }
 
         // Формула (5.42)
@@ -162,7 +162,7 @@ namespace TorvoTra.CheckPoint
         {
             double[] γ10_v = new double[] { 0.5, 1.0, 2.0, 5.0, 10.0 };
             double[] χ10_v = new double[] { 1.16, 1.22, 1.27, 1.31, 1.35 };
-            return pridalinMathUtils.InterpolAr(γ10_v, χ10_v, γ_value);
+            return aisMathUtils.InterpolAr(γ10_v, χ10_v, γ_value);
         }
 
         // Формула 5.17
@@ -183,7 +183,7 @@ namespace TorvoTra.CheckPoint
             if (γ_value > 4.0)
                 γ12 = 4.0;
 
-            return pridalinMathUtils.InterpolAr2D(γ12_array, μ12_array, χ12_values, γ12, μ12);
+            return aisMathUtils.InterpolAr2D(γ12_array, μ12_array, χ12_values, γ12, μ12);
         }
 
         // Формула (5.20)
@@ -194,9 +194,9 @@ namespace TorvoTra.CheckPoint
             double[] χ13_262_v  = new double[] { 920.0, 970.0, 1020.0, 1060.0, 1100.0, 1190.0, 1530.0, 2130.0 };
 
             if (plateType == PlateType.JoinToTenstionBelt)
-                return pridalinMathUtils.InterpolAr(a_1hef_v, χ13_261_v, a_div_hef_value);
+                return aisMathUtils.InterpolAr(a_1hef_v, χ13_261_v, a_div_hef_value);
 
-            return pridalinMathUtils.InterpolAr(a_1hef_v, χ13_262_v, a_div_hef_value);
+            return aisMathUtils.InterpolAr(a_1hef_v, χ13_262_v, a_div_hef_value);
         }
 
         private static double[] ξ5_array = new double[] { 0.0, 0.67, 0.8, 1.0, 1.33, 2.0, 3.0, 4.0 };

@@ -35,17 +35,17 @@ namespace TorvoTra.CheckPoint
 
     [OrderID(10), Description("Условная несущая способность, тс")]
     [Category("Расширенные параметры")]
-    [EditorType(EditorType.EType.DoubleText,"F3")]
+    [EditorType(EditorTypeAttribute.EType.DoubleText,"F3")]
     public double SuperStrength { get; set; }
 
     [OrderID(20), Description("Расчетное воздействие от сверхпроектной постоянной нагрузки, тс")]
     [Category("Расширенные параметры")]
-    [EditorType(EditorType.EType.DoubleText, "F3")]
+    [EditorType(EditorTypeAttribute.EType.DoubleText, "F3")]
     public double myStrength { get; set; }
 
     [OrderID(15), Description("Коэфф. влияния доп. факторов")]
     [Category("Расширенные параметры")]
-    [EditorType(EditorType.EType.DoubleText, "F3"), ValueEdges(0.001, 1.50, true), Visible(false), DataMember]
+    [EditorType(EditorTypeAttribute.EType.DoubleText, "F3"), ValueEdges(0.001, 1.50), Visible(false), DataMember]
     public double kStrength { get; set; }
 
     public override double[] ExValues

@@ -92,6 +92,9 @@ namespace AisServerService
             smb.HttpGetEnabled = true;
             host.Description.Behaviors.Add(smb);
 
+            // собственный контракт сервера: подключение клиента
+            host.AddServiceEndpoint(typeof(IaisClientStart), binding, typeof(IaisClientStart).ToString());
+
             foreach (IaisServerModule module in aisAppCoordinator.Instance.Modules)
                 if (module.getWCFInterface() != null)
                 {
@@ -145,9 +148,9 @@ namespace AisServerService
             // Если подключено 0 пользователей и написано обновлять, то
             if ((sender as ais7ConnectedUsersData).ConnectedUsersCount == 0 
                 && !Boolean.Parse(aisConfig.keyValue("skipUpdate"))
-                && File.Exists(aisAppCoordinator.AppDir + @"\UpdateClient\AisUpdateClient.exe")
+                && File.Exists(Path.Combine(aisAppCoordinator.AppDir, "UpdateClient", "AisUpdateClient.exe"))
                 && (DateTime.Now - lastCheckUpdateTime > new TimeSpan(0, tm, 0))
-                && Process.GetProcesses().Where(item => item.ProcessName == "AisUpdateClient").Count() == 0)
+                && Process.GetProcesses().Where(item => item.ProcessName == "AisUpdateClient" || isMonoUpdateClient(item.Id)).Count() == 0)
             {
                 aisLogger.Write("Запуск подсистемы обновления");
                 lastCheckUpdateTime = DateTime.Now;
@@ -157,6 +160,13 @@ namespace AisServerService
             }
             else if (Boolean.Parse(aisConfig.keyValue("skipUpdate")))
                 aisLogger.Write("Подсистема автоматического обновления отключена параметром skipUpdate");
+        }
+
+        // под Mono имя процесса - имя среды выполнения, сборка видна в командной строке
+        private static bool isMonoUpdateClient(int pid)
+        {
+            try { return File.ReadAllText($"/proc/{pid}/cmdline").Contains("AisUpdateClient.exe"); }
+            catch { return false; }
         }
 
         protected override void OnStop()

@@ -1,5 +1,7 @@
 using System;
+using System.Reflection;
 using System.ServiceProcess;
+using System.Threading;
 using Ais7Admin;
 using System.Runtime.InteropServices;
 using AisModuleCore;
@@ -19,8 +21,10 @@ namespace AisServerService
 			aisAppCoordinator.Instance.AppType = aisApplicationType.Service;
 			aisAppCoordinator.Instance.AppArgs = args;
 
-			IntPtr console = GetStdHandle(STD_OUTPUT_HANDLE);
-			bool isService = (console == IntPtr.Zero);
+			// вне Windows (kernel32 нет) службу запускает mono-service, он и является входной сборкой
+			bool isService = Environment.OSVersion.Platform == PlatformID.Win32NT
+				? GetStdHandle(STD_OUTPUT_HANDLE) == IntPtr.Zero
+				: Assembly.GetEntryAssembly() != typeof(Program).Assembly;
 
 			aisAppCoordinator.Instance.LoadNativeLibraries();
 			if (isService)
@@ -33,7 +37,12 @@ namespace AisServerService
                 aisServerService.StartProcess();
 				ais7CommandManager cm = aisAppCoordinator.Instance.GetModule<ais7CommandManager>();
 				while (true)
-					cm.Process(Console.ReadLine());
+				{
+					string line = Console.ReadLine();
+					if (line == null) // ввод закрыт: сервер работает до остановки процесса
+						Thread.Sleep(Timeout.Infinite);
+					cm.Process(line);
+				}
 			}
 		}
 	}

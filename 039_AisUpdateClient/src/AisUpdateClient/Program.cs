@@ -104,7 +104,16 @@ namespace AisUpdateClient
         {
             string serviceName = aisConfig.keyValue("ServiceName");
             string[] srvList = serviceName.Split(';');
-            var services = ServiceController.GetServices(".").Where(item => srvList.Contains(item.ServiceName)).ToArray();
+            ServiceController[] services;
+            try
+            {
+                services = ServiceController.GetServices(".").Where(item => srvList.Contains(item.ServiceName)).ToArray();
+            }
+            catch (NotImplementedException)
+            {
+                // Mono: списка служб нет - служба сервера считается установленной, ее состояние читается при остановке
+                return new ServiceController(srvList[0]);
+            }
             return services.FirstOrDefault();
         }
         private static string fullPathWithin(string baseDir, string path)
@@ -594,7 +603,7 @@ namespace AisUpdateClient
             var scrpts2 = scripts.Where(i => i.Version > startV).OrderBy(i => i.Version);
             var pgSQL = scrpts2.Select(i => i.PgBody).ToList();
             var maxVersion = scrpts2.Max(i => i.Version);
-            AisDatabaseCore.aisDbSettings sett = new AisDatabaseCore.aisDbSettings() { KeyID = keyID == 0 ? -1 : keyID, SkipTriggers = Boolean.Parse(aisConfig.keyValue("SkipDbUpdate")) ? AisDatabaseCore.aisDbSettings.FSkipTriggers.Skip : AisDatabaseCore.aisDbSettings.FSkipTriggers.Execute };
+            AisDatabaseCore.aisDbSettings sett = new AisDatabaseCore.aisDbSettings() { KeyID = keyID == 0 ? -1 : keyID, SkipTriggers = Boolean.Parse(aisConfig.keyValue("SkipDbUpdate")) ? 1 : 0 };
             try
             {
                 dbp.ExecSQLTransaction(sett, pgSQL);

@@ -16,6 +16,9 @@ namespace AisUpdateClient
 
         protected override string controllerName { get { return "Update"; } }
 
+        // сервер обновлений - api портала (ключ Portal)
+        protected override string baseAddress => "http://" + AisConfig.aisConfig.keyValue("Portal") + "/api/";
+
         private Guid session = Guid.NewGuid();
 
         public aisUpdateApiClient(long keyId)

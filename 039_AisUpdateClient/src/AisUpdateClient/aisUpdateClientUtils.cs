@@ -61,7 +61,7 @@ namespace AisUpdateClient
                 }
             }
             
-            if (Boolean.Parse(aisConfig.aisConfig.keyValue("ForceKill")))
+            if (Boolean.Parse(aisConfig.keyValue("ForceKill")))
             {
 
                 aisLogger.Write("Завершение процесса службы принудительно (ForceKill = true)...", aisLogItemType.Information);

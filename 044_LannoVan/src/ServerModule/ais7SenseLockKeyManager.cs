@@ -32,8 +32,13 @@ namespace LannoVan.ServerModule
         public uint dwAtrLen;
     }
 
-    public class ais7SenseLockKeyManager : IaisServerModule, IaisModule, IaisSLockKeyClient
+    public class ais7SenseLockKeyManager : IaisServerModule, IaisModule, IaisSLockKeyClient, IaisSystemId
     {
+        /// <summary>
+        /// Ключ системы на сервере: номер ключа SenseLock, 0 - ключа нет
+        /// </summary>
+        public long GetKey() => ais7SenseLockGetKeyIDEx.KeyID;
+
         private SENSE4_CONTEXT keyContext;
 
         private bool lockGetKey = false;

@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using AisModuleCore;
-using TorvoTra;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraTreeList;

@@ -1,15 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Ais7.Stucture;
-using Ais7.Utils;
 using AisDatabaseCore;
 using AisLicense;
 using AisModuleCore;
-using AisServerService.Common;
-using AisServerService.Common.Log;
 using AisSysUtils;
-using Ais7;
 using LannoVan;
 
 namespace AisServerService.ServerModules {

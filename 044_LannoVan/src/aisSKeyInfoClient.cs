@@ -1,25 +1,24 @@
-using PridalinLog;
-using PridalinSysUtils;
+using AisSysUtils;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace LannoVan
 {
-    public class pridalinKeyInfoData
+    public class aisKeyInfoData
     {
-        public pridalinKeyInfoData()
+        public aisKeyInfoData()
         {
         }
         public long KeyId { get; set; }
         public string OrgName { get; set; }
         public string DopInfo { get; set; }
 
-        public pridalinKeyStatus KeyStatus { get; set; }
+        public aisKeyStatus KeyStatus { get; set; }
         public DateTime KeyStatusGetDate { get; set; }
     }
 
-    public class pridalinSKeyInfoClient : pridalinBaseApiClient
+    public class aisSKeyInfoClient : aisBaseApiClient
     {
         static Dictionary<long, int> keys = new Dictionary<long, int>();
 
@@ -61,13 +60,13 @@ namespace LannoVan
             }else return keys[keyId];
         }
 
-        public pridalinKeyInfoData GetKeyInfoEx(long keyId)
+        public aisKeyInfoData GetKeyInfoEx(long keyId)
         {
-            var key = Get<pridalinKeyInfoData>("GetKeyInfoEx", new { keyId });
+            var key = Get<aisKeyInfoData>("GetKeyInfoEx", new { keyId });
             return key;
         }
 
-        public pridalinKeyInfoData[] GetKeysInfoEx(long[] keysId)
+        public aisKeyInfoData[] GetKeysInfoEx(long[] keysId)
         {
             // One request per ID, made one after another.
             return keysId.Select(i=>GetKeyInfoEx(i)).ToArray();

@@ -5,13 +5,13 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using LannoVan.ServerModule;
-using PridalinLog;
-using PridalinModuleCore;
-using PridalinSysUtils;
+using AisLog;
+using AisModuleCore;
+using AisSysUtils;
 
 namespace LannoVan
 {
-    public abstract class pridalin7SenseLock
+    public abstract class ais7SenseLock
     {
         [DllImport("Sense4.dll")]
         internal static extern uint S4Enum([Out, MarshalAs(UnmanagedType.LPArray)] SENSE4_CONTEXT[] s4_context, ref UInt32 size);
@@ -337,11 +337,11 @@ namespace LannoVan
                     res = S4EraseDir(ref ctx, null);
                 else
                 {
-                    PridalinLog.pridalinLogger.Write("EraseKey.S4VerifyPin error: " + res, pridalinLogItemType.Error);
+                    AisLog.aisLogger.Write("EraseKey.S4VerifyPin error: " + res, aisLogItemType.Error);
                     return false;
                 }
                 if (res != 0)
-                    PridalinLog.pridalinLogger.Write("EraseKey.S4EraseDir error: " + res, pridalinLogItemType.Error);
+                    AisLog.aisLogger.Write("EraseKey.S4EraseDir error: " + res, aisLogItemType.Error);
 
                 S4Close(ref ctx);
             }
@@ -451,11 +451,11 @@ namespace LannoVan
             outBuffer = new byte[1024];
             BytesReturned = 0;
 
-            pridalin7SenseLockKeyManager keyManager = pridalinAppCoordinator.Instance.GetModule<pridalin7SenseLockKeyManager>();
+            ais7SenseLockKeyManager keyManager = aisAppCoordinator.Instance.GetModule<ais7SenseLockKeyManager>();
 
             if (keyManager == null)
             {
-                pridalinLogger.Write("Менеджер ключей SenseLock не запущен", pridalinLogItemType.Error);
+                aisLogger.Write("Менеджер ключей SenseLock не запущен", aisLogItemType.Error);
                 return false;
             }
 
@@ -529,13 +529,13 @@ namespace LannoVan
         /// Creates one instance of every subclass and returns the first whose FileName matches the
         /// file name part of the path, or null when none does.
         /// </summary>
-        public static pridalin7SenseLock GetModules(string fileName)
+        public static ais7SenseLock GetModules(string fileName)
         {
-            var types = Assembly.GetAssembly(typeof(pridalin7SenseLock)).GetTypes();
+            var types = Assembly.GetAssembly(typeof(ais7SenseLock)).GetTypes();
             foreach (Type type in types)
-                if (type.IsSubclassOf(typeof(pridalin7SenseLock)))
+                if (type.IsSubclassOf(typeof(ais7SenseLock)))
                 {
-                    pridalin7SenseLock license = (pridalin7SenseLock)Activator.CreateInstance(type);
+                    ais7SenseLock license = (ais7SenseLock)Activator.CreateInstance(type);
                     if (license.FileName == Path.GetFileName(fileName))
                     {
                         return license;

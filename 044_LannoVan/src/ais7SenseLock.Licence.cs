@@ -1,11 +1,9 @@
-using PridalinModuleCore.Generic;
-using PridalinSysUtils;
 using System;
 using System.Collections.Generic;
 
 namespace LannoVan
 {
-    public class pridalin7SenseLockLicense : pridalin7SenseLock
+    public class ais7SenseLockLicense : ais7SenseLock
     {
         public override string DeviceFileName
         {
@@ -28,7 +26,7 @@ namespace LannoVan
         /// and 8 bytes of the current time, 17 bytes in all; the code on the dongle must read this
         /// same layout.
         /// </summary>
-        internal pridalinKeyStatus CheckLicense(Sense4Context context, pridalinKeyInfoData keyData)
+        internal aisKeyStatus CheckLicense(Sense4Context context, aisKeyInfoData keyData)
         {
             List<byte> b = new List<byte>();
             b.AddRange(BitConverter.GetBytes(keyData.KeyStatusGetDate == DateTime.MinValue ? 0 : keyData.KeyStatusGetDate.ToBinary()));
@@ -58,15 +56,15 @@ namespace LannoVan
                 // Only a one-byte reply counts as a status; anything else, or any exception, is
                 // treated as no licence.
                 if (result && BytesReturned == 1)
-                    return (pridalinKeyStatus)outBuffer[0];
+                    return (aisKeyStatus)outBuffer[0];
                 else
-                    return pridalinKeyStatus.NotLicense;
+                    return aisKeyStatus.NotLicense;
             }
             catch (Exception ex)
             {
                 Console.WriteLine(ex.Message);
             }
-            return pridalinKeyStatus.NotLicense;
+            return aisKeyStatus.NotLicense;
         }
     }
 }

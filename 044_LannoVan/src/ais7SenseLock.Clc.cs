@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using PridalinSysUtils;
+using AisSysUtils;
 
 namespace LannoVan
 {
-    public class pridalin7SenseLockFem : pridalin7SenseLock
+    public class ais7SenseLockFem : ais7SenseLock
     {
         public override string DeviceFileName
         {
@@ -58,16 +58,16 @@ namespace LannoVan
         /// points; every group after the first also starts with the last point of the group before.
         /// Example: 7 points give 8, in groups 0-4 and 4-7.
         /// </summary>
-        private List<List<TallaRel.pridalinPoint>> MakeList(TallaRel.pridalinPoint[] source)
+        private List<List<TallaRel.aisPoint>> MakeList(TallaRel.aisPoint[] source)
         {
-            List<TallaRel.pridalinPoint> buf1 = new List<TallaRel.pridalinPoint>(source);
+            List<TallaRel.aisPoint> buf1 = new List<TallaRel.aisPoint>(source);
             buf1.Add(buf1[0]);
             
             Int16 count = (Int16)(buf1.Count / 5 + Convert.ToInt16(buf1.Count % 5 > 0));
-            List<List<TallaRel.pridalinPoint>> result = new List<List<TallaRel.pridalinPoint>>();
+            List<List<TallaRel.aisPoint>> result = new List<List<TallaRel.aisPoint>>();
             for (int i = 0; i < count; i++)
             {
-                List<TallaRel.pridalinPoint> buf0 = new List<TallaRel.pridalinPoint>();
+                List<TallaRel.aisPoint> buf0 = new List<TallaRel.aisPoint>();
                 for (int j = 0; j < Math.Min(5, buf1.Count - i * 5); j++)
                     buf0.Add(buf1[i * 5 + j]);
                 if (i > 0) buf0.Insert(0, buf1[i * 5 - 1]);

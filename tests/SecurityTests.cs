@@ -1,0 +1,107 @@
+using System;
+using System.IO;
+using System.Linq;
+using Ais7Admin;
+using Ais7Sequrity;
+using AisModuleCore;
+using LannoVan.ServerModule;
+using Xunit;
+
+namespace AisTests
+{
+  /// <summary>
+  /// Подключенные пользователи и команда users (054), права на сооружение и модуль ключа SenseLock (044):
+  /// ключа нет, вместо Sense4.dll - заглушка stubs/SenseLock ("устройство не подключено")
+  /// </summary>
+  public class SecurityTests
+  {
+    static SecurityTests()
+    {
+      aisAppCoordinator.Init();
+      var app = aisAppCoordinator.Instance;
+      if (!app.IsModuleStarted<ais7CommandManager>()) app.AddModule(new ais7CommandManager());
+      if (!app.IsModuleStarted<ais7SenseLockKeyManager>())
+      {
+        var key = new ais7SenseLockKeyManager();
+        app.AddModule(key);
+        key.Start(new aisModuleParams());
+      }
+      if (!app.IsModuleStarted<ais7ConnectedUsersData>())
+      {
+        var users = new ais7ConnectedUsersData();
+        app.AddModule(users);
+        users.Start(new aisModuleParams());
+      }
+    }
+
+    static ais7ConnectedUsersData users => aisAppCoordinator.Instance.GetModule<ais7ConnectedUsersData>();
+
+    static string command(string line)
+    {
+      var old = Console.Out;
+      var text = new StringWriter();
+      Console.SetOut(text);
+      try { aisAppCoordinator.Instance.GetModule<ais7CommandManager>().Process(line); }
+      finally { Console.SetOut(old); }
+      return text.ToString();
+    }
+
+    [Fact]
+    public void UsersCommandListsConnectedUser()
+    {
+      users.Connect("S-1-5-21-7", "ivanov", "10.1.1.7", new ais7UserRoleList(), 1);
+      try
+      {
+        Assert.Contains("ivanov 10.1.1.7", command("users connected -ip"));
+      }
+      finally
+      {
+        users.Disconnect("S-1-5-21-7", "10.1.1.7", 1);
+      }
+      Assert.Contains("Нет подключенных пользователей", command("users connected"));
+    }
+
+    [Fact]
+    public void UsersSendQueuesMessageAndKickForceDropsSession()
+    {
+      users.Connect("S-1-5-21-8", "petrov", "10.1.1.8", new ais7UserRoleList(), 1);
+      command("users send petrov \"сервер будет остановлен\"");
+      Assert.Equal("сервер будет остановлен", users.KeepConnect("S-1-5-21-8", "10.1.1.8", 1).Single().Message);
+      Assert.Empty(users.KeepConnect("S-1-5-21-8", "10.1.1.8", 1));
+
+      command("users kick force,petrov");
+      Assert.DoesNotContain(users.ConnectedUsers, u => u.userName == "petrov");
+    }
+
+    [Fact]
+    public void KeyModuleAnswersNoKeyWithoutDongle()
+    {
+      var key = aisAppCoordinator.Instance.GetModule<ais7SenseLockKeyManager>();
+      Assert.Equal(0, key.GetKey());
+      Assert.Equal("Enumerate SenseLock EL error!\n", Assert.Throws<Exception>(() => key.OpenKey()).Message);
+    }
+
+    [Fact]
+    public void IssoAccessDeniedWithoutKeyAndDuringRestore()
+    {
+      const string noKey = "Лицензионный ключ в системе не обнаружен";
+      var sequrity = new aisSequrityServerModule();
+      sequrity.AddRule(new issoAccessKey());
+      var access = sequrity.GetIssoAccess(1, null);
+      Assert.Equal(aisAccess.DENY_NoRenew, access.Item1);
+      Assert.Equal(noKey, access.Item2);
+
+      sequrity.LockIssoHRestore(new[] { 1 });
+      try
+      {
+        Assert.Equal(noKey + ", В настоящее время выполняется восстановление данных сооружения", sequrity.GetIssoAccess(1, null).Item2);
+        Assert.Equal(noKey, sequrity.GetIssoAccess(2, null).Item2);
+      }
+      finally
+      {
+        sequrity.UnLockIssoHRestore(new[] { 1 });
+      }
+      Assert.Equal(noKey, sequrity.GetIssoAccess(1, null).Item2);
+    }
+  }
+}
