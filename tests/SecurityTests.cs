@@ -4,6 +4,7 @@ using System.Linq;
 using Ais7Admin;
 using Ais7Sequrity;
 using AisModuleCore;
+using LannoVan;
 using LannoVan.ServerModule;
 using Xunit;
 
@@ -20,12 +21,7 @@ namespace AisTests
       aisAppCoordinator.Init();
       var app = aisAppCoordinator.Instance;
       if (!app.IsModuleStarted<ais7CommandManager>()) app.AddModule(new ais7CommandManager());
-      if (!app.IsModuleStarted<ais7SenseLockKeyManager>())
-      {
-        var key = new ais7SenseLockKeyManager();
-        app.AddModule(key);
-        key.Start(new aisModuleParams());
-      }
+      if (!app.IsModuleStarted<ais7SenseLockKeyManager>()) app.AddModule(new ais7SenseLockKeyManager());
       if (!app.IsModuleStarted<ais7ConnectedUsersData>())
       {
         var users = new ais7ConnectedUsersData();
@@ -78,7 +74,7 @@ namespace AisTests
     {
       var key = aisAppCoordinator.Instance.GetModule<ais7SenseLockKeyManager>();
       Assert.Equal(0, key.GetKey());
-      Assert.Equal("Enumerate SenseLock EL error!\n", Assert.Throws<Exception>(() => key.OpenKey()).Message);
+      Assert.Equal("SenseLock EL not found!", Assert.Throws<Exception>(() => ais7SenseLock.DevList()).Message);
     }
 
     [Fact]

@@ -59,7 +59,8 @@ namespace AisConfig
           { "SkipDbUpdate", "false" },
           { "ExportMailList", "" },
           { "WinServerHost", "" },
-          { "WinServerPort", "" }
+          { "WinServerPort", "" },
+          { "EmulateKeyID", "0" }
         };
 
 		private static string defaultValue(string keyName)

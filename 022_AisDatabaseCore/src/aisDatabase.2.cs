@@ -168,6 +168,7 @@ namespace AisDatabaseCore
         Date = db_date,
         VarChar = db_character_varying,
         Bool = db_boolean,
-        BLOB = db_bytea
+        BLOB = db_bytea,
+        Text = db_text
     };
 }

@@ -1,6 +1,5 @@
 using AisModuleCore;
 using AisDatabaseCore;
-using AisDatabaseCore.dbEngines;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,6 +1,5 @@
 using AisDatabaseCore;
 using AisDatabaseCore.dbObjects;
-using AisModuleCore.Managers;
 
 namespace AisShortIssoView
 {

@@ -24,7 +24,7 @@ namespace AisLog
 
         public static string GetDataPath()
         {
-            var info = FileVersionInfo.GetVersionInfo(Assembly.GetEntryAssembly().Location);
+            var info = FileVersionInfo.GetVersionInfo((Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly()).Location);
             string formatString = "{0}/{1}/{2}/{3}";
             string companyName = info.CompanyName;
             string prodName = info.ProductName;

@@ -10,19 +10,16 @@ using System.ComponentModel;
 using System.Drawing.Design;
 using System.Reflection;
 using DevExpress.Utils;
-using DevExpress.Utils.Drawing;
 
 using TorvoTra;
 
 
 using DevExpress.Utils.Serializing;
-using DevExpress.Utils.Serializing.Helpers;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Drawing;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraEditors.ViewInfo;
 using DevExpress.XtraEditors.Popup;
-using DevExpress.Utils.Win;
 using DevExpress.XtraEditors.Registrator;
 using DevExpress.Skins;
 using System.Windows.Forms.VisualStyles;
@@ -33,7 +30,6 @@ using Control = System.Windows.Forms.Control;
 using Keys = System.Windows.Forms.Keys;
 
 using DevExpress.XtraEditors;
-using DevExpress.XtraGrid.Views.Layout;
 using DevExpress.XtraVerticalGrid;
 using TorvoTra.PsModels.BeamTypes;
 using AisDatabaseCore;
@@ -42,10 +38,7 @@ using AisModuleCore;
 using System.Drawing;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
-using DevExpress.XtraBars.Helpers;
 using TorvoTra.PsModels;
-using DevExpress.XtraEditors.DXErrorProvider;
-using DevExpress.XtraEditors.Validation;
 
 namespace Ais7UI.ClientInterface
 {
@@ -63,7 +56,7 @@ namespace Ais7UI.ClientInterface
                 {
 
                     (((sender as ComboBoxEdit).Parent as PropertyGridControl).SelectedObject as ais7GbBeam).Eb = ((sender as ComboBoxEdit).SelectedItem as aisListItem<int>).Id;
-                    ((sender as ComboBoxEdit).Text = (((sender as ComboBoxEdit).Parent as PropertyGridControl).SelectedObject as ais7GbBeam).Eb.ToString());
+                    (sender as ComboBoxEdit).Text = (((sender as ComboBoxEdit).Parent as PropertyGridControl).SelectedObject as ais7GbBeam).Eb.ToString();
                 }
             }
             static aisListItem<int>[] ConcreteTypes

@@ -122,8 +122,11 @@ namespace Ais7Sequrity
     #region Определение имен пользователей (пере)
     static Dictionary<string, string> users = new Dictionary<string, string>();
 
-    private string locateUName(PrincipalContext context, string name)
+    // контекст создается здесь: под Mono сборки System.DirectoryServices.AccountManagement нет, и ошибка ее загрузки
+    // возникает в этом методе, внутри try вызывающего
+    private string locateUName(bool domain, string name)
     {
+      PrincipalContext context = new PrincipalContext(domain ? ContextType.Domain : ContextType.Machine);
       UserPrincipal userP = UserPrincipal.FindByIdentity(context, name);
       if (userP != null)
         return userP.DisplayName;
@@ -141,8 +144,7 @@ namespace Ais7Sequrity
         {
           try
           {
-            PrincipalContext context = new PrincipalContext(ContextType.Domain);
-            string ret = locateUName(context, uid);
+            string ret = locateUName(true, uid);
             lock (users)
             {
               users.Add(uid, ret);
@@ -153,8 +155,7 @@ namespace Ais7Sequrity
           {
             try
             {
-              PrincipalContext context = new PrincipalContext(ContextType.Machine);
-              string ret = locateUName(context, uid);
+              string ret = locateUName(false, uid);
               lock (users)
               {
                 users.Add(uid, ret);

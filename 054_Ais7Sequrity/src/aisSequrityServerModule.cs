@@ -29,7 +29,7 @@ namespace Ais7Sequrity
         {
             itemsToCheck = new ais7SecurityItems();
             SecurityIdentifier userSid = null;
-            IdentityReferenceCollection groups = new IdentityReferenceCollection();
+            IEnumerable<IdentityReference> groups = new IdentityReference[0];
             try { userSid = userIdentity.User; groups = userIdentity.Groups; }
             catch (NotImplementedException) { } // Mono: SID и групп Windows нет, пользователь определяется по имени
             itemsToCheck.AddUser(userIdentity.Name, userSid);
@@ -306,7 +306,7 @@ namespace Ais7Sequrity
             get
             {
                 try { return ServiceSecurityContext.Current?.WindowsIdentity ?? WindowsIdentity.GetCurrent(); }
-                catch (NullReferenceException) { return WindowsIdentity.GetCurrent(); }
+                catch (Exception ex) when (ex is NullReferenceException || ex is NotImplementedException) { return WindowsIdentity.GetCurrent(); }
             }
         }
 

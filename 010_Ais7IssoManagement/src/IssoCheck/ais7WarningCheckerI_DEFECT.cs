@@ -262,7 +262,7 @@ namespace Ais7IssoManagement.IssoCheck
                 {
                     aisProezdData opSideData = new aisProezdData(item, aisProezdData.pLocation.Left);
 
-                    if (opSideData.CWhe != ais7EnumS_WHE_CLASS.Undefined)
+                    if (opSideData.CWhe != ais7EnumWheOb.Undefined)
                     {
                         ais7UsLevel UsLevel = ais7IssoOb.GetUsLevel(opSideData);
                         double requiredHeight = ais7IssoOb.GetObHeight(UsLevel, opSideData.CWhe, opSideData.TrotWidth);
@@ -288,7 +288,7 @@ namespace Ais7IssoManagement.IssoCheck
                     }
 
                     var opSideData2 = new aisProezdData(item, aisProezdData.pLocation.Right);
-                    if (opSideData2.CWhe != ais7EnumS_WHE_CLASS.Undefined)
+                    if (opSideData2.CWhe != ais7EnumWheOb.Undefined)
                     {
                         ais7UsLevel UsLevel2 = ais7IssoOb.GetUsLevel(opSideData2);
                         double requiredHeight2 = ais7IssoOb.GetObHeight(UsLevel2, opSideData2.CWhe, opSideData2.TrotWidth);
@@ -330,7 +330,7 @@ namespace Ais7IssoManagement.IssoCheck
                     item["k_polos"] != System.DBNull.Value)
                 {
                     aisProezdData opSideData = new aisProezdData(item, aisProezdData.pLocation.Left);
-                    if (opSideData.CWhe != ais7EnumS_WHE_CLASS.Undefined)
+                    if (opSideData.CWhe != ais7EnumWheOb.Undefined)
                     {
                         ais7UsLevel UsLevel = ais7IssoOb.GetUsLevel(opSideData);
                         double actualMass = opSideData.Mogr;
@@ -358,7 +358,7 @@ namespace Ais7IssoManagement.IssoCheck
                     }
 
                     var opSideData2 = new aisProezdData(item, aisProezdData.pLocation.Right);
-                    if (opSideData2.CWhe != ais7EnumS_WHE_CLASS.Undefined)
+                    if (opSideData2.CWhe != ais7EnumWheOb.Undefined)
                     {
                         ais7UsLevel UsLevel2 = ais7IssoOb.GetUsLevel(opSideData2);
                         double actualMass2 = opSideData2.Mogr;

@@ -26,6 +26,8 @@ namespace AisIssoCore.IssoOb {
       /// Правая сторона проезжей части
       /// </summary>
       right = 1,
+      Left = left,
+      Right = right,
     }
 
     /// <summary>

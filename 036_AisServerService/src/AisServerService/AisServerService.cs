@@ -47,7 +47,8 @@ namespace AisServerService
             bool serverStatus = false;
             try
             {
-                serverStatus = aisAppCoordinator.Instance.LoadModuleTypes(typeof(IaisServerModule), true);
+                // модули ключа (LannoVan, PriraLio) лежат не в Ais*.dll
+                serverStatus = aisAppCoordinator.Instance.LoadModuleTypes(typeof(IaisServerModule), Directory.GetFiles(aisAppCoordinator.AppDir, "Ais*.dll").Concat(new[] { "LannoVan.dll", "PriraLio.dll" }.Select(f => Path.Combine(aisAppCoordinator.AppDir, f)).Where(File.Exists)).Append(Assembly.GetEntryAssembly().Location).ToList(), true);
             }
             catch (ReflectionTypeLoadException ex)
             {

@@ -6,6 +6,8 @@ using System.Linq;
 using System.Security.Principal;
 using System.ServiceModel;
 using Ais7Admin;
+using Ais7IssoManagement.Report;
+using Ais7IssoManagement.Requests;
 using Ais7Sequrity;
 using Ais7ServerCore;
 using AisDatabaseCore;
@@ -23,8 +25,20 @@ namespace AisServerService
     /// Объект сервиса ServiceHost сервера: реализует контракты модулей, размещаемых на общем хосте
     /// (getWCFInterface), и контракт подключения клиента; каждый вызов передается запущенному модулю
     /// </summary>
-    public class ais7WCFServerObject : Iais7WcfDatabase, IaisClientStart
+    public class ais7WCFServerObject : Iais7WcfDatabase, IaisClientStart, Iais7Request
     {
+        #region Iais7Request
+
+        private static Iais7Request requests => aisAppCoordinator.Instance.GetModule<Iais7Request>();
+
+        public int IssoModify(ais7IssoModifyRequest request) => requests.IssoModify(request);
+
+        public int NewRemontExec(ais7RemontExecRequest request) => requests.NewRemontExec(request);
+
+        public IEnumerable<aisIssoChangesData> GetChanges(int cDatabase, int year) => requests.GetChanges(cDatabase, year);
+
+        #endregion
+
         #region Iais7WcfDatabase
 
         private static Iais7WcfDatabase db => aisAppCoordinator.Instance.GetModule<Iais7WcfDatabase>();
@@ -101,7 +115,7 @@ namespace AisServerService
         {
             WindowsIdentity identity = null;
             try { identity = ServiceSecurityContext.Current?.WindowsIdentity; }
-            catch (NullReferenceException) { } // Mono: без защиты транспорта контекста безопасности нет
+            catch (Exception ex) when (ex is NullReferenceException || ex is NotImplementedException) { } // Mono: без защиты транспорта контекста безопасности нет
             identity = identity ?? WindowsIdentity.GetCurrent();
             ais7SecurityItems items;
             ais7UserRoleList roles = aisAppCoordinator.Instance.GetModule<Iais7SequrityServer>().CheckUser(identity, dbSet, out items);

@@ -11,6 +11,7 @@ namespace AisModuleCore
     /// Успех
     /// </summary>
     Success,
+    ok = Success,
     /// <summary>
     /// Неудача
     /// </summary>
@@ -161,6 +162,7 @@ namespace AisModuleCore
     /// </summary>
     Normal = 1000,
     Simple = Normal,
+    AfterBaseServers = Normal,
     /// <summary>
     /// Пониженная важность
     /// </summary>

@@ -682,7 +682,8 @@ namespace AisModuleCore
             aisLogger.Write(@"Директория расположения приложения: " + AppDir);
             string suffics = @"/";
 
-            if (!Directory.Exists(Path.Combine(AppDir, "x64")) || IntPtr.Size != 8)
+            // вне Windows нет kernel32: нативные библиотеки находит сам Mono (dllmap в .config сборок)
+            if (!Directory.Exists(Path.Combine(AppDir, "x64")) || IntPtr.Size != 8 || Environment.OSVersion.Platform != PlatformID.Win32NT)
                 return true;
 
             if (IntPtr.Size == 8)

@@ -1,5 +1,6 @@
 using System.ComponentModel;
 using AisModuleCore;
+using TorvoTra;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraTreeList;
