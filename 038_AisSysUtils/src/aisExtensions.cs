@@ -12,6 +12,20 @@ namespace AisSysUtils
     /// </summary>
     public static class aisExtensions
     {
+        /// <summary>
+        /// Список значений через запятую (для условия "in (...)")
+        /// </summary>
+        public static string ToListStr<T>(this IEnumerable<T> list) => string.Join(",", list);
+
+        /// <summary>
+        /// Делит массив на части не длиннее size
+        /// </summary>
+        public static IEnumerable<T[]> Split<T>(this T[] source, int size)
+        {
+            for (int i = 0; i < source.Length; i += size)
+                yield return source.Skip(i).Take(size).ToArray();
+        }
+
         // Значения в текст SQL и обратно (инвариантная культура)
         public static string DateTimeToDbString(this DateTime value, bool withMs = false) =>
           "'" + value.ToString(withMs ? "yyyy-MM-dd HH:mm:ss.fff" : "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";

@@ -96,7 +96,7 @@ namespace AisLog
             {
                 FileVersionInfo info1;
                 string str, str1, str2, data;
-                info1 = FileVersionInfo.GetVersionInfo(Assembly.GetEntryAssembly().Location);
+                info1 = FileVersionInfo.GetVersionInfo((Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly()).Location);
                 str = info1.CompanyName;
                 str1 = info1.ProductName;
                 str2 = info1.ProductVersion;

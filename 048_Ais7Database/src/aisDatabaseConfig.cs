@@ -103,6 +103,7 @@ namespace Ais7Database
             csb.Username = user;
             csb.Password = pass;
             csb.Database = name;
+            csb.Enlist = false; // Mono оставляет на главном потоке открытую транзакцию после открытия хоста WCF
             return csb.ToString() + ';';
         }
 

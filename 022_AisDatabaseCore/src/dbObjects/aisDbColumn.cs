@@ -18,6 +18,11 @@ namespace AisDatabaseCore.dbObjects
         #region Properties
 
         /// <summary>
+        /// Поле выгружается в файл экспорта: все поля таблицы, кроме вычисляемых полей представления
+        /// </summary>
+        public bool NecessaryInExport => !(this is aisDbVColumn v && v.CalculateColumn);
+
+        /// <summary>
         /// Тип данных
         /// </summary>
         [DataMember]

@@ -4,7 +4,7 @@ using System.Globalization;
 namespace LoreSoft.MathExpressions
 {
     /// <summary>
-    /// Evaluates an arithmetic expression of numbers (current culture decimal separator),
+    /// Evaluates an arithmetic expression of numbers (current culture decimal separator, optional exponent),
     /// parentheses, unary minus and the MathOperators + - * / % ^.
     /// </summary>
     public class MathEvaluator
@@ -71,6 +71,9 @@ namespace LoreSoft.MathExpressions
             int start = pos;
             while (pos < text.Length && (char.IsDigit(text[pos]) || separator.IndexOf(text[pos]) >= 0))
                 pos++;
+            // double.ToString() writes small and large values as 1E-05
+            if (pos > start && pos + 1 < text.Length && (text[pos] == 'E' || text[pos] == 'e') && (char.IsDigit(text[pos + 1]) || "+-".IndexOf(text[pos + 1]) >= 0))
+                for (pos += 2; pos < text.Length && char.IsDigit(text[pos]); pos++) { }
             if (start == pos)
                 throw new FormatException(pos < text.Length ? string.Format("Unexpected '{0}' at position {1}.", text[pos], pos + 1) : "Unexpected end of expression.");
             return double.Parse(text.Substring(start, pos - start), NumberStyles.Float, NumberFormatInfo.CurrentInfo);
