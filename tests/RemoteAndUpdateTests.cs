@@ -93,8 +93,8 @@ namespace AisTests
 
   public class UpdateClientTests : IDisposable
   {
-    // база db/load.sh, как в DbConnect_Main сервера
-    const string connectString = "Host=127.0.0.1;Port=5432;Database=ais7;Username=ais;Password=ais";
+    // база db/load.sh, строка как от сервера (ais7AdminClient.GetConnectionString)
+    static readonly string connectString = aisDatabaseConfig.ConnectionFromValues("127.0.0.1", 5432, "ais7", "ais", "ais");
     static readonly Assembly client = typeof(ais7ScriptInfo).Assembly;
     readonly aisDatabase462 db = aisDatabase462.FromConnectionString(connectString);
     readonly string folder = Path.Combine(Path.GetTempPath(), "upd" + Guid.NewGuid().ToString("N"));
