@@ -1,0 +1,191 @@
+using System;
+using System.Configuration;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Reflection.Emit;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using Ais7Admin;
+using Ais7Admin.WCF;
+using Ais7ClientModuleCallback;
+using Ais7UserConfig;
+using Ais7Utils;
+using AisClient;
+using AisModuleCore;
+using AisModuleCoreUI;
+using IAis7Connect;
+using Xunit;
+
+namespace AisTests
+{
+  /// <summary>
+  /// Клиент (057 и его модули). Каждый тест - в своем домене, устроенном как процесс программы: свой координатор,
+  /// исполняемая сборка (по ее имени aisConfig хранит настройки пользователя), сборки из папки тестов (ее Ais*.dll
+  /// просматривает LoadModuleTypes)
+  /// </summary>
+  public class ClientTests
+  {
+    static readonly string binDir = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "bin"));
+    static readonly Lazy<string> hostExe = new Lazy<string>(() =>
+    {
+      string dir = Path.Combine(Path.GetTempPath(), "AisClientTests");
+      Directory.CreateDirectory(dir);
+      var name = new AssemblyName("AisClientTestHost");
+      var asm = AppDomain.CurrentDomain.DefineDynamicAssembly(name, AssemblyBuilderAccess.Save, dir);
+      var type = asm.DefineDynamicModule(name.Name, name.Name + ".exe").DefineType("Program");
+      var main = type.DefineMethod("Main", MethodAttributes.Public | MethodAttributes.Static, typeof(void), Type.EmptyTypes);
+      main.GetILGenerator().Emit(OpCodes.Ret);
+      type.CreateType();
+      asm.SetEntryPoint(main);
+      asm.Save(name.Name + ".exe");
+      return Path.Combine(dir, name.Name + ".exe");
+    });
+
+    /// <summary>
+    /// Один домен на все тесты клиента: WinForms под Mono не переживает выгрузку домена
+    /// </summary>
+    static readonly Lazy<AppDomain> clientDomain = new Lazy<AppDomain>(() =>
+    {
+      var setup = AppDomain.CurrentDomain.SetupInformation;
+      setup.ShadowCopyFiles = "false";
+      var domain = AppDomain.CreateDomain("client", null, setup);
+      domain.ExecuteAssembly(hostExe.Value);
+      domain.DoCallBack(() =>
+      {
+        aisUICoordinator.Init();
+        aisUICoordinator.Instance.AppType = aisApplicationType.ABDM;
+      });
+      return domain;
+    });
+
+    static void inClientDomain(Action<AppDomain> test, params CrossAppDomainDelegate[] steps)
+    {
+      foreach (var step in steps)
+        clientDomain.Value.DoCallBack(step);
+      test?.Invoke(clientDomain.Value);
+    }
+
+    /// <summary>
+    /// Программа из bin/ (как в README); вывод собирается в output
+    /// </summary>
+    static Process run(string exe, StringBuilder output)
+    {
+      var psi = new ProcessStartInfo("mono", "\"" + Path.Combine(binDir, exe) + "\"")
+      {
+        UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
+        WorkingDirectory = binDir
+      };
+      psi.EnvironmentVariables["MONO_IOMAP"] = "all";
+      var p = new Process { StartInfo = psi };
+      p.OutputDataReceived += (s, e) => { lock (output) output.AppendLine(e.Data); };
+      p.ErrorDataReceived += (s, e) => { lock (output) output.AppendLine(e.Data); };
+      p.Start();
+      p.BeginOutputReadLine();
+      p.BeginErrorReadLine();
+      return p;
+    }
+
+    static bool waitFor(StringBuilder output, string text)
+    {
+      for (int i = 0; i < 1200; i++, Thread.Sleep(100))
+        lock (output)
+          if (output.ToString().Contains(text)) return true;
+      return false;
+    }
+
+    [Fact]
+    public void StartRegistersModulesAndTheirRibbonItems()
+    {
+      inClientDomain(null, () =>
+      {
+        using (var form = Program.Open(new aisDbSet { Id = 1, Name = "Тестовая база 1" }))
+        {
+          var app = aisUICoordinator.Instance;
+          Assert.Same(form, app.ApplicationForm);
+          Assert.Contains("Тестовая база 1", form.Text);
+          Assert.Equal(1, app.DatabaseId);
+          Assert.NotNull(app.ApplicationRibbon.Pages.GetPageByText("Главная").Groups.GetGroupByText("Основные подсистемы"));
+          Assert.True(app.IsModuleTypeLoaded(typeof(ais7UserSettingsModule)));
+          Assert.True(app.IsModuleTypeLoaded(typeof(ais7ClientModuleCallback)));
+          Assert.Contains(app.ApplicationRibbon.PageHeaderItemLinks, l => l.Item.Caption == "Настройки");
+        }
+      });
+    }
+
+    [Fact]
+    public void SettingsDialogSavesChangedValue()
+    {
+      // второй шаг - как после перезапуска: настройки читаются заново
+      inClientDomain(domain => Assert.Equal(domain.GetData("changed"), domain.GetData("reloaded")), () =>
+      {
+        var settings = new ais7UserSettings();
+        settings.Load();
+        bool changed = !(bool)settings[ais7UserSettings.Param.UseColorInList];
+        using (var form = new ais7FormUserSettings(settings))
+        {
+          var tree = (DevExpress.XtraTreeList.TreeList)typeof(ais7FormUserSettings).GetField("treeListSettings", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+          tree.Nodes.SelectMany(root => root.Nodes).Single(n => (ais7UserSettings.Param)n.GetValue(2) == ais7UserSettings.Param.UseColorInList).SetValue(1, changed);
+          var apply = (Button)typeof(ais7FormUserSettings).GetField("buttonApply", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+          form.Show();
+          apply.Enabled = true;
+          apply.PerformClick();
+          Assert.Equal(DialogResult.OK, form.DialogResult);
+        }
+        AppDomain.CurrentDomain.SetData("changed", changed);
+      }, () =>
+      {
+        var reloaded = new ais7UserSettings();
+        reloaded.Load();
+        AppDomain.CurrentDomain.SetData("reloaded", reloaded[ais7UserSettings.Param.UseColorInList]);
+      });
+    }
+
+    [Fact]
+    public void ServerMessageReachesCallback()
+    {
+      var output = new StringBuilder();
+      using (var server = run("AisServerService.exe", output))
+        try
+        {
+          Assert.True(waitFor(output, "Сервер запущен"), output.ToString());
+          inClientDomain(null, () =>
+          {
+            int port = int.Parse(ConfigurationManager.OpenExeConfiguration(Path.Combine(binDir, "AisServerService.exe")).AppSettings.Settings["port"].Value);
+            var start = aisBinding.Connect<IaisClientStart>("127.0.0.1", port);
+            Assert.NotEqual(Guid.Empty, start.CheckUser(1));
+            var form = Program.Open(new aisDbSet { Id = 1, Name = "Тестовая база 1" });
+            form.Show();
+
+            // администратор завершает работу клиента (как users kick): опрос передает сообщение модулю 050, окно закрывается
+            var admin = aisBinding.Connect<Iais7Admin>("127.0.0.1", port);
+            admin.DoMessage(admin.GetConnectedUsers().Select(u => u.moduleId).ToList(), new aisMessage4User((int)ais7ModuleMessageId.ClosingClientMessage, ""));
+            Program.Poll(start, 1);
+            Assert.True(form.IsDisposed);
+            start.Disconnect(1);
+          });
+        }
+        finally
+        {
+          server.Kill();
+        }
+    }
+
+    [Fact]
+    public void StartWithServerDownSaysSoAndEnds()
+    {
+      var output = new StringBuilder();
+      using (var client = run("AisClient.exe", output))
+        try
+        {
+          Assert.True(waitFor(output, "недоступен"), output.ToString());
+        }
+        finally
+        {
+          if (!client.HasExited) client.Kill();
+        }
+    }
+  }
+}
