@@ -3,7 +3,6 @@ using System.Data.SqlTypes;
 using System.Drawing.Imaging;
 using System.Drawing.Printing;
 using AisDatabaseCore;
-using AisDatabaseCore.DALEntities;
 using AisImageCore;
 using AisLog;
 using AisModuleCore;
@@ -11,7 +10,6 @@ using AisSysUtils;
 using DevExpress.XtraReports.Parameters;
 using DevExpress.XtraReports.UI;
 using Ais7Sequrity;
-using AisModuleCore.Helpers;
 using DevExpress.Utils;
 using DevExpress.XtraPrinting;
 
@@ -47,7 +45,9 @@ namespace Ais7ReportCore
         Summary,
 
         [Description("Один документ на перечень сооружений или без перечня ИССО")]
-        MultipleOrSummary
+        MultipleOrSummary,
+
+        IssosList = SingleIsso,
     }
 
     /// <summary>
@@ -60,6 +60,7 @@ namespace Ais7ReportCore
 
         [Description("Переопределение названия отчета")]
         DisplayName,
+        DocName = DisplayName,
 
         [Description("Опции отчетного документа")]
         Options,
@@ -105,6 +106,14 @@ namespace Ais7ReportCore
 
         [Description("Файлы Rtf|*.rtf")]
         Rtf,
+
+        [Description("Любой из нижеперечисленных форматов")] none = Any,
+        [Description("Файлы MS Office Excel(2007)|*.xlsx")] xlsx = Xlsx,
+        [Description("Файлы MS Office Excel(2003)|*.xls")] xls = Xls,
+        [Description("Файлы Web страниц|*.html")] html = Html,
+        [Description("Файлы Adobe Reader|*.pdf")] PDF = Pdf,
+        [Description("Файлы Adobe Reader|*.pdf")] pdf = Pdf,
+        [Description("Файлы Rtf|*.rtf")] rtf = Rtf,
     }
 
     public enum ais7OTCtype

@@ -128,6 +128,16 @@ namespace AisClientModuleReportCore
 
         private void bReports_ItemClick(object sender, ItemClickEventArgs e) { ShowReportsForm(); }
 
+        /// <summary>
+        /// Кнопка "Отчеты" в группе основных подсистем главной страницы ленты
+        /// </summary>
+        public override aisModuleInitResult Init()
+        {
+            ais7ClientInterfaceControls.GetPageGroup("Главная", "Основные подсистемы").ItemLinks.Add(bReports);
+            bReports.ItemClick += bReports_ItemClick;
+            return aisModuleInitResult.Success;
+        }
+
         private void bReportsSmall_ItemClick(object sender, ItemClickEventArgs e) { ShowReportsForm(); }
 
         /// <summary>
@@ -385,13 +395,13 @@ namespace AisClientModuleReportCore
             {
                 try
                 {
-                    ExportDocument(format, dialog.GetFileName());
+                    ExportDocument(format, dialog.FileName);
 
                     // After a successful export the user can open the file, which Process.Start
                     // opens with the program associated with its extension.
                     if (MessageBox.Show("Открыть экспортированный отчетный документ?", ModuleDescription, MessageBoxButtons.YesNo, MessageBoxIcon.Question) ==
                         DialogResult.Yes)
-                        System.Diagnostics.Process.Start(dialog.GetFileName());
+                        System.Diagnostics.Process.Start(dialog.FileName);
                 }
                 catch (Exception err)
                 {
@@ -535,7 +545,7 @@ namespace AisClientModuleReportCore
             string userName = "";
             // An unset pUSID setting falls back to the Windows account name of the current
             // process. Otherwise the setting is cast to int and looked up as a portal user.
-            object settingValue = aisAppCoordinator.Instance.GetModule<ais7UserSettingsModule>().Settings[ais7UserSettings.Param.pUSID];
+            object settingValue = aisAppCoordinator.Instance.GetModule<ais7UserSettingsModule>().Settings[ais7UserSettings.Param.PortalUserId];
             if (settingValue == null)
                 userName = System.Security.Principal.WindowsIdentity.GetCurrent().Name;
             else

@@ -164,5 +164,13 @@ namespace AisModuleCoreUI
         {
             return aisStartOrder.LAST;
         }
+
+        /// <summary>
+        /// Проверка перед работой модуля: клиент, зарегистрированный только для печати отчетов по ИССО, получает AisIssoOnlyException.
+        /// Признака такой регистрации (настройки, поля ключа) в этой сборке нет: проверка проходит всегда
+        /// </summary>
+        protected void checkIfAisIssoOnly() { }
     }
+
+    public class AisIssoOnlyException : Exception { }
 }

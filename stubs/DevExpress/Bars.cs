@@ -83,6 +83,9 @@ namespace DevExpress.XtraBars
     {
       foreach (var v in items) (v.Tag as BarItem)?.views.Remove(v);
     }
+
+    bool enabled = true;
+    public bool Enabled { get => enabled; set { enabled = value; foreach (var v in views) v.Enabled = value; } }
   }
 
   public class BarBaseButtonItem : BarItem { }
@@ -200,6 +203,9 @@ namespace DevExpress.XtraBars
         target.Add(link.Item.CreateView(link, inMenu));
       }
     }
+
+    public BarItemLink Add(BarItem item, bool beginGroup) { var link = new BarItemLink(item, beginGroup); Add(link); return link; }
+    public void AddRange(BarItem[] items) { foreach (var item in items) Add(item); }
   }
 
   public class BarItems : Collection<BarItem> { }

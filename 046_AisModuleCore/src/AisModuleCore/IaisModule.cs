@@ -262,7 +262,7 @@ namespace AisModuleCore
     Query = 21,
     [Description("Ais7ClientModuleQuery.aisHiddenModuleQuery")]
     HiddenQuery = 22,
-    [Description("Ais7ReportCore.ais7ClientModuleReport")]
+    [Description("AisClientModuleReportCore.ais7ClientModuleReport")]
     ClientReport = 23,
     [Description("Ais7Database.aisDatabase462")]
     Database = 24,

@@ -1,0 +1,12 @@
+// Stand-in for DevExpress XtraTab: a tab control of System.Windows.Forms.
+using System.Windows.Forms;
+
+namespace DevExpress.XtraTab
+{
+  public class XtraTabPage : TabPage { }
+
+  public class XtraTabControl : TabControl
+  {
+    public XtraTabPage SelectedTabPage { get => SelectedTab as XtraTabPage; set => SelectedTab = value; }
+  }
+}

@@ -1,0 +1,87 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Text;
+using Ais7ReportCore;
+using AisClientModuleReportCore;
+using AisClientModuleReportCore.Forms;
+using AisModuleCore;
+using AisModuleCoreUI;
+using DevExpress.XtraBars.Ribbon;
+using DevExpress.XtraReports.UI;
+using Xunit;
+
+namespace AisTests
+{
+  [aisReport("Перечень ИССО", aisReportType.Summary, ais7ReportGroup.Summary)]
+  public class issoNamesReport : ais7ReportBase
+  {
+    protected override string myReportTypeName => "";
+
+    /// <summary>Шаблон: заголовок страницы и строка на каждое название ИССО</summary>
+    public static ais7ReportParams Params(DataSet data)
+    {
+      var template = new XtraReport();
+      var header = new PageHeaderBand();
+      header.Controls.Add(new XRLabel { Text = "Перечень ИССО" });
+      header.Controls.Add(new XRPageInfo { LocationF = new System.Drawing.PointF(600, 0) });
+      var detail = new DetailBand();
+      var name = new XRLabel();
+      name.DataBindings.Add("Text", null, "name_isso");
+      detail.Controls.Add(name);
+      template.Bands.Add(header);
+      template.Bands.Add(detail);
+      return new ais7ReportParams(data) { [ais7ReportExParam.XtraReportObject] = template };
+    }
+  }
+
+  public class ReportTests : IClassFixture<DatabaseFixture>
+  {
+    readonly DatabaseFixture f;
+    public ReportTests(DatabaseFixture fixture) => f = fixture;
+
+    static string pdfText(string s) => "<" + string.Concat(s.Select(c => ((int)c).ToString("X4"))) + ">";
+
+    [Fact]
+    public void ReportOfDatabaseRowsExportsPdfWithTheirText()
+    {
+      var data = new DataSet();
+      data.Tables.Add(f.Client.ExecSQLReader("select name_isso from i_isso where name_isso is not null order by c_isso"));
+      string pdf = Encoding.GetEncoding(28591).GetString(new issoNamesReport().ExecutePDF(issoNamesReport.Params(data)));
+
+      Assert.StartsWith("%PDF-", pdf);
+      Assert.Contains(pdfText("Перечень ИССО"), pdf);
+      Assert.Contains(pdfText("1"), pdf);
+      foreach (DataRow row in data.Tables[0].Rows)
+        Assert.Contains(pdfText((string)row["name_isso"]), pdf);
+    }
+
+    /// <summary>
+    /// В домене клиента (ClientTests): модуль найден при запуске, кнопка "Отчеты" на ленте; отчет открывается вкладкой просмотра
+    /// </summary>
+    [Fact]
+    public void ClientModuleShowsReportsButtonAndPreviewsReport()
+    {
+      ClientTests.inClientDomain(null, () =>
+      {
+        var app = aisUICoordinator.Instance;
+        using (AisClient.Program.Open(new Ais7Admin.aisDbSet { Id = 1, Name = "Тестовая база 1" }))
+        {
+          Assert.Contains(app.ApplicationRibbon.Pages.Cast<RibbonPage>().SelectMany(p => p.Groups.Cast<RibbonPageGroup>()).SelectMany(g => g.ItemLinks),
+            l => l.Item.Caption == "Отчеты");
+
+          var table = new DataTable();
+          table.Columns.Add("name_isso");
+          table.Rows.Add("Мост");
+          var data = new DataSet();
+          data.Tables.Add(table);
+          Assert.True(ais7ClientModuleReport.StartReport(new issoNamesReport(), issoNamesReport.Params(data)));
+          var preview = (ais7FormReportPreview)app.GetModule<ais7ClientModuleReport>().ModuleForm;
+          Assert.Equal(1, preview.ReportCount);
+          Assert.Equal("Перечень ИССО", preview.ActiveReportName);
+        }
+      });
+    }
+  }
+}
