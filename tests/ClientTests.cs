@@ -61,7 +61,7 @@ namespace AisTests
       return domain;
     });
 
-    static void inClientDomain(Action<AppDomain> test, params CrossAppDomainDelegate[] steps)
+    internal static void inClientDomain(Action<AppDomain> test, params CrossAppDomainDelegate[] steps)
     {
       foreach (var step in steps)
         clientDomain.Value.DoCallBack(step);
