@@ -9,6 +9,7 @@ namespace Ais7Object3dView
       FIXED,
       FULLMOVEMENT,
       MOVEMENT,
-      ROTATION
+      ROTATION,
+      STATIC = FIXED
     }
 }

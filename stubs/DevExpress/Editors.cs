@@ -465,6 +465,21 @@ namespace DevExpress.XtraEditors
       }
     }
   }
+
+  /// <summary>A TrackBar; its Properties set the tick marks.</summary>
+  public class TrackBarControl : TrackBar
+  {
+    public TrackBarControl() { Properties = new TrackBarProperties(this); }
+    public TrackBarProperties Properties { get; }
+  }
+
+  public class TrackBarProperties
+  {
+    readonly TrackBar bar;
+    internal TrackBarProperties(TrackBar bar) { this.bar = bar; }
+    public TickStyle TickStyle { get => bar.TickStyle; set => bar.TickStyle = value; }
+    public int TickFrequency { get => bar.TickFrequency; set => bar.TickFrequency = value; }
+  }
 }
 
 namespace DevExpress.XtraEditors.Controls

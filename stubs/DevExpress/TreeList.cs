@@ -34,6 +34,7 @@ namespace DevExpress.XtraTreeList
     public bool ShowColumns { get; set; } = true;
     public bool ShowHorzLines { get; set; } = true;
     public bool ShowVertLines { get; set; } = true;
+    public bool ShowCheckBoxes { get => tree.CheckBoxes; set => tree.CheckBoxes = value; }
   }
 
   public class TreeListOptionsSelection { public bool MultiSelect { get; set; } }
@@ -198,7 +199,7 @@ namespace DevExpress.XtraTreeList
     void ShowEditor(TreeListNode node, TreeListColumn column)
     {
       EndEdit(ActiveEditor, true);
-      if (!column.OptionsColumn.AllowEdit || column.OptionsColumn.ReadOnly) return;
+      if (!OptionsBehavior.Editable || !column.OptionsColumn.AllowEdit || column.OptionsColumn.ReadOnly) return;
       var e = new GetCustomNodeCellEditEventArgs(node, column, new RepositoryItemTextEdit());
       CustomNodeCellEditForEditing?.Invoke(this, e);
       if (e.RepositoryItem == null || e.RepositoryItem.ReadOnly) return;
@@ -248,6 +249,47 @@ namespace DevExpress.XtraTreeList
       selection.Remove(node);
       if (editNode == node) EndEdit(ActiveEditor, false);
     }
+
+    public TreeListOptionsBehavior OptionsBehavior { get; } = new TreeListOptionsBehavior();
+    public TreeListViewInfo ViewInfo => new TreeListViewInfo(this);
+
+    /// <summary>Raised when the user (not the code) checks or unchecks a node.</summary>
+    public event NodeEventHandler AfterCheckNode;
+
+    protected override void OnAfterCheck(TreeViewEventArgs e)
+    {
+      base.OnAfterCheck(e);
+      if (e.Action != TreeViewAction.Unknown && e.Node is TreeListNode node) AfterCheckNode?.Invoke(this, new NodeEventArgs(node));
+    }
+  }
+
+  public class TreeListOptionsBehavior { public bool Editable { get; set; } = true; }
+
+  public delegate void NodeEventHandler(object sender, NodeEventArgs e);
+  public class NodeEventArgs : EventArgs
+  {
+    public NodeEventArgs(TreeListNode node) { Node = node; }
+    public TreeListNode Node { get; }
+  }
+
+  public class CustomDrawNodeCheckBoxEventArgs : EventArgs
+  {
+    public TreeListNode Node { get; set; }
+    public Rectangle Bounds { get; set; }
+    public Graphics Graphics { get; set; }
+    public bool Handled { get; set; }
+  }
+
+  public class TreeListViewInfo
+  {
+    internal TreeListViewInfo(TreeList tree) { RC = new TreeListResourceCache { LevelWidth = tree.Indent, TreeLineBrush = SystemBrushes.ControlDark }; }
+    public TreeListResourceCache RC { get; }
+  }
+
+  public class TreeListResourceCache
+  {
+    public int LevelWidth { get; set; }
+    public Brush TreeLineBrush { get; set; }
   }
 }
 
@@ -352,6 +394,8 @@ namespace DevExpress.XtraTreeList.Nodes
       Text = tree == null || tree.Columns.Count == 0 ? Convert.ToString(GetValue(0))
         : string.Join("   ", tree.VisibleColumns.Select(c => tree.CellText(this, c)));
     }
+
+    public bool HasChildren => Nodes.Count > 0;
   }
 
   public class TreeListNodes : IEnumerable<TreeListNode>

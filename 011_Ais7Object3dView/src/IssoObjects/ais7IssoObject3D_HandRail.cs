@@ -14,7 +14,6 @@ using Tao.OpenGl;
 using TallaRel;
 using System.Windows.Forms;
 using AisIssoEnum;
-using Ais7ObjectWork;
 
 
 namespace Ais7Object3dView.IssoObjects

@@ -11,7 +11,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using TallaRel;
-using Ais7ObjectWork;
 using Tao.OpenGl;
 using AisIssoEnum;
 

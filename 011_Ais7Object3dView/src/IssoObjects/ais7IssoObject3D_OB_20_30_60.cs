@@ -5,7 +5,6 @@
  */
 using System.Windows.Forms;
 using TallaRel;
-using Ais7ObjectWork;
 using Tao.OpenGl;
 using AisIssoEnum;
 

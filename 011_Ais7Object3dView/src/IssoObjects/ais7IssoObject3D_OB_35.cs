@@ -8,7 +8,6 @@
 using System;
 using System.Windows.Forms;
 using TallaRel;
-using Ais7ObjectWork;
 using Tao.OpenGl;
 using AisIssoEnum;
 using System.Linq;

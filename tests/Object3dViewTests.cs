@@ -1,0 +1,57 @@
+using System;
+using System.Drawing;
+using System.Threading;
+using System.Windows.Forms;
+using Ais7Object3dView;
+using Ais7Object3dView.ClientModules;
+using Ais7Object3dView.IssoObjects;
+using AisIssoEnum;
+using AisModuleCore;
+using Xunit;
+
+namespace AisTests
+{
+  public class Object3dViewTests
+  {
+    [Fact]
+    public void PlanViewFitsSpanAndDrawsBarrierStripes()
+    {
+      // перила 10 м задают габарит, ограждение Б10 слева рисуется полосами по 1.5 высоты
+      var panel = new ais72DViewPanel { Size = new Size(200, 100) };
+      panel.SetObject(new ais7IssoObject3D_HandRail { Height = 1, Length = 10 });
+      panel.AddObject(ais7IssoObject3D_OB.create(ais7EnumS_TYPOG.Б10, true, 0.5, 0.8, 10, 0));
+      var bmp = new Bitmap(200, 100);
+      panel.DrawToBitmap(bmp, new Rectangle(0, 0, 200, 100));
+
+      Assert.Equal(10, panel.LastDrawSettings.k, 6);
+      Assert.Equal(100, panel.LastDrawLocation.Y, 6);
+      Assert.Equal(Color.White.ToArgb(), bmp.GetPixel(102, 6).ToArgb());
+      Assert.Equal(Color.Black.ToArgb(), bmp.GetPixel(102, 18).ToArgb());
+      Assert.Equal(panel.BackColor.ToArgb(), bmp.GetPixel(150, 50).ToArgb());
+    }
+
+    [Fact]
+    public void SpanViewRendersWithOpenGlAndCameraFitsIt()
+    {
+      Assert.Equal(aisModuleInitResult.Success, new ais7Client3dObjects().Init());
+      var camera = new ais7RotatingCamera();
+      var form = new Form { Size = new Size(400, 300) };
+      var panel = new ais7OpenGlPanel(camera) { Dock = DockStyle.Fill };
+      form.Controls.Add(panel);
+      panel.SetObject(new ais7IssoObject3D_HandRail { Height = 1, Length = 10 });
+      panel.AddObject(ais7IssoObject3D_OB.create(ais7EnumS_TYPOG.Б10, true, 0.5, 0.8, 10, 0));
+      ais7OpenGlViewSettings painted = null;
+      panel.OnPaintObject += (s, e) => painted = e.settings;
+      try
+      {
+        form.Show();
+        for (int i = 0; i < 250 && painted == null; i++) { Application.DoEvents(); Thread.Sleep(20); }
+        // кадр дорисован до конца (ошибки рисования панель глотает) и камера нацелена в центр габарита
+        Assert.NotNull(painted);
+        Assert.Equal(10, painted.ObjectSize.maxY, 6);
+        Assert.Equal(5, camera.center.Y, 6);
+      }
+      finally { form.Dispose(); }
+    }
+  }
+}
