@@ -23,7 +23,9 @@ namespace AisConfig
         [Description("Полный")]
         full = 1,
         [Description("Произвольный")]
-        UserDesigned = 2
+        UserDesigned = 2,
+        [Description("Стандартный")] SIMPLELIST = Standard,
+        [Description("Полный")] FORPLANSORG = full
     }
 
     /// <summary>

@@ -9,7 +9,7 @@ namespace Ais7UserConfig
         public override RepositoryItem GetEditor()
         {
             var arr = Enum.GetValues(typeof(T));
-            return getList(arr.Cast<Enum>().ToArray());
+            return getList(arr.Cast<Enum>().Distinct().ToArray());
         }
     }
 }

@@ -41,7 +41,7 @@ namespace AisSysUtils
 
         public static List<aisListItem<T>> GetList<T>()
         {
-            return Enum.GetValues(typeof(T)).Cast<T>().Select(i => new aisListItem<T>(i)).ToList();
+            return Enum.GetValues(typeof(T)).Cast<T>().Distinct().Select(i => new aisListItem<T>(i)).ToList();
         }
 
         public static aisListItem<T> NewItem<T>(T value)
