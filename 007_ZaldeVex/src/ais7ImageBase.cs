@@ -8,9 +8,6 @@ using ZaldeVex.Forms;
 using AisModuleCoreUI;
 using AisModuleCore;
 using AisImageCore;
-using aisGlobalContol;
-using AisModuleCore.Forms;
-using MessageBox = AisModuleCoreUI.aisMessageBox;
 using TallaRel;
 
 namespace ZaldeVex

@@ -13,7 +13,6 @@ using System.Drawing.Printing;
 
 using CADImport;
 using TallaRel;
-using CADImport.Presenters;
 using CADImport.Export;
 using AisModuleCore;
 using AisImageCore;
@@ -150,6 +149,12 @@ namespace ZaldeVex {
 
         private CADEntity getIssoBox() {
             return image.Converter.Entities.FirstOrDefault(item => Regex.IsMatch(((item as CADText)?.Text ?? (item as CADMText)?.Text ?? "").ToLower(), @"код[\s\S]+?\d{6,8}"));
+        }
+
+        private void loadImage(Stream source) {
+            image.LoadFromStream(source);
+            image.GetExtents();
+            ImageLoadedState = ImageState.Loaded;
         }
 
         private void DoOnLoad2() {

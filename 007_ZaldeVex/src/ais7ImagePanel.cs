@@ -6,7 +6,6 @@ using System.Windows.Forms;
 
 using AisImageCore;
 using AisModuleCoreUI;
-using CADImport.Presenters;
 using AisModuleCore;
 using AisDatabaseCore;
 

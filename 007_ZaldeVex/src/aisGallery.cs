@@ -10,7 +10,6 @@ using System.Windows.Forms;
 
 namespace ZaldeVex
 {
-    public delegate void FotoSelectedHandler(object source, FotoSelectedArgs args);
 
     /// <summary>
     /// Контейнер с элементами типа aisFotoItem
@@ -277,5 +276,16 @@ namespace ZaldeVex
                     if (FotoSelected != null) FotoSelected(this, new FotoSelectedArgs(FocusedItem));
                 }
         }
+    }
+}
+
+namespace ZaldeVex
+{
+    static class aisRectangleExtensions
+    {
+        /// <summary>
+        /// Точка внутри прямоугольника (границы включительно)
+        /// </summary>
+        public static bool IsInRect(this Rectangle r, Point p) => r.Left <= p.X && p.X <= r.Right && r.Top <= p.Y && p.Y <= r.Bottom;
     }
 }

@@ -3,11 +3,11 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
-using PridalinImageCore;
+using AisImageCore;
 using System.IO;
 using ZaldeVex.Forms;
-using PridalinModuleCoreUI;
-using PridalinModuleCore;
+using AisModuleCoreUI;
+using AisModuleCore;
 using System.Drawing.Printing;
 using System.Runtime.InteropServices;
 using DevExpress.XtraEditors;
@@ -17,22 +17,22 @@ using System.Threading;
 
 namespace ZaldeVex
 {
-	public class pridalin7ImagePdf : pridalin7ImageBase
+	public class ais7ImagePdf : ais7ImageBase
 	{
 		nint pdf_doc;
 		nint []pdf_pages;
 		double pHeight;
 		double pWidth;
-		public override pridalinPoint AbsSize { get => new pridalinPoint(pWidth, pHeight); }
+		public override aisPoint AbsSize { get => new aisPoint(pWidth, pHeight); }
 		public override bool IsAbsSize { get => pWidth > 0 && pHeight > 0; }
 		public override string ImageExt { get => "pdf"; }
 
 		public override bool RasterImage { get => false; }
-		public pridalinPoint AbsPageSize(int pageNum)
+		public aisPoint AbsPageSize(int pageNum)
 		{
 			if (pageNum >= pdf_pages.Count())
-				return new pridalinPoint(0, 0);
-			return new pridalinPoint((float)FPDFView.FPDF_GetPageWidth(pdf_pages[pageNum]),
+				return new aisPoint(0, 0);
+			return new aisPoint((float)FPDFView.FPDF_GetPageWidth(pdf_pages[pageNum]),
 				(float)FPDFView.FPDF_GetPageHeight(pdf_pages[pageNum]));
 		}
 		public bool Landscape(int pageNum)
@@ -44,11 +44,11 @@ namespace ZaldeVex
 		private string newFileName()
 		{
 			string f = Path.GetRandomFileName() + ".pdf";
-			while (File.Exists(pridalinAppCoordinator.Instance.TempAppDir + @"\" + f))
+			while (File.Exists(aisAppCoordinator.Instance.TempAppDir + @"\" + f))
 				f = Path.GetRandomFileName() + ".pdf";
 			return f;
 		}
-		public pridalin7ImagePdf(pridalin7ImagePdf source, pridalinImageType ext) : base(source.ImageData, ext, source.Viewer)
+		public ais7ImagePdf(ais7ImagePdf source, aisImageType ext) : base(source.ImageData, ext, source.Viewer)
 		{
 			ImageLoadedState = ImageState.Loaded;
 			pdf_doc = source.pdf_doc;
@@ -57,7 +57,7 @@ namespace ZaldeVex
 			pWidth = source.pWidth;
 		}
 
-		public pridalin7ImagePdf(byte[] data, pridalinImageType ext, zaldeVex viewer, bool wait = false) : base(data, ext, viewer)
+		public ais7ImagePdf(byte[] data, aisImageType ext, zaldeVex viewer, bool wait = false) : base(data, ext, viewer)
 		{
 			ImageLoadedState = ImageState.Loading;
 			MemoryStream stream = new MemoryStream(data);
@@ -69,7 +69,7 @@ namespace ZaldeVex
 		void loadFile(object data)
 		{
 			ImageLoadedState = ImageState.Loading;
-			string str = pridalinAppCoordinator.Instance.TempAppDir + @"\" + newFileName();
+			string str = aisAppCoordinator.Instance.TempAppDir + @"\" + newFileName();
 			FileStream file = new FileStream(str, FileMode.Create);
 			file.Write((data as MemoryStream).ToArray(), 0, (int)(data as MemoryStream).Length);
 			file.Close();
@@ -361,8 +361,8 @@ namespace ZaldeVex
 			{
 				printDocument.DefaultPageSettings.Margins = new Margins(39, 39, 78, 39);
 			}
-			Forms.pridalin7FormImagePrint fp = new Forms.pridalin7FormImagePrint(printDocument);
-			fp.ShowDialog(pridalinUICoordinator.Instance.ApplicationForm);
+			Forms.ais7FormImagePrint fp = new Forms.ais7FormImagePrint(printDocument);
+			fp.ShowDialog(aisUICoordinator.Instance.ApplicationForm);
 		}
 
 

@@ -707,7 +707,8 @@ namespace ZaldeVex
             /// Черно-белое
             /// </summary>
             [Description("Черно-белое")]
-            GrayScale
+            GrayScale,
+            Grayscale = GrayScale,
         }
     }
 

@@ -34,7 +34,16 @@ namespace AisImageCore
         dxf, // векторный формат Draving eXchange Format
 
         [System.ComponentModel.Description("png")]
-        png // растровый формат Portable Network Graphics
+        png, // растровый формат Portable Network Graphics
+        [System.ComponentModel.Description("tiff")] TIFF,
+        [System.ComponentModel.Description("dgn")] DGN,
+        [System.ComponentModel.Description("pdf")] PDF = pdf,
+        [System.ComponentModel.Description("jpg")] JPG = jpg,
+        [System.ComponentModel.Description("bmp")] BMP = bmp,
+        [System.ComponentModel.Description("dwg")] DWG = dwg,
+        [System.ComponentModel.Description("gif")] GIF = gif,
+        [System.ComponentModel.Description("dxf")] DXF = dxf,
+        [System.ComponentModel.Description("png")] PNG = png,
     }
     public class aisDetectImageType
     {

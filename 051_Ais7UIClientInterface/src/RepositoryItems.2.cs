@@ -11,7 +11,10 @@ public enum ais7BarManagerItem
 {
     StatusBar,
     MainMenu,
-    Hidden
+    Hidden,
+    Top = MainMenu,
+    Footer = StatusBar,
+    Left = StatusBar,
 };
 
 public enum aisFieldName

@@ -136,7 +136,7 @@ namespace Ais7UI.ClientInterface
 			return barItem;
 		}
 
-		public ais7BarManager(Control parentControl, ais7BarManagerItem[] items)
+		public ais7BarManager(Control parentControl, params ais7BarManagerItem[] items)
 		{
 			components = new System.ComponentModel.Container();
 			this.barManagerStatus = new BarManager(this.components);

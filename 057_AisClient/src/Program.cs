@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.ServiceModel;
 using System.Threading;
@@ -71,7 +72,9 @@ namespace AisClient
             var form = new aisMainForm();
             app.ApplicationForm = form;
             app.SSManager = new SplashScreenManager(form, typeof(aisWaitFormInt), true, true);
-            app.LoadModuleTypes(typeof(aisClientModule), false);
+            // модули просмотрщика изображений (ZaldeVex) лежат не в Ais*.dll
+            app.LoadModuleTypes(typeof(aisClientModule), Directory.GetFiles(aisAppCoordinator.AppDir, "Ais*.dll").Append(Path.Combine(aisAppCoordinator.AppDir, "ZaldeVex.dll"))
+                .Where(File.Exists).Append(typeof(Program).Assembly.Location).ToList(), false);
             return form;
         }
 

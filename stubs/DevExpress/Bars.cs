@@ -116,9 +116,20 @@ namespace DevExpress.XtraBars
     internal override ToolStripItem CreateViewCore(BarItemLink link, bool inMenu)
     {
       var view = base.CreateViewCore(link, inMenu);
-      if (view is ToolStripButton b) b.CheckOnClick = true;
-      if (view is ToolStripMenuItem m) m.CheckOnClick = true;
+      if (view is ToolStripButton b) { b.CheckOnClick = true; b.Checked = isChecked; b.CheckedChanged += (s, e) => isChecked = b.Checked; }
+      if (view is ToolStripMenuItem m) { m.CheckOnClick = true; m.Checked = isChecked; m.CheckedChanged += (s, e) => isChecked = m.Checked; }
       return view;
+    }
+
+    bool isChecked;
+    public bool Checked
+    {
+      get => isChecked;
+      set
+      {
+        isChecked = value;
+        foreach (var v in views) { if (v is ToolStripButton b) b.Checked = value; if (v is ToolStripMenuItem m) m.Checked = value; }
+      }
     }
   }
 

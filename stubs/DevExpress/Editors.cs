@@ -500,6 +500,7 @@ namespace DevExpress.XtraEditors.Controls
   public class ComboBoxItemCollection : OwnedCollection<object>
   {
     public void AddRange(object[] items) { foreach (var i in items) Add(i); }
+    public void AddRange(System.Collections.ICollection items) { foreach (var i in items) Add(i); }
   }
 
   public class LookUpColumnInfo
@@ -578,5 +579,61 @@ namespace DevExpress.XtraEditors.Popup
   public class PopupLookUpEditForm : PopupBaseForm
   {
     public PopupLookUpEditForm(LookUpEdit ownerEdit) : base(ownerEdit) { }
+  }
+}
+
+namespace DevExpress.XtraEditors
+{
+  public class PanelControl : Panel, ISupportInitialize
+  {
+    public new BorderStyles BorderStyle
+    {
+      get => base.BorderStyle == System.Windows.Forms.BorderStyle.None ? BorderStyles.NoBorder : BorderStyles.Default;
+      set => base.BorderStyle = value == BorderStyles.NoBorder ? System.Windows.Forms.BorderStyle.None : System.Windows.Forms.BorderStyle.FixedSingle;
+    }
+    public void BeginInit() { }
+    public void EndInit() { }
+  }
+
+  public class SplitterControl : Splitter { }
+
+  /// <summary>A PictureBox; Properties.SizeMode sets how the image fits, Properties.ContextMenuStrip its menu.</summary>
+  public class PictureEdit : PictureBox
+  {
+    public PictureEdit() { Properties = new Repository.RepositoryItemPictureEdit(this); }
+    public Repository.RepositoryItemPictureEdit Properties { get; }
+    public new BorderStyles BorderStyle
+    {
+      get => base.BorderStyle == System.Windows.Forms.BorderStyle.None ? BorderStyles.NoBorder : BorderStyles.Default;
+      set => base.BorderStyle = value == BorderStyles.NoBorder ? System.Windows.Forms.BorderStyle.None : System.Windows.Forms.BorderStyle.FixedSingle;
+    }
+  }
+}
+
+namespace DevExpress.XtraEditors.Controls
+{
+  public enum PictureSizeMode { Clip, Stretch, Zoom, StretchHorizontal, StretchVertical, Squeeze }
+}
+
+namespace DevExpress.XtraEditors.Repository
+{
+  public class RepositoryItemPictureEdit
+  {
+    readonly PictureEdit owner;
+    PictureSizeMode sizeMode;
+    internal RepositoryItemPictureEdit(PictureEdit owner) { this.owner = owner; }
+
+    public PictureSizeMode SizeMode
+    {
+      get => sizeMode;
+      set
+      {
+        sizeMode = value;
+        owner.SizeMode = value == PictureSizeMode.Clip ? PictureBoxSizeMode.Normal : value == PictureSizeMode.Zoom || value == PictureSizeMode.Squeeze ? PictureBoxSizeMode.Zoom : PictureBoxSizeMode.StretchImage;
+      }
+    }
+    /// <summary>100: the image at its own size</summary>
+    public int ZoomPercent { get => owner.SizeMode == PictureBoxSizeMode.Normal ? 100 : 0; set { if (value == 100) owner.SizeMode = PictureBoxSizeMode.Normal; } }
+    public ContextMenuStrip ContextMenuStrip { get => owner.ContextMenuStrip; set => owner.ContextMenuStrip = value; }
   }
 }

@@ -121,6 +121,7 @@ namespace DevExpress.XtraEditors.Repository
 
     public override string EditorTypeName => "SpinEdit";
     public bool IsFloatValue { get; set; } = true;
+    public string EditMask { get => Mask.EditMask; set => Mask.EditMask = value; }
   }
 
   public class RepositoryItemComboBox : RepositoryItemPopupBase

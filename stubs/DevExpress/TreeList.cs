@@ -34,9 +34,15 @@ namespace DevExpress.XtraTreeList
     public bool ShowColumns { get; set; } = true;
     public bool ShowHorzLines { get; set; } = true;
     public bool ShowVertLines { get; set; } = true;
+    public bool ShowPreview { get; set; }
   }
 
-  public class TreeListOptionsSelection { public bool MultiSelect { get; set; } }
+  public class TreeListOptionsSelection
+  {
+    public bool MultiSelect { get; set; }
+    public bool InvertSelection { get; set; }
+    public bool UseIndicatorForSelection { get; set; }
+  }
 
   public delegate void GetCustomNodeCellEditEventHandler(object sender, GetCustomNodeCellEditEventArgs e);
   public class GetCustomNodeCellEditEventArgs : EventArgs
@@ -129,7 +135,9 @@ namespace DevExpress.XtraTreeList
       var value = node.GetValue(column);
       var e = new GetCustomNodeCellEditEventArgs(node, column, null);
       CustomNodeCellEdit?.Invoke(this, e);
-      return e.RepositoryItem != null ? e.RepositoryItem.GetDisplayText(null, value) : Convert.ToString(value);
+      var draw = new CustomDrawNodeCellEventArgs(node, column, value, e.RepositoryItem != null ? e.RepositoryItem.GetDisplayText(null, value) : Convert.ToString(value));
+      CustomDrawNodeCell?.Invoke(this, draw);
+      return draw.CellText;
     }
 
     /// <summary>Left edges of the visible columns; the first starts where the node's text starts.</summary>
@@ -230,6 +238,7 @@ namespace DevExpress.XtraTreeList
       {
         ActiveEditor.DoValidate();
         editNode.SetValue(editColumn, ActiveEditor.EditValue);
+        CellValueChanged?.Invoke(this, new CellValueChangedEventArgs(editNode, editColumn, ActiveEditor.EditValue));
       }
       finally { posting = false; }
     }
@@ -248,6 +257,18 @@ namespace DevExpress.XtraTreeList
       selection.Remove(node);
       if (editNode == node) EndEdit(ActiveEditor, false);
     }
+
+    public new XtraEditors.Controls.BorderStyles BorderStyle
+    {
+      get => base.BorderStyle == System.Windows.Forms.BorderStyle.None ? XtraEditors.Controls.BorderStyles.NoBorder : XtraEditors.Controls.BorderStyles.Default;
+      set => base.BorderStyle = value == XtraEditors.Controls.BorderStyles.NoBorder ? System.Windows.Forms.BorderStyle.None : System.Windows.Forms.BorderStyle.Fixed3D;
+    }
+    public Rectangle CustomizationFormBounds { get; set; }
+    public TreeListOptionsBehavior OptionsBehavior { get; } = new TreeListOptionsBehavior();
+    /// <summary>A cell's value was changed in its editor</summary>
+    public event CellValueChangedEventHandler CellValueChanged;
+    /// <summary>Lets handlers replace the text shown in a cell</summary>
+    public event CustomDrawNodeCellEventHandler CustomDrawNodeCell;
   }
 }
 
@@ -317,6 +338,7 @@ namespace DevExpress.XtraTreeList.Nodes
     public TreeList TreeList => TreeView as TreeList;
     public bool Expanded { get => IsExpanded; set { if (value) Expand(); else Collapse(); } }
     public bool Selected { get => TreeList != null && TreeList.IsSelected(this); set => TreeList?.Select(this, value); }
+    public TreeListNode ParentNode => Parent as TreeListNode;
 
     int Index(object columnId)
     {
@@ -377,5 +399,29 @@ namespace DevExpress.XtraTreeList.Nodes
 
     public IEnumerator<TreeListNode> GetEnumerator() => Base.Cast<TreeListNode>().ToList().GetEnumerator();
     IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+  }
+}
+
+namespace DevExpress.XtraTreeList
+{
+  public class TreeListOptionsBehavior { public bool PopulateServiceColumns { get; set; } }
+
+  public delegate void CellValueChangedEventHandler(object sender, CellValueChangedEventArgs e);
+  public class CellValueChangedEventArgs : EventArgs
+  {
+    public CellValueChangedEventArgs(TreeListNode node, TreeListColumn column, object value) { Node = node; Column = column; Value = value; }
+    public TreeListNode Node { get; }
+    public TreeListColumn Column { get; }
+    public object Value { get; }
+  }
+
+  public delegate void CustomDrawNodeCellEventHandler(object sender, CustomDrawNodeCellEventArgs e);
+  public class CustomDrawNodeCellEventArgs : EventArgs
+  {
+    public CustomDrawNodeCellEventArgs(TreeListNode node, TreeListColumn column, object cellValue, string cellText) { Node = node; Column = column; CellValue = cellValue; CellText = cellText; }
+    public TreeListNode Node { get; }
+    public TreeListColumn Column { get; }
+    public object CellValue { get; }
+    public string CellText { get; set; }
   }
 }

@@ -1,5 +1,4 @@
 using AisModuleCoreUI;
-using DevExpress.Utils.Drawing;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraTreeList;

@@ -3,6 +3,7 @@ namespace AisDatabaseUI.Drivers.CatalogForms
 {
     using AisCatalogCore;
     using AisModuleCore;
+    using AisModuleCoreUI;
     using AisSysUtils;
     using DevExpress.XtraEditors;
     using System;

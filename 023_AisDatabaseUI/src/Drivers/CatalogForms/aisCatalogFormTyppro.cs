@@ -13,9 +13,7 @@ using AisModuleCore;
 using AisModuleCoreUI;
 using AisSysUtils;
 using AisDatabaseCore;
-using AisDatabaseCore.Drivers.Procedures;
 using AisDatabaseUI.Drivers.CatalogForms;
-using AisDatabaseUI.Drivers.CatalogForms.Cells;
 using Ais7UI.ClientInterface;
 
 namespace AisDatabaseUI.Drivers.CatalogForms

@@ -1,0 +1,108 @@
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Windows.Forms;
+using AisDatabaseCore;
+using AisModuleCore;
+using AisWinServer;
+using Xunit;
+using ZaldeVex;
+
+namespace AisTests
+{
+  public class ZaldeVexTests
+  {
+    static byte[] Png(Color color, int width, int height)
+    {
+      using (var bm = new Bitmap(width, height))
+      using (var ms = new MemoryStream())
+      {
+        using (var gr = Graphics.FromImage(bm)) gr.Clear(color);
+        bm.Save(ms, ImageFormat.Png);
+        return ms.ToArray();
+      }
+    }
+
+    /// <summary>Данные в просмотрщик и ожидание загрузки (OnLoad приходит через очередь сообщений)</summary>
+    static void Load(zaldeVex viewer, byte[] data)
+    {
+      bool loaded = false;
+      viewer.OnLoad += (s, e) => loaded = true;
+      viewer.ImageData = data;
+      for (int i = 0; i < 100 && !loaded; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(50); }
+      Assert.True(loaded);
+    }
+
+    [Fact]
+    public void ViewerShowsImageFromFileFittedToWindow()
+    {
+      string file = Path.GetTempFileName();
+      File.WriteAllBytes(file, Png(Color.Red, 400, 200));
+      using (var viewer = new zaldeVex { UserEnabled = true, Size = new Size(200, 200) })
+      {
+        var handle = viewer.Handle;
+        Load(viewer, File.ReadAllBytes(file));
+        Assert.True(viewer.IsLoaded && viewer.RasterImage);
+        Assert.Equal(new Point(400, 200), viewer.ImageSize);
+        Assert.Equal("png", viewer.ImageExt);
+        Assert.Equal(0.5f, viewer.ScaleValue);   // вписано в окно 200x200
+
+        using (var shot = new Bitmap(200, 200))
+        {
+          viewer.DrawToBitmap(shot, new Rectangle(0, 0, 200, 200));
+          Assert.Equal(Color.Red.ToArgb(), shot.GetPixel(100, 100).ToArgb());  // картинка по центру
+          Assert.Equal(Color.White.ToArgb(), shot.GetPixel(100, 10).ToArgb()); // поле над ней
+        }
+      }
+      File.Delete(file);
+    }
+
+    [Fact]
+    public void DrawingReadsStructureCodeAndExportsToPdf()
+    {
+      string dxf = "0\nSECTION\n2\nENTITIES\n0\nLINE\n10\n0\n20\n0\n11\n100\n21\n50\n0\nTEXT\n10\n5\n20\n40\n40\n2.5\n1\nКод ИССО 1000123\n0\nENDSEC\n0\nEOF\n";
+      var image = new ais7ImageCad(System.Text.Encoding.Default.GetBytes(dxf), AisImageCore.aisImageType.DXF, null);
+      Assert.True(image.IsAbsSize);
+      Assert.True(image.IsIssoBoxExists);
+      Assert.Equal(1000123, image.CIsso);
+      Assert.Equal("%PDF", System.Text.Encoding.ASCII.GetString(image.ExportToPdf(), 0, 4));
+    }
+  }
+
+  public class WinServerTests : IClassFixture<DatabaseFixture>
+  {
+    readonly DatabaseFixture f;
+    public WinServerTests(DatabaseFixture fixture) => f = fixture;
+
+    [Fact]
+    public void UpdatePreviewStoresSmallImageOfEachPhoto()
+    {
+      if (!aisAppCoordinator.Instance.IsModuleTypeLoaded(typeof(aisWinImageConverter))) aisAppCoordinator.Instance.AddModule(new aisWinImageConverter());
+      var db = f.Db;
+      db.ExecSQL("drop table if exists zaldevex_test_foto");
+      db.ExecSQL("create table zaldevex_test_foto (c_isso int, n int, foto bytea, preview bytea)");
+      try
+      {
+        byte[] foto;
+        using (var bm = new Bitmap(1000, 500))
+        using (var ms = new MemoryStream())
+        {
+          bm.Save(ms, ImageFormat.Jpeg);
+          foto = ms.ToArray();
+        }
+        db.ExecSQL("insert into zaldevex_test_foto values (1, 1, " + aisDbDataTypeEnumerator.ValueToSQLString(foto) + ", null), (1, 2, null, null)");
+
+        ((IaisWinServerCAD)new aisWinServerCAD()).UpdatePreview(1, "foto", "zaldevex_test_foto");
+
+        using (var preview = Image.FromStream(new MemoryStream((byte[])db.ExecSQLScalar("select preview from zaldevex_test_foto where n = 1"))))
+          Assert.Equal(new Size(304, 152), preview.Size);
+        Assert.Equal(DBNull.Value, db.ExecSQLScalar("select preview from zaldevex_test_foto where n = 2") ?? DBNull.Value);
+      }
+      finally
+      {
+        db.ExecSQL("drop table zaldevex_test_foto");
+      }
+    }
+  }
+}
