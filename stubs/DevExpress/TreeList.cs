@@ -35,9 +35,15 @@ namespace DevExpress.XtraTreeList
     public bool ShowHorzLines { get; set; } = true;
     public bool ShowVertLines { get; set; } = true;
     public bool ShowCheckBoxes { get => tree.CheckBoxes; set => tree.CheckBoxes = value; }
+    public bool ShowPreview { get; set; }
   }
 
-  public class TreeListOptionsSelection { public bool MultiSelect { get; set; } }
+  public class TreeListOptionsSelection
+  {
+    public bool MultiSelect { get; set; }
+    public bool InvertSelection { get; set; }
+    public bool UseIndicatorForSelection { get; set; }
+  }
 
   public delegate void GetCustomNodeCellEditEventHandler(object sender, GetCustomNodeCellEditEventArgs e);
   public class GetCustomNodeCellEditEventArgs : EventArgs
@@ -130,7 +136,9 @@ namespace DevExpress.XtraTreeList
       var value = node.GetValue(column);
       var e = new GetCustomNodeCellEditEventArgs(node, column, null);
       CustomNodeCellEdit?.Invoke(this, e);
-      return e.RepositoryItem != null ? e.RepositoryItem.GetDisplayText(null, value) : Convert.ToString(value);
+      var draw = new CustomDrawNodeCellEventArgs(node, column, value, e.RepositoryItem != null ? e.RepositoryItem.GetDisplayText(null, value) : Convert.ToString(value));
+      CustomDrawNodeCell?.Invoke(this, draw);
+      return draw.CellText;
     }
 
     /// <summary>Left edges of the visible columns; the first starts where the node's text starts.</summary>
@@ -231,6 +239,7 @@ namespace DevExpress.XtraTreeList
       {
         ActiveEditor.DoValidate();
         editNode.SetValue(editColumn, ActiveEditor.EditValue);
+        CellValueChanged?.Invoke(this, new CellValueChangedEventArgs(editNode, editColumn, ActiveEditor.EditValue));
       }
       finally { posting = false; }
     }
@@ -261,9 +270,23 @@ namespace DevExpress.XtraTreeList
       base.OnAfterCheck(e);
       if (e.Action != TreeViewAction.Unknown && e.Node is TreeListNode node) AfterCheckNode?.Invoke(this, new NodeEventArgs(node));
     }
+    public new XtraEditors.Controls.BorderStyles BorderStyle
+    {
+      get => base.BorderStyle == System.Windows.Forms.BorderStyle.None ? XtraEditors.Controls.BorderStyles.NoBorder : XtraEditors.Controls.BorderStyles.Default;
+      set => base.BorderStyle = value == XtraEditors.Controls.BorderStyles.NoBorder ? System.Windows.Forms.BorderStyle.None : System.Windows.Forms.BorderStyle.Fixed3D;
+    }
+    public Rectangle CustomizationFormBounds { get; set; }
+    /// <summary>A cell's value was changed in its editor</summary>
+    public event CellValueChangedEventHandler CellValueChanged;
+    /// <summary>Lets handlers replace the text shown in a cell</summary>
+    public event CustomDrawNodeCellEventHandler CustomDrawNodeCell;
   }
 
-  public class TreeListOptionsBehavior { public bool Editable { get; set; } = true; }
+  public class TreeListOptionsBehavior
+  {
+    public bool Editable { get; set; } = true;
+    public bool PopulateServiceColumns { get; set; }
+  }
 
   public delegate void NodeEventHandler(object sender, NodeEventArgs e);
   public class NodeEventArgs : EventArgs
@@ -359,6 +382,7 @@ namespace DevExpress.XtraTreeList.Nodes
     public TreeList TreeList => TreeView as TreeList;
     public bool Expanded { get => IsExpanded; set { if (value) Expand(); else Collapse(); } }
     public bool Selected { get => TreeList != null && TreeList.IsSelected(this); set => TreeList?.Select(this, value); }
+    public TreeListNode ParentNode => Parent as TreeListNode;
 
     int Index(object columnId)
     {
@@ -421,5 +445,28 @@ namespace DevExpress.XtraTreeList.Nodes
 
     public IEnumerator<TreeListNode> GetEnumerator() => Base.Cast<TreeListNode>().ToList().GetEnumerator();
     IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+  }
+}
+
+namespace DevExpress.XtraTreeList
+{
+
+  public delegate void CellValueChangedEventHandler(object sender, CellValueChangedEventArgs e);
+  public class CellValueChangedEventArgs : EventArgs
+  {
+    public CellValueChangedEventArgs(TreeListNode node, TreeListColumn column, object value) { Node = node; Column = column; Value = value; }
+    public TreeListNode Node { get; }
+    public TreeListColumn Column { get; }
+    public object Value { get; }
+  }
+
+  public delegate void CustomDrawNodeCellEventHandler(object sender, CustomDrawNodeCellEventArgs e);
+  public class CustomDrawNodeCellEventArgs : EventArgs
+  {
+    public CustomDrawNodeCellEventArgs(TreeListNode node, TreeListColumn column, object cellValue, string cellText) { Node = node; Column = column; CellValue = cellValue; CellText = cellText; }
+    public TreeListNode Node { get; }
+    public TreeListColumn Column { get; }
+    public object CellValue { get; }
+    public string CellText { get; set; }
   }
 }
