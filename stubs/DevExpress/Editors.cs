@@ -114,7 +114,7 @@ namespace DevExpress.XtraEditors
       }
     }
 
-    protected virtual void OnEditValueChanging(ChangingEventArgs e) { }
+    protected virtual void OnEditValueChanging(ChangingEventArgs e) { EditValueChanging?.Invoke(this, e); }
 
     /// <summary>Loads a value into an in-place editor: shown, no change events.</summary>
     internal void LoadValue(object value)
@@ -170,6 +170,8 @@ namespace DevExpress.XtraEditors
       if (disposing && properties != null) properties.PropertiesChanged -= OnPropertiesChanged;
       base.Dispose(disposing);
     }
+
+    public event ChangingEventHandler EditValueChanging;
   }
 
   /// <summary>The text box inside a text editor (Controls[0]); the wheel spins a SpinEdit unless a handler marks it handled.</summary>
@@ -510,7 +512,10 @@ namespace DevExpress.XtraEditors.Controls
     public bool Visible { get; set; } = true;
   }
 
-  public class EditorButtonCollection : OwnedCollection<EditorButton> { }
+  public class EditorButtonCollection : OwnedCollection<EditorButton>
+  {
+    public void AddRange(EditorButton[] buttons) { foreach (var b in buttons) Add(b); }
+  }
 
   public class ComboBoxItemCollection : OwnedCollection<object>
   {
@@ -650,5 +655,57 @@ namespace DevExpress.XtraEditors.Repository
     /// <summary>100: the image at its own size</summary>
     public int ZoomPercent { get => owner.SizeMode == PictureBoxSizeMode.Normal ? 100 : 0; set { if (value == 100) owner.SizeMode = PictureBoxSizeMode.Normal; } }
     public ContextMenuStrip ContextMenuStrip { get => owner.ContextMenuStrip; set => owner.ContextMenuStrip = value; }
+  }
+}
+
+namespace DevExpress.XtraEditors
+{
+  /// <summary>A panel shown under a PopupContainerEdit when its button is pressed.</summary>
+  public class PopupContainerControl : Panel { }
+
+  /// <summary>A text box whose combo button drops Properties.PopupControl in a borderless form; closing it raises CloseUp.</summary>
+  public class PopupContainerEdit : PopupBaseEdit
+  {
+    public override string EditorTypeName => "PopupContainerEdit";
+    public new RepositoryItemPopupContainerEdit Properties => (RepositoryItemPopupContainerEdit)base.Properties;
+    public event CloseUpEventHandler CloseUp;
+
+    public PopupContainerEdit()
+    {
+      var button = new Button { Text = "\u25BC", Dock = DockStyle.Right, Width = 20, TabStop = false };
+      button.Click += (s, e) => ShowPopup();
+      Controls.Add(button);
+    }
+
+    public void ShowPopup()
+    {
+      var control = Properties.PopupControl;
+      if (control == null) return;
+      var form = new Form { FormBorderStyle = FormBorderStyle.None, ShowInTaskbar = false, StartPosition = FormStartPosition.Manual, Size = control.Size };
+      control.Dock = DockStyle.Fill;
+      form.Controls.Add(control);
+      form.Location = PointToScreen(new Point(0, Height));
+      form.Deactivate += (s, e) => form.Close();
+      form.FormClosed += (s, e) =>
+      {
+        form.Controls.Remove(control);
+        var args = new CloseUpEventArgs(EditValue);
+        CloseUp?.Invoke(this, args);
+        if (args.AcceptValue) EditValue = args.Value;
+      };
+      form.Show(FindForm());
+    }
+  }
+}
+
+namespace DevExpress.XtraEditors.Controls
+{
+  public delegate void ChangingEventHandler(object sender, ChangingEventArgs e);
+  public delegate void CloseUpEventHandler(object sender, CloseUpEventArgs e);
+  public class CloseUpEventArgs : EventArgs
+  {
+    public CloseUpEventArgs(object value) { Value = value; }
+    public object Value { get; set; }
+    public bool AcceptValue { get; set; }
   }
 }

@@ -5,7 +5,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
+using System.Data;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using DevExpress.LookAndFeel;
 using DevExpress.Utils;
@@ -48,6 +50,21 @@ namespace DevExpress.XtraGrid
       base.OnEditingControlShowing(e);
       (MainView as GridView)?.RaiseShownEditor();
     }
+
+    public void BeginUpdate() => SuspendLayout();
+    public void EndUpdate() => ResumeLayout();
+    public BaseViewCollection ViewCollection { get; } = new BaseViewCollection();
+
+    protected override void OnCurrentCellChanged(EventArgs e)
+    {
+      base.OnCurrentCellChanged(e);
+      (MainView as GridView)?.RaiseFocusedRowChanged();
+    }
+  }
+
+  public class BaseViewCollection : Collection<BaseView>
+  {
+    public void AddRange(BaseView[] views) { foreach (var v in views) Add(v); }
   }
 }
 
@@ -55,7 +72,7 @@ namespace DevExpress.XtraGrid.Views.Base
 {
   public class BaseView : Component
   {
-    public GridControl GridControl { get; internal set; }
+    public GridControl GridControl { get; set; }
   }
 
   public delegate void RowCellCustomDrawEventHandler(object sender, RowCellCustomDrawEventArgs e);
@@ -101,6 +118,7 @@ namespace DevExpress.XtraGrid.Views.Grid
   {
     readonly GridView view;
     internal GridOptionsView(GridView view) { this.view = view; }
+    public bool ShowGroupPanel { get; set; }
     public bool ColumnAutoWidth
     {
       get => view.GridControl.AutoSizeColumnsMode == DataGridViewAutoSizeColumnsMode.Fill;
@@ -121,12 +139,12 @@ namespace DevExpress.XtraGrid.Views.Grid
     public GridOptionsView OptionsView { get; }
     public BaseEdit ActiveEditor => null;
 
-    public IEnumerable<GridColumn> Columns
+    internal IEnumerable<GridColumn> AllColumns
     {
       get { foreach (DataGridViewColumn c in GridControl.Columns) yield return Wrap(c); }
     }
 
-    GridColumn Wrap(DataGridViewColumn c)
+    internal GridColumn Wrap(DataGridViewColumn c)
     {
       if (!columns.TryGetValue(c, out var column)) columns[c] = column = new GridColumn(c);
       return column;
@@ -153,6 +171,91 @@ namespace DevExpress.XtraGrid.Views.Grid
       if (appearance.Options.UseBackColor) e.CellStyle.BackColor = appearance.BackColor;
       if (appearance.Options.UseForeColor) e.CellStyle.ForeColor = appearance.ForeColor;
     }
+
+    public GridView() : this(null) { }
+    public string Name { get; set; }
+    public GridColumnCollection Columns => new GridColumnCollection(this);
+    public int RowCount => GridControl.Rows.Count;
+    public event FocusedRowChangedEventHandler FocusedRowChanged;
+    public event EventHandler ColumnFilterChanged;
+    int prevFocused = -1;
+
+    internal void RaiseFocusedRowChanged()
+    {
+      int prev = prevFocused;
+      prevFocused = FocusedRowHandle;
+      if (prev != prevFocused) FocusedRowChanged?.Invoke(this, new FocusedRowChangedEventArgs(prev, prevFocused));
+    }
+
+    public int FocusedRowHandle
+    {
+      get => GridControl.CurrentCell?.RowIndex ?? -1;
+      set
+      {
+        var column = GridControl.Columns.GetFirstColumn(DataGridViewElementStates.Visible);
+        if (value >= 0 && value < GridControl.Rows.Count && column != null) GridControl.CurrentCell = GridControl.Rows[value].Cells[column.Index];
+      }
+    }
+
+    public int TopRowIndex
+    {
+      get => GridControl.FirstDisplayedScrollingRowIndex;
+      set { if (value >= 0 && value < GridControl.Rows.Count) GridControl.FirstDisplayedScrollingRowIndex = value; }
+    }
+
+    public DataRow GetDataRow(int rowHandle) =>
+      rowHandle >= 0 && rowHandle < GridControl.Rows.Count ? (GridControl.Rows[rowHandle].DataBoundItem as DataRowView)?.Row : null;
+
+    public DataRow GetFocusedDataRow() => GetDataRow(FocusedRowHandle);
+
+    /// <summary>The first row whose field holds the value, or -1.</summary>
+    public int LocateByValue(string fieldName, object value)
+    {
+      for (int i = 0; i < GridControl.Rows.Count; i++)
+      {
+        var row = GetDataRow(i);
+        if (row != null && Convert.ToString(row[fieldName]) == Convert.ToString(value)) return i;
+      }
+      return -1;
+    }
+
+    /// <summary>Column filters: each info is a row filter expression; enabled, they filter the bound table's view.</summary>
+    public Dictionary<GridColumn, object> ActiveFilter { get; } = new Dictionary<GridColumn, object>();
+
+    public bool ActiveFilterEnabled
+    {
+      get => activeFilterEnabled;
+      set
+      {
+        activeFilterEnabled = value;
+        if (GridControl.DataSource is DataTable table)
+          table.DefaultView.RowFilter = value ? string.Join(" AND ", ActiveFilter.Values.Select(v => "(" + v + ")")) : "";
+        ColumnFilterChanged?.Invoke(this, EventArgs.Empty);
+      }
+    }
+    bool activeFilterEnabled;
+  }
+
+  public class GridColumnCollection : IEnumerable<GridColumn>
+  {
+    readonly GridView view;
+    internal GridColumnCollection(GridView view) { this.view = view; }
+
+    /// <summary>The column of that field (or name)</summary>
+    public GridColumn this[string fieldName] =>
+      this.FirstOrDefault(c => string.Equals(c.FieldName, fieldName, StringComparison.OrdinalIgnoreCase) || c.Name == fieldName);
+
+    /// <summary>A new column: once columns are added, the grid shows only its own columns</summary>
+    public GridColumn Add()
+    {
+      view.GridControl.AutoGenerateColumns = false;
+      var column = new DataGridViewTextBoxColumn();
+      view.GridControl.Columns.Add(column);
+      return view.Wrap(column);
+    }
+
+    public IEnumerator<GridColumn> GetEnumerator() => view.AllColumns.GetEnumerator();
+    IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
   }
 }
 
@@ -177,6 +280,19 @@ namespace DevExpress.XtraGrid.Columns
     public int Width { get => column.Width; set => column.Width = value; }
     public bool ReadOnly => column.ReadOnly;
     public OptionsColumnFilter OptionsFilter { get; } = new OptionsColumnFilter();
+    public string Name => column.Name;
+    public string Caption { get => column.HeaderText; set => column.HeaderText = value; }
+    public DevExpress.XtraEditors.Repository.RepositoryItem ColumnEdit { get; set; }
+
+    public int VisibleIndex
+    {
+      get => column.Visible ? column.DisplayIndex : -1;
+      set
+      {
+        column.Visible = value >= 0;
+        if (value >= 0 && column.DataGridView != null) column.DisplayIndex = Math.Min(value, column.DataGridView.Columns.Count - 1);
+      }
+    }
   }
 }
 
@@ -235,5 +351,16 @@ namespace DevExpress.XtraVerticalGrid.Events
     public Rows.BaseRow Row { get; }
     public int RecordIndex { get; }
     public AppearanceObject Appearance { get; }
+  }
+}
+
+namespace DevExpress.XtraGrid.Views.Base
+{
+  public delegate void FocusedRowChangedEventHandler(object sender, FocusedRowChangedEventArgs e);
+  public class FocusedRowChangedEventArgs : EventArgs
+  {
+    public FocusedRowChangedEventArgs(int prevFocusedRowHandle, int focusedRowHandle) { PrevFocusedRowHandle = prevFocusedRowHandle; FocusedRowHandle = focusedRowHandle; }
+    public int PrevFocusedRowHandle { get; }
+    public int FocusedRowHandle { get; }
   }
 }

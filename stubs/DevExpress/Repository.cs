@@ -57,6 +57,8 @@ namespace DevExpress.XtraEditors.Repository
     internal virtual string FormatValue(object editValue) => editValue.ToString();
 
     /// <summary>Makes the editor registered under EditorTypeName, bound to this item.</summary>
+    public string Name { get; set; }
+
     public virtual BaseEdit CreateEditor()
     {
       var info = EditorRegistrationInfo.Default.Editors[EditorTypeName];
@@ -254,6 +256,7 @@ namespace DevExpress.XtraEditors.Registrator
         ("HyperLinkEdit", typeof(HyperLinkEdit), typeof(Repository.RepositoryItemHyperLinkEdit)),
         ("CheckEdit", typeof(CheckEdit), typeof(Repository.RepositoryItemCheckEdit)),
         ("ProgressBarControl", typeof(ProgressBarControl), typeof(Repository.RepositoryItemProgressBar)),
+        ("PopupContainerEdit", typeof(PopupContainerEdit), typeof(Repository.RepositoryItemPopupContainerEdit)),
       };
       foreach (var (name, editor, item) in standard) Editors.Add(new EditorClassInfo(name, editor, item, null, null, true, null));
     }
@@ -317,4 +320,22 @@ namespace DevExpress.XtraEditors.Drawing
 
   public class CheckEditPainter : BaseEditPainter { }
   public class HyperLinkEditPainter : ButtonEditPainter { }
+}
+
+namespace DevExpress.XtraEditors.Repository
+{
+  /// <summary>Multi-line text: shown as its text</summary>
+  public class RepositoryItemMemoEdit : RepositoryItemTextEdit, ISupportInitialize
+  {
+    public void BeginInit() { }
+    public void EndInit() { }
+  }
+
+  public class RepositoryItemPopupContainerEdit : RepositoryItemPopupBase, ISupportInitialize
+  {
+    public override string EditorTypeName => "PopupContainerEdit";
+    public PopupContainerControl PopupControl { get; set; }
+    public void BeginInit() { }
+    public void EndInit() { }
+  }
 }

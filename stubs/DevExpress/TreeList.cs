@@ -23,6 +23,8 @@ namespace DevExpress.XtraTreeList
     public AppearanceObject SelectedRow { get; } = new AppearanceObject();
     public AppearanceObject HideSelectionRow { get; } = new AppearanceObject();
     public AppearanceObject FocusedCell { get; } = new AppearanceObject();
+    public AppearanceObject HorzLine { get; } = new AppearanceObject();
+    public AppearanceObject VertLine { get; } = new AppearanceObject();
   }
 
   public class TreeListOptionsView
@@ -134,7 +136,7 @@ namespace DevExpress.XtraTreeList
     internal string CellText(TreeListNode node, TreeListColumn column)
     {
       var value = node.GetValue(column);
-      var e = new GetCustomNodeCellEditEventArgs(node, column, null);
+      var e = new GetCustomNodeCellEditEventArgs(node, column, column.ColumnEdit);
       CustomNodeCellEdit?.Invoke(this, e);
       var draw = new CustomDrawNodeCellEventArgs(node, column, value, e.RepositoryItem != null ? e.RepositoryItem.GetDisplayText(null, value) : Convert.ToString(value));
       CustomDrawNodeCell?.Invoke(this, draw);
@@ -156,6 +158,7 @@ namespace DevExpress.XtraTreeList
     protected override void OnDrawNode(DrawTreeNodeEventArgs e)
     {
       var node = e.Node as TreeListNode;
+      if (node != null && !node.Visible) return;
       if (node == null || Columns.Count == 0 || e.Bounds.IsEmpty) { e.DrawDefault = true; base.OnDrawNode(e); return; }
       bool selected = IsSelected(node);
       var row = Appearance.FocusedRow;
@@ -188,6 +191,8 @@ namespace DevExpress.XtraTreeList
       if (e.Node is TreeListNode node) selection.Add(node);
       Invalidate();
       base.OnAfterSelect(e);
+      FocusedNodeChanged?.Invoke(this, new FocusedNodeChangedEventArgs(focusedNode, e.Node as TreeListNode));
+      focusedNode = e.Node as TreeListNode;
     }
 
     protected override void OnMouseDown(MouseEventArgs e)
@@ -280,12 +285,54 @@ namespace DevExpress.XtraTreeList
     public event CellValueChangedEventHandler CellValueChanged;
     /// <summary>Lets handlers replace the text shown in a cell</summary>
     public event CustomDrawNodeCellEventHandler CustomDrawNodeCell;
+
+    TreeListNode focusedNode;
+    public event FocusedNodeChangedEventHandler FocusedNodeChanged;
+    public event CustomDrawNodeCheckBoxEventHandler CustomDrawNodeCheckBox;
+    public List<RepositoryItem> RepositoryItems { get; } = new List<RepositoryItem>();
+
+    /// <summary>Asks FilterNode which nodes to show (when EnableFiltering); a hidden node draws as an empty row.</summary>
+    public event FilterNodeEventHandler FilterNode;
+
+    public void FilterNodes()
+    {
+      if (OptionsBehavior.EnableFiltering) Filter(Nodes);
+      Invalidate();
+    }
+
+    void Filter(TreeListNodes nodes)
+    {
+      foreach (var node in nodes)
+      {
+        Filter(node.Nodes);
+        var e = new FilterNodeEventArgs(node);
+        FilterNode?.Invoke(this, e);
+        if (!e.Handled) node.Visible = true;
+      }
+    }
+  }
+
+  public delegate void FocusedNodeChangedEventHandler(object sender, FocusedNodeChangedEventArgs e);
+  public class FocusedNodeChangedEventArgs : NodeEventArgs
+  {
+    public FocusedNodeChangedEventArgs(TreeListNode oldNode, TreeListNode node) : base(node) { OldNode = oldNode; }
+    public TreeListNode OldNode { get; }
+  }
+
+  public delegate void CustomDrawNodeCheckBoxEventHandler(object sender, CustomDrawNodeCheckBoxEventArgs e);
+
+  public delegate void FilterNodeEventHandler(object sender, FilterNodeEventArgs e);
+  public class FilterNodeEventArgs : NodeEventArgs
+  {
+    public FilterNodeEventArgs(TreeListNode node) : base(node) { }
+    public bool Handled { get; set; }
   }
 
   public class TreeListOptionsBehavior
   {
     public bool Editable { get; set; } = true;
     public bool PopulateServiceColumns { get; set; }
+    public bool EnableFiltering { get; set; }
   }
 
   public delegate void NodeEventHandler(object sender, NodeEventArgs e);
@@ -349,6 +396,7 @@ namespace DevExpress.XtraTreeList.Columns
     }
 
     internal int AbsoluteIndex => TreeList?.Columns.IndexOf(this) ?? -1;
+    public RepositoryItem ColumnEdit { get; set; }
   }
 
   public class TreeListColumnCollection : Collection<TreeListColumn>
@@ -420,6 +468,13 @@ namespace DevExpress.XtraTreeList.Nodes
     }
 
     public bool HasChildren => Nodes.Count > 0;
+    public bool Visible { get; set; } = true;
+    public string GetDisplayText(object columnId)
+    {
+      var tree = TreeList;
+      var column = columnId as TreeListColumn ?? (columnId is int i && tree != null && i < tree.Columns.Count ? tree.Columns[i] : null);
+      return tree != null && column != null ? tree.CellText(this, column) : Convert.ToString(GetValue(columnId));
+    }
   }
 
   public class TreeListNodes : IEnumerable<TreeListNode>
@@ -445,6 +500,12 @@ namespace DevExpress.XtraTreeList.Nodes
 
     public IEnumerator<TreeListNode> GetEnumerator() => Base.Cast<TreeListNode>().ToList().GetEnumerator();
     IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+
+    public void Clear()
+    {
+      foreach (var node in this) Tree?.Removed(node);
+      Base.Clear();
+    }
   }
 }
 

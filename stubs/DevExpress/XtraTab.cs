@@ -8,5 +8,12 @@ namespace DevExpress.XtraTab
   public class XtraTabControl : TabControl
   {
     public XtraTabPage SelectedTabPage { get => SelectedTab as XtraTabPage; set => SelectedTab = value; }
+    public TabHeaderLocation HeaderLocation
+    {
+      get => (TabHeaderLocation)Alignment;
+      set => Alignment = (TabAlignment)value;
+    }
   }
+
+  public enum TabHeaderLocation { Top = TabAlignment.Top, Bottom = TabAlignment.Bottom, Left = TabAlignment.Left, Right = TabAlignment.Right }
 }
