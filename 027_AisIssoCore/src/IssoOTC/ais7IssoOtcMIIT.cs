@@ -237,6 +237,102 @@ namespace AisIssoCore.IssoOTC
             }
 
         }
+        /// <summary>
+        /// Показатель по грузоподъемности Кг: для мостов - по фактическим классам АК и НК (I_ADP), для остальных - по группе грузоподъемности C_PG
+        /// </summary>
+        bool getKg(aisClientLogger logger, ais7ICDefValueType defType)
+        {
+            if (IssoCGroup == 70)
+            {
+                DataTable adp = dbClient.GetTable("I_ADP", CIsso);
+                if (adp.Rows.Count > 0)
+                {
+                    DataRow r = adp.Rows[0];
+                    foreach (var kv in new[] { Tuple.Create(Kak, "K_AK"), Tuple.Create(Knk, "K_NK"), Tuple.Create(Kn30, "K_N3"), Tuple.Create(K, "K") })
+                        if (r[kv.Item2] != DBNull.Value)
+                            kv.Item1[ais7ICValueType.Expert, defType] = Convert.ToDouble(r[kv.Item2]);
+                }
+                CorrectKValuesFn?.Invoke(Kak, Knk, Kn30, K);
+                if (!Kak.IsValueExist(ais7ICValueType.Expert, defType) || !Knk.IsValueExist(ais7ICValueType.Expert, defType))
+                {
+                    logger.Write("Не заданы фактические классы грузоподъемности мостового сооружения. Расчет по грузоподъемности невозможен.", aisLogItemType.Error);
+                    return false;
+                }
+                double e = Math.Min(Kak[ais7ICValueType.Expert, defType] / 14.0, Knk[ais7ICValueType.Expert, defType] / 14.0);
+                Kg[ais7ICValueType.Expert, defType] = e >= 1 ? (byte)5 : e >= 0.78 ? (byte)4 : e >= 0.6 ? (byte)3 : e >= 0.35 ? (byte)2 : (byte)1;
+            }
+            else
+            {
+                string table = IssoCGroup == 80 ? "I_TRUBA" : IssoCGroup == 110 ? "I_P_PER" : IssoCGroup == 77 ? "I_PTT" : IssoCGroup == 100 ? "I_PE_M" : null;
+                DataTable t = table == null ? null : dbClient.GetTable(table, CIsso);
+                if (t == null || t.Rows.Count == 0 || t.Rows[0]["C_PG"] == DBNull.Value)
+                {
+                    logger.Write("Не задана группа грузоподъемности сооружения. Расчет по грузоподъемности невозможен.", aisLogItemType.Error);
+                    return false;
+                }
+                short pg = Convert.ToInt16(t.Rows[0]["C_PG"]);
+                Kg[ais7ICValueType.Expert, defType] = (byte)Math.Max(0, Math.Min(5, 6 - pg / 10));
+            }
+            Kg[ais7ICValueType.Calculate, defType] = Kg[ais7ICValueType.Expert, defType];
+            return true;
+        }
+
+        /// <summary>
+        /// Оценка по ОДМ: параметры дефектности Вб, Вд, Вр по категориям дефектов, показатели Кб, Кд, Кр, Кг, габаритов и общая категория
+        /// </summary>
+        protected override bool execute(aisClientLogger logger, ais7ICDefValueType defType, int[] excludeDefList)
+        {
+            DataTable tbDefects = getDefects(defType, excludeDefList);
+            byte[] psList = getPsList().ToArray();
+
+            foreach (var vt in new[] { ais7ICValueType.Calculate, ais7ICValueType.Expert })
+            {
+                bool exp = vt == ais7ICValueType.Expert;
+                var listB = new ais7OtcDefectsList_Miit(tbDefects, exp ? ais7OtcParamType.B1 : ais7OtcParamType.B, psList);
+                var listD = new ais7OtcDefectsList_Miit_D(tbDefects, exp ? ais7OtcParamType.D1 : ais7OtcParamType.D, psList);
+                var listR = new ais7OtcDefectsList_Miit_R(tbDefects, exp ? ais7OtcParamType.R1 : ais7OtcParamType.R, psList);
+                if (defType == ais7ICDefValueType.All)
+                {
+                    printInfo(logger, "безопасность" + (exp ? " (экспертные категории)" : ""), listB);
+                    printInfo(logger, "долговечность" + (exp ? " (экспертные категории)" : ""), listD);
+                    printInfo(logger, "ремонтопригодность" + (exp ? " (экспертные категории)" : ""), listR);
+                    if (exp) { B1_main = listB; D1_main = listD; R1_main = listR; }
+                    else { B_main = listB; D_main = listD; R_main = listR; }
+                }
+                Bb[vt, defType] = listB.Value.value;
+                Bd[vt, defType] = listD.Value.value;
+                Br[vt, defType] = listR.Value.value;
+                Bob[vt, defType] = Math.Min(Bb[vt, defType], Math.Min(Bd[vt, defType], Br[vt, defType]));
+
+                // долговечность по конструкциям: конструкции без дефектов - 5, итог по сооружению (группа 10) не входит
+                ais7OtcValues dValues = listD.AllValues();
+                addParams(dValues);
+                int[] kdList = dValues.SubList(i => i.CGrconst == null || i.CGrconst.CGrConstr != 10).ConvertAll(i => get_DR_pokaz(i.value));
+                KdMin[vt, defType] = kdList.Length > 0 ? kdList.Min() : 5;
+                KdAvg[vt, defType] = kdList.Length > 0 ? kdList.Average() : 5;
+                Kd[vt, defType] = (KdMin[vt, defType] + KdAvg[vt, defType]) / 2;
+
+                Kb[vt, defType] = get_DR_pokaz(Bb[vt, defType]);
+                Kr[vt, defType] = get_DR_pokaz(Br[vt, defType]);
+                // обобщенный показатель: худший из параметра безопасности и показателя долговечности (Кг и Кр снижают категорию отдельно)
+                Kob[vt, defType] = Math.Min(Bb[vt, defType], Kd[vt, defType]);
+            }
+
+            // габариты назначаются экспертом (UpdateAssigned); расчетное значение их не снижает
+            foreach (var g in new[] { Kpch, Kpg, Ktr })
+                g[ais7ICValueType.Calculate, defType] = 5;
+
+            if (!getKg(logger, defType))
+                return false;
+            calculateIssoKat(ais7ICValueType.Calculate, defType);
+            calculateIssoKat(ais7ICValueType.Expert, defType);
+            if (defType == ais7ICDefValueType.All)
+                logger.Write(string.Format("Категория технического состояния: {0} (экспертная {1})",
+                    IssoKat[ais7ICValueType.Calculate, defType], IssoKat[ais7ICValueType.Expert, defType]));
+            Executed = true;
+            return true;
+        }
+
         void calculateIssoKat(ais7ICValueType rType, ais7ICDefValueType defType)
         {
             IssoKat[rType, defType] = 5;

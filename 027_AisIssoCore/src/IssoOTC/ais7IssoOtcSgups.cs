@@ -59,25 +59,8 @@ namespace AisIssoCore.IssoOTC
             aisIssoManagement isMan = new aisIssoManagement();
 
             int cGrConstrMain = isMan.GetCGrConstr(this.CIsso);
-            string exFilter = ais7IssoCalculate.defFilter(defType);
-            if (exFilter != null && exFilter.Length > 0) exFilter = " and " + exFilter;
-
-            string sql = string.Format(@"select I_DEFECT.c_isso, I_DEFECT.c_defect, IsMainConstr(I_DEFECT.c_gr_constr) as mainConstr, I_DEFECT.c_gr_constr, life, is_constr, n_constr, 
-                                                I_DEFECT.B, I_DEFECT.B1, I_DEFECT.D, I_DEFECT.D1, I_DEFECT.R, I_DEFECT.R1
-                                            from I_DEFECT 
-                                            left outer join s_gr_constr on s_gr_constr.c_gr_constr=I_DEFECT.c_gr_constr 
-                                            left outer join s_defect on s_defect.c_defect = I_DEFECT.c_defect
-                                            left outer join s_def4constr on s_def4constr.c_defect = I_DEFECT.c_defect and s_def4constr.c_gr_constr = I_DEFECT.c_gr_constr
-                                            
-                                            where I_DEFECT.datef is null and  C_ISSO = {0} " + exFilter, CIsso);
-
-            if (excludeDefList != null && excludeDefList.Length > 0)
-                sql += string.Format(" and I_DEFECT.n_def not in ({0})", excludeDefList.ToListStr());
-
-            DataTable tbDefects = dbClient.ExecSQLReader(sql);
-            List<byte> nPsInConstrs = new List<byte>();
-            foreach (DataRow r in dbClient.ExecSQLReader("select n_ps from i_ps where c_isso = " + CIsso).Rows)
-                nPsInConstrs.Add(Convert.ToByte(r[0]));
+            DataTable tbDefects = getDefects(defType, excludeDefList);
+            List<byte> nPsInConstrs = getPsList();
 
             ais7OtcDefectsList defList = new ais7OtcDefectsList_Sgups_D(tbDefects, ais7OtcParamType.D, nPsInConstrs.ToArray());
             ais7OtcDefectsList defListExp = new ais7OtcDefectsList_Sgups_D(tbDefects, ais7OtcParamType.D1, nPsInConstrs.ToArray());
@@ -411,6 +394,40 @@ namespace AisIssoCore.IssoOTC
         public ais7OtcDefectsList D1_main { get; protected set; }
         public ais7OtcDefectsList R_main { get; protected set; }
         public ais7OtcDefectsList R1_main { get; protected set; }
+
+        /// <summary>
+        /// Неустраненные дефекты сооружения с категориями (группа дефектов defType, кроме исключенных)
+        /// </summary>
+        protected DataTable getDefects(ais7ICDefValueType defType, int[] excludeDefList)
+        {
+            string exFilter = ais7IssoCalculate.defFilter(defType);
+            if (exFilter != null && exFilter.Length > 0) exFilter = " and " + exFilter;
+
+            string sql = string.Format(@"select I_DEFECT.c_isso, I_DEFECT.c_defect, IsMainConstr(I_DEFECT.c_gr_constr) as mainConstr, I_DEFECT.c_gr_constr, life, is_constr, n_constr, 
+                                                I_DEFECT.B, I_DEFECT.B1, I_DEFECT.D, I_DEFECT.D1, I_DEFECT.R, I_DEFECT.R1
+                                            from I_DEFECT 
+                                            left outer join s_gr_constr on s_gr_constr.c_gr_constr=I_DEFECT.c_gr_constr 
+                                            left outer join s_defect on s_defect.c_defect = I_DEFECT.c_defect
+                                            left outer join s_def4constr on s_def4constr.c_defect = I_DEFECT.c_defect and s_def4constr.c_gr_constr = I_DEFECT.c_gr_constr
+                                            
+                                            where I_DEFECT.datef is null and  C_ISSO = {0} " + exFilter, CIsso);
+
+            if (excludeDefList != null && excludeDefList.Length > 0)
+                sql += string.Format(" and I_DEFECT.n_def not in ({0})", excludeDefList.ToListStr());
+
+            return dbClient.ExecSQLReader(sql);
+        }
+
+        /// <summary>
+        /// Номера пролетных строений сооружения
+        /// </summary>
+        protected List<byte> getPsList()
+        {
+            List<byte> nPsInConstrs = new List<byte>();
+            foreach (DataRow r in dbClient.ExecSQLReader("select n_ps from i_ps where c_isso = " + CIsso).Rows)
+                nPsInConstrs.Add(Convert.ToByte(r[0]));
+            return nPsInConstrs;
+        }
 
         internal virtual byte getK(double value)
         {

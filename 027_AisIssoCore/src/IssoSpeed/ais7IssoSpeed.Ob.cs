@@ -1,6 +1,7 @@
 using AisIssoCore.IssoOb;
 using System;
 using System.Data;
+using System.Linq;
 
 namespace AisIssoCore.IssoSpeed
 {
@@ -35,12 +36,69 @@ namespace AisIssoCore.IssoSpeed
             return true;
         }
 
+        // дефекты ограждений (высота, удерживающая способность, отсутствие) и перелома продольного профиля - те же коды, что у проверок 010 ais7WarningCheckerI_DEFECT
+        static readonly int[] obDefects = { 1050, 1210, 2140 };
+        static readonly int[] profileDefects = { 980, 990, 1000, 1010, 1020 };
+
         /// <summary>
-        /// Ограничения по состоянию ограждений, профилю и водоотводу: исходных данных для них в базе нет, значения не назначаются
+        /// Доля сохранившейся способности элемента по категории дефекта Б: нижняя граница интервала, который этой категории
+        /// ставят проверки ограждений (Б1 - от 0.7, Б2 - от 0.5, Б3 - от 0.1, Б4 - менее 0.1)
+        /// </summary>
+        private static double getEOnB(int b)
+        {
+            return b <= 0 ? 1 : b == 1 ? 0.7 : b == 2 ? 0.5 : b == 3 ? 0.1 : 0;
+        }
+
+        /// <summary>
+        /// Безопасная скорость по дефектам ограждений (SpeedOgrDef), перелома продольного профиля (SpeedProfile) и системы
+        /// водоотвода (SpeedWater): неустраненные дефекты группы defType снижают скорость по их категории Б так же,
+        /// как недостаточная мощность ограждения (getSpeedOnE)
         /// </summary>
         private bool GetV_p3(int cIsso, double Vp, ais7ICDefValueType defType)
         {
-            logger.Write("Ограничения скорости по состоянию ограждений, перелому профиля и водоотводу не рассчитываются", AisLog.aisLogItemType.Warning);
+            var tree = AisModuleCore.aisAppCoordinator.Instance.GetModule<DefectsTree.aisIssoDefectsTree>();
+            DataTable sDefect = dbClient.GetTable("S_DEFECT");
+            DataTable sDef4Constr = DefectsTree.aisIssoDefectsTree.SDef4Constr;
+            double vOgr = Vp, vProfile = Vp, vWater = Vp;
+            foreach (DataRow row in dbClient.GetTable("I_DEFECT", cIsso).Rows)
+            {
+                if (row["datef"] != DBNull.Value || row["c_defect"] == DBNull.Value)
+                    continue;
+                int cDefect = Convert.ToInt32(row["c_defect"]);
+                int cGrConstr = row["c_gr_constr"] == DBNull.Value ? -1 : Convert.ToInt32(row["c_gr_constr"]);
+                if (defType == ais7ICDefValueType.Construct)
+                {
+                    // группа дефекта: по связи дефекта с конструкцией, иначе по справочнику дефектов (как defFilter)
+                    var grp = sDef4Constr.Select().FirstOrDefault(r => Convert.ToInt32(r["c_defect"]) == cDefect && Convert.ToInt32(r["c_gr_constr"]) == cGrConstr);
+                    object defGrp = grp != null ? grp["def_grp"] : DBNull.Value;
+                    if (defGrp == DBNull.Value)
+                        defGrp = sDefect.Select().Where(r => Convert.ToInt32(r["c_defect"]) == cDefect).Select(r => r["def_grp"]).FirstOrDefault() ?? DBNull.Value;
+                    if (defGrp != DBNull.Value && Convert.ToInt32(defGrp) == 1)
+                        continue;
+                }
+                double V1 = getSpeedOnE(getEOnB(row["b"] == DBNull.Value ? 0 : Convert.ToInt32(row["b"])), Vp);
+                var node = tree == null || cGrConstr == -1 ? null : tree.LocateNode(cGrConstr);
+                string name = String.Format("Дефект №{0} \"{1}\"{2}, категория Б{3}: ограничение скорости {4:f0}км/ч", row["n_def"],
+                    dbClient.GetReferenceTableValue("S_DEFECT", cDefect), node == null ? "" : " (" + node.GetConstrFullName() + ")", row["b"], V1);
+                if (obDefects.Contains(cDefect))
+                {
+                    logger.Write("Ограждения. " + name, AisLog.aisLogItemType.Info);
+                    vOgr = Math.Min(vOgr, V1);
+                }
+                else if (profileDefects.Contains(cDefect))
+                {
+                    logger.Write("Продольный профиль. " + name, AisLog.aisLogItemType.Info);
+                    vProfile = Math.Min(vProfile, V1);
+                }
+                else if (node != null && String.Equals(node.GetConstrNode().TableName, "i_vodotv", StringComparison.OrdinalIgnoreCase))
+                {
+                    logger.Write("Водоотвод. " + name, AisLog.aisLogItemType.Info);
+                    vWater = Math.Min(vWater, V1);
+                }
+            }
+            SpeedOgrDef[ais7ICValueType.Calculate, defType] = Convert.ToInt16(vOgr);
+            SpeedProfile[ais7ICValueType.Calculate, defType] = Convert.ToInt16(vProfile);
+            SpeedWater[ais7ICValueType.Calculate, defType] = Convert.ToInt16(vWater);
             return true;
         }
     }

@@ -1,0 +1,66 @@
+using System.Linq;
+using AisIssoCore;
+using AisIssoCore.DefectsTree;
+using AisIssoCore.IssoOTC;
+using AisIssoCore.IssoSpeed;
+using AisModuleCore;
+using Xunit;
+
+namespace AisTests
+{
+  /// <summary>
+  /// Расчеты сооружения (027): оценка состояния по ОДМ и безопасная скорость придуманного моста №5 (db/16_calc.sql)
+  /// </summary>
+  public class IssoCalcTests : IClassFixture<DatabaseFixture>
+  {
+    const int bridge = 5;
+    const ais7ICValueType clc = ais7ICValueType.Calculate;
+    const ais7ICDefValueType all = ais7ICDefValueType.All;
+
+    public IssoCalcTests(DatabaseFixture fixture)
+    {
+      if (!aisAppCoordinator.Instance.IsModuleTypeLoaded(typeof(aisIssoDefectsTree))) aisAppCoordinator.Instance.AddMouleType(typeof(aisIssoDefectsTree));
+    }
+
+    // как карточка сооружения (018 aisIssoPartObject_I_OTC): расчеты группы сооружения, у каждого Execute
+    [Fact]
+    public void RatingAndSafeSpeedOfBridgeFollowItsDefectsAndData()
+    {
+      var calcs = ais7IssoCalculate.GetObjects(bridge, ais7IssoCalculate.ClcGroup.Default);
+      Assert.Equal(4, calcs.Count);
+      foreach (var c in calcs) Assert.True(c.Execute(), c.Description);
+
+      var otc = calcs.OfType<ais7IssoOtcMIIT>().Single();
+      // Вб по безопасности: худший дефект Б3 (перелом профиля) и три Б1
+      Assert.Equal(3 - (1 - 1 / 1.6) * 0.01 / 0.14, otc.Bb[clc, all], 6);
+      // Кд: по пролетным строениям 2 и 5 (второе без дефектов), мостовому полотну 3, водоотводу 4
+      Assert.Equal(2, otc.KdMin[clc, all]);
+      Assert.Equal(3.5, otc.KdAvg[clc, all], 6);
+      Assert.Equal(3, otc.Kr[clc, all]);
+      Assert.Equal(4, otc.Kg[ais7ICValueType.Expert, all]); // АК 11.5 из 14
+      Assert.Equal(2, otc.IssoKat[clc, all]);
+      Assert.Equal(2, otc.IssoKat[ais7ICValueType.Expert, all]);
+
+      var speed = calcs.OfType<ais7IssoSpeed>().Single();
+      Assert.Equal(100, speed.SpeedClc[clc, all]);   // III категория
+      Assert.Equal(68, speed.SpeedGab[clc, all]);    // габарит 7 м при 700 авт/ч
+      Assert.Equal(90, speed.SpeedOgrDef[clc, all]); // ограждение Б1
+      Assert.Equal(30, speed.SpeedProfile[clc, all]); // перелом профиля Б3
+      Assert.Equal(90, speed.SpeedWater[clc, all]);  // засорение водоотвода Б1
+      Assert.Equal(30, speed.Speed[clc, all]);
+      // засорение водоотвода - не конструктивный дефект: в оценке конструкций скорость по водоотводу не снижена
+      Assert.Equal(100, speed.SpeedWater[clc, ais7ICDefValueType.Construct]);
+      Assert.Contains(speed.Logger, i => i.message.Contains("Продольный профиль"));
+    }
+
+    // прогноз без устраненных дефектов (018 aisIssoPartObject_I_DEFECT): без трещин балки и перелома профиля категория выше
+    [Fact]
+    public void RatingRisesWhenWorstDefectsAreLeftOut()
+    {
+      var otc = new ais7IssoOtcMIIT(bridge);
+      Assert.True(otc.Execute(true, new[] { 1, 3 }));
+      Assert.Equal(3, otc.KdMin[clc, all]);
+      Assert.Equal(3, otc.IssoKat[clc, all]);
+    }
+  }
+}
