@@ -43,7 +43,6 @@ using AisDatabaseCore;
 using AisDatabaseCore.Drivers;
 using AisDatabaseCore.dbObjects;
 using AisIssoCore.IssoTree;
-using AisIssoCore.IssoData;
 using AisSysUtils;
 using Ais7ClientModuleIssoList;
 using Ais7ClientModuleFoto;

@@ -8,6 +8,9 @@ namespace Ais7UserConfig
         #region Секция, в которой собраны свойства этого класса
         public ais7UserSettings Settings { get; set; }
 
+        // списки сооружений читают IssoListType уже в своем Init
+        public override aisStartOrder StartOrder() => aisStartOrder.Critical_III;
+
         public short[] DefTypesToShow => this.Settings.OtcInfo;
 
         public IssoListType IssoListType => this.Settings[ais7UserSettings.Param.IssoListType] == null ? IssoListType.Standard : (IssoListType)this.Settings[ais7UserSettings.Param.IssoListType];

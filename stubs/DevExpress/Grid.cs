@@ -30,7 +30,8 @@ namespace DevExpress.XtraGrid
       Views.Add(MainView);
     }
 
-    public BaseView MainView { get; set; }
+    BaseView mainView;
+    public BaseView MainView { get => mainView; set { mainView = value; if (value != null) value.GridControl = this; } }
     public Collection<BaseView> Views { get; } = new Collection<BaseView>();
 
     protected override void OnCellFormatting(DataGridViewCellFormattingEventArgs e)
@@ -54,6 +55,18 @@ namespace DevExpress.XtraGrid
     public void BeginUpdate() => SuspendLayout();
     public void EndUpdate() => ResumeLayout();
     public BaseViewCollection ViewCollection { get; } = new BaseViewCollection();
+
+    protected override void OnCellMouseClick(DataGridViewCellMouseEventArgs e)
+    {
+      base.OnCellMouseClick(e);
+      if (e.RowIndex >= 0 && e.ColumnIndex >= 0) (MainView as GridView)?.RaiseRowCellClick(e);
+    }
+
+    protected override void OnCellMouseDoubleClick(DataGridViewCellMouseEventArgs e)
+    {
+      base.OnCellMouseDoubleClick(e);
+      if (e.RowIndex >= 0 && e.ColumnIndex >= 0) (MainView as GridView)?.RaiseRowCellClick(new DataGridViewCellMouseEventArgs(e.ColumnIndex, e.RowIndex, e.X, e.Y, new MouseEventArgs(e.Button, 2, e.X, e.Y, e.Delta)));
+    }
 
     protected override void OnCurrentCellChanged(EventArgs e)
     {
@@ -177,6 +190,9 @@ namespace DevExpress.XtraGrid.Views.Grid
     public GridColumnCollection Columns => new GridColumnCollection(this);
     public int RowCount => GridControl.Rows.Count;
     public event FocusedRowChangedEventHandler FocusedRowChanged;
+    public event RowCellClickEventHandler RowCellClick;
+    internal void RaiseRowCellClick(DataGridViewCellMouseEventArgs e) =>
+      RowCellClick?.Invoke(this, new RowCellClickEventArgs(e, e.RowIndex, Wrap(GridControl.Columns[e.ColumnIndex])));
     public event EventHandler ColumnFilterChanged;
     int prevFocused = -1;
 
@@ -356,6 +372,14 @@ namespace DevExpress.XtraVerticalGrid.Events
 
 namespace DevExpress.XtraGrid.Views.Base
 {
+  public delegate void RowCellClickEventHandler(object sender, RowCellClickEventArgs e);
+  public class RowCellClickEventArgs : MouseEventArgs
+  {
+    public RowCellClickEventArgs(MouseEventArgs e, int rowHandle, GridColumn column) : base(e.Button, e.Clicks, e.X, e.Y, e.Delta) { RowHandle = rowHandle; Column = column; }
+    public int RowHandle { get; }
+    public GridColumn Column { get; }
+  }
+
   public delegate void FocusedRowChangedEventHandler(object sender, FocusedRowChangedEventArgs e);
   public class FocusedRowChangedEventArgs : EventArgs
   {

@@ -7,6 +7,22 @@ namespace DevExpress.XtraTab
 
   public class XtraTabControl : TabControl
   {
+    public event TabPageChangingEventHandler SelectedPageChanging;
+    public event TabPageChangedEventHandler SelectedPageChanged;
+    XtraTabPage prevPage;
+    protected override void OnSelecting(TabControlCancelEventArgs e)
+    {
+      base.OnSelecting(e);
+      var args = new TabPageChangingEventArgs(SelectedTabPage, e.TabPage as XtraTabPage);
+      SelectedPageChanging?.Invoke(this, args);
+      e.Cancel = args.Cancel;
+    }
+    protected override void OnSelectedIndexChanged(System.EventArgs e)
+    {
+      base.OnSelectedIndexChanged(e);
+      SelectedPageChanged?.Invoke(this, new TabPageChangedEventArgs(prevPage, SelectedTabPage));
+      prevPage = SelectedTabPage;
+    }
     public XtraTabPage SelectedTabPage { get => SelectedTab as XtraTabPage; set => SelectedTab = value; }
     public TabHeaderLocation HeaderLocation
     {
@@ -16,4 +32,20 @@ namespace DevExpress.XtraTab
   }
 
   public enum TabHeaderLocation { Top = TabAlignment.Top, Bottom = TabAlignment.Bottom, Left = TabAlignment.Left, Right = TabAlignment.Right }
+
+  public delegate void TabPageChangingEventHandler(object sender, TabPageChangingEventArgs e);
+  public class TabPageChangingEventArgs : System.ComponentModel.CancelEventArgs
+  {
+    public TabPageChangingEventArgs(XtraTabPage prevPage, XtraTabPage page) { PrevPage = prevPage; Page = page; }
+    public XtraTabPage PrevPage { get; }
+    public XtraTabPage Page { get; }
+  }
+
+  public delegate void TabPageChangedEventHandler(object sender, TabPageChangedEventArgs e);
+  public class TabPageChangedEventArgs : System.EventArgs
+  {
+    public TabPageChangedEventArgs(XtraTabPage prevPage, XtraTabPage page) { PrevPage = prevPage; Page = page; }
+    public XtraTabPage PrevPage { get; }
+    public XtraTabPage Page { get; }
+  }
 }

@@ -14,7 +14,6 @@ using AisModuleCore;
 using Ais7UserConfig;
 using AisIssoManagementUI;
 using AisIssoCore;
-using Ais7DataFormat;
 using Ais7UI;
 using Ais7Utils;
 using DevExpress.Utils;
@@ -32,19 +31,11 @@ using AisSysUtils;
 using AisModuleCoreUI;
 using AisConfig;
 using Ais7IssoManagement;
-using Ais7AdminModule;
-using AisAdminModule;
-using Ais7ClientModules;
 using AisDatabaseCore;
-using Ais7IssoManagement.ExportAttestat;
-using Ais7ClientModuleFoto.IO;
 using Ais7ClientModuleFoto;
-using aisDatabaseUI;
 using AisClientModuleIssoView.ais7GridControl;
 using Ais7IssoInfoView;
-using AisIssoInfoViewInterfaces;
 using AisClientModules;
-using Ais7IssoManage;
 
 namespace Ais7ClientModuleIssoList
 {

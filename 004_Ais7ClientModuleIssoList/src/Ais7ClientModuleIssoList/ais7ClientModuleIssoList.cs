@@ -10,10 +10,8 @@ using DevExpress.XtraBars;
 
 using AisModuleCore;
 using AisModuleCoreUI;
-using AisAppConfig;
 using AisClientModules;
 using AisClientModuleIssoView;
-using AisClientModuleIssoView.aisFilter;
 using AisClientModuleIssoView.SubModules;
 using Ais7ClientModuleIssoList.Properties;
 using AisClientModuleIssoView.ais7GridControl;

@@ -9,14 +9,11 @@ using AisDatabaseCore;
 using AisLog;
 using AisModuleCore;
 using AisSysUtils;
-using AisSysUtils.exceptionDialog;
-using Ais7DataFormat;
 using Ais7Utils;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
-using Ais7UserConfig.gridFilter;
 using Ais7IssoList;
 using AisClientModuleIssoView.ais7GridControl;
 

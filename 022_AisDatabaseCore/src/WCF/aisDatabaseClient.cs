@@ -17,6 +17,9 @@ namespace AisDatabaseCore.WCF
     {
         private aisDbSettings internalSettings;
 
+        // раньше модулей интерфейса: их Init читает настройки пользователя, а те передаются этому клиенту
+        public override aisStartOrder StartOrder() => aisStartOrder.Critical_III;
+
         #region Init
         
         public override aisModuleInitResult Init()

@@ -11,6 +11,9 @@ namespace Ais7Admin.WCF
 	{
 		public long GetKey() => GetKeyID();
 
+		// ключ системы (IaisSystemId) нужен настройкам пользователя раньше модулей интерфейса
+		public override aisStartOrder StartOrder() => aisStartOrder.Critical_III;
+
 		public string GetId() => string.Empty;
 		private Iais7Admin proxy = null;
 
