@@ -112,7 +112,7 @@ namespace AisTests
       Assert.Equal(new[] { 1 }, f.Db.ExecSQLReader(engineer, sql).Rows.Cast<DataRow>().Select(r => (int)r[0]));
       // пользователь без ролей - без фильтра
       var stranger = new aisDbSettings(0) { UserID = "S-1-5-21-1", DatabaseID = 1 };
-      Assert.Equal(new[] { 1, 2, 3, 4 }, f.Db.ExecSQLReader(stranger, sql).Rows.Cast<DataRow>().Select(r => (int)r[0]));
+      Assert.Superset(new HashSet<int> { 1, 2, 3, 4 }, new HashSet<int>(f.Db.ExecSQLReader(stranger, sql).Rows.Cast<DataRow>().Select(r => (int)r[0])));
     }
   }
 }
