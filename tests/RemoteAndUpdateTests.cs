@@ -9,7 +9,7 @@ using Ais7Database;
 using AisDatabaseCore;
 using AisModuleCore;
 using IAis7WCFUpdateConnect;
-using UpdateService;
+using WebServer;
 using Xunit;
 
 namespace AisTests
@@ -114,7 +114,7 @@ namespace AisTests
     // выполнение в одной транзакции и новая версия в sys_param 1
     Version runScripts()
     {
-      var service = new updateService(folder);
+      var service = new webServer(folder);
       service.Start(int.Parse(ConfigurationManager.AppSettings["Portal"].Split(':')[1]));
       try
       {

@@ -601,7 +601,8 @@ namespace AisModuleCore
             get
             {
                 var configModule = GetModule(aisModuleEnum.Config);
-                var result = configModule?.GetType().GetMethod("KeyValueString", new Type[] { typeof(string) }).Invoke(configModule, new object[] { "Portal" });
+                // модуль конфигурации еще не загружен (модули, стартующие раньше него) - ключ из своего .config
+                var result = configModule?.GetType().GetMethod("KeyValueString", new Type[] { typeof(string) }).Invoke(configModule, new object[] { "Portal" }) ?? AisConfig.aisConfig.keyValue("Portal");
                 return result != null ? result.ToString() : AppType == aisApplicationType.ABDM ? "https://portal.example": "" ;
             }
         }

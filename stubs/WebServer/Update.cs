@@ -1,70 +1,23 @@
 // Stand-in for the maker's update service: the REST controller api/Update/* that 039 aisUpdateApiClient calls.
-// It serves what a folder holds: files\ - the files of the server's folder (with subfolders such as ClnModules\),
+// It serves what the folder holds: files\ - the files of the server's folder (with subfolders such as ClnModules\),
 // scripts\<version>.sql - database scripts (the newest version is the database version it offers).
 using System;
 using System.Collections.Generic;
-using System.Configuration;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Reflection;
 using System.Security.Cryptography;
-using System.Text;
-using System.Threading;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
 
-namespace UpdateService
+namespace WebServer
 {
-  public class Program
-  {
-    static void Main(string[] args)
-    {
-      new updateService(args.Length > 0 ? args[0] : ConfigurationManager.AppSettings["folder"]).Start(int.Parse(ConfigurationManager.AppSettings["port"]));
-      Thread.Sleep(Timeout.Infinite);
-    }
-  }
-
-  public class updateService
+  public class update : controller
   {
     readonly string filesDir, scriptsDir;
-    HttpListener listener;
-    Thread thread;
 
-    public updateService(string folder)
+    public update(string folder) : base(folder)
     {
-      filesDir = Path.Combine(Path.GetFullPath(folder), "files");
-      scriptsDir = Path.Combine(Path.GetFullPath(folder), "scripts");
-    }
-
-    public void Start(int port)
-    {
-      listener = new HttpListener();
-      listener.Prefixes.Add($"http://127.0.0.1:{port}/api/Update/");
-      listener.Start();
-      var version = scripts(new Version()).Select(i => new Version(i.Version)).DefaultIfEmpty(new Version()).Max();
-      Console.WriteLine($"Сервис обновлений http://127.0.0.1:{port}/api/Update/, файлы {filesDir}, версия БД {version}");
-      thread = new Thread(() =>
-      {
-        HttpListenerContext ctx;
-        while ((ctx = next()) != null)
-          try { handle(ctx); }
-          catch (Exception ex) { Console.WriteLine(ex.Message); }
-      }) { IsBackground = true };
-      thread.Start();
-    }
-
-    // null - слушатель закрыт
-    HttpListenerContext next()
-    {
-      try { return listener.GetContext(); }
-      catch (Exception ex) when (ex is HttpListenerException || ex is ObjectDisposedException || ex is InvalidOperationException) { return null; }
-    }
-
-    public void Stop()
-    {
-      listener.Close();
-      thread.Join();
+      filesDir = Path.Combine(folder, "files");
+      scriptsDir = Path.Combine(folder, "scripts");
     }
 
     class module
@@ -82,20 +35,17 @@ namespace UpdateService
       public bool NeedRestart { get; set; }
     }
 
-    void handle(HttpListenerContext ctx)
+    public override object Answer(request r)
     {
-      var q = ctx.Request.QueryString;
-      string body = new StreamReader(ctx.Request.InputStream, Encoding.UTF8).ReadToEnd();
-      string action = ctx.Request.Url.Segments.Last();
-      Console.WriteLine($"{action} {Uri.UnescapeDataString(ctx.Request.Url.Query)} {body}");
+      var q = r.Query;
       object result = null;
-      switch (action)
+      switch (r.Action)
       {
         case "BeginUpdate":
           result = true;
           break;
         case "GetModulesEx":
-          result = modules(JObject.Parse(body)["clientModules"].ToObject<List<module>>() ?? new List<module>());
+          result = modules(r.Json["clientModules"].ToObject<List<module>>() ?? new List<module>());
           break;
         case "LoadModuleEx":
           string file = files().FirstOrDefault(i => Path.GetFileName(i).Equals(q["moduleName"], StringComparison.OrdinalIgnoreCase));
@@ -114,13 +64,9 @@ namespace UpdateService
         case "EndUpdate":
           break;
         default:
-          ctx.Response.StatusCode = 404;
-          break;
+          return answer.NotFound;
       }
-      byte[] data = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(result));
-      ctx.Response.ContentType = "application/json";
-      ctx.Response.OutputStream.Write(data, 0, data.Length);
-      ctx.Response.Close();
+      return result;
     }
 
     IEnumerable<string> files() => Directory.Exists(filesDir) ? Directory.GetFiles(filesDir, "*", SearchOption.AllDirectories) : new string[0];
