@@ -16,7 +16,7 @@ namespace IAis7Connect
     /// </summary>
     public static BasicHttpBinding GetBinding(bool bigData)
     {
-      var binding = new BasicHttpBinding();
+      var binding = new noKeepAliveBinding();
       if (bigData)
       {
         binding.MaxReceivedMessageSize = int.MaxValue;
@@ -26,6 +26,19 @@ namespace IAis7Connect
         binding.SendTimeout = binding.ReceiveTimeout = TimeSpan.FromMinutes(10);
       }
       return binding;
+    }
+
+    /// <summary>
+    /// Без keep-alive: клиент под Mono иначе шлет запрос в соединение, уже закрытое сервером, и ждет ответа вечно
+    /// </summary>
+    class noKeepAliveBinding : BasicHttpBinding
+    {
+      public override BindingElementCollection CreateBindingElements()
+      {
+        var elements = base.CreateBindingElements();
+        elements.Find<HttpTransportBindingElement>().KeepAliveEnabled = false;
+        return elements;
+      }
     }
 
     public static EndpointAddress GetAddress(string host, int port, string contract) =>
