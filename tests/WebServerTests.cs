@@ -54,11 +54,19 @@ namespace AisTests
       }
     }
 
+    // контракты образца (сервер, запущенный при веб-сервере, пишет их в I_SORG)
+    static readonly aisDatabase462 db = aisDatabase462.FromConnectionString(aisDatabaseConfig.ConnectionFromValues("127.0.0.1", 5432, "ais7", "ais", "ais"));
+
+    static void dropContracts()
+    {
+      if (aisAppCoordinator.Instance == null) aisAppCoordinator.Init();
+      db.ExecSQL(new aisDbSettings(0), "delete from i_sorg where cid in (1201, 1202)");
+    }
+
     [Fact]
     public void TypedIssoContractWritesContractsOfStructures()
     {
-      if (aisAppCoordinator.Instance == null) aisAppCoordinator.Init();
-      var db = aisDatabase462.FromConnectionString(aisDatabaseConfig.ConnectionFromValues("127.0.0.1", 5432, "ais7", "ais", "ais"));
+      dropContracts();
       Func<DataTable> rows = () => db.ExecSQLReader(new aisDbSettings(0), "select c_isso, c_typ_org, c_org, prim from i_sorg where cid in (1201, 1202) order by c_isso");
       using (var server = new monoProcess("AisServerService.exe"))
         try
@@ -79,7 +87,7 @@ namespace AisTests
         }
         finally
         {
-          db.ExecSQL(new aisDbSettings(0), "delete from i_sorg where cid in (1201, 1202)");
+          dropContracts();
         }
     }
 
@@ -117,55 +125,62 @@ namespace AisTests
     [Fact]
     public void SettingsDialogListsPortalUsersAndRefusesWrongPassword()
     {
-      using (new webStandIn())
-      using (var server = serverOnClientPort())
+      try
       {
-        Assert.True(server.WaitFor("Сервер запущен"), server.Output);
-        ClientTests.inClientDomain(null, () =>
+        using (new webStandIn())
+        using (var server = serverOnClientPort())
         {
-          var fields = BindingFlags.NonPublic | BindingFlags.Instance;
-          var settings = new ais7UserSettings();
-          settings.Load();
-          using (AisClient.Program.Open(new aisDbSet { Id = 1, Name = "Тестовая база 1" }))
-          using (var form = new ais7FormUserSettings(settings))
+          Assert.True(server.WaitFor("Сервер запущен"), server.Output);
+          ClientTests.inClientDomain(null, () =>
           {
-            var tree = (DevExpress.XtraTreeList.TreeList)typeof(ais7FormUserSettings).GetField("treeListSettings", fields).GetValue(form);
-            var nodes = tree.Nodes.SelectMany(root => root.Nodes).ToDictionary(n => (ais7UserSettings.Param)n.GetValue(2));
-            var editor = (RepositoryItemLookUpEdit)nodes[ais7UserSettings.Param.PortalUserId].GetValue(3);
-            Assert.False(editor.ReadOnly);
-            Assert.Equal(new[] { "[Не сопоставлено]", "Иванов Иван Петрович", "Петрова Анна Сергеевна" }, ((IEnumerable<ais7ListItem>)editor.DataSource).Select(i => i.Name));
-
-            // сообщение об отказе закрывается, его текст запоминается
-            string message = null;
-            var timer = new System.Windows.Forms.Timer { Interval = 100 };
-            timer.Tick += delegate
+            var fields = BindingFlags.NonPublic | BindingFlags.Instance;
+            var settings = new ais7UserSettings();
+            settings.Load();
+            using (AisClient.Program.Open(new aisDbSet { Id = 1, Name = "Тестовая база 1" }))
+            using (var form = new ais7FormUserSettings(settings))
             {
-              var box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != form && f.Text == "Настройки");
-              if (box == null) return;
-              message = string.Join(" ", box.GetType().GetFields(fields).Where(f => f.FieldType == typeof(string)).Select(f => (string)f.GetValue(box)));
-              box.Close();
-            };
-            var apply = (Button)typeof(ais7FormUserSettings).GetField("buttonApply", fields).GetValue(form);
-            form.Show();
-            timer.Start();
-            nodes[ais7UserSettings.Param.PortalUserId].SetValue(1, 101);
-            nodes[ais7UserSettings.Param.PortalUserPass].SetValue(1, "неверный");
-            apply.Enabled = true;
-            apply.PerformClick();
-            Assert.Contains("пароль неверен", message);
-            Assert.NotEqual(DialogResult.OK, form.DialogResult);
+              var tree = (DevExpress.XtraTreeList.TreeList)typeof(ais7FormUserSettings).GetField("treeListSettings", fields).GetValue(form);
+              var nodes = tree.Nodes.SelectMany(root => root.Nodes).ToDictionary(n => (ais7UserSettings.Param)n.GetValue(2));
+              var editor = (RepositoryItemLookUpEdit)nodes[ais7UserSettings.Param.PortalUserId].GetValue(3);
+              Assert.False(editor.ReadOnly);
+              Assert.Equal(new[] { "[Не сопоставлено]", "Иванов Иван Петрович", "Петрова Анна Сергеевна" }, ((IEnumerable<ais7ListItem>)editor.DataSource).Select(i => i.Name));
 
-            message = null;
-            nodes[ais7UserSettings.Param.PortalUserPass].SetValue(1, "most-101");
-            apply.PerformClick();
-            timer.Stop();
-            Assert.Null(message);
-            Assert.Equal(DialogResult.OK, form.DialogResult);
-          }
-          settings[ais7UserSettings.Param.PortalUserId] = 0;
-          settings[ais7UserSettings.Param.PortalUserPass] = "";
-          settings.Save();
-        });
+              // сообщение об отказе закрывается, его текст запоминается
+              string message = null;
+              var timer = new System.Windows.Forms.Timer { Interval = 100 };
+              timer.Tick += delegate
+              {
+                var box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != form && f.Text == "Настройки");
+                if (box == null) return;
+                message = string.Join(" ", box.GetType().GetFields(fields).Where(f => f.FieldType == typeof(string)).Select(f => (string)f.GetValue(box)));
+                box.Close();
+              };
+              var apply = (Button)typeof(ais7FormUserSettings).GetField("buttonApply", fields).GetValue(form);
+              form.Show();
+              timer.Start();
+              nodes[ais7UserSettings.Param.PortalUserId].SetValue(1, 101);
+              nodes[ais7UserSettings.Param.PortalUserPass].SetValue(1, "неверный");
+              apply.Enabled = true;
+              apply.PerformClick();
+              Assert.Contains("пароль неверен", message);
+              Assert.NotEqual(DialogResult.OK, form.DialogResult);
+
+              message = null;
+              nodes[ais7UserSettings.Param.PortalUserPass].SetValue(1, "most-101");
+              apply.PerformClick();
+              timer.Stop();
+              Assert.Null(message);
+              Assert.Equal(DialogResult.OK, form.DialogResult);
+            }
+            settings[ais7UserSettings.Param.PortalUserId] = 0;
+            settings[ais7UserSettings.Param.PortalUserPass] = "";
+            settings.Save();
+          });
+        }
+      }
+      finally
+      {
+        dropContracts();
       }
     }
   }
