@@ -24,5 +24,7 @@ namespace AisIssoCore.IssoShema
         V1 = LeftOb,
         V2 = RightOb,
         RP = ObLine,
+        drive = Proezd,
+        Way = Proezd,
     }
 }

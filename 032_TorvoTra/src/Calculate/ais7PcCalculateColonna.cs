@@ -1,8 +1,6 @@
 using AisIssoCore;
 using AisIssoEnum;
 using TallaRel;
-using TallaRel.Model;
-using TorvoTra.Base;
 using TorvoTra.Calculate;
 using TorvoTra.SfData;
 using AisSysUtils;

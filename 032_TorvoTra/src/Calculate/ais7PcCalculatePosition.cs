@@ -1,7 +1,5 @@
 using AisIssoEnum;
-using AisIssoEnum.General;
 using TallaRel;
-using TorvoTra.Base;
 using TorvoTra.SfData;
 using AisSysUtils;
 using System;

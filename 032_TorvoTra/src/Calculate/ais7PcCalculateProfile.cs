@@ -1,6 +1,4 @@
 using TallaRel;
-using TallaRel.Model;
-using TorvoTra.Base;
 using TorvoTra.SfData;
 using AisSysUtils;
 using System.Collections.Generic;

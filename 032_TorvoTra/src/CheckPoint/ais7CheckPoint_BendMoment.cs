@@ -8,7 +8,6 @@ using AisModuleCore;
 using AisDatabaseCore;
 using TorvoTra.SfData;
 using TorvoTra.PsModels;
-using TorvoTra.FormulasData;
 using TorvoTra.Calculate;
 using TorvoTra.PassType;
 using System;
@@ -21,7 +20,6 @@ using System.Data;
 using System.IO;
 using System.Security.Cryptography;
 using AisSysUtils;
-using TorvoTra.FormulasData.AisPassport;
 
 namespace TorvoTra.CheckPoint
 {

@@ -3,7 +3,6 @@ using AisLog;
 using TallaRel;
 using TorvoTra.PsModels;
 using TorvoTra.SfData;
-using TorvoTra.SteelProp;
 using AisSysUtils;
 using System;
 using System.Collections.Generic;

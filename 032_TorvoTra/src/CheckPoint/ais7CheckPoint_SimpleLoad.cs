@@ -1,5 +1,4 @@
 using AisIssoCore.IssoShema;
-using AisIssoCore.Schema;
 using AisIssoEnum;
 using TallaRel;
 using AisModuleCore;

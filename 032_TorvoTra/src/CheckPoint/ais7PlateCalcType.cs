@@ -13,6 +13,8 @@ namespace TorvoTra.CheckPoint
     /// </summary>
     public enum ais7PlateCalcType
     {
+        [Description("Не выбрано")]
+        Undefined = 0,
         [Description("Корневое сечение консольного свеса")]
         Console = 10,
         [Description("Между главными балками, сечение 1-1")]

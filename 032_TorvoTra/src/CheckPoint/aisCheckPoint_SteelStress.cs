@@ -8,7 +8,6 @@ using AisIssoCore;
 using AisIssoEnum;
 using AisLog;
 using TallaRel;
-using AisModuleCore.ModelBase;
 using TorvoTra.Calculate;
 using TorvoTra.PassType;
 using TorvoTra.PsModels;

@@ -3,7 +3,6 @@ namespace TorvoTra.SfData
     using MimeBex;
     using AisLog;
     using TallaRel;
-    using TorvoTra.Modules;
     using System;
     using System.Collections.Generic;
     using System.IO;

@@ -5,10 +5,7 @@ using TallaRel;
 using TorvoTra.CheckPoint;
 using MimeBex;
 using AisLog;
-using AisMath;
 using AisSysUtils;
-using TorvoTra.NArray;
-using TorvoTra.Sxema;
 
 using System.Runtime.Serialization;
 

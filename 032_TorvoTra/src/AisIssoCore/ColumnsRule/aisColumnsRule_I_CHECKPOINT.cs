@@ -1,9 +1,7 @@
 using AisDatabaseCore;
 using AisDatabaseCore.dbObjects;
 using AisIssoCore;
-using AisIssoCore.Enums;
 using AisIssoEnum;
-using AisIssoEnum.PcRemarsk;
 using TorvoTra;
 using TorvoTra.CheckPoint;
 using System;

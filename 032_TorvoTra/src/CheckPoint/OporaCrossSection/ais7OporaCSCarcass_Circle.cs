@@ -1,7 +1,6 @@
 /*
  * Carcass created by the ring section; it only passes its parent to the base.
  */
-using AisIssoCore.InteractiveData;
 
 namespace TorvoTra.CheckPoint.OporaCrossSection
 {

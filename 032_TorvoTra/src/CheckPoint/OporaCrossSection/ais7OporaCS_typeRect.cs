@@ -4,7 +4,6 @@
  */
 using System;
 using TallaRel;
-using AisIssoCore.InteractiveData;
 
 namespace TorvoTra.CheckPoint.OporaCrossSection
 {

@@ -1,0 +1,102 @@
+using System.Collections.Generic;
+using System.Linq;
+using AisIssoEnum;
+using AisLog;
+using TallaRel;
+using TorvoTra;
+using TorvoTra.Calculate;
+using TorvoTra.CheckPoint;
+using TorvoTra.SfData;
+using Xunit;
+
+namespace AisTests
+{
+  public class LoadCapacityTests
+  {
+    // moment at midspan of a simply supported 12 m span: 0 at the supports, L/4 = 3 at y = 6
+    static double midMoment(double y) { return y <= 6 ? y / 2 : (12 - y) / 2; }
+
+    static ais7Surface spanSurface()
+    {
+      var pts = new List<aisVector3D>();
+      for (int x = 0; x <= 6; x++)
+        for (int y = 0; y <= 12; y++)
+          pts.Add(new aisVector3D(x, y, midMoment(y)));
+      var sf = new ais7Surface();
+      sf.LoadFromPoints(pts.ToArray());
+      return sf;
+    }
+
+    [Fact]
+    public void SurfaceProfileAndLoadedLength()
+    {
+      var sf = spanSurface();
+      Assert.True(sf.Valid);
+      var profile = sf.GetProfileY(3);
+      Assert.Equal(3, profile.GetOrdinat(6), 3);
+      Assert.Equal(1.5, profile.GetOrdinat(3), 3);
+      Assert.Equal(12, sf.Length, 3);
+
+      // one N-30 truck standing in the column at x = 3: the loaded length is the positive part under its axles
+      var n = ais7Nagruzka.Create(ais7PcNItemId.N_30);
+      var col = new ais7PcColumn(3, 0);
+      col.AddAts(new ais7PcColumn.AtsInfo(1, 10, true, new double[0]));
+      var cols = new ais7PcColumns(new[] { col });
+      Assert.Equal(12, new ais7Lambda(0, sf, cols, n, 1).L2, 3);
+
+      // an influence line whose positive part is 0..8 m: the axles stand there, so the loaded length is 8 m
+      var line = new ais7PlotData();
+      line.PointsList.AddRange(new[] { new aisVector2D(0, 0), new aisVector2D(4, 2), new aisVector2D(8, 0), new aisVector2D(12, -1), new aisVector2D(14, 0) });
+      Assert.Equal(8, new ais7Lambda(0, line, cols, n, 1).L2, 3);
+      // the other sign loads the negative part only
+      Assert.Equal(6, new ais7Lambda(0, line, cols, n, -1).L2, 3);
+    }
+
+    [Fact]
+    public void VehicleSchemeAxleLoads()
+    {
+      var n = ais7Nagruzka.Create(ais7PcNItemId.N_30);
+      Assert.Equal(30, n.FullWeight, 6);
+      var sx = n.LSxema();
+      Assert.Equal(new[] { 1.0, 7.0, 8.6 }, sx.Wheels.Select(w => w.X).ToArray());
+      Assert.Equal(new[] { 6.0, 12.0, 12.0 }, sx.Wheels.Select(w => w.S).ToArray());
+      Assert.Equal(0.95, sx.WheelsDelta, 6);
+
+      // the truck's front at y = 0 on the midspan moment line: 6·0.5 + 12·2.5 + 12·1.7
+      var line = new aisPoints2D(Enumerable.Range(0, 13).Select(y => new aisVector2D(y, midMoment(y))));
+      double strain;
+      var ord = sx.GetCStrain(line, 0, out strain);
+      Assert.Equal(new[] { 0.5, 2.5, 1.7 }, ord.Select(o => System.Math.Round(o, 6)).ToArray());
+      Assert.Equal(6 * 0.5 + 12 * 2.5 + 12 * 1.7, strain, 6);
+
+      // on the surface each axle splits between its two wheels 1.9 m apart
+      n.GetCStrain(spanSurface(), 3, 0, out double sfStrain);
+      Assert.Equal(strain, sfStrain, 3);
+
+      // the weight distribution compares equal to itself and less to another vehicle
+      Assert.Equal(1, n.Equals(n.Density), 6);
+      Assert.True(n.Equals(ais7Nagruzka.Create(ais7PcNItemId.N_13).Density) < 0.5);
+      Assert.Null(ais7Nagruzka.Create(999));
+    }
+
+    [Fact]
+    public void CheckDataRejectsBadInput()
+    {
+      // the check point class is found by its type code
+      Assert.Equal(typeof(ais7CheckPoint_Compare), ais7CheckPoint.GetCpType(CpSubType.st70));
+      Assert.Null(ais7CheckPoint.GetCpType(CpSubType.stNone));
+      var cp = (ais7CheckPoint_Compare)ais7CheckPoint.Create(CpSubType.st70);
+
+      // no influence line and no design loads
+      var res = cp.CheckData();
+      Assert.Contains(res, i => i.Text == "Отсутствуют данные линии влияния" && i.ItemType == aisLogItemType.Error);
+      Assert.Contains(res, i => i.Text == "Отсутствует значение \"Проектные нагрузки\"" && i.ItemType == aisLogItemType.Fatal);
+      Assert.Equal(aisLogItemType.Fatal, res.CDataType);
+
+      // with an influence line and design loads set, nothing is left to report
+      cp.plotData.PointsList.AddRange(new[] { new aisVector2D(0, 0), new aisVector2D(6, 3), new aisVector2D(12, 0) });
+      cp.CRnnm = ais7EnumSRnnm.AM;
+      Assert.Empty(cp.CheckData());
+    }
+  }
+}
