@@ -1,5 +1,4 @@
 using Ais7Object3dView;
-using CyvoNex;
 using TallaRel;
 using TorvoTra.CheckPoint;
 using TorvoTra.SfData;

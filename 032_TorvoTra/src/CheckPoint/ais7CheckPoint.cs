@@ -75,6 +75,8 @@ namespace TorvoTra.CheckPoint
         public bool Mirror { get; set; }
         [DataMember]
         public string Relem { get; set; }
+        [DataMember]
+        public DateTime DateAdd { get; set; }
         private ais7EnumSRnnm fCRnnm;
         /// <summary> Проектные нагрузки </summary>
         [DataMember]
@@ -208,6 +210,22 @@ namespace TorvoTra.CheckPoint
             SfData[CurrentSurface] = surface;
         }
 
+        /// <summary>
+        /// Откуда получена поверхность текущего вида.
+        /// </summary>
+        public ais7SfUse SurfaceSource { get; protected set; }
+
+        /// <summary>
+        /// Поверхность текущего вида по точкам (x поперек, y вдоль, z - ордината).
+        /// </summary>
+        public void SetSurface(aisVector3D[] points, ais7SfUse source)
+        {
+            var sf = this[CurrentSurface] as ais7Surface ?? new ais7Surface();
+            sf.LoadFromPoints(points);
+            SfData[CurrentSurface] = sf;
+            SurfaceSource = source;
+        }
+
         #region проверка данных
         public virtual ais7CpCheckData CheckData()
         {
@@ -267,6 +285,7 @@ namespace TorvoTra.CheckPoint
             if (row.Table.Columns.Contains("LAMBDA") && row["LAMBDA"] != DBNull.Value) Lambda = Convert.ToDouble(row["LAMBDA"]);
             if (row.Table.Columns.Contains("LOB_POS") && row["LOB_POS"] != DBNull.Value) LeftObLocation = Convert.ToDouble(row["LOB_POS"]);
             if (row.Table.Columns.Contains("RELEM") && row["RELEM"] != DBNull.Value) Relem = Convert.ToString(row["RELEM"]);
+            if (row.Table.Columns.Contains("DATE_ADD") && row["DATE_ADD"] != DBNull.Value) DateAdd = Convert.ToDateTime(row["DATE_ADD"]);
             if (row.Table.Columns.Contains("CRNNM") && row["CRNNM"] != DBNull.Value) CRnnm = (ais7EnumSRnnm)Convert.ToInt16(row["CRNNM"]);
             if (row.Table.Columns.Contains("MIRROR") && row["MIRROR"] != DBNull.Value) Mirror = Convert.ToBoolean(row["MIRROR"]);
         }

@@ -10,7 +10,6 @@
 using AisCatalogCore;
 using AisDatabaseCore;
 using AisDatabaseUI.Drivers.CatalogForms;
-using CyvoNex;
 using AisIssoCore;
 using AisIssoEnum;
 using TallaRel;

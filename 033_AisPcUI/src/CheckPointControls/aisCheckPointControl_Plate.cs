@@ -8,7 +8,6 @@ using Ais7Object3dView;
 using AisCatalogCore;
 using AisDatabaseCore;
 using AisDatabaseUI.Drivers.CatalogForms;
-using CyvoNex;
 using AisIssoEnum;
 using TallaRel;
 using AisModuleCore;

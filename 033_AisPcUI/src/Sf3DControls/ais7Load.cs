@@ -15,12 +15,9 @@ using Tao.OpenGl;
 using System.Drawing;
 using System.Drawing.Imaging;
 using Ais7Object3dView;
-using CyvoNex;
 using AisSysUtils;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
-using AisDataBase;
-using AisDataBase.Enums.Core;
 using AisPcUI.PSModels;
 
 namespace AisPcUI.Sf3DControls

@@ -11,7 +11,6 @@ using System.Drawing;
 using Tao.OpenGl;
 using Tao.FreeGlut;
 using TallaRel;
-using CyvoNex;
 
 namespace AisPcUI.Sf3DControls
 {

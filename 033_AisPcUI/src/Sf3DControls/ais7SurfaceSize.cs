@@ -11,7 +11,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using Tao.OpenGl;
 using TallaRel;
-using CyvoNex;
 
 namespace AisPcUI.Sf3DControls
 {

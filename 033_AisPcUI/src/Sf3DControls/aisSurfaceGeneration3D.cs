@@ -12,9 +12,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using Ais7Object3dView;
-using CyvoNex;
 using TallaRel;
-using FEMCoreLib;
 using Tao.OpenGl;
 
 namespace AisPcUI.Sf3DControls
