@@ -1,11 +1,15 @@
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
+using AisDatabaseCore;
+using AisModuleCore;
 using AisIssoEnum;
 using AisLog;
 using TallaRel;
 using TorvoTra;
 using TorvoTra.Calculate;
 using TorvoTra.CheckPoint;
+using TorvoTra.PassType;
 using TorvoTra.SfData;
 using Xunit;
 
@@ -97,6 +101,37 @@ namespace AisTests
       cp.plotData.PointsList.AddRange(new[] { new aisVector2D(0, 0), new aisVector2D(6, 3), new aisVector2D(12, 0) });
       cp.CRnnm = ais7EnumSRnnm.AM;
       Assert.Empty(cp.CheckData());
+    }
+  }
+
+  /// <summary>
+  /// Точки проверки придуманного моста №5 (db/20_pc.sql): загрузка из базы и расчет класса нагрузки
+  /// </summary>
+  public class LoadCapacityDbTests : IClassFixture<DatabaseFixture>
+  {
+    public LoadCapacityDbTests(DatabaseFixture fixture)
+    {
+      if (!aisAppCoordinator.Instance.IsModuleTypeLoaded(typeof(ais7PcGDFactorCalculate))) aisAppCoordinator.Instance.AddMouleType(typeof(ais7PcGDFactorCalculate));
+    }
+
+    [Fact]
+    public void CheckPointOfBridgeGivesLoadClass()
+    {
+      var db = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
+      DataRow row = db.ExecSQLReader("select * from i_checkpoint where c_isso = 5 and n = 1").Rows[0];
+      var cp = Assert.IsType<ais7CheckPoint_Compare>(ais7CheckPoint.Create(row));
+      Assert.Equal(1, cp.Nps);
+      Assert.Equal(250 - 60, cp.Strength, 6);
+      Assert.Equal(3, cp.plotData.PointsList.Count);
+      Assert.Empty(cp.CheckData());
+
+      var a11 = ais7Nagruzka.Create(ais7PcNItemId.A11);
+      var cls = cp.Class(a11, ais7PcSnip.sn84);
+      var force = cp.NagruzkaForce(a11, ais7PcSnip.sn84);
+      Assert.True(force > 0);
+      Assert.Equal(11 * 190 / force, cls.Class, 3);
+      var pass = cp.Execute(ais7PassTypeEnum.NoLimit, a11, ais7PcSnip.sn84, ais7DriveDirection.Forward);
+      Assert.Equal(190 / force, pass.PassValue, 3);
     }
   }
 }

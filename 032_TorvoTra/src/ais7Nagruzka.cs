@@ -144,7 +144,7 @@ namespace TorvoTra
         }
         public aisIntervals GetIntervals(ais7PsShema psShema, ais7Nagruzka nagr)
         {
-            return GetIntervals(psShema, nagr, ais7DriveDirection.All);
+            return GetIntervals(psShema, nagr, ais7DriveDirection.ANY);
         }
         #endregion
 
