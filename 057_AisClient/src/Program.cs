@@ -72,8 +72,10 @@ namespace AisClient
             var form = new aisMainForm();
             app.ApplicationForm = form;
             app.SSManager = new SplashScreenManager(form, typeof(aisWaitFormInt), true, true);
-            // модули просмотрщика изображений (ZaldeVex) лежат не в Ais*.dll
-            app.LoadModuleTypes(typeof(aisClientModule), Directory.GetFiles(aisAppCoordinator.AppDir, "Ais*.dll").Append(Path.Combine(aisAppCoordinator.AppDir, "ZaldeVex.dll"))
+            // не в Ais*.dll лежат модули просмотрщика изображений (ZaldeVex), расчета пропускной способности (TorvoTra)
+            // и плагин расчета классов нагрузки для карточки сооружения (DGCalcClasses)
+            app.LoadModuleTypes(typeof(aisClientModule), Directory.GetFiles(aisAppCoordinator.AppDir, "Ais*.dll")
+                .Concat(new[] { "ZaldeVex.dll", "TorvoTra.dll", "DGCalcClasses.dll" }.Select(f => Path.Combine(aisAppCoordinator.AppDir, f)))
                 .Where(File.Exists).Append(typeof(Program).Assembly.Location).ToList(), false);
             return form;
         }
