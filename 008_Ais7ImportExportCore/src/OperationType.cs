@@ -35,6 +35,7 @@ namespace Ais7ImportExportCore
         /// Резервная копия БД
         /// </summary>
         [Description("Импорт из файла резервного копирования")]
-        BackupImport = 4
+        BackupImport = 4,
+        Common = Import
     }    
 }

@@ -188,7 +188,10 @@ namespace Ais7UserConfig
             [Description("Пароль пользователя портала")]
             [EditableParameter(editorProvider = typeof(PortalPassProvider), rootNode = "Параметры входа на портал")]
             [ConfigurationParameter]
-            PortalUserPass = 20001
+            PortalUserPass = 20001,
+            UserPersonId = PortalUserId,
+            [Description("Сброс актуальных показателей")]
+            IsResetActualIndicators = 20002
         }
 
         [DataMember]

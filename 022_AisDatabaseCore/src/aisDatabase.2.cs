@@ -98,6 +98,7 @@ namespace AisDatabaseCore
         None,
         [System.ComponentModel.Description("Информационные таблицы")]
         InformationTable,
+        Table = InformationTable,
         [System.ComponentModel.Description("Справочные таблицы")]
         ReferenceTable,
         [System.ComponentModel.Description("Системные таблицы")]
@@ -115,7 +116,9 @@ namespace AisDatabaseCore
         [System.ComponentModel.Description("Для запросов SQL")]
         SQLquery,
         [System.ComponentModel.Description("Для фильтров в .NET")]
-        ProgramFilter
+        ProgramFilter,
+        vInSQL = SQLquery,
+        vParam = SQLquery
     }
 
     public enum aisDbDataType

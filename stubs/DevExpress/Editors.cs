@@ -23,7 +23,22 @@ namespace DevExpress.XtraEditors
     protected virtual bool SupportAdvancedTitlePainting => true;
   }
 
-  public class SimpleButton : Button { }
+  public enum ImageLocation { Default, MiddleCenter, MiddleLeft, MiddleRight, TopCenter, TopLeft, TopRight, BottomCenter, BottomLeft, BottomRight }
+
+  /// <summary>The picture of a button and where it stands.</summary>
+  public class SimpleButtonImageOptions
+  {
+    readonly Button owner;
+    internal SimpleButtonImageOptions(Button owner) { this.owner = owner; }
+    public Image Image { get => owner.Image; set => owner.Image = value; }
+    public ImageLocation Location { get; set; }
+  }
+
+  public class SimpleButton : Button
+  {
+    public SimpleButton() { ImageOptions = new SimpleButtonImageOptions(this); }
+    public SimpleButtonImageOptions ImageOptions { get; }
+  }
 
   public class BaseControl : Control
   {
@@ -209,11 +224,19 @@ namespace DevExpress.XtraEditors
     }
   }
 
+  /// <summary>A multi-line text editor.</summary>
+  public class MemoEdit : TextEdit
+  {
+    public MemoEdit() { var box = (TextBox)inner; box.Multiline = true; box.ScrollBars = ScrollBars.Both; }
+  }
+
   /// <summary>A text editor with buttons (Properties.Buttons) at its right; a click raises ButtonPressed and ButtonClick.</summary>
   public class ButtonEdit : TextEdit
   {
     readonly List<Button> buttons = new List<Button>();
     public override string EditorTypeName => "ButtonEdit";
+    public new RepositoryItemButtonEdit Properties => (RepositoryItemButtonEdit)base.Properties;
+    public event ButtonPressedEventHandler ButtonClick { add => Properties.ButtonClick += value; remove => Properties.ButtonClick -= value; }
 
     internal override void ApplyProperties()
     {
@@ -336,6 +359,16 @@ namespace DevExpress.XtraEditors
       var box = (ComboBox)inner;
       box.SelectedIndex = box.Items.Cast<LookUpRow>().ToList().FindIndex(r => Equals(r.Value, EditValue));
     }
+
+    /// <summary>The row of DataSource whose ValueMember is EditValue.</summary>
+    public object GetSelectedDataRow() => ((RepositoryItemLookUpEdit)Properties).GetDataRow(EditValue);
+  }
+
+  /// <summary>A look-up whose list is a tree in the original: here its rows show as a flat list.</summary>
+  public class TreeListLookUpEdit : LookUpEdit
+  {
+    public override string EditorTypeName => "TreeListLookUpEdit";
+    public new RepositoryItemTreeListLookUpEdit Properties => (RepositoryItemTreeListLookUpEdit)base.Properties;
   }
 
   public class DateEdit : PopupBaseEdit
@@ -394,6 +427,7 @@ namespace DevExpress.XtraEditors
     public CheckEditViewInfo ViewInfo => new CheckEditViewInfo(Properties);
 
     void Toggle() { EditValue = !(EditValue is bool b && b); }
+    public bool Checked { get => EditValue is bool b && b; set => EditValue = value; }
 
     protected override void OnKeyUp(KeyEventArgs e)
     {
@@ -486,6 +520,8 @@ namespace DevExpress.XtraEditors
 
 namespace DevExpress.XtraEditors.Controls
 {
+  public enum CheckStyles { Standard, Radio, UserDefined }
+
   public enum ButtonPredefines { Glyph, Ellipsis, Combo, SpinUp, SpinDown, Close, OK, Plus, Minus, Delete, Search, Clear }
   public enum TextEditStyles { Standard, DisableTextEditor, HideTextEditor }
   public enum EditValueChangedFiringMode { Default, Buffered }
@@ -506,6 +542,8 @@ namespace DevExpress.XtraEditors.Controls
     public EditorButton() : this(ButtonPredefines.Ellipsis) { }
     public EditorButton(ButtonPredefines kind) { Kind = kind; }
     public EditorButton(ButtonPredefines kind, string caption) { Kind = kind; Caption = caption; }
+    public EditorButton(ButtonPredefines kind, string caption, int width, bool enabled, bool visible, bool isLeft, ImageLocation imageLocation, Image image)
+    { Kind = kind; Caption = caption; Visible = visible; }
     public ButtonPredefines Kind { get; set; }
     public string Caption { get; set; } = "";
     public string ToolTip { get; set; }

@@ -314,14 +314,42 @@ namespace DevExpress.XtraVerticalGrid
   }
 
   /// <summary>A vertical grid (rows of one or more records); holds its settings, shows no rows of its own yet.</summary>
-  public class VGridControl : Panel
+  public class VGridControl : Panel, ISupportInitialize
   {
+    bool initializing;
+    public void BeginInit() { initializing = true; }
+    public void EndInit() { initializing = false; foreach (var row in Rows) AddRowControl(row); }
+
     public VGridOptionsView OptionsView { get; } = new VGridOptionsView();
     public VGridAppearanceCollection Appearance { get; } = new VGridAppearanceCollection();
     public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
     public BaseEdit ActiveEditor => null;
     public int FocusedRecord { get; set; }
-    public virtual int RecordCount => 0;
+    public virtual int RecordCount => Rows.Count > 0 ? 1 : 0;
+    public int RecordWidth { get; set; }
+    public int RowHeaderWidth { get; set; } = 100;
+    public List<XtraEditors.Repository.RepositoryItem> RepositoryItems { get; } = new List<XtraEditors.Repository.RepositoryItem>();
+    public Rows.VGridRows Rows { get; }
+    public Rows.BaseRow FocusedRow { get; set; }
+
+    public VGridControl() { Rows = new Rows.VGridRows(this); AutoScroll = true; }
+
+    /// <summary>Одна запись: строка - подпись слева и редактор ее RowEdit справа; значение редактора - Properties.Value</summary>
+    internal void AddRowControl(Rows.BaseRow row)
+    {
+      if (initializing || !(row is Rows.EditorRow er) || !er.Visible) return;
+      var line = new Panel { Dock = DockStyle.Top, Height = row.Height };
+      var editor = er.Properties.RowEdit?.CreateEditor() ?? new TextEdit();
+      editor.Dock = DockStyle.Fill;
+      editor.LoadValue(er.Properties.Value);
+      editor.EditValueChanged += (s, e) => er.Properties.value = editor.EditValue;
+      editor.Enter += (s, e) => FocusedRow = row;
+      er.Properties.editor = editor;
+      line.Controls.Add(editor);
+      line.Controls.Add(new Label { Text = er.Properties.Caption, Dock = DockStyle.Left, Width = RowHeaderWidth });
+      Controls.Add(line);
+      line.BringToFront();
+    }
     public event EventHandler ShownEditor;
     public event Events.CustomDrawRowValueCellEventHandler CustomDrawRowValueCell;
   }
@@ -338,8 +366,33 @@ namespace DevExpress.XtraVerticalGrid
 
 namespace DevExpress.XtraVerticalGrid.Rows
 {
-  public class RowProperties { public bool? ReadOnly { get; set; } }
-  public class BaseRow { public RowProperties Properties { get; } = new RowProperties(); }
+  public class RowProperties
+  {
+    internal object value;
+    internal BaseEdit editor;
+    public bool? ReadOnly { get => editor?.Properties.ReadOnly; set { if (editor != null) editor.Properties.ReadOnly = value == true; } }
+    public string Caption { get; set; }
+    public string FieldName { get; set; }
+    public XtraEditors.Repository.RepositoryItem RowEdit { get; set; }
+    public object Value { get => value; set { this.value = value; editor?.LoadValue(value); } }
+  }
+  public class BaseRow
+  {
+    public RowProperties Properties { get; } = new RowProperties();
+    public string Name { get; set; }
+    public bool Visible { get; set; } = true;
+    public int Height { get; set; } = 22;
+    public AppearanceObject Appearance { get; } = new AppearanceObject();
+  }
+  public class EditorRow : BaseRow { }
+
+  public class VGridRows : System.Collections.ObjectModel.Collection<BaseRow>
+  {
+    readonly VGridControl owner;
+    internal VGridRows(VGridControl owner) { this.owner = owner; }
+    public void AddRange(BaseRow[] rows) { foreach (var r in rows) Add(r); }
+    protected override void InsertItem(int index, BaseRow item) { base.InsertItem(index, item); owner.AddRowControl(item); }
+  }
 }
 
 namespace DevExpress.XtraVerticalGrid.Events

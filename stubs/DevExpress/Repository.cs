@@ -24,6 +24,7 @@ namespace DevExpress.XtraEditors.Repository
 
     public virtual string EditorTypeName => "BaseEdit";
     public bool ReadOnly { get => readOnly; set { readOnly = value; OnPropertiesChanged(); } }
+    public bool AutoHeight { get; set; } = true;
     public AppearanceObject Appearance { get; } = new AppearanceObject();
     public EditValueChangedFiringMode EditValueChangedFiringMode { get; set; }
     public virtual HorzAlignment DefaultAlignment => HorzAlignment.Near;
@@ -75,6 +76,7 @@ namespace DevExpress.XtraEditors.Repository
     public RepositoryItemTextEdit() { Mask = new MaskProperties(); }
     public override string EditorTypeName => "TextEdit";
     public MaskProperties Mask { get; }
+    public string NullText { get; set; } = "";
     public char PasswordChar { get => passwordChar; set { passwordChar = value; OnPropertiesChanged(); } }
 
     internal override string FormatValue(object editValue)
@@ -149,6 +151,15 @@ namespace DevExpress.XtraEditors.Repository
     public string DisplayMember { get => displayMember; set { displayMember = value; OnPropertiesChanged(); } }
     public LookUpColumnInfoCollection Columns { get; }
 
+    internal object GetDataRow(object value)
+    {
+      var list = dataSource is IListSource source ? source.GetList() : dataSource as IEnumerable;
+      if (list != null)
+        foreach (var row in list)
+          if (Equals(Member(row, valueMember), value)) return row;
+      return null;
+    }
+
     internal IEnumerable<LookUpRow> GetRows()
     {
       var list = dataSource is IListSource source ? source.GetList() : dataSource as IEnumerable;
@@ -171,6 +182,14 @@ namespace DevExpress.XtraEditors.Repository
     }
   }
 
+  public class RepositoryItemTreeListLookUpEdit : RepositoryItemLookUpEdit, ISupportInitialize
+  {
+    public override string EditorTypeName => "TreeListLookUpEdit";
+    public XtraTreeList.TreeList TreeList { get; set; }
+    public void BeginInit() { }
+    public void EndInit() { }
+  }
+
   public class RepositoryItemDateEdit : RepositoryItemPopupBase
   {
     public override string EditorTypeName => "DateEdit";
@@ -187,6 +206,8 @@ namespace DevExpress.XtraEditors.Repository
     public RepositoryItemHyperLinkEdit() { Buttons.Clear(); }
     public override string EditorTypeName => "HyperLinkEdit";
     public bool SingleClick { get; set; }
+    public string Caption { get; set; } = "";
+    public Color LinkColor { get; set; }
 
     public event OpenLinkEventHandler OpenLink;
     internal void RaiseOpenLink(object editor, OpenLinkEventArgs e) => OpenLink?.Invoke(editor, e);
@@ -200,6 +221,8 @@ namespace DevExpress.XtraEditors.Repository
     public override string EditorTypeName => "CheckEdit";
     public string Caption { get => caption; set { caption = value; OnPropertiesChanged(); } }
     public HorzAlignment GlyphAlignment { get => glyphAlignment; set { glyphAlignment = value; OnPropertiesChanged(); } }
+    public CheckStyles CheckStyle { get; set; }
+    public int RadioGroupIndex { get; set; } = -1;
   }
 
   public class RepositoryItemProgressBar : RepositoryItem
@@ -248,9 +271,12 @@ namespace DevExpress.XtraEditors.Registrator
       {
         ("TextEdit", typeof(TextEdit), typeof(Repository.RepositoryItemTextEdit)),
         ("ButtonEdit", typeof(ButtonEdit), typeof(Repository.RepositoryItemButtonEdit)),
+        ("MemoEdit", typeof(MemoEdit), typeof(Repository.RepositoryItemMemoEdit)),
+        ("RichTextEdit", typeof(RichTextEdit), typeof(Repository.RepositoryItemTextEdit)),
         ("SpinEdit", typeof(SpinEdit), typeof(Repository.RepositoryItemSpinEdit)),
         ("ComboBoxEdit", typeof(ComboBoxEdit), typeof(Repository.RepositoryItemComboBox)),
         ("LookUpEdit", typeof(LookUpEdit), typeof(Repository.RepositoryItemLookUpEdit)),
+        ("TreeListLookUpEdit", typeof(TreeListLookUpEdit), typeof(Repository.RepositoryItemTreeListLookUpEdit)),
         ("DateEdit", typeof(DateEdit), typeof(Repository.RepositoryItemDateEdit)),
         ("CheckedComboBoxEdit", typeof(CheckedComboBoxEdit), typeof(Repository.RepositoryItemCheckedComboBoxEdit)),
         ("HyperLinkEdit", typeof(HyperLinkEdit), typeof(Repository.RepositoryItemHyperLinkEdit)),
@@ -327,6 +353,7 @@ namespace DevExpress.XtraEditors.Repository
   /// <summary>Multi-line text: shown as its text</summary>
   public class RepositoryItemMemoEdit : RepositoryItemTextEdit, ISupportInitialize
   {
+    public override string EditorTypeName => "MemoEdit";
     public void BeginInit() { }
     public void EndInit() { }
   }

@@ -38,6 +38,7 @@ namespace DevExpress.XtraTreeList
     public bool ShowVertLines { get; set; } = true;
     public bool ShowCheckBoxes { get => tree.CheckBoxes; set => tree.CheckBoxes = value; }
     public bool ShowPreview { get; set; }
+    public bool ShowIndentAsRowStyle { get; set; }
   }
 
   public class TreeListOptionsSelection
@@ -63,6 +64,17 @@ namespace DevExpress.XtraTreeList
   {
     public object DragObject { get; set; }
     public DropInfo DropInfo { get; } = new DropInfo();
+  }
+
+  public enum ShowButtonModeEnum { Default, ShowAlways, ShowForFocusedRow, ShowForFocusedCell, ShowOnlyInEditor }
+
+  public delegate void PopupMenuShowingEventHandler(object sender, PopupMenuShowingEventArgs e);
+  public class PopupMenuShowingEventArgs : EventArgs
+  {
+    public PopupMenuShowingEventArgs(Point point) { Point = point; }
+    public Point Point { get; }
+    public bool Allow { get; set; } = true;
+    public DevExpress.Utils.Menu.DXPopupMenu Menu { get; } = new DevExpress.Utils.Menu.DXPopupMenu();
   }
 
   public class TreeListHitInfo
@@ -107,9 +119,14 @@ namespace DevExpress.XtraTreeList
     public event GetCustomNodeCellEditEventHandler CustomNodeCellEdit;
     public event GetCustomNodeCellEditEventHandler CustomNodeCellEditForEditing;
     public event DragObjectOverEventHandler DragObjectOver;
+    public event PopupMenuShowingEventHandler PopupMenuShowing;
 
     public void BeginInit() { }
     public void EndInit() { }
+    public ShowButtonModeEnum ShowButtonMode { get; set; }
+    public string KeyFieldName { get; set; } = "";
+    public string ParentFieldName { get; set; } = "";
+    public void CheckAll() { foreach (var n in Nodes) n.CheckAll(); }
 
     /// <summary>Adds a node; nodeData is an array with one value per column (by column index).</summary>
     public TreeListNode AppendNode(object nodeData, TreeListNode parentNode)
@@ -199,6 +216,18 @@ namespace DevExpress.XtraTreeList
     {
       base.OnMouseDown(e);
       var hit = CalcHitInfo(e.Location);
+      if (e.Button == MouseButtons.Right && PopupMenuShowing != null)
+      {
+        // меню по правой кнопке: пункты добавляет обработчик
+        var args = new PopupMenuShowingEventArgs(e.Location);
+        PopupMenuShowing(this, args);
+        if (args.Allow && args.Menu.Items.Count > 0)
+        {
+          var menu = new ContextMenuStrip();
+          foreach (var item in args.Menu.Items) menu.Items.Add(item.Caption, null, (s, a) => item.RaiseClick());
+          menu.Show(this, e.Location);
+        }
+      }
       if (hit.Node == null || e.Button != MouseButtons.Left) return;
       if (OptionsSelection.MultiSelect && (ModifierKeys & Keys.Control) != 0 && hit.Node == SelectedNode)
         Select(hit.Node, !selection.Contains(hit.Node));
@@ -370,6 +399,9 @@ namespace DevExpress.XtraTreeList.Columns
     public bool AllowEdit { get; set; } = true;
     public bool ReadOnly { get; set; }
     public bool FixedWidth { get; set; }
+    public bool AllowMove { get; set; } = true;
+    public bool AllowSize { get; set; } = true;
+    public bool AllowSort { get; set; } = true;
   }
 
   public class TreeListColumn
@@ -395,7 +427,8 @@ namespace DevExpress.XtraTreeList.Columns
       }
     }
 
-    internal int AbsoluteIndex => TreeList?.Columns.IndexOf(this) ?? -1;
+    public int AbsoluteIndex => TreeList?.Columns.IndexOf(this) ?? -1;
+    public DevExpress.Utils.AppearanceObject AppearanceCell { get; } = new DevExpress.Utils.AppearanceObject();
     public RepositoryItem ColumnEdit { get; set; }
   }
 
@@ -431,6 +464,15 @@ namespace DevExpress.XtraTreeList.Nodes
     public bool Expanded { get => IsExpanded; set { if (value) Expand(); else Collapse(); } }
     public bool Selected { get => TreeList != null && TreeList.IsSelected(this); set => TreeList?.Select(this, value); }
     public TreeListNode ParentNode => Parent as TreeListNode;
+    /// <summary>Checked or not; Indeterminate shows as checked (a TreeView box has two states)</summary>
+    public CheckState CheckState
+    {
+      get => indeterminate ? CheckState.Indeterminate : Checked ? CheckState.Checked : CheckState.Unchecked;
+      set { indeterminate = value == CheckState.Indeterminate; Checked = value != CheckState.Unchecked; }
+    }
+    bool indeterminate;
+    public void CheckAll() { Checked = true; foreach (var n in Nodes) n.CheckAll(); }
+    public void UncheckAll() { Checked = false; foreach (var n in Nodes) n.UncheckAll(); }
 
     int Index(object columnId)
     {
@@ -488,6 +530,7 @@ namespace DevExpress.XtraTreeList.Nodes
 
     public int Count => Base.Count;
     public TreeListNode this[int index] => (TreeListNode)Base[index];
+    public TreeListNode LastNode => Count == 0 ? null : this[Count - 1];
 
     public TreeListNode Add(params object[] nodeData) => Tree.AppendNode(nodeData, owner);
 

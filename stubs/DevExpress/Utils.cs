@@ -63,6 +63,8 @@ namespace DevExpress.Utils.Menu
   {
     public DXMenuItem() { }
     public DXMenuItem(string caption) { Caption = caption; }
+    public DXMenuItem(string caption, EventHandler click) { Caption = caption; Click += click; }
+    internal void RaiseClick() => Click?.Invoke(this, EventArgs.Empty);
     public string Caption { get; set; }
     public event EventHandler Click;
   }

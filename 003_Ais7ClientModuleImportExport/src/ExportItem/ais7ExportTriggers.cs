@@ -3,7 +3,6 @@ using AisDatabaseCore.dbObjects;
 using AisLog;
 using AisModuleCore;
 using Ais7ImportExportCore;
-using Ais7ImportExportCore.schema;
 using System;
 
 namespace Ais7ClientModuleImportExport.ExportItem

@@ -1,10 +1,8 @@
 using AisDatabaseCore;
-using AisDatabaseCore.schema;
 using AisLog;
 using AisModuleCore;
 using AisSysUtils;
 using Ais7ImportExportCore;
-using Ais7ImportExportCore.schema;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -84,8 +82,10 @@ namespace Ais7ClientModuleImportExport.ExportItem
   /// <summary>
   /// Запись таблицы в XML.
   /// </summary>
-  public partial class ais7XMLExportTable : ais7BaseItem
+  public abstract partial class ais7XMLExportTable : ais7BaseItem
   {
+    protected abstract void StartExportTh();
+
     public ais7XMLExportTable(aisClientLogger logger, ais7IEOperationBase.DIsSkipped isSkipped, aisDbObject obj) : base(logger, isSkipped, obj)
     {
     }

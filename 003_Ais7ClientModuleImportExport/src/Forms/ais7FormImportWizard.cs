@@ -292,7 +292,7 @@ namespace Ais7ClientModuleImportExport.Forms
                         foreach (ais7IssoToImport item in issoListFile)
                             treeListIssoList.AppendNode(new object[] { item, true }, rootToImport);
                         (operationParams as ais7OperationImportDataBin).dbImport = aisAppCoordinator.Instance.GetModule<AisDatabaseCore.IaisDatabase>();
-                        (operationParams as ais7OperationImportDataBin).OpType = ais7OperationType.ImportData;
+                        (operationParams as ais7OperationImportDataBin).OpType = ais7OperationType.ImportCheck;
                         (operationParams as ais7OperationImportDataBin).issoListToImport = issoListFile.ConvertAll(item => item.cIsso).ToList();
                         rootToImport.ExpandAll();
                         break;
@@ -307,7 +307,7 @@ namespace Ais7ClientModuleImportExport.Forms
                             foreach (ais7IssoToImport item in issoListFile)
                                 treeListIssoList.AppendNode(new object[] { item, true }, rootToImport);
                             (operationParams as ais7OperationImportDataBin).dbImport = aisAppCoordinator.Instance.GetModule<AisDatabaseCore.IaisDatabase>();
-                            (operationParams as ais7OperationImportDataBin).OpType = ais7OperationType.ImportData;
+                            (operationParams as ais7OperationImportDataBin).OpType = ais7OperationType.ImportCheck;
                             (operationParams as ais7OperationImportDataBin).issoListToImport = issoListFile.ConvertAll(item => item.cIsso).ToList();
                             rootToImport.ExpandAll();
                         }
@@ -389,8 +389,8 @@ namespace Ais7ClientModuleImportExport.Forms
             TreeList tree = null;
             switch(operationParams.operationType)
             {
-                case ais7OperationType.ImportData: tree = treeListImportCheck;break;
-                case ais7OperationType.Import: tree = treeListImportProcess; break;
+                case ais7OperationType.ImportCheck: tree = treeListImportCheck;break;
+                case ais7OperationType.ImportData: tree = treeListImportProcess; break;
             }
 
             tree.BeginInvoke(new MethodInvoker(() => 
@@ -404,7 +404,7 @@ namespace Ais7ClientModuleImportExport.Forms
         {
             switch (operationParams.operationType)
             {
-                case ais7OperationType.ImportData:
+                case ais7OperationType.ImportCheck:
                     beFileSelect.Invoke(new MethodInvoker(()=> { beFileSelect.Enabled = true; }));
                     wizardPageSelectSource.Invoke(new MethodInvoker(() => { wizardPageSelectSource.AllowNext = true; }));
                     wizardControl1.Invoke(new MethodInvoker(() =>{
@@ -413,7 +413,7 @@ namespace Ais7ClientModuleImportExport.Forms
                     }));
                     aisLogger.Write("Проверка выполнена");
                     break;
-                case ais7OperationType.Import:
+                case ais7OperationType.ImportData:
                     wizardControl1.Invoke(new MethodInvoker(() => 
                     {
                         wizardPageImport.AllowNext = true;
@@ -429,10 +429,10 @@ namespace Ais7ClientModuleImportExport.Forms
             TreeList tree = null;
             switch (operationParams.operationType)
             {
-                case ais7OperationType.ImportData:
+                case ais7OperationType.ImportCheck:
                     tree = treeListImportCheck;
                     aisLogger.Write("Импорт - проверка данных. " + sender.ToString()); break;
-                case ais7OperationType.Import:
+                case ais7OperationType.ImportData:
                     tree = treeListImportProcess;
                     aisLogger.Write("Импорт сведений. " + sender.ToString()); break;
             }
@@ -452,7 +452,7 @@ namespace Ais7ClientModuleImportExport.Forms
             TreeList tree = null;
             switch (operationParams.operationType)
             {
-                case ais7OperationType.ImportData :
+                case ais7OperationType.ImportCheck :
                     progress = progressBarControlCheckFile;
                     tree = treeListImportCheck;
                     int maxStructNotEqual = aisAppCoordinator.Instance.GetModule<AisDatabaseCore.IaisDatabase>()
@@ -490,7 +490,7 @@ namespace Ais7ClientModuleImportExport.Forms
                         treeListCheckSchema.BeginInvoke(new MethodInvoker(() => { treeListCheckSchema.OptionsView.ShowCheckBoxes = false; }));
                     }
                     break;
-                case ais7OperationType.Import :
+                case ais7OperationType.ImportData :
                     progress = progressBarControlImport;
                     tree = treeListImportProcess;
                     break;
@@ -552,7 +552,7 @@ namespace Ais7ClientModuleImportExport.Forms
 
             operationParams = new ais7OperationImportDataBin(issoListToUpdate , contents);
             (operationParams as ais7OperationImportDataBin).dbImport = aisAppCoordinator.Instance.GetModule<AisDatabaseCore.IaisDatabase>();
-            (operationParams as ais7OperationImportDataBin).OpType = ais7OperationType.Import; 
+            (operationParams as ais7OperationImportDataBin).OpType = ais7OperationType.ImportData; 
             (operationParams as ais7OperationImportDataBin).issoListToImport = issoListToUpdate.ConvertAll(item => item.cIsso).ToList();
             list.RunAsync(operationParams);
         }

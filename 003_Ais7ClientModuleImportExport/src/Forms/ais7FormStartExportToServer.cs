@@ -15,13 +15,11 @@ using DevExpress.XtraWizard;
 using AisConfig;
 using AisLog;
 using AisModuleCore;
-using AisModuleCore.Events;
 using AisModuleCoreUI;
 using Ais7ImportExportCore;
 using Ais7Admin;
 using Ais7Sequrity;
 using Ais7UserConfig;
-using IAisConnect;
 using Ais7IssoManagement.Requests;
 using DevExpress.XtraVerticalGrid.Rows;
 

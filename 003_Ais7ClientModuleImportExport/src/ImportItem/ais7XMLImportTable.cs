@@ -17,7 +17,7 @@ using System.Xml;
 
 namespace Ais7ClientModuleImportExport.ImportItem
 {
-    internal class ais7XMLImportTable : ais7BaseItem
+    internal abstract class ais7XMLImportTable : ais7BaseItem
     {
         #region Делегаты
         private delegate void SetTreeListNode(DevExpress.XtraTreeList.TreeList tList, DevExpress.XtraTreeList.Nodes.TreeListNode node);

@@ -18,6 +18,7 @@ namespace Ais7IssoManagement.Requests
 
         [Description("Успешно завершено")]
         Success = 3,
+        Delivered = Success,
 
         [Description("Передача данных...")]
         Processed = 4,
