@@ -69,7 +69,7 @@ namespace ZaldeVex {
             Viewer.Invalidate();
         }
 
-        public ais7ImageCad(byte[] data, aisImageType ext, zaldeVex viewer) : base(data, ext, viewer) {
+        public ais7ImageCad(byte[] data, aisImageType ext, zaldeVex viewer = null) : base(data, ext, viewer) {
             FreeImage();
             if (data == null || data.Length == 0) return;
             

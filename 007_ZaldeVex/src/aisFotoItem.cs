@@ -35,7 +35,7 @@ namespace ZaldeVex
         protected PreviewBox myImageViewer = new PreviewBox();
 
         // расположения пиктограммы
-        public enum ArchiveLocation { LeftTop = 0, RightTop = 1, RigthBottom = 2 };
+        public enum ArchiveLocation { LeftTop = 0, RightTop = 1, RigthBottom = 2, TopRight = RightTop };
         protected ArchiveLocation apl = ArchiveLocation.LeftTop;
 
         public abstract string Titr { get; set; }

@@ -210,7 +210,7 @@ namespace ZaldeVex
         /// Клонировать состояние
         /// </summary>
         /// <param name="source"></param>
-        public void Clone(zaldeVex source)
+        public void Clone(zaldeVex source = null)
         {
             image = (source != null && source.image != null) ? ais7ImageBase.Clone(source.image) : null;
             if (image != null) HideWait();
@@ -709,6 +709,10 @@ namespace ZaldeVex
             [Description("Черно-белое")]
             GrayScale,
             Grayscale = GrayScale,
+            NativeColor = Color,
+            Colored = Color,
+            NativeBlackWhite = GrayScale,
+            BlackWhite = GrayScale,
         }
     }
 

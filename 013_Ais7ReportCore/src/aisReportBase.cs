@@ -81,7 +81,15 @@ namespace Ais7ReportCore
         Filter,
 
         [Description("Дата для формирования отчета по оценке ТС")]
-        OtcDate
+        OtcDate,
+
+        [Description("Заголовок записи в книге ИССО")]
+        KnigaCaption,
+        fotoName = KnigaCaption,
+
+        [Description("Условие отбора фотографий для книги ИССО")]
+        FotoKnigaCustomSQLCondition,
+        query = FotoKnigaCustomSQLCondition
     }
 
     /// <summary>

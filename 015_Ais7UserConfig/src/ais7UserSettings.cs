@@ -169,6 +169,7 @@ namespace Ais7UserConfig
             [EditableParameter(editorProvider = typeof(BooleanProvider), rootNode = "Параметры интерфейса пользователя")]
             [ConfigurationParameter]
             FotoSxemaFormOutsideApp = 80,
+            no_child_form_inside = FotoSxemaFormOutsideApp,
 
             DatabaseId = 90,
 

@@ -15,6 +15,8 @@ public enum ais7BarManagerItem
     Top = MainMenu,
     Footer = StatusBar,
     Left = StatusBar,
+    Toolbar = MainMenu,
+    Submenu = Hidden,
 };
 
 public enum aisFieldName

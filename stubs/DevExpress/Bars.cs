@@ -14,6 +14,8 @@ using DevExpress.XtraEditors.Repository;
 namespace DevExpress.XtraBars
 {
   public enum BarButtonStyle { Default, DropDown, Check, CheckDropDown }
+  public enum BarItemVisibility { Always, Never, OnlyInCustomizing, OnlyInRuntime }
+  public enum BarItemPaintStyle { Standard, Caption, CaptionInMenu, CaptionGlyph }
   [Flags] public enum BarCanDockStyle { Floating = 1, Left = 2, Top = 4, Right = 8, Bottom = 16, Standalone = 32, All = 63 }
   public enum BarDockStyle { None, Left, Top, Right, Bottom, Standalone }
 
@@ -54,6 +56,7 @@ namespace DevExpress.XtraBars
     {
       var view = CreateViewCore(link, inMenu);
       view.Tag = this;
+      view.Visible = visibility != BarItemVisibility.Never;
       views.Add(view);
       UpdateView(view);
       return view;
@@ -86,6 +89,9 @@ namespace DevExpress.XtraBars
 
     bool enabled = true;
     public bool Enabled { get => enabled; set { enabled = value; foreach (var v in views) v.Enabled = value; } }
+    BarItemVisibility visibility;
+    public BarItemVisibility Visibility { get => visibility; set { visibility = value; foreach (var v in views) v.Visible = value != BarItemVisibility.Never; } }
+    public BarItemPaintStyle PaintStyle { get; set; }
   }
 
   public class BarBaseButtonItem : BarItem { }
@@ -95,9 +101,29 @@ namespace DevExpress.XtraBars
   {
     public BarButtonStyle ButtonStyle { get; set; }
     public object DropDownControl { get; set; }
+    bool down;
+    /// <summary>Pressed state of a Check-style button; DownChanged follows each change</summary>
+    public bool Down
+    {
+      get => down;
+      set
+      {
+        if (down == value) return;
+        down = value;
+        foreach (var v in views) if (v is ToolStripButton b) b.Checked = value;
+        DownChanged?.Invoke(this, new ItemClickEventArgs(this, null));
+      }
+    }
+    public event ItemClickEventHandler DownChanged;
 
     internal override ToolStripItem CreateViewCore(BarItemLink link, bool inMenu)
     {
+      if (ButtonStyle == BarButtonStyle.Check && !inMenu)
+      {
+        var check = new ToolStripButton { Checked = down };
+        check.Click += (s, e) => { Down = !Down; OnClick(link); };
+        return check;
+      }
       if (ButtonStyle != BarButtonStyle.DropDown || DropDownControl == null) return base.CreateViewCore(link, inMenu);
       ToolStripDropDownItem view;
       if (inMenu) view = new ToolStripMenuItem();

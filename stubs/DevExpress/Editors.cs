@@ -294,6 +294,7 @@ namespace DevExpress.XtraEditors
   /// <summary>A ComboBox with Properties.Items; EditValue is the chosen item or the typed text.</summary>
   public class ComboBoxEdit : PopupBaseEdit
   {
+    public new RepositoryItemComboBox Properties => (RepositoryItemComboBox)base.Properties;
     public ComboBoxEdit()
     {
       var box = (ComboBox)inner;
@@ -373,6 +374,8 @@ namespace DevExpress.XtraEditors
 
   public class DateEdit : PopupBaseEdit
   {
+    public new RepositoryItemDateEdit Properties => (RepositoryItemDateEdit)base.Properties;
+    public DateTime DateTime { get => EditValue is DateTime d ? d : DateTime.MinValue; set => EditValue = value; }
     public DateEdit()
     {
       var picker = (DateTimePicker)inner;
@@ -427,6 +430,7 @@ namespace DevExpress.XtraEditors
     public CheckEditViewInfo ViewInfo => new CheckEditViewInfo(Properties);
 
     void Toggle() { EditValue = !(EditValue is bool b && b); }
+    public new RepositoryItemCheckEdit Properties => (RepositoryItemCheckEdit)base.Properties;
     public bool Checked { get => EditValue is bool b && b; set => EditValue = value; }
 
     protected override void OnKeyUp(KeyEventArgs e)
@@ -537,6 +541,12 @@ namespace DevExpress.XtraEditors.Controls
     protected override void ClearItems() { base.ClearItems(); Changed?.Invoke(); }
   }
 
+  public class EditorButtonImageOptions
+  {
+    public Image Image { get; set; }
+    public ImageLocation Location { get; set; }
+  }
+
   public class EditorButton
   {
     public EditorButton() : this(ButtonPredefines.Ellipsis) { }
@@ -544,6 +554,11 @@ namespace DevExpress.XtraEditors.Controls
     public EditorButton(ButtonPredefines kind, string caption) { Kind = kind; Caption = caption; }
     public EditorButton(ButtonPredefines kind, string caption, int width, bool enabled, bool visible, bool isLeft, ImageLocation imageLocation, Image image)
     { Kind = kind; Caption = caption; Visible = visible; }
+    public EditorButton(ButtonPredefines kind, string caption, int width, bool enabled, bool visible, bool isLeft, EditorButtonImageOptions imageOptions,
+      DevExpress.Utils.KeyShortcut shortcut, DevExpress.Utils.SerializableAppearanceObject appearance, DevExpress.Utils.SerializableAppearanceObject appearanceHovered,
+      DevExpress.Utils.SerializableAppearanceObject appearancePressed, DevExpress.Utils.SerializableAppearanceObject appearanceDisabled, string toolTip, object tag,
+      object superTip, DevExpress.Utils.ToolTipAnchor toolTipAnchor)
+    { Kind = kind; Caption = caption; Visible = visible; ToolTip = toolTip; }
     public ButtonPredefines Kind { get; set; }
     public string Caption { get; set; } = "";
     public string ToolTip { get; set; }

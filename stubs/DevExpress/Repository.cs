@@ -26,6 +26,7 @@ namespace DevExpress.XtraEditors.Repository
     public bool ReadOnly { get => readOnly; set { readOnly = value; OnPropertiesChanged(); } }
     public bool AutoHeight { get; set; } = true;
     public AppearanceObject Appearance { get; } = new AppearanceObject();
+    public SerializableAppearanceObject AppearanceReadOnly { get; } = new SerializableAppearanceObject();
     public EditValueChangedFiringMode EditValueChangedFiringMode { get; set; }
     public virtual HorzAlignment DefaultAlignment => HorzAlignment.Near;
     public virtual bool ValidateOnEnterKey => false;
@@ -190,9 +191,19 @@ namespace DevExpress.XtraEditors.Repository
     public void EndInit() { }
   }
 
+  public class RepositoryItemCalendarTime : RepositoryItemButtonEdit, ISupportInitialize
+  {
+    public void BeginInit() { }
+    public void EndInit() { }
+  }
+
   public class RepositoryItemDateEdit : RepositoryItemPopupBase
   {
     public override string EditorTypeName => "DateEdit";
+    public RepositoryItemCalendarTime CalendarTimeProperties { get; } = new RepositoryItemCalendarTime();
+    public DateTime NullDate { get; set; }
+    public DateTime MinValue { get; set; } = DateTime.MinValue;
+    public DateTime MaxValue { get; set; } = DateTime.MaxValue;
     internal override string FormatValue(object editValue) => editValue is DateTime d ? d.ToShortDateString() : base.FormatValue(editValue);
   }
 

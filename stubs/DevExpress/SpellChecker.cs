@@ -51,6 +51,8 @@ namespace DevExpress.XtraSpellChecker
     public string Word { get; }
   }
 
+  public enum SpellCheckMode { OnDemand, AsYouType }
+
   public delegate void PopupMenuShowingEventHandler(object sender, PopupMenuShowingEventArgs e);
   public class PopupMenuShowingEventArgs : EventArgs
   {
@@ -66,6 +68,7 @@ namespace DevExpress.XtraSpellChecker
     IIgnoreList ignoreList;
 
     public virtual UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
+    public SpellCheckMode SpellCheckMode { get; set; }
     public virtual OptionsSpelling OptionsSpelling { get; } = new OptionsSpelling();
     public Control CheckedControl { get; protected set; }
     public Control EditControl { get; set; }

@@ -20,9 +20,21 @@ namespace DevExpress.Utils
     public bool UseTextOptions { get; set; }
   }
 
+  public enum WordWrap { Default, Wrap, NoWrap }
+  public enum ToolTipAnchor { Default, BottomRight, Cursor, Object }
+
   public class TextOptions
   {
     public HorzAlignment HAlignment { get; set; }
+    public WordWrap WordWrap { get; set; }
+  }
+
+  public class SerializableAppearanceObject : AppearanceObject { public Color BackColor2 { get; set; } }
+
+  public class KeyShortcut
+  {
+    public KeyShortcut(Keys key) { Key = key; }
+    public Keys Key { get; }
   }
 
   /// <summary>Style holder; controls read BackColor/ForeColor/Font when the matching Use* option is set.</summary>
