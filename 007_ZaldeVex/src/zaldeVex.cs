@@ -713,6 +713,8 @@ namespace ZaldeVex
             Colored = Color,
             NativeBlackWhite = GrayScale,
             BlackWhite = GrayScale,
+            etNormal = Color,
+            etPalette = GrayScale,
         }
     }
 

@@ -58,6 +58,9 @@ namespace Ais7ReportCore
         [Description("Уже созданный отчет.")]
         XtraReportObject,
 
+        [Description("Коды дефектов для отчета")]
+        ID_DEFECTS_MP,
+
         [Description("Переопределение названия отчета")]
         DisplayName,
         DocName = DisplayName,

@@ -86,7 +86,8 @@ namespace Ais7UserConfig
             [Description("Стандартный")]
             Standard,
             [Description("Единый набор")]
-            Short
+            Short,
+            Detail = Standard
         }
 
         public enum ColumnFilterType
@@ -94,7 +95,8 @@ namespace Ais7UserConfig
             [Description("По умолчанию")]
             Default,
             [Description("Выбор нескольких элементов флажками")]
-            Checkboxes
+            Checkboxes,
+            Excel = Checkboxes
         }
 
         public enum Param
@@ -150,6 +152,7 @@ namespace Ais7UserConfig
             [EditableParameter(editorProvider = typeof(FileSelectProvider), rootNode = "Параметры интерфейса пользователя")]
             [ConfigurationParameter(ConfigurationName = "IssoViewFile")]
             IssoViewFileName = 56,
+            ShortViewConfig = IssoViewFileName,
 
             [Description("Тип фильтров на заголовках таблиц")]
             [EditableParameter(editorProvider = typeof(EnumListProvider<ais7UserSettings.ColumnFilterType>), rootNode = "Параметры интерфейса пользователя")]

@@ -10,7 +10,6 @@ using AisLog;
 using AisIssoManagementUI;
 using AisClientModules;
 using DevExpress.Utils;
-using DevExpress.Utils.Drawing;
 using System.Drawing;
 using Ais7ClientModuleFoto;
 using System.ServiceModel.Channels;

@@ -7,7 +7,6 @@ using DevExpress.XtraGrid;
 using AisClientModuleIssoView.ais7GridControl.Editors;
 using AisIssoCore.IssoTree;
 using System.Windows.Forms;
-using AisClientModuleIssoView.ais7GridControl.Events;
 using AisModuleCoreUI;
 using AisModuleCore;
 using AisDatabaseCore;

@@ -388,7 +388,7 @@ namespace AisClientModuleIssoView {
       return result;
     }
 
-    public override void Init(int CIsso, IssoTree.aisIssoTreeTable myObject, RibbonControl ribbon) {
+    public override void Init(int CIsso, AisIssoCore.IssoTree.aisIssoTreeTable myObject, RibbonControl ribbon) {
       base.Init(CIsso, myObject, ribbon);
 
       var lCaption = new System.Windows.Forms.Panel() { Text = "Графические материалы", Padding = new Padding(4), Dock = DockStyle.Top, AutoSize = true };

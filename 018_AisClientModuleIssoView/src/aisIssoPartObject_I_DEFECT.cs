@@ -28,8 +28,6 @@ using Ais7UserConfig;
 using Ais7PortalIntegration;
 using System.Threading;
 using System.Collections.Concurrent;
-using Ais7Utils.MessageTypes;
-using Ais7Utils.ClientUtils;
 using Ais7Utils;
 using Ais7IssoManagement;
 using AisIssoManagementUI.IssoCalculateExt;

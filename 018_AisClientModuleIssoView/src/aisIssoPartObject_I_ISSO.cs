@@ -9,9 +9,6 @@ using DevExpress.XtraVerticalGrid.Rows;
 using DevExpress.XtraBars;
 using DevExpress.XtraVerticalGrid;
 using AisDatabaseCore;
-using AisIssoCore.IssoTree.Classificators;
-using AisIssoCore.Nsi;
-using AisIssoCore.TypeWork;
 using AisIssoCore;
 using System.Data;
 

@@ -1,47 +1,22 @@
-using AisIssoManagement;
-using AisIssoManagement.Commands;
-using AisIssoManagement.PartObjects;
-using AisIssoManagement.dbObjects;
 using AisDatabaseCore;
 using AisDatabaseCore.dbObjects;
-using Ais7Sequrity.DataAccess;
-using AisClientModuleIssoView.ViewControls;
-using AisClientModuleIssoView.ioEcmRosIntegrationProxy;
-using AisClientModuleIssoView.PriznXarLos;
 using System.Windows.Forms;
 using AisKniga;
 using AisIssoEnum;
-using AisClientModuleFoto.BridgeViewPhotoerHost;
-using AisShortIsso.ViewCommands;
-using AisClientModuleShortIsso.IssoNumberLX;
 using AisClientModuleIssoView.ColumnsHider;
 using TorvoTra;
 using TorvoTra.CheckPoint;
 using AisClientModuleIssoView.ais7GridControl;
 using AisClientModuleIssoView.ais7GridControl.Editors;
-using AisDatabaseCore.dbObjects.classes.AppRoles;
-using AisClientModuleIssoView.ais7GridControl.GridView;
-using AisKniga.ValueList;
 using AisSysUtils;
 using DevExpress.Utils;
-using Ais7ReportCore.ais7ReportControl;
 using DevExpress.XtraEditors.Controls;
-using Ais7_3d.GeometryEditor;
-using Ais7_3d.GeometryEditor.Cameras.FreeCamera;
 using LannoVan;
-using DevExpress.Data;
 using System.ServiceModel;
 using Ais7PortalIntegration;
-using AisIssoCore.PlanningSection;
-using AisIssoCore.WorkAcceptanceSection;
 using Ais7Utils;
-using Ais7UIControls.Editors.TableEditor;
-using Ais7IssoManagement.PassConditions;
-using AisIssoManagement.PassConditions;
-using AisDatabaseCore.dbIntf.MetaData;
 using Ais7IssoManagement;
 
-using I_LOS_ISSO=AisClientModuleIssoView.dbObjectsOld.viewIssoTreeItem;
 
 namespace AisClientModuleIssoView
 {

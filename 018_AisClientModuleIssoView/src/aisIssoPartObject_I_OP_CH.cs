@@ -14,10 +14,8 @@ using DevExpress.XtraTab;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
-using DevExpress.XtraGrid.Views.BandedGrid;
 using DevExpress.XtraBars.Ribbon;
 using DevExpress.XtraBars;
-using Ais7IssoManagement.GridHelper;
 
 namespace AisClientModuleIssoView
 {

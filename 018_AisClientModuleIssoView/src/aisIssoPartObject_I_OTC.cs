@@ -27,7 +27,6 @@ using AisDatabaseCore.WCF;
 using System.IO;
 using System.DirectoryServices.AccountManagement;
 using System.Security.Principal;
-using Ais7UserConfig.WCF;
 using DevExpress.XtraEditors;
 using Ais7Admin.WCF;
 

@@ -8,15 +8,10 @@ using AisModuleCoreUI;
 using DevExpress.XtraBars;
 using Ais7Sequrity;
 using DevExpress.XtraVerticalGrid;
-using Ais7UI.Objects3d;
 using System.Drawing;
-using TorvoTra.Data;
-using TorvoTra.Xml;
-using Ais7Utils.Extensions;
 using AisIssoCore;
 using AisClientModuleIssoView.SubModules;
 using TorvoTra.PsModels;
-using Ais7Utils.PEM;
 
 namespace AisClientModuleIssoView
 {

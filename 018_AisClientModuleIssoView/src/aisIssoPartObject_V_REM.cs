@@ -16,7 +16,7 @@ using AisModuleCoreUI;
 
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.Utils;
-using DevExpress.XtraGrid.Views.BandedGrid;
+using AisIssoCore.IssoTree;
 using DevExpress.XtraBars.Ribbon;
 using DevExpress.XtraBars.Docking;
 

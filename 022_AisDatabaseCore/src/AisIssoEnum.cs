@@ -282,4 +282,18 @@ namespace AisIssoEnum
   public enum ais7EnumRem
   {
   }
+
+  /// <summary>Ремонтные работы (S_REM)</summary>
+  public static class aisRem
+  {
+    /// <summary>Работа без объёма: у неё в S_REM нет единицы объёма</summary>
+    public static bool IsSpecial(int cRem)
+    {
+      var db = AisModuleCore.aisAppCoordinator.Instance.GetModule<AisDatabaseCore.IaisDatabase>();
+      var rows = db?.GetTable("S_REM")?.Select("c_rem = " + cRem);
+      return rows != null && rows.Length > 0 && rows[0]["ind_unit"] is System.DBNull;
+    }
+
+    public static bool IsSpecial(ais7EnumRem rem) => IsSpecial((int)rem);
+  }
 }

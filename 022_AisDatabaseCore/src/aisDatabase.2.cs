@@ -99,6 +99,7 @@ namespace AisDatabaseCore
         [System.ComponentModel.Description("Информационные таблицы")]
         InformationTable,
         Table = InformationTable,
+        Child = InformationTable,
         [System.ComponentModel.Description("Справочные таблицы")]
         ReferenceTable,
         [System.ComponentModel.Description("Системные таблицы")]
@@ -108,7 +109,8 @@ namespace AisDatabaseCore
         [System.ComponentModel.Description("Представление")]
         View,
         [System.ComponentModel.Description("Функция в БД")]
-        Function
+        Function,
+        enTable = InformationTable, enInformationTable = InformationTable, aisView = View
     }
 
     public enum aisDbValueString
@@ -118,7 +120,8 @@ namespace AisDatabaseCore
         [System.ComponentModel.Description("Для фильтров в .NET")]
         ProgramFilter,
         vInSQL = SQLquery,
-        vParam = SQLquery
+        vParam = SQLquery,
+        enNoAsName = SQLquery, ForString = SQLquery
     }
 
     public enum aisDbDataType
@@ -155,6 +158,7 @@ namespace AisDatabaseCore
         db_uuid,
         [System.ComponentModel.Description("Да/Нет")]
         db_boolean,
+        Boolean = db_boolean,
         [System.ComponentModel.Description("Очень короткое целое")]
         db_tinyint,
 
@@ -172,6 +176,8 @@ namespace AisDatabaseCore
         VarChar = db_character_varying,
         Bool = db_boolean,
         BLOB = db_bytea,
-        Text = db_text
+        Text = db_text,
+        enVarChar = db_character_varying, enText = db_text, enTinyShort = db_tinyint, enShort = db_smallint, enInt = db_integer, enBigInt = db_bigint,
+        enBit = db_boolean, enDate = db_date, enDateTime = db_timestamp_without_time_zone, enSmallDateTime = db_datetime
     };
 }

@@ -44,6 +44,7 @@ namespace AisImageCore
         [System.ComponentModel.Description("gif")] GIF = gif,
         [System.ComponentModel.Description("dxf")] DXF = dxf,
         [System.ComponentModel.Description("png")] PNG = png,
+        itJPEG = jpg
     }
     public class aisDetectImageType
     {

@@ -17,6 +17,21 @@ namespace AisSysUtils
         /// </summary>
         public static string ToListStr<T>(this IEnumerable<T> list) => string.Join(",", list);
 
+        /// <summary>Номера через запятую, подряд идущие - диапазоном: "1-3, 5"</summary>
+        public static string ToStringSequence(this IEnumerable<short> list)
+        {
+            var items = list.Distinct().OrderBy(i => i).ToList();
+            var parts = new List<string>();
+            for (int i = 0; i < items.Count; )
+            {
+                int j = i;
+                while (j + 1 < items.Count && items[j + 1] == items[j] + 1) j++;
+                parts.Add(j > i ? items[i] + "-" + items[j] : items[i].ToString());
+                i = j + 1;
+            }
+            return string.Join(", ", parts);
+        }
+
         /// <summary>
         /// Делит массив на части не длиннее size
         /// </summary>

@@ -25,6 +25,8 @@ namespace Ais7UI.ClientInterface
             RegisterCustomEdit();
         }
 
+        public RepositoryItemNamePrepEdit() : this(aisFieldName.IssoName) { }
+
         public RepositoryItemNamePrepEdit(aisFieldName fName) : base()
         {
             FieldName = fName;

@@ -30,7 +30,8 @@ namespace Ais7UI.ClientInterface
 		public enum BarType
 		{
 			Status,
-			Menu
+			Menu,
+			Static = Status
 		}
 
 		private BarManager barManagerStatus;
@@ -54,6 +55,11 @@ namespace Ais7UI.ClientInterface
 				case BarType.Status: return barStatus;
 			}
 			return null;
+		}
+
+		public BarStaticItem AddStaticItem(string caption)
+		{
+			return AddStaticItem(caption, ais7BarManagerItem.StatusBar);
 		}
 
 		public BarStaticItem AddStaticItem(string caption, ais7BarManagerItem item)

@@ -331,7 +331,7 @@ namespace Ais7UI.ClientInterface
         /// <param name="largeGlyph">Большой значок.</param>
         /// <param name="bShortcut">Комбинация клавиш.</param>
         /// <returns>Кнопка.</returns>
-        public static BarButtonItem CreateButton(string caption, string hint, Image glyph, Image largeGlyph = null, BarShortcut bShortcut = null)
+        public static BarButtonItem CreateButton(string caption, string hint, Image glyph = null, Image largeGlyph = null, BarShortcut bShortcut = null)
         {
             BarButtonItem button = new BarButtonItem();
 

@@ -27,7 +27,7 @@ namespace Ais7Sequrity
         aisAccess GetModuleAccess(aisModuleEnum moduleName); // Проверка прав пользователя на работу с модулем
 
         [OperationContract]
-        Tuple<aisAccess,string> GetIssoAccess(int cIsso, aisSequrityServerModule.accessParams exData); // Проверка прав пользователя на работу с ИССО
+        Tuple<aisAccess,string> GetIssoAccess(int cIsso, aisSequrityServerModule.accessParams exData = null); // Проверка прав пользователя на работу с ИССО
 
         [OperationContract]
         bool LockIssoGroup(int cIsso, string group, bool state);

@@ -7,6 +7,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using DevExpress.Utils;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Repository;
@@ -47,6 +48,9 @@ namespace DevExpress.XtraBars
     public BarShortcut ItemShortcut { get; set; }
     public object Tag { get; set; }
     public int Id { get; set; }
+    public string Name { get; set; }
+    public AppearanceObject Appearance { get; } = new AppearanceObject();
+    public Font Font => Appearance.Font;
 
     public event ItemClickEventHandler ItemClick;
     internal void OnClick(BarItemLink link) => ItemClick?.Invoke(this, new ItemClickEventArgs(this, link));
@@ -56,6 +60,7 @@ namespace DevExpress.XtraBars
     {
       var view = CreateViewCore(link, inMenu);
       view.Tag = this;
+      if (link != null) link.View = view;
       view.Visible = visibility != BarItemVisibility.Never;
       views.Add(view);
       UpdateView(view);
@@ -100,6 +105,7 @@ namespace DevExpress.XtraBars
   public class BarButtonItem : BarBaseButtonItem
   {
     public BarButtonStyle ButtonStyle { get; set; }
+    public bool DropDownEnabled { get; set; } = true;
     public object DropDownControl { get; set; }
     bool down;
     /// <summary>Pressed state of a Check-style button; DownChanged follows each change</summary>
@@ -145,20 +151,38 @@ namespace DevExpress.XtraBars
     internal override ToolStripItem CreateViewCore(BarItemLink link, bool inMenu)
     {
       var view = base.CreateViewCore(link, inMenu);
-      if (view is ToolStripButton b) { b.CheckOnClick = true; b.Checked = isChecked; b.CheckedChanged += (s, e) => isChecked = b.Checked; }
-      if (view is ToolStripMenuItem m) { m.CheckOnClick = true; m.Checked = isChecked; m.CheckedChanged += (s, e) => isChecked = m.Checked; }
+      if (view is ToolStripButton b) { b.CheckOnClick = true; b.Checked = isChecked; b.CheckedChanged += (s, e) => Checked = b.Checked; }
+      if (view is ToolStripMenuItem m) { m.CheckOnClick = true; m.Checked = isChecked; m.CheckedChanged += (s, e) => Checked = m.Checked; }
       return view;
     }
 
     bool isChecked;
+    /// <summary>Raised when Checked changes</summary>
+    public event ItemClickEventHandler CheckedChanged;
     public bool Checked
     {
       get => isChecked;
       set
       {
+        bool changed = isChecked != value;
         isChecked = value;
+        if (changed) CheckedChanged?.Invoke(this, new ItemClickEventArgs(this, null));
         foreach (var v in views) { if (v is ToolStripButton b) b.Checked = value; if (v is ToolStripMenuItem m) m.Checked = value; }
       }
+    }
+  }
+
+  /// <summary>A group of items shown side by side: a drop-down holding its links.</summary>
+  public class BarButtonGroup : BarItem
+  {
+    public BarButtonGroup() { ItemLinks = new BarItemLinkCollection(); }
+    public BarItemLinkCollection ItemLinks { get; }
+
+    internal override ToolStripItem CreateViewCore(BarItemLink link, bool inMenu)
+    {
+      var view = new ToolStripDropDownButton(Caption);
+      ItemLinks.Fill(view.DropDownItems, true);
+      return view;
     }
   }
 
@@ -222,14 +246,32 @@ namespace DevExpress.XtraBars
   public class BarItemLink
   {
     internal BarItemLink(BarItem item, bool beginGroup) { Item = item; BeginGroup = beginGroup; }
+    internal static BarItemLink For(BarItem item, bool beginGroup) => item is BarButtonItem ? new BarButtonItemLink(item, beginGroup) : new BarItemLink(item, beginGroup);
     public BarItem Item { get; }
     public bool BeginGroup { get; set; }
+    internal ToolStripItem View;
+    /// <summary>Where the link is shown, in the coordinates of its form</summary>
+    public Rectangle Bounds
+    {
+      get
+      {
+        var owner = View?.Owner;
+        var form = owner?.FindForm();
+        if (owner == null || form == null) return Rectangle.Empty;
+        return new Rectangle(form.PointToClient(owner.PointToScreen(View.Bounds.Location)), View.Bounds.Size);
+      }
+    }
+  }
+
+  public class BarButtonItemLink : BarItemLink
+  {
+    internal BarButtonItemLink(BarItem item, bool beginGroup) : base(item, beginGroup) { }
   }
 
   public class BarItemLinkCollection : OwnedCollection<BarItemLink>
   {
-    public BarItemLink Add(BarItem item) { var link = new BarItemLink(item, false); Add(link); return link; }
-    public BarItemLink Insert(int index, BarItem item) { var link = new BarItemLink(item, false); Insert(index, link); return link; }
+    public BarItemLink Add(BarItem item) { var link = BarItemLink.For(item, false); Add(link); return link; }
+    public BarItemLink Insert(int index, BarItem item) { var link = BarItemLink.For(item, false); Insert(index, link); return link; }
 
     /// <summary>Puts one view per link into the strip items, a separator before each group start.</summary>
     internal void Fill(ToolStripItemCollection target, bool inMenu)
@@ -241,7 +283,8 @@ namespace DevExpress.XtraBars
       }
     }
 
-    public BarItemLink Add(BarItem item, bool beginGroup) { var link = new BarItemLink(item, beginGroup); Add(link); return link; }
+    public BarItemLink Add(BarItem item, bool beginGroup) { var link = BarItemLink.For(item, beginGroup); Add(link); return link; }
+    public BarItemLink Add(BarItem item, bool beginGroup, string keyTip, string dropDownKeyTip, bool userDefine) => Add(item, beginGroup);
     public void AddRange(BarItem[] items) { foreach (var item in items) Add(item); }
   }
 
@@ -443,7 +486,7 @@ namespace DevExpress.XtraBars.Ribbon
     {
       BarItem.Forget(strip.Items.Cast<ToolStripItem>());
       strip.Items.Clear();
-      foreach (var group in Groups)
+      foreach (var group in Groups.Where(g => g.Visible))
       {
         if (strip.Items.Count > 0) strip.Items.Add(new ToolStripSeparator());
         strip.Items.Add(new ToolStripLabel(group.Text) { ForeColor = SystemColors.GrayText });
@@ -473,6 +516,9 @@ namespace DevExpress.XtraBars.Ribbon
     public string Text { get => text; set { text = value; Page?.Rebuild(); } }
     public string Name { get; set; }
     public bool ShowCaptionButton { get; set; } = true;
+    bool visible = true;
+    /// <summary>A hidden group is left off its page</summary>
+    public bool Visible { get => visible; set { visible = value; Page?.Rebuild(); } }
     public BarItemLinkCollection ItemLinks { get; }
     public RibbonPage Page { get; internal set; }
     public RibbonControl Ribbon => Page?.Ribbon;

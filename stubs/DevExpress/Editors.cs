@@ -111,6 +111,9 @@ namespace DevExpress.XtraEditors
     }
 
     public event EventHandler EditValueChanged;
+    /// <summary>The value was changed since it was loaded</summary>
+    public bool IsModified { get; set; }
+    public BorderStyles BorderStyle { get; set; }
 
     public virtual object EditValue
     {
@@ -123,13 +126,14 @@ namespace DevExpress.XtraEditors
         OnEditValueChanging(e);
         if (e.Cancel) { UpdateDisplay(); return; }
         editValue = e.NewValue;
+        IsModified = true;
         if (!parsing) UpdateDisplay();
         EditValueChanged?.Invoke(this, EventArgs.Empty);
         properties?.RaiseEditValueChanged(this, EventArgs.Empty);
       }
     }
 
-    protected virtual void OnEditValueChanging(ChangingEventArgs e) { EditValueChanging?.Invoke(this, e); }
+    protected virtual void OnEditValueChanging(ChangingEventArgs e) { EditValueChanging?.Invoke(this, e); properties?.RaiseEditValueChanging(this, e); }
 
     /// <summary>Loads a value into an in-place editor: shown, no change events.</summary>
     internal void LoadValue(object value)
@@ -157,6 +161,9 @@ namespace DevExpress.XtraEditors
 
     public virtual bool DoValidate()
     {
+      var validating = new CancelEventArgs();
+      Properties.RaiseValidating(this, validating);
+      if (validating.Cancel) return false;
       if (textModified) { textModified = false; TryParse(); }
       UpdateDisplay();
       return true;
@@ -271,6 +278,7 @@ namespace DevExpress.XtraEditors
   public class SpinEdit : BaseSpinEdit
   {
     public SpinEdit() { EditValue = 0m; }
+    public decimal Value { get => EditValue == null || EditValue is DBNull ? 0m : Convert.ToDecimal(EditValue); set => EditValue = value; }
     public override string EditorTypeName => "SpinEdit";
 
     protected override void ParseEditorValue()
@@ -498,12 +506,27 @@ namespace DevExpress.XtraEditors
       readonly CheckedListBoxControl owner;
       internal CheckedListBoxItemCollection(CheckedListBoxControl owner) { this.owner = owner; }
 
+      public int Add(object value) => Add(value, false);
+      public void Clear() => ((CheckedListBox)owner).Items.Clear();
+      public int Count => ((CheckedListBox)owner).Items.Count;
+      public CheckedListBoxItem this[int index] => new CheckedListBoxItem(owner, index);
+
       public int Add(object value, bool isChecked)
       {
         owner.adding = true;
         try { return ((CheckedListBox)owner).Items.Add(value, isChecked); } finally { owner.adding = false; }
       }
     }
+  }
+
+  /// <summary>An item of a CheckedListBoxControl: its value and check state.</summary>
+  public class CheckedListBoxItem
+  {
+    readonly CheckedListBox box;
+    readonly int index;
+    internal CheckedListBoxItem(CheckedListBox box, int index) { this.box = box; this.index = index; }
+    public object Value => box.Items[index];
+    public CheckState CheckState { get => box.GetItemCheckState(index); set => box.SetItemCheckState(index, value); }
   }
 
   /// <summary>A TrackBar; its Properties set the tick marks.</summary>
@@ -547,6 +570,13 @@ namespace DevExpress.XtraEditors.Controls
     public ImageLocation Location { get; set; }
   }
 
+  public delegate void BeforeShowMenuEventHandler(object sender, BeforeShowMenuEventArgs e);
+  public class BeforeShowMenuEventArgs : EventArgs
+  {
+    public BeforeShowMenuEventArgs(DevExpress.Utils.Menu.DXPopupMenu menu) { Menu = menu; }
+    public DevExpress.Utils.Menu.DXPopupMenu Menu { get; }
+  }
+
   public class EditorButton
   {
     public EditorButton() : this(ButtonPredefines.Ellipsis) { }
@@ -563,11 +593,14 @@ namespace DevExpress.XtraEditors.Controls
     public string Caption { get; set; } = "";
     public string ToolTip { get; set; }
     public bool Visible { get; set; } = true;
+    internal EditorButtonCollection Owner;
+    public int Index => Owner?.IndexOf(this) ?? -1;
   }
 
   public class EditorButtonCollection : OwnedCollection<EditorButton>
   {
     public void AddRange(EditorButton[] buttons) { foreach (var b in buttons) Add(b); }
+    protected override void InsertItem(int index, EditorButton item) { item.Owner = this; base.InsertItem(index, item); }
   }
 
   public class ComboBoxItemCollection : OwnedCollection<object>
@@ -581,6 +614,7 @@ namespace DevExpress.XtraEditors.Controls
     public LookUpColumnInfo() { }
     public LookUpColumnInfo(string fieldName) { FieldName = fieldName; Caption = fieldName; }
     public LookUpColumnInfo(string fieldName, string caption) { FieldName = fieldName; Caption = caption; }
+    public bool Visible { get; set; } = true;
     public string FieldName { get; set; }
     public string Caption { get; set; }
   }
@@ -669,6 +703,21 @@ namespace DevExpress.XtraEditors
   }
 
   public class SplitterControl : Splitter { }
+
+  /// <summary>A label</summary>
+  public class LabelControl : Label
+  {
+    public AppearanceObject Appearance { get; } = new AppearanceObject();
+  }
+
+  /// <summary>A panel with a caption</summary>
+  public class GroupControl : GroupBox, ISupportInitialize
+  {
+    public string Caption { get => Text; set => Text = value; }
+    public void BeginInit() { }
+    public void EndInit() { }
+  }
+
 
   /// <summary>A PictureBox; Properties.SizeMode sets how the image fits, Properties.ContextMenuStrip its menu.</summary>
   public class PictureEdit : PictureBox

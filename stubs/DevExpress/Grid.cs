@@ -1,5 +1,5 @@
-// Stand-in for DevExpress XtraGrid and XtraVerticalGrid: a GridControl is a DataGridView showing its DataSource,
-// its GridView wraps the grid's columns and raises CustomDrawCell from cell formatting; a PropertyGridControl hosts a PropertyGrid.
+// Stand-in for DevExpress XtraGrid: a GridControl is a DataGridView showing its DataSource,
+// its GridView wraps the grid's columns and raises CustomDrawCell from cell formatting (XtraVerticalGrid: VerticalGrid.cs).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -12,6 +12,7 @@ using System.Windows.Forms;
 using DevExpress.LookAndFeel;
 using DevExpress.Utils;
 using DevExpress.XtraEditors;
+using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
@@ -40,9 +41,15 @@ namespace DevExpress.XtraGrid
       if (e.RowIndex >= 0 && e.ColumnIndex >= 0) (MainView as GridView)?.FormatCell(e);
     }
 
+    protected override void OnSelectionChanged(EventArgs e)
+    {
+      base.OnSelectionChanged(e);
+      (MainView as GridView)?.RaiseSelectionChanged();
+    }
+
     protected override void OnCellBeginEdit(DataGridViewCellCancelEventArgs e)
     {
-      if (MainView is GridView v && (v.OptionsBehavior.ReadOnly || !v.OptionsBehavior.Editable)) e.Cancel = true;
+      if (MainView is GridView v && (v.OptionsBehavior.ReadOnly || !v.OptionsBehavior.Editable || !v.RaiseShowingEditor())) e.Cancel = true;
       base.OnCellBeginEdit(e);
     }
 
@@ -95,6 +102,10 @@ namespace DevExpress.XtraGrid.Views.Base
     public GridColumn Column { get; }
     public int RowHandle { get; }
     public AppearanceObject Appearance { get; }
+    public string DisplayText { get; set; }
+    public bool Handled { get; set; }
+    public Graphics Graphics => null;
+    public Rectangle Bounds => Rectangle.Empty;
   }
 
   public class DropInfo { public bool Valid { get; set; } = true; }
@@ -157,6 +168,8 @@ namespace DevExpress.XtraGrid.Views.Grid
       get { foreach (DataGridViewColumn c in GridControl.Columns) yield return Wrap(c); }
     }
 
+    internal void Register(GridColumn column) => columns[column.column] = column;
+
     internal GridColumn Wrap(DataGridViewColumn c)
     {
       if (!columns.TryGetValue(c, out var column)) columns[c] = column = new GridColumn(c);
@@ -164,6 +177,36 @@ namespace DevExpress.XtraGrid.Views.Grid
     }
 
     public event EventHandler ShownEditor;
+    /// <summary>Asked before a cell's editor opens; a handler may cancel it</summary>
+    public event CancelEventHandler ShowingEditor;
+    public event CustomRowCellEditEventHandler CustomRowCellEdit;
+    public event CustomRowCellEditEventHandler CustomRowCellEditForEditing;
+    public event EventHandler SelectionChanged;
+    public bool IsEditing => GridControl.IsCurrentCellInEditMode;
+    public GridColumn FocusedColumn
+    {
+      get => GridControl.CurrentCell == null ? null : Wrap(GridControl.Columns[GridControl.CurrentCell.ColumnIndex]);
+      set { int r = GridControl.CurrentCell?.RowIndex ?? -1; if (value != null && r >= 0) GridControl.CurrentCell = GridControl.Rows[r].Cells[value.column.Index]; }
+    }
+    public void CloseEditor() => GridControl.EndEdit();
+    public object GetFocusedRow() => FocusedRowHandle >= 0 && FocusedRowHandle < GridControl.Rows.Count ? GridControl.Rows[FocusedRowHandle].DataBoundItem : null;
+
+    internal bool RaiseShowingEditor()
+    {
+      var e = new CancelEventArgs();
+      ShowingEditor?.Invoke(this, e);
+      return !e.Cancel;
+    }
+    internal void RaiseSelectionChanged() => SelectionChanged?.Invoke(this, EventArgs.Empty);
+
+    /// <summary>The repository item that shows the cell (CustomRowCellEdit may replace the column's own).</summary>
+    internal RepositoryItem CellEdit(int rowHandle, GridColumn column, bool forEditing)
+    {
+      var e = new CustomRowCellEditEventArgs(rowHandle, column, column.ColumnEdit);
+      CustomRowCellEdit?.Invoke(this, e);
+      if (forEditing) CustomRowCellEditForEditing?.Invoke(this, e);
+      return e.RepositoryItem;
+    }
     public event DragObjectOverEventHandler DragObjectOver;
     public event RowCellCustomDrawEventHandler CustomDrawCell;
 
@@ -180,7 +223,11 @@ namespace DevExpress.XtraGrid.Views.Grid
       if (selected.Options.UseBackColor) e.CellStyle.SelectionBackColor = selected.BackColor;
       if (selected.Options.UseForeColor) e.CellStyle.SelectionForeColor = selected.ForeColor;
       var appearance = new AppearanceObject();
-      CustomDrawCell?.Invoke(this, new RowCellCustomDrawEventArgs(Wrap(GridControl.Columns[e.ColumnIndex]), e.RowIndex, appearance));
+      var column = Wrap(GridControl.Columns[e.ColumnIndex]);
+      var edit = CellEdit(e.RowIndex, column, false);
+      var args = new RowCellCustomDrawEventArgs(column, e.RowIndex, appearance) { DisplayText = edit != null ? edit.GetDisplayText(null, e.Value) : Convert.ToString(e.Value) };
+      CustomDrawCell?.Invoke(this, args);
+      if (edit != null || args.DisplayText != Convert.ToString(e.Value)) { e.Value = args.DisplayText; e.FormattingApplied = true; }
       if (appearance.Options.UseBackColor) e.CellStyle.BackColor = appearance.BackColor;
       if (appearance.Options.UseForeColor) e.CellStyle.ForeColor = appearance.ForeColor;
     }
@@ -262,6 +309,24 @@ namespace DevExpress.XtraGrid.Views.Grid
       this.FirstOrDefault(c => string.Equals(c.FieldName, fieldName, StringComparison.OrdinalIgnoreCase) || c.Name == fieldName);
 
     /// <summary>A new column: once columns are added, the grid shows only its own columns</summary>
+    /// <summary>Adds the column: once columns are added, the grid shows only its own columns</summary>
+    public void Add(GridColumn column) => Insert(view.GridControl.Columns.Count, column);
+
+    public void Insert(int index, GridColumn column)
+    {
+      view.GridControl.AutoGenerateColumns = false;
+      view.GridControl.Columns.Insert(Math.Max(0, Math.Min(index, view.GridControl.Columns.Count)), column.column);
+      view.Register(column);
+    }
+
+    public void Clear()
+    {
+      view.GridControl.AutoGenerateColumns = false;
+      view.GridControl.Columns.Clear();
+    }
+
+    public int Count => view.GridControl.Columns.Count;
+
     public GridColumn Add()
     {
       view.GridControl.AutoGenerateColumns = false;
@@ -272,6 +337,18 @@ namespace DevExpress.XtraGrid.Views.Grid
 
     public IEnumerator<GridColumn> GetEnumerator() => view.AllColumns.GetEnumerator();
     IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+  }
+}
+
+namespace DevExpress.XtraGrid.Views.Grid
+{
+  public delegate void CustomRowCellEditEventHandler(object sender, CustomRowCellEditEventArgs e);
+  public class CustomRowCellEditEventArgs : EventArgs
+  {
+    public CustomRowCellEditEventArgs(int rowHandle, GridColumn column, DevExpress.XtraEditors.Repository.RepositoryItem item) { RowHandle = rowHandle; Column = column; RepositoryItem = item; }
+    public int RowHandle { get; }
+    public GridColumn Column { get; }
+    public DevExpress.XtraEditors.Repository.RepositoryItem RepositoryItem { get; set; }
   }
 }
 
@@ -286,11 +363,31 @@ namespace DevExpress.XtraGrid.Columns
 
   public class OptionsColumnFilter { public FilterPopupMode FilterPopupMode { get; set; } }
 
+  public class OptionsColumn
+  {
+    readonly DataGridViewColumn column;
+    internal OptionsColumn(DataGridViewColumn column) { this.column = column; }
+    public bool ReadOnly { get => column.ReadOnly; set => column.ReadOnly = value; }
+    public bool AllowEdit { get => !column.ReadOnly; set => column.ReadOnly = !value; }
+    public bool AllowShowHide { get; set; } = true;
+    public bool AllowMove { get; set; } = true;
+    public bool AllowSort { get; set; } = true;
+    public bool AllowSize { get; set; } = true;
+  }
+
   /// <summary>A grid column: the DataGridView column bound to FieldName.</summary>
   public class GridColumn
   {
-    readonly DataGridViewColumn column;
-    internal GridColumn(DataGridViewColumn column) { this.column = column; }
+    internal readonly DataGridViewColumn column;
+    internal GridColumn(DataGridViewColumn column) { this.column = column; OptionsColumn = new OptionsColumn(column); }
+    /// <summary>A new text column; it joins a grid when added to its view's columns</summary>
+    public GridColumn() : this(new DataGridViewTextBoxColumn()) { }
+    public OptionsColumn OptionsColumn { get; }
+    public AppearanceObject AppearanceCell { get; } = new AppearanceObject();
+    public AppearanceObject AppearanceHeader { get; } = new AppearanceObject();
+    public object Tag { get; set; }
+    public bool Visible { get => column.Visible; set => column.Visible = value; }
+    public int AbsoluteIndex => column.Index;
 
     public string FieldName { get => column.DataPropertyName; set => column.DataPropertyName = value; }
     public int Width { get => column.Width; set => column.Width = value; }
@@ -309,117 +406,6 @@ namespace DevExpress.XtraGrid.Columns
         if (value >= 0 && column.DataGridView != null) column.DisplayIndex = Math.Min(value, column.DataGridView.Columns.Count - 1);
       }
     }
-  }
-}
-
-namespace DevExpress.XtraVerticalGrid
-{
-  public class VGridOptionsView { public int MinRowAutoHeight { get; set; } }
-
-  public class VGridAppearanceCollection
-  {
-    public AppearanceObject HorzLine { get; } = new AppearanceObject();
-    public AppearanceObject VertLine { get; } = new AppearanceObject();
-    public AppearanceObject BandBorder { get; } = new AppearanceObject();
-    public AppearanceObject Category { get; } = new AppearanceObject();
-    public AppearanceObject FocusedCell { get; } = new AppearanceObject();
-    public AppearanceObject FocusedRow { get; } = new AppearanceObject();
-    public AppearanceObject HideSelectionRow { get; } = new AppearanceObject();
-    public AppearanceObject FocusedRecord { get; } = new AppearanceObject();
-    public AppearanceObject ReadOnlyRow { get; } = new AppearanceObject();
-  }
-
-  /// <summary>A vertical grid (rows of one or more records); holds its settings, shows no rows of its own yet.</summary>
-  public class VGridControl : Panel, ISupportInitialize
-  {
-    bool initializing;
-    public void BeginInit() { initializing = true; }
-    public void EndInit() { initializing = false; foreach (var row in Rows) AddRowControl(row); }
-
-    public VGridOptionsView OptionsView { get; } = new VGridOptionsView();
-    public VGridAppearanceCollection Appearance { get; } = new VGridAppearanceCollection();
-    public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
-    public BaseEdit ActiveEditor => null;
-    public int FocusedRecord { get; set; }
-    public virtual int RecordCount => Rows.Count > 0 ? 1 : 0;
-    public int RecordWidth { get; set; }
-    public int RowHeaderWidth { get; set; } = 100;
-    public List<XtraEditors.Repository.RepositoryItem> RepositoryItems { get; } = new List<XtraEditors.Repository.RepositoryItem>();
-    public Rows.VGridRows Rows { get; }
-    public Rows.BaseRow FocusedRow { get; set; }
-
-    public VGridControl() { Rows = new Rows.VGridRows(this); AutoScroll = true; }
-
-    /// <summary>Одна запись: строка - подпись слева и редактор ее RowEdit справа; значение редактора - Properties.Value</summary>
-    internal void AddRowControl(Rows.BaseRow row)
-    {
-      if (initializing || !(row is Rows.EditorRow er) || !er.Visible) return;
-      var line = new Panel { Dock = DockStyle.Top, Height = row.Height };
-      var editor = er.Properties.RowEdit?.CreateEditor() ?? new TextEdit();
-      editor.Dock = DockStyle.Fill;
-      editor.LoadValue(er.Properties.Value);
-      editor.EditValueChanged += (s, e) => er.Properties.value = editor.EditValue;
-      editor.Enter += (s, e) => FocusedRow = row;
-      er.Properties.editor = editor;
-      line.Controls.Add(editor);
-      line.Controls.Add(new Label { Text = er.Properties.Caption, Dock = DockStyle.Left, Width = RowHeaderWidth });
-      Controls.Add(line);
-      line.BringToFront();
-    }
-    public event EventHandler ShownEditor;
-    public event Events.CustomDrawRowValueCellEventHandler CustomDrawRowValueCell;
-  }
-
-  /// <summary>Shows the properties of SelectedObject in a PropertyGrid.</summary>
-  public class PropertyGridControl : VGridControl
-  {
-    readonly PropertyGrid grid = new PropertyGrid { Dock = DockStyle.Fill };
-    public PropertyGridControl() { Controls.Add(grid); }
-    public object SelectedObject { get => grid.SelectedObject; set => grid.SelectedObject = value; }
-    public override int RecordCount => grid.SelectedObject == null ? 0 : 1;
-  }
-}
-
-namespace DevExpress.XtraVerticalGrid.Rows
-{
-  public class RowProperties
-  {
-    internal object value;
-    internal BaseEdit editor;
-    public bool? ReadOnly { get => editor?.Properties.ReadOnly; set { if (editor != null) editor.Properties.ReadOnly = value == true; } }
-    public string Caption { get; set; }
-    public string FieldName { get; set; }
-    public XtraEditors.Repository.RepositoryItem RowEdit { get; set; }
-    public object Value { get => value; set { this.value = value; editor?.LoadValue(value); } }
-  }
-  public class BaseRow
-  {
-    public RowProperties Properties { get; } = new RowProperties();
-    public string Name { get; set; }
-    public bool Visible { get; set; } = true;
-    public int Height { get; set; } = 22;
-    public AppearanceObject Appearance { get; } = new AppearanceObject();
-  }
-  public class EditorRow : BaseRow { }
-
-  public class VGridRows : System.Collections.ObjectModel.Collection<BaseRow>
-  {
-    readonly VGridControl owner;
-    internal VGridRows(VGridControl owner) { this.owner = owner; }
-    public void AddRange(BaseRow[] rows) { foreach (var r in rows) Add(r); }
-    protected override void InsertItem(int index, BaseRow item) { base.InsertItem(index, item); owner.AddRowControl(item); }
-  }
-}
-
-namespace DevExpress.XtraVerticalGrid.Events
-{
-  public delegate void CustomDrawRowValueCellEventHandler(object sender, CustomDrawRowValueCellEventArgs e);
-  public class CustomDrawRowValueCellEventArgs : EventArgs
-  {
-    public CustomDrawRowValueCellEventArgs(Rows.BaseRow row, int recordIndex, AppearanceObject appearance) { Row = row; RecordIndex = recordIndex; Appearance = appearance; }
-    public Rows.BaseRow Row { get; }
-    public int RecordIndex { get; }
-    public AppearanceObject Appearance { get; }
   }
 }
 

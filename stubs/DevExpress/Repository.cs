@@ -29,13 +29,21 @@ namespace DevExpress.XtraEditors.Repository
     public SerializableAppearanceObject AppearanceReadOnly { get; } = new SerializableAppearanceObject();
     public EditValueChangedFiringMode EditValueChangedFiringMode { get; set; }
     public virtual HorzAlignment DefaultAlignment => HorzAlignment.Near;
-    public virtual bool ValidateOnEnterKey => false;
+    bool validateOnEnterKey;
+    public virtual bool ValidateOnEnterKey { get => validateOnEnterKey; set => validateOnEnterKey = value; }
+    /// <summary>Text shown for an empty value</summary>
+    public string NullText { get; set; } = "";
+    /// <summary>Raised by an editor of this item before its value is taken</summary>
+    public event CancelEventHandler Validating;
+    internal void RaiseValidating(object editor, CancelEventArgs e) => Validating?.Invoke(editor, e);
 
     public event EventHandler EditValueChanged;
+    public event ChangingEventHandler EditValueChanging;
     public event KeyPressEventHandler KeyPress;
     internal event EventHandler PropertiesChanged;
 
     internal void RaiseEditValueChanged(object editor, EventArgs e) => EditValueChanged?.Invoke(editor, e);
+    internal void RaiseEditValueChanging(object editor, ChangingEventArgs e) => EditValueChanging?.Invoke(editor, e);
     internal void RaiseKeyPress(object editor, KeyPressEventArgs e) => KeyPress?.Invoke(editor, e);
 
     public void BeginUpdate() { updateCount++; }
@@ -79,6 +87,12 @@ namespace DevExpress.XtraEditors.Repository
     public MaskProperties Mask { get; }
     public string NullText { get; set; } = "";
     public char PasswordChar { get => passwordChar; set { passwordChar = value; OnPropertiesChanged(); } }
+    public int MaxLength { get; set; }
+    /// <summary>Pause (ms) before EditValueChanged after typing; changes are reported at once here</summary>
+    public int EditValueChangedDelay { get; set; }
+    /// <summary>Raised before the editor's context menu opens; handlers add their items</summary>
+    public event BeforeShowMenuEventHandler BeforeShowMenu;
+    internal void RaiseBeforeShowMenu(object editor, BeforeShowMenuEventArgs e) => BeforeShowMenu?.Invoke(editor, e);
 
     internal override string FormatValue(object editValue)
     {
@@ -126,6 +140,9 @@ namespace DevExpress.XtraEditors.Repository
 
     public override string EditorTypeName => "SpinEdit";
     public bool IsFloatValue { get; set; } = true;
+    public decimal MinValue { get; set; }
+    public decimal MaxValue { get; set; }
+    public DefaultBoolean AllowNullInput { get; set; }
     public string EditMask { get => Mask.EditMask; set => Mask.EditMask = value; }
   }
 
@@ -158,6 +175,23 @@ namespace DevExpress.XtraEditors.Repository
       if (list != null)
         foreach (var row in list)
           if (Equals(Member(row, valueMember), value)) return row;
+      return null;
+    }
+
+    /// <summary>The DisplayMember of the row whose ValueMember equals the value, or null</summary>
+    public object GetDisplayValueByKeyValue(object keyValue)
+    {
+      var row = GetDataSourceRowByKeyValue(keyValue);
+      return row == null ? null : Member(row, displayMember);
+    }
+
+    /// <summary>The data source row whose ValueMember equals the value, or null</summary>
+    public object GetDataSourceRowByKeyValue(object keyValue)
+    {
+      var list = dataSource is IListSource source ? source.GetList() : dataSource as IEnumerable;
+      if (list == null) return null;
+      foreach (var row in list)
+        if (Equals(Member(row, valueMember), keyValue) || Convert.ToString(Member(row, valueMember)) == Convert.ToString(keyValue) && keyValue != null) return row;
       return null;
     }
 
@@ -201,10 +235,17 @@ namespace DevExpress.XtraEditors.Repository
   {
     public override string EditorTypeName => "DateEdit";
     public RepositoryItemCalendarTime CalendarTimeProperties { get; } = new RepositoryItemCalendarTime();
-    public DateTime NullDate { get; set; }
     public DateTime MinValue { get; set; } = DateTime.MinValue;
     public DateTime MaxValue { get; set; } = DateTime.MaxValue;
+    public DateTime NullDate { get; set; } = DateTime.MinValue;
+    public VistaTimeProperties VistaTimeProperties { get; } = new VistaTimeProperties();
     internal override string FormatValue(object editValue) => editValue is DateTime d ? d.ToShortDateString() : base.FormatValue(editValue);
+  }
+
+  public class VistaTimeProperties
+  {
+    public bool AllowEdit { get; set; }
+    public EditorButtonCollection Buttons { get; } = new EditorButtonCollection();
   }
 
   public class RepositoryItemCheckedComboBoxEdit : RepositoryItemPopupBase

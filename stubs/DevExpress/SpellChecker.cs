@@ -60,6 +60,18 @@ namespace DevExpress.XtraSpellChecker
     public DXPopupMenu Menu { get; }
   }
 
+
+  public class FormShowingEventArgs : EventArgs { public bool Handled { get; set; } }
+  public delegate void FormShowingEventHandler(object sender, FormShowingEventArgs e);
+  public class SpellingFormShowingEventArgs : FormShowingEventArgs
+  {
+    public SpellingFormShowingEventArgs(string word) { Word = word; }
+    public string Word { get; }
+  }
+  public delegate void SpellingFormShowingEventHandler(object sender, SpellingFormShowingEventArgs e);
+  public class FinishCheckingMainPartEventArgs : EventArgs { public bool NeedCheckRemainingPart { get; set; } = true; }
+  public delegate void FinishCheckingMainPartEventHandler(object sender, FinishCheckingMainPartEventArgs e);
+
   public class CheckAsYouTypeOptions { }
   public class OptionsSpelling { }
 
@@ -82,6 +94,13 @@ namespace DevExpress.XtraSpellChecker
     protected virtual int SuggestionCount => 5;
 
     public event PopupMenuShowingEventHandler PopupMenuShowing;
+    /// <summary>Whether the control's context menu offers the check (the menu is the control's own here).</summary>
+    public void SetShowSpellCheckMenu(Control control, bool value) { }
+    /// <summary>Raised before the dialog for a wrong word; a handler that sets Handled skips the dialog.</summary>
+    public event SpellingFormShowingEventHandler SpellingFormShowing;
+    /// <summary>Raised before the "check complete" message; there is no such message here.</summary>
+    public event FormShowingEventHandler CheckCompleteFormShowing;
+    public event FinishCheckingMainPartEventHandler FinishCheckingMainPart;
     protected virtual void RaisePopupMenuShowing(PopupMenuShowingEventArgs e) => PopupMenuShowing?.Invoke(this, e);
 
     protected virtual IIgnoreList CreateDefaultIgnoreList() => new IgnoreList();
@@ -112,10 +131,14 @@ namespace DevExpress.XtraSpellChecker
     public virtual void Check(Control editControl)
     {
       CheckedControl = editControl;
+      if (editControl == null) return;
       DoBeforeCheck();
       var wrong = Regex.Matches(editControl.Text, @"\p{L}+").Cast<Match>().Select(m => m.Value).Distinct().Where(IsWrong).ToList();
       foreach (var word in wrong)
       {
+        var showing = new SpellingFormShowingEventArgs(word);
+        SpellingFormShowing?.Invoke(this, showing);
+        if (showing.Handled) continue;
         var list = new ListBox { Dock = DockStyle.Fill };
         list.Items.AddRange(GetSuggestions(word).Select(s => (object)s.Suggestion).ToArray());
         var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 34, FlowDirection = FlowDirection.RightToLeft };

@@ -19,6 +19,7 @@ namespace DevExpress.XtraTreeList
 {
   public class TreeListAppearanceCollection
   {
+    public AppearanceObject FixedLine { get; } = new AppearanceObject();
     public AppearanceObject FocusedRow { get; } = new AppearanceObject();
     public AppearanceObject SelectedRow { get; } = new AppearanceObject();
     public AppearanceObject HideSelectionRow { get; } = new AppearanceObject();
@@ -112,7 +113,38 @@ namespace DevExpress.XtraTreeList
     public int MinWidth { get; set; }
     public int TreeLevelWidth { get => Indent; set => Indent = value; }
     public TreeListNode FocusedNode { get => SelectedNode as TreeListNode; set => SelectedNode = value; }
-    public TreeListColumn FocusedColumn { get; set; }
+    TreeListColumn focusedColumn;
+    public TreeListColumn FocusedColumn
+    {
+      get => focusedColumn;
+      set { var old = focusedColumn; focusedColumn = value; if (old != value) FocusedColumnChanged?.Invoke(this, new FocusedColumnChangedEventArgs(value, old)); }
+    }
+    public event FocusedColumnChangedEventHandler FocusedColumnChanged;
+    /// <summary>Asked before another node takes the focus; a handler may refuse it</summary>
+    public event BeforeFocusNodeEventHandler BeforeFocusNode;
+    /// <summary>Asked before the user checks or unchecks a node; a handler may refuse it</summary>
+    public event CheckNodeEventHandler BeforeCheckNode;
+    /// <summary>Lets handlers replace the value shown in a cell</summary>
+    public event GetNodeDisplayValueEventHandler GetNodeDisplayValue;
+
+    protected override void OnBeforeSelect(TreeViewCancelEventArgs e)
+    {
+      var args = new BeforeFocusNodeEventArgs(SelectedNode as TreeListNode, e.Node as TreeListNode);
+      BeforeFocusNode?.Invoke(this, args);
+      e.Cancel = !args.CanFocus;
+      base.OnBeforeSelect(e);
+    }
+
+    protected override void OnBeforeCheck(TreeViewCancelEventArgs e)
+    {
+      if (e.Action != TreeViewAction.Unknown && e.Node is TreeListNode node)
+      {
+        var args = new CheckNodeEventArgs(node, node.Checked ? CheckState.Checked : CheckState.Unchecked);
+        BeforeCheckNode?.Invoke(this, args);
+        e.Cancel = !args.CanCheck;
+      }
+      base.OnBeforeCheck(e);
+    }
     public BaseEdit ActiveEditor { get; private set; }
 
     public event EventHandler ShownEditor;
@@ -138,6 +170,29 @@ namespace DevExpress.XtraTreeList
     }
 
     public TreeListNode AppendNode(object nodeData, int parentNodeId) => AppendNode(nodeData, (TreeListNode)null);
+    public TreeListNode AppendNode(object nodeData, int parentNodeId, int imageIndex, int selectImageIndex, int stateImageIndex) => AppendNode(nodeData, (TreeListNode)null);
+
+    /// <summary>Moves the node to that place among its siblings.</summary>
+    public void SetNodeIndex(TreeListNode node, int index)
+    {
+      var siblings = node.Parent != null ? node.Parent.Nodes : BaseNodes;
+      if (index < 0 || index >= siblings.Count || siblings.IndexOf(node) == index) return;
+      siblings.Remove(node);
+      siblings.Insert(index, node);
+    }
+
+    /// <summary>The first node (depth first) that the predicate accepts, or null.</summary>
+    public TreeListNode LocateNode(Predicate<TreeListNode> match) => Locate(Nodes, match);
+    static TreeListNode Locate(TreeListNodes nodes, Predicate<TreeListNode> match)
+    {
+      foreach (var n in nodes)
+      {
+        if (match(n)) return n;
+        var found = Locate(n.Nodes, match);
+        if (found != null) return found;
+      }
+      return null;
+    }
 
     internal IEnumerable<TreeListColumn> VisibleColumns => Columns.Where(c => c.VisibleIndex >= 0).OrderBy(c => c.VisibleIndex);
 
@@ -153,6 +208,12 @@ namespace DevExpress.XtraTreeList
     internal string CellText(TreeListNode node, TreeListColumn column)
     {
       var value = node.GetValue(column);
+      if (GetNodeDisplayValue != null)
+      {
+        var shown = new GetNodeDisplayValueEventArgs(node, column, value);
+        GetNodeDisplayValue(this, shown);
+        value = shown.Value;
+      }
       var e = new GetCustomNodeCellEditEventArgs(node, column, column.ColumnEdit);
       CustomNodeCellEdit?.Invoke(this, e);
       var draw = new CustomDrawNodeCellEventArgs(node, column, value, e.RepositoryItem != null ? e.RepositoryItem.GetDisplayText(null, value) : Convert.ToString(value));
@@ -341,6 +402,39 @@ namespace DevExpress.XtraTreeList
     }
   }
 
+  public delegate void FocusedColumnChangedEventHandler(object sender, FocusedColumnChangedEventArgs e);
+  public class FocusedColumnChangedEventArgs : EventArgs
+  {
+    public FocusedColumnChangedEventArgs(TreeListColumn column, TreeListColumn oldColumn) { Column = column; OldColumn = oldColumn; }
+    public TreeListColumn Column { get; }
+    public TreeListColumn OldColumn { get; }
+  }
+
+  public delegate void BeforeFocusNodeEventHandler(object sender, BeforeFocusNodeEventArgs e);
+  public class BeforeFocusNodeEventArgs : NodeEventArgs
+  {
+    public BeforeFocusNodeEventArgs(TreeListNode oldNode, TreeListNode node) : base(node) { OldNode = oldNode; }
+    public TreeListNode OldNode { get; }
+    public bool CanFocus { get; set; } = true;
+  }
+
+  public delegate void CheckNodeEventHandler(object sender, CheckNodeEventArgs e);
+  public class CheckNodeEventArgs : NodeEventArgs
+  {
+    public CheckNodeEventArgs(TreeListNode node, CheckState state) : base(node) { PrevState = state; State = state == CheckState.Checked ? CheckState.Unchecked : CheckState.Checked; }
+    public CheckState PrevState { get; }
+    public CheckState State { get; set; }
+    public bool CanCheck { get; set; } = true;
+  }
+
+  public delegate void GetNodeDisplayValueEventHandler(object sender, GetNodeDisplayValueEventArgs e);
+  public class GetNodeDisplayValueEventArgs : NodeEventArgs
+  {
+    public GetNodeDisplayValueEventArgs(TreeListNode node, TreeListColumn column, object value) : base(node) { Column = column; Value = value; }
+    public TreeListColumn Column { get; }
+    public object Value { get; set; }
+  }
+
   public delegate void FocusedNodeChangedEventHandler(object sender, FocusedNodeChangedEventArgs e);
   public class FocusedNodeChangedEventArgs : NodeEventArgs
   {
@@ -510,6 +604,9 @@ namespace DevExpress.XtraTreeList.Nodes
     }
 
     public bool HasChildren => Nodes.Count > 0;
+    static int lastId;
+    /// <summary>A number that stays the node's own while it lives</summary>
+    public int Id { get; } = ++lastId;
     public bool Visible { get; set; } = true;
     public string GetDisplayText(object columnId)
     {
@@ -540,6 +637,14 @@ namespace DevExpress.XtraTreeList.Nodes
       Base.RemoveAt(index);
       Tree?.Removed(node);
     }
+
+    public void Remove(TreeListNode node)
+    {
+      Base.Remove(node);
+      Tree?.Removed(node);
+    }
+
+    public TreeListNode FirstNode => Count > 0 ? this[0] : null;
 
     public IEnumerator<TreeListNode> GetEnumerator() => Base.Cast<TreeListNode>().ToList().GetEnumerator();
     IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
@@ -572,5 +677,6 @@ namespace DevExpress.XtraTreeList
     public TreeListColumn Column { get; }
     public object CellValue { get; }
     public string CellText { get; set; }
+    public AppearanceObject Appearance { get; } = new AppearanceObject();
   }
 }

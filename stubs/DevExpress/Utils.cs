@@ -8,6 +8,7 @@ using System.Windows.Forms;
 namespace DevExpress.Utils
 {
   public enum HorzAlignment { Default, Near, Center, Far }
+  public enum DefaultBoolean { True, False, Default }
 
   public class FormatInfo { }
 
@@ -76,12 +77,17 @@ namespace DevExpress.Utils.Menu
     public DXMenuItem() { }
     public DXMenuItem(string caption) { Caption = caption; }
     public DXMenuItem(string caption, EventHandler click) { Caption = caption; Click += click; }
-    internal void RaiseClick() => Click?.Invoke(this, EventArgs.Empty);
     public string Caption { get; set; }
+    public bool Enabled { get; set; } = true;
+    public bool BeginGroup { get; set; }
+    internal void RaiseClick() => Click?.Invoke(this, EventArgs.Empty);
     public event EventHandler Click;
   }
 
-  public class DXMenuItemCollection : Collection<DXMenuItem> { }
+  public class DXMenuItemCollection : Collection<DXMenuItem>
+  {
+    public new int Add(DXMenuItem item) { base.Add(item); return Count - 1; }
+  }
 
   public class DXPopupMenu : DXMenuItem
   {

@@ -5,6 +5,15 @@ namespace DevExpress.XtraTab
 {
   public class XtraTabPage : TabPage { }
 
+  /// <summary>The pages of a tab control; Add(text) makes an XtraTabPage.</summary>
+  public class XtraTabPageCollection : TabControl.TabPageCollection, System.Collections.Generic.IEnumerable<XtraTabPage>
+  {
+    public XtraTabPageCollection(TabControl owner) : base(owner) { }
+    System.Collections.Generic.IEnumerator<XtraTabPage> System.Collections.Generic.IEnumerable<XtraTabPage>.GetEnumerator()
+    { foreach (var p in this) yield return p as XtraTabPage; }
+    public new XtraTabPage Add(string text) { var page = new XtraTabPage { Text = text }; base.Add(page); return page; }
+  }
+
   public class XtraTabControl : TabControl
   {
     public event TabPageChangingEventHandler SelectedPageChanging;
@@ -23,7 +32,10 @@ namespace DevExpress.XtraTab
       SelectedPageChanged?.Invoke(this, new TabPageChangedEventArgs(prevPage, SelectedTabPage));
       prevPage = SelectedTabPage;
     }
+    public XtraTabControl() { TabPages = new XtraTabPageCollection(this); }
+    public new XtraTabPageCollection TabPages { get; }
     public XtraTabPage SelectedTabPage { get => SelectedTab as XtraTabPage; set => SelectedTab = value; }
+    public int SelectedTabPageIndex { get => SelectedIndex; set => SelectedIndex = value; }
     public TabHeaderLocation HeaderLocation
     {
       get => (TabHeaderLocation)Alignment;

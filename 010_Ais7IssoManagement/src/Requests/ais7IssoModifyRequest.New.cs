@@ -321,7 +321,7 @@ namespace Ais7IssoManagement.Requests
                 }
             }
 
-            public enum NullState { NotNull, Null, NotSet };
+            public enum NullState { NotNull, Null, NotSet, RequiredForInsert = NotNull };
 
             public NullState ValueRequired(string columnName)
             {

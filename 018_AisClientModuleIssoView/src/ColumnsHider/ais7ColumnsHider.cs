@@ -1,11 +1,7 @@
 using AisClientModuleIssoView.ais7GridControl;
 using AisClientModuleIssoView.ais7GridControl.Editors;
 using AisDatabaseCore;
-using AisDatabaseCore.dbObjects.classes.AppRoles;
-using AisDatabaseCore.dbObjects.distributed.AppObjects;
 using AisIssoEnum;
-using TorvoTra;
-using TorvoTra.CheckPoint;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Repository;
 using System;
@@ -438,11 +434,11 @@ namespace AisClientModuleIssoView.ColumnsHider
         {
             // Only edits to the detector's main fields can change the span type; other columns
             // never ask.
-            if (!(Ais7IssoManagement.PS.ais7IssoPsDetector.mainFields.IndexOf(editedColumn)==-1))
+            if (!(AisIssoCore.PS.aisIssoPsDetector.mainFields.IndexOf(editedColumn)==-1))
             {
                 // The detector is built from the current row, queried, then given the new value
                 // and queried again, so the before/after comparison depends on this order.
-                var detector = Ais7IssoManagement.PS.ais7IssoPsDetector.Create(row);
+                var detector = AisIssoCore.PS.aisIssoPsDetector.Create(row);
                 bool itsGBPSbefore = detector.IsItGBPS;
                 
                 detector.SetValue(editedColumn, newValue);
@@ -468,7 +464,7 @@ namespace AisClientModuleIssoView.ColumnsHider
             if (row == null) return false;
 
             // A new detector is made on every call, including each cell paint.
-            return !Ais7IssoManagement.PS.ais7IssoPsDetector.Create(row).IsItGBPS;
+            return !AisIssoCore.PS.aisIssoPsDetector.Create(row).IsItGBPS;
         }
     }
 
@@ -821,8 +817,8 @@ namespace AisClientModuleIssoView.ColumnsHider
                 var after = getDict(row); after[editedColumn] = (newValue != DBNull.Value ? Convert.ToInt32(newValue) : 0);
                 // Asks when the plate was possible before and the edit makes it impossible (or
                 // sets DBNull) while n_over_plate is filled.
-                return Ais7IssoManagement.PS.ais7IssoPsDetector.Create(before).CanHavePlate
-                    && (newValue == DBNull.Value || !Ais7IssoManagement.PS.ais7IssoPsDetector.Create(after).CanHavePlate)
+                return AisIssoCore.PS.aisIssoPsDetector.Create(before).CanHavePlate
+                    && (newValue == DBNull.Value || !AisIssoCore.PS.aisIssoPsDetector.Create(after).CanHavePlate)
                     && IsChildColumnsHasValues(row);
             }
             return false;
@@ -849,7 +845,7 @@ namespace AisClientModuleIssoView.ColumnsHider
         {
             if (row == null)
                 return false;
-            return !Ais7IssoManagement.PS.ais7IssoPsDetector.Create(row).CanHavePlate;
+            return !AisIssoCore.PS.aisIssoPsDetector.Create(row).CanHavePlate;
         }
     }
 
@@ -1333,69 +1329,4 @@ namespace AisClientModuleIssoView.ColumnsHider
     }
 
 
-    /// <summary>
-    /// Locks per checkpoint subtype the fields that its HiddenFields lists.
-    /// </summary>
-    public class ais7ColumnsHiderSwitcher_I_CHECKPOINT2 : ais7ColumnsHiderSwitcher
-    {
-        Dictionary<CpSubType, string[]> hFields = new Dictionary<CpSubType, string[]>();
-
-        public ais7ColumnsHiderSwitcher_I_CHECKPOINT2()
-        {
-            // скрытые колонки 
-            List<string> hiddenList = new List<string>();
-            // Collects hidden fields from every non-abstract ais7CheckPoint type carrying a
-            // HiddenFields attribute with a non-empty list.
-            IAis7Connect.ais7Assembly.GetTypes<TorvoTra.CheckPoint.ais7CheckPoint, TorvoTra.CheckPoint.HiddenFields>(
-                fields =>
-                {
-                    var f = fields.FirstOrDefault();
-                    if (f != null && !string.IsNullOrEmpty(f.Fields))
-                    {
-                        hiddenList.AddRange(f.FieldsList);
-                        return true;
-                    }
-                    else
-                        return false;
-                },
-                T => !T.IsAbstract,
-                null);
-            // Distinct removes fields hidden by more than one subtype; the result is what DoClear
-            // would null.
-            clList = hiddenList.Distinct().ToArray();
-
-            // Only subtypes that have a checkpoint type get an entry; others lock nothing.
-            foreach (CpSubType t in Enum.GetValues(typeof(CpSubType)))
-            {
-                if (ais7CheckPoint.GetCpType(t)!=null)
-                    hFields.Add(t, ais7CheckPoint.Create(t).HiddenFields);
-            }
-        }
-
-        /// <summary>
-        /// Блокированна текущая колонка или нет
-        /// </summary>
-        /// <param name="columnName">Проверяемая колонка</param>
-        /// <param name="row">Проверяемая строка</param>
-        /// <returns>Блокированна или нет</returns>
-        public override bool IsCellReadOnly(string columnName, DataRow row)
-        {
-            try
-            {
-                // Column names are lowercased before lookup, so HiddenFields lists are expected in
-                // lowercase.
-                var type = (row == null) ? default(CpSubType) : (CpSubType)(short)row["C_CPTYPE"];
-
-                return row != null && 
-                    hFields.ContainsKey(type) &&
-                        hFields[type].Contains(columnName.ToLower());
-            }
-            catch (Exception exc)
-            {
-                Console.WriteLine(exc.Message);
-            }
-            return false;
-        }
-
-    }
 }

@@ -8,17 +8,14 @@ using AisClientModuleIssoView.Properties;
 using AisIssoCore;
 using AisIssoCore.DefectsTree;
 using AisModuleCore;
-using TorvoTra.SourceSpecific;
 using Ais7UI;
 using Ais7UI.ClientInterface;
 using AisDatabaseCore;
 using AisSysUtils;
 using DevExpress.XtraEditors;
-using AisModuleCore.InterfaceSequrityModules;
 using DevExpress.XtraBars;
 using System.Drawing.Drawing2D;
 using DevExpress.XtraTreeList.Columns;
-using AisIssoCore.SourceSpecific;
 
 namespace AisClientModuleIssoView.Forms
 {

@@ -1,13 +1,9 @@
 using AisDatabaseCore;
 using Ais7UI.ClientInterface;
-using AisSysObject;
 using System;
 using System.Windows.Forms;
 using Ais7UI;
-using AisDatabaseCore.DataBaseMetaData.MetaDriver;
 using AisDatabaseCore.Drivers;
-using AisDatabaseCore.DataBaseMetaData.MetaDriver.Abstraction;
-using Ais7UI.Tools;
 
 namespace AisClientModuleIssoView.Forms
 {

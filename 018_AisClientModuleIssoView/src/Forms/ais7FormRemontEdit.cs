@@ -16,7 +16,6 @@ using Ais7UI.ClientInterface;
 using AisDatabaseUI;
 using AisDatabaseUI.Drivers.CatalogForms;
 using System.Reflection;
-using Ais7UI.Tools;
 using Ais7Price;
 
 namespace AisClientModuleIssoView.Forms

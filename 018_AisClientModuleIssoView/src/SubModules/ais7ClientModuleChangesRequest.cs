@@ -18,7 +18,6 @@ using AisSysUtils;
 using Ais7UI;
 using Ais7UI.ClientInterface;
 using DevExpress.XtraEditors;
-using AisModuleCoreUI.Forms;
 using AisClientModuleIssoView.Forms;
 
 namespace AisClientModuleIssoView.SubModules

@@ -9,7 +9,6 @@ using DevExpress.XtraBars.Ribbon;
 using Ais7UI.ClientInterface;
 using AisModuleCore;
 using AisModuleCoreUI;
-using Ais7UI.Grids;
 using Ais7Sequrity;
 using Ais7IssoManagement;
 using Ais7ReportCore;

@@ -23,7 +23,6 @@ using AisDatabaseCore.WCF;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraVerticalGrid.Events;
 using DevExpress.XtraEditors;
-using Ais7UI.Helpers;
 using AisConfig;
 using AisClientModuleIssoView.Properties;
 using Ais7UserConfig;

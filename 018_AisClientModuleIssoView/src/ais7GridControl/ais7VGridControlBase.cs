@@ -12,12 +12,10 @@ using AisDatabaseCore.dbObjects;
 using AisIssoEnum;
 using AisSysUtils;
 using DevExpress.XtraVerticalGrid.Rows;
-using Ais7ClientModuleFoto.WCF;
 using AisIssoCore.IssoTree;
 using DevExpress.XtraEditors;
 using AisClientModuleIssoView.ais7GridControl.Editors;
 using AisModuleCoreUI;
-using TorvoTra.WCF;
 using DevExpress.XtraVerticalGrid;
 using DevExpress.XtraSpellChecker;
 using AisDatabaseCore;
@@ -30,6 +28,8 @@ using DevExpress.XtraEditors.Controls;
 using DevExpress.Utils;
 using Ais7Admin.WCF;
 using Ais7ClientModuleClipboard;
+using AisDatabaseUI;
+using Ais7UI.Forms;
 
 namespace AisClientModuleIssoView.ais7GridControl
 {

@@ -109,7 +109,7 @@ namespace AisDatabaseCore.dbObjects
             return table;
         }
 
-        public string GetKeysSQL(DataRow row, aisDbValueString vlString)
+        public string GetKeysSQL(DataRow row, aisDbValueString vlString = aisDbValueString.SQLquery)
         {
             object[] result = Columns.Where(cl => ((aisDbColumn)cl).PrimaryKey)
                 .ToList()
@@ -117,7 +117,7 @@ namespace AisDatabaseCore.dbObjects
             return GetKeysSQL(result, vlString);
         }
 
-        public string GetKeysSQL(object[] row, aisDbValueString vlString) => GetKeysSQL(row, new string[] { }, vlString);
+        public string GetKeysSQL(object[] row, aisDbValueString vlString = aisDbValueString.SQLquery) => GetKeysSQL(row, new string[] { }, vlString);
 
         public string GetKeysSQL(Dictionary<string, object> row, aisDbValueString vlString)
         {
@@ -164,7 +164,7 @@ namespace AisDatabaseCore.dbObjects
         }
         public string GetKeysText(DataRow row) => GetKeysText(row, new string[] { });
 
-        public string GetKeysText(DataRow row, string[] skipFields)
+        public string GetKeysText(DataRow row, params string[] skipFields)
         {
             IaisDatabase db = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
             InitChildren();

@@ -43,6 +43,40 @@ namespace AisIssoCore.DefectsTree
             return true;
         }
 
+        Dictionary<int, aisDefectItem> defects;
+
+        /// <summary>
+        /// Дефекты справочника S_DEFECT; каждый занесён в списки DefectList групп, с которыми связан в S_DEF4CONSTR
+        /// </summary>
+        Dictionary<int, aisDefectItem> Defects
+        {
+            get
+            {
+                if (defects != null) return defects;
+                defects = new Dictionary<int, aisDefectItem>();
+                foreach (DataRow r in db.ExecSQLReader("select c_defect, n_defect, w_def, lock_expert from s_defect").Rows)
+                    defects[Convert.ToInt32(r["c_defect"])] = new aisDefectItem(Convert.ToInt32(r["c_defect"]), Convert.ToString(r["n_defect"]),
+                        Convert.ToString(r["w_def"]), r["lock_expert"] != DBNull.Value && Convert.ToBoolean(r["lock_expert"]));
+                foreach (DataRow r in db.ExecSQLReader("select c_defect, c_gr_constr from s_def4constr").Rows)
+                {
+                    aisIssoDefectsTreeNode node;
+                    aisDefectItem item;
+                    if (nodes.TryGetValue(Convert.ToInt32(r["c_gr_constr"]), out node) && defects.TryGetValue(Convert.ToInt32(r["c_defect"]), out item))
+                        node.defectList.Add(item);
+                }
+                return defects;
+            }
+        }
+
+        /// <summary>
+        /// Дефект справочника по коду (null - нет такого)
+        /// </summary>
+        public aisDefectItem LocateDefect(int cDefect)
+        {
+            aisDefectItem item;
+            return Defects.TryGetValue(cDefect, out item) ? item : null;
+        }
+
         public aisIssoDefectsTreeNode LocateNode(int cGrConstr)
         {
             aisIssoDefectsTreeNode n;
@@ -63,6 +97,29 @@ namespace AisIssoCore.DefectsTree
         {
             return LocateNode(cGrConstr).GetConstrMainName(nConstr);
         }
+    }
+
+    /// <summary>
+    /// Дефект справочника S_DEFECT
+    /// </summary>
+    public class aisDefectItem
+    {
+        public int cDefect { get; }
+        public string nDefect { get; }
+        /// <summary>Дополняющие параметры (шаблон дополнительной информации)</summary>
+        public string wDef { get; }
+        /// <summary>Категории дефекта назначает только эксперт</summary>
+        public bool LockExpert { get; }
+
+        public aisDefectItem(int cDefect, string nDefect, string wDef, bool lockExpert)
+        {
+            this.cDefect = cDefect;
+            this.nDefect = nDefect;
+            this.wDef = wDef;
+            LockExpert = lockExpert;
+        }
+
+        public override string ToString() { return nDefect; }
     }
 
     /// <summary>
@@ -104,6 +161,9 @@ namespace AisIssoCore.DefectsTree
         public bool IsConstr { get; }
         public aisIssoDefectsTreeNode ParentNode { get; private set; }
         public List<aisIssoDefectsTreeNode> ChildrenNodes { get; } = new List<aisIssoDefectsTreeNode>();
+        /// <summary>Дефекты, характерные для группы (заполняет дерево при первом обращении к дефектам)</summary>
+        internal List<aisDefectItem> defectList = new List<aisDefectItem>();
+        public List<aisDefectItem> DefectList { get { aisAppCoordinator.Instance.GetModule<aisIssoDefectsTree>()?.LocateDefect(0); return defectList; } }
 
         internal aisIssoDefectsTreeNode(int cGrConstr, string name, aisIssoDefectsTreeNodeType itemType, bool life, bool isConstr, string tableName)
         {
@@ -123,6 +183,9 @@ namespace AisIssoCore.DefectsTree
 
         /// <summary>Глубина в дереве; группы верхнего уровня - 1</summary>
         public int Level { get { return ParentNode == null ? 0 : ParentNode.Level + 1; } }
+
+        /// <summary>Место среди соседних групп в дереве (-1: по порядку кодов)</summary>
+        public int OrderInTree { get; internal set; } = -1;
 
         /// <summary>
         /// Конструкция, к которой относится группа: ближайшая вверх с признаком IS_CONSTR, иначе группа верхнего уровня

@@ -239,7 +239,7 @@ namespace AisModuleCore
         }
 
 
-        public void SendMessage(IaisModule sender, int messageId, object messageData)
+        public void SendMessage(IaisModule sender, int messageId, object messageData = null)
         {
             for (int i = 0; i < modules.Count; i++)
             {

@@ -42,7 +42,7 @@ namespace AisModuleCore
 			list.Add(new aisModuleParam(paramKey, paramValue));
 		}
 
-        public aisModuleParams(aisModuleParam[] pList)
+        public aisModuleParams(params aisModuleParam[] pList)
 		{
 			foreach (aisModuleParam p in pList)
 				list.Add(p);

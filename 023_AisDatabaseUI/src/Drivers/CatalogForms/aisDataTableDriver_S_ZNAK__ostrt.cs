@@ -6,6 +6,8 @@ namespace AisDatabaseUI.Drivers.CatalogForms
     {
         [Description("Режим отображения по умолчанию")]
         Default = 0,
+        SelectStrictlyOne = Default,
+        SELECT = Default,
         [Description("Режим выбора нескольких значений")]
         Multiselect = 1,
         [Description("Выбор прямой ремонтной работы")]
