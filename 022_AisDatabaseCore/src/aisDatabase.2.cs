@@ -98,6 +98,8 @@ namespace AisDatabaseCore
         None,
         [System.ComponentModel.Description("Информационные таблицы")]
         InformationTable,
+        Table = InformationTable,
+        Child = InformationTable,
         [System.ComponentModel.Description("Справочные таблицы")]
         ReferenceTable,
         [System.ComponentModel.Description("Системные таблицы")]
@@ -107,7 +109,8 @@ namespace AisDatabaseCore
         [System.ComponentModel.Description("Представление")]
         View,
         [System.ComponentModel.Description("Функция в БД")]
-        Function
+        Function,
+        enTable = InformationTable, enInformationTable = InformationTable, aisView = View
     }
 
     public enum aisDbValueString
@@ -115,7 +118,10 @@ namespace AisDatabaseCore
         [System.ComponentModel.Description("Для запросов SQL")]
         SQLquery,
         [System.ComponentModel.Description("Для фильтров в .NET")]
-        ProgramFilter
+        ProgramFilter,
+        vInSQL = SQLquery,
+        vParam = SQLquery,
+        enNoAsName = SQLquery, ForString = SQLquery
     }
 
     public enum aisDbDataType
@@ -152,6 +158,7 @@ namespace AisDatabaseCore
         db_uuid,
         [System.ComponentModel.Description("Да/Нет")]
         db_boolean,
+        Boolean = db_boolean,
         [System.ComponentModel.Description("Очень короткое целое")]
         db_tinyint,
 
@@ -169,6 +176,8 @@ namespace AisDatabaseCore
         VarChar = db_character_varying,
         Bool = db_boolean,
         BLOB = db_bytea,
-        Text = db_text
+        Text = db_text,
+        enVarChar = db_character_varying, enText = db_text, enTinyShort = db_tinyint, enShort = db_smallint, enInt = db_integer, enBigInt = db_bigint,
+        enBit = db_boolean, enDate = db_date, enDateTime = db_timestamp_without_time_zone, enSmallDateTime = db_datetime
     };
 }

@@ -24,16 +24,26 @@ namespace DevExpress.XtraEditors.Repository
 
     public virtual string EditorTypeName => "BaseEdit";
     public bool ReadOnly { get => readOnly; set { readOnly = value; OnPropertiesChanged(); } }
+    public bool AutoHeight { get; set; } = true;
     public AppearanceObject Appearance { get; } = new AppearanceObject();
+    public SerializableAppearanceObject AppearanceReadOnly { get; } = new SerializableAppearanceObject();
     public EditValueChangedFiringMode EditValueChangedFiringMode { get; set; }
     public virtual HorzAlignment DefaultAlignment => HorzAlignment.Near;
-    public virtual bool ValidateOnEnterKey => false;
+    bool validateOnEnterKey;
+    public virtual bool ValidateOnEnterKey { get => validateOnEnterKey; set => validateOnEnterKey = value; }
+    /// <summary>Text shown for an empty value</summary>
+    public string NullText { get; set; } = "";
+    /// <summary>Raised by an editor of this item before its value is taken</summary>
+    public event CancelEventHandler Validating;
+    internal void RaiseValidating(object editor, CancelEventArgs e) => Validating?.Invoke(editor, e);
 
     public event EventHandler EditValueChanged;
+    public event ChangingEventHandler EditValueChanging;
     public event KeyPressEventHandler KeyPress;
     internal event EventHandler PropertiesChanged;
 
     internal void RaiseEditValueChanged(object editor, EventArgs e) => EditValueChanged?.Invoke(editor, e);
+    internal void RaiseEditValueChanging(object editor, ChangingEventArgs e) => EditValueChanging?.Invoke(editor, e);
     internal void RaiseKeyPress(object editor, KeyPressEventArgs e) => KeyPress?.Invoke(editor, e);
 
     public void BeginUpdate() { updateCount++; }
@@ -75,7 +85,14 @@ namespace DevExpress.XtraEditors.Repository
     public RepositoryItemTextEdit() { Mask = new MaskProperties(); }
     public override string EditorTypeName => "TextEdit";
     public MaskProperties Mask { get; }
+    public string NullText { get; set; } = "";
     public char PasswordChar { get => passwordChar; set { passwordChar = value; OnPropertiesChanged(); } }
+    public int MaxLength { get; set; }
+    /// <summary>Pause (ms) before EditValueChanged after typing; changes are reported at once here</summary>
+    public int EditValueChangedDelay { get; set; }
+    /// <summary>Raised before the editor's context menu opens; handlers add their items</summary>
+    public event BeforeShowMenuEventHandler BeforeShowMenu;
+    internal void RaiseBeforeShowMenu(object editor, BeforeShowMenuEventArgs e) => BeforeShowMenu?.Invoke(editor, e);
 
     internal override string FormatValue(object editValue)
     {
@@ -123,6 +140,9 @@ namespace DevExpress.XtraEditors.Repository
 
     public override string EditorTypeName => "SpinEdit";
     public bool IsFloatValue { get; set; } = true;
+    public decimal MinValue { get; set; }
+    public decimal MaxValue { get; set; }
+    public DefaultBoolean AllowNullInput { get; set; }
     public string EditMask { get => Mask.EditMask; set => Mask.EditMask = value; }
   }
 
@@ -149,6 +169,32 @@ namespace DevExpress.XtraEditors.Repository
     public string DisplayMember { get => displayMember; set { displayMember = value; OnPropertiesChanged(); } }
     public LookUpColumnInfoCollection Columns { get; }
 
+    internal object GetDataRow(object value)
+    {
+      var list = dataSource is IListSource source ? source.GetList() : dataSource as IEnumerable;
+      if (list != null)
+        foreach (var row in list)
+          if (Equals(Member(row, valueMember), value)) return row;
+      return null;
+    }
+
+    /// <summary>The DisplayMember of the row whose ValueMember equals the value, or null</summary>
+    public object GetDisplayValueByKeyValue(object keyValue)
+    {
+      var row = GetDataSourceRowByKeyValue(keyValue);
+      return row == null ? null : Member(row, displayMember);
+    }
+
+    /// <summary>The data source row whose ValueMember equals the value, or null</summary>
+    public object GetDataSourceRowByKeyValue(object keyValue)
+    {
+      var list = dataSource is IListSource source ? source.GetList() : dataSource as IEnumerable;
+      if (list == null) return null;
+      foreach (var row in list)
+        if (Equals(Member(row, valueMember), keyValue) || Convert.ToString(Member(row, valueMember)) == Convert.ToString(keyValue) && keyValue != null) return row;
+      return null;
+    }
+
     internal IEnumerable<LookUpRow> GetRows()
     {
       var list = dataSource is IListSource source ? source.GetList() : dataSource as IEnumerable;
@@ -171,10 +217,35 @@ namespace DevExpress.XtraEditors.Repository
     }
   }
 
+  public class RepositoryItemTreeListLookUpEdit : RepositoryItemLookUpEdit, ISupportInitialize
+  {
+    public override string EditorTypeName => "TreeListLookUpEdit";
+    public XtraTreeList.TreeList TreeList { get; set; }
+    public void BeginInit() { }
+    public void EndInit() { }
+  }
+
+  public class RepositoryItemCalendarTime : RepositoryItemButtonEdit, ISupportInitialize
+  {
+    public void BeginInit() { }
+    public void EndInit() { }
+  }
+
   public class RepositoryItemDateEdit : RepositoryItemPopupBase
   {
     public override string EditorTypeName => "DateEdit";
+    public RepositoryItemCalendarTime CalendarTimeProperties { get; } = new RepositoryItemCalendarTime();
+    public DateTime MinValue { get; set; } = DateTime.MinValue;
+    public DateTime MaxValue { get; set; } = DateTime.MaxValue;
+    public DateTime NullDate { get; set; } = DateTime.MinValue;
+    public VistaTimeProperties VistaTimeProperties { get; } = new VistaTimeProperties();
     internal override string FormatValue(object editValue) => editValue is DateTime d ? d.ToShortDateString() : base.FormatValue(editValue);
+  }
+
+  public class VistaTimeProperties
+  {
+    public bool AllowEdit { get; set; }
+    public EditorButtonCollection Buttons { get; } = new EditorButtonCollection();
   }
 
   public class RepositoryItemCheckedComboBoxEdit : RepositoryItemPopupBase
@@ -187,6 +258,8 @@ namespace DevExpress.XtraEditors.Repository
     public RepositoryItemHyperLinkEdit() { Buttons.Clear(); }
     public override string EditorTypeName => "HyperLinkEdit";
     public bool SingleClick { get; set; }
+    public string Caption { get; set; } = "";
+    public Color LinkColor { get; set; }
 
     public event OpenLinkEventHandler OpenLink;
     internal void RaiseOpenLink(object editor, OpenLinkEventArgs e) => OpenLink?.Invoke(editor, e);
@@ -200,6 +273,8 @@ namespace DevExpress.XtraEditors.Repository
     public override string EditorTypeName => "CheckEdit";
     public string Caption { get => caption; set { caption = value; OnPropertiesChanged(); } }
     public HorzAlignment GlyphAlignment { get => glyphAlignment; set { glyphAlignment = value; OnPropertiesChanged(); } }
+    public CheckStyles CheckStyle { get; set; }
+    public int RadioGroupIndex { get; set; } = -1;
   }
 
   public class RepositoryItemProgressBar : RepositoryItem
@@ -248,9 +323,12 @@ namespace DevExpress.XtraEditors.Registrator
       {
         ("TextEdit", typeof(TextEdit), typeof(Repository.RepositoryItemTextEdit)),
         ("ButtonEdit", typeof(ButtonEdit), typeof(Repository.RepositoryItemButtonEdit)),
+        ("MemoEdit", typeof(MemoEdit), typeof(Repository.RepositoryItemMemoEdit)),
+        ("RichTextEdit", typeof(RichTextEdit), typeof(Repository.RepositoryItemTextEdit)),
         ("SpinEdit", typeof(SpinEdit), typeof(Repository.RepositoryItemSpinEdit)),
         ("ComboBoxEdit", typeof(ComboBoxEdit), typeof(Repository.RepositoryItemComboBox)),
         ("LookUpEdit", typeof(LookUpEdit), typeof(Repository.RepositoryItemLookUpEdit)),
+        ("TreeListLookUpEdit", typeof(TreeListLookUpEdit), typeof(Repository.RepositoryItemTreeListLookUpEdit)),
         ("DateEdit", typeof(DateEdit), typeof(Repository.RepositoryItemDateEdit)),
         ("CheckedComboBoxEdit", typeof(CheckedComboBoxEdit), typeof(Repository.RepositoryItemCheckedComboBoxEdit)),
         ("HyperLinkEdit", typeof(HyperLinkEdit), typeof(Repository.RepositoryItemHyperLinkEdit)),
@@ -327,6 +405,7 @@ namespace DevExpress.XtraEditors.Repository
   /// <summary>Multi-line text: shown as its text</summary>
   public class RepositoryItemMemoEdit : RepositoryItemTextEdit, ISupportInitialize
   {
+    public override string EditorTypeName => "MemoEdit";
     public void BeginInit() { }
     public void EndInit() { }
   }
