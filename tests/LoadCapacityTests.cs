@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using AisClientModuleIssoView;
 using AisDatabaseCore;
 using AisModuleCore;
 using AisIssoEnum;
@@ -132,6 +133,22 @@ namespace AisTests
       Assert.Equal(11 * 190 / force, cls.Class, 3);
       var pass = cp.Execute(ais7PassTypeEnum.NoLimit, a11, ais7PcSnip.sn84, ais7DriveDirection.Forward);
       Assert.Equal(190 / force, pass.PassValue, 3);
+    }
+
+    // кнопка "Грузоподъемность" карточки: плагин модуля DGCalcClasses, зарегистрированный для модуля карточки
+    [Fact]
+    public void CardPluginCalculatesClassesOfBridge()
+    {
+      System.Reflection.Assembly.Load("DGCalcClasses"); // клиент загружает DGCalcClasses.dll вместе с модулями
+      var plugin = new aisClientModuleIssoView().GetPlugin<IaisCalcClassesPlugin>();
+      Assert.NotNull(plugin);
+      var r = plugin.CalculateClasses(5, ais7PcSnip.sn84, true);
+
+      var db = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
+      var cp = ais7CheckPoint.Create(db.ExecSQLReader("select * from i_checkpoint where c_isso = 5 and n = 1").Rows[0]);
+      Assert.Equal(cp.Class(ais7Nagruzka.Create(ais7PcNItemId.A11), ais7PcSnip.sn84).Class, r.kAk, 3);
+      Assert.Equal(cp.Class(ais7Nagruzka.Create(ais7PcNItemId.N11), ais7PcSnip.sn84).Class, r.kNk, 3);
+      Assert.True(r.kAk > 0 && r.kNk > 0);
     }
   }
 }
