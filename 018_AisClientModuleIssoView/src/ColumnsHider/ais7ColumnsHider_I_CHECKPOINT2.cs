@@ -51,7 +51,7 @@ namespace AisClientModuleIssoView.ColumnsHider
             foreach (CpSubType t in Enum.GetValues(typeof(CpSubType)))
             {
                 if (ais7CheckPoint.GetCpType(t)!=null)
-                    hFields.Add(t, ais7CheckPoint.Create(t).HiddenFields);
+                    hFields[t] = ais7CheckPoint.Create(t).HiddenFields; // у подтипов есть другие имена (те же значения)
             }
         }
 

@@ -498,11 +498,6 @@ namespace TorvoTra.CheckPoint
             return new ais7PassType(this, nagr, snip, direction, v >= 1 ? restriction : ais7PassTypeEnum.Denied) { PassValue = v, Columns = data.Columns };
         }
 
-        public ais7PassType Execute(ais7Nagruzka nagr, ais7PcSnip snip, ais7DriveDirection direction = ais7DriveDirection.Forward)
-        {
-            return Execute(ais7PassTypeEnum.NoLimit, nagr, snip, direction);
-        }
-
         /// <summary>
         /// Класс по нагрузке (по умолчанию - по первому виду поверхности).
         /// </summary>
@@ -527,8 +522,13 @@ namespace TorvoTra.CheckPoint
             aisIntervals rv = new aisIntervals();
             foreach (var col in CalculateSurface(CurrentSurface, nagr, snip, direction))
                 foreach (var c in col)
-                    if (ControlValue(new Dictionary<ais7SfUse, double> { { CurrentSurface, c.FullStrain(useDynamic ? ais7PassTypeEnum.SingleOnlyAndPlace : ais7PassTypeEnum.Speed10) } }, ais7PassTypeEnum.SingleOnlyAndPlace).Value >= 1)
+                {
+                    // одиночная нагрузка: распределенной части нет, без динамики - без kM
+                    double v = c.FullStrain(ais7PassTypeEnum.SingleOnlyAndPlace);
+                    if (!useDynamic && !double.IsNaN(c.kM.cValue) && c.kM.cValue != 0) v /= c.kM.cValue;
+                    if (ControlValue(new Dictionary<ais7SfUse, double> { { CurrentSurface, v } }, ais7PassTypeEnum.SingleOnlyAndPlace).Value >= 1)
                         rv.Or(new aisInterval(c.X - nagr.Width / 2, c.X + nagr.Width / 2));
+                }
             return rv;
         }
 

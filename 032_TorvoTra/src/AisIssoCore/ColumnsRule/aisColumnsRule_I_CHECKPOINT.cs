@@ -93,7 +93,7 @@ namespace AisIssoCore.ColumnsRule
 
             foreach(CpSubType val in Enum.GetValues(typeof(CpSubType)))
                 if (ais7CheckPoint.GetCpType(val) != null)
-                    hFields.Add(val, ais7CheckPoint.Create(val).HiddenFields);
+                    hFields[val] = ais7CheckPoint.Create(val).HiddenFields; // у подтипов есть другие имена (те же значения)
         }
 
         Dictionary<CpSubType, string[]> hFields = new Dictionary<CpSubType, string[]>();
