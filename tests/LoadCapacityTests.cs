@@ -135,6 +135,23 @@ namespace AisTests
       Assert.Equal(190 / force, pass.PassValue, 3);
     }
 
+    // поиск невыгодного положения на поверхности: расчет сечения по штампу нагрузки, без схемы проезда из базы
+    [Fact]
+    public void WorstPositionOnSurfaceFindsLargestEffect()
+    {
+      var sf = new ais7Surface();
+      var pts = new List<aisVector3D>();
+      for (int x = 0; x <= 6; x++)
+        for (int y = 0; y <= 12; y++)
+          pts.Add(new aisVector3D(x, y, y <= 6 ? y / 2.0 : (12 - y) / 2.0));
+      sf.LoadFromPoints(pts.ToArray());
+      var cp = new ais7CheckPoint_SimpleLoad(sf);
+      double v = cp.GetMaxValue(ais7Nagruzka.Create(ais7PcNItemId.N11), 5, 1, 12);
+      // четыре оси по 19.8 т через 1.2 м: наибольший момент, когда ось над вершиной линии влияния (6 м)
+      double best = 19.8 * (3 + 2.4 + 2.4 + 1.8);
+      Assert.Equal(best, v, 6);
+    }
+
     // кнопка "Грузоподъемность" карточки: плагин модуля DGCalcClasses, зарегистрированный для модуля карточки
     [Fact]
     public void CardPluginCalculatesClassesOfBridge()
