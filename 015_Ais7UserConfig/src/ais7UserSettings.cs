@@ -86,8 +86,7 @@ namespace Ais7UserConfig
             [Description("Стандартный")]
             Standard,
             [Description("Единый набор")]
-            Short,
-            Detail = Standard
+            Short
         }
 
         public enum ColumnFilterType
@@ -95,8 +94,7 @@ namespace Ais7UserConfig
             [Description("По умолчанию")]
             Default,
             [Description("Выбор нескольких элементов флажками")]
-            Checkboxes,
-            Excel = Checkboxes
+            Checkboxes
         }
 
         public enum Param
@@ -152,7 +150,6 @@ namespace Ais7UserConfig
             [EditableParameter(editorProvider = typeof(FileSelectProvider), rootNode = "Параметры интерфейса пользователя")]
             [ConfigurationParameter(ConfigurationName = "IssoViewFile")]
             IssoViewFileName = 56,
-            ShortViewConfig = IssoViewFileName,
 
             [Description("Тип фильтров на заголовках таблиц")]
             [EditableParameter(editorProvider = typeof(EnumListProvider<ais7UserSettings.ColumnFilterType>), rootNode = "Параметры интерфейса пользователя")]

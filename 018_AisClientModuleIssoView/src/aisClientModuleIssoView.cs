@@ -101,7 +101,7 @@ namespace AisClientModuleIssoView
             aisIssoViewFormBase form;
             if (!mParams.ContainsKey(aisModuleParamKey.showSingleIssoView))
             {
-                if (usSettings.ViewType != ais7UserSettings.IssoViewType.Detail)
+                if (usSettings.ViewType != ais7UserSettings.IssoViewType.Standard)
                     form = new aisIssoViewShortForm(this);
                 else
                     form = new aisIssoViewForm(this);

@@ -33,7 +33,7 @@ namespace AisClientModuleIssoView
 
             //Получаем путь к файлу настроек краткого представления
             ais7UserSettings settings = aisAppCoordinator.Instance.GetModule<ais7UserSettingsModule>().Settings;
-            string configPath = (string)settings[ais7UserSettings.Param.ShortViewConfig];
+            string configPath = (string)settings[ais7UserSettings.Param.IssoViewFileName];
             // An empty path or a missing file both lead to the default configuration.
             aisSViewConfig config = !string.IsNullOrEmpty(configPath) && File.Exists(configPath) ? aisSViewConfig.FromFile(configPath) : aisSViewConfig.Default();
 

@@ -21,7 +21,7 @@ namespace AisModuleCoreUI
             }
         }
 
-        public virtual void AddBarItem(BarItem[] items)
+        public virtual void AddBarItem(params BarItem[] items)
         {
             foreach (BarItem item in items)
                 AddBarItem(item);

@@ -17,6 +17,13 @@ namespace AisSysUtils
         /// </summary>
         public static string ToListStr<T>(this IEnumerable<T> list) => string.Join(",", list);
 
+        /// <summary>Цвет, смешанный с другим: k - доля другого цвета (0..1)</summary>
+        public static System.Drawing.Color Blend(this System.Drawing.Color c, System.Drawing.Color other, double k)
+        {
+            Func<int, int, int> mix = (a, b) => (int)Math.Round(a + (b - a) * k);
+            return System.Drawing.Color.FromArgb(mix(c.A, other.A), mix(c.R, other.R), mix(c.G, other.G), mix(c.B, other.B));
+        }
+
         /// <summary>Номера через запятую, подряд идущие - диапазоном: "1-3, 5"</summary>
         public static string ToStringSequence(this IEnumerable<short> list)
         {

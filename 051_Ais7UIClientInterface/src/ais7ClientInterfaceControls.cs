@@ -23,13 +23,13 @@ namespace Ais7UI.ClientInterface
     /// <summary>
     /// Класс ais7ClientInterfaceControls реализует инструменты расширения DevExpress для AIS 7.0.
     /// </summary>
-    public class ais7ClientInterfaceControls
+    public static class ais7ClientInterfaceControls
     {
         /// <summary>
         /// Подготавливает объект TreeList к использованию в интерфейсе АИС.
         /// </summary>
         /// <param name="treeList">Ссылка на TreeList.</param>
-        public static void UpdateTreeListView(TreeList treeList)
+        public static void UpdateTreeListView(this TreeList treeList)
         {
             treeList.LookAndFeel.UseWindowsXPTheme = true;
             treeList.LookAndFeel.UseDefaultLookAndFeel = false;
@@ -75,7 +75,7 @@ namespace Ais7UI.ClientInterface
         /// </summary>
         /// <param name="grid">Ссылка на VGridView.</param>
         /// <param name="readOnly">Режим только для чтения.</param>
-        public static void UpdateGridControlView(VGridControl grid, bool readOnly)
+        public static void UpdateGridControlView(this VGridControl grid, bool readOnly)
         {
             grid.OptionsView.MinRowAutoHeight = Convert.ToInt32(Graphics.FromHwnd(grid.Handle).MeasureString("T", grid.Font).Height + 5);
 
@@ -177,7 +177,7 @@ namespace Ais7UI.ClientInterface
         /// </summary>
         /// <param name="grid">Ссылка на GridControl.</param>
         /// <param name="readOnly">Режим только для чтения.</param>
-        public static void UpdateGridControlView(GridControl grid, bool readOnly)
+        public static void UpdateGridControlView(this GridControl grid, bool readOnly)
         {
             if (grid.Views.Count == 0)
                 return;

@@ -73,6 +73,7 @@ namespace DevExpress.XtraEditors
         if (e.KeyChar == '\0') e.Handled = true;
       };
       inner.Leave += (s, e) => DoValidate();
+      inner.DoubleClick += (s, e) => Properties.RaiseDoubleClick(this);
     }
 
     internal virtual Control CreateInnerControl() => new Control();
@@ -384,8 +385,11 @@ namespace DevExpress.XtraEditors
   {
     public new RepositoryItemDateEdit Properties => (RepositoryItemDateEdit)base.Properties;
     public DateTime DateTime { get => EditValue is DateTime d ? d : DateTime.MinValue; set => EditValue = value; }
+    /// <summary>Raised when the date changes</summary>
+    public event EventHandler DateTimeChanged;
     public DateEdit()
     {
+      EditValueChanged += (s, e) => DateTimeChanged?.Invoke(this, e);
       var picker = (DateTimePicker)inner;
       picker.ValueChanged += (s, e) => { if (!updating) SetFromInner(picker.Value); };
     }
@@ -404,6 +408,7 @@ namespace DevExpress.XtraEditors
   public class CheckedComboBoxEdit : PopupBaseEdit
   {
     public override string EditorTypeName => "CheckedComboBoxEdit";
+    public new RepositoryItemCheckedComboBoxEdit Properties => base.Properties as RepositoryItemCheckedComboBoxEdit;
   }
 
   /// <summary>A link: a click raises OpenLink and, unless handled, opens EditValue.</summary>
@@ -427,8 +432,11 @@ namespace DevExpress.XtraEditors
   /// <summary>A check box: EditValue true/false, null shows the third state; mouse clicks and Space toggle it.</summary>
   public class CheckEdit : BaseEdit
   {
+    /// <summary>Raised when the check state changes</summary>
+    public event EventHandler CheckedChanged;
     public CheckEdit()
     {
+      EditValueChanged += (s, e) => CheckedChanged?.Invoke(this, e);
       inner.MouseClick += (s, e) => { if (e.Button == MouseButtons.Left && !Properties.ReadOnly) Toggle(); };
     }
 
@@ -519,16 +527,6 @@ namespace DevExpress.XtraEditors
     }
   }
 
-  /// <summary>An item of a CheckedListBoxControl: its value and check state.</summary>
-  public class CheckedListBoxItem
-  {
-    readonly CheckedListBox box;
-    readonly int index;
-    internal CheckedListBoxItem(CheckedListBox box, int index) { this.box = box; this.index = index; }
-    public object Value => box.Items[index];
-    public CheckState CheckState { get => box.GetItemCheckState(index); set => box.SetItemCheckState(index, value); }
-  }
-
   /// <summary>A TrackBar; its Properties set the tick marks.</summary>
   public class TrackBarControl : TrackBar
   {
@@ -547,6 +545,25 @@ namespace DevExpress.XtraEditors
 
 namespace DevExpress.XtraEditors.Controls
 {
+  /// <summary>A value with a check state: of a CheckedListBoxControl (its row) or of a checked combo box's items.</summary>
+  public class CheckedListBoxItem
+  {
+    readonly CheckedListBox box;
+    readonly int index;
+    object value;
+    CheckState state;
+    public CheckedListBoxItem(object value) { this.value = value; }
+    public CheckedListBoxItem(object value, bool isChecked) { this.value = value; state = isChecked ? CheckState.Checked : CheckState.Unchecked; }
+    internal CheckedListBoxItem(CheckedListBox box, int index) { this.box = box; this.index = index; }
+    public object Value => box != null ? box.Items[index] : value;
+    public CheckState CheckState
+    {
+      get => box != null ? box.GetItemCheckState(index) : state;
+      set { if (box != null) box.SetItemCheckState(index, value); else state = value; }
+    }
+    public override string ToString() => Convert.ToString(Value);
+  }
+
   public enum CheckStyles { Standard, Radio, UserDefined }
 
   public enum ButtonPredefines { Glyph, Ellipsis, Combo, SpinUp, SpinDown, Close, OK, Plus, Minus, Delete, Search, Clear }

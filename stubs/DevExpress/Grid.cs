@@ -33,6 +33,10 @@ namespace DevExpress.XtraGrid
 
     BaseView mainView;
     public BaseView MainView { get => mainView; set { mainView = value; if (value != null) value.GridControl = this; } }
+    public BaseView FocusedView => MainView;
+    public BaseView DefaultView => MainView;
+    /// <summary>Shows the bound list again</summary>
+    public void RefreshDataSource() { (DataSource as BindingSource)?.ResetBindings(false); Refresh(); }
     public Collection<BaseView> Views { get; } = new Collection<BaseView>();
 
     protected override void OnCellFormatting(DataGridViewCellFormattingEventArgs e)
@@ -131,6 +135,7 @@ namespace DevExpress.XtraGrid.Views.Grid
   }
 
   public class GridOptionsMenu { public bool EnableColumnMenu { get; set; } = true; }
+  public class GridOptionsSelection { public bool MultiSelect { get; set; } }
 
   public class GridOptionsBehavior
   {
@@ -189,6 +194,12 @@ namespace DevExpress.XtraGrid.Views.Grid
       set { int r = GridControl.CurrentCell?.RowIndex ?? -1; if (value != null && r >= 0) GridControl.CurrentCell = GridControl.Rows[r].Cells[value.column.Index]; }
     }
     public void CloseEditor() => GridControl.EndEdit();
+    public object GetRow(int rowHandle) => rowHandle >= 0 && rowHandle < GridControl.Rows.Count ? GridControl.Rows[rowHandle].DataBoundItem : null;
+    /// <summary>The row of a data source item: rows keep the order of the bound list</summary>
+    public int GetRowHandle(int dataSourceIndex) => dataSourceIndex;
+    public int[] GetSelectedRows() => GridControl.SelectedRows.Cast<DataGridViewRow>().Select(r => r.Index).OrderBy(i => i).ToArray();
+    public GridOptionsSelection OptionsSelection { get; } = new GridOptionsSelection();
+    public int RowHeight { get => GridControl.RowTemplate.Height; set { if (value > 0) GridControl.RowTemplate.Height = value; } }
     public object GetFocusedRow() => FocusedRowHandle >= 0 && FocusedRowHandle < GridControl.Rows.Count ? GridControl.Rows[FocusedRowHandle].DataBoundItem : null;
 
     internal bool RaiseShowingEditor()
@@ -371,7 +382,7 @@ namespace DevExpress.XtraGrid.Columns
     public bool AllowEdit { get => !column.ReadOnly; set => column.ReadOnly = !value; }
     public bool AllowShowHide { get; set; } = true;
     public bool AllowMove { get; set; } = true;
-    public bool AllowSort { get; set; } = true;
+    public DefaultBoolean AllowSort { get => column.SortMode == DataGridViewColumnSortMode.NotSortable ? DefaultBoolean.False : DefaultBoolean.True; set => column.SortMode = value == DefaultBoolean.False ? DataGridViewColumnSortMode.NotSortable : DataGridViewColumnSortMode.Automatic; }
     public bool AllowSize { get; set; } = true;
   }
 
@@ -393,7 +404,8 @@ namespace DevExpress.XtraGrid.Columns
     public int Width { get => column.Width; set => column.Width = value; }
     public bool ReadOnly => column.ReadOnly;
     public OptionsColumnFilter OptionsFilter { get; } = new OptionsColumnFilter();
-    public string Name => column.Name;
+    public string Name { get => column.Name; set => column.Name = value; }
+    public string ToolTip { get => column.ToolTipText; set => column.ToolTipText = value; }
     public string Caption { get => column.HeaderText; set => column.HeaderText = value; }
     public DevExpress.XtraEditors.Repository.RepositoryItem ColumnEdit { get; set; }
 

@@ -31,6 +31,8 @@ namespace DevExpress.XtraEditors.Repository
     public virtual HorzAlignment DefaultAlignment => HorzAlignment.Near;
     bool validateOnEnterKey;
     public virtual bool ValidateOnEnterKey { get => validateOnEnterKey; set => validateOnEnterKey = value; }
+    public event EventHandler DoubleClick;
+    internal void RaiseDoubleClick(object editor) => DoubleClick?.Invoke(editor, EventArgs.Empty);
     /// <summary>Text shown for an empty value</summary>
     public string NullText { get; set; } = "";
     /// <summary>Raised by an editor of this item before its value is taken</summary>
@@ -242,6 +244,13 @@ namespace DevExpress.XtraEditors.Repository
     internal override string FormatValue(object editValue) => editValue is DateTime d ? d.ToShortDateString() : base.FormatValue(editValue);
   }
 
+  /// <summary>Values with a check state (a checked combo box's items)</summary>
+  public class CheckedListBoxItemCollection : System.Collections.ObjectModel.Collection<DevExpress.XtraEditors.Controls.CheckedListBoxItem>
+  {
+    public void Add(object value) => Add(new DevExpress.XtraEditors.Controls.CheckedListBoxItem(value));
+    public void AddRange(object[] values) { foreach (var v in values) Add(v); }
+  }
+
   public class VistaTimeProperties
   {
     public bool AllowEdit { get; set; }
@@ -251,6 +260,9 @@ namespace DevExpress.XtraEditors.Repository
   public class RepositoryItemCheckedComboBoxEdit : RepositoryItemPopupBase
   {
     public override string EditorTypeName => "CheckedComboBoxEdit";
+    /// <summary>The values that can be checked</summary>
+    public CheckedListBoxItemCollection Items { get; } = new CheckedListBoxItemCollection();
+    public string SelectAllItemCaption { get; set; } = "";
   }
 
   public class RepositoryItemHyperLinkEdit : RepositoryItemButtonEdit

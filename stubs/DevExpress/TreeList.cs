@@ -120,6 +120,13 @@ namespace DevExpress.XtraTreeList
       set { var old = focusedColumn; focusedColumn = value; if (old != value) FocusedColumnChanged?.Invoke(this, new FocusedColumnChangedEventArgs(value, old)); }
     }
     public event FocusedColumnChangedEventHandler FocusedColumnChanged;
+    /// <summary>A node was expanded or collapsed</summary>
+    public new event NodeEventHandler AfterExpand;
+    public new event NodeEventHandler AfterCollapse;
+    protected override void OnAfterExpand(TreeViewEventArgs e) { base.OnAfterExpand(e); if (e.Node is TreeListNode n) AfterExpand?.Invoke(this, new NodeEventArgs(n)); }
+    protected override void OnAfterCollapse(TreeViewEventArgs e) { base.OnAfterCollapse(e); if (e.Node is TreeListNode n) AfterCollapse?.Invoke(this, new NodeEventArgs(n)); }
+    /// <summary>Checks the value of the open editor before it is written; an invalid value stays in the editor</summary>
+    public event DevExpress.XtraEditors.Controls.BaseContainerValidateEditorEventHandler ValidatingEditor;
     /// <summary>Asked before another node takes the focus; a handler may refuse it</summary>
     public event BeforeFocusNodeEventHandler BeforeFocusNode;
     /// <summary>Asked before the user checks or unchecks a node; a handler may refuse it</summary>
@@ -333,7 +340,10 @@ namespace DevExpress.XtraTreeList
       try
       {
         ActiveEditor.DoValidate();
-        editNode.SetValue(editColumn, ActiveEditor.EditValue);
+        var check = new DevExpress.XtraEditors.Controls.BaseContainerValidateEditorEventArgs(ActiveEditor.EditValue);
+        ValidatingEditor?.Invoke(this, check);
+        if (!check.Valid) return;
+        editNode.SetValue(editColumn, check.Value);
         CellValueChanged?.Invoke(this, new CellValueChangedEventArgs(editNode, editColumn, ActiveEditor.EditValue));
       }
       finally { posting = false; }
@@ -523,6 +533,8 @@ namespace DevExpress.XtraTreeList.Columns
 
     public int AbsoluteIndex => TreeList?.Columns.IndexOf(this) ?? -1;
     public DevExpress.Utils.AppearanceObject AppearanceCell { get; } = new DevExpress.Utils.AppearanceObject();
+    public DevExpress.Utils.AppearanceObject AppearanceHeader { get; } = new DevExpress.Utils.AppearanceObject();
+    public object Tag { get; set; }
     public RepositoryItem ColumnEdit { get; set; }
   }
 

@@ -28,6 +28,7 @@ namespace DevExpress.XtraVerticalGrid
   {
     public int MinRowAutoHeight { get; set; }
     public bool AutoScaleBands { get; set; }
+    public int FixedLineWidth { get; set; }
   }
 
   public class VGridOptionsBehavior

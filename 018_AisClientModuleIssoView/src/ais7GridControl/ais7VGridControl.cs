@@ -643,7 +643,7 @@ namespace AisClientModuleIssoView.ais7GridControl
                 gridColumn.AppearanceCell.TextOptions.HAlignment = DevExpress.Utils.HorzAlignment.Near;
                 gridColumn.AppearanceCell.Options.UseTextOptions = true;
                 if (aisAppCoordinator.Instance.GetModule<ais7UserSettingsModule>().Settings.FilterType ==
-                    ais7UserSettings.ColumnFilterType.Excel)
+                    ais7UserSettings.ColumnFilterType.Checkboxes)
                     gridColumn.OptionsFilter.FilterPopupMode = FilterPopupMode.CheckedList;
                 if (gridColumn.Visible)
                 {

@@ -62,7 +62,7 @@ namespace AisIssoCore.DefectsTree
                     aisIssoDefectsTreeNode node;
                     aisDefectItem item;
                     if (nodes.TryGetValue(Convert.ToInt32(r["c_gr_constr"]), out node) && defects.TryGetValue(Convert.ToInt32(r["c_defect"]), out item))
-                        node.defectList.Add(item);
+                        node.defectList.Add(new aisDefectItem(item.cDefect, item.nDefect, item.wDef, item.LockExpert) { Parent = node });
                 }
                 return defects;
             }
@@ -110,6 +110,8 @@ namespace AisIssoCore.DefectsTree
         public string wDef { get; }
         /// <summary>Категории дефекта назначает только эксперт</summary>
         public bool LockExpert { get; }
+        /// <summary>Группа конструкций, в списке которой стоит дефект</summary>
+        public aisIssoDefectsTreeNode Parent { get; internal set; }
 
         public aisDefectItem(int cDefect, string nDefect, string wDef, bool lockExpert)
         {
@@ -127,12 +129,12 @@ namespace AisIssoCore.DefectsTree
     /// </summary>
     public class aisConstrItem
     {
-        public int ItemId { get; }
+        public short ItemId { get; }
         public string Name { get; }
 
         public aisConstrItem(int itemId, string name)
         {
-            ItemId = itemId;
+            ItemId = (short)itemId;
             Name = name;
         }
 
@@ -183,6 +185,9 @@ namespace AisIssoCore.DefectsTree
 
         /// <summary>Глубина в дереве; группы верхнего уровня - 1</summary>
         public int Level { get { return ParentNode == null ? 0 : ParentNode.Level + 1; } }
+
+        /// <summary>Дефект группы можно записать на сооружение в целом: группа верхнего уровня</summary>
+        public bool ForAllIssoAvailable { get { return ParentNode != null && ParentNode.ParentNode == null; } }
 
         /// <summary>Место среди соседних групп в дереве (-1: по порядку кодов)</summary>
         public int OrderInTree { get; internal set; } = -1;

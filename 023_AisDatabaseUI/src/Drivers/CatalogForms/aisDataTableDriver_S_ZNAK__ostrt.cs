@@ -8,8 +8,10 @@ namespace AisDatabaseUI.Drivers.CatalogForms
         Default = 0,
         SelectStrictlyOne = Default,
         SELECT = Default,
+        Selection = Default,
         [Description("Режим выбора нескольких значений")]
         Multiselect = 1,
+        SelectAndInclude = Multiselect,
         [Description("Выбор прямой ремонтной работы")]
         DirectRemont = 2,
         [Description("Выбор ремонтной работы в разделе 'Планирование рем. работ'")]
