@@ -58,6 +58,9 @@ namespace Ais7ReportCore
         [Description("Уже созданный отчет.")]
         XtraReportObject,
 
+        [Description("Коды дефектов для отчета")]
+        ID_DEFECTS_MP,
+
         [Description("Переопределение названия отчета")]
         DisplayName,
         DocName = DisplayName,
@@ -81,7 +84,15 @@ namespace Ais7ReportCore
         Filter,
 
         [Description("Дата для формирования отчета по оценке ТС")]
-        OtcDate
+        OtcDate,
+
+        [Description("Заголовок записи в книге ИССО")]
+        KnigaCaption,
+        fotoName = KnigaCaption,
+
+        [Description("Условие отбора фотографий для книги ИССО")]
+        FotoKnigaCustomSQLCondition,
+        query = FotoKnigaCustomSQLCondition
     }
 
     /// <summary>

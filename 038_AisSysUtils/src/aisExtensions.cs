@@ -17,6 +17,28 @@ namespace AisSysUtils
         /// </summary>
         public static string ToListStr<T>(this IEnumerable<T> list) => string.Join(",", list);
 
+        /// <summary>Цвет, смешанный с другим: k - доля другого цвета (0..1)</summary>
+        public static System.Drawing.Color Blend(this System.Drawing.Color c, System.Drawing.Color other, double k)
+        {
+            Func<int, int, int> mix = (a, b) => (int)Math.Round(a + (b - a) * k);
+            return System.Drawing.Color.FromArgb(mix(c.A, other.A), mix(c.R, other.R), mix(c.G, other.G), mix(c.B, other.B));
+        }
+
+        /// <summary>Номера через запятую, подряд идущие - диапазоном: "1-3, 5"</summary>
+        public static string ToStringSequence(this IEnumerable<short> list)
+        {
+            var items = list.Distinct().OrderBy(i => i).ToList();
+            var parts = new List<string>();
+            for (int i = 0; i < items.Count; )
+            {
+                int j = i;
+                while (j + 1 < items.Count && items[j + 1] == items[j] + 1) j++;
+                parts.Add(j > i ? items[i] + "-" + items[j] : items[i].ToString());
+                i = j + 1;
+            }
+            return string.Join(", ", parts);
+        }
+
         /// <summary>
         /// Делит массив на части не длиннее size
         /// </summary>

@@ -8,6 +8,7 @@ using System.Windows.Forms;
 namespace DevExpress.Utils
 {
   public enum HorzAlignment { Default, Near, Center, Far }
+  public enum DefaultBoolean { True, False, Default }
 
   public class FormatInfo { }
 
@@ -20,9 +21,21 @@ namespace DevExpress.Utils
     public bool UseTextOptions { get; set; }
   }
 
+  public enum WordWrap { Default, Wrap, NoWrap }
+  public enum ToolTipAnchor { Default, BottomRight, Cursor, Object }
+
   public class TextOptions
   {
     public HorzAlignment HAlignment { get; set; }
+    public WordWrap WordWrap { get; set; }
+  }
+
+  public class SerializableAppearanceObject : AppearanceObject { public Color BackColor2 { get; set; } }
+
+  public class KeyShortcut
+  {
+    public KeyShortcut(Keys key) { Key = key; }
+    public Keys Key { get; }
   }
 
   /// <summary>Style holder; controls read BackColor/ForeColor/Font when the matching Use* option is set.</summary>
@@ -63,11 +76,18 @@ namespace DevExpress.Utils.Menu
   {
     public DXMenuItem() { }
     public DXMenuItem(string caption) { Caption = caption; }
+    public DXMenuItem(string caption, EventHandler click) { Caption = caption; Click += click; }
     public string Caption { get; set; }
+    public bool Enabled { get; set; } = true;
+    public bool BeginGroup { get; set; }
+    internal void RaiseClick() => Click?.Invoke(this, EventArgs.Empty);
     public event EventHandler Click;
   }
 
-  public class DXMenuItemCollection : Collection<DXMenuItem> { }
+  public class DXMenuItemCollection : Collection<DXMenuItem>
+  {
+    public new int Add(DXMenuItem item) { base.Add(item); return Count - 1; }
+  }
 
   public class DXPopupMenu : DXMenuItem
   {
