@@ -15,5 +15,42 @@ comment on column s_defparamcat.c_cat is 'Код группы';
 comment on column s_defparamcat.n_cat is 'Группа';
 comment on column s_defparamcat.c_parent is 'Верхняя группа';
 
+-- Сооружение своего типа (группа 1400): его состав - препятствия, а основного препятствия у него нет (предупреждение I_PREP)
+insert into s_gr_constr (c_gr_constr, n_gr_constr, text, parent_group, item_type, life, is_constr) values
+  (1400, null, 'Мост (карточка)', null, 0, false, false),
+  (1403, 'i_prep', 'Препятствия', null, 0, false, false);
+insert into s_cnct (c_nmd1, c_nmd2, cnct) values (1400, 1403, 0);
+insert into s_typisso (c_typisso, n_typisso, c_gr_constr) values (1400, 'Мост (карточка)', 1400);
 insert into i_isso (c_isso, c_database, c_typisso, name_isso, c_dor, w_isso, kra, upr) values
-  (1400, 2, 1, 'карточка: мост через р. Проверочную', 2, 14 * 65536 + 100, 3, 2);
+  (1400, 2, 1400, 'карточка: мост через р. Проверочную', 2, 14 * 65536 + 100, 3, 2);
+
+-- Ремонтные работы сооружения и их связь с дефектами: их читает проверка данных I_REMONT (список предупреждений карточки)
+create table if not exists i_remont (
+  c_isso integer not null references i_isso,
+  n_rem smallint not null,
+  c_rem integer references s_rem,
+  vol numeric(12,3),
+  datef date,
+  primary key (c_isso, n_rem)
+);
+comment on table i_remont is 'Ремонтные работы';
+comment on column i_remont.c_isso is 'Код ИССО';
+comment on column i_remont.n_rem is 'Номер работы';
+comment on column i_remont.c_rem is 'Работа';
+comment on column i_remont.vol is 'Объем';
+comment on column i_remont.datef is 'Дата выполнения';
+
+create table if not exists i_def_rem (
+  c_isso integer not null references i_isso,
+  n_rem smallint not null,
+  n_def smallint not null,
+  primary key (c_isso, n_rem, n_def)
+);
+comment on table i_def_rem is 'Связь работ с дефектами';
+comment on column i_def_rem.c_isso is 'Код ИССО';
+comment on column i_def_rem.n_rem is 'Номер работы';
+comment on column i_def_rem.n_def is 'Номер дефекта';
+
+insert into s_gr_constr (c_gr_constr, n_gr_constr, text, parent_group, item_type, life, is_constr) values
+  (1401, 'i_remont', 'Ремонтные работы', null, 0, false, false),
+  (1402, 'i_def_rem', 'Связь работ с дефектами', null, 0, false, false);
