@@ -192,6 +192,7 @@ namespace DevExpress.XtraEditors
   {
     internal override Control CreateInnerControl() => new TextBoxMaskBox(this);
     public override string EditorTypeName => "TextEdit";
+    public new RepositoryItemTextEdit Properties => (RepositoryItemTextEdit)base.Properties;
 
     protected override void ParseEditorValue() { EditValue = inner.Text; }
 
@@ -214,6 +215,7 @@ namespace DevExpress.XtraEditors
   {
     readonly List<Button> buttons = new List<Button>();
     public override string EditorTypeName => "ButtonEdit";
+    public new RepositoryItemButtonEdit Properties => (RepositoryItemButtonEdit)base.Properties;
 
     internal override void ApplyProperties()
     {
@@ -249,6 +251,8 @@ namespace DevExpress.XtraEditors
   {
     public SpinEdit() { EditValue = 0m; }
     public override string EditorTypeName => "SpinEdit";
+    public new RepositoryItemSpinEdit Properties => (RepositoryItemSpinEdit)base.Properties;
+    public decimal Value { get => EditValue == null || EditValue is DBNull ? 0m : Convert.ToDecimal(EditValue); set => EditValue = value; }
 
     protected override void ParseEditorValue()
     {
@@ -276,9 +280,17 @@ namespace DevExpress.XtraEditors
       var box = (ComboBox)inner;
       box.SelectedIndexChanged += (s, e) =>
       {
-        if (!updating) (Properties as RepositoryItemComboBox)?.RaiseSelectedValueChanged(this, EventArgs.Empty);
+        if (updating) return;
+        ParseEditorValue();
+        (Properties as RepositoryItemComboBox)?.RaiseSelectedValueChanged(this, EventArgs.Empty);
+        SelectedIndexChanged?.Invoke(this, EventArgs.Empty);
+        SelectedValueChanged?.Invoke(this, EventArgs.Empty);
       };
     }
+
+    public new RepositoryItemComboBox Properties => (RepositoryItemComboBox)base.Properties;
+    public event EventHandler SelectedIndexChanged;
+    public event EventHandler SelectedValueChanged;
 
     internal override Control CreateInnerControl() => new ComboBox();
     public override string EditorTypeName => "ComboBoxEdit";
@@ -386,7 +398,12 @@ namespace DevExpress.XtraEditors
     public CheckEdit()
     {
       inner.MouseClick += (s, e) => { if (e.Button == MouseButtons.Left && !Properties.ReadOnly) Toggle(); };
+      EditValueChanged += (s, e) => { CheckedChanged?.Invoke(this, EventArgs.Empty); Properties.RaiseCheckedChanged(this, EventArgs.Empty); };
     }
+
+    public new RepositoryItemCheckEdit Properties => (RepositoryItemCheckEdit)base.Properties;
+    public bool Checked { get => EditValue is bool b && b; set => EditValue = value; }
+    public event EventHandler CheckedChanged;
 
     internal override Control CreateInnerControl() => new CheckBox { AutoCheck = false, ThreeState = true };
     public override string EditorTypeName => "CheckEdit";
@@ -471,16 +488,22 @@ namespace DevExpress.XtraEditors
   /// <summary>A TrackBar; its Properties set the tick marks.</summary>
   public class TrackBarControl : TrackBar
   {
-    public TrackBarControl() { Properties = new TrackBarProperties(this); }
+    public TrackBarControl() { Properties = new TrackBarProperties(this); ValueChanged += (s, e) => EditValueChanged?.Invoke(this, e); }
     public TrackBarProperties Properties { get; }
+    public object EditValue { get => Value; set => Value = Convert.ToInt32(value); }
+    public event EventHandler EditValueChanged;
   }
 
-  public class TrackBarProperties
+  public class TrackBarProperties : ISupportInitialize
   {
+    public void BeginInit() { }
+    public void EndInit() { }
     readonly TrackBar bar;
     internal TrackBarProperties(TrackBar bar) { this.bar = bar; }
     public TickStyle TickStyle { get => bar.TickStyle; set => bar.TickStyle = value; }
     public int TickFrequency { get => bar.TickFrequency; set => bar.TickFrequency = value; }
+    public int Minimum { get => bar.Minimum; set => bar.Minimum = value; }
+    public int Maximum { get => bar.Maximum; set => bar.Maximum = value; }
   }
 }
 

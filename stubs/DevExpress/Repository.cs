@@ -17,13 +17,16 @@ using DevExpress.XtraEditors.Registrator;
 namespace DevExpress.XtraEditors.Repository
 {
   /// <summary>Editor settings shared by the editors it makes; their events are raised with the editor as sender.</summary>
-  public class RepositoryItem : Component
+  public class RepositoryItem : Component, ISupportInitialize
   {
+    public void BeginInit() { }
+    public void EndInit() { }
     bool readOnly;
     int updateCount;
 
     public virtual string EditorTypeName => "BaseEdit";
     public bool ReadOnly { get => readOnly; set { readOnly = value; OnPropertiesChanged(); } }
+    public bool AutoHeight { get; set; } = true;
     public AppearanceObject Appearance { get; } = new AppearanceObject();
     public EditValueChangedFiringMode EditValueChangedFiringMode { get; set; }
     public virtual HorzAlignment DefaultAlignment => HorzAlignment.Near;
@@ -123,6 +126,8 @@ namespace DevExpress.XtraEditors.Repository
 
     public override string EditorTypeName => "SpinEdit";
     public bool IsFloatValue { get; set; } = true;
+    public decimal MinValue { get; set; }
+    public decimal MaxValue { get; set; }
     public string EditMask { get => Mask.EditMask; set => Mask.EditMask = value; }
   }
 
@@ -200,6 +205,8 @@ namespace DevExpress.XtraEditors.Repository
     public override string EditorTypeName => "CheckEdit";
     public string Caption { get => caption; set { caption = value; OnPropertiesChanged(); } }
     public HorzAlignment GlyphAlignment { get => glyphAlignment; set { glyphAlignment = value; OnPropertiesChanged(); } }
+    public event EventHandler CheckedChanged;
+    internal void RaiseCheckedChanged(object editor, EventArgs e) => CheckedChanged?.Invoke(editor, e);
   }
 
   public class RepositoryItemProgressBar : RepositoryItem
@@ -257,6 +264,10 @@ namespace DevExpress.XtraEditors.Registrator
         ("CheckEdit", typeof(CheckEdit), typeof(Repository.RepositoryItemCheckEdit)),
         ("ProgressBarControl", typeof(ProgressBarControl), typeof(Repository.RepositoryItemProgressBar)),
         ("PopupContainerEdit", typeof(PopupContainerEdit), typeof(Repository.RepositoryItemPopupContainerEdit)),
+        ("MemoEdit", typeof(MemoEdit), typeof(Repository.RepositoryItemMemoEdit)),
+        ("ColorEdit", typeof(ColorEdit), typeof(Repository.RepositoryItemColorEdit)),
+        ("FontEdit", typeof(FontEdit), typeof(Repository.RepositoryItemFontEdit)),
+        ("RadioGroup", typeof(RadioGroup), typeof(Repository.RepositoryItemRadioGroup)),
       };
       foreach (var (name, editor, item) in standard) Editors.Add(new EditorClassInfo(name, editor, item, null, null, true, null));
     }

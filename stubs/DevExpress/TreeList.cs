@@ -104,6 +104,23 @@ namespace DevExpress.XtraTreeList
     public BaseEdit ActiveEditor { get; private set; }
 
     public event EventHandler ShownEditor;
+    public event CancelEventHandler ShowingEditor;
+    int nextId;
+    object dataSource;
+
+    /// <summary>A list: one root node per item, the column values read from the item's properties (FieldName).</summary>
+    public object DataSource
+    {
+      get => dataSource;
+      set
+      {
+        dataSource = value;
+        Nodes.Clear();
+        if (value is System.Collections.IEnumerable list)
+          foreach (var item in list)
+            AppendNode(Columns.Select(c => item.GetType().GetProperty(c.FieldName ?? "")?.GetValue(item)).ToArray(), null);
+      }
+    }
     public event GetCustomNodeCellEditEventHandler CustomNodeCellEdit;
     public event GetCustomNodeCellEditEventHandler CustomNodeCellEditForEditing;
     public event DragObjectOverEventHandler DragObjectOver;
@@ -114,7 +131,7 @@ namespace DevExpress.XtraTreeList
     /// <summary>Adds a node; nodeData is an array with one value per column (by column index).</summary>
     public TreeListNode AppendNode(object nodeData, TreeListNode parentNode)
     {
-      var node = new TreeListNode(nodeData as object[] ?? new[] { nodeData });
+      var node = new TreeListNode(nodeData as object[] ?? new[] { nodeData }) { Id = nextId++ };
       (parentNode == null ? BaseNodes : parentNode.BaseNodes).Add(node);
       node.RefreshText();
       return node;
@@ -213,6 +230,9 @@ namespace DevExpress.XtraTreeList
     {
       EndEdit(ActiveEditor, true);
       if (!OptionsBehavior.Editable || !column.OptionsColumn.AllowEdit || column.OptionsColumn.ReadOnly) return;
+      var showing = new CancelEventArgs();
+      ShowingEditor?.Invoke(this, showing);
+      if (showing.Cancel) return;
       var e = new GetCustomNodeCellEditEventArgs(node, column, new RepositoryItemTextEdit());
       CustomNodeCellEditForEditing?.Invoke(this, e);
       if (e.RepositoryItem == null || e.RepositoryItem.ReadOnly) return;
@@ -431,6 +451,8 @@ namespace DevExpress.XtraTreeList.Nodes
     public bool Expanded { get => IsExpanded; set { if (value) Expand(); else Collapse(); } }
     public bool Selected { get => TreeList != null && TreeList.IsSelected(this); set => TreeList?.Select(this, value); }
     public TreeListNode ParentNode => Parent as TreeListNode;
+    public TreeListNode RootNode => ParentNode?.RootNode ?? this;
+    public int Id { get; internal set; }
 
     int Index(object columnId)
     {
@@ -490,6 +512,12 @@ namespace DevExpress.XtraTreeList.Nodes
     public TreeListNode this[int index] => (TreeListNode)Base[index];
 
     public TreeListNode Add(params object[] nodeData) => Tree.AppendNode(nodeData, owner);
+
+    public void Remove(TreeListNode node)
+    {
+      int i = Base.IndexOf(node);
+      if (i >= 0) RemoveAt(i);
+    }
 
     public void RemoveAt(int index)
     {

@@ -8,6 +8,7 @@ using System.Windows.Forms;
 namespace DevExpress.Utils
 {
   public enum HorzAlignment { Default, Near, Center, Far }
+  public enum DefaultBoolean { True, False, Default }
 
   public class FormatInfo { }
 

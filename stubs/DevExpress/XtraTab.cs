@@ -5,8 +5,10 @@ namespace DevExpress.XtraTab
 {
   public class XtraTabPage : TabPage { }
 
-  public class XtraTabControl : TabControl
+  public class XtraTabControl : TabControl, System.ComponentModel.ISupportInitialize
   {
+    public void BeginInit() { }
+    public void EndInit() { }
     public event TabPageChangingEventHandler SelectedPageChanging;
     public event TabPageChangedEventHandler SelectedPageChanged;
     XtraTabPage prevPage;

@@ -11,6 +11,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using System.Drawing;
 using System.Reflection;
 using System.Resources;
@@ -1114,6 +1115,124 @@ namespace Ais7ClientModuleQuery.Forms
                 series.Label.PointOptions.ValueNumericOptions.Format = format;
                 series.Label.PointOptions.ValueNumericOptions.Precision = precission;
             }
+        }
+
+        /// <summary>
+        /// The axis the axis editors work on: X or Y (SelectedAxis) of whichever diagram the chart has.
+        /// </summary>
+        private AxisBase SelectedAxisObject
+        {
+            get
+            {
+                if (chartControl1.Diagram is XYDiagram xy) return SelectedAxis == AXIS_X ? (AxisBase)xy.AxisX : xy.AxisY;
+                if (chartControl1.Diagram is XYDiagram3D xy3) return SelectedAxis == AXIS_X ? (AxisBase)xy3.AxisX : xy3.AxisY;
+                if (chartControl1.Diagram is RadarDiagram radar) return SelectedAxis == AXIS_X ? (AxisBase)radar.AxisX : radar.AxisY;
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Leaving the data page forward builds the chart: one series per checked numeric column, of the type checked in
+        /// the gallery, its points taken row by row with the chosen category column as the argument (the row number when
+        /// none is chosen). Without a checked column the page is not left. The rotation page is only for 3D diagrams.
+        /// </summary>
+        private void wizardControl1_SelectedPageChanging(object sender, DevExpress.XtraWizard.WizardPageChangingEventArgs e)
+        {
+            if (e.Direction != DevExpress.XtraWizard.Direction.Forward)
+                return;
+            if (e.PrevPage == wizardPageData)
+            {
+                var checkedSeries = treeListSeries.Nodes.Where(n => n.Checked).Select(n => series[treeListSeries.Nodes.ToList().IndexOf(n)]).ToList();
+                if (checkedSeries.Count == 0)
+                {
+                    errorProvider.SetError(treeListSeries, "Отметьте хотя бы один ряд значений");
+                    e.Cancel = true;
+                    return;
+                }
+                errorProvider.SetError(treeListSeries, "");
+                var viewType = (ViewType)galleryControl1.Gallery.Groups[0].Items.First(i => i.Checked).Tag;
+                var argument = comboBoxEditAxisX.SelectedItem as SeriesMeta;
+                chartControl1.Series.Clear();
+                foreach (var meta in checkedSeries)
+                {
+                    meta.series = new Series(meta.Name, viewType);
+                    for (int i = 0; i < chartData.Rows.Count; i++)
+                    {
+                        object value = chartData.Rows[i][meta.column];
+                        meta.series.Points.Add(new SeriesPoint(argument != null ? chartData.Rows[i][argument.column] : i + 1,
+                            value == DBNull.Value ? 0 : Convert.ToDouble(value)));
+                    }
+                    chartControl1.Series.Add(meta.series);
+                }
+                SelectedAxisChanged();
+            }
+            if (e.Page == wizardPageRotation && !(chartControl1.Diagram is Diagram3D))
+                e.Page = completionWizardPage1;
+        }
+
+        private void checkEditDisplayAxis_CheckedChanged(object sender, EventArgs e)
+        {
+            if (SelectedAxisObject is Axis2D axis)
+                axis.Visibility = checkEditDisplayAxis.Checked ? DevExpress.Utils.DefaultBoolean.True : DevExpress.Utils.DefaultBoolean.False;
+        }
+
+        private void checkEditFlipAxis_CheckedChanged(object sender, EventArgs e)
+        {
+            if (SelectedAxisObject is Axis2D axis)
+                axis.Reverse = checkEditFlipAxis.Checked;
+        }
+
+        private void checkEditLogScale_CheckedChanged(object sender, EventArgs e)
+        {
+            if (SelectedAxisObject != null)
+                SelectedAxisObject.Logarithmic = checkEditLogScale.Checked;
+        }
+
+        private void checkEditAlternateColorAxis_CheckedChanged(object sender, EventArgs e)
+        {
+            if (SelectedAxisObject != null)
+                SelectedAxisObject.Interlaced = checkEditAlternateColorAxis.Checked;
+        }
+
+        private void checkEditDisplayMarks_CheckedChanged(object sender, EventArgs e)
+        {
+            if (SelectedAxisObject != null)
+                SelectedAxisObject.Label.Visible = checkEditDisplayMarks.Checked;
+        }
+
+        private void checkEditStepMarksAxis_CheckedChanged(object sender, EventArgs e)
+        {
+            if (SelectedAxisObject != null)
+                SelectedAxisObject.Label.Staggered = checkEditStepMarksAxis.Checked;
+        }
+
+        private void spinEditMarksAngleAxis_EditValueChanged(object sender, EventArgs e)
+        {
+            if (SelectedAxisObject != null)
+                SelectedAxisObject.Label.Angle = (int)spinEditMarksAngleAxis.Value;
+        }
+
+        private void comboBoxEditAxisTitleAlingment_EditValueChanged(object sender, EventArgs e)
+        {
+            if (SelectedAxisObject is Axis2D axis && comboBoxEditAxisTitleAlingment.SelectedItem is AisSysUtils.aisListItem<StringAlignment> item)
+                axis.Title.Alignment = item.Value;
+        }
+
+        /// <summary>
+        /// Exploded points and their distance apply to pie series only.
+        /// </summary>
+        private void comboBoxEditExplodedPts_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            foreach (Series series in chartControl1.Series)
+                if (series.View is PieSeriesView view && comboBoxEditExplodedPts.SelectedItem is AisSysUtils.aisListItem<PieExplodeMode> item)
+                    view.ExplodeMode = item.Value;
+        }
+
+        private void spinEditExplodedDist_EditValueChanged(object sender, EventArgs e)
+        {
+            foreach (Series series in chartControl1.Series)
+                if (series.View is PieSeriesView view)
+                    view.ExplodedDistancePercentage = (double)spinEditExplodedDist.Value;
         }
     }
 }
