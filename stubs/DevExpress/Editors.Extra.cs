@@ -1,4 +1,4 @@
-// Stand-in for more DevExpress XtraEditors controls (label, group box, memo, colour, font, radio group, error provider),
+// Stand-in for more DevExpress XtraEditors controls (label, group box, colour, font, radio group, error provider),
 // on System.Windows.Forms controls in the manner of Editors.cs.
 using System;
 using System.Collections.ObjectModel;
@@ -18,13 +18,6 @@ namespace DevExpress.XtraEditors
   {
     public void BeginInit() { }
     public void EndInit() { }
-  }
-
-  public class MemoEdit : TextEdit
-  {
-    internal override Control CreateInnerControl() => new TextBox { Multiline = true, ScrollBars = ScrollBars.Vertical };
-    public override string EditorTypeName => "MemoEdit";
-    public new RepositoryItemMemoEdit Properties => (RepositoryItemMemoEdit)base.Properties;
   }
 
   /// <summary>A colour swatch; a click opens the colour dialog. EditValue is the Color.</summary>

@@ -23,7 +23,22 @@ namespace DevExpress.XtraEditors
     protected virtual bool SupportAdvancedTitlePainting => true;
   }
 
-  public class SimpleButton : Button { }
+  public enum ImageLocation { Default, MiddleCenter, MiddleLeft, MiddleRight, TopCenter, TopLeft, TopRight, BottomCenter, BottomLeft, BottomRight }
+
+  /// <summary>The picture of a button and where it stands.</summary>
+  public class SimpleButtonImageOptions
+  {
+    readonly Button owner;
+    internal SimpleButtonImageOptions(Button owner) { this.owner = owner; }
+    public Image Image { get => owner.Image; set => owner.Image = value; }
+    public ImageLocation Location { get; set; }
+  }
+
+  public class SimpleButton : Button
+  {
+    public SimpleButton() { ImageOptions = new SimpleButtonImageOptions(this); }
+    public SimpleButtonImageOptions ImageOptions { get; }
+  }
 
   public class BaseControl : Control
   {
@@ -210,12 +225,19 @@ namespace DevExpress.XtraEditors
     }
   }
 
+  /// <summary>A multi-line text editor.</summary>
+  public class MemoEdit : TextEdit
+  {
+    public MemoEdit() { var box = (TextBox)inner; box.Multiline = true; box.ScrollBars = ScrollBars.Both; }
+  }
+
   /// <summary>A text editor with buttons (Properties.Buttons) at its right; a click raises ButtonPressed and ButtonClick.</summary>
   public class ButtonEdit : TextEdit
   {
     readonly List<Button> buttons = new List<Button>();
     public override string EditorTypeName => "ButtonEdit";
     public new RepositoryItemButtonEdit Properties => (RepositoryItemButtonEdit)base.Properties;
+    public event ButtonPressedEventHandler ButtonClick { add => Properties.ButtonClick += value; remove => Properties.ButtonClick -= value; }
 
     internal override void ApplyProperties()
     {
@@ -275,6 +297,7 @@ namespace DevExpress.XtraEditors
   /// <summary>A ComboBox with Properties.Items; EditValue is the chosen item or the typed text.</summary>
   public class ComboBoxEdit : PopupBaseEdit
   {
+    public new RepositoryItemComboBox Properties => (RepositoryItemComboBox)base.Properties;
     public ComboBoxEdit()
     {
       var box = (ComboBox)inner;
@@ -288,7 +311,6 @@ namespace DevExpress.XtraEditors
       };
     }
 
-    public new RepositoryItemComboBox Properties => (RepositoryItemComboBox)base.Properties;
     public event EventHandler SelectedIndexChanged;
     public event EventHandler SelectedValueChanged;
 
@@ -348,10 +370,22 @@ namespace DevExpress.XtraEditors
       var box = (ComboBox)inner;
       box.SelectedIndex = box.Items.Cast<LookUpRow>().ToList().FindIndex(r => Equals(r.Value, EditValue));
     }
+
+    /// <summary>The row of DataSource whose ValueMember is EditValue.</summary>
+    public object GetSelectedDataRow() => ((RepositoryItemLookUpEdit)Properties).GetDataRow(EditValue);
+  }
+
+  /// <summary>A look-up whose list is a tree in the original: here its rows show as a flat list.</summary>
+  public class TreeListLookUpEdit : LookUpEdit
+  {
+    public override string EditorTypeName => "TreeListLookUpEdit";
+    public new RepositoryItemTreeListLookUpEdit Properties => (RepositoryItemTreeListLookUpEdit)base.Properties;
   }
 
   public class DateEdit : PopupBaseEdit
   {
+    public new RepositoryItemDateEdit Properties => (RepositoryItemDateEdit)base.Properties;
+    public DateTime DateTime { get => EditValue is DateTime d ? d : DateTime.MinValue; set => EditValue = value; }
     public DateEdit()
     {
       var picker = (DateTimePicker)inner;
@@ -509,6 +543,8 @@ namespace DevExpress.XtraEditors
 
 namespace DevExpress.XtraEditors.Controls
 {
+  public enum CheckStyles { Standard, Radio, UserDefined }
+
   public enum ButtonPredefines { Glyph, Ellipsis, Combo, SpinUp, SpinDown, Close, OK, Plus, Minus, Delete, Search, Clear }
   public enum TextEditStyles { Standard, DisableTextEditor, HideTextEditor }
   public enum EditValueChangedFiringMode { Default, Buffered }
@@ -524,11 +560,24 @@ namespace DevExpress.XtraEditors.Controls
     protected override void ClearItems() { base.ClearItems(); Changed?.Invoke(); }
   }
 
+  public class EditorButtonImageOptions
+  {
+    public Image Image { get; set; }
+    public ImageLocation Location { get; set; }
+  }
+
   public class EditorButton
   {
     public EditorButton() : this(ButtonPredefines.Ellipsis) { }
     public EditorButton(ButtonPredefines kind) { Kind = kind; }
     public EditorButton(ButtonPredefines kind, string caption) { Kind = kind; Caption = caption; }
+    public EditorButton(ButtonPredefines kind, string caption, int width, bool enabled, bool visible, bool isLeft, ImageLocation imageLocation, Image image)
+    { Kind = kind; Caption = caption; Visible = visible; }
+    public EditorButton(ButtonPredefines kind, string caption, int width, bool enabled, bool visible, bool isLeft, EditorButtonImageOptions imageOptions,
+      DevExpress.Utils.KeyShortcut shortcut, DevExpress.Utils.SerializableAppearanceObject appearance, DevExpress.Utils.SerializableAppearanceObject appearanceHovered,
+      DevExpress.Utils.SerializableAppearanceObject appearancePressed, DevExpress.Utils.SerializableAppearanceObject appearanceDisabled, string toolTip, object tag,
+      object superTip, DevExpress.Utils.ToolTipAnchor toolTipAnchor)
+    { Kind = kind; Caption = caption; Visible = visible; ToolTip = toolTip; }
     public ButtonPredefines Kind { get; set; }
     public string Caption { get; set; } = "";
     public string ToolTip { get; set; }
