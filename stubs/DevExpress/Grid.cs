@@ -109,6 +109,14 @@ namespace DevExpress.XtraGrid.Views.Base
 
 namespace DevExpress.XtraGrid.Views.Grid
 {
+  public delegate void RowCellClickEventHandler(object sender, RowCellClickEventArgs e);
+  public class RowCellClickEventArgs : MouseEventArgs
+  {
+    public RowCellClickEventArgs(MouseEventArgs e, int rowHandle, GridColumn column) : base(e.Button, e.Clicks, e.X, e.Y, e.Delta) { RowHandle = rowHandle; Column = column; }
+    public int RowHandle { get; }
+    public GridColumn Column { get; }
+  }
+
   public class GridViewAppearances
   {
     public AppearanceObject FocusedRow { get; } = new AppearanceObject();
@@ -425,14 +433,6 @@ namespace DevExpress.XtraVerticalGrid.Events
 
 namespace DevExpress.XtraGrid.Views.Base
 {
-  public delegate void RowCellClickEventHandler(object sender, RowCellClickEventArgs e);
-  public class RowCellClickEventArgs : MouseEventArgs
-  {
-    public RowCellClickEventArgs(MouseEventArgs e, int rowHandle, GridColumn column) : base(e.Button, e.Clicks, e.X, e.Y, e.Delta) { RowHandle = rowHandle; Column = column; }
-    public int RowHandle { get; }
-    public GridColumn Column { get; }
-  }
-
   public delegate void FocusedRowChangedEventHandler(object sender, FocusedRowChangedEventArgs e);
   public class FocusedRowChangedEventArgs : EventArgs
   {
