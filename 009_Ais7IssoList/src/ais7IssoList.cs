@@ -576,6 +576,8 @@ namespace Ais7IssoList
             NiiDiag = 2,
             Rating = 3,
             DGisso = 4,
+            internalInformation = IssoList,
+            Table = TableList,
         }
     }
 

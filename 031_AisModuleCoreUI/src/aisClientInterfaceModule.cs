@@ -53,6 +53,8 @@ namespace AisModuleCoreUI
         /// <summary>
         /// Текущий список выбранных isso в карточке данных модуля (пустой список если нет выбранных)
         /// </summary>
+        public int[] IssoList() => IssoList(aisGetIssoListType.Selected);
+
         public virtual int[] IssoList(aisGetIssoListType issoListType)
         {
             return new int[0];

@@ -17,6 +17,9 @@ public enum ais7BarManagerItem
     Left = StatusBar,
     Toolbar = MainMenu,
     Submenu = Hidden,
+    end = StatusBar,
+    DefaultStatusLeftItems = StatusBar,
+    DefaultStatusCenterItems = StatusBar,
 };
 
 public enum aisFieldName

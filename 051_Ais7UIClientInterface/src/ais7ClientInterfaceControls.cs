@@ -331,7 +331,7 @@ namespace Ais7UI.ClientInterface
         /// <param name="largeGlyph">Большой значок.</param>
         /// <param name="bShortcut">Комбинация клавиш.</param>
         /// <returns>Кнопка.</returns>
-        public static BarButtonItem CreateButton(string caption, string hint, Image glyph, Image largeGlyph = null, BarShortcut bShortcut = null)
+        public static BarButtonItem CreateButton(string caption, string hint = null, Image glyph = null, Image largeGlyph = null, BarShortcut bShortcut = null)
         {
             BarButtonItem button = new BarButtonItem();
 
@@ -356,7 +356,7 @@ namespace Ais7UI.ClientInterface
         /// <param name="glyph">Малый значок.</param>
         /// <param name="largeGlyph">Большой значок.</param>
         /// <returns>Кнопка с состоянием.</returns>
-        public static BarCheckItem CreateCheckButton(string caption, string hint, Image glyph, Image largeGlyph)
+        public static BarCheckItem CreateCheckButton(string caption, string hint, Image glyph, Image largeGlyph = null)
         {
             BarCheckItem button = new BarCheckItem();
 

@@ -31,6 +31,8 @@ namespace Ais7ClientModuleIssoList
 	/// </summary>
 	public class ais7ClientModuleIssoList : ais7ClientModuleIssoListBase
 	{
+		aisUICoordinator uicoordinator => aisUICoordinator.Instance;
+
 		/// <summary>
 		/// For the internal-subsystem list, rows are joined only when the base rule allows it and
 		/// the "Объединить строки" toggle is pressed; that toggle is created in Start only for this

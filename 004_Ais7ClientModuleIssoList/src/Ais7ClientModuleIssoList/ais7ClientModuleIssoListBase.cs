@@ -249,7 +249,7 @@ namespace Ais7ClientModuleIssoList
         // вернуть идентификаторы сооружений заданной области из списка 
         // режим выделения звисит от getType
         protected string CIssoFiledName { get => queryGenerator.CIssoField; }
-        protected int[] GetSelectedList(GridControl grid, aisGetIssoListType getType)
+        protected int[] GetSelectedList(GridControl grid, aisGetIssoListType getType = aisGetIssoListType.fromSelection)
         {
             int[] rows = null;
             switch (getType)

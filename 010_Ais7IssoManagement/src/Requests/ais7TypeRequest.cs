@@ -19,6 +19,8 @@ namespace Ais7IssoManagement.Requests
             [Description("Создать новые")]
             New = 2,
             None = 3,
+            Change = Modify,
+            Duty = Modify,
             [Description("Заявки на проведенный ремонт")]
             Remont = 100,
         }
