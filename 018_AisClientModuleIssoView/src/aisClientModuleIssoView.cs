@@ -10,7 +10,6 @@ using AisLog;
 using AisIssoManagementUI;
 using AisClientModules;
 using DevExpress.Utils;
-using DevExpress.Utils.Drawing;
 using System.Drawing;
 using Ais7ClientModuleFoto;
 using System.ServiceModel.Channels;
@@ -102,7 +101,7 @@ namespace AisClientModuleIssoView
             aisIssoViewFormBase form;
             if (!mParams.ContainsKey(aisModuleParamKey.showSingleIssoView))
             {
-                if (usSettings.ViewType != ais7UserSettings.IssoViewType.Detail)
+                if (usSettings.ViewType != ais7UserSettings.IssoViewType.Standard)
                     form = new aisIssoViewShortForm(this);
                 else
                     form = new aisIssoViewForm(this);

@@ -1,4 +1,4 @@
-// Stand-in for more DevExpress XtraEditors controls (label, group box, colour, font, radio group, error provider),
+// Stand-in for more DevExpress XtraEditors controls (colour, font, radio group, error provider),
 // on System.Windows.Forms controls in the manner of Editors.cs.
 using System;
 using System.Collections.ObjectModel;
@@ -12,19 +12,11 @@ using DevExpress.XtraEditors.Repository;
 
 namespace DevExpress.XtraEditors
 {
-  public class LabelControl : Label { public LabelControl() { AutoSize = true; } }
-
-  public class GroupControl : GroupBox, ISupportInitialize
-  {
-    public void BeginInit() { }
-    public void EndInit() { }
-  }
-
   /// <summary>A colour swatch; a click opens the colour dialog. EditValue is the Color.</summary>
   public class ColorEdit : BaseEdit
   {
     public ColorEdit() { inner.Click += (s, e) => { using (var d = new ColorDialog { Color = Color }) if (d.ShowDialog() == DialogResult.OK) Color = d.Color; }; }
-    internal override Control CreateInnerControl() => new Label { BorderStyle = BorderStyle.FixedSingle };
+    internal override Control CreateInnerControl() => new Label { BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle };
     public override string EditorTypeName => "ColorEdit";
     public new RepositoryItemColorEdit Properties => (RepositoryItemColorEdit)base.Properties;
     public Color Color

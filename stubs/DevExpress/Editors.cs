@@ -73,6 +73,7 @@ namespace DevExpress.XtraEditors
         if (e.KeyChar == '\0') e.Handled = true;
       };
       inner.Leave += (s, e) => DoValidate();
+      inner.DoubleClick += (s, e) => Properties.RaiseDoubleClick(this);
     }
 
     internal virtual Control CreateInnerControl() => new Control();
@@ -111,6 +112,9 @@ namespace DevExpress.XtraEditors
     }
 
     public event EventHandler EditValueChanged;
+    /// <summary>The value was changed since it was loaded</summary>
+    public bool IsModified { get; set; }
+    public BorderStyles BorderStyle { get; set; }
 
     public virtual object EditValue
     {
@@ -123,13 +127,14 @@ namespace DevExpress.XtraEditors
         OnEditValueChanging(e);
         if (e.Cancel) { UpdateDisplay(); return; }
         editValue = e.NewValue;
+        IsModified = true;
         if (!parsing) UpdateDisplay();
         EditValueChanged?.Invoke(this, EventArgs.Empty);
         properties?.RaiseEditValueChanged(this, EventArgs.Empty);
       }
     }
 
-    protected virtual void OnEditValueChanging(ChangingEventArgs e) { EditValueChanging?.Invoke(this, e); }
+    protected virtual void OnEditValueChanging(ChangingEventArgs e) { EditValueChanging?.Invoke(this, e); properties?.RaiseEditValueChanging(this, e); }
 
     /// <summary>Loads a value into an in-place editor: shown, no change events.</summary>
     internal void LoadValue(object value)
@@ -157,6 +162,9 @@ namespace DevExpress.XtraEditors
 
     public virtual bool DoValidate()
     {
+      var validating = new CancelEventArgs();
+      Properties.RaiseValidating(this, validating);
+      if (validating.Cancel) return false;
       if (textModified) { textModified = false; TryParse(); }
       UpdateDisplay();
       return true;
@@ -272,9 +280,9 @@ namespace DevExpress.XtraEditors
   public class SpinEdit : BaseSpinEdit
   {
     public SpinEdit() { EditValue = 0m; }
+    public decimal Value { get => EditValue == null || EditValue is DBNull ? 0m : Convert.ToDecimal(EditValue); set => EditValue = value; }
     public override string EditorTypeName => "SpinEdit";
     public new RepositoryItemSpinEdit Properties => (RepositoryItemSpinEdit)base.Properties;
-    public decimal Value { get => EditValue == null || EditValue is DBNull ? 0m : Convert.ToDecimal(EditValue); set => EditValue = value; }
 
     protected override void ParseEditorValue()
     {
@@ -386,8 +394,11 @@ namespace DevExpress.XtraEditors
   {
     public new RepositoryItemDateEdit Properties => (RepositoryItemDateEdit)base.Properties;
     public DateTime DateTime { get => EditValue is DateTime d ? d : DateTime.MinValue; set => EditValue = value; }
+    /// <summary>Raised when the date changes</summary>
+    public event EventHandler DateTimeChanged;
     public DateEdit()
     {
+      EditValueChanged += (s, e) => DateTimeChanged?.Invoke(this, e);
       var picker = (DateTimePicker)inner;
       picker.ValueChanged += (s, e) => { if (!updating) SetFromInner(picker.Value); };
     }
@@ -406,6 +417,7 @@ namespace DevExpress.XtraEditors
   public class CheckedComboBoxEdit : PopupBaseEdit
   {
     public override string EditorTypeName => "CheckedComboBoxEdit";
+    public new RepositoryItemCheckedComboBoxEdit Properties => base.Properties as RepositoryItemCheckedComboBoxEdit;
   }
 
   /// <summary>A link: a click raises OpenLink and, unless handled, opens EditValue.</summary>
@@ -429,15 +441,17 @@ namespace DevExpress.XtraEditors
   /// <summary>A check box: EditValue true/false, null shows the third state; mouse clicks and Space toggle it.</summary>
   public class CheckEdit : BaseEdit
   {
+    /// <summary>Raised when the check state changes</summary>
+    public event EventHandler CheckedChanged;
     public CheckEdit()
     {
+      EditValueChanged += (s, e) => CheckedChanged?.Invoke(this, e);
       inner.MouseClick += (s, e) => { if (e.Button == MouseButtons.Left && !Properties.ReadOnly) Toggle(); };
-      EditValueChanged += (s, e) => { CheckedChanged?.Invoke(this, EventArgs.Empty); Properties.RaiseCheckedChanged(this, EventArgs.Empty); };
+      EditValueChanged += (s, e) => Properties.RaiseCheckedChanged(this, EventArgs.Empty);
     }
 
     public new RepositoryItemCheckEdit Properties => (RepositoryItemCheckEdit)base.Properties;
     public bool Checked { get => EditValue is bool b && b; set => EditValue = value; }
-    public event EventHandler CheckedChanged;
 
     internal override Control CreateInnerControl() => new CheckBox { AutoCheck = false, ThreeState = true };
     public override string EditorTypeName => "CheckEdit";
@@ -511,6 +525,11 @@ namespace DevExpress.XtraEditors
       readonly CheckedListBoxControl owner;
       internal CheckedListBoxItemCollection(CheckedListBoxControl owner) { this.owner = owner; }
 
+      public int Add(object value) => Add(value, false);
+      public void Clear() => ((CheckedListBox)owner).Items.Clear();
+      public int Count => ((CheckedListBox)owner).Items.Count;
+      public CheckedListBoxItem this[int index] => new CheckedListBoxItem(owner, index);
+
       public int Add(object value, bool isChecked)
       {
         owner.adding = true;
@@ -543,6 +562,25 @@ namespace DevExpress.XtraEditors
 
 namespace DevExpress.XtraEditors.Controls
 {
+  /// <summary>A value with a check state: of a CheckedListBoxControl (its row) or of a checked combo box's items.</summary>
+  public class CheckedListBoxItem
+  {
+    readonly CheckedListBox box;
+    readonly int index;
+    object value;
+    CheckState state;
+    public CheckedListBoxItem(object value) { this.value = value; }
+    public CheckedListBoxItem(object value, bool isChecked) { this.value = value; state = isChecked ? CheckState.Checked : CheckState.Unchecked; }
+    internal CheckedListBoxItem(CheckedListBox box, int index) { this.box = box; this.index = index; }
+    public object Value => box != null ? box.Items[index] : value;
+    public CheckState CheckState
+    {
+      get => box != null ? box.GetItemCheckState(index) : state;
+      set { if (box != null) box.SetItemCheckState(index, value); else state = value; }
+    }
+    public override string ToString() => Convert.ToString(Value);
+  }
+
   public enum CheckStyles { Standard, Radio, UserDefined }
 
   public enum ButtonPredefines { Glyph, Ellipsis, Combo, SpinUp, SpinDown, Close, OK, Plus, Minus, Delete, Search, Clear }
@@ -566,6 +604,13 @@ namespace DevExpress.XtraEditors.Controls
     public ImageLocation Location { get; set; }
   }
 
+  public delegate void BeforeShowMenuEventHandler(object sender, BeforeShowMenuEventArgs e);
+  public class BeforeShowMenuEventArgs : EventArgs
+  {
+    public BeforeShowMenuEventArgs(DevExpress.Utils.Menu.DXPopupMenu menu) { Menu = menu; }
+    public DevExpress.Utils.Menu.DXPopupMenu Menu { get; }
+  }
+
   public class EditorButton
   {
     public EditorButton() : this(ButtonPredefines.Ellipsis) { }
@@ -582,11 +627,14 @@ namespace DevExpress.XtraEditors.Controls
     public string Caption { get; set; } = "";
     public string ToolTip { get; set; }
     public bool Visible { get; set; } = true;
+    internal EditorButtonCollection Owner;
+    public int Index => Owner?.IndexOf(this) ?? -1;
   }
 
   public class EditorButtonCollection : OwnedCollection<EditorButton>
   {
     public void AddRange(EditorButton[] buttons) { foreach (var b in buttons) Add(b); }
+    protected override void InsertItem(int index, EditorButton item) { item.Owner = this; base.InsertItem(index, item); }
   }
 
   public class ComboBoxItemCollection : OwnedCollection<object>
@@ -600,6 +648,7 @@ namespace DevExpress.XtraEditors.Controls
     public LookUpColumnInfo() { }
     public LookUpColumnInfo(string fieldName) { FieldName = fieldName; Caption = fieldName; }
     public LookUpColumnInfo(string fieldName, string caption) { FieldName = fieldName; Caption = caption; }
+    public bool Visible { get; set; } = true;
     public string FieldName { get; set; }
     public string Caption { get; set; }
   }
@@ -688,6 +737,21 @@ namespace DevExpress.XtraEditors
   }
 
   public class SplitterControl : Splitter { }
+
+  /// <summary>A label</summary>
+  public class LabelControl : Label
+  {
+    public AppearanceObject Appearance { get; } = new AppearanceObject();
+  }
+
+  /// <summary>A panel with a caption</summary>
+  public class GroupControl : GroupBox, ISupportInitialize
+  {
+    public string Caption { get => Text; set => Text = value; }
+    public void BeginInit() { }
+    public void EndInit() { }
+  }
+
 
   /// <summary>A PictureBox; Properties.SizeMode sets how the image fits, Properties.ContextMenuStrip its menu.</summary>
   public class PictureEdit : PictureBox
