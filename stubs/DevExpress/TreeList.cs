@@ -155,6 +155,23 @@ namespace DevExpress.XtraTreeList
     public BaseEdit ActiveEditor { get; private set; }
 
     public event EventHandler ShownEditor;
+    public event CancelEventHandler ShowingEditor;
+    int nextId;
+    object dataSource;
+
+    /// <summary>A list: one root node per item, the column values read from the item's properties (FieldName).</summary>
+    public object DataSource
+    {
+      get => dataSource;
+      set
+      {
+        dataSource = value;
+        Nodes.Clear();
+        if (value is System.Collections.IEnumerable list)
+          foreach (var item in list)
+            AppendNode(Columns.Select(c => item.GetType().GetProperty(c.FieldName ?? "")?.GetValue(item)).ToArray(), null);
+      }
+    }
     public event GetCustomNodeCellEditEventHandler CustomNodeCellEdit;
     public event GetCustomNodeCellEditEventHandler CustomNodeCellEditForEditing;
     public event DragObjectOverEventHandler DragObjectOver;
@@ -170,7 +187,7 @@ namespace DevExpress.XtraTreeList
     /// <summary>Adds a node; nodeData is an array with one value per column (by column index).</summary>
     public TreeListNode AppendNode(object nodeData, TreeListNode parentNode)
     {
-      var node = new TreeListNode(nodeData as object[] ?? new[] { nodeData });
+      var node = new TreeListNode(nodeData as object[] ?? new[] { nodeData }) { Id = nextId++ };
       (parentNode == null ? BaseNodes : parentNode.BaseNodes).Add(node);
       node.RefreshText();
       return node;
@@ -310,6 +327,9 @@ namespace DevExpress.XtraTreeList
     {
       EndEdit(ActiveEditor, true);
       if (!OptionsBehavior.Editable || !column.OptionsColumn.AllowEdit || column.OptionsColumn.ReadOnly) return;
+      var showing = new CancelEventArgs();
+      ShowingEditor?.Invoke(this, showing);
+      if (showing.Cancel) return;
       var e = new GetCustomNodeCellEditEventArgs(node, column, new RepositoryItemTextEdit());
       CustomNodeCellEditForEditing?.Invoke(this, e);
       if (e.RepositoryItem == null || e.RepositoryItem.ReadOnly) return;
@@ -570,6 +590,8 @@ namespace DevExpress.XtraTreeList.Nodes
     public bool Expanded { get => IsExpanded; set { if (value) Expand(); else Collapse(); } }
     public bool Selected { get => TreeList != null && TreeList.IsSelected(this); set => TreeList?.Select(this, value); }
     public TreeListNode ParentNode => Parent as TreeListNode;
+    public TreeListNode RootNode => ParentNode?.RootNode ?? this;
+    public int Id { get; internal set; }
     /// <summary>Checked or not; Indeterminate shows as checked (a TreeView box has two states)</summary>
     public CheckState CheckState
     {
@@ -616,9 +638,6 @@ namespace DevExpress.XtraTreeList.Nodes
     }
 
     public bool HasChildren => Nodes.Count > 0;
-    static int lastId;
-    /// <summary>A number that stays the node's own while it lives</summary>
-    public int Id { get; } = ++lastId;
     public bool Visible { get; set; } = true;
     public string GetDisplayText(object columnId)
     {

@@ -52,6 +52,33 @@ namespace DevExpress.XtraWizard
     public Direction Direction { get; }
   }
 
+  public delegate void WizardPageChangingEventHandler(object sender, WizardPageChangingEventArgs e);
+  public class WizardPageChangingEventArgs : CancelEventArgs
+  {
+    public WizardPageChangingEventArgs(BaseWizardPage prevPage, BaseWizardPage page, Direction direction) { PrevPage = prevPage; Page = page; Direction = direction; }
+    public BaseWizardPage PrevPage { get; }
+    public BaseWizardPage Page { get; set; }
+    public Direction Direction { get; }
+  }
+
+  public class WizardButton
+  {
+    readonly Button button;
+    internal WizardButton(Button button) { this.button = button; }
+    public bool Visible { get => button.Visible; set => button.Visible = value; }
+    public string Text { get => button.Text; set => button.Text = value; }
+  }
+
+  public delegate void WizardCustomizeCommandButtonsEventHandler(object sender, CustomizeCommandButtonsEventArgs e);
+  public class CustomizeCommandButtonsEventArgs : EventArgs
+  {
+    internal CustomizeCommandButtonsEventArgs(BaseWizardPage page, Button finish, Button cancel) { Page = page; FinishButton = new WizardButton(finish); CancelButton = new WizardButton(cancel); }
+    public BaseWizardPage Page { get; }
+    /// <summary>On the last page the Next button is the Finish button</summary>
+    public WizardButton FinishButton { get; }
+    public WizardButton CancelButton { get; }
+  }
+
   public delegate void WizardCommandButtonClickEventHandler(object sender, WizardCommandButtonClickEventArgs e);
   public class WizardCommandButtonClickEventArgs : EventArgs
   {
@@ -89,6 +116,8 @@ namespace DevExpress.XtraWizard
     public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
 
     public event WizardPageChangedEventHandler SelectedPageChanged;
+    public event WizardPageChangingEventHandler SelectedPageChanging;
+    public event WizardCustomizeCommandButtonsEventHandler CustomizeCommandButtons;
     public event WizardCommandButtonClickEventHandler NextClick;
     public event WizardCommandButtonClickEventHandler PrevClick;
     public event CancelEventHandler FinishClick;
@@ -125,6 +154,10 @@ namespace DevExpress.XtraWizard
       }
       var page = Step(SelectedPage, dir);
       if (page == null) return;
+      var changing = new WizardPageChangingEventArgs(SelectedPage, page, dir > 0 ? Direction.Forward : Direction.Backward);
+      SelectedPageChanging?.Invoke(this, changing);
+      if (changing.Cancel) return;
+      page = changing.Page;
       var prev = SelectedPage;
       ShowPage(page);
       SelectedPageChanged?.Invoke(this, new WizardPageChangedEventArgs(prev, page, dir > 0 ? Direction.Forward : Direction.Backward));
@@ -163,6 +196,9 @@ namespace DevExpress.XtraWizard
       next.Text = IsLast ? finishText : "Далее >";
       cancel.Visible = useCancelButton;
       cancel.Enabled = SelectedPage.AllowCancel;
+      next.Visible = true;
+      cancel.Text = "Отмена";
+      CustomizeCommandButtons?.Invoke(this, new CustomizeCommandButtonsEventArgs(SelectedPage, next, cancel));
     }
 
     public void BeginInit() { }

@@ -14,8 +14,10 @@ namespace DevExpress.XtraTab
     public new XtraTabPage Add(string text) { var page = new XtraTabPage { Text = text }; base.Add(page); return page; }
   }
 
-  public class XtraTabControl : TabControl
+  public class XtraTabControl : TabControl, System.ComponentModel.ISupportInitialize
   {
+    public void BeginInit() { }
+    public void EndInit() { }
     public event TabPageChangingEventHandler SelectedPageChanging;
     public event TabPageChangedEventHandler SelectedPageChanged;
     XtraTabPage prevPage;
