@@ -3,7 +3,6 @@ using System.Linq;
 
 #region AIS UsingList
 
-using AisModuleReportCore;
 using AisDatabaseCore;
 using AisModuleCore;
 using Ais7ReportCore;

@@ -3,7 +3,6 @@ using System.Linq;
 #region AIS UsingList
 
 using DevExpress.XtraPrinting;
-using AisModuleReportCore;
 using AisDatabaseCore;
 using AisModuleCore;
 using Ais7ReportCore;

@@ -14,7 +14,6 @@ using AisLog;
 using Ais7Utils;
 using AisSysUtils;
 using System.Windows.Forms;
-using DevExpress.XtraTreeList.Menu;
 using AisIssoManagementUI.Report;
 using AisDatabaseCore;
 using Ais7Admin.ClientModules;
@@ -315,7 +314,7 @@ namespace Ais7ClientModuleReportCommon.Passport
       {
         ais7ReportBase rep = (ais7ReportBase)Activator.CreateInstance(_type);
         report.Pages.AddRange(rep.Execute(rParam.Clone()).Pages);
-        base.reports.Add(rep );
+        reports.Add(rep );
       }
 
       if (defs)

@@ -52,6 +52,7 @@ namespace Ais7Price
 
         [Description("Стоимость использования механизмов")]
         StMex = 4,
+        p1 = ZpRab, p2 = ZpMash, p3 = StMat, p4 = StMex,
 
         [Description("Транспортные расходы")]
         TrRasx = 9,

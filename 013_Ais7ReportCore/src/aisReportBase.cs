@@ -47,7 +47,8 @@ namespace Ais7ReportCore
         [Description("Один документ на перечень сооружений или без перечня ИССО")]
         MultipleOrSummary,
 
-        IssosList = SingleIsso,
+        IssosList = SingleIsso, Passport = SingleIsso, Паспортный = SingleIsso, Additional = SingleIsso,
+        Default = MultipleIsso, ObligatoryWork = MultipleIsso,
     }
 
     /// <summary>
@@ -57,6 +58,10 @@ namespace Ais7ReportCore
     {
         [Description("Уже созданный отчет.")]
         XtraReportObject,
+        XtraReport = XtraReportObject, Report = XtraReportObject, InnerResult = XtraReportObject, TargetPage = XtraReportObject,
+        Header = XtraReportObject, Landscape = XtraReportObject, reportVar = XtraReportObject, PRM0 = XtraReportObject,
+        XtraReportIsso = XtraReportObject, EXR_REPORT_NO_SINGLE_SHEET = XtraReportObject, ReportExternalParams = XtraReportObject,
+        Главный_отчет = XtraReportObject,
 
         [Description("Переопределение названия отчета")]
         DisplayName,
@@ -73,6 +78,7 @@ namespace Ais7ReportCore
 
         [Description("Идентификатор дефекта для отображения")]
         CDefect,
+        cDefect = CDefect, ID_DEFECTS_MP = CDefect,
 
         [Description("Сведения для формирования отчета 'Фотографии дефектов'")]
         ReportDataSource,
@@ -81,7 +87,26 @@ namespace Ais7ReportCore
         Filter,
 
         [Description("Дата для формирования отчета по оценке ТС")]
-        OtcDate
+        OtcDate,
+        Дата_обследования = OtcDate, doc_date = OtcDate,
+
+        [Description("Данные отчета, уже выбранные (без запроса к базе)")]
+        NonDatabaseQuery,
+        rdFoto = NonDatabaseQuery,
+
+        [Description("Заголовок документа в книге сооружения")]
+        KnigaCaption,
+        fotoName = KnigaCaption,
+
+        [Description("Дополнительное условие отбора фотографий для книги сооружения")]
+        FotoKnigaCustomSQLCondition,
+        query = FotoKnigaCustomSQLCondition,
+
+        [Description("Дата, по которую учитываются дефекты")]
+        dateIssoSuits,
+
+        [Description("Текст отчета, формируемого и при пустых данных")]
+        canPrintIfEmptyData,
     }
 
     /// <summary>
@@ -114,6 +139,7 @@ namespace Ais7ReportCore
         [Description("Файлы Adobe Reader|*.pdf")] PDF = Pdf,
         [Description("Файлы Adobe Reader|*.pdf")] pdf = Pdf,
         [Description("Файлы Rtf|*.rtf")] rtf = Rtf,
+        [Description("Файлы Adobe Reader|*.pdf")] Docx = Pdf,
     }
 
     public enum ais7OTCtype

@@ -26,5 +26,9 @@ namespace Ais7ReportCore
 
         [Description("Администрирование")]
         Admin,          // Пользователя/Роли/Права
+
+        None = Hidden,
+        Isso = Personal, Passport = Personal, Implementation = Personal, Обычный = Personal, Секционный = Personal,
+        Xtra = RegulWorks,
     }
 }

@@ -44,6 +44,9 @@ namespace AisImageCore
         [System.ComponentModel.Description("gif")] GIF = gif,
         [System.ComponentModel.Description("dxf")] DXF = dxf,
         [System.ComponentModel.Description("png")] PNG = png,
+        [System.ComponentModel.Description("pdf")] Pdf = pdf,
+        [System.ComponentModel.Description("pdf")] document = pdf,
+        [System.ComponentModel.Description("dwg")] cadcompas = DGN + 1,
     }
     public class aisDetectImageType
     {

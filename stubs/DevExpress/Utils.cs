@@ -8,6 +8,17 @@ using System.Windows.Forms;
 namespace DevExpress.Utils
 {
   public enum HorzAlignment { Default, Near, Center, Far }
+  public enum DefaultBoolean { True, False, Default }
+
+  /// <summary>A point with float coordinates (report control locations).</summary>
+  public struct PointFloat
+  {
+    public PointFloat(float x, float y) { X = x; Y = y; }
+    public float X { get; set; }
+    public float Y { get; set; }
+    public static implicit operator System.Drawing.PointF(PointFloat p) => new System.Drawing.PointF(p.X, p.Y);
+    public static implicit operator PointFloat(System.Drawing.PointF p) => new PointFloat(p.X, p.Y);
+  }
 
   public class FormatInfo { }
 

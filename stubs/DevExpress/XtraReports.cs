@@ -44,6 +44,11 @@ namespace DevExpress.XtraPrinting.Drawing
 
 namespace DevExpress.XtraPrinting
 {
+  public enum TextAlignment { TopLeft, TopCenter, TopRight, MiddleLeft, MiddleCenter, MiddleRight, BottomLeft, BottomCenter, BottomRight, TopJustify, MiddleJustify, BottomJustify }
+  public enum PageInfo { None, Number, NumberOfTotal, RomNumber, DateTime, UserName, Total }
+  [Flags] public enum BorderSide { None = 0, Left = 1, Top = 2, Right = 4, Bottom = 8, All = 15 }
+  public enum ImageSizeMode { Normal, StretchImage, AutoSize, CenterImage, ZoomImage, Squeeze, Cover, Tile }
+
   public struct PaddingInfo
   {
     public PaddingInfo(int left, int right, int top, int bottom, float dpi) { Left = left; Right = right; Top = top; Bottom = bottom; }
@@ -57,7 +62,11 @@ namespace DevExpress.XtraPrinting
   public class Page
   {
     internal readonly List<KeyValuePair<string, RectangleF>> Texts = new List<KeyValuePair<string, RectangleF>>();
+    internal readonly List<string> Bookmarks = new List<string>();
     public int Index { get; internal set; }
+    /// <summary>Page size and margins in hundredths of an inch.</summary>
+    public SizeF PageSize { get; internal set; } = new SizeF(PrintingSystemBase.PageWidth, PrintingSystemBase.PageHeight);
+    public System.Drawing.Printing.Margins MarginsF { get; } = new System.Drawing.Printing.Margins(100, 100, 100, 100);
     public PageWatermark Watermark { get; private set; }
     public void AssignWatermark(PageWatermark watermark) { Watermark = watermark; }
   }
@@ -70,9 +79,57 @@ namespace DevExpress.XtraPrinting
 
   public delegate void PrintDocumentEventHandler(object sender, PrintDocumentEventArgs e);
 
+  /// <summary>Graphics of a page being painted (the stand-in paints on a bitmap of the page).</summary>
+  public class GdiGraphics
+  {
+    public GdiGraphics(Graphics graphics) { Graphics = graphics; }
+    public Graphics Graphics { get; }
+  }
+
+  public class PagePaintEventArgs : EventArgs
+  {
+    public PagePaintEventArgs(Page page, GdiGraphics graphics, RectangleF pageRectangle) { Page = page; Graphics = graphics; PageRectangle = pageRectangle; }
+    public Page Page { get; }
+    public GdiGraphics Graphics { get; }
+    public RectangleF PageRectangle { get; }
+  }
+
+  public delegate void PagePaintEventHandler(object sender, PagePaintEventArgs e);
+
+  public class PageList : List<Page> { }
+
+  /// <summary>A bookmark placed by a control (its Bookmark) and the index of the page that holds it.</summary>
+  public class BookmarkNode
+  {
+    public BookmarkNode(string text, int pageIndex) { Text = text; PageIndex = pageIndex; }
+    public string Text { get; }
+    public int PageIndex { get; }
+  }
+
+  public class PrintingDocument
+  {
+    internal PrintingDocument(PageList pages)
+    {
+      BookmarkNodes = pages.SelectMany((p, i) => p.Bookmarks.Select(b => new BookmarkNode(b, i))).ToList();
+    }
+    public IList<BookmarkNode> BookmarkNodes { get; }
+  }
+
+  public enum PdfJpegImageQuality { Lowest, Low, Medium, High, Highest }
+
+  /// <summary>Options of a PDF export; the stand-in's writer keeps its text uncompressed whatever they say.</summary>
+  public class PdfExportOptions
+  {
+    public bool Compressed { get; set; } = true;
+    public PdfJpegImageQuality ImageQuality { get; set; } = PdfJpegImageQuality.High;
+    public float RasterizationResolution { get; set; } = 96;
+  }
+
   public class PrintingSystemBase : Component
   {
-    public List<Page> Pages { get; } = new List<Page>();
+    public PageList Pages { get; } = new PageList();
+    public PrintingDocument Document => new PrintingDocument(Pages);
+    public event PagePaintEventHandler BeforePagePaint;
     public PageWatermark Watermark { get; } = new PageWatermark();
     public event PrintDocumentEventHandler StartPrint;
     public event EventHandler EndPrint;
@@ -299,9 +356,11 @@ namespace DevExpress.XtraPrinting.Control
 
 namespace DevExpress.XtraReports.Parameters
 {
-  public class Parameter
+  public class Parameter : System.ComponentModel.Component
   {
     public string Name { get; set; }
+    public string Description { get; set; }
+    public Type Type { get; set; } = typeof(string);
     public object Value { get; set; }
     public bool Visible { get; set; } = true;
   }
@@ -309,20 +368,27 @@ namespace DevExpress.XtraReports.Parameters
   public class ParameterCollection : Collection<Parameter>
   {
     public Parameter this[string name] => this.FirstOrDefault(p => p.Name == name);
+    public void AddRange(Parameter[] parameters) { foreach (var p in parameters) Add(p); }
   }
 }
 
 namespace DevExpress.XtraReports.UI
 {
   public enum BandKind { TopMargin, ReportHeader, PageHeader, GroupHeader, Detail, DetailReport, GroupFooter, ReportFooter, PageFooter, BottomMargin }
+  public enum ReportUnit { HundredthsOfAnInch, TenthsOfAMillimeter, Pixels }
 
-  /// <summary>Binds a property (Text) to a column: DataMember "Table.Column" or "Column".</summary>
+  /// <summary>Binds a property (Text) to a column: DataMember "Table.Column" or "Column"; FormatString as in string.Format.</summary>
   public class XRBinding
   {
-    public XRBinding(string propertyName, object dataSource, string dataMember) { PropertyName = propertyName; DataSource = dataSource; DataMember = dataMember; }
+    public XRBinding(string propertyName, object dataSource, string dataMember) : this(propertyName, dataSource, dataMember, null) { }
+    public XRBinding(string propertyName, object dataSource, string dataMember, string formatString)
+    { PropertyName = propertyName; DataSource = dataSource; DataMember = dataMember; FormatString = formatString; }
+    /// <summary>Binds the property to a report parameter.</summary>
+    public XRBinding(Parameter parameter, string propertyName, string formatString) : this(propertyName, parameter, "Parameters." + parameter.Name, formatString) { }
     public string PropertyName { get; }
     public object DataSource { get; }
     public string DataMember { get; }
+    public string FormatString { get; set; }
   }
 
   public class XRBindingCollection : Collection<XRBinding>
@@ -333,56 +399,178 @@ namespace DevExpress.XtraReports.UI
       Add(binding);
       return binding;
     }
+    public void AddRange(XRBinding[] bindings) { foreach (var b in bindings) Add(b); }
   }
 
-  public class XRControlCollection : Collection<XRControl> { }
-
-  public class XRControl : Component
+  public class XRControlCollection : Collection<XRControl>
   {
+    readonly XRControl owner;
+    public XRControlCollection(XRControl owner) { this.owner = owner; }
+    public void AddRange(XRControl[] controls) { foreach (var c in controls) Add(c); }
+    protected override void InsertItem(int index, XRControl item) { base.InsertItem(index, item); item.Parent = owner; }
+  }
+
+  public class StylePriority
+  {
+    public bool UseTextAlignment { get; set; } = true;
+    public bool UsePadding { get; set; } = true;
+    public bool UseBorders { get; set; } = true;
+    public bool UseFont { get; set; } = true;
+    public bool UseBackColor { get; set; } = true;
+    public bool UseForeColor { get; set; } = true;
+    public bool UseBorderWidth { get; set; } = true;
+    public bool UseBorderColor { get; set; } = true;
+  }
+
+  public class XRControl : Component, ISupportInitialize
+  {
+    public XRControl() { Controls = new XRControlCollection(this); }
     public string Name { get; set; }
     public virtual string Text { get; set; }
     public bool Visible { get; set; } = true;
+    /// <summary>Units per inch of the sizes and locations (254: tenths of a millimetre); the stand-in lays out in hundredths of an inch.</summary>
+    public float Dpi { get; set; } = 100;
     public PointF LocationF { get; set; }
+    public Utils.PointFloat LocationFloat { get => LocationF; set => LocationF = value; }
     public SizeF SizeF { get; set; } = new SizeF(100, 23);
     public float HeightF { get => SizeF.Height; set => SizeF = new SizeF(SizeF.Width, value); }
+    public float WidthF { get => SizeF.Width; set => SizeF = new SizeF(value, SizeF.Height); }
     public int Width { get => (int)SizeF.Width; set => SizeF = new SizeF(value, SizeF.Height); }
     public int Height { get => (int)SizeF.Height; set => SizeF = new SizeF(SizeF.Width, value); }
+    public RectangleF BoundsF => new RectangleF(LocationF, SizeF);
     public PaddingInfo Padding { get; set; }
-    public XRControlCollection Controls { get; } = new XRControlCollection();
+    public TextAlignment TextAlignment { get; set; }
+    public BorderSide Borders { get; set; }
+    public float BorderWidth { get; set; } = 1;
+    public Font Font { get; set; }
+    public Color BackColor { get; set; }
+    public Color ForeColor { get; set; }
+    public bool Multiline { get; set; }
+    public bool WordWrap { get; set; } = true;
+    public bool CanGrow { get; set; } = true;
+    public bool CanShrink { get; set; }
+    public string Bookmark { get; set; }
+    public XRControl BookmarkParent { get; set; }
+    public StylePriority StylePriority { get; } = new StylePriority();
+    public XRControl Parent { get; internal set; }
+    /// <summary>The report that holds this control.</summary>
+    public XtraReport Report { get { XRControl c = this; while (c != null && !(c is XtraReport)) c = c.Parent; return (XtraReport)c; } }
+    public XRControlCollection Controls { get; }
     public XRBindingCollection DataBindings { get; } = new XRBindingCollection();
+    public event PrintEventHandler BeforePrint;
+    public void BeginInit() { }
+    public void EndInit() { }
+    public void BringToFront() { if (Parent != null && Parent.Controls.Remove(this)) Parent.Controls.Add(this); }
+    public void SendToBack() { if (Parent != null && Parent.Controls.Remove(this)) Parent.Controls.Insert(0, this); }
+
+    internal float Scale => 100f / (Dpi > 0 ? Dpi : 100);
 
     /// <summary>Places this control and its children on the page at the given origin; bound Text comes from the row.</summary>
     internal virtual void Render(Page page, PointF origin, DataRow row)
     {
-      if (!Visible) return;
-      var at = new PointF(origin.X + LocationF.X, origin.Y + LocationF.Y);
+      var e = new PrintEventArgs();
+      BeforePrint?.Invoke(this, e);
+      if (!Visible || e.Cancel) return;
+      var at = new PointF(origin.X + LocationF.X * Scale, origin.Y + LocationF.Y * Scale);
       string text = GetText(page, row);
-      if (!string.IsNullOrEmpty(text)) page.Texts.Add(new KeyValuePair<string, RectangleF>(text, new RectangleF(at, SizeF)));
-      foreach (var child in Controls) child.Render(page, at, row);
+      if (!string.IsNullOrEmpty(text)) page.Texts.Add(new KeyValuePair<string, RectangleF>(text, new RectangleF(at, new SizeF(SizeF.Width * Scale, SizeF.Height * Scale))));
+      if (!string.IsNullOrEmpty(Bookmark)) page.Bookmarks.Add(Bookmark);
+      foreach (var child in Controls.Where(c => !(c is XRSubreport))) child.Render(page, at, row);
     }
 
     internal virtual string GetText(Page page, DataRow row)
     {
       var binding = DataBindings.FirstOrDefault(b => b.PropertyName == "Text");
-      if (binding == null || row == null) return Text;
+      if (binding == null) return Text;
+      object value;
       string column = binding.DataMember.Substring(binding.DataMember.LastIndexOf('.') + 1);
-      return row.Table.Columns.Contains(column) ? Convert.ToString(row[column]) : Text;
+      if (binding.DataSource is Parameter || binding.DataMember.StartsWith("Parameters."))
+        value = (binding.DataSource as Parameter ?? Report?.Parameters[column])?.Value;
+      else
+      {
+        // a column of the row's table, or of the first row of another table of its DataSet ("Table.Column")
+        string table = binding.DataMember.Contains(".") ? binding.DataMember.Substring(0, binding.DataMember.LastIndexOf('.')) : null;
+        if (row != null && table != null && table != row.Table.TableName && row.Table.DataSet?.Tables[table] is DataTable other)
+          row = other.Rows.Cast<DataRow>().FirstOrDefault();
+        if (row == null || !row.Table.Columns.Contains(column)) return Text;
+        value = row[column];
+      }
+      if (value == null) return Text;
+      return string.IsNullOrEmpty(binding.FormatString) || value == DBNull.Value ? Convert.ToString(value) : string.Format(binding.FormatString, value);
     }
   }
 
   public class XRLabel : XRControl { }
 
+  /// <summary>Rows one under another, cells side by side in proportion to their Weight.</summary>
+  public class XRTable : XRControl
+  {
+    public XRControlCollection Rows => Controls;
+    internal override void Render(Page page, PointF origin, DataRow row)
+    {
+      var rows = Rows.OfType<XRTableRow>().ToArray();
+      float height = rows.Length == 0 ? 0 : HeightF / rows.Length;
+      for (int i = 0; i < rows.Length; i++)
+      {
+        rows[i].LocationF = new PointF(0, i * height);
+        rows[i].SizeF = new SizeF(WidthF, height);
+        rows[i].Dpi = Dpi;
+      }
+      base.Render(page, origin, row);
+    }
+  }
+
+  public class XRTableRow : XRControl
+  {
+    public XRControlCollection Cells => Controls;
+    public double Weight { get; set; } = 1;
+    internal override void Render(Page page, PointF origin, DataRow row)
+    {
+      var cells = Cells.OfType<XRTableCell>().ToArray();
+      double total = cells.Sum(c => c.Weight), x = 0;
+      foreach (var cell in cells)
+      {
+        float width = (float)(total > 0 ? WidthF * cell.Weight / total : WidthF / cells.Length);
+        cell.LocationF = new PointF((float)x, 0);
+        cell.SizeF = new SizeF(width, HeightF);
+        cell.Dpi = Dpi;
+        x += width;
+      }
+      base.Render(page, origin, row);
+    }
+  }
+
+  public class XRTableCell : XRLabel
+  {
+    public double Weight { get; set; } = 1;
+  }
+
+  /// <summary>A picture: the stand-in's pages hold texts only, so it places nothing.</summary>
+  public class XRPictureBox : XRControl
+  {
+    public Image Image { get; set; }
+    public ImageSizeMode Sizing { get; set; }
+    internal override string GetText(Page page, DataRow row) => null;
+  }
+
   public class XRPageInfo : XRControl
   {
     public int StartPageNumber { get; set; } = 1;
-    internal override string GetText(Page page, DataRow row) => (StartPageNumber + page.Index).ToString();
+    public PageInfo PageInfo { get; set; } = PageInfo.Number;
+    public string Format { get; set; }
+    internal override string GetText(Page page, DataRow row)
+    {
+      if (PageInfo == PageInfo.None) return Format ?? Text;
+      string number = (StartPageNumber + page.Index).ToString();
+      return string.IsNullOrEmpty(Format) ? number : string.Format(Format, number);
+    }
   }
 
+  /// <summary>Another report laid out, with its own data, where the subreport stands (after the band that holds it).</summary>
   public class XRSubreport : XRControl
   {
     public XtraReport ReportSource { get; set; }
   }
-
   /// <summary>Bar code: the stand-in draws its text, not the bars.</summary>
   public class XRBarCode : XRControl
   {
@@ -407,60 +595,124 @@ namespace DevExpress.XtraReports.UI
 
   public class DetailBand : Band { }
   public class PageHeaderBand : Band { public override BandKind Kind => BandKind.PageHeader; }
+  public class PageFooterBand : Band { public override BandKind Kind => BandKind.PageFooter; }
   public class ReportHeaderBand : Band { public override BandKind Kind => BandKind.ReportHeader; }
   public class ReportFooterBand : Band { public override BandKind Kind => BandKind.ReportFooter; }
+  public class GroupHeaderBand : Band { public override BandKind Kind => BandKind.GroupHeader; }
+  public class GroupFooterBand : Band { public override BandKind Kind => BandKind.GroupFooter; }
+  public class TopMarginBand : Band { public override BandKind Kind => BandKind.TopMargin; }
+  public class BottomMarginBand : Band { public override BandKind Kind => BandKind.BottomMargin; }
 
-  public class BandCollection : Collection<Band>
+  /// <summary>The bands of a report: its controls that are bands.</summary>
+  public class BandCollection : IEnumerable<Band>
   {
+    readonly XRControlCollection controls;
+    internal BandCollection(XRControlCollection controls) { this.controls = controls; }
     public Band this[BandKind kind] => this.FirstOrDefault(b => b.Kind == kind);
+    public int Count => this.Count();
+    public void Add(Band band) { controls.Add(band); }
+    public void AddRange(Band[] bands) { foreach (var b in bands) Add(b); }
+    public bool Remove(Band band) => controls.Remove(band);
+    public bool Contains(Band band) => controls.Contains(band);
+    public IEnumerator<Band> GetEnumerator() => controls.OfType<Band>().GetEnumerator();
+    System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
   }
 
   public class XtraReportBase : Band
   {
+    public XtraReportBase() { Bands = new BandCollection(Controls); }
     public object DataSource { get; set; }
     public string DataMember { get; set; }
-    public BandCollection Bands { get; } = new BandCollection();
+    public BandCollection Bands { get; }
     public override BandKind Kind => BandKind.DetailReport;
   }
+
+  /// <summary>Rows of its own DataMember, laid out after the master report's detail rows.</summary>
+  public class DetailReportBand : XtraReportBase { }
 
   public class XtraReport : XtraReportBase
   {
     public PrintingSystemBase PrintingSystem { get; } = new PrintingSystemBase();
-    public List<Page> Pages => PrintingSystem.Pages;
+    public PageList Pages => PrintingSystem.Pages;
     public XRWatermark Watermark { get; } = new XRWatermark();
     public ParameterCollection Parameters { get; } = new ParameterCollection();
-    public event PrintEventHandler BeforePrint;
+    public new event PrintEventHandler BeforePrint;
+    public System.Drawing.Printing.Margins Margins { get; set; } = new System.Drawing.Printing.Margins(100, 100, 100, 100);
+    public int PageWidth { get; set; } = 850;
+    public int PageHeight { get; set; } = 1100;
+    public PaperKind PaperKind { get; set; } = PaperKind.Letter;
+    public bool Landscape { get; set; }
+    public ReportUnit ReportUnit { get; set; }
+    public float SnapGridSize { get; set; }
+    public string Version { get; set; }
+    public bool RequestParameters { get; set; } = true;
+    public string DisplayName { get; set; }
 
-    /// <summary>Lays the bands out on pages: report header, a detail band per row of DataSource (DataMember table), report footer; a page header tops every page.</summary>
+    /// <summary>Lays the bands out on pages: report header, a detail band per row of DataSource (DataMember table), the detail
+    /// report bands, report footer; subreports follow the band that holds them; top margin and page header top every page.</summary>
     public void CreateDocument()
     {
       Pages.Clear();
       var e = new PrintEventArgs();
       BeforePrint?.Invoke(this, e);
       if (e.Cancel) return;
+      new Layout(this).Report(this, DataSource);
+    }
 
-      var data = DataSource is DataSet set ? (string.IsNullOrEmpty(DataMember) ? set.Tables.Cast<DataTable>().FirstOrDefault() : set.Tables[DataMember]) : DataSource as DataTable;
-      Page page = null;
-      float y = 0;
-      Action<Band, DataRow> place = null;
-      place = (band, row) =>
+    class Layout
+    {
+      readonly XtraReport root;
+      Page page;
+      float y;
+      public Layout(XtraReport root) { this.root = root; }
+
+      static DataTable Table(object source, string member)
+      {
+        if (source is DataSet set) return string.IsNullOrEmpty(member) ? set.Tables.Cast<DataTable>().FirstOrDefault() : set.Tables[member];
+        return source as DataTable;
+      }
+
+      public void Report(XtraReportBase report, object source)
+      {
+        source = report.DataSource ?? source;
+        var data = Table(source, report.DataMember);
+        DataRow first = data?.Rows.Cast<DataRow>().FirstOrDefault();
+        Place(report.Bands[BandKind.ReportHeader], first, source);
+        var header = report.Bands[BandKind.GroupHeader];
+        if (header != null) Place(header, first, source);
+        foreach (DataRow row in data?.Rows.Count > 0 ? data.Rows.Cast<DataRow>() : new DataRow[] { null })
+          if (row != null || report == root || !(report is DetailReportBand)) Place(report.Bands[BandKind.Detail], row, source);
+        foreach (var detail in report.Bands.OfType<XtraReportBase>()) Report(detail, source);
+        Place(report.Bands[BandKind.GroupFooter], first, source);
+        Place(report.Bands[BandKind.ReportFooter], first, source);
+      }
+
+      void Place(Band band, DataRow row, object source)
       {
         if (band == null || !band.Visible) return;
-        if (page == null || (y > 0 && y + band.HeightF > PrintingSystemBase.PageHeight - 2 * PrintingSystemBase.Margin))
-        {
-          page = new Page { Index = Pages.Count };
-          Pages.Add(page);
-          y = 0;
-          if (band.Kind != BandKind.PageHeader) place(Bands[BandKind.PageHeader], row);
-        }
+        float height = band.HeightF * band.Scale;
+        if (page == null || (y > 0 && y + height > PrintingSystemBase.PageHeight - 2 * PrintingSystemBase.Margin)) NewPage(row);
         band.Render(page, new PointF(0, y), row);
-        y += band.HeightF;
-      };
-      DataRow first = data?.Rows.Cast<DataRow>().FirstOrDefault();
-      place(Bands[BandKind.ReportHeader], first);
-      foreach (DataRow row in data?.Rows.Cast<DataRow>() ?? new DataRow[] { null })
-        place(Bands[BandKind.Detail], row);
-      place(Bands[BandKind.ReportFooter], first);
+        y += height;
+        foreach (var sub in band.Controls.OfType<XRSubreport>().Where(c => c.Visible && c.ReportSource != null).OrderBy(c => c.LocationF.Y))
+          Report(sub.ReportSource, source);
+      }
+
+      void NewPage(DataRow row)
+      {
+        page = new Page { Index = root.Pages.Count };
+        root.Pages.Add(page);
+        y = 0;
+        foreach (var kind in new[] { BandKind.TopMargin, BandKind.PageHeader })
+        {
+          var band = root.Bands[kind];
+          if (band == null || !band.Visible) continue;
+          band.Render(page, new PointF(0, y), row);
+          y += band.HeightF * band.Scale;
+        }
+        var bottom = root.Bands[BandKind.BottomMargin];
+        if (bottom != null && bottom.Visible) bottom.Render(page, new PointF(0, PrintingSystemBase.PageHeight - 2 * PrintingSystemBase.Margin), row);
+      }
     }
 
     void Export(string fileName, Action<Stream> export)

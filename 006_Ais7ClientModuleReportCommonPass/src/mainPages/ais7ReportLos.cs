@@ -12,7 +12,7 @@ namespace Ais7ClientModuleReportCommon.Passport.mainPages
         {
             get
             {
-                return "ais7XtraReportLOS";
+                return "ais7XtraReportLos";
             }
         }
 

@@ -8,7 +8,6 @@ using DevExpress.Utils;
 using DevExpress.XtraReports.UI;
 using Ais7ReportCore;
 using Ais7Utils;
-using Ais7Price.PriceTSP;
 
 namespace Ais7ClientModuleReportCommon.Passport.subReports
 {

@@ -9,6 +9,7 @@ using AisModuleCore;
 using Ais7Price;
 using AisSysUtils;
 using AisIssoCore;
+using Ais7ClientModuleReport.DataSets;
 using System.Windows.Forms;
 
 

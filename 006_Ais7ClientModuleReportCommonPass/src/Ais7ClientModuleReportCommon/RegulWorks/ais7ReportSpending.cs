@@ -8,6 +8,7 @@ using AisModuleCore;
 using Ais7Price;
 using AisSysUtils;
 using AisIssoCore;
+using Ais7ClientModuleReport.DataSets;
 using System.Data;
 using System.Windows.Forms;
 
