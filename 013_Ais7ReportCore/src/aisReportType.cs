@@ -27,8 +27,12 @@ namespace Ais7ReportCore
         [Description("Администрирование")]
         Admin,          // Пользователя/Роли/Права
 
-        None = Hidden,
-        Isso = Personal, Passport = Personal, Implementation = Personal, Обычный = Personal, Секционный = Personal,
-        Xtra = RegulWorks,
+        [Description("Скрытые отчеты, которые не должны отображаться в форме перечня отчетов")] None = Hidden,
+        [Description("Индивидуальные отчеты")] Isso = Personal,
+        [Description("Индивидуальные отчеты")] Passport = Personal,
+        [Description("Индивидуальные отчеты")] Implementation = Personal,
+        [Description("Индивидуальные отчеты")] Обычный = Personal,
+        [Description("Индивидуальные отчеты")] Секционный = Personal,
+        [Description("Работы нормативного содержания")] Xtra = RegulWorks,
     }
 }

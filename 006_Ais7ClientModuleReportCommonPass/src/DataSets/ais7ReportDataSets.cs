@@ -1538,7 +1538,7 @@ namespace Ais7ClientModuleReportCommon.SingleIsso
     public DefectsListDataTable DefectsList { get; } = new DefectsListDataTable();
     public class DefectsListDataTable : ais7TypedTable<DefectsListRow>
     {
-      public DefectsListDataTable() : base("DefectsList", b => new DefectsListRow(b), "N", typeof(string), "Location", typeof(object), "DefType", typeof(object), "DefKat", typeof(object), "DefParam", typeof(object), "DefRemVolume", typeof(object), "N_DEF", typeof(object)) { }
+      public DefectsListDataTable() : base("DefectsList", b => new DefectsListRow(b), "N", typeof(string), "Location", typeof(object), "DefType", typeof(object), "DefKat", typeof(object), "DefParam", typeof(object), "DefRemVolume", typeof(object)) { }
       public DefectsListRow NewDefectsListRow() => (DefectsListRow)NewRow();
       public void AddDefectsListRow(DefectsListRow row) => Rows.Add(row);
     }
@@ -1551,20 +1551,19 @@ namespace Ais7ClientModuleReportCommon.SingleIsso
       public object DefKat { get => this.Value<object>("DefKat"); set => this["DefKat"] = value; }
       public object DefParam { get => this.Value<object>("DefParam"); set => this["DefParam"] = value; }
       public object DefRemVolume { get => this.Value<object>("DefRemVolume"); set => this["DefRemVolume"] = value; }
-      public object N_DEF { get => this.Value<object>("N_DEF"); set => this["N_DEF"] = value; }
     }
 
     public FotoDataTable Foto { get; } = new FotoDataTable();
     public class FotoDataTable : ais7TypedTable<FotoRow>
     {
-      public FotoDataTable() : base("Foto", b => new FotoRow(b), "Foto", typeof(object), "LowerString", typeof(string)) { }
+      public FotoDataTable() : base("Foto", b => new FotoRow(b), "Foto", typeof(System.Drawing.Image), "LowerString", typeof(string)) { }
       public FotoRow NewFotoRow() => (FotoRow)NewRow();
       public void AddFotoRow(FotoRow row) => Rows.Add(row);
     }
     public class FotoRow : DataRow
     {
       internal FotoRow(DataRowBuilder builder) : base(builder) { }
-      public object Foto { get => this.Value<object>("Foto"); set => this["Foto"] = value; }
+      public System.Drawing.Image Foto { get => this.Value<System.Drawing.Image>("Foto"); set => this["Foto"] = value; }
       public string LowerString { get => this.Value<string>("LowerString"); set => this["LowerString"] = value; }
     }
   }

@@ -411,27 +411,27 @@ namespace Ais7ClientModuleReportCommon.SingleIsso
 {
   public class ais7XtraReportDefFoto_Pasp : ais7XtraReportPlain
   {
-    public ais7XtraReportDefFoto_Pasp() : base("Foto", "Foto", "LowerString") { }
+    public ais7XtraReportDefFoto_Pasp() : base("Foto", "LowerString") { Params("Name"); }
   }
 
   public class ais7XtraReportDefectsList : ais7XtraReportPlain
   {
-    public ais7XtraReportDefectsList() : base("DefectsList", "N", "Location", "DefType", "DefKat", "DefParam", "DefRemVolume", "N_DEF") { Params("cIsso", "nameIsso"); }
+    public ais7XtraReportDefectsList() : base("DefectsList", "N", "Location", "DefType", "DefKat", "DefParam", "DefRemVolume") { Params("cIsso", "nameIsso"); }
   }
 
   public class ais7XtraReportDefectsListPasp : ais7XtraReportPlain
   {
-    public ais7XtraReportDefectsListPasp() : base("DefectsList", "N", "Location", "DefType", "DefKat", "DefParam", "DefRemVolume", "N_DEF") { }
+    public ais7XtraReportDefectsListPasp() : base("DefectsList", "N", "Location", "DefType", "DefKat", "DefParam", "DefRemVolume") { }
   }
 
   public class ais7XtraReportFoto : ais7XtraReportPlain
   {
-    public ais7XtraReportFoto() : base("Foto", "Foto", "LowerString") { Params("Name"); }
+    public ais7XtraReportFoto() : base("Foto", "LowerString") { Params("Name"); }
   }
 
   public class ais7XtraReportFoto_Pasp : ais7XtraReportPlain
   {
-    public ais7XtraReportFoto_Pasp() : base("Foto", "Foto", "LowerString") { }
+    public ais7XtraReportFoto_Pasp() : base("Foto", "LowerString") { Params("Name"); }
   }
 }
 

@@ -21,10 +21,15 @@ namespace AisClientModuleReportCore.Forms
             StartPosition = FormStartPosition.CenterParent;
             var description = new Label { Dock = DockStyle.Bottom, Height = 40 };
             var ok = new Button { Text = "Сформировать", DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };
-            list.Items.AddRange(reports);
+            // отчеты по группам: заголовок группы (описание вида отчета), под ним ее отчеты
+            foreach (var group in reports.GroupBy(r => r.ReportAttrib.ReportType))
+            {
+                list.Items.Add("— " + AisSysUtils.aisEnum.GetEnumDescription(group.Key) + " —");
+                list.Items.AddRange(group.ToArray());
+            }
             list.SelectedIndexChanged += (s, e) => description.Text = Selected?.ReportAttrib.Description;
             list.DoubleClick += (s, e) => DialogResult = DialogResult.OK;
-            list.SelectedIndex = 0;
+            list.SelectedIndex = 1;
             Controls.AddRange(new Control[] { list, description, ok });
             AcceptButton = ok;
         }

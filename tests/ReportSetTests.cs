@@ -1,0 +1,82 @@
+using System.IO;
+using System.Linq;
+using System.Text;
+using Ais7ClientModuleReportCommon.Passport;
+using Ais7ClientModuleReportCommon.SingleIsso;
+using Ais7ReportCore;
+using Ais7Sequrity;
+using Ais7Utils;
+using AisIssoCore.DefectsTree;
+using AisModuleCore;
+using DevExpress.XtraReports.UI;
+using Xunit;
+
+namespace AisTests
+{
+  /// <summary>
+  /// Отчеты 006 по группам, как их запускает модуль просмотра (019 StartReport): параметры по ИССО, Execute, экспорт в PDF
+  /// </summary>
+  public class ReportSetTests : IClassFixture<DatabaseFixture>
+  {
+    readonly DatabaseFixture f;
+    public ReportSetTests(DatabaseFixture fixture)
+    {
+      f = fixture;
+      // модули клиента, которые читают ведомость дефектов (как в IssoListTests)
+      var app = aisAppCoordinator.Instance;
+      if (!app.IsModuleTypeLoaded(typeof(IaisSequrity))) app.AddModule(new aisSequrityServerModule());
+      if (!app.IsModuleTypeLoaded(typeof(aisIssoDefectsTree))) app.AddMouleType(typeof(aisIssoDefectsTree));
+    }
+
+    static string pdfText(string s) => "<" + string.Concat(s.Select(c => ((int)c).ToString("X4"))) + ">";
+
+    static string pdf(XtraReport report)
+    {
+      using (var stream = new MemoryStream())
+      {
+        report.ExportToPdf(stream);
+        return Encoding.GetEncoding(28591).GetString(stream.ToArray());
+      }
+    }
+
+    // как StartReport для отчета по перечню ИССО: параметры, выбранные пользователем, и копия на каждое ИССО
+    static ais7ReportParams forIsso(int cIsso, params ais7ListItem[] chosen) => new ais7ReportParams(new[] { cIsso }) { Parameters = chosen }.Clone(cIsso);
+
+    [Fact]
+    public void SingleIssoReportsShowDefectsAndPhotosOfTheStructure()
+    {
+      string name = f.Client.ExecSQLScalar("select IssoDescr(1)").ToString();
+      string defects = pdf(new ais7ReportDefectList().Execute(forIsso(1)));
+      Assert.Contains(pdfText(name), defects);
+      Assert.Contains(pdfText("Трещины в бетоне"), defects);
+      Assert.DoesNotContain(pdfText("Разрушение защитного слоя"), defects);
+
+      string photos = pdf(new ais7ReportFoto().Execute(forIsso(1)));
+      Assert.Contains(pdfText("Общий вид с верхового фасада - " + new System.DateTime(2024, 5, 14).ToShortDateString()), photos);
+      Assert.DoesNotContain(pdfText("Снятый кадр"), photos);
+    }
+
+    [Fact]
+    public void PassportJoinsChosenPartsAndSkipsStructureWithoutPassportPages()
+    {
+      var report = new aisReportPassport();
+      XtraReport passport = report.Execute(forIsso(1, new ais7ListItem((int)enumReportParams.Фотографии_сооружения, ""), new ais7ListItem((int)enumReportParams.Содержание, "")));
+      string text = pdf(passport);
+      Assert.Contains(pdfText("Содержание"), text);
+      Assert.Contains(pdfText("Код сооружения: 1"), text);
+      // содержание - первой страницей, за ним фотографии
+      Assert.Contains(pdfText("Общий вид с верхового фасада - " + new System.DateTime(2024, 5, 14).ToShortDateString()), text.Substring(text.IndexOf(pdfText("Содержание"))));
+
+      // у группы конструкций сооружения 1 нет страниц паспорта: отчета нет (ветвь default кода)
+      Assert.Null(new aisReportPassport().Execute(forIsso(1, new ais7ListItem((int)enumReportParams.Паспорт, ""))));
+    }
+
+    [Fact]
+    public void ReportsForOneStructureAreOfferedOnlyWithStructuresSelected()
+    {
+      Assert.Contains(ais7ReportBase.GetReports(true), r => r.ReportTypeAsStr == typeof(aisReportPassport).FullName);
+      Assert.Contains(ais7ReportBase.GetReports(true), r => r.ReportTypeAsStr == typeof(ais7ReportDefectList).FullName);
+      Assert.DoesNotContain(ais7ReportBase.GetReports(false), r => r.ReportTypeAsStr == typeof(aisReportPassport).FullName);
+    }
+  }
+}
