@@ -86,7 +86,8 @@ namespace Ais7UserConfig
             [Description("Стандартный")]
             Standard,
             [Description("Единый набор")]
-            Short
+            Short,
+            Detail = Standard
         }
 
         public enum ColumnFilterType
@@ -94,7 +95,8 @@ namespace Ais7UserConfig
             [Description("По умолчанию")]
             Default,
             [Description("Выбор нескольких элементов флажками")]
-            Checkboxes
+            Checkboxes,
+            Excel = Checkboxes
         }
 
         public enum Param
@@ -150,6 +152,7 @@ namespace Ais7UserConfig
             [EditableParameter(editorProvider = typeof(FileSelectProvider), rootNode = "Параметры интерфейса пользователя")]
             [ConfigurationParameter(ConfigurationName = "IssoViewFile")]
             IssoViewFileName = 56,
+            ShortViewConfig = IssoViewFileName,
 
             [Description("Тип фильтров на заголовках таблиц")]
             [EditableParameter(editorProvider = typeof(EnumListProvider<ais7UserSettings.ColumnFilterType>), rootNode = "Параметры интерфейса пользователя")]
@@ -169,6 +172,7 @@ namespace Ais7UserConfig
             [EditableParameter(editorProvider = typeof(BooleanProvider), rootNode = "Параметры интерфейса пользователя")]
             [ConfigurationParameter]
             FotoSxemaFormOutsideApp = 80,
+            no_child_form_inside = FotoSxemaFormOutsideApp,
 
             DatabaseId = 90,
 
@@ -188,7 +192,10 @@ namespace Ais7UserConfig
             [Description("Пароль пользователя портала")]
             [EditableParameter(editorProvider = typeof(PortalPassProvider), rootNode = "Параметры входа на портал")]
             [ConfigurationParameter]
-            PortalUserPass = 20001
+            PortalUserPass = 20001,
+            UserPersonId = PortalUserId,
+            [Description("Сброс актуальных показателей")]
+            IsResetActualIndicators = 20002
         }
 
         [DataMember]

@@ -47,6 +47,7 @@ namespace AisImageCore
         [System.ComponentModel.Description("pdf")] Pdf = pdf,
         [System.ComponentModel.Description("pdf")] document = pdf,
         [System.ComponentModel.Description("dwg")] cadcompas = DGN + 1,
+        [System.ComponentModel.Description("jpg")] itJPEG = jpg,
     }
     public class aisDetectImageType
     {

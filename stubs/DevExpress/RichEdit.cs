@@ -1,14 +1,17 @@
-// Stand-in for DevExpress XtraRichEdit (a word processor engine): RichEditDocumentServer opens a DOCX (a zip with
-// word/document.xml), keeps the text of its paragraphs, replaces text in it and exports the text to PDF through the
-// XtraPrinting stand-in's PDF writer (one line of text after another, no layout, no images).
+// Stand-in for DevExpress XtraRichEdit: the rich text editor is a WinForms RichTextBox; a click on a link raises HyperlinkClick.
+// The word processor engine RichEditDocumentServer opens a DOCX (a zip with word/document.xml), keeps the text of its
+// paragraphs, replaces text in it and exports the text to PDF through the XtraPrinting stand-in's PDF writer (one line of
+// text after another, no layout, no images).
 using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Windows.Forms;
 using System.Xml.Linq;
 using DevExpress.XtraPrinting;
+using DevExpress.XtraRichEdit;
 using DevExpress.XtraRichEdit.API.Native;
 
 namespace DevExpress.XtraRichEdit.API.Native
@@ -41,6 +44,20 @@ namespace DevExpress.XtraRichEdit.API.Native
 
 namespace DevExpress.XtraRichEdit
 {
+  public delegate void HyperlinkClickEventHandler(object sender, HyperlinkClickEventArgs e);
+  public class HyperlinkClickEventArgs : EventArgs
+  {
+    public HyperlinkClickEventArgs(string link) { Link = link; }
+    public string Link { get; }
+    public bool Handled { get; set; }
+  }
+
+  public class RichEditControl : RichTextBox
+  {
+    public RichEditControl() { DetectUrls = true; LinkClicked += (s, e) => HyperlinkClick?.Invoke(this, new HyperlinkClickEventArgs(e.LinkText)); }
+    public event HyperlinkClickEventHandler HyperlinkClick;
+  }
+
   public class RichEditDocumentServer : IDisposable
   {
     static readonly XNamespace w = "http://schemas.openxmlformats.org/wordprocessingml/2006/main";
@@ -97,5 +114,15 @@ namespace DevExpress.XtraRichEdit
     }
 
     public void Dispose() { }
+  }
+}
+
+namespace DevExpress.XtraEditors
+{
+  /// <summary>An editor whose inner control (Controls[0]) is a RichEditControl.</summary>
+  public class RichTextEdit : BaseEdit
+  {
+    internal override Control CreateInnerControl() => new RichEditControl();
+    public override string EditorTypeName => "RichTextEdit";
   }
 }

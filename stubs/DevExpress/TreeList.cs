@@ -19,6 +19,7 @@ namespace DevExpress.XtraTreeList
 {
   public class TreeListAppearanceCollection
   {
+    public AppearanceObject FixedLine { get; } = new AppearanceObject();
     public AppearanceObject FocusedRow { get; } = new AppearanceObject();
     public AppearanceObject SelectedRow { get; } = new AppearanceObject();
     public AppearanceObject HideSelectionRow { get; } = new AppearanceObject();
@@ -38,6 +39,7 @@ namespace DevExpress.XtraTreeList
     public bool ShowVertLines { get; set; } = true;
     public bool ShowCheckBoxes { get => tree.CheckBoxes; set => tree.CheckBoxes = value; }
     public bool ShowPreview { get; set; }
+    public bool ShowIndentAsRowStyle { get; set; }
   }
 
   public class TreeListOptionsSelection
@@ -63,6 +65,17 @@ namespace DevExpress.XtraTreeList
   {
     public object DragObject { get; set; }
     public DropInfo DropInfo { get; } = new DropInfo();
+  }
+
+  public enum ShowButtonModeEnum { Default, ShowAlways, ShowForFocusedRow, ShowForFocusedCell, ShowOnlyInEditor }
+
+  public delegate void PopupMenuShowingEventHandler(object sender, PopupMenuShowingEventArgs e);
+  public class PopupMenuShowingEventArgs : EventArgs
+  {
+    public PopupMenuShowingEventArgs(Point point) { Point = point; }
+    public Point Point { get; }
+    public bool Allow { get; set; } = true;
+    public DevExpress.Utils.Menu.DXPopupMenu Menu { get; } = new DevExpress.Utils.Menu.DXPopupMenu();
   }
 
   public class TreeListHitInfo
@@ -100,16 +113,52 @@ namespace DevExpress.XtraTreeList
     public int MinWidth { get; set; }
     public int TreeLevelWidth { get => Indent; set => Indent = value; }
     public TreeListNode FocusedNode { get => SelectedNode as TreeListNode; set => SelectedNode = value; }
-    public TreeListColumn FocusedColumn { get; set; }
+    TreeListColumn focusedColumn;
+    public TreeListColumn FocusedColumn
+    {
+      get => focusedColumn;
+      set { var old = focusedColumn; focusedColumn = value; if (old != value) FocusedColumnChanged?.Invoke(this, new FocusedColumnChangedEventArgs(value, old)); }
+    }
+    public event FocusedColumnChangedEventHandler FocusedColumnChanged;
+    /// <summary>Asked before another node takes the focus; a handler may refuse it</summary>
+    public event BeforeFocusNodeEventHandler BeforeFocusNode;
+    /// <summary>Asked before the user checks or unchecks a node; a handler may refuse it</summary>
+    public event CheckNodeEventHandler BeforeCheckNode;
+    /// <summary>Lets handlers replace the value shown in a cell</summary>
+    public event GetNodeDisplayValueEventHandler GetNodeDisplayValue;
+
+    protected override void OnBeforeSelect(TreeViewCancelEventArgs e)
+    {
+      var args = new BeforeFocusNodeEventArgs(SelectedNode as TreeListNode, e.Node as TreeListNode);
+      BeforeFocusNode?.Invoke(this, args);
+      e.Cancel = !args.CanFocus;
+      base.OnBeforeSelect(e);
+    }
+
+    protected override void OnBeforeCheck(TreeViewCancelEventArgs e)
+    {
+      if (e.Action != TreeViewAction.Unknown && e.Node is TreeListNode node)
+      {
+        var args = new CheckNodeEventArgs(node, node.Checked ? CheckState.Checked : CheckState.Unchecked);
+        BeforeCheckNode?.Invoke(this, args);
+        e.Cancel = !args.CanCheck;
+      }
+      base.OnBeforeCheck(e);
+    }
     public BaseEdit ActiveEditor { get; private set; }
 
     public event EventHandler ShownEditor;
     public event GetCustomNodeCellEditEventHandler CustomNodeCellEdit;
     public event GetCustomNodeCellEditEventHandler CustomNodeCellEditForEditing;
     public event DragObjectOverEventHandler DragObjectOver;
+    public event PopupMenuShowingEventHandler PopupMenuShowing;
 
     public void BeginInit() { }
     public void EndInit() { }
+    public ShowButtonModeEnum ShowButtonMode { get; set; }
+    public string KeyFieldName { get; set; } = "";
+    public string ParentFieldName { get; set; } = "";
+    public void CheckAll() { foreach (var n in Nodes) n.CheckAll(); }
 
     /// <summary>Adds a node; nodeData is an array with one value per column (by column index).</summary>
     public TreeListNode AppendNode(object nodeData, TreeListNode parentNode)
@@ -121,6 +170,29 @@ namespace DevExpress.XtraTreeList
     }
 
     public TreeListNode AppendNode(object nodeData, int parentNodeId) => AppendNode(nodeData, (TreeListNode)null);
+    public TreeListNode AppendNode(object nodeData, int parentNodeId, int imageIndex, int selectImageIndex, int stateImageIndex) => AppendNode(nodeData, (TreeListNode)null);
+
+    /// <summary>Moves the node to that place among its siblings.</summary>
+    public void SetNodeIndex(TreeListNode node, int index)
+    {
+      var siblings = node.Parent != null ? node.Parent.Nodes : BaseNodes;
+      if (index < 0 || index >= siblings.Count || siblings.IndexOf(node) == index) return;
+      siblings.Remove(node);
+      siblings.Insert(index, node);
+    }
+
+    /// <summary>The first node (depth first) that the predicate accepts, or null.</summary>
+    public TreeListNode LocateNode(Predicate<TreeListNode> match) => Locate(Nodes, match);
+    static TreeListNode Locate(TreeListNodes nodes, Predicate<TreeListNode> match)
+    {
+      foreach (var n in nodes)
+      {
+        if (match(n)) return n;
+        var found = Locate(n.Nodes, match);
+        if (found != null) return found;
+      }
+      return null;
+    }
 
     internal IEnumerable<TreeListColumn> VisibleColumns => Columns.Where(c => c.VisibleIndex >= 0).OrderBy(c => c.VisibleIndex);
 
@@ -136,6 +208,12 @@ namespace DevExpress.XtraTreeList
     internal string CellText(TreeListNode node, TreeListColumn column)
     {
       var value = node.GetValue(column);
+      if (GetNodeDisplayValue != null)
+      {
+        var shown = new GetNodeDisplayValueEventArgs(node, column, value);
+        GetNodeDisplayValue(this, shown);
+        value = shown.Value;
+      }
       var e = new GetCustomNodeCellEditEventArgs(node, column, column.ColumnEdit);
       CustomNodeCellEdit?.Invoke(this, e);
       var draw = new CustomDrawNodeCellEventArgs(node, column, value, e.RepositoryItem != null ? e.RepositoryItem.GetDisplayText(null, value) : Convert.ToString(value));
@@ -199,6 +277,18 @@ namespace DevExpress.XtraTreeList
     {
       base.OnMouseDown(e);
       var hit = CalcHitInfo(e.Location);
+      if (e.Button == MouseButtons.Right && PopupMenuShowing != null)
+      {
+        // меню по правой кнопке: пункты добавляет обработчик
+        var args = new PopupMenuShowingEventArgs(e.Location);
+        PopupMenuShowing(this, args);
+        if (args.Allow && args.Menu.Items.Count > 0)
+        {
+          var menu = new ContextMenuStrip();
+          foreach (var item in args.Menu.Items) menu.Items.Add(item.Caption, null, (s, a) => item.RaiseClick());
+          menu.Show(this, e.Location);
+        }
+      }
       if (hit.Node == null || e.Button != MouseButtons.Left) return;
       if (OptionsSelection.MultiSelect && (ModifierKeys & Keys.Control) != 0 && hit.Node == SelectedNode)
         Select(hit.Node, !selection.Contains(hit.Node));
@@ -312,6 +402,39 @@ namespace DevExpress.XtraTreeList
     }
   }
 
+  public delegate void FocusedColumnChangedEventHandler(object sender, FocusedColumnChangedEventArgs e);
+  public class FocusedColumnChangedEventArgs : EventArgs
+  {
+    public FocusedColumnChangedEventArgs(TreeListColumn column, TreeListColumn oldColumn) { Column = column; OldColumn = oldColumn; }
+    public TreeListColumn Column { get; }
+    public TreeListColumn OldColumn { get; }
+  }
+
+  public delegate void BeforeFocusNodeEventHandler(object sender, BeforeFocusNodeEventArgs e);
+  public class BeforeFocusNodeEventArgs : NodeEventArgs
+  {
+    public BeforeFocusNodeEventArgs(TreeListNode oldNode, TreeListNode node) : base(node) { OldNode = oldNode; }
+    public TreeListNode OldNode { get; }
+    public bool CanFocus { get; set; } = true;
+  }
+
+  public delegate void CheckNodeEventHandler(object sender, CheckNodeEventArgs e);
+  public class CheckNodeEventArgs : NodeEventArgs
+  {
+    public CheckNodeEventArgs(TreeListNode node, CheckState state) : base(node) { PrevState = state; State = state == CheckState.Checked ? CheckState.Unchecked : CheckState.Checked; }
+    public CheckState PrevState { get; }
+    public CheckState State { get; set; }
+    public bool CanCheck { get; set; } = true;
+  }
+
+  public delegate void GetNodeDisplayValueEventHandler(object sender, GetNodeDisplayValueEventArgs e);
+  public class GetNodeDisplayValueEventArgs : NodeEventArgs
+  {
+    public GetNodeDisplayValueEventArgs(TreeListNode node, TreeListColumn column, object value) : base(node) { Column = column; Value = value; }
+    public TreeListColumn Column { get; }
+    public object Value { get; set; }
+  }
+
   public delegate void FocusedNodeChangedEventHandler(object sender, FocusedNodeChangedEventArgs e);
   public class FocusedNodeChangedEventArgs : NodeEventArgs
   {
@@ -370,6 +493,9 @@ namespace DevExpress.XtraTreeList.Columns
     public bool AllowEdit { get; set; } = true;
     public bool ReadOnly { get; set; }
     public bool FixedWidth { get; set; }
+    public bool AllowMove { get; set; } = true;
+    public bool AllowSize { get; set; } = true;
+    public bool AllowSort { get; set; } = true;
   }
 
   public class TreeListColumn
@@ -395,7 +521,8 @@ namespace DevExpress.XtraTreeList.Columns
       }
     }
 
-    internal int AbsoluteIndex => TreeList?.Columns.IndexOf(this) ?? -1;
+    public int AbsoluteIndex => TreeList?.Columns.IndexOf(this) ?? -1;
+    public DevExpress.Utils.AppearanceObject AppearanceCell { get; } = new DevExpress.Utils.AppearanceObject();
     public RepositoryItem ColumnEdit { get; set; }
   }
 
@@ -431,6 +558,15 @@ namespace DevExpress.XtraTreeList.Nodes
     public bool Expanded { get => IsExpanded; set { if (value) Expand(); else Collapse(); } }
     public bool Selected { get => TreeList != null && TreeList.IsSelected(this); set => TreeList?.Select(this, value); }
     public TreeListNode ParentNode => Parent as TreeListNode;
+    /// <summary>Checked or not; Indeterminate shows as checked (a TreeView box has two states)</summary>
+    public CheckState CheckState
+    {
+      get => indeterminate ? CheckState.Indeterminate : Checked ? CheckState.Checked : CheckState.Unchecked;
+      set { indeterminate = value == CheckState.Indeterminate; Checked = value != CheckState.Unchecked; }
+    }
+    bool indeterminate;
+    public void CheckAll() { Checked = true; foreach (var n in Nodes) n.CheckAll(); }
+    public void UncheckAll() { Checked = false; foreach (var n in Nodes) n.UncheckAll(); }
 
     int Index(object columnId)
     {
@@ -468,6 +604,9 @@ namespace DevExpress.XtraTreeList.Nodes
     }
 
     public bool HasChildren => Nodes.Count > 0;
+    static int lastId;
+    /// <summary>A number that stays the node's own while it lives</summary>
+    public int Id { get; } = ++lastId;
     public bool Visible { get; set; } = true;
     public string GetDisplayText(object columnId)
     {
@@ -488,6 +627,7 @@ namespace DevExpress.XtraTreeList.Nodes
 
     public int Count => Base.Count;
     public TreeListNode this[int index] => (TreeListNode)Base[index];
+    public TreeListNode LastNode => Count == 0 ? null : this[Count - 1];
 
     public TreeListNode Add(params object[] nodeData) => Tree.AppendNode(nodeData, owner);
 
@@ -497,6 +637,14 @@ namespace DevExpress.XtraTreeList.Nodes
       Base.RemoveAt(index);
       Tree?.Removed(node);
     }
+
+    public void Remove(TreeListNode node)
+    {
+      Base.Remove(node);
+      Tree?.Removed(node);
+    }
+
+    public TreeListNode FirstNode => Count > 0 ? this[0] : null;
 
     public IEnumerator<TreeListNode> GetEnumerator() => Base.Cast<TreeListNode>().ToList().GetEnumerator();
     IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
@@ -529,5 +677,6 @@ namespace DevExpress.XtraTreeList
     public TreeListColumn Column { get; }
     public object CellValue { get; }
     public string CellText { get; set; }
+    public AppearanceObject Appearance { get; } = new AppearanceObject();
   }
 }

@@ -31,9 +31,21 @@ namespace DevExpress.Utils
     public bool UseTextOptions { get; set; }
   }
 
+  public enum WordWrap { Default, Wrap, NoWrap }
+  public enum ToolTipAnchor { Default, BottomRight, Cursor, Object }
+
   public class TextOptions
   {
     public HorzAlignment HAlignment { get; set; }
+    public WordWrap WordWrap { get; set; }
+  }
+
+  public class SerializableAppearanceObject : AppearanceObject { public Color BackColor2 { get; set; } }
+
+  public class KeyShortcut
+  {
+    public KeyShortcut(Keys key) { Key = key; }
+    public Keys Key { get; }
   }
 
   /// <summary>Style holder; controls read BackColor/ForeColor/Font when the matching Use* option is set.</summary>
@@ -74,11 +86,18 @@ namespace DevExpress.Utils.Menu
   {
     public DXMenuItem() { }
     public DXMenuItem(string caption) { Caption = caption; }
+    public DXMenuItem(string caption, EventHandler click) { Caption = caption; Click += click; }
     public string Caption { get; set; }
+    public bool Enabled { get; set; } = true;
+    public bool BeginGroup { get; set; }
+    internal void RaiseClick() => Click?.Invoke(this, EventArgs.Empty);
     public event EventHandler Click;
   }
 
-  public class DXMenuItemCollection : Collection<DXMenuItem> { }
+  public class DXMenuItemCollection : Collection<DXMenuItem>
+  {
+    public new int Add(DXMenuItem item) { base.Add(item); return Count - 1; }
+  }
 
   public class DXPopupMenu : DXMenuItem
   {
