@@ -26,5 +26,13 @@ namespace Ais7ReportCore
 
         [Description("Администрирование")]
         Admin,          // Пользователя/Роли/Права
+
+        [Description("Скрытые отчеты, которые не должны отображаться в форме перечня отчетов")] None = Hidden,
+        [Description("Индивидуальные отчеты")] Isso = Personal,
+        [Description("Индивидуальные отчеты")] Passport = Personal,
+        [Description("Индивидуальные отчеты")] Implementation = Personal,
+        [Description("Индивидуальные отчеты")] Обычный = Personal,
+        [Description("Индивидуальные отчеты")] Секционный = Personal,
+        [Description("Работы нормативного содержания")] Xtra = RegulWorks,
     }
 }

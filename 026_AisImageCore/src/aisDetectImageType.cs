@@ -44,7 +44,10 @@ namespace AisImageCore
         [System.ComponentModel.Description("gif")] GIF = gif,
         [System.ComponentModel.Description("dxf")] DXF = dxf,
         [System.ComponentModel.Description("png")] PNG = png,
-        itJPEG = jpg
+        [System.ComponentModel.Description("pdf")] Pdf = pdf,
+        [System.ComponentModel.Description("pdf")] document = pdf,
+        [System.ComponentModel.Description("dwg")] cadcompas = DGN + 1,
+        [System.ComponentModel.Description("jpg")] itJPEG = jpg,
     }
     public class aisDetectImageType
     {
