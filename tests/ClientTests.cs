@@ -71,7 +71,7 @@ namespace AisTests
     /// <summary>
     /// Программа из bin/ (как в README); вывод собирается в output
     /// </summary>
-    static Process run(string exe, StringBuilder output)
+    internal static Process run(string exe, StringBuilder output)
     {
       var psi = new ProcessStartInfo("mono", "\"" + Path.Combine(binDir, exe) + "\"")
       {
@@ -88,7 +88,7 @@ namespace AisTests
       return p;
     }
 
-    static bool waitFor(StringBuilder output, string text)
+    internal static bool waitFor(StringBuilder output, string text)
     {
       for (int i = 0; i < 1200; i++, Thread.Sleep(100))
         lock (output)

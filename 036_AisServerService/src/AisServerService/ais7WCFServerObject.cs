@@ -25,8 +25,28 @@ namespace AisServerService
     /// Объект сервиса ServiceHost сервера: реализует контракты модулей, размещаемых на общем хосте
     /// (getWCFInterface), и контракт подключения клиента; каждый вызов передается запущенному модулю
     /// </summary>
-    public class ais7WCFServerObject : Iais7WcfDatabase, IaisClientStart, Iais7Request
+    public class ais7WCFServerObject : Iais7WcfDatabase, IaisClientStart, Iais7Request, Iais7ExportIssoToServer
     {
+        #region Iais7ExportIssoToServer
+
+        private static Iais7ExportIssoToServer export => aisAppCoordinator.Instance.GetModule<Iais7ExportIssoToServer>();
+
+        public void StartExport(List<int> issoList, ais7RemoteExport request) => export.StartExport(issoList, request);
+
+        public ais7RemoteExport[] GetAttempts() => export.GetAttempts();
+
+        public MemoryStream CreateReport(int id) => export.CreateReport(id);
+
+        public bool Started() => export.Started();
+
+        public void RemoveFile(int id) => export.RemoveFile(id);
+
+        public byte[] GetFile(int id, long offset) => export.GetFile(id, offset);
+
+        public long GetFileSize(int id) => export.GetFileSize(id);
+
+        #endregion
+
         #region Iais7Request
 
         private static Iais7Request requests => aisAppCoordinator.Instance.GetModule<Iais7Request>();

@@ -1,0 +1,163 @@
+using System;
+using System.Configuration;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using AisConfig;
+using System.Diagnostics;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using Ais7ClientModuleFoto;
+using Ais7Utils;
+using Ais7Admin;
+using Ais7Admin.WCF;
+using AisClient;
+using AisDatabaseCore;
+using AisModuleCore;
+using AisModuleCoreUI;
+using IAis7Connect;
+using Xunit;
+using ZaldeVex;
+
+namespace AisTests
+{
+  /// <summary>
+  /// Сервер из bin/ (как в README), запущенный на время тестов класса
+  /// </summary>
+  public class RunningServer : IDisposable
+  {
+    readonly Process server;
+    readonly TcpListener forward;
+    public readonly StringBuilder Output = new StringBuilder();
+
+    public RunningServer()
+    {
+      server = ClientTests.run("AisServerService.exe", Output);
+      Assert.True(ClientTests.waitFor(Output, "Сервер запущен"), Output.ToString());
+      // клиент в домене тестов знает порт из настроек тестов: соединения с ним передаются на порт сервера
+      int port = int.Parse(ConfigurationManager.OpenExeConfiguration(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "bin", "AisServerService.exe")).AppSettings.Settings["port"].Value);
+      forward = new TcpListener(IPAddress.Loopback, int.Parse(aisConfig.keyValue("port")));
+      forward.Start();
+      new Thread(() =>
+      {
+        try
+        {
+          while (true)
+          {
+            var client = forward.AcceptTcpClient();
+            var target = new TcpClient("127.0.0.1", port);
+            client.GetStream().CopyToAsync(target.GetStream()).ContinueWith(_ => target.Client.Shutdown(SocketShutdown.Send));
+            target.GetStream().CopyToAsync(client.GetStream()).ContinueWith(_ => { client.Close(); target.Close(); });
+          }
+        }
+        catch (SocketException) { }
+      }) { IsBackground = true }.Start();
+    }
+
+    public void Dispose()
+    {
+      forward.Stop();
+      server.Kill();
+      server.WaitForExit();
+    }
+  }
+
+  /// <summary>
+  /// Модуль изображений (002) в главном окне клиента; выбор файлов в диалогах заменяют вызовы того, что делается с выбранным файлом
+  /// </summary>
+  public class FotoTests : IClassFixture<RunningServer>
+  {
+    internal static ais7ClientModuleFoto open(int cIsso, ais7FotoView view)
+    {
+      Program.Open(new aisDbSet { Id = 1, Name = "Тестовая база 1" }).Show();
+      return aisAppCoordinator.Instance.GetModule<ais7ClientModuleFoto>(new aisModuleParams(new[]
+      {
+        new aisModuleParam(aisModuleParamKey.CIsso, cIsso), new aisModuleParam(aisModuleParamKey.ModuleType, view)
+      }));
+    }
+
+    static object call(object o, string name, params object[] args) =>
+      o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
+
+    static T field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+
+    /// <summary>
+    /// Как addItems для файла, выбранного в диалоге
+    /// </summary>
+    static void add(ais7ClientModuleFoto module, string file)
+    {
+      using (var ms = new MemoryStream(File.ReadAllBytes(file)))
+        call(module, "addItem", ms, Path.GetFileNameWithoutExtension(file), false, null);
+    }
+
+    static short[] stored(string table, int cIsso) =>
+      aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQLReader($"select n from {table} where c_isso = {cIsso} order by n")
+        .Rows.Cast<System.Data.DataRow>().Select(r => Convert.ToInt16(r["n"])).ToArray();
+
+    [Fact]
+    public void PhotosAddDeleteZoomAndSaveBackIdentical()
+    {
+      ClientTests.inClientDomain(null, () =>
+      {
+        var files = new[] { Color.Red, Color.Blue }.Select(c =>
+        {
+          string f = Path.Combine(Path.GetTempPath(), "foto_" + c.Name + ".jpg");
+          using (var bmp = new Bitmap(64, 48))
+          {
+            using (var g = Graphics.FromImage(bmp)) g.Clear(c);
+            bmp.Save(f, ImageFormat.Jpeg);
+          }
+          return f;
+        }).ToArray();
+        var module = open(3, ais7FotoView.Foto);
+        foreach (var f in files) add(module, f);
+        short[] n = stored("i_foto", 3);
+        Assert.Equal(2, n.Length);
+
+        call(module, "deleteItems", new[] { n[0] });
+        Assert.Equal(new[] { n[1] }, stored("i_foto", 3));
+
+        field<aisGalleryDb>(module, "fotoList").SelectByID(n[1]);
+        var viewer = field<zaldeVex>(module, "mainFoto");
+        viewer.FitToScreen();
+        float scale = viewer.ScaleValue;
+        viewer.ZoomIn();
+        Assert.True(viewer.ScaleValue > scale);
+
+        // как saveImageToDisk после выбора файла
+        string saved = Path.GetTempFileName();
+        File.WriteAllBytes(saved, viewer.ImageData.ToArray());
+        Assert.Equal(File.ReadAllBytes(files[1]), File.ReadAllBytes(saved));
+        module.ModuleForm.Close();
+      });
+    }
+
+    [Fact]
+    public void DrawingAddedAndExportedToPdf()
+    {
+      ClientTests.inClientDomain(null, () =>
+      {
+        string dxf = Path.Combine(Path.GetTempPath(), "sxema.dxf");
+        File.WriteAllText(dxf, "0\nSECTION\n2\nENTITIES\n0\nLINE\n10\n0\n20\n0\n11\n100\n21\n50\n0\nTEXT\n10\n5\n20\n40\n40\n2.5\n1\nOPORA 1\n0\nENDSEC\n0\nEOF\n");
+        var module = open(3, ais7FotoView.Sxema);
+        add(module, dxf);
+        short n = stored("i_sxema", 3).Single();
+
+        field<aisGalleryDb>(module, "fotoList").SelectByID(n);
+        var viewer = field<zaldeVex>(module, "mainFoto");
+        Assert.True(viewer.IsLoaded);
+        // как exportToPdf после выбора файла
+        string pdf = Path.GetTempFileName();
+        viewer.ExportToPDF(pdf);
+        string text = Encoding.ASCII.GetString(File.ReadAllBytes(pdf));
+        Assert.StartsWith("%PDF-", text);
+        Assert.Contains("OPORA 1", text);
+        module.ModuleForm.Close();
+      });
+    }
+  }
+}
