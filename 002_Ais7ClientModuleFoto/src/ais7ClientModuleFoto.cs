@@ -833,10 +833,10 @@ namespace Ais7ClientModuleFoto
             }
         }
         /// <summary>
-        /// True unless the no_child_form_inside setting exists and is true; a missing setting
+        /// True unless the FotoSxemaFormOutsideApp setting exists and is true; a missing setting
         /// counts as inside. It decides the MDI parent and which window owns the dialogs.
         /// </summary>
-        private Boolean isFormInsideMainWindow => aisAppCoordinator.Instance.GetModule<ais7UserSettingsModule>().Settings[ais7UserSettings.Param.no_child_form_inside] == null || !(Boolean)aisAppCoordinator.Instance.GetModule<ais7UserSettingsModule>().Settings[ais7UserSettings.Param.no_child_form_inside];
+        private Boolean isFormInsideMainWindow => aisAppCoordinator.Instance.GetModule<ais7UserSettingsModule>().Settings[ais7UserSettings.Param.FotoSxemaFormOutsideApp] == null || !(Boolean)aisAppCoordinator.Instance.GetModule<ais7UserSettingsModule>().Settings[ais7UserSettings.Param.FotoSxemaFormOutsideApp];
         /// <summary>
         /// Builds the window and loads the first data. The preset comes from ModuleType, and the
         /// first query gives FotoDataSet its columns. Controls, toolbar and status captions are

@@ -169,7 +169,6 @@ namespace Ais7UserConfig
             [EditableParameter(editorProvider = typeof(BooleanProvider), rootNode = "Параметры интерфейса пользователя")]
             [ConfigurationParameter]
             FotoSxemaFormOutsideApp = 80,
-            no_child_form_inside = FotoSxemaFormOutsideApp,
 
             DatabaseId = 90,
 
@@ -190,7 +189,6 @@ namespace Ais7UserConfig
             [EditableParameter(editorProvider = typeof(PortalPassProvider), rootNode = "Параметры входа на портал")]
             [ConfigurationParameter]
             PortalUserPass = 20001,
-            UserPersonId = PortalUserId,
             [Description("Сброс актуальных показателей")]
             IsResetActualIndicators = 20002
         }

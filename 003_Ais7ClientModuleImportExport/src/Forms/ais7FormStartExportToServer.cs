@@ -34,7 +34,7 @@ namespace Ais7ClientModuleImportExport.Forms
     {
       InitializeComponent();
 
-      userID = (int)aisAppCoordinator.Instance.GetModule<ais7UserSettingsModule>().Settings[ais7UserSettings.Param.UserPersonId];
+      userID = (int)aisAppCoordinator.Instance.GetModule<ais7UserSettingsModule>().Settings[ais7UserSettings.Param.PortalUserId];
       Ais7PortalIntegration.ais7PortalUserInfo user = aisAppCoordinator.Instance.GetModule<Ais7PortalIntegration.IaisPortalIntegration>().PortalUserInfo(userID, Ais7PortalIntegration.UserSource.Portal);
 
       rowName.Properties.Value = user.Name;
