@@ -76,25 +76,21 @@ namespace AisIssoCore.IssoSpeed
                     if (defGrp != DBNull.Value && Convert.ToInt32(defGrp) == 1)
                         continue;
                 }
-                double V1 = getSpeedOnE(getEOnB(row["b"] == DBNull.Value ? 0 : Convert.ToInt32(row["b"])), Vp);
                 var node = tree == null || cGrConstr == -1 ? null : tree.LocateNode(cGrConstr);
-                string name = String.Format("Дефект №{0} \"{1}\"{2}, категория Б{3}: ограничение скорости {4:f0}км/ч", row["n_def"],
-                    dbClient.GetReferenceTableValue("S_DEFECT", cDefect), node == null ? "" : " (" + node.GetConstrFullName() + ")", row["b"], V1);
-                if (obDefects.Contains(cDefect))
-                {
-                    logger.Write("Ограждения. " + name, AisLog.aisLogItemType.Info);
+                string kind = obDefects.Contains(cDefect) ? "Ограждения" : profileDefects.Contains(cDefect) ? "Продольный профиль" :
+                    node != null && String.Equals(node.GetConstrNode().TableName, "i_vodotv", StringComparison.OrdinalIgnoreCase) ? "Водоотвод" : null;
+                if (kind == null)
+                    continue;
+                double V1 = getSpeedOnE(getEOnB(row["b"] == DBNull.Value ? 0 : Convert.ToInt32(row["b"])), Vp);
+                logger.Write(String.Format("{0}. Дефект №{1} \"{2}\"{3}, категория Б{4}: ограничение скорости {5:f0}км/ч", kind, row["n_def"],
+                    dbClient.GetReferenceTableValue("S_DEFECT", cDefect), node == null ? "" : " (" + node.GetConstrFullName() + ")", row["b"], V1),
+                    AisLog.aisLogItemType.Info);
+                if (kind == "Ограждения")
                     vOgr = Math.Min(vOgr, V1);
-                }
-                else if (profileDefects.Contains(cDefect))
-                {
-                    logger.Write("Продольный профиль. " + name, AisLog.aisLogItemType.Info);
+                else if (kind == "Продольный профиль")
                     vProfile = Math.Min(vProfile, V1);
-                }
-                else if (node != null && String.Equals(node.GetConstrNode().TableName, "i_vodotv", StringComparison.OrdinalIgnoreCase))
-                {
-                    logger.Write("Водоотвод. " + name, AisLog.aisLogItemType.Info);
+                else
                     vWater = Math.Min(vWater, V1);
-                }
             }
             SpeedOgrDef[ais7ICValueType.Calculate, defType] = Convert.ToInt16(vOgr);
             SpeedProfile[ais7ICValueType.Calculate, defType] = Convert.ToInt16(vProfile);
