@@ -188,7 +188,9 @@ namespace Ais7UserConfig
             [Description("Пароль пользователя портала")]
             [EditableParameter(editorProvider = typeof(PortalPassProvider), rootNode = "Параметры входа на портал")]
             [ConfigurationParameter]
-            PortalUserPass = 20001
+            PortalUserPass = 20001,
+            [Description("Сброс актуальных показателей")]
+            IsResetActualIndicators = 20002
         }
 
         [DataMember]

@@ -21,7 +21,7 @@ namespace AisModuleCoreUI
             }
         }
 
-        public virtual void AddBarItem(BarItem[] items)
+        public virtual void AddBarItem(params BarItem[] items)
         {
             foreach (BarItem item in items)
                 AddBarItem(item);
@@ -53,6 +53,8 @@ namespace AisModuleCoreUI
         /// <summary>
         /// Текущий список выбранных isso в карточке данных модуля (пустой список если нет выбранных)
         /// </summary>
+        public int[] IssoList() => IssoList(aisGetIssoListType.Selected);
+
         public virtual int[] IssoList(aisGetIssoListType issoListType)
         {
             return new int[0];

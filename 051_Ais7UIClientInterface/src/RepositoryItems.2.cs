@@ -15,6 +15,11 @@ public enum ais7BarManagerItem
     Top = MainMenu,
     Footer = StatusBar,
     Left = StatusBar,
+    Toolbar = MainMenu,
+    Submenu = Hidden,
+    end = StatusBar,
+    DefaultStatusLeftItems = StatusBar,
+    DefaultStatusCenterItems = StatusBar,
 };
 
 public enum aisFieldName

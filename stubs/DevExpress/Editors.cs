@@ -23,7 +23,22 @@ namespace DevExpress.XtraEditors
     protected virtual bool SupportAdvancedTitlePainting => true;
   }
 
-  public class SimpleButton : Button { }
+  public enum ImageLocation { Default, MiddleCenter, MiddleLeft, MiddleRight, TopCenter, TopLeft, TopRight, BottomCenter, BottomLeft, BottomRight }
+
+  /// <summary>The picture of a button and where it stands.</summary>
+  public class SimpleButtonImageOptions
+  {
+    readonly Button owner;
+    internal SimpleButtonImageOptions(Button owner) { this.owner = owner; }
+    public Image Image { get => owner.Image; set => owner.Image = value; }
+    public ImageLocation Location { get; set; }
+  }
+
+  public class SimpleButton : Button
+  {
+    public SimpleButton() { ImageOptions = new SimpleButtonImageOptions(this); }
+    public SimpleButtonImageOptions ImageOptions { get; }
+  }
 
   public class BaseControl : Control
   {
@@ -58,6 +73,7 @@ namespace DevExpress.XtraEditors
         if (e.KeyChar == '\0') e.Handled = true;
       };
       inner.Leave += (s, e) => DoValidate();
+      inner.DoubleClick += (s, e) => Properties.RaiseDoubleClick(this);
     }
 
     internal virtual Control CreateInnerControl() => new Control();
@@ -96,6 +112,9 @@ namespace DevExpress.XtraEditors
     }
 
     public event EventHandler EditValueChanged;
+    /// <summary>The value was changed since it was loaded</summary>
+    public bool IsModified { get; set; }
+    public BorderStyles BorderStyle { get; set; }
 
     public virtual object EditValue
     {
@@ -108,13 +127,14 @@ namespace DevExpress.XtraEditors
         OnEditValueChanging(e);
         if (e.Cancel) { UpdateDisplay(); return; }
         editValue = e.NewValue;
+        IsModified = true;
         if (!parsing) UpdateDisplay();
         EditValueChanged?.Invoke(this, EventArgs.Empty);
         properties?.RaiseEditValueChanged(this, EventArgs.Empty);
       }
     }
 
-    protected virtual void OnEditValueChanging(ChangingEventArgs e) { EditValueChanging?.Invoke(this, e); }
+    protected virtual void OnEditValueChanging(ChangingEventArgs e) { EditValueChanging?.Invoke(this, e); properties?.RaiseEditValueChanging(this, e); }
 
     /// <summary>Loads a value into an in-place editor: shown, no change events.</summary>
     internal void LoadValue(object value)
@@ -142,6 +162,9 @@ namespace DevExpress.XtraEditors
 
     public virtual bool DoValidate()
     {
+      var validating = new CancelEventArgs();
+      Properties.RaiseValidating(this, validating);
+      if (validating.Cancel) return false;
       if (textModified) { textModified = false; TryParse(); }
       UpdateDisplay();
       return true;
@@ -192,6 +215,7 @@ namespace DevExpress.XtraEditors
   {
     internal override Control CreateInnerControl() => new TextBoxMaskBox(this);
     public override string EditorTypeName => "TextEdit";
+    public new RepositoryItemTextEdit Properties => (RepositoryItemTextEdit)base.Properties;
 
     protected override void ParseEditorValue() { EditValue = inner.Text; }
 
@@ -209,11 +233,19 @@ namespace DevExpress.XtraEditors
     }
   }
 
+  /// <summary>A multi-line text editor.</summary>
+  public class MemoEdit : TextEdit
+  {
+    public MemoEdit() { var box = (TextBox)inner; box.Multiline = true; box.ScrollBars = ScrollBars.Both; }
+  }
+
   /// <summary>A text editor with buttons (Properties.Buttons) at its right; a click raises ButtonPressed and ButtonClick.</summary>
   public class ButtonEdit : TextEdit
   {
     readonly List<Button> buttons = new List<Button>();
     public override string EditorTypeName => "ButtonEdit";
+    public new RepositoryItemButtonEdit Properties => (RepositoryItemButtonEdit)base.Properties;
+    public event ButtonPressedEventHandler ButtonClick { add => Properties.ButtonClick += value; remove => Properties.ButtonClick -= value; }
 
     internal override void ApplyProperties()
     {
@@ -248,7 +280,9 @@ namespace DevExpress.XtraEditors
   public class SpinEdit : BaseSpinEdit
   {
     public SpinEdit() { EditValue = 0m; }
+    public decimal Value { get => EditValue == null || EditValue is DBNull ? 0m : Convert.ToDecimal(EditValue); set => EditValue = value; }
     public override string EditorTypeName => "SpinEdit";
+    public new RepositoryItemSpinEdit Properties => (RepositoryItemSpinEdit)base.Properties;
 
     protected override void ParseEditorValue()
     {
@@ -271,14 +305,22 @@ namespace DevExpress.XtraEditors
   /// <summary>A ComboBox with Properties.Items; EditValue is the chosen item or the typed text.</summary>
   public class ComboBoxEdit : PopupBaseEdit
   {
+    public new RepositoryItemComboBox Properties => (RepositoryItemComboBox)base.Properties;
     public ComboBoxEdit()
     {
       var box = (ComboBox)inner;
       box.SelectedIndexChanged += (s, e) =>
       {
-        if (!updating) (Properties as RepositoryItemComboBox)?.RaiseSelectedValueChanged(this, EventArgs.Empty);
+        if (updating) return;
+        ParseEditorValue();
+        (Properties as RepositoryItemComboBox)?.RaiseSelectedValueChanged(this, EventArgs.Empty);
+        SelectedIndexChanged?.Invoke(this, EventArgs.Empty);
+        SelectedValueChanged?.Invoke(this, EventArgs.Empty);
       };
     }
+
+    public event EventHandler SelectedIndexChanged;
+    public event EventHandler SelectedValueChanged;
 
     internal override Control CreateInnerControl() => new ComboBox();
     public override string EditorTypeName => "ComboBoxEdit";
@@ -336,12 +378,27 @@ namespace DevExpress.XtraEditors
       var box = (ComboBox)inner;
       box.SelectedIndex = box.Items.Cast<LookUpRow>().ToList().FindIndex(r => Equals(r.Value, EditValue));
     }
+
+    /// <summary>The row of DataSource whose ValueMember is EditValue.</summary>
+    public object GetSelectedDataRow() => ((RepositoryItemLookUpEdit)Properties).GetDataRow(EditValue);
+  }
+
+  /// <summary>A look-up whose list is a tree in the original: here its rows show as a flat list.</summary>
+  public class TreeListLookUpEdit : LookUpEdit
+  {
+    public override string EditorTypeName => "TreeListLookUpEdit";
+    public new RepositoryItemTreeListLookUpEdit Properties => (RepositoryItemTreeListLookUpEdit)base.Properties;
   }
 
   public class DateEdit : PopupBaseEdit
   {
+    public new RepositoryItemDateEdit Properties => (RepositoryItemDateEdit)base.Properties;
+    public DateTime DateTime { get => EditValue is DateTime d ? d : DateTime.MinValue; set => EditValue = value; }
+    /// <summary>Raised when the date changes</summary>
+    public event EventHandler DateTimeChanged;
     public DateEdit()
     {
+      EditValueChanged += (s, e) => DateTimeChanged?.Invoke(this, e);
       var picker = (DateTimePicker)inner;
       picker.ValueChanged += (s, e) => { if (!updating) SetFromInner(picker.Value); };
     }
@@ -360,6 +417,7 @@ namespace DevExpress.XtraEditors
   public class CheckedComboBoxEdit : PopupBaseEdit
   {
     public override string EditorTypeName => "CheckedComboBoxEdit";
+    public new RepositoryItemCheckedComboBoxEdit Properties => base.Properties as RepositoryItemCheckedComboBoxEdit;
   }
 
   /// <summary>A link: a click raises OpenLink and, unless handled, opens EditValue.</summary>
@@ -383,10 +441,17 @@ namespace DevExpress.XtraEditors
   /// <summary>A check box: EditValue true/false, null shows the third state; mouse clicks and Space toggle it.</summary>
   public class CheckEdit : BaseEdit
   {
+    /// <summary>Raised when the check state changes</summary>
+    public event EventHandler CheckedChanged;
     public CheckEdit()
     {
+      EditValueChanged += (s, e) => CheckedChanged?.Invoke(this, e);
       inner.MouseClick += (s, e) => { if (e.Button == MouseButtons.Left && !Properties.ReadOnly) Toggle(); };
+      EditValueChanged += (s, e) => Properties.RaiseCheckedChanged(this, EventArgs.Empty);
     }
+
+    public new RepositoryItemCheckEdit Properties => (RepositoryItemCheckEdit)base.Properties;
+    public bool Checked { get => EditValue is bool b && b; set => EditValue = value; }
 
     internal override Control CreateInnerControl() => new CheckBox { AutoCheck = false, ThreeState = true };
     public override string EditorTypeName => "CheckEdit";
@@ -460,6 +525,11 @@ namespace DevExpress.XtraEditors
       readonly CheckedListBoxControl owner;
       internal CheckedListBoxItemCollection(CheckedListBoxControl owner) { this.owner = owner; }
 
+      public int Add(object value) => Add(value, false);
+      public void Clear() => ((CheckedListBox)owner).Items.Clear();
+      public int Count => ((CheckedListBox)owner).Items.Count;
+      public CheckedListBoxItem this[int index] => new CheckedListBoxItem(owner, index);
+
       public int Add(object value, bool isChecked)
       {
         owner.adding = true;
@@ -471,21 +541,48 @@ namespace DevExpress.XtraEditors
   /// <summary>A TrackBar; its Properties set the tick marks.</summary>
   public class TrackBarControl : TrackBar
   {
-    public TrackBarControl() { Properties = new TrackBarProperties(this); }
+    public TrackBarControl() { Properties = new TrackBarProperties(this); ValueChanged += (s, e) => EditValueChanged?.Invoke(this, e); }
     public TrackBarProperties Properties { get; }
+    public object EditValue { get => Value; set => Value = Convert.ToInt32(value); }
+    public event EventHandler EditValueChanged;
   }
 
-  public class TrackBarProperties
+  public class TrackBarProperties : ISupportInitialize
   {
+    public void BeginInit() { }
+    public void EndInit() { }
     readonly TrackBar bar;
     internal TrackBarProperties(TrackBar bar) { this.bar = bar; }
     public TickStyle TickStyle { get => bar.TickStyle; set => bar.TickStyle = value; }
     public int TickFrequency { get => bar.TickFrequency; set => bar.TickFrequency = value; }
+    public int Minimum { get => bar.Minimum; set => bar.Minimum = value; }
+    public int Maximum { get => bar.Maximum; set => bar.Maximum = value; }
   }
 }
 
 namespace DevExpress.XtraEditors.Controls
 {
+  /// <summary>A value with a check state: of a CheckedListBoxControl (its row) or of a checked combo box's items.</summary>
+  public class CheckedListBoxItem
+  {
+    readonly CheckedListBox box;
+    readonly int index;
+    object value;
+    CheckState state;
+    public CheckedListBoxItem(object value) { this.value = value; }
+    public CheckedListBoxItem(object value, bool isChecked) { this.value = value; state = isChecked ? CheckState.Checked : CheckState.Unchecked; }
+    internal CheckedListBoxItem(CheckedListBox box, int index) { this.box = box; this.index = index; }
+    public object Value => box != null ? box.Items[index] : value;
+    public CheckState CheckState
+    {
+      get => box != null ? box.GetItemCheckState(index) : state;
+      set { if (box != null) box.SetItemCheckState(index, value); else state = value; }
+    }
+    public override string ToString() => Convert.ToString(Value);
+  }
+
+  public enum CheckStyles { Standard, Radio, UserDefined }
+
   public enum ButtonPredefines { Glyph, Ellipsis, Combo, SpinUp, SpinDown, Close, OK, Plus, Minus, Delete, Search, Clear }
   public enum TextEditStyles { Standard, DisableTextEditor, HideTextEditor }
   public enum EditValueChangedFiringMode { Default, Buffered }
@@ -501,20 +598,43 @@ namespace DevExpress.XtraEditors.Controls
     protected override void ClearItems() { base.ClearItems(); Changed?.Invoke(); }
   }
 
+  public class EditorButtonImageOptions
+  {
+    public Image Image { get; set; }
+    public ImageLocation Location { get; set; }
+  }
+
+  public delegate void BeforeShowMenuEventHandler(object sender, BeforeShowMenuEventArgs e);
+  public class BeforeShowMenuEventArgs : EventArgs
+  {
+    public BeforeShowMenuEventArgs(DevExpress.Utils.Menu.DXPopupMenu menu) { Menu = menu; }
+    public DevExpress.Utils.Menu.DXPopupMenu Menu { get; }
+  }
+
   public class EditorButton
   {
     public EditorButton() : this(ButtonPredefines.Ellipsis) { }
     public EditorButton(ButtonPredefines kind) { Kind = kind; }
     public EditorButton(ButtonPredefines kind, string caption) { Kind = kind; Caption = caption; }
+    public EditorButton(ButtonPredefines kind, string caption, int width, bool enabled, bool visible, bool isLeft, ImageLocation imageLocation, Image image)
+    { Kind = kind; Caption = caption; Visible = visible; }
+    public EditorButton(ButtonPredefines kind, string caption, int width, bool enabled, bool visible, bool isLeft, EditorButtonImageOptions imageOptions,
+      DevExpress.Utils.KeyShortcut shortcut, DevExpress.Utils.SerializableAppearanceObject appearance, DevExpress.Utils.SerializableAppearanceObject appearanceHovered,
+      DevExpress.Utils.SerializableAppearanceObject appearancePressed, DevExpress.Utils.SerializableAppearanceObject appearanceDisabled, string toolTip, object tag,
+      object superTip, DevExpress.Utils.ToolTipAnchor toolTipAnchor)
+    { Kind = kind; Caption = caption; Visible = visible; ToolTip = toolTip; }
     public ButtonPredefines Kind { get; set; }
     public string Caption { get; set; } = "";
     public string ToolTip { get; set; }
     public bool Visible { get; set; } = true;
+    internal EditorButtonCollection Owner;
+    public int Index => Owner?.IndexOf(this) ?? -1;
   }
 
   public class EditorButtonCollection : OwnedCollection<EditorButton>
   {
     public void AddRange(EditorButton[] buttons) { foreach (var b in buttons) Add(b); }
+    protected override void InsertItem(int index, EditorButton item) { item.Owner = this; base.InsertItem(index, item); }
   }
 
   public class ComboBoxItemCollection : OwnedCollection<object>
@@ -528,6 +648,7 @@ namespace DevExpress.XtraEditors.Controls
     public LookUpColumnInfo() { }
     public LookUpColumnInfo(string fieldName) { FieldName = fieldName; Caption = fieldName; }
     public LookUpColumnInfo(string fieldName, string caption) { FieldName = fieldName; Caption = caption; }
+    public bool Visible { get; set; } = true;
     public string FieldName { get; set; }
     public string Caption { get; set; }
   }
@@ -616,6 +737,21 @@ namespace DevExpress.XtraEditors
   }
 
   public class SplitterControl : Splitter { }
+
+  /// <summary>A label</summary>
+  public class LabelControl : Label
+  {
+    public AppearanceObject Appearance { get; } = new AppearanceObject();
+  }
+
+  /// <summary>A panel with a caption</summary>
+  public class GroupControl : GroupBox, ISupportInitialize
+  {
+    public string Caption { get => Text; set => Text = value; }
+    public void BeginInit() { }
+    public void EndInit() { }
+  }
+
 
   /// <summary>A PictureBox; Properties.SizeMode sets how the image fits, Properties.ContextMenuStrip its menu.</summary>
   public class PictureEdit : PictureBox

@@ -17,23 +17,37 @@ using DevExpress.XtraEditors.Registrator;
 namespace DevExpress.XtraEditors.Repository
 {
   /// <summary>Editor settings shared by the editors it makes; their events are raised with the editor as sender.</summary>
-  public class RepositoryItem : Component
+  public class RepositoryItem : Component, ISupportInitialize
   {
+    public void BeginInit() { }
+    public void EndInit() { }
     bool readOnly;
     int updateCount;
 
     public virtual string EditorTypeName => "BaseEdit";
     public bool ReadOnly { get => readOnly; set { readOnly = value; OnPropertiesChanged(); } }
+    public bool AutoHeight { get; set; } = true;
     public AppearanceObject Appearance { get; } = new AppearanceObject();
+    public SerializableAppearanceObject AppearanceReadOnly { get; } = new SerializableAppearanceObject();
     public EditValueChangedFiringMode EditValueChangedFiringMode { get; set; }
     public virtual HorzAlignment DefaultAlignment => HorzAlignment.Near;
-    public virtual bool ValidateOnEnterKey => false;
+    bool validateOnEnterKey;
+    public virtual bool ValidateOnEnterKey { get => validateOnEnterKey; set => validateOnEnterKey = value; }
+    public event EventHandler DoubleClick;
+    internal void RaiseDoubleClick(object editor) => DoubleClick?.Invoke(editor, EventArgs.Empty);
+    /// <summary>Text shown for an empty value</summary>
+    public string NullText { get; set; } = "";
+    /// <summary>Raised by an editor of this item before its value is taken</summary>
+    public event CancelEventHandler Validating;
+    internal void RaiseValidating(object editor, CancelEventArgs e) => Validating?.Invoke(editor, e);
 
     public event EventHandler EditValueChanged;
+    public event ChangingEventHandler EditValueChanging;
     public event KeyPressEventHandler KeyPress;
     internal event EventHandler PropertiesChanged;
 
     internal void RaiseEditValueChanged(object editor, EventArgs e) => EditValueChanged?.Invoke(editor, e);
+    internal void RaiseEditValueChanging(object editor, ChangingEventArgs e) => EditValueChanging?.Invoke(editor, e);
     internal void RaiseKeyPress(object editor, KeyPressEventArgs e) => KeyPress?.Invoke(editor, e);
 
     public void BeginUpdate() { updateCount++; }
@@ -75,7 +89,14 @@ namespace DevExpress.XtraEditors.Repository
     public RepositoryItemTextEdit() { Mask = new MaskProperties(); }
     public override string EditorTypeName => "TextEdit";
     public MaskProperties Mask { get; }
+    public string NullText { get; set; } = "";
     public char PasswordChar { get => passwordChar; set { passwordChar = value; OnPropertiesChanged(); } }
+    public int MaxLength { get; set; }
+    /// <summary>Pause (ms) before EditValueChanged after typing; changes are reported at once here</summary>
+    public int EditValueChangedDelay { get; set; }
+    /// <summary>Raised before the editor's context menu opens; handlers add their items</summary>
+    public event BeforeShowMenuEventHandler BeforeShowMenu;
+    internal void RaiseBeforeShowMenu(object editor, BeforeShowMenuEventArgs e) => BeforeShowMenu?.Invoke(editor, e);
 
     internal override string FormatValue(object editValue)
     {
@@ -123,6 +144,9 @@ namespace DevExpress.XtraEditors.Repository
 
     public override string EditorTypeName => "SpinEdit";
     public bool IsFloatValue { get; set; } = true;
+    public decimal MinValue { get; set; }
+    public decimal MaxValue { get; set; }
+    public DefaultBoolean AllowNullInput { get; set; }
     public string EditMask { get => Mask.EditMask; set => Mask.EditMask = value; }
   }
 
@@ -149,6 +173,32 @@ namespace DevExpress.XtraEditors.Repository
     public string DisplayMember { get => displayMember; set { displayMember = value; OnPropertiesChanged(); } }
     public LookUpColumnInfoCollection Columns { get; }
 
+    internal object GetDataRow(object value)
+    {
+      var list = dataSource is IListSource source ? source.GetList() : dataSource as IEnumerable;
+      if (list != null)
+        foreach (var row in list)
+          if (Equals(Member(row, valueMember), value)) return row;
+      return null;
+    }
+
+    /// <summary>The DisplayMember of the row whose ValueMember equals the value, or null</summary>
+    public object GetDisplayValueByKeyValue(object keyValue)
+    {
+      var row = GetDataSourceRowByKeyValue(keyValue);
+      return row == null ? null : Member(row, displayMember);
+    }
+
+    /// <summary>The data source row whose ValueMember equals the value, or null</summary>
+    public object GetDataSourceRowByKeyValue(object keyValue)
+    {
+      var list = dataSource is IListSource source ? source.GetList() : dataSource as IEnumerable;
+      if (list == null) return null;
+      foreach (var row in list)
+        if (Equals(Member(row, valueMember), keyValue) || Convert.ToString(Member(row, valueMember)) == Convert.ToString(keyValue) && keyValue != null) return row;
+      return null;
+    }
+
     internal IEnumerable<LookUpRow> GetRows()
     {
       var list = dataSource is IListSource source ? source.GetList() : dataSource as IEnumerable;
@@ -171,15 +221,50 @@ namespace DevExpress.XtraEditors.Repository
     }
   }
 
+  public class RepositoryItemTreeListLookUpEdit : RepositoryItemLookUpEdit, ISupportInitialize
+  {
+    public override string EditorTypeName => "TreeListLookUpEdit";
+    public XtraTreeList.TreeList TreeList { get; set; }
+    public void BeginInit() { }
+    public void EndInit() { }
+  }
+
+  public class RepositoryItemCalendarTime : RepositoryItemButtonEdit, ISupportInitialize
+  {
+    public void BeginInit() { }
+    public void EndInit() { }
+  }
+
   public class RepositoryItemDateEdit : RepositoryItemPopupBase
   {
     public override string EditorTypeName => "DateEdit";
+    public RepositoryItemCalendarTime CalendarTimeProperties { get; } = new RepositoryItemCalendarTime();
+    public DateTime MinValue { get; set; } = DateTime.MinValue;
+    public DateTime MaxValue { get; set; } = DateTime.MaxValue;
+    public DateTime NullDate { get; set; } = DateTime.MinValue;
+    public VistaTimeProperties VistaTimeProperties { get; } = new VistaTimeProperties();
     internal override string FormatValue(object editValue) => editValue is DateTime d ? d.ToShortDateString() : base.FormatValue(editValue);
+  }
+
+  /// <summary>Values with a check state (a checked combo box's items)</summary>
+  public class CheckedListBoxItemCollection : System.Collections.ObjectModel.Collection<DevExpress.XtraEditors.Controls.CheckedListBoxItem>
+  {
+    public void Add(object value) => Add(new DevExpress.XtraEditors.Controls.CheckedListBoxItem(value));
+    public void AddRange(object[] values) { foreach (var v in values) Add(v); }
+  }
+
+  public class VistaTimeProperties
+  {
+    public bool AllowEdit { get; set; }
+    public EditorButtonCollection Buttons { get; } = new EditorButtonCollection();
   }
 
   public class RepositoryItemCheckedComboBoxEdit : RepositoryItemPopupBase
   {
     public override string EditorTypeName => "CheckedComboBoxEdit";
+    /// <summary>The values that can be checked</summary>
+    public CheckedListBoxItemCollection Items { get; } = new CheckedListBoxItemCollection();
+    public string SelectAllItemCaption { get; set; } = "";
   }
 
   public class RepositoryItemHyperLinkEdit : RepositoryItemButtonEdit
@@ -187,6 +272,8 @@ namespace DevExpress.XtraEditors.Repository
     public RepositoryItemHyperLinkEdit() { Buttons.Clear(); }
     public override string EditorTypeName => "HyperLinkEdit";
     public bool SingleClick { get; set; }
+    public string Caption { get; set; } = "";
+    public Color LinkColor { get; set; }
 
     public event OpenLinkEventHandler OpenLink;
     internal void RaiseOpenLink(object editor, OpenLinkEventArgs e) => OpenLink?.Invoke(editor, e);
@@ -200,6 +287,10 @@ namespace DevExpress.XtraEditors.Repository
     public override string EditorTypeName => "CheckEdit";
     public string Caption { get => caption; set { caption = value; OnPropertiesChanged(); } }
     public HorzAlignment GlyphAlignment { get => glyphAlignment; set { glyphAlignment = value; OnPropertiesChanged(); } }
+    public event EventHandler CheckedChanged;
+    internal void RaiseCheckedChanged(object editor, EventArgs e) => CheckedChanged?.Invoke(editor, e);
+    public CheckStyles CheckStyle { get; set; }
+    public int RadioGroupIndex { get; set; } = -1;
   }
 
   public class RepositoryItemProgressBar : RepositoryItem
@@ -248,15 +339,21 @@ namespace DevExpress.XtraEditors.Registrator
       {
         ("TextEdit", typeof(TextEdit), typeof(Repository.RepositoryItemTextEdit)),
         ("ButtonEdit", typeof(ButtonEdit), typeof(Repository.RepositoryItemButtonEdit)),
+        ("RichTextEdit", typeof(RichTextEdit), typeof(Repository.RepositoryItemTextEdit)),
         ("SpinEdit", typeof(SpinEdit), typeof(Repository.RepositoryItemSpinEdit)),
         ("ComboBoxEdit", typeof(ComboBoxEdit), typeof(Repository.RepositoryItemComboBox)),
         ("LookUpEdit", typeof(LookUpEdit), typeof(Repository.RepositoryItemLookUpEdit)),
+        ("TreeListLookUpEdit", typeof(TreeListLookUpEdit), typeof(Repository.RepositoryItemTreeListLookUpEdit)),
         ("DateEdit", typeof(DateEdit), typeof(Repository.RepositoryItemDateEdit)),
         ("CheckedComboBoxEdit", typeof(CheckedComboBoxEdit), typeof(Repository.RepositoryItemCheckedComboBoxEdit)),
         ("HyperLinkEdit", typeof(HyperLinkEdit), typeof(Repository.RepositoryItemHyperLinkEdit)),
         ("CheckEdit", typeof(CheckEdit), typeof(Repository.RepositoryItemCheckEdit)),
         ("ProgressBarControl", typeof(ProgressBarControl), typeof(Repository.RepositoryItemProgressBar)),
         ("PopupContainerEdit", typeof(PopupContainerEdit), typeof(Repository.RepositoryItemPopupContainerEdit)),
+        ("MemoEdit", typeof(MemoEdit), typeof(Repository.RepositoryItemMemoEdit)),
+        ("ColorEdit", typeof(ColorEdit), typeof(Repository.RepositoryItemColorEdit)),
+        ("FontEdit", typeof(FontEdit), typeof(Repository.RepositoryItemFontEdit)),
+        ("RadioGroup", typeof(RadioGroup), typeof(Repository.RepositoryItemRadioGroup)),
       };
       foreach (var (name, editor, item) in standard) Editors.Add(new EditorClassInfo(name, editor, item, null, null, true, null));
     }
@@ -327,6 +424,7 @@ namespace DevExpress.XtraEditors.Repository
   /// <summary>Multi-line text: shown as its text</summary>
   public class RepositoryItemMemoEdit : RepositoryItemTextEdit, ISupportInitialize
   {
+    public override string EditorTypeName => "MemoEdit";
     public void BeginInit() { }
     public void EndInit() { }
   }

@@ -15,13 +15,11 @@ using DevExpress.XtraWizard;
 using AisConfig;
 using AisLog;
 using AisModuleCore;
-using AisModuleCore.Events;
 using AisModuleCoreUI;
 using Ais7ImportExportCore;
 using Ais7Admin;
 using Ais7Sequrity;
 using Ais7UserConfig;
-using IAisConnect;
 using Ais7IssoManagement.Requests;
 using DevExpress.XtraVerticalGrid.Rows;
 
@@ -36,7 +34,7 @@ namespace Ais7ClientModuleImportExport.Forms
     {
       InitializeComponent();
 
-      userID = (int)aisAppCoordinator.Instance.GetModule<ais7UserSettingsModule>().Settings[ais7UserSettings.Param.UserPersonId];
+      userID = (int)aisAppCoordinator.Instance.GetModule<ais7UserSettingsModule>().Settings[ais7UserSettings.Param.PortalUserId];
       Ais7PortalIntegration.ais7PortalUserInfo user = aisAppCoordinator.Instance.GetModule<Ais7PortalIntegration.IaisPortalIntegration>().PortalUserInfo(userID, Ais7PortalIntegration.UserSource.Portal);
 
       rowName.Properties.Value = user.Name;

@@ -23,7 +23,6 @@ using AisDatabaseCore.WCF;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraVerticalGrid.Events;
 using DevExpress.XtraEditors;
-using Ais7UI.Helpers;
 using AisConfig;
 using AisClientModuleIssoView.Properties;
 using Ais7UserConfig;
@@ -644,7 +643,7 @@ namespace AisClientModuleIssoView.ais7GridControl
                 gridColumn.AppearanceCell.TextOptions.HAlignment = DevExpress.Utils.HorzAlignment.Near;
                 gridColumn.AppearanceCell.Options.UseTextOptions = true;
                 if (aisAppCoordinator.Instance.GetModule<ais7UserSettingsModule>().Settings.FilterType ==
-                    ais7UserSettings.ColumnFilterType.Excel)
+                    ais7UserSettings.ColumnFilterType.Checkboxes)
                     gridColumn.OptionsFilter.FilterPopupMode = FilterPopupMode.CheckedList;
                 if (gridColumn.Visible)
                 {

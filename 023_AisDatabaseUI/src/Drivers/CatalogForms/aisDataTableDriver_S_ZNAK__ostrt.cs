@@ -6,8 +6,12 @@ namespace AisDatabaseUI.Drivers.CatalogForms
     {
         [Description("Режим отображения по умолчанию")]
         Default = 0,
+        SelectStrictlyOne = Default,
+        SELECT = Default,
+        Selection = Default,
         [Description("Режим выбора нескольких значений")]
         Multiselect = 1,
+        SelectAndInclude = Multiselect,
         [Description("Выбор прямой ремонтной работы")]
         DirectRemont = 2,
         [Description("Выбор ремонтной работы в разделе 'Планирование рем. работ'")]
