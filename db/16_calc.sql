@@ -130,7 +130,7 @@ create or replace function ismainconstr(cgrconstr integer) returns integer langu
   from s_gr_constr g where g.c_gr_constr = cgrconstr
 $$;
 
--- Тестовые данные (придуманы для проверки): мост №16 на дороге III категории, два пролетных строения, дефекты балок,
+-- Тестовые данные (придуманы для проверки): мост №5 на дороге III категории, два пролетных строения, дефекты балок,
 -- перелом профиля, засорение водоотвода (не конструктивный дефект), снижение удерживающей способности ограждения.
 insert into s_kat (c_kat, n_kat, c_speed) values (1, 'I', 120), (2, 'II', 120), (3, 'III', 100), (4, 'IV', 80), (5, 'V', 60) on conflict do nothing;
 insert into s_whe (c_whe, n_whe) values (1, 'Основной'), (2, 'Дублирующий') on conflict do nothing;
@@ -149,15 +149,15 @@ insert into s_defect (c_defect, n_defect) values (3, 'Засорение вод�
 insert into s_def4constr (c_defect, c_gr_constr, def_grp) values (3, 76, 1) on conflict do nothing;
 
 insert into i_isso (c_isso, c_database, c_typisso, name_isso, c_dor, w_isso, kra, upr, c_kat, rast) values
-  (16, 2, 16, 'через р. Расчетную', 2, 40 * 65536 + 120, 3, 2, 3, 12);
-insert into i_adp (c_isso, l_most, k_polos, highway, k_ak, k_nk, k_n3, k) values (16, 42, 2, false, 11.5, 14, 25, 1.1);
-insert into i_ps (c_isso, n_ps, n_pl) values (16, 1, 1), (16, 2, 1);
-insert into i_proezd (c_isso, w_proezd, k_polos, w_speed, c_naprav, int_ch) values (16, 1, 2, 60, 20, 700);
-insert into i_mp_proezd (c_isso, n_ps, w_proezd, b_gab, b_lp, b_pb) values (16, 1, 1, 7, 0.5, 0.5), (16, 2, 1, 7, 0.5, 0.5);
+  (5, 2, 16, 'через р. Расчетную', 2, 40 * 65536 + 120, 3, 2, 3, 12);
+insert into i_adp (c_isso, l_most, k_polos, highway, k_ak, k_nk, k_n3, k) values (5, 42, 2, false, 11.5, 14, 25, 1.1);
+insert into i_ps (c_isso, n_ps, n_pl) values (5, 1, 1), (5, 2, 1);
+insert into i_proezd (c_isso, w_proezd, k_polos, w_speed, c_naprav, int_ch) values (5, 1, 2, 60, 20, 700);
+insert into i_mp_proezd (c_isso, n_ps, w_proezd, b_gab, b_lp, b_pb) values (5, 1, 1, 7, 0.5, 0.5), (5, 2, 1, 7, 0.5, 0.5);
 insert into i_defect (c_isso, n_def, c_gr_constr, n_constr, c_defect, b, b1, d, d1, r, r1, date, datef) values
-  (16, 1, 72, 1, 1, 1, 1, 3, 2, 2, 2, '2024-05-01', null),
-  (16, 2, 72, 1, 2, null, null, 2, 2, 2, 2, '2024-05-01', null),
-  (16, 3, 73, null, 1000, 3, 3, 1, 1, 1, 1, '2024-05-01', null),
-  (16, 4, 76, null, 3, 1, 1, 1, 1, 1, 1, '2024-05-01', null),
-  (16, 5, 74, null, 1210, 1, 1, 2, 2, 2, 2, '2024-05-01', null),
-  (16, 6, 72, 2, 2, 4, 4, 4, 4, 4, 4, '2020-05-01', '2021-06-01');
+  (5, 1, 72, 1, 1, 1, 1, 3, 2, 2, 2, '2024-05-01', null),
+  (5, 2, 72, 1, 2, null, null, 2, 2, 2, 2, '2024-05-01', null),
+  (5, 3, 73, null, 1000, 3, 3, 1, 1, 1, 1, '2024-05-01', null),
+  (5, 4, 76, null, 3, 1, 1, 1, 1, 1, 1, '2024-05-01', null),
+  (5, 5, 74, null, 1210, 1, 1, 2, 2, 2, 2, '2024-05-01', null),
+  (5, 6, 72, 2, 2, 4, 4, 4, 4, 4, 4, '2020-05-01', '2021-06-01');

@@ -9,11 +9,11 @@ using Xunit;
 namespace AisTests
 {
   /// <summary>
-  /// Расчеты сооружения (027): оценка состояния по ОДМ и безопасная скорость придуманного моста №16 (db/16_calc.sql)
+  /// Расчеты сооружения (027): оценка состояния по ОДМ и безопасная скорость придуманного моста №5 (db/16_calc.sql)
   /// </summary>
   public class IssoCalcTests : IClassFixture<DatabaseFixture>
   {
-    const int bridge = 16;
+    const int bridge = 5;
     const ais7ICValueType clc = ais7ICValueType.Calculate;
     const ais7ICDefValueType all = ais7ICDefValueType.All;
 
