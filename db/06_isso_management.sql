@@ -20,3 +20,5 @@ comment on column i_sorg.god is 'Начало контракта';
 comment on column i_sorg.god_end is 'Окончание контракта';
 comment on column i_sorg.prim is 'Примечание';
 comment on column i_sorg.cid is 'Код контракта';
+
+insert into s_gr_constr (c_gr_constr, n_gr_constr, text) values (15, 'i_sorg', 'Организации ИССО');

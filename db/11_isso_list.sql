@@ -208,7 +208,11 @@ insert into i_otc values (1, 1, '2020-05-10', 3), (1, 2, '2024-06-01', 4);
 insert into s_gr_constr values
   (100, null, 'Пролетные строения', null, 1, false, true),
   (110, null, 'Балки', 100, 2, false, false),
-  (500, 'i_defect', 'Дефекты ИССО', null, 0, false, false);
+  (500, 'i_defect', 'Дефекты ИССО', null, 0, false, false),
+  (13, 'i_prep', 'Препятствия', null, 0, false, false),
+  (14, 'i_otc', 'Оценки состояния', null, 0, false, false),
+  (501, 'i_def_mod', 'Развитие дефектов', null, 0, false, false),
+  (502, 'i_def_descr', 'Параметры дефектов', null, 0, false, false);
 insert into s_cnct values (1, 10, 1), (1, 500, 0), (2, 10, 1), (2, 500, 0), (3, 10, 1), (3, 500, 0);
 insert into s_defect values (1, 'Трещины в бетоне'), (2, 'Разрушение защитного слоя');
 insert into s_defparam values (1, 'Ширина раскрытия трещин');

@@ -158,6 +158,7 @@ namespace AisTests
             Assert.NotEqual(Guid.Empty, start.CheckUser(1));
             var form = Program.Open(new aisDbSet { Id = 1, Name = "Тестовая база 1" });
             form.Show();
+            Assert.True(aisUICoordinator.Instance.IsModuleTypeLoaded(typeof(Ais7Price.aisResourcePrice)));
 
             // администратор завершает работу клиента (как users kick): опрос передает сообщение модулю 050, окно закрывается
             var admin = aisBinding.Connect<Iais7Admin>("127.0.0.1", port);
@@ -165,6 +166,48 @@ namespace AisTests
             Program.Poll(start, 1);
             Assert.True(form.IsDisposed);
             start.Disconnect(1);
+          });
+        }
+        finally
+        {
+          server.Kill();
+        }
+    }
+
+    [Fact]
+    public void StartEndsWithLicenceRefusal()
+    {
+      var output = new StringBuilder();
+      using (var server = run("AisServerService.exe", output))
+        try
+        {
+          Assert.True(waitFor(output, "Сервер запущен"), output.ToString());
+          // выбор базы и сообщение об ошибке закрываются кнопкой OK
+          inClientDomain(domain => Assert.True(((string)domain.GetData("log")).Contains("Слот лицензии"), (string)domain.GetData("log")), () =>
+          {
+            var log = new StringWriter();
+            var console = Console.Out;
+            bool done = false;
+            new Thread(() =>
+            {
+              while (!done)
+              {
+                Thread.Sleep(500);
+                foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
+                  form.BeginInvoke(new Action(() => form.DialogResult = DialogResult.OK));
+              }
+            }) { IsBackground = true }.Start();
+            Console.SetOut(log);
+            try
+            {
+              Assert.Equal(1, Program.Main(new string[0]));
+            }
+            finally
+            {
+              done = true;
+              Console.SetOut(console);
+            }
+            AppDomain.CurrentDomain.SetData("log", log.ToString());
           });
         }
         finally

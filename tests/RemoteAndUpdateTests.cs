@@ -171,9 +171,10 @@ namespace AisTests
     [Fact]
     public void WithoutKeyUpdateIsNotRun()
     {
-      using (var update = new monoProcess("AisUpdateClient.exe"))
+      using (var update = new monoProcess(Path.Combine("UpdateClient", "AisUpdateClient.exe")))
       {
         Assert.True(update.WaitFor("Обновление не выполнено. См. предыдущие записи"), update.Output);
+        Assert.Contains("Ключ системы не найден", update.Output);
         Assert.DoesNotContain("Подключение к серверу обновлений", update.Output);
       }
     }

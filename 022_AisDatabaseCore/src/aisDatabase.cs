@@ -242,8 +242,11 @@ namespace AisDatabaseCore
                             roleFilters.Add(val.ToString());
                     }
 
-                    if (roleFilters.Count == 0 && OperationContext.Current != null)
-                        foreach (var grp in OperationContext.Current.ServiceSecurityContext.WindowsIdentity.Groups)
+                    ServiceSecurityContext security = null;
+                    try { security = OperationContext.Current?.ServiceSecurityContext; }
+                    catch (NullReferenceException) { } // Mono: без защиты транспорта контекста безопасности нет, роли - только пользователя
+                    if (roleFilters.Count == 0 && security != null)
+                        foreach (var grp in security.WindowsIdentity.Groups)
                         {
                             string groupName = null;
                             try

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
 using System.ServiceModel;
 using System.Threading;
 using System.Windows.Forms;
@@ -41,6 +43,8 @@ namespace AisClient
                     return 1;
                 if (server.CheckUser(db.Id) == Guid.Empty)
                     return Fail("Пользователь не допущен к базе данных " + db.Name);
+                if (!server.CheckUserEx(db.Id, MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(Environment.MachineName)), Environment.MachineName, Environment.UserName).IsSuccess)
+                    return Fail(string.Format("Слот лицензии для ПК {0} и пользователя {1} не получен", Environment.MachineName, Environment.UserName));
             }
             catch (FaultException ex)
             {

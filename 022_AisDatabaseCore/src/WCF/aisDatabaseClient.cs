@@ -158,7 +158,7 @@ namespace AisDatabaseCore.WCF
             return table;
         }
 
-        public object ExecSQLScalar(string sqlText) => proxy.ExecSQLScalar(UserSettings, sqlText);
+        public object ExecSQLScalar(string sqlText) => proxy.ExecSQLScalar(UserSettings, sqlText) ?? DBNull.Value;
 
         public T ExecSQLScalar<T>(string sqlText)
         {

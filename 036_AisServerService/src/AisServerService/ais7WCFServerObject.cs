@@ -45,7 +45,8 @@ namespace AisServerService
 
         public byte[] ExecSQLReaderAsBytes(aisDbSettings settings, string sqlText) => db.ExecSQLReaderAsBytes(settings, sqlText);
 
-        public object ExecSQLScalar(aisDbSettings settings, string sqlText) => db.ExecSQLScalar(settings, sqlText);
+        // WCF под Mono не передает DBNull и как известный тип: клиент получает null (aisDatabaseClient вернет DBNull)
+        public object ExecSQLScalar(aisDbSettings settings, string sqlText) => db.ExecSQLScalar(settings, sqlText) is var value && value is DBNull ? null : value;
 
         public int ExecSQL(aisDbSettings settings, string sqlText) => db.ExecSQL(settings, sqlText);
 

@@ -152,7 +152,10 @@ namespace AisUpdateClient
             if (keyID == 0)
                 keyID = new aisSystemKeyId2().KeyId;
             if (keyID == 0)
+            {
+                aisLogger.Write("Ключ системы не найден ни на сервере, ни в файле syskey*.dat: обновление без ключа невозможно", aisLogItemType.Error, aisLogVerbosity.Alert);
                 return UpdateResult.Error;
+            }
 
             ConnectString = adminClient.GetConnectionString();
             var initAssembyes = new ais7AssemblyData(adminClient.GetAssemblyes(""), adminClient.GetAssemblyes(@"\ClnModules"));

@@ -184,7 +184,7 @@ namespace AisModuleCore
     MainServerModule = Critical_II,
     _LAST_ = Critical_II,
     Secuity = Critical_III,
-    aissoThird = Critical_III,
+    aissoThird = Higher,
     configuration = First,
     FORBASEMODULES = First,
     issostates = Higher,
