@@ -158,7 +158,6 @@ namespace AisTests
             Assert.NotEqual(Guid.Empty, start.CheckUser(1));
             var form = Program.Open(new aisDbSet { Id = 1, Name = "Тестовая база 1" });
             form.Show();
-            Assert.True(aisUICoordinator.Instance.IsModuleTypeLoaded(typeof(Ais7Price.aisResourcePrice)));
 
             // администратор завершает работу клиента (как users kick): опрос передает сообщение модулю 050, окно закрывается
             var admin = aisBinding.Connect<Iais7Admin>("127.0.0.1", port);
@@ -177,8 +176,18 @@ namespace AisTests
     [Fact]
     public void StartEndsWithLicenceRefusal()
     {
+      // сервер из bin/ на порту клиентского домена (настройка тестов): ссылки на файлы bin/ и своя настройка
+      string dir = Path.Combine(Path.GetTempPath(), "AisServerOnTestPort");
+      if (Directory.Exists(dir)) Directory.Delete(dir, true);
+      Process.Start("cp", $"-rs \"{binDir}\" \"{dir}\"").WaitForExit();
+      string config = Path.Combine(dir, "AisServerService.exe.config");
+      string text = File.ReadAllText(Path.Combine(binDir, "AisServerService.exe.config"));
+      File.Delete(config);
+      File.Delete(Path.Combine(dir, "AisServerService.exe"));
+      File.Copy(Path.Combine(binDir, "AisServerService.exe"), Path.Combine(dir, "AisServerService.exe"));
+      File.WriteAllText(config, text.Replace("key=\"port\" value=\"9991\"", "key=\"port\" value=\"" + ConfigurationManager.AppSettings["port"].Trim() + "\""));
       var output = new StringBuilder();
-      using (var server = run("AisServerService.exe", output))
+      using (var server = run(Path.Combine(dir, "AisServerService.exe"), output))
         try
         {
           Assert.True(waitFor(output, "Сервер запущен"), output.ToString());

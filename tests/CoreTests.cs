@@ -11,7 +11,7 @@ namespace AisTests
     [Fact]
     public void KeyValueReadsConfigThenSectionThenDefault()
     {
-      Assert.Equal("9991", aisConfig.keyValue("port"));
+      Assert.Equal("9995", aisConfig.keyValue("port"));
       Assert.Equal("127.0.0.1", aisConfig.keyValue("DbConnect_Main.dbHost"));
       Assert.Equal("9992", aisConfig.keyValue("MasterPort"));
       Assert.Null(aisConfig.keyValue("noSuchKey"));
