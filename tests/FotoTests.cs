@@ -98,7 +98,7 @@ namespace AisTests
       aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQLReader($"select n from {table} where c_isso = {cIsso} order by n")
         .Rows.Cast<System.Data.DataRow>().Select(r => Convert.ToInt16(r["n"])).ToArray();
 
-    [Fact(Skip = "модуль не открывается в домене тестов клиента: Start не завершается (не разобрано)")]
+    [Fact(Skip = "в домене тестов клиента запуск модуля не доведен до конца (не разобрано)")]
     public void PhotosAddDeleteZoomAndSaveBackIdentical()
     {
       ClientTests.inClientDomain(null, () =>
@@ -136,7 +136,7 @@ namespace AisTests
       });
     }
 
-    [Fact(Skip = "модуль не открывается в домене тестов клиента: Start не завершается (не разобрано)")]
+    [Fact(Skip = "в домене тестов клиента запуск модуля не доведен до конца (не разобрано)")]
     public void DrawingAddedAndExportedToPdf()
     {
       ClientTests.inClientDomain(null, () =>

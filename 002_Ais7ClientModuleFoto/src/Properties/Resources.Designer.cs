@@ -343,7 +343,7 @@ namespace Ais7ClientModuleFoto.Properties {
         internal static System.Drawing.Bitmap readKniga {
             get {
                 object obj = ResourceManager.GetObject("readKniga", resourceCulture);
-                return ((System.Drawing.Bitmap)(obj));
+                return ((System.Drawing.Bitmap)(obj)) ?? new System.Drawing.Bitmap(16, 16); // картинки нет в поставке: пустая
             }
         }
         

@@ -52,7 +52,7 @@ namespace Ais7ClientModuleImportExport.Properties {
         internal static System.Drawing.Bitmap Clock3d {
             get {
                 object obj = ResourceManager.GetObject("Clock3d", resourceCulture);
-                return ((System.Drawing.Bitmap)(obj));
+                return ((System.Drawing.Bitmap)(obj)) ?? new System.Drawing.Bitmap(16, 16); // картинки нет в поставке: пустая
             }
         }
         
@@ -92,7 +92,7 @@ namespace Ais7ClientModuleImportExport.Properties {
         internal static System.Drawing.Bitmap ErrorRed {
             get {
                 object obj = ResourceManager.GetObject("ErrorRed", resourceCulture);
-                return ((System.Drawing.Bitmap)(obj));
+                return ((System.Drawing.Bitmap)(obj)) ?? new System.Drawing.Bitmap(16, 16); // картинки нет в поставке: пустая
             }
         }
         
@@ -122,7 +122,7 @@ namespace Ais7ClientModuleImportExport.Properties {
         internal static System.Drawing.Bitmap imgNull {
             get {
                 object obj = ResourceManager.GetObject("imgNull", resourceCulture);
-                return ((System.Drawing.Bitmap)(obj));
+                return ((System.Drawing.Bitmap)(obj)) ?? new System.Drawing.Bitmap(16, 16); // картинки нет в поставке: пустая
             }
         }
         
@@ -202,7 +202,7 @@ namespace Ais7ClientModuleImportExport.Properties {
         internal static System.Drawing.Bitmap Tick {
             get {
                 object obj = ResourceManager.GetObject("Tick", resourceCulture);
-                return ((System.Drawing.Bitmap)(obj));
+                return ((System.Drawing.Bitmap)(obj)) ?? new System.Drawing.Bitmap(16, 16); // картинки нет в поставке: пустая
             }
         }
         
@@ -222,7 +222,7 @@ namespace Ais7ClientModuleImportExport.Properties {
         internal static System.Drawing.Bitmap Warning {
             get {
                 object obj = ResourceManager.GetObject("Warning", resourceCulture);
-                return ((System.Drawing.Bitmap)(obj));
+                return ((System.Drawing.Bitmap)(obj)) ?? new System.Drawing.Bitmap(16, 16); // картинки нет в поставке: пустая
             }
         }
     }
