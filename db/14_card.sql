@@ -17,9 +17,8 @@ comment on column s_defparamcat.c_parent is 'Верхняя группа';
 
 -- Сооружение своего типа (группа 1400): его состав - препятствия, а основного препятствия у него нет (предупреждение I_PREP)
 insert into s_gr_constr (c_gr_constr, n_gr_constr, text, parent_group, item_type, life, is_constr) values
-  (1400, null, 'Мост (карточка)', null, 0, false, false),
-  (1403, 'i_prep', 'Препятствия', null, 0, false, false);
-insert into s_cnct (c_nmd1, c_nmd2, cnct) values (1400, 1403, 0);
+  (1400, null, 'Мост (карточка)', null, 0, false, false);
+insert into s_cnct (c_nmd1, c_nmd2, cnct) values (1400, 13, 0); -- 13: препятствия i_prep (11_isso_list.sql)
 insert into s_typisso (c_typisso, n_typisso, c_gr_constr) values (1400, 'Мост (карточка)', 1400);
 insert into i_isso (c_isso, c_database, c_typisso, name_isso, c_dor, w_isso, kra, upr) values
   (1400, 2, 1400, 'карточка: мост через р. Проверочную', 2, 14 * 65536 + 100, 3, 2);

@@ -16,7 +16,13 @@ namespace AisTests
     public IssoCardTests(DatabaseFixture fixture)
     {
       var app = aisAppCoordinator.Instance;
-      if (!app.IsModuleStarted<ais7ConnectedUsersData>()) app.AddModule(new ais7ConnectedUsersData());
+      if (!app.IsModuleStarted<Ais7Admin.ais7CommandManager>()) app.AddModule(new Ais7Admin.ais7CommandManager());
+      if (!app.IsModuleStarted<ais7ConnectedUsersData>())
+      {
+        var users = new ais7ConnectedUsersData();
+        app.AddModule(users);
+        users.Start(new aisModuleParams());
+      }
       if (!app.IsModuleTypeLoaded(typeof(IaisSequrity))) app.AddModule(new aisSequrityServerModule());
     }
 

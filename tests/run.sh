@@ -1,0 +1,27 @@
+#!/usr/bin/env bash
+# The README's test command: builds the tests and runs them in groups, each group in its own test host. Under Mono a
+# request from a test now and then never completes (the server has answered and closed the connection, the completion
+# is lost), which stalls the whole host: a group that stalls or fails is stopped and run once more in a fresh host.
+set -uo pipefail
+cd "$(dirname "$0")/.."
+dotnet build tests/AisTests.csproj -nologo -v q || exit 1
+
+# classes that open the client's window (one client domain per test host), then all the others
+windows=(ClientTests WebServerTests ReportTests FotoTests)
+rest=""
+for c in "${windows[@]}"; do rest+="${rest:+&}FullyQualifiedName!~AisTests.$c"; done
+groups=("$rest")
+for c in "${windows[@]}"; do groups+=("FullyQualifiedName~AisTests.$c"); done
+
+status=0
+for filter in "${groups[@]}"; do
+  for try in 1 2; do
+    timeout 900 dotnet test tests/AisTests.csproj --no-build -nologo --filter "$filter" \
+      --blame-hang --blame-hang-timeout 180s --blame-hang-dump-type none && break
+    pkill -f "$PWD/.*(AisServerService|WebServer|ExportCentral)\.exe" || true
+    sleep 2
+    [ $try = 2 ] && status=1
+  done
+done
+rm -rf tests/TestResults
+exit $status
