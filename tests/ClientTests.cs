@@ -71,7 +71,7 @@ namespace AisTests
     /// <summary>
     /// Программа из bin/ (как в README); вывод собирается в output
     /// </summary>
-    static Process run(string exe, StringBuilder output)
+    internal static Process run(string exe, StringBuilder output)
     {
       var psi = new ProcessStartInfo("mono", "\"" + Path.Combine(binDir, exe) + "\"")
       {
@@ -88,7 +88,7 @@ namespace AisTests
       return p;
     }
 
-    static bool waitFor(StringBuilder output, string text)
+    internal static bool waitFor(StringBuilder output, string text)
     {
       for (int i = 0; i < 1200; i++, Thread.Sleep(100))
         lock (output)
@@ -165,6 +165,58 @@ namespace AisTests
             Program.Poll(start, 1);
             Assert.True(form.IsDisposed);
             start.Disconnect(1);
+          });
+        }
+        finally
+        {
+          server.Kill();
+        }
+    }
+
+    [Fact]
+    public void StartEndsWithLicenceRefusal()
+    {
+      // сервер из bin/ на порту клиентского домена (настройка тестов): ссылки на файлы bin/ и своя настройка
+      string dir = Path.Combine(Path.GetTempPath(), "AisServerOnTestPort");
+      if (Directory.Exists(dir)) Directory.Delete(dir, true);
+      Process.Start("cp", $"-rs \"{binDir}\" \"{dir}\"").WaitForExit();
+      string config = Path.Combine(dir, "AisServerService.exe.config");
+      string text = File.ReadAllText(Path.Combine(binDir, "AisServerService.exe.config"));
+      File.Delete(config);
+      File.Delete(Path.Combine(dir, "AisServerService.exe"));
+      File.Copy(Path.Combine(binDir, "AisServerService.exe"), Path.Combine(dir, "AisServerService.exe"));
+      File.WriteAllText(config, text.Replace("key=\"port\" value=\"9991\"", "key=\"port\" value=\"" + ConfigurationManager.AppSettings["port"].Trim() + "\""));
+      var output = new StringBuilder();
+      using (var server = run(Path.Combine(dir, "AisServerService.exe"), output))
+        try
+        {
+          Assert.True(waitFor(output, "Сервер запущен"), output.ToString());
+          // выбор базы и сообщение об ошибке закрываются кнопкой OK
+          inClientDomain(domain => Assert.True(((string)domain.GetData("log")).Contains("Слот лицензии"), (string)domain.GetData("log")), () =>
+          {
+            var log = new StringWriter();
+            var console = Console.Out;
+            bool done = false;
+            new Thread(() =>
+            {
+              while (!done)
+              {
+                Thread.Sleep(500);
+                foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
+                  form.BeginInvoke(new Action(() => form.DialogResult = DialogResult.OK));
+              }
+            }) { IsBackground = true }.Start();
+            Console.SetOut(log);
+            try
+            {
+              Assert.Equal(1, Program.Main(new string[0]));
+            }
+            finally
+            {
+              done = true;
+              Console.SetOut(console);
+            }
+            AppDomain.CurrentDomain.SetData("log", log.ToString());
           });
         }
         finally

@@ -11,7 +11,8 @@ namespace AisIssoCore
         [Description("Э")]
         Expert = 1,
         [Description("Н")]
-        Assigned = 2
+        Assigned = 2,
+        [Description("Р")] Value = Calculate,
     }
 
     public enum ais7ICDefValueType
@@ -23,7 +24,9 @@ namespace AisIssoCore
         [Description("Оценка содержания сооружения")]
         NormWors = 2,
         [Description("Оценка состояния сооружения")]
-        WoNormWorks = 3
+        WoNormWorks = 3,
+        [Description("Общая оценка")] DefAll = All,
+        [Description("Оценка состояния конструкций")] DefConstruct = Construct,
     }
 
     public interface Iais7ICValues

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
 using System.ServiceModel;
 using System.Threading;
 using System.Windows.Forms;
@@ -41,6 +43,8 @@ namespace AisClient
                     return 1;
                 if (server.CheckUser(db.Id) == Guid.Empty)
                     return Fail("Пользователь не допущен к базе данных " + db.Name);
+                if (!server.CheckUserEx(db.Id, MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(Environment.MachineName)), Environment.MachineName, Environment.UserName).IsSuccess)
+                    return Fail(string.Format("Слот лицензии для ПК {0} и пользователя {1} не получен", Environment.MachineName, Environment.UserName));
             }
             catch (FaultException ex)
             {
@@ -72,8 +76,10 @@ namespace AisClient
             var form = new aisMainForm();
             app.ApplicationForm = form;
             app.SSManager = new SplashScreenManager(form, typeof(aisWaitFormInt), true, true);
-            // модули просмотрщика изображений (ZaldeVex) лежат не в Ais*.dll
-            app.LoadModuleTypes(typeof(aisClientModule), Directory.GetFiles(aisAppCoordinator.AppDir, "Ais*.dll").Append(Path.Combine(aisAppCoordinator.AppDir, "ZaldeVex.dll"))
+            // не в Ais*.dll лежат модули просмотрщика изображений (ZaldeVex), расчета пропускной способности (TorvoTra)
+            // и плагин расчета классов нагрузки для карточки сооружения (DGCalcClasses)
+            app.LoadModuleTypes(typeof(aisClientModule), Directory.GetFiles(aisAppCoordinator.AppDir, "Ais*.dll")
+                .Concat(new[] { "ZaldeVex.dll", "TorvoTra.dll", "DGCalcClasses.dll" }.Select(f => Path.Combine(aisAppCoordinator.AppDir, f)))
                 .Where(File.Exists).Append(typeof(Program).Assembly.Location).ToList(), false);
             return form;
         }

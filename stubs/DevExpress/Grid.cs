@@ -124,6 +124,14 @@ namespace DevExpress.XtraGrid.Views.Base
 
 namespace DevExpress.XtraGrid.Views.Grid
 {
+  public delegate void RowCellClickEventHandler(object sender, RowCellClickEventArgs e);
+  public class RowCellClickEventArgs : MouseEventArgs
+  {
+    public RowCellClickEventArgs(MouseEventArgs e, int rowHandle, GridColumn column) : base(e.Button, e.Clicks, e.X, e.Y, e.Delta) { RowHandle = rowHandle; Column = column; }
+    public int RowHandle { get; }
+    public GridColumn Column { get; }
+  }
+
   public class GridViewAppearances
   {
     public AppearanceObject FocusedRow { get; } = new AppearanceObject();
@@ -423,14 +431,6 @@ namespace DevExpress.XtraGrid.Columns
 
 namespace DevExpress.XtraGrid.Views.Base
 {
-  public delegate void RowCellClickEventHandler(object sender, RowCellClickEventArgs e);
-  public class RowCellClickEventArgs : MouseEventArgs
-  {
-    public RowCellClickEventArgs(MouseEventArgs e, int rowHandle, GridColumn column) : base(e.Button, e.Clicks, e.X, e.Y, e.Delta) { RowHandle = rowHandle; Column = column; }
-    public int RowHandle { get; }
-    public GridColumn Column { get; }
-  }
-
   public delegate void FocusedRowChangedEventHandler(object sender, FocusedRowChangedEventArgs e);
   public class FocusedRowChangedEventArgs : EventArgs
   {

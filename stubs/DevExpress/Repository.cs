@@ -17,8 +17,10 @@ using DevExpress.XtraEditors.Registrator;
 namespace DevExpress.XtraEditors.Repository
 {
   /// <summary>Editor settings shared by the editors it makes; their events are raised with the editor as sender.</summary>
-  public class RepositoryItem : Component
+  public class RepositoryItem : Component, ISupportInitialize
   {
+    public void BeginInit() { }
+    public void EndInit() { }
     bool readOnly;
     int updateCount;
 
@@ -285,6 +287,8 @@ namespace DevExpress.XtraEditors.Repository
     public override string EditorTypeName => "CheckEdit";
     public string Caption { get => caption; set { caption = value; OnPropertiesChanged(); } }
     public HorzAlignment GlyphAlignment { get => glyphAlignment; set { glyphAlignment = value; OnPropertiesChanged(); } }
+    public event EventHandler CheckedChanged;
+    internal void RaiseCheckedChanged(object editor, EventArgs e) => CheckedChanged?.Invoke(editor, e);
     public CheckStyles CheckStyle { get; set; }
     public int RadioGroupIndex { get; set; } = -1;
   }
@@ -335,7 +339,6 @@ namespace DevExpress.XtraEditors.Registrator
       {
         ("TextEdit", typeof(TextEdit), typeof(Repository.RepositoryItemTextEdit)),
         ("ButtonEdit", typeof(ButtonEdit), typeof(Repository.RepositoryItemButtonEdit)),
-        ("MemoEdit", typeof(MemoEdit), typeof(Repository.RepositoryItemMemoEdit)),
         ("RichTextEdit", typeof(RichTextEdit), typeof(Repository.RepositoryItemTextEdit)),
         ("SpinEdit", typeof(SpinEdit), typeof(Repository.RepositoryItemSpinEdit)),
         ("ComboBoxEdit", typeof(ComboBoxEdit), typeof(Repository.RepositoryItemComboBox)),
@@ -347,6 +350,10 @@ namespace DevExpress.XtraEditors.Registrator
         ("CheckEdit", typeof(CheckEdit), typeof(Repository.RepositoryItemCheckEdit)),
         ("ProgressBarControl", typeof(ProgressBarControl), typeof(Repository.RepositoryItemProgressBar)),
         ("PopupContainerEdit", typeof(PopupContainerEdit), typeof(Repository.RepositoryItemPopupContainerEdit)),
+        ("MemoEdit", typeof(MemoEdit), typeof(Repository.RepositoryItemMemoEdit)),
+        ("ColorEdit", typeof(ColorEdit), typeof(Repository.RepositoryItemColorEdit)),
+        ("FontEdit", typeof(FontEdit), typeof(Repository.RepositoryItemFontEdit)),
+        ("RadioGroup", typeof(RadioGroup), typeof(Repository.RepositoryItemRadioGroup)),
       };
       foreach (var (name, editor, item) in standard) Editors.Add(new EditorClassInfo(name, editor, item, null, null, true, null));
     }

@@ -285,7 +285,7 @@ namespace AisIssoManagementUI.IssoCheck.FixForms
 
         private void simpleButton1_Click(object sender, EventArgs e)
         {
-            Type rType = aisAppCoordinator.GetType("Ais7ClientModuleReport.Reports.ais7ReportDefectList");
+            Type rType = aisAppCoordinator.GetType("Ais7ClientModuleReportCommon.SingleIsso.ais7ReportDefectList");
             if (rType != null)
             {
                 ais7ReportParams rParams = new ais7ReportParams(ErrorItem.CIsso);
