@@ -25,7 +25,13 @@ namespace AisConfig
         [Description("Произвольный")]
         UserDesigned = 2,
         [Description("Стандартный")] SIMPLELIST = Standard,
-        [Description("Полный")] FORPLANSORG = full
+        [Description("Полный")] FORPLANSORG = full,
+        // the lists' own names: the minimal list falls back from the full one; the full list (its plan works
+        // give several rows per structure) is the one whose rows are joined, with a toggle in the list modules
+        [Description("Стандартный")] min = Standard,
+        [Description("Полный")] joined = full,
+        [Description("Полный")] SubsystemInternal = full,
+        [Description("Полный")] Лгт = full
     }
 
     /// <summary>

@@ -94,7 +94,9 @@ namespace Ais7UserConfig
             [Description("По умолчанию")]
             Default,
             [Description("Выбор нескольких элементов флажками")]
-            Checkboxes
+            Checkboxes,
+            [Description("Выбор нескольких элементов флажками")] MenuExcel = Checkboxes,
+            [Description("Выбор нескольких элементов флажками")] MULTYSELECT = Checkboxes
         }
 
         public enum Param

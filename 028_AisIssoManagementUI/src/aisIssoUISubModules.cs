@@ -11,6 +11,17 @@ namespace AisIssoManagementUI
     {
         protected Dictionary<aisModuleEnum, aisClientInterfaceModule> modules = new Dictionary<aisModuleEnum, aisClientInterfaceModule>();
 
+        // the list modules reach the application's modules through their sub-module set
+        public int DatabaseId => aisAppCoordinator.Instance.DatabaseId;
+        public T GetModule<T>() => aisAppCoordinator.Instance.GetModule<T>();
+        public T GetModule<T>(aisModuleParams mParams) => aisAppCoordinator.Instance.GetModule<T>(mParams);
+        public IaisModule GetModule(aisModuleEnum type) => aisAppCoordinator.Instance.GetModule(type);
+        public IaisModule GetModule(aisModuleEnum type, aisModuleParams mParams) => aisAppCoordinator.Instance.GetModule(type, mParams);
+        public bool IsModuleTypeLoaded(System.Type type, bool withSubclass) => aisAppCoordinator.Instance.IsModuleTypeLoaded(type, withSubclass);
+        public bool IsModuleTypeLoaded(aisModuleEnum type, bool withSubclass) => aisAppCoordinator.Instance.IsModuleTypeLoaded(type, withSubclass);
+        public bool IsModuleStarted<T>() => aisAppCoordinator.Instance.IsModuleStarted<T>();
+        public void SendMessage(IaisModule sender, int messageId, object messageData) => aisAppCoordinator.Instance.SendMessage(sender, messageId, messageData);
+
         public void openSubModule(aisModuleEnum type, int cIsso)
         {
             if (modules.ContainsKey(type) && modules[type] != null)

@@ -38,13 +38,15 @@ namespace DevExpress.XtraBars
   public class BarItem : Component
   {
     string caption = "", hint;
-    Image glyph, largeGlyph;
+    Image glyph, largeGlyph, glyphDisabled;
     internal readonly List<ToolStripItem> views = new List<ToolStripItem>();
 
     public string Caption { get => caption; set { caption = value; Refresh(); } }
     public string Hint { get => hint; set { hint = value; Refresh(); } }
     public Image Glyph { get => glyph; set { glyph = value; Refresh(); } }
     public Image LargeGlyph { get => largeGlyph; set { largeGlyph = value; Refresh(); } }
+    /// <summary>The image shown while the item is disabled (Glyph when none)</summary>
+    public Image GlyphDisabled { get => glyphDisabled; set { glyphDisabled = value; Refresh(); } }
     public BarShortcut ItemShortcut { get; set; }
     public object Tag { get; set; }
     public int Id { get; set; }
@@ -79,7 +81,7 @@ namespace DevExpress.XtraBars
       view.Text = caption;
       view.ToolTipText = hint ?? caption;
       bool large = !(view is ToolStripMenuItem) && largeGlyph != null;
-      view.Image = large ? largeGlyph : glyph;
+      view.Image = !enabled && glyphDisabled != null ? glyphDisabled : large ? largeGlyph : glyph;
       view.ImageScaling = large ? ToolStripItemImageScaling.None : ToolStripItemImageScaling.SizeToFit;
       view.TextImageRelation = large ? TextImageRelation.ImageAboveText : TextImageRelation.ImageBeforeText;
     }
@@ -93,7 +95,7 @@ namespace DevExpress.XtraBars
     }
 
     bool enabled = true;
-    public bool Enabled { get => enabled; set { enabled = value; foreach (var v in views) v.Enabled = value; } }
+    public bool Enabled { get => enabled; set { enabled = value; foreach (var v in views) v.Enabled = value; Refresh(); } }
     BarItemVisibility visibility;
     public BarItemVisibility Visibility { get => visibility; set { visibility = value; foreach (var v in views) v.Visible = value != BarItemVisibility.Never; } }
     public BarItemPaintStyle PaintStyle { get; set; }
@@ -421,12 +423,15 @@ namespace DevExpress.XtraBars.Ribbon
       Controls.Add(header);
       Pages = new RibbonPageCollection(this);
       PageHeaderItemLinks = new BarItemLinkCollection { Changed = RebuildHeader };
+      Toolbar = new RibbonQuickAccessToolbar(new BarItemLinkCollection { Changed = RebuildHeader });
       tabs.SelectedIndexChanged += (s, e) => SelectedPageChanged?.Invoke(this, EventArgs.Empty);
     }
 
     public RibbonPageCollection Pages { get; }
     public BarItems Items { get; } = new BarItems();
     public BarItemLinkCollection PageHeaderItemLinks { get; }
+    /// <summary>The quick access toolbar: its links sit at the left of the strip above the tabs</summary>
+    public RibbonQuickAccessToolbar Toolbar { get; }
     public event EventHandler SelectedPageChanged;
 
     public RibbonPage SelectedPage
@@ -439,10 +444,18 @@ namespace DevExpress.XtraBars.Ribbon
     {
       BarItem.Forget(header.Items.Cast<ToolStripItem>());
       header.Items.Clear();
+      Toolbar?.ItemLinks.Fill(header.Items, false);
+      int left = header.Items.Count;
       PageHeaderItemLinks.Fill(header.Items, false);
-      foreach (ToolStripItem i in header.Items) i.Alignment = ToolStripItemAlignment.Right;
+      for (int i = left; i < header.Items.Count; i++) header.Items[i].Alignment = ToolStripItemAlignment.Right;
       header.Visible = header.Items.Count > 0;
     }
+  }
+
+  public class RibbonQuickAccessToolbar
+  {
+    internal RibbonQuickAccessToolbar(BarItemLinkCollection links) { ItemLinks = links; }
+    public BarItemLinkCollection ItemLinks { get; }
   }
 
   public class RibbonPageCollection : Collection<RibbonPage>

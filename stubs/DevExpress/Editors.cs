@@ -362,6 +362,7 @@ namespace DevExpress.XtraEditors
 
     internal override Control CreateInnerControl() => new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList };
     public override string EditorTypeName => "LookUpEdit";
+    public new RepositoryItemLookUpEdit Properties => (RepositoryItemLookUpEdit)base.Properties;
 
     internal override void ApplyProperties()
     {

@@ -45,6 +45,12 @@ namespace DevExpress.XtraGrid
       if (e.RowIndex >= 0 && e.ColumnIndex >= 0) (MainView as GridView)?.FormatCell(e);
     }
 
+    protected override void OnDataSourceChanged(EventArgs e)
+    {
+      (MainView as GridView)?.ApplySort();
+      base.OnDataSourceChanged(e);
+    }
+
     protected override void OnSelectionChanged(EventArgs e)
     {
       base.OnSelectionChanged(e);
@@ -97,6 +103,14 @@ namespace DevExpress.XtraGrid.Views.Base
   public class BaseView : Component
   {
     public GridControl GridControl { get; set; }
+    /// <summary>The view's named appearances ("Row" colours the rows' cells)</summary>
+    public BaseViewAppearanceCollection Appearance { get; } = new BaseViewAppearanceCollection();
+  }
+
+  public class BaseViewAppearanceCollection
+  {
+    readonly Dictionary<string, AppearanceObject> items = new Dictionary<string, AppearanceObject>();
+    public AppearanceObject GetAppearance(string name) => items.TryGetValue(name, out var a) ? a : items[name] = new AppearanceObject();
   }
 
   public delegate void RowCellCustomDrawEventHandler(object sender, RowCellCustomDrawEventArgs e);
@@ -194,7 +208,26 @@ namespace DevExpress.XtraGrid.Views.Grid
     public event CancelEventHandler ShowingEditor;
     public event CustomRowCellEditEventHandler CustomRowCellEdit;
     public event CustomRowCellEditEventHandler CustomRowCellEditForEditing;
-    public event EventHandler SelectionChanged;
+    public event DevExpress.Data.SelectionChangedEventHandler SelectionChanged;
+    /// <summary>Asked for each shown cell's text (ListSourceRowIndex: the row in the bound list)</summary>
+    public event CustomColumnDisplayTextEventHandler CustomColumnDisplayText;
+    /// <summary>The columns with a sort order, by SortIndex</summary>
+    public GridColumn[] SortedColumns => AllColumns.Where(c => c.SortIndex >= 0 && c.SortOrder != DevExpress.Data.ColumnSortOrder.None).OrderBy(c => c.SortIndex).ToArray();
+    /// <summary>Orders the bound table's view by SortedColumns</summary>
+    internal void ApplySort()
+    {
+      if (GridControl?.DataSource is DataTable table)
+        table.DefaultView.Sort = string.Join(", ", SortedColumns.Where(c => table.Columns.Contains(c.FieldName))
+          .Select(c => "[" + c.FieldName + "]" + (c.SortOrder == DevExpress.Data.ColumnSortOrder.Descending ? " DESC" : "")));
+    }
+    public event KeyPressEventHandler KeyPress { add => GridControl.KeyPress += value; remove => GridControl.KeyPress -= value; }
+    public event KeyEventHandler KeyUp { add => GridControl.KeyUp += value; remove => GridControl.KeyUp -= value; }
+    public event MouseEventHandler MouseDown { add => GridControl.MouseDown += value; remove => GridControl.MouseDown -= value; }
+    public DevExpress.XtraEditors.Controls.BorderStyles BorderStyle
+    {
+      get => GridControl.BorderStyle == System.Windows.Forms.BorderStyle.None ? DevExpress.XtraEditors.Controls.BorderStyles.NoBorder : DevExpress.XtraEditors.Controls.BorderStyles.Default;
+      set => GridControl.BorderStyle = value == DevExpress.XtraEditors.Controls.BorderStyles.NoBorder ? System.Windows.Forms.BorderStyle.None : System.Windows.Forms.BorderStyle.FixedSingle;
+    }
     public bool IsEditing => GridControl.IsCurrentCellInEditMode;
     public GridColumn FocusedColumn
     {
@@ -206,6 +239,11 @@ namespace DevExpress.XtraGrid.Views.Grid
     /// <summary>The row of a data source item: rows keep the order of the bound list</summary>
     public int GetRowHandle(int dataSourceIndex) => dataSourceIndex;
     public int[] GetSelectedRows() => GridControl.SelectedRows.Cast<DataGridViewRow>().Select(r => r.Index).OrderBy(i => i).ToArray();
+    public int SelectedRowsCount => GridControl.SelectedRows.Count;
+    public void SelectRow(int rowHandle) { if (rowHandle >= 0 && rowHandle < GridControl.Rows.Count) GridControl.Rows[rowHandle].Selected = true; }
+    public void InvertRowSelection(int rowHandle) { if (rowHandle >= 0 && rowHandle < GridControl.Rows.Count) GridControl.Rows[rowHandle].Selected ^= true; }
+    public void ClearSelection() => GridControl.ClearSelection();
+    public void SelectAll() => GridControl.SelectAll();
     public GridOptionsSelection OptionsSelection { get; } = new GridOptionsSelection();
     public int RowHeight { get => GridControl.RowTemplate.Height; set { if (value > 0) GridControl.RowTemplate.Height = value; } }
     public object GetFocusedRow() => FocusedRowHandle >= 0 && FocusedRowHandle < GridControl.Rows.Count ? GridControl.Rows[FocusedRowHandle].DataBoundItem : null;
@@ -216,7 +254,7 @@ namespace DevExpress.XtraGrid.Views.Grid
       ShowingEditor?.Invoke(this, e);
       return !e.Cancel;
     }
-    internal void RaiseSelectionChanged() => SelectionChanged?.Invoke(this, EventArgs.Empty);
+    internal void RaiseSelectionChanged() => SelectionChanged?.Invoke(this, new DevExpress.Data.SelectionChangedEventArgs());
 
     /// <summary>The repository item that shows the cell (CustomRowCellEdit may replace the column's own).</summary>
     internal RepositoryItem CellEdit(int rowHandle, GridColumn column, bool forEditing)
@@ -233,7 +271,11 @@ namespace DevExpress.XtraGrid.Views.Grid
 
     public bool IsRowSelected(int rowHandle) => rowHandle >= 0 && rowHandle < GridControl.Rows.Count && GridControl.Rows[rowHandle].Selected;
 
-    public GridHitInfo CalcHitInfo(Point pt) => new GridHitInfo { InColumnPanel = GridControl.HitTest(pt.X, pt.Y).Type == DataGridViewHitTestType.ColumnHeader };
+    public GridHitInfo CalcHitInfo(Point pt)
+    {
+      var type = GridControl.HitTest(pt.X, pt.Y).Type;
+      return new GridHitInfo { InColumnPanel = type == DataGridViewHitTestType.ColumnHeader, InRow = type == DataGridViewHitTestType.Cell || type == DataGridViewHitTestType.RowHeader };
+    }
 
     /// <summary>Selected rows take the FocusedRow colours; CustomDrawCell handlers may colour any cell.</summary>
     internal void FormatCell(DataGridViewCellFormattingEventArgs e)
@@ -241,10 +283,18 @@ namespace DevExpress.XtraGrid.Views.Grid
       var selected = Appearance.FocusedRow;
       if (selected.Options.UseBackColor) e.CellStyle.SelectionBackColor = selected.BackColor;
       if (selected.Options.UseForeColor) e.CellStyle.SelectionForeColor = selected.ForeColor;
+      var row = ((BaseView)this).Appearance.GetAppearance("Row");
+      if (!row.BackColor.IsEmpty) e.CellStyle.BackColor = row.BackColor;
       var appearance = new AppearanceObject();
       var column = Wrap(GridControl.Columns[e.ColumnIndex]);
       var edit = CellEdit(e.RowIndex, column, false);
       var args = new RowCellCustomDrawEventArgs(column, e.RowIndex, appearance) { DisplayText = edit != null ? edit.GetDisplayText(null, e.Value) : Convert.ToString(e.Value) };
+      if (CustomColumnDisplayText != null)
+      {
+        var text = new CustomColumnDisplayTextEventArgs(column, e.RowIndex, e.Value) { DisplayText = args.DisplayText };
+        CustomColumnDisplayText(this, text);
+        args.DisplayText = text.DisplayText;
+      }
       CustomDrawCell?.Invoke(this, args);
       if (edit != null || args.DisplayText != Convert.ToString(e.Value)) { e.Value = args.DisplayText; e.FormattingApplied = true; }
       if (appearance.Options.UseBackColor) e.CellStyle.BackColor = appearance.BackColor;
@@ -302,7 +352,7 @@ namespace DevExpress.XtraGrid.Views.Grid
     }
 
     /// <summary>Column filters: each info is a row filter expression; enabled, they filter the bound table's view.</summary>
-    public Dictionary<GridColumn, object> ActiveFilter { get; } = new Dictionary<GridColumn, object>();
+    public ViewFilter ActiveFilter { get; } = new ViewFilter();
 
     public bool ActiveFilterEnabled
     {
@@ -316,6 +366,18 @@ namespace DevExpress.XtraGrid.Views.Grid
       }
     }
     bool activeFilterEnabled;
+  }
+
+  public class ViewFilter : Dictionary<GridColumn, object> { public bool IsEmpty => Count == 0; }
+
+  public delegate void CustomColumnDisplayTextEventHandler(object sender, CustomColumnDisplayTextEventArgs e);
+  public class CustomColumnDisplayTextEventArgs : EventArgs
+  {
+    public CustomColumnDisplayTextEventArgs(GridColumn column, int listSourceRowIndex, object value) { Column = column; ListSourceRowIndex = listSourceRowIndex; Value = value; }
+    public GridColumn Column { get; }
+    public int ListSourceRowIndex { get; }
+    public object Value { get; }
+    public string DisplayText { get; set; }
   }
 
   public class GridColumnCollection : IEnumerable<GridColumn>
@@ -373,7 +435,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 
 namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
 {
-  public class GridHitInfo { public bool InColumnPanel { get; internal set; } }
+  public class GridHitInfo { public bool InColumnPanel { get; internal set; } public bool InRow { get; internal set; } }
 }
 
 namespace DevExpress.XtraGrid.Columns
@@ -410,6 +472,15 @@ namespace DevExpress.XtraGrid.Columns
 
     public string FieldName { get => column.DataPropertyName; set => column.DataPropertyName = value; }
     public int Width { get => column.Width; set => column.Width = value; }
+    public int VisibleWidth => column.Visible ? column.Width : 0;
+    int sortIndex = -1;
+    DevExpress.Data.ColumnSortOrder sortOrder;
+    /// <summary>Place among the sorted columns; -1 drops the column's sort</summary>
+    public int SortIndex { get => sortIndex; set { sortIndex = value; if (value < 0) sortOrder = DevExpress.Data.ColumnSortOrder.None; View?.ApplySort(); } }
+    public DevExpress.Data.ColumnSortOrder SortOrder { get => sortOrder; set { sortOrder = value; if (value != DevExpress.Data.ColumnSortOrder.None && sortIndex < 0) sortIndex = View?.SortedColumns.Length ?? 0; View?.ApplySort(); } }
+    /// <summary>Sorting compares the cell values (the bound view sorts by value whatever the mode)</summary>
+    public ColumnSortMode SortMode { get; set; }
+    GridView View => (column.DataGridView as GridControl)?.MainView as GridView;
     public bool ReadOnly => column.ReadOnly;
     public OptionsColumnFilter OptionsFilter { get; } = new OptionsColumnFilter();
     public string Name { get => column.Name; set => column.Name = value; }

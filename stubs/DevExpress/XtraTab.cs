@@ -43,7 +43,22 @@ namespace DevExpress.XtraTab
       get => (TabHeaderLocation)Alignment;
       set => Alignment = (TabAlignment)value;
     }
+    /// <summary>The header's close/page buttons: the WinForms tab control draws none, whatever the mode</summary>
+    public TabButtonShowMode HeaderButtonsShowMode { get; set; }
+    /// <summary>Borders of the control and of its pages: the WinForms tab control keeps its own</summary>
+    public DevExpress.XtraEditors.Controls.BorderStyles BorderStyle { get; set; }
+    public DevExpress.XtraEditors.Controls.BorderStyles BorderStylePage { get; set; }
+    /// <summary>The page whose header holds the point (client coordinates)</summary>
+    public XtraTabHitInfo CalcHitInfo(System.Drawing.Point pt)
+    {
+      for (int i = 0; i < TabCount; i++)
+        if (GetTabRect(i).Contains(pt)) return new XtraTabHitInfo { Page = TabPages[i] as XtraTabPage };
+      return new XtraTabHitInfo();
+    }
   }
+
+  public enum TabButtonShowMode { Default, Always, WhenNeeded, Never }
+  public class XtraTabHitInfo { public XtraTabPage Page { get; internal set; } }
 
   public enum TabHeaderLocation { Top = TabAlignment.Top, Bottom = TabAlignment.Bottom, Left = TabAlignment.Left, Right = TabAlignment.Right }
 

@@ -49,7 +49,7 @@ namespace Ais7ClientModuleIssoList
 			// The module is obtained first and only then is the issoSelected message broadcast
 			// with the selected list.
 			modules.GetModule(aisModuleEnum.ClientModuleRemontPlan, new aisModuleParams(aisModuleParamKey.remontPlan, remontPlan));
-			modules.SendMessage(this, (Int32)aisMessages.issoSelected, GetSelectedList(grid));
+			modules.SendMessage(this, (Int32)aisMessageCode.issoSelected, GetSelectedList(grid));
 		}
 
 		/// <summary>
@@ -159,7 +159,7 @@ namespace Ais7ClientModuleIssoList
 			var filterConfig = new ais7IssoListFilterConfig
 			{
 				/* Фильтрация */
-				UprList = queryGenerator.cbUpr.SelectedInt32List(),
+				UprList = queryGenerator.cbUpr.SelectedInt32List().ToArray(),
 
 				TrubaChecked = queryGenerator.bTruba.Checked,
 				BridgeChecked = queryGenerator.bBridge.Checked,
@@ -600,7 +600,7 @@ namespace Ais7ClientModuleIssoList
 				RoadConditionButton.ItemClick += (s, e) => modules.openSubModule(aisModuleEnum.ClientModuleRoadCondition, FocusedIsso());
 			}
 
-			var vToTable = uicoordinator.GetModuleButton<ais7ClientModuleTable>();
+			var vToTable = uicoordinator.GetModuleButton<ais7ClientModuleTable>(aisModuleButtonType.eAddIssoList);
 			if (vToTable != null)
 			{
 				gr3.ItemLinks.Add(vToTable);
@@ -636,13 +636,13 @@ namespace Ais7ClientModuleIssoList
 				vToListAll.ItemClick += (sender, e) =>
 				{
 					modules.GetModule(aisModuleEnum.ClientModuleIssoListCollective);
-					modules.SendMessage(this, (Int32)aisMessages.issoListAllSelected, GetSelectedList(grid, aisGetIssoListType.selected));
+					modules.SendMessage(this, (Int32)aisMessageCode.issoListAllSelected, GetSelectedList(grid, aisGetIssoListType.selected));
 				};
 				var miToListAll = gridPopup.Items.Add(vToListAll.Caption);
 				miToListAll.Click += (sender, e) =>
 				{
 					modules.GetModule(aisModuleEnum.ClientModuleIssoListCollective);
-					modules.SendMessage(this, (Int32)aisMessages.issoListAllSelected, GetSelectedList(grid, aisGetIssoListType.selected));
+					modules.SendMessage(this, (Int32)aisMessageCode.issoListAllSelected, GetSelectedList(grid, aisGetIssoListType.selected));
 				};
 				miToListAll.Image = uicoordinator.GetModuleButton(aisModuleEnum.ClientModuleIssoListCollective, aisModuleButtonType.Start).Glyph;
 			}

@@ -241,7 +241,7 @@ namespace Ais7ClientModuleIssoList
         protected virtual Font getIssoFont(DataRow issoRow, Font cFont)
         {
             if (issoRow.Table.Columns["C_OTC_EXP"] != null && issoRow["C_OTC_EXP"] != DBNull.Value)
-                return new Font(cFont, aisIssoManagement.GetIssoFontStyle((ais7EnumS_OTC_EXP)((short)issoRow["C_OTC_EXP"]),
+                return new Font(cFont, (FontStyle)aisIssoManagement.GetIssoFontStyle((ais7EnumS_OTC_EXP)((short)issoRow["C_OTC_EXP"]),
                     issoRow["in_use"] != DBNull.Value ? (bool?)issoRow["in_use"] : null, true));
             else return null;
         }

@@ -447,7 +447,7 @@ namespace Ais7ClientModuleIssoList
                 if (hitInfo.InRow && e.Button == System.Windows.Forms.MouseButtons.Left)
                 {
                     if (Math.Abs(mouseDownPoint.X - e.X) + Math.Abs(mouseDownPoint.Y - e.Y) > 2)
-                        grid.DoDragDrop(new ais7DragDrop(GetType(), GetSelectedList(grid, aisGetIssoListType.Feasible)), (ModifierKeys & Keys.Shift) > 0 ? DragDropEffects.Move : DragDropEffects.Copy);
+                        grid.DoDragDrop(new ais7DragDrop(GetType(), GetSelectedList(grid, aisGetIssoListType.Feasible)), (Control.ModifierKeys & Keys.Shift) > 0 ? DragDropEffects.Move : DragDropEffects.Copy);
                 }
             };
 

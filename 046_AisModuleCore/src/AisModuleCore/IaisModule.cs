@@ -128,6 +128,17 @@ namespace AisModuleCore
 
 
   /// <summary>
+  /// Коды сообщений между модулями (aisAppCoordinator.SendMessage): сообщение несет список кодов ИССО
+  /// </summary>
+  public enum aisMessageCode
+  {
+    issoSelected = 1200,
+    issoListAllSelected,
+    AddToPlan2,
+    AddToExpert,
+  }
+
+  /// <summary>
   /// Порядок запуска базового модуля
   /// </summary>
   public enum aisStartOrder

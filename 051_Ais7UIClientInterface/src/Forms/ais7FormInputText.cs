@@ -31,6 +31,6 @@ namespace Ais7UI.Forms
     /// <summary>
     /// Введенный текст
     /// </summary>
-    public string Value => text.Text;
+    public string Value { get => text.Text; set => text.Text = value; }
   }
 }

@@ -12,6 +12,7 @@ namespace AisDatabaseUI.Drivers.CatalogForms
         [Description("Режим выбора нескольких значений")]
         Multiselect = 1,
         SelectAndInclude = Multiselect,
+        Multi = Multiselect,
         [Description("Выбор прямой ремонтной работы")]
         DirectRemont = 2,
         [Description("Выбор ремонтной работы в разделе 'Планирование рем. работ'")]
