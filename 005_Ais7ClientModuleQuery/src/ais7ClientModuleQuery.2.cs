@@ -36,10 +36,10 @@ namespace Ais7ClientModuleQuery
             var settings = aisAppCoordinator.Instance.GetModule<Ais7UserConfig.ais7UserSettingsModule>().Settings;
             // The result is null when the setting is absent, when the file does not exist, or when
             // the check below fails.
-            if (settings[ais7UserSettings.Param.OtherQueryFile] != null && System.IO.File.Exists(settings[ais7UserSettings.Param.OtherQueryFile])) // If query file specified and exists
+            if (settings[ais7UserSettings.Param.IssoListQuery] != null && System.IO.File.Exists((string)settings[ais7UserSettings.Param.IssoListQuery])) // If query file specified and exists
             {
                 var qmgr = new AisQueryCore.aisQueryManager();
-                qmgr.FromFile(settings[ais7UserSettings.Param.OtherQueryFile]);
+                qmgr.FromFile((string)settings[ais7UserSettings.Param.IssoListQuery]);
                 // On a null result the caller's columns list is left unchanged.
                 if (!isQueryFromFileValid(qmgr)) return null;
 

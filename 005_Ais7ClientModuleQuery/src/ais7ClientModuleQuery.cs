@@ -18,7 +18,6 @@ using System.Windows.Forms;
 using System.Collections;
 using System.Collections.Generic;
 using DevExpress.Utils;
-using DevExpress.Data;
 using DevExpress.XtraBars;
 using DevExpress.XtraBars.Ribbon;
 using DevExpress.XtraEditors;
@@ -30,7 +29,6 @@ using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using DevExpress.XtraTab;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Columns;
-using DevExpress.Utils.Drawing;
 
 using AisModuleCore;
 using AisModuleCoreUI;
@@ -82,7 +80,7 @@ namespace Ais7ClientModuleQuery
         private XtraTabPage pageResult = null;                            // вкладка результатов запроса
         /// <summary>
         /// Table bound to the result grid, rebuilt by every ExecuteSQL with one column per query
-        /// item whose option is not eNo, in the same order as the grid columns.
+        /// item whose option is not OptionHide, in the same order as the grid columns.
         /// </summary>
         private DataTable resultTable = null;                             // набор данных
         /// <summary>
@@ -166,7 +164,7 @@ namespace Ais7ClientModuleQuery
         /// </summary>
         private DataTable sourceData = null;
         /// <summary>
-        /// Maps a result column index (its position among non-eNo items) to the driver that
+        /// Maps a result column index (its position among non-OptionHide items) to the driver that
         /// converts its raw values for display; cleared and refilled on every ExecuteSQL.
         /// </summary>
         private Dictionary<int, ais7DataColumnDriver> drivers = new Dictionary<int, ais7DataColumnDriver>();
@@ -1099,12 +1097,12 @@ namespace Ais7ClientModuleQuery
                     resultTable = new DataTable("Результат запроса");
                     (resultGrid.Views[0] as GridView).Columns.Clear();
 
-                    // The index i counts only items whose option is not eNo, matching the row copy
+                    // The index i counts only items whose option is not OptionHide, matching the row copy
                     // below and the grid column order.
                     List<aisQueryItem> li = manager.QueryItems;
                     int i = 0;
 
-                    foreach (aisQueryItem aqii in li) if (aqii.Option.Value != aisQueryColumnOptions.eNo)
+                    foreach (aisQueryItem aqii in li) if (aqii.Option.Value != aisQueryColumnOptions.OptionHide)
                     {
                         string alias = aqii.SQLaliace;
 
@@ -1114,13 +1112,13 @@ namespace Ais7ClientModuleQuery
                         // вычисляемые колонки
                         ais7DataColumnDriver cdd = aisDataTableDriver.Create(aqii.ParentTableName).ColumnDriver(aqii.ColumnName.ToLower());
                         // A table-specific driver takes priority: it applies to column processing,
-                        // or to where-block processing on an eWhere item, and only when it
+                        // or to where-block processing on an OptionViewRef item, and only when it
                         // declares a result type, e.g. a numeric code column whose driver returns
                         // string becomes a string column shown through the driver.
                         if (cdd != null)
                         {
-                            if (cdd.ViewType == ColDriverViewType.eForColumnProcessing 
-                            || (aqii.Option.Value == aisQueryColumnOptions.eWhere && cdd.ViewType == ColDriverViewType.eForWhereBlockProcessing))
+                            if (cdd.ViewType == ColDriverViewType.Always 
+                            || (aqii.Option.Value == aisQueryColumnOptions.OptionViewRef && cdd.ViewType == ColDriverViewType.WithReferenceOnly))
                             {
                                 if (cdd.ResultValueType != null)
                                 {
@@ -1154,7 +1152,7 @@ namespace Ais7ClientModuleQuery
                     // its column type makes Rows.Add throw, and the catch below reports it.
                     foreach (DataRow dr in dt.Rows)
                     {
-                        object[] os = li.Where(x => x.Option.Value != aisQueryColumnOptions.eNo).Select(x => dr[x.SQLaliace]).ToArray();
+                        object[] os = li.Where(x => x.Option.Value != aisQueryColumnOptions.OptionHide).Select(x => dr[x.SQLaliace]).ToArray();
                         resultTable.Rows.Add(os);
                     }
                 }
@@ -1182,17 +1180,17 @@ namespace Ais7ClientModuleQuery
         /// </summary>
         private void UpdateResultTitles()
         {
-            // Uses the same eNo filter and order as ExecuteSQL, so item k maps to grid column k;
+            // Uses the same OptionHide filter and order as ExecuteSQL, so item k maps to grid column k;
             // captions come from the item's column text, which follows the chosen text view.
             int i = 0;
-            foreach (aisQueryItem aqii in manager.QueryItems) if (aqii.Option.Value != aisQueryColumnOptions.eNo)
+            foreach (aisQueryItem aqii in manager.QueryItems) if (aqii.Option.Value != aisQueryColumnOptions.OptionHide)
             {
                 (resultGrid.MainView as DevExpress.XtraGrid.Views.Grid.GridView).Columns[i].Caption = aqii.Column.ToString();
                 (resultGrid.MainView as DevExpress.XtraGrid.Views.Grid.GridView).Columns[i].SortMode = ColumnSortMode.Value;
                 // When the user settings ask for checkbox filters, each column's filter popup
                 // becomes a checked list.
                 if (aisAppCoordinator.Instance.GetModule<Ais7UserConfig.ais7UserSettingsModule>().Settings.FilterType 
-                    == Ais7UserConfig.ais7UserSettings.ColumnFilterType.Checkbox)
+                    == Ais7UserConfig.ais7UserSettings.ColumnFilterType.Checkboxes)
                     (resultGrid.MainView as DevExpress.XtraGrid.Views.Grid.GridView).Columns[i].OptionsFilter.FilterPopupMode = DevExpress.XtraGrid.Columns.FilterPopupMode.CheckedList;
 
                 i++;

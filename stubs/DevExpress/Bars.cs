@@ -501,6 +501,7 @@ namespace DevExpress.XtraBars.Ribbon
     internal RibbonPageGroupCollection(RibbonPage page) { this.page = page; }
 
     public RibbonPageGroup GetGroupByText(string text) => this.FirstOrDefault(g => g.Text == text);
+    public RibbonPageGroup this[string name] => this.FirstOrDefault(g => g.Name == name);
 
     protected override void InsertItem(int index, RibbonPageGroup group) { base.InsertItem(index, group); group.Page = page; page.Rebuild(); }
     protected override void RemoveItem(int index) { this[index].Page = null; base.RemoveItem(index); page.Rebuild(); }

@@ -334,7 +334,7 @@ namespace DevExpress.XtraEditors
       var p = Properties as RepositoryItemButtonEdit;
       box.DropDownStyle = p != null && p.TextEditStyle != TextEditStyles.Standard ? ComboBoxStyle.DropDownList : ComboBoxStyle.DropDown;
       box.Items.Clear();
-      if (Properties is RepositoryItemComboBox c) box.Items.AddRange(c.Items.ToArray());
+      if (Properties is RepositoryItemComboBox c) { box.Items.AddRange(c.Items.ToArray()); box.MaxDropDownItems = Math.Max(1, Math.Min(c.DropDownRows, 100)); }
     }
 
     protected override void ParseEditorValue()

@@ -20,8 +20,12 @@ using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 
 namespace DevExpress.XtraGrid
 {
+  public enum ColumnSortMode { Default, Value, DisplayText, Custom }
+
   public class GridControl : DataGridView
   {
+    public void BeginInit() => ((ISupportInitialize)this).BeginInit();
+    public void EndInit() => ((ISupportInitialize)this).EndInit();
     public GridControl()
     {
       AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
@@ -205,6 +209,8 @@ namespace DevExpress.XtraGrid.Views.Grid
     public object GetRow(int rowHandle) => rowHandle >= 0 && rowHandle < GridControl.Rows.Count ? GridControl.Rows[rowHandle].DataBoundItem : null;
     /// <summary>The row of a data source item: rows keep the order of the bound list</summary>
     public int GetRowHandle(int dataSourceIndex) => dataSourceIndex;
+    /// <summary>Copies the selected cells to the clipboard as text</summary>
+    public void CopyToClipboard() { var data = GridControl.GetClipboardContent(); if (data != null) Clipboard.SetDataObject(data); }
     public int[] GetSelectedRows() => GridControl.SelectedRows.Cast<DataGridViewRow>().Select(r => r.Index).OrderBy(i => i).ToArray();
     public GridOptionsSelection OptionsSelection { get; } = new GridOptionsSelection();
     public int RowHeight { get => GridControl.RowTemplate.Height; set { if (value > 0) GridControl.RowTemplate.Height = value; } }
@@ -326,6 +332,8 @@ namespace DevExpress.XtraGrid.Views.Grid
     /// <summary>The column of that field (or name)</summary>
     public GridColumn this[string fieldName] =>
       this.FirstOrDefault(c => string.Equals(c.FieldName, fieldName, StringComparison.OrdinalIgnoreCase) || c.Name == fieldName);
+    /// <summary>The column at that position in the grid's column list</summary>
+    public GridColumn this[int index] => view.Wrap(view.GridControl.Columns[index]);
 
     /// <summary>A new column: once columns are added, the grid shows only its own columns</summary>
     /// <summary>Adds the column: once columns are added, the grid shows only its own columns</summary>
@@ -412,6 +420,12 @@ namespace DevExpress.XtraGrid.Columns
     public int Width { get => column.Width; set => column.Width = value; }
     public bool ReadOnly => column.ReadOnly;
     public OptionsColumnFilter OptionsFilter { get; } = new OptionsColumnFilter();
+    /// <summary>Custom sorting is left to the code; the other modes sort the cells on a header click</summary>
+    public ColumnSortMode SortMode
+    {
+      get => column.SortMode == DataGridViewColumnSortMode.Programmatic ? ColumnSortMode.Custom : ColumnSortMode.Value;
+      set => column.SortMode = value == ColumnSortMode.Custom ? DataGridViewColumnSortMode.Programmatic : DataGridViewColumnSortMode.Automatic;
+    }
     public string Name { get => column.Name; set => column.Name = value; }
     public string ToolTip { get => column.ToolTipText; set => column.ToolTipText = value; }
     public string Caption { get => column.HeaderText; set => column.HeaderText = value; }

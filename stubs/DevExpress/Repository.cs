@@ -155,6 +155,8 @@ namespace DevExpress.XtraEditors.Repository
     public RepositoryItemComboBox() { Items = new ComboBoxItemCollection { Changed = Changed }; }
     public override string EditorTypeName => "ComboBoxEdit";
     public ComboBoxItemCollection Items { get; }
+    /// <summary>How many items the drop-down list shows without scrolling</summary>
+    public int DropDownRows { get; set; } = 7;
 
     public event EventHandler SelectedValueChanged;
     internal void RaiseSelectedValueChanged(object editor, EventArgs e) => SelectedValueChanged?.Invoke(editor, e);

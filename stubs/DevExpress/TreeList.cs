@@ -113,6 +113,7 @@ namespace DevExpress.XtraTreeList
     public int MinWidth { get; set; }
     public int TreeLevelWidth { get => Indent; set => Indent = value; }
     public TreeListNode FocusedNode { get => SelectedNode as TreeListNode; set => SelectedNode = value; }
+    public void SetFocusedNode(TreeListNode node) => FocusedNode = node;
     TreeListColumn focusedColumn;
     public TreeListColumn FocusedColumn
     {
@@ -269,8 +270,12 @@ namespace DevExpress.XtraTreeList
       using (var brush = new SolidBrush(back))
         e.Graphics.FillRectangle(brush, new Rectangle(e.Bounds.X, e.Bounds.Y, ClientSize.Width - e.Bounds.X, e.Bounds.Height));
       foreach (var (column, bounds) in Cells(node))
-        TextRenderer.DrawText(e.Graphics, CellText(node, column), Font, bounds, fore,
+      {
+        var style = new GetCustomNodeCellStyleEventArgs(node, column, Font);
+        NodeCellStyle?.Invoke(this, style);
+        TextRenderer.DrawText(e.Graphics, CellText(node, column), style.Appearance.Font, bounds, fore,
           TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis | TextFormatFlags.NoPrefix);
+      }
       base.OnDrawNode(e);
     }
 
@@ -294,6 +299,7 @@ namespace DevExpress.XtraTreeList
       Invalidate();
       base.OnAfterSelect(e);
       FocusedNodeChanged?.Invoke(this, new FocusedNodeChangedEventArgs(focusedNode, e.Node as TreeListNode));
+      if (e.Node is TreeListNode focused) AfterFocusNode?.Invoke(this, new NodeEventArgs(focused));
       focusedNode = e.Node as TreeListNode;
     }
 
@@ -405,9 +411,12 @@ namespace DevExpress.XtraTreeList
     public event CellValueChangedEventHandler CellValueChanged;
     /// <summary>Lets handlers replace the text shown in a cell</summary>
     public event CustomDrawNodeCellEventHandler CustomDrawNodeCell;
+    /// <summary>Lets handlers set a cell's appearance (its font) before it is drawn</summary>
+    public event GetCustomNodeCellStyleEventHandler NodeCellStyle;
 
     TreeListNode focusedNode;
     public event FocusedNodeChangedEventHandler FocusedNodeChanged;
+    public event NodeEventHandler AfterFocusNode;
     public event CustomDrawNodeCheckBoxEventHandler CustomDrawNodeCheckBox;
     public List<RepositoryItem> RepositoryItems { get; } = new List<RepositoryItem>();
 
@@ -698,6 +707,15 @@ namespace DevExpress.XtraTreeList
     public TreeListNode Node { get; }
     public TreeListColumn Column { get; }
     public object Value { get; }
+  }
+
+  public delegate void GetCustomNodeCellStyleEventHandler(object sender, GetCustomNodeCellStyleEventArgs e);
+  public class GetCustomNodeCellStyleEventArgs : EventArgs
+  {
+    public GetCustomNodeCellStyleEventArgs(TreeListNode node, TreeListColumn column, Font font) { Node = node; Column = column; Appearance.Font = font; }
+    public TreeListNode Node { get; }
+    public TreeListColumn Column { get; }
+    public AppearanceObject Appearance { get; } = new AppearanceObject();
   }
 
   public delegate void CustomDrawNodeCellEventHandler(object sender, CustomDrawNodeCellEventArgs e);
