@@ -20,8 +20,6 @@ using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 
 namespace DevExpress.XtraGrid
 {
-  public enum ColumnSortMode { Default, Value, DisplayText, Custom }
-
   public class GridControl : DataGridView
   {
     public void BeginInit() => ((ISupportInitialize)this).BeginInit();
@@ -491,12 +489,6 @@ namespace DevExpress.XtraGrid.Columns
     GridView View => (column.DataGridView as GridControl)?.MainView as GridView;
     public bool ReadOnly => column.ReadOnly;
     public OptionsColumnFilter OptionsFilter { get; } = new OptionsColumnFilter();
-    /// <summary>Custom sorting is left to the code; the other modes sort the cells on a header click</summary>
-    public ColumnSortMode SortMode
-    {
-      get => column.SortMode == DataGridViewColumnSortMode.Programmatic ? ColumnSortMode.Custom : ColumnSortMode.Value;
-      set => column.SortMode = value == ColumnSortMode.Custom ? DataGridViewColumnSortMode.Programmatic : DataGridViewColumnSortMode.Automatic;
-    }
     public string Name { get => column.Name; set => column.Name = value; }
     public string ToolTip { get => column.ToolTipText; set => column.ToolTipText = value; }
     public string Caption { get => column.HeaderText; set => column.HeaderText = value; }
