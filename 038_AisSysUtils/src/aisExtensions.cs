@@ -17,6 +17,11 @@ namespace AisSysUtils
         /// </summary>
         public static string ToListStr<T>(this IEnumerable<T> list) => string.Join(",", list);
 
+        /// <summary>
+        /// String.Format по строке формата
+        /// </summary>
+        public static string f(this string format, params object[] args) => string.Format(format, args);
+
         /// <summary>Цвет, смешанный с другим: k - доля другого цвета (0..1)</summary>
         public static System.Drawing.Color Blend(this System.Drawing.Color c, System.Drawing.Color other, double k)
         {

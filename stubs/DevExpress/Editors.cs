@@ -255,7 +255,7 @@ namespace DevExpress.XtraEditors
       if (!(Properties is RepositoryItemButtonEdit p)) return;
       foreach (var eb in p.Buttons.Where(b => b.Visible && b.Kind != ButtonPredefines.Combo && b.Kind != ButtonPredefines.SpinUp))
       {
-        var button = new Button { Text = eb.Kind == ButtonPredefines.Ellipsis ? "..." : eb.Caption, Dock = DockStyle.Right, Width = 24, TabStop = false };
+        var button = new Button { Text = eb.Kind == ButtonPredefines.Ellipsis ? "..." : eb.Caption, Dock = DockStyle.Right, Width = 24, TabStop = false, Enabled = eb.Enabled };
         var editorButton = eb;
         button.Click += (s, e) =>
         {
@@ -584,7 +584,7 @@ namespace DevExpress.XtraEditors.Controls
 
   public enum CheckStyles { Standard, Radio, UserDefined }
 
-  public enum ButtonPredefines { Glyph, Ellipsis, Combo, SpinUp, SpinDown, Close, OK, Plus, Minus, Delete, Search, Clear }
+  public enum ButtonPredefines { Glyph, Ellipsis, Combo, SpinUp, SpinDown, Close, OK, Plus, Minus, Delete, Search, Clear, Right }
   public enum TextEditStyles { Standard, DisableTextEditor, HideTextEditor }
   public enum EditValueChangedFiringMode { Default, Buffered }
   public enum BorderStyles { Default, NoBorder, Simple }
@@ -628,6 +628,8 @@ namespace DevExpress.XtraEditors.Controls
     public string Caption { get; set; } = "";
     public string ToolTip { get; set; }
     public bool Visible { get; set; } = true;
+    bool enabled = true;
+    public bool Enabled { get => enabled; set { enabled = value; Owner?.Changed?.Invoke(); } }
     internal EditorButtonCollection Owner;
     public int Index => Owner?.IndexOf(this) ?? -1;
   }

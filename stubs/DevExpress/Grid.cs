@@ -92,6 +92,13 @@ namespace DevExpress.XtraGrid
       base.OnCurrentCellChanged(e);
       (MainView as GridView)?.RaiseFocusedRowChanged();
     }
+
+    /// <summary>A double click on a column header opens the column's filter drop-down</summary>
+    protected override void OnColumnHeaderMouseDoubleClick(DataGridViewCellMouseEventArgs e)
+    {
+      base.OnColumnHeaderMouseDoubleClick(e);
+      if (e.ColumnIndex >= 0 && MainView is GridView v) v.ShowFilterPopup(v.Wrap(Columns[e.ColumnIndex]));
+    }
   }
 
   public class BaseViewCollection : Collection<BaseView>
@@ -277,8 +284,71 @@ namespace DevExpress.XtraGrid.Views.Grid
 
     public GridHitInfo CalcHitInfo(Point pt)
     {
-      var type = GridControl.HitTest(pt.X, pt.Y).Type;
-      return new GridHitInfo { InColumnPanel = type == DataGridViewHitTestType.ColumnHeader, InRow = type == DataGridViewHitTestType.Cell || type == DataGridViewHitTestType.RowHeader };
+      var hit = GridControl.HitTest(pt.X, pt.Y);
+      var type = hit.Type;
+      return new GridHitInfo
+      {
+        InColumnPanel = type == DataGridViewHitTestType.ColumnHeader,
+        InColumn = type == DataGridViewHitTestType.ColumnHeader && hit.ColumnIndex >= 0,
+        InRow = type == DataGridViewHitTestType.Cell || type == DataGridViewHitTestType.RowHeader,
+        InRowCell = type == DataGridViewHitTestType.Cell,
+        Column = hit.ColumnIndex >= 0 ? Wrap(GridControl.Columns[hit.ColumnIndex]) : null
+      };
+    }
+
+    /// <summary>The bound list: a table is seen through its default view (the rows in the grid's order)</summary>
+    public object DataSource => GridControl.DataSource is DataTable table ? table.DefaultView : GridControl.DataSource;
+
+    public event FilterPopupListBoxEventHandler ShowFilterPopupListBox;
+    public event FilterPopupCheckedListBoxEventHandler ShowFilterPopupCheckedListBox;
+
+    /// <summary>The column's filter drop-down: "(Все)" and the column's distinct values (a checked list in the CheckedList
+    /// mode); handlers may change the items; the chosen values filter the rows through ActiveFilter.</summary>
+    public void ShowFilterPopup(GridColumn column)
+    {
+      if (!(GridControl.DataSource is DataTable table) || !table.Columns.Contains(column.FieldName)) return;
+      string field = "[" + column.FieldName.Replace("]", "\\]") + "]";
+      var values = table.Rows.Cast<DataRow>().Select(r => r[column.FieldName]).Where(v => v != DBNull.Value).Distinct().OrderBy(v => v).ToList();
+      var menu = new ContextMenuStrip();
+      if (column.OptionsFilter.FilterPopupMode == FilterPopupMode.CheckedList)
+      {
+        var e = new FilterPopupCheckedListBoxEventArgs(column, new RepositoryItemCheckedComboBoxEdit());
+        foreach (var v in values) e.CheckedComboBox.Items.Add(new FilterItem(Convert.ToString(v), v));
+        ShowFilterPopupCheckedListBox?.Invoke(this, e);
+        foreach (var it in e.CheckedComboBox.Items)
+          menu.Items.Add(new ToolStripMenuItem(Convert.ToString(it.Value)) { CheckOnClick = true, Tag = (it.Value as FilterItem)?.Value ?? it.Value });
+        menu.Closing += (s, a) =>
+        {
+          if (a.CloseReason == ToolStripDropDownCloseReason.ItemClicked) { a.Cancel = true; return; }
+          var chosen = menu.Items.OfType<ToolStripMenuItem>().Where(i => i.Checked).Select(i => FilterLiteral(i.Tag)).ToArray();
+          SetColumnFilter(column, chosen.Length == 0 ? null : field + " IN (" + string.Join(", ", chosen) + ")");
+        };
+      }
+      else
+      {
+        var e = new FilterPopupListBoxEventArgs(column, new RepositoryItemComboBox());
+        e.ComboBox.Items.Add(new FilterItem("(Все)", new ColumnFilterInfo()));
+        foreach (var v in values) e.ComboBox.Items.Add(new FilterItem(Convert.ToString(v), v));
+        ShowFilterPopupListBox?.Invoke(this, e);
+        foreach (var it in e.ComboBox.Items)
+        {
+          var value = it is FilterItem f ? f.Value : it;
+          menu.Items.Add(Convert.ToString(it)).Click += (s, a) =>
+            SetColumnFilter(column, value is ColumnFilterInfo info ? info.FilterString : field + " = " + FilterLiteral(value));
+        }
+      }
+      menu.Show(GridControl, GridControl.PointToClient(Cursor.Position));
+    }
+
+    static string FilterLiteral(object value) =>
+      value is string || value is char ? "'" + Convert.ToString(value).Replace("'", "''") + "'"
+      : value is DateTime d ? "#" + d.ToString("MM/dd/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "#"
+      : Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
+
+    void SetColumnFilter(GridColumn column, string filter)
+    {
+      if (string.IsNullOrEmpty(filter)) ActiveFilter.Remove(column); else ActiveFilter[column] = filter;
+      ActiveFilterEnabled = true;
     }
 
     /// <summary>Selected rows take the FocusedRow colours; CustomDrawCell handlers may colour any cell.</summary>
@@ -439,9 +509,45 @@ namespace DevExpress.XtraGrid.Views.Grid
   }
 }
 
+namespace DevExpress.XtraGrid.Views.Grid
+{
+  /// <summary>An entry of a column's filter drop-down: the shown text and the value it filters by</summary>
+  public class FilterItem
+  {
+    public FilterItem(string text, object value) { Text = text; Value = value; }
+    public string Text { get; set; }
+    public object Value { get; set; }
+    public override string ToString() => Text;
+  }
+
+  public delegate void FilterPopupListBoxEventHandler(object sender, FilterPopupListBoxEventArgs e);
+  public class FilterPopupListBoxEventArgs : EventArgs
+  {
+    public FilterPopupListBoxEventArgs(GridColumn column, RepositoryItemComboBox comboBox) { Column = column; ComboBox = comboBox; }
+    public GridColumn Column { get; }
+    public RepositoryItemComboBox ComboBox { get; }
+  }
+
+  public delegate void FilterPopupCheckedListBoxEventHandler(object sender, FilterPopupCheckedListBoxEventArgs e);
+  public class FilterPopupCheckedListBoxEventArgs : EventArgs
+  {
+    public FilterPopupCheckedListBoxEventArgs(GridColumn column, RepositoryItemCheckedComboBoxEdit checkedComboBox) { Column = column; CheckedComboBox = checkedComboBox; }
+    public GridColumn Column { get; }
+    public RepositoryItemCheckedComboBoxEdit CheckedComboBox { get; }
+  }
+}
+
 namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
 {
-  public class GridHitInfo { public bool InColumnPanel { get; internal set; } public bool InRow { get; internal set; } }
+  public class GridHitInfo
+  {
+    public bool InColumnPanel { get; internal set; }
+    public bool InRow { get; internal set; }
+    public bool InColumn { get; internal set; }
+    public bool InDataRow => InRow;
+    public bool InRowCell { get; internal set; }
+    public GridColumn Column { get; internal set; }
+  }
 }
 
 namespace DevExpress.XtraGrid.Columns
@@ -449,6 +555,14 @@ namespace DevExpress.XtraGrid.Columns
   public enum FilterPopupMode { Default, List, CheckedList, DateSmart, Date, DateAlt }
 
   public class OptionsColumnFilter { public FilterPopupMode FilterPopupMode { get; set; } }
+
+  /// <summary>A column filter: a row filter expression (empty: no filter)</summary>
+  public class ColumnFilterInfo
+  {
+    public ColumnFilterInfo() { FilterString = ""; }
+    public ColumnFilterInfo(string filterString) { FilterString = filterString; }
+    public string FilterString { get; }
+  }
 
   public class OptionsColumn
   {

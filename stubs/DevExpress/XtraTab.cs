@@ -3,7 +3,33 @@ using System.Windows.Forms;
 
 namespace DevExpress.XtraTab
 {
-  public class XtraTabPage : TabPage { }
+  public class XtraTabPage : TabPage
+  {
+    TabControl home;
+    int homeIndex;
+    /// <summary>A hidden page leaves its control's tabs (WinForms tabs can't hide) and comes back at its place</summary>
+    public bool PageVisible
+    {
+      get => home == null;
+      set
+      {
+        if (value == PageVisible) return;
+        if (!value)
+        {
+          if (!(Parent is TabControl owner)) return;
+          homeIndex = owner.TabPages.IndexOf(this);
+          owner.TabPages.Remove(this);
+          home = owner;
+        }
+        else
+        {
+          var owner = home;
+          home = null;
+          owner.TabPages.Insert(System.Math.Min(homeIndex, owner.TabPages.Count), this);
+        }
+      }
+    }
+  }
 
   /// <summary>The pages of a tab control; Add(text) makes an XtraTabPage.</summary>
   public class XtraTabPageCollection : TabControl.TabPageCollection, System.Collections.Generic.IEnumerable<XtraTabPage>

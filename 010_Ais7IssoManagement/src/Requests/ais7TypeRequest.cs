@@ -21,6 +21,10 @@ namespace Ais7IssoManagement.Requests
             None = 3,
             Change = Modify,
             Duty = Modify,
+            none = None,
+            insert = New,
+            update = Modify,
+            delete = Delete,
             [Description("Заявки на проведенный ремонт")]
             Remont = 100,
         }

@@ -359,8 +359,8 @@ namespace AisClientModuleIssoView.SubModules
             try
             {
                 var ss = aisAppCoordinator.Instance.GetModule<Ais7UserConfig.ais7UserSettingsModule>().Settings;
-                if (ss[Ais7UserConfig.ais7UserSettings.Param.password] != null)
-                    packet.SetUserPass(ss[Ais7UserConfig.ais7UserSettings.Param.password].ToString());
+                if (ss[Ais7UserConfig.ais7UserSettings.Param.PortalUserPass] != null)
+                    packet.SetUserPass(ss[Ais7UserConfig.ais7UserSettings.Param.PortalUserPass].ToString());
 
                 //Отправить запрос                
                 WebResponse<int> oRes;
