@@ -547,7 +547,7 @@ namespace Ais7ClientModuleIssoList
             // Each waypoint is the midpoint of the structure's two coordinate points, with the
             // name taken from getwisso. Structures whose averaged latitude or longitude is null
             // are left out, so the count can be lower than the selection.
-            DataRow[] rows = aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQLReader("select (p1_latitude+p2_latitude)/2 as lat,(p1_longitude+p2_longitude)/2 as lon, getwisso(c_isso) as wisso  from i_isso where c_isso in (" + (issolist).ToListStr() + ") and (p1_latitude+p2_latitude)/2 is not null and (p1_longitude+p2_longitude)/2 is not null").Select();
+            DataRow[] rows = aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQLReader("select (p1_latitude+p2_latitude)/2 as lat,(p1_longitude+p2_longitude)/2 as lon, getwisso(w_isso) as wisso  from i_isso where c_isso in (" + (issolist).ToListStr() + ") and (p1_latitude+p2_latitude)/2 is not null and (p1_longitude+p2_longitude)/2 is not null").Select();
 
 
             // The dialog reports how many waypoints will be written, and answering No stops before
