@@ -3,7 +3,6 @@ using TallaRel;
 using TorvoTra.CheckPoint;
 using TorvoTra.SfData;
 using AisPcUI.CheckPointControls;
-using AisPcUI.GraphControls;
 using AisPcUI.PSModels;
 using AisPcUI.Sf3DControls;
 using Ais7UI.ClientInterface;

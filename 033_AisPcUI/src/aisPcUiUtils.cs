@@ -11,6 +11,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using TorvoTra.PsModels;
+using TorvoTra.IaisPropGridItem;
 using AisSysUtils;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraVerticalGrid;

@@ -515,4 +515,5 @@ namespace DevExpress.XtraGrid.Views.Base
     public int PrevFocusedRowHandle { get; }
     public int FocusedRowHandle { get; }
   }
+  public class CellValueChangedEventArgs : EventArgs { }
 }

@@ -6,6 +6,7 @@ using DevExpress.XtraVerticalGrid.Events;
 using DevExpress.XtraVerticalGrid.Rows;
 using AisModuleCoreUI;
 using TorvoTra.PsModels;
+using TorvoTra.IaisPropGridItem;
 using AisPcUI;
 using Ais7Object3dView;
 using AisClientModuleIssoView.Controls;

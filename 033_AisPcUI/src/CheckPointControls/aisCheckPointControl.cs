@@ -134,6 +134,14 @@ namespace AisPcUI.CheckPointControls
     }
 
     /// <summary>
+    /// Нажатие кнопки редактора строки карты настроек: значение для строки или null
+    /// </summary>
+    protected virtual object ExEditorButtonClick(string propName, ButtonPredefines kind)
+    {
+      return null;
+    }
+
+    /// <summary>
     /// Метод, обновляющий значения свойств карты по настройкам на ней
     /// </summary>
     public virtual void UpdateValuesInGrid()

@@ -11,7 +11,6 @@ using AisPcUI.Sf3DControls;
 using Ais7Object3dView;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraGrid.Columns;
-using DevExpress.XtraGrid.Views.Layout;
 using DevExpress.XtraTab;
 
 namespace AisPcUI.CheckPointControls

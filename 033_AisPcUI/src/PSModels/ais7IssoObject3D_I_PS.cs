@@ -17,7 +17,6 @@ namespace AisPcUI.PSModels
     using TallaRel;
     using TorvoTra.PsModels;
     using AisPcUI.PSModels;
-    using Ais7IssoManagement.PS;
     using System;
     using System.Collections.Generic;
     using System.Data;
