@@ -103,6 +103,32 @@ namespace AisTests
       cp.CRnnm = ais7EnumSRnnm.AM;
       Assert.Empty(cp.CheckData());
     }
+
+    // сталежелезобетонная точка: несущая способность по моменту сопротивления сечения, сечение в потоке точки
+    [Fact]
+    public void SteelConcreteSectionGivesStrength()
+    {
+      var cp = new ais7CheckPoint_StGb { Ry = 300 };
+      var cs = cp.CS;
+      cs.Add(TorvoTra.CheckPoint.StGbCrossSection.ais7StGbCrossSection.DefaultVL(cs), 0);
+      cs.VerticalItem.Height = 1000; cs.VerticalItem.Width = 10;
+      cs.AddLowerItem(); cs.AddUpperItem();
+      foreach (var i in cs.Items.Where(i => !i.Vertical)) { i.Width = 400; i.Height = 20; }
+      // симметричный двутавр: A = 26000 мм2, ц.т. на 520 мм, I = 2·(400·20³/12 + 8000·510²) + 10·1000³/12
+      double I = 2 * (400 * 8000 / 12.0 + 8000 * 510.0 * 510) + 10 * 1e9 / 12;
+      Assert.Equal(26000, cs.A, 6);
+      Assert.Equal(520, cs.Yc, 6);
+      Assert.Equal(I, cs.I, 0);
+      Assert.Equal(300 * I / 520 / 9.80665e6, cp.Strength, 6);
+      Assert.Contains("Нет железобетонной плиты", cs.Messages);
+
+      var ms = new System.IO.MemoryStream();
+      cp.ToStream(ms);
+      var cp2 = new ais7CheckPoint_StGb();
+      cp2.FromStream(new System.IO.MemoryStream(ms.ToArray()));
+      Assert.Equal(cp.Strength, cp2.Strength, 6);
+      Assert.Equal(3, cp2.CS.Items.Count);
+    }
   }
 
   /// <summary>

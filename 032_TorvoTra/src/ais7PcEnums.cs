@@ -57,19 +57,20 @@ namespace TorvoTra
     }
 
     /// <summary>
-    /// Нормы проектирования, по которым считается пропускная способность (хранятся как short).
+    /// Нормы проектирования, по которым считается пропускная способность (хранятся как short; по умолчанию карточка
+    /// считает по номеру 7 - СП 35.13330).
     /// </summary>
     public enum ais7PcSnip : short
     {
-        [Description("ТУ 1938 г.")] sn38 = 38,
-        [Description("ТУ 1943 г.")] sn43 = 43,
-        [Description("ТУ 1948 г.")] sn48 = 48,
-        [Description("ТУ 1953 г.")] sn53 = 53,
-        [Description("СН 200-62")] sn62 = 62,
-        [Description("СНиП 2.05.03-84*")] sn84 = 84,
-        [Description("ОДМ 2016")] odm16 = 116,
-        [Description("СП 35.13330")] sp35 = 135,
-        [Description("ГОСТ 2014")] gost2014 = 214,
+        [Description("ТУ 1938 г.")] sn38 = 0,
+        [Description("ТУ 1943 г.")] sn43 = 1,
+        [Description("ТУ 1948 г.")] sn48 = 2,
+        [Description("ТУ 1953 г.")] sn53 = 3,
+        [Description("СН 200-62")] sn62 = 4,
+        [Description("СНиП 2.05.03-84*")] sn84 = 5,
+        [Description("ОДМ 2016")] odm16 = 6,
+        [Description("СП 35.13330")] sp35 = 7,
+        [Description("ГОСТ 2014")] gost2014 = 8,
     }
 
     /// <summary>
