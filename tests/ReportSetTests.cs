@@ -2,7 +2,10 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text;
+using Ais7ClientModuleReport.DataSets;
 using Ais7ClientModuleReportCommon.Passport;
+using Ais7ClientModuleReportCommon.RegulWorks;
+using Ais7Price;
 using Ais7ClientModuleReportCommon.SingleIsso;
 using Ais7ReportCore;
 using Ais7Sequrity;
@@ -27,6 +30,12 @@ namespace AisTests
       var app = aisAppCoordinator.Instance;
       if (!app.IsModuleTypeLoaded(typeof(IaisSequrity))) app.AddModule(new aisSequrityServerModule());
       if (!app.IsModuleTypeLoaded(typeof(aisIssoDefectsTree))) app.AddMouleType(typeof(aisIssoDefectsTree));
+      // цены работ (012) - модуль клиента: проверка таблиц при загрузке
+      if (!app.IsModuleTypeLoaded(typeof(aisResourcePrice)))
+      {
+        Assert.Equal(aisModuleInitResult.Success, new aisResourcePrice().Init());
+        app.AddMouleType(typeof(aisResourcePrice));
+      }
     }
 
     static string pdfText(string s) => "<" + string.Concat(s.Select(c => ((int)c).ToString("X4"))) + ">";
@@ -78,6 +87,22 @@ namespace AisTests
       Assert.Contains(ais7ReportBase.GetReports(true), r => r.ReportTypeAsStr == typeof(aisReportPassport).FullName);
       Assert.Contains(ais7ReportBase.GetReports(true), r => r.ReportTypeAsStr == typeof(ais7ReportDefectList).FullName);
       Assert.DoesNotContain(ais7ReportBase.GetReports(false), r => r.ReportTypeAsStr == typeof(aisReportPassport).FullName);
+    }
+  
+    [Fact]
+    public void EstimateCostsPlannedWorksWithHierarchyPrices()
+    {
+      var data = (ais7DataSetReportNormWorks)new ais7ReportCalculation().Execute(forIsso(1)).DataSource;
+      var work = data.Total.Rows.Cast<ais7DataSetReportNormWorks.TotalRow>().Single();
+      Assert.Equal("Очистка деформационных швов", work.TName);
+      Assert.Equal(2, work.TCycles);
+      Assert.Equal(6681.6, work.TSum, 3);
+      // ресурсы работы (объем 20 на 10 м, 2 цикла): цены России с коэффициентом 1,2 региона 1; у мастики - своя цена района 1
+      var res = data.TotalSub.Rows.Cast<ais7DataSetReportNormWorks.TotalSubRow>().ToDictionary(r => r.TName);
+      Assert.Equal(100 * 1.2 * 2 * 20 * 2 / 10, res["Рабочий 3 разряда"].TWorker, 3);
+      Assert.Equal(300 * 1.2 * 0.5 * 20 * 0.5 * 2 / 10, res["Автогидроподъемник"].TDriver, 3);
+      Assert.Equal((1000 - 300) * 1.2 * 0.5 * 20 * 2 / 10, res["Автогидроподъемник"].TMech, 3);
+      Assert.Equal(60 * 3 * 20 * 2 / 10, res["Мастика герметизирующая"].TMat, 3);
     }
   }
 }
