@@ -18,5 +18,11 @@ namespace Ais7Object3dView
         txAvIntervals = 5,
         [Description("tx_chain")]
         txChain = 6,
+        [Description("tx_metall")]
+        metall = 7,
+        [Description("tx_surface_dir")]
+        SurfaceActiveDir = 8,
+        Asfalt = txAsfalt,
+        jlb = txConcrete,
     }
 }

@@ -97,5 +97,5 @@ namespace Ais7Object3dView
         }
     }
 
-    public enum ais7SubObjectType { SubObject2D, SubObject3D }
+    public enum ais7SubObjectType { SubObject2D, SubObject3D, Object3D = SubObject3D }
 }

@@ -33,6 +33,11 @@ namespace TorvoTra
         [System.ComponentModel.Description("Класс А")]
         AClass = 50,
         /// <summary>
+        /// Распределенная (полосовая) нагрузка
+        /// </summary>
+        [System.ComponentModel.Description("Распределенная нагрузка")]
+        ntLoadLRO = 60,
+        /// <summary>
         /// Класс Н
         /// </summary>
         [System.ComponentModel.Description("Класс Н")]

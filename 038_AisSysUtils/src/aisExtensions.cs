@@ -64,6 +64,7 @@ namespace AisSysUtils
         public static string ToStringN(this int value, int digits) => value.ToString("D" + digits, CultureInfo.InvariantCulture);
 
         public static double ParseDouble(this string value) => double.Parse(value.Trim().Replace(',', '.'), CultureInfo.InvariantCulture);
+        public static double ParseDouble(this object value) => Convert.ToString(value, CultureInfo.InvariantCulture).ParseDouble();
 
         /// <summary>
         /// Градусы в вид DD˚MMʹSS.Sʺ

@@ -16,6 +16,7 @@ public enum ais7BarManagerItem
     Footer = StatusBar,
     Left = StatusBar,
     Toolbar = MainMenu,
+    Python = MainMenu,
     Submenu = Hidden,
     end = StatusBar,
     DefaultStatusLeftItems = StatusBar,

@@ -53,6 +53,8 @@ namespace DevExpress.XtraBars
     public string Name { get; set; }
     public AppearanceObject Appearance { get; } = new AppearanceObject();
     public Font Font => Appearance.Font;
+    /// <summary>The size of the item as first shown</summary>
+    public Size Size => views.Count > 0 ? views[0].Size : Size.Empty;
 
     public event ItemClickEventHandler ItemClick;
     internal void OnClick(BarItemLink link) => ItemClick?.Invoke(this, new ItemClickEventArgs(this, link));
@@ -263,6 +265,8 @@ namespace DevExpress.XtraBars
         return new Rectangle(form.PointToClient(owner.PointToScreen(View.Bounds.Location)), View.Bounds.Size);
       }
     }
+    /// <summary>A point given in the coordinates of the link's form, on the screen</summary>
+    public Point LinkPointToScreen(Point p) => View?.Owner?.FindForm()?.PointToScreen(p) ?? p;
   }
 
   public class BarButtonItemLink : BarItemLink

@@ -286,7 +286,7 @@ namespace DevExpress.XtraEditors
 
     protected override void ParseEditorValue()
     {
-      EditValue = inner.Text.Trim().Length == 0 ? 0m : decimal.Parse(inner.Text, CultureInfo.CurrentCulture);
+      EditValue = Properties.RaiseParseEditValue(this, inner.Text.Trim().Length == 0 ? 0m : decimal.Parse(inner.Text, CultureInfo.CurrentCulture));
     }
 
     internal void Spin(bool up)
@@ -840,6 +840,13 @@ namespace DevExpress.XtraEditors
 namespace DevExpress.XtraEditors.Controls
 {
   public delegate void ChangingEventHandler(object sender, ChangingEventArgs e);
+  public delegate void ConvertEditValueEventHandler(object sender, ConvertEditValueEventArgs e);
+  public class ConvertEditValueEventArgs : EventArgs
+  {
+    public ConvertEditValueEventArgs(object value) { Value = value; }
+    public object Value { get; set; }
+    public bool Handled { get; set; }
+  }
   public delegate void CloseUpEventHandler(object sender, CloseUpEventArgs e);
   public class CloseUpEventArgs : EventArgs
   {

@@ -221,6 +221,8 @@ namespace DevExpress.XtraGrid.Views.Grid
     /// <summary>Asked for each shown cell's text (ListSourceRowIndex: the row in the bound list)</summary>
     public event CustomColumnDisplayTextEventHandler CustomColumnDisplayText;
     /// <summary>The columns with a sort order, by SortIndex</summary>
+    /// <summary>The sorted columns, in order (changing it sorts the columns)</summary>
+    public GridColumnSortInfoCollection SortInfo => new GridColumnSortInfoCollection(this);
     public GridColumn[] SortedColumns => AllColumns.Where(c => c.SortIndex >= 0 && c.SortOrder != DevExpress.Data.ColumnSortOrder.None).OrderBy(c => c.SortIndex).ToArray();
     /// <summary>Orders the bound table's view by SortedColumns</summary>
     internal void ApplySort()
@@ -235,7 +237,7 @@ namespace DevExpress.XtraGrid.Views.Grid
     public DevExpress.XtraEditors.Controls.BorderStyles BorderStyle
     {
       get => GridControl.BorderStyle == System.Windows.Forms.BorderStyle.None ? DevExpress.XtraEditors.Controls.BorderStyles.NoBorder : DevExpress.XtraEditors.Controls.BorderStyles.Default;
-      set => GridControl.BorderStyle = value == DevExpress.XtraEditors.Controls.BorderStyles.NoBorder ? System.Windows.Forms.BorderStyle.None : System.Windows.Forms.BorderStyle.FixedSingle;
+      set { if (GridControl != null) GridControl.BorderStyle = value == DevExpress.XtraEditors.Controls.BorderStyles.NoBorder ? System.Windows.Forms.BorderStyle.None : System.Windows.Forms.BorderStyle.FixedSingle; }
     }
     public bool IsEditing => GridControl.IsCurrentCellInEditMode;
     public GridColumn FocusedColumn
@@ -282,6 +284,15 @@ namespace DevExpress.XtraGrid.Views.Grid
 
     public bool IsRowSelected(int rowHandle) => rowHandle >= 0 && rowHandle < GridControl.Rows.Count && GridControl.Rows[rowHandle].Selected;
 
+    /// <summary>A mouse button released over the grid; the view is the sender</summary>
+    public event MouseEventHandler MouseUp
+    {
+      add { mouseUp += value; if (!mouseUpHooked && GridControl != null) { GridControl.MouseUp += (s, e) => mouseUp?.Invoke(this, e); mouseUpHooked = true; } }
+      remove { mouseUp -= value; }
+    }
+    MouseEventHandler mouseUp;
+    bool mouseUpHooked;
+
     public GridHitInfo CalcHitInfo(Point pt)
     {
       var hit = GridControl.HitTest(pt.X, pt.Y);
@@ -292,6 +303,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         InColumn = type == DataGridViewHitTestType.ColumnHeader && hit.ColumnIndex >= 0,
         InRow = type == DataGridViewHitTestType.Cell || type == DataGridViewHitTestType.RowHeader,
         InRowCell = type == DataGridViewHitTestType.Cell,
+        HitTest = type == DataGridViewHitTestType.ColumnHeader && hit.ColumnIndex >= 0 ? GridHitTest.Column : type == DataGridViewHitTestType.Cell ? GridHitTest.RowCell : GridHitTest.None,
         Column = hit.ColumnIndex >= 0 ? Wrap(GridControl.Columns[hit.ColumnIndex]) : null
       };
     }
@@ -547,7 +559,9 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
     public bool InDataRow => InRow;
     public bool InRowCell { get; internal set; }
     public GridColumn Column { get; internal set; }
+    public GridHitTest HitTest { get; internal set; }
   }
+  public enum GridHitTest { None, Column, RowCell }
 }
 
 namespace DevExpress.XtraGrid.Columns
@@ -555,6 +569,25 @@ namespace DevExpress.XtraGrid.Columns
   public enum FilterPopupMode { Default, List, CheckedList, DateSmart, Date, DateAlt }
 
   public class OptionsColumnFilter { public FilterPopupMode FilterPopupMode { get; set; } }
+
+  /// <summary>A column with its sort order</summary>
+  public class GridColumnSortInfo
+  {
+    public GridColumnSortInfo(GridColumn column, DevExpress.Data.ColumnSortOrder sortOrder) { Column = column; SortOrder = sortOrder; }
+    public GridColumn Column { get; }
+    public DevExpress.Data.ColumnSortOrder SortOrder { get; }
+  }
+
+  /// <summary>The sorted columns of a view, read from and written to its columns</summary>
+  public class GridColumnSortInfoCollection
+  {
+    readonly DevExpress.XtraGrid.Views.Grid.GridView view;
+    internal GridColumnSortInfoCollection(DevExpress.XtraGrid.Views.Grid.GridView view) { this.view = view; }
+    public int Count => view.SortedColumns.Length;
+    public GridColumnSortInfo this[int index] => new GridColumnSortInfo(view.SortedColumns[index], view.SortedColumns[index].SortOrder);
+    public void Clear() { foreach (var c in view.SortedColumns) c.SortIndex = -1; }
+    public void AddRange(GridColumnSortInfo[] items) { foreach (var i in items) { i.Column.SortIndex = -1; i.Column.SortOrder = i.SortOrder; } }
+  }
 
   /// <summary>A column filter: a row filter expression (empty: no filter)</summary>
   public class ColumnFilterInfo

@@ -49,6 +49,14 @@ namespace DevExpress.XtraEditors.Repository
     internal void RaiseEditValueChanged(object editor, EventArgs e) => EditValueChanged?.Invoke(editor, e);
     internal void RaiseEditValueChanging(object editor, ChangingEventArgs e) => EditValueChanging?.Invoke(editor, e);
     internal void RaiseKeyPress(object editor, KeyPressEventArgs e) => KeyPress?.Invoke(editor, e);
+    /// <summary>Raised with the value parsed from the typed text; handlers may change it</summary>
+    public event ConvertEditValueEventHandler ParseEditValue;
+    internal object RaiseParseEditValue(object editor, object value)
+    {
+      var e = new ConvertEditValueEventArgs(value);
+      ParseEditValue?.Invoke(editor, e);
+      return e.Value;
+    }
 
     public void BeginUpdate() { updateCount++; }
     public void EndUpdate() { if (--updateCount == 0) OnPropertiesChanged(); }

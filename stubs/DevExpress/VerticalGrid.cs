@@ -371,6 +371,8 @@ namespace DevExpress.XtraVerticalGrid
     public object SelectedObject { get => grid.SelectedObject; set => grid.SelectedObject = value; }
     public override int RecordCount => grid.SelectedObject == null ? 0 : 1;
     public PropertySort PropertySort { get => grid.PropertySort; set => grid.PropertySort = value; }
+    /// <summary>Kept only: the PropertyGrid shows the browsable properties of the object</summary>
+    public bool AutoGenerateRows { get; set; } = true;
   }
 }
 

@@ -29,6 +29,8 @@ namespace DevExpress.XtraTab
         }
       }
     }
+    /// <summary>The tab control of the page, hidden or shown</summary>
+    public XtraTabControl TabControl => (home ?? Parent) as XtraTabControl;
   }
 
   /// <summary>The pages of a tab control; Add(text) makes an XtraTabPage.</summary>

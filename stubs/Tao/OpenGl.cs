@@ -7,7 +7,7 @@ namespace Tao.OpenGl
   public static class Gl
   {
     const string L = "libGL.so.1";
-    public const int GL_LINES = 1, GL_LINE_LOOP = 2, GL_QUADS = 7, GL_POLYGON = 9;
+    public const int GL_LINES = 1, GL_LINE_LOOP = 2, GL_TRIANGLES = 4, GL_QUADS = 7, GL_POLYGON = 9, GL_LINE = 0x1B01, GL_FILL = 0x1B02;
     public const int GL_DEPTH_BUFFER_BIT = 0x100, GL_COLOR_BUFFER_BIT = 0x4000;
     public const int GL_SRC_ALPHA = 0x302, GL_ONE_MINUS_SRC_ALPHA = 0x303, GL_FRONT = 0x404, GL_FRONT_AND_BACK = 0x408;
     public const int GL_LIGHTING = 0xB50, GL_LIGHT_MODEL_AMBIENT = 0xB53, GL_DEPTH_TEST = 0xB71, GL_BLEND = 0xBE2, GL_TEXTURE_2D = 0xDE1;
@@ -39,6 +39,8 @@ namespace Tao.OpenGl
     [DllImport(L)] public static extern void glColor4d(double r, double g, double b, double a);
     [DllImport(L)] public static extern void glNormal3f(float x, float y, float z);
     [DllImport(L)] public static extern void glTexCoord2f(float s, float t);
+    [DllImport(L)] public static extern void glTexCoord2d(double s, double t);
+    [DllImport(L)] public static extern void glPolygonMode(int face, int mode);
     [DllImport(L)] public static extern void glVertex3f(float x, float y, float z);
     [DllImport(L)] public static extern void glVertex3d(double x, double y, double z);
     [DllImport(L)] public static extern void glLightModelfv(int pname, float[] param);

@@ -20,11 +20,32 @@ namespace AisIssoCore.IssoShema
         LeftTrot = 6,
         [Description("Правый тротуар")]
         RightTrot = 7,
+        [Description("Начальная опора")]
+        psStartSupport = 8,
+        [Description("Накладная плита")]
+        Overplate = 9,
+        [Description("Тротуар")]
+        Sidewalk = 10,
+        [Description("Парапет")]
+        sytParapet = 11,
+        [Description("Парапет и МО")]
+        sytParapetAndMO = 12,
+        [Description("Линия ограждения")]
+        sytLIne = 13,
+        [Description("Линия ограждения справа")]
+        sytLineMO2 = 14,
         Проезд = Proezd,
         V1 = LeftOb,
         V2 = RightOb,
         RP = ObLine,
         drive = Proezd,
         Way = Proezd,
+        DriveWay = Proezd,
+        LeftTraffic = LeftOb,
+        RightTraffic = RightOb,
+        LeftStandardBarrier = SafetyLineLeft,
+        RightStandardBarrier = SafetyLineRight,
+        LeftHandRail = LeftTrot,
+        RightHandRail = RightTrot,
     }
 }

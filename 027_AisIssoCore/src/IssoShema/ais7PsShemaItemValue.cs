@@ -24,6 +24,14 @@ namespace AisIssoCore.IssoShema
         MpClothingHeight = 8,
         [Description("Толщина дополнительного слоя покрытия")]
         MpAdditionalHeight = 9,
+        [Description("Угол")]
+        Angle = 10,
+        [Description("Высота парапета")]
+        sypdHb = 11,
+        [Description("Высота линии ограждения")]
+        sypdHF1 = 12,
+        [Description("Толщина накладки")]
+        Overlay = 13,
         MaterialOb = ExtType,
         FenceType = HandrailType,
         MaterialRoad = Insulation,
@@ -31,5 +39,10 @@ namespace AisIssoCore.IssoShema
         WheDecorationType = MpCover,
         fType = MaterialOb,
         fType_end = Double,
+        IsJointed = Double,
+        OB_Id = MaterialOb,
+        TypeHR = FenceType,
+        HRHeight = HandrailHeight,
+        DriveWayHeight = MpClothingHeight,
     }
 }

@@ -20,6 +20,7 @@ namespace TorvoTra.CheckPoint
         [Description("Между главными балками, сечение 1-1")]
         Beam05 = 20,
         [Description("Между главными балками, сечение 2-2")]
-        Beam00 = 30
+        Beam00 = 30,
+        Ck = Console
     }
 }

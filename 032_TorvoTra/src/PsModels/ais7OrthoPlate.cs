@@ -13,7 +13,8 @@ namespace TorvoTra.PsModels
         [Description("Полосовое")] IShape,
         [Description("Уголковое")] LShape,
         [Description("Тавровое")] TShape,
-        [Description("Коробчатое")] UShape
+        [Description("Коробчатое")] UShape,
+        obsNone = IShape, obsLeft = TShape, obsRight = LShape, obsBoth = UShape
     }
 
     /// <summary>
