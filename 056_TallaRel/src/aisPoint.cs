@@ -9,6 +9,8 @@ namespace TallaRel
         public float Y { get; set; }
         public float Xf => X;
         public float Yf => Y;
+        public int Xi => System.Convert.ToInt32(X);
+        public int Yi => System.Convert.ToInt32(Y);
 
         public aisPoint(float x, float y)
         {

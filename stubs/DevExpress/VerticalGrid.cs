@@ -35,7 +35,11 @@ namespace DevExpress.XtraVerticalGrid
   {
     public bool ShowEditorOnMouseUp { get; set; }
     public bool Editable { get; set; } = true;
+    /// <summary>Kept only: rows stay in the order they were added</summary>
+    public PropertySort PropertySort { get; set; }
   }
+
+  public enum PropertySort { NoSort, Alphabetical, Categorized, CategorizedAlphabetical }
 
   public class VGridAppearanceCollection
   {
@@ -187,6 +191,17 @@ namespace DevExpress.XtraVerticalGrid
       }
     }
 
+    /// <summary>The first row (at any depth) bound to the field, or null</summary>
+    public BaseRow GetRowByFieldName(string fieldName)
+    {
+      BaseRow find(VGridRows rows)
+      {
+        foreach (var r in rows) { if (r.Properties.FieldName == fieldName) return r; var c = find(r.ChildRows); if (c != null) return c; }
+        return null;
+      }
+      return find(Rows);
+    }
+
     public BaseRow FocusedRow
     {
       get { int r = view.CurrentCell?.RowIndex ?? -1; return r >= 0 && r < shown.Count ? shown[r] : shown.FirstOrDefault(x => x is EditorRow); }
@@ -302,7 +317,7 @@ namespace DevExpress.XtraVerticalGrid
       object value = GetCellValue(row, record);
       var edit = EditorOf(row, record, CustomRecordCellEdit);
       string text = edit != null ? edit.GetDisplayText(null, value) : (value == null || value is DBNull ? "" : value.ToString());
-      var args = new CustomDrawRowValueCellEventArgs(row, record, new AppearanceObject()) { CellText = text };
+      var args = new CustomDrawRowValueCellEventArgs(row, record, new AppearanceObject()) { CellText = text, CellValue = value };
       CustomDrawRowValueCell?.Invoke(this, args);
       e.Value = args.CellText;
       if (args.Appearance.Options.UseBackColor) e.CellStyle.BackColor = args.Appearance.BackColor;
@@ -370,7 +385,7 @@ namespace DevExpress.XtraVerticalGrid
     public PropertyGridControl() { Controls.Clear(); Controls.Add(grid); }
     public object SelectedObject { get => grid.SelectedObject; set => grid.SelectedObject = value; }
     public override int RecordCount => grid.SelectedObject == null ? 0 : 1;
-    public PropertySort PropertySort { get => grid.PropertySort; set => grid.PropertySort = value; }
+    public System.Windows.Forms.PropertySort PropertySort { get => grid.PropertySort; set => grid.PropertySort = value; }
     /// <summary>Kept only: the PropertyGrid shows the browsable properties of the object</summary>
     public bool AutoGenerateRows { get; set; } = true;
   }
@@ -402,6 +417,8 @@ namespace DevExpress.XtraVerticalGrid.Rows
     public RowProperties Properties { get; }
     public VGridRows ChildRows { get; }
     public BaseRow ParentRow { get; internal set; }
+    /// <summary>Depth of the row: 0 at the top</summary>
+    public int Level => ParentRow == null ? 0 : ParentRow.Level + 1;
     public AppearanceObject Appearance { get; } = new AppearanceObject();
     public string Name { get; set; }
     public object Tag { get; set; }
@@ -442,6 +459,7 @@ namespace DevExpress.XtraVerticalGrid.Events
     public int RecordIndex { get; }
     public AppearanceObject Appearance { get; }
     public string CellText { get; set; }
+    public object CellValue { get; internal set; }
     public bool Handled { get; set; }
     public Graphics Graphics => null;
     public Rectangle Bounds => Rectangle.Empty;

@@ -40,6 +40,7 @@ namespace DevExpress.XtraTab
     System.Collections.Generic.IEnumerator<XtraTabPage> System.Collections.Generic.IEnumerable<XtraTabPage>.GetEnumerator()
     { foreach (var p in this) yield return p as XtraTabPage; }
     public new XtraTabPage Add(string text) { var page = new XtraTabPage { Text = text }; base.Add(page); return page; }
+    public XtraTabPage Add() => Add("");
   }
 
   public class XtraTabControl : TabControl, System.ComponentModel.ISupportInitialize

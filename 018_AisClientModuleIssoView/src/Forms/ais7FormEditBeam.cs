@@ -418,7 +418,7 @@ namespace AisClientModuleIssoView.Forms
             mAddBeamLeft?.DropDownItems.Clear();
             mAddBeamRight?.DropDownItems.Clear();
 
-            foreach (var t in scheme.Типы)
+            foreach (ais7GbBeam t in scheme.Типы)
             {
                 if (!readOnly)
                 {

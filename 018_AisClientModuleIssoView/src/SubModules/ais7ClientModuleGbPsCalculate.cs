@@ -13,7 +13,6 @@ using Ais7PortalIntegration;
 using Ais7ReportCore;
 using TorvoTra.PsModels;
 using Ais7UI.ClientInterface;
-using Ais7UI.Grids;
 using Ais7Utils;
 using AisDatabaseCore;
 using AisLog;

@@ -14,7 +14,8 @@ namespace TorvoTra.PsModels
         [Description("Уголковое")] LShape,
         [Description("Тавровое")] TShape,
         [Description("Коробчатое")] UShape,
-        obsNone = IShape, obsLeft = TShape, obsRight = LShape, obsBoth = UShape
+        obsNone = IShape, obsLeft = TShape, obsRight = LShape, obsBoth = UShape,
+        Стандартный = IShape, Дополнительный1 = UShape
     }
 
     /// <summary>
@@ -33,6 +34,9 @@ namespace TorvoTra.PsModels
     [DataContract]
     public class ais7OrthoPlate : Iais7PropGridObject
     {
+        /// <summary> Рисунок ортотропной плиты (нет в поставке - null) </summary>
+        public byte[] OrthoImage { get { return Properties.Resources.OrthoPlate; } }
+
         [Category("Материал"), DisplayName("Модуль упругости E"), DataMember] public double E { get; set; }
         [Category("Материал"), DisplayName("Расчетное сопротивление Ry, МПа"), DataMember] public double Ry { get; set; }
         [Category("Материал"), DisplayName("Нормативное сопротивление Ryn, МПа"), DataMember] public double Ryn { get; set; }

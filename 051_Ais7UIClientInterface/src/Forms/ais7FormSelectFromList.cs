@@ -39,6 +39,12 @@ namespace Ais7UI.Forms
 
         public void Add(int id, string name) => Add(new ais7ListItem(id, name), false);
 
+        /// <summary>Добавляет объект (в списке - его текст)</summary>
+        public void Add(object obj) => list.Items.Add(new Item(new ais7ListItem(list.Items.Count, obj.ToString())) { Obj = obj });
+
+        /// <summary>Текущий объект, добавленный Add(object)</summary>
+        public object SelectedObject => (list.SelectedItem as Item)?.Obj;
+
         /// <summary>Выбранные значения: отмеченные (при выборе нескольких) или текущее</summary>
         public ais7ListItem[] SelectedItems => multiSelect
             ? list.CheckedItems.Cast<Item>().Select(i => i.Value).ToArray()
@@ -60,6 +66,7 @@ namespace Ais7UI.Forms
         {
             public Item(ais7ListItem value) { Value = value; }
             public ais7ListItem Value { get; }
+            public object Obj { get; set; }
             public override string ToString() => Value.Name;
         }
     }
