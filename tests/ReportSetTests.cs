@@ -84,9 +84,11 @@ namespace AisTests
     [Fact]
     public void ReportsForOneStructureAreOfferedOnlyWithStructuresSelected()
     {
-      Assert.Contains(ais7ReportBase.GetReports(true), r => r.ReportTypeAsStr == typeof(aisReportPassport).FullName);
-      Assert.Contains(ais7ReportBase.GetReports(true), r => r.ReportTypeAsStr == typeof(ais7ReportDefectList).FullName);
-      Assert.DoesNotContain(ais7ReportBase.GetReports(false), r => r.ReportTypeAsStr == typeof(aisReportPassport).FullName);
+      // отчеты ищутся в загруженных сборках: клиент загружает сборку набора отчетов при старте (LoadModuleTypes)
+      string passport = typeof(aisReportPassport).FullName, defectList = typeof(ais7ReportDefectList).FullName;
+      Assert.Contains(ais7ReportBase.GetReports(true), r => r.ReportTypeAsStr == passport);
+      Assert.Contains(ais7ReportBase.GetReports(true), r => r.ReportTypeAsStr == defectList);
+      Assert.DoesNotContain(ais7ReportBase.GetReports(false), r => r.ReportTypeAsStr == passport);
     }
   
     [Fact]
