@@ -110,7 +110,7 @@ namespace Ais7ClientModuleAdmin
             lblPanel.Controls.Add(lblName);
 
           
-            var dr = AisModuleCore.aisAppCoordinator.Instance.GetModule<AisDatabaseCore.Iais7Database>().ExecSQLReader(@"select c_item, name from SYS_ITEM where c_itemtype = 3");
+            var dr = AisModuleCore.aisAppCoordinator.Instance.GetModule<AisDatabaseCore.IaisDatabase>().ExecSQLReader(@"select c_item, name from SYS_ITEM where c_itemtype = 3");
             foreach (System.Data.DataRow r in dr.Rows)
             {
                 int rId = Convert.ToInt32(r[0]);
@@ -123,9 +123,9 @@ namespace Ais7ClientModuleAdmin
         {
             var itm = clb.GetItemValue(e.Index) as AisSysUtils.aisListItem<int>;
             if (e.State == CheckState.Checked)
-                AisModuleCore.aisAppCoordinator.Instance.GetModule<AisDatabaseCore.Iais7Database>().ExecSQL(string.Format("insert into SYS_ITEMRIGHTS (C_ITEM, C_ROLE, C_DATABASE)values({0}, {1}, {2})", ID, itm.Id, DBid));
+                AisModuleCore.aisAppCoordinator.Instance.GetModule<AisDatabaseCore.IaisDatabase>().ExecSQL(string.Format("insert into SYS_ITEMRIGHTS (C_ITEM, C_ROLE, C_DATABASE)values({0}, {1}, {2})", ID, itm.Id, DBid));
             else
-                AisModuleCore.aisAppCoordinator.Instance.GetModule<AisDatabaseCore.Iais7Database>().ExecSQL(string.Format("delete from SYS_ITEMRIGHTS  where C_ITEM = {0} and C_ROLE = {1} and C_DATABASE = {2}", ID, itm.Id, DBid));
+                AisModuleCore.aisAppCoordinator.Instance.GetModule<AisDatabaseCore.IaisDatabase>().ExecSQL(string.Format("delete from SYS_ITEMRIGHTS  where C_ITEM = {0} and C_ROLE = {1} and C_DATABASE = {2}", ID, itm.Id, DBid));
         }
     }
    

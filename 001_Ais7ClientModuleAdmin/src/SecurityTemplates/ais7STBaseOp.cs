@@ -42,7 +42,7 @@ namespace Ais7ClientModuleAdmin.SecurityTemplates
             bSetTable.DropDownControl = pmTable;
 
             //Получаем записи из SYS_ACCESS
-            var set = AisModuleCore.aisAppCoordinator.Instance.GetModule<AisDatabaseCore.Iais7Database>().ExecSQLReader("select * from sys_access");
+            var set = AisModuleCore.aisAppCoordinator.Instance.GetModule<AisDatabaseCore.IaisDatabase>().ExecSQLReader("select * from sys_access");
 
              foreach (System.Data.DataRow r in set.Rows)
              {
@@ -64,26 +64,26 @@ namespace Ais7ClientModuleAdmin.SecurityTemplates
 
         }
 			
-        private void updateColumn(Ais7Database.ais7DbTable table,Ais7Database.ais7DbColumn column, ais7AdminTreeListItem role, short aId)
+        private void updateColumn(AisDatabaseCore.dbObjects.aisDbTable table,AisDatabaseCore.dbObjects.aisDbColumn column, ais7AdminTreeListItem role, short aId)
 		{
             string columnName = column.Name == null ? null : column.Name.Replace("'", "''");
 			string query = string.Format("delete from sys_roleaccess where c_role={0} and c_gr_constr={1} and n_field='{2}'",role.Id, table.C_gr_constr, columnName);
 
-			aisAppCoordinator.Instance.GetModule<AisDatabaseCore.Iais7Database>().ExecSQL(query);
+			aisAppCoordinator.Instance.GetModule<AisDatabaseCore.IaisDatabase>().ExecSQL(query);
 
             if(aId!=1)
 			{
 				query =string.Format("insert into sys_roleaccess (c_role, c_gr_constr, n_field, c_access) values ({0}, '{1}', '{2}', {3})",
                     role.Id, table.C_gr_constr, columnName, aId);
 				
-                aisAppCoordinator.Instance.GetModule<AisDatabaseCore.Iais7Database>().ExecSQL(query);
+                aisAppCoordinator.Instance.GetModule<AisDatabaseCore.IaisDatabase>().ExecSQL(query);
 			}
 
 		}
         private void bAccColumn_ItemClick(object sender, ItemClickEventArgs e)
         {
             aisIssoTreeColumn cNode = (aisIssoTreeColumn)form.treeListColumns.Nodes[0].GetValue(0);
-			aisIssoTreeNodeUI t=aisIssoTreeUI.GetTable((cNode.Column.Owner as Ais7Database.ais7DbTable).Name, form.treeListIsso.Nodes);
+			aisIssoTreeNodeUI t=aisIssoTreeUI.GetTable((cNode.Column.Owner as AisDatabaseCore.dbObjects.aisDbTable).Name, form.treeListIsso.Nodes);
 			
             ais7AdminTreeListItem role = (ais7AdminTreeListItem)form.treeListAdmin.FocusedNode.GetValue(0);
       
@@ -110,14 +110,14 @@ namespace Ais7ClientModuleAdmin.SecurityTemplates
 			
 			
             ais7AdminTreeListItem role = (ais7AdminTreeListItem)form.treeListAdmin.FocusedNode.GetValue(0);
-            aisAppCoordinator.Instance.GetModule<AisDatabaseCore.Iais7Database>().ExecSQL(string.Format("delete from sys_roleaccess where c_role={0} and c_gr_constr={1} and n_field =''",
+            aisAppCoordinator.Instance.GetModule<AisDatabaseCore.IaisDatabase>().ExecSQL(string.Format("delete from sys_roleaccess where c_role={0} and c_gr_constr={1} and n_field =''",
                     role.Id, t.NodeTable.C_gr_constr));
 
             if (accessId != 1)
-                aisAppCoordinator.Instance.GetModule<AisDatabaseCore.Iais7Database>().ExecSQL(string.Format("insert into sys_roleaccess (c_role, c_gr_constr, n_field, c_access) values ({0}, {1}, '', {2})", 
+                aisAppCoordinator.Instance.GetModule<AisDatabaseCore.IaisDatabase>().ExecSQL(string.Format("insert into sys_roleaccess (c_role, c_gr_constr, n_field, c_access) values ({0}, {1}, '', {2})", 
                     role.Id, t.NodeTable.C_gr_constr, accessId));
 
-            foreach (Ais7Database.ais7DbColumn column in t.NodeTable.Columns)
+            foreach (AisDatabaseCore.dbObjects.aisDbColumn column in t.NodeTable.Columns)
                 updateColumn(t.NodeTable,column, role, accessId);
 
             foreach (TreeListNode tn in node.Nodes)

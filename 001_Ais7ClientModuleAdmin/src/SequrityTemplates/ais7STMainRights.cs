@@ -65,7 +65,7 @@ namespace Ais7ClientModuleAdmin.SequrityTemplates
             bSet.DropDownControl = pmSet;
 
             //Получаем записи из SYS_ACCESS
-            var set = AisModuleCore.aisAppCoordinator.Instance.GetModule<AisDatabaseCore.Iais7Database>().ExecSQLReader("select * from sys_access");
+            var set = AisModuleCore.aisAppCoordinator.Instance.GetModule<AisDatabaseCore.IaisDatabase>().ExecSQLReader("select * from sys_access");
             foreach (System.Data.DataRow r in set.Rows)
             {
                 BarButtonItem bAcc = ais7ClientInterfaceControls.CreateButton(r[1].ToString(), null, null, null, null);
@@ -89,16 +89,16 @@ namespace Ais7ClientModuleAdmin.SequrityTemplates
 
 
             ais7AdminTreeListItem role = (ais7AdminTreeListItem)form.treeListAdmin.FocusedNode.GetValue(0);
-            aisAppCoordinator.Instance.GetModule<AisDatabaseCore.Iais7Database>().ExecSQL(string.Format("delete from sys_roleaccess where c_role={0} and c_gr_constr={1} and n_field =''",
+            aisAppCoordinator.Instance.GetModule<AisDatabaseCore.IaisDatabase>().ExecSQL(string.Format("delete from sys_roleaccess where c_role={0} and c_gr_constr={1} and n_field =''",
                role.Id, table.NodeTable.C_gr_constr));
 
             var disColumns = dColumns.Where(item => item.TableName == table.NodeTable.Name).ToArray();
 
             if (accessId != aisAccess.DEFAULT)
-                aisAppCoordinator.Instance.GetModule<AisDatabaseCore.Iais7Database>().ExecSQL(string.Format("insert into sys_roleaccess (c_role, c_gr_constr, n_field, c_access) values ({0}, {1}, '', {2})",
+                aisAppCoordinator.Instance.GetModule<AisDatabaseCore.IaisDatabase>().ExecSQL(string.Format("insert into sys_roleaccess (c_role, c_gr_constr, n_field, c_access) values ({0}, {1}, '', {2})",
                     role.Id, table.NodeTable.C_gr_constr, (short)accessId));
 
-            foreach (var column in table.NodeTable.Columns.Cast<Ais7Database.ais7DbColumn>())
+            foreach (var column in table.NodeTable.Columns.Cast<AisDatabaseCore.dbObjects.aisDbColumn>())
             {
                 aisAccess colAccId = accessId;
 
@@ -137,7 +137,7 @@ namespace Ais7ClientModuleAdmin.SequrityTemplates
         {
             //SYS_ROLEMODULE
             ais7AdminTreeListItem role = (ais7AdminTreeListItem)form.treeListAdmin.FocusedNode.GetValue(0);
-            aisAppCoordinator.Instance.GetModule<AisDatabaseCore.Iais7Database>().ExecSQL(string.Format("delete from sys_rolemodule where c_role={0}", role.Id));
+            aisAppCoordinator.Instance.GetModule<AisDatabaseCore.IaisDatabase>().ExecSQL(string.Format("delete from sys_rolemodule where c_role={0}", role.Id));
 
             foreach (TreeListNode m in form.treeListModule.Nodes[0].Nodes)
             {
@@ -169,13 +169,13 @@ namespace Ais7ClientModuleAdmin.SequrityTemplates
 
                 string query = string.Format("insert into sys_rolemodule values ({0}, {1}, {2})", role.Id, module.Id, (int)accId);
 
-                aisAppCoordinator.Instance.GetModule<AisDatabaseCore.Iais7Database>().ExecSQL(query);
+                aisAppCoordinator.Instance.GetModule<AisDatabaseCore.IaisDatabase>().ExecSQL(query);
             }
          
 
         }
         
-        void updateColumn(Ais7Database.ais7DbTable table, Ais7Database.ais7DbColumn column, ais7AdminTreeListItem role, aisAccess aId)
+        void updateColumn(AisDatabaseCore.dbObjects.aisDbTable table, AisDatabaseCore.dbObjects.aisDbColumn column, ais7AdminTreeListItem role, aisAccess aId)
         {                
             string columnName = column.Name == null ? null : column.Name.Replace("'", "''");
             string query = string.Format("delete from sys_roleaccess where c_role={0} and c_gr_constr={1} and n_field='{2}';",
@@ -186,7 +186,7 @@ namespace Ais7ClientModuleAdmin.SequrityTemplates
                   role.Id, table.C_gr_constr, columnName, (int)aId);
 
 
-            aisAppCoordinator.Instance.GetModule<AisDatabaseCore.Iais7Database>().ExecSQL(query);
+            aisAppCoordinator.Instance.GetModule<AisDatabaseCore.IaisDatabase>().ExecSQL(query);
         }
     }
 
