@@ -119,9 +119,9 @@ comment on column sys_tablesdescr.max_v is 'Максимальное значе�
 
 create table sys_views (
   viewid smallint primary key,
+  viewname varchar(50) not null,
   viewinfo varchar(255) not null,
-  maintable varchar(50) not null,
-  viewname varchar(50) not null
+  maintable varchar(50) not null
 );
 comment on table sys_views is 'Представления';
 comment on column sys_views.viewid is 'Код представления';

@@ -40,7 +40,7 @@ insert into sys_tablesdescr values
   (10, 'w_isso', true, true, false, 'Местоположение ИССО на дороге', 'Основные', null, false, 0, null);
 
 insert into sys_views values
-  (1, 'Искусственное сооружение', 'i_isso', 'v_isso');
+  (1, 'v_isso', 'Искусственное сооружение', 'i_isso');
 
 insert into sys_viewinfo values
   (1, 'c_isso', 'i_isso.c_isso', null, false),

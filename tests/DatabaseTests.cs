@@ -59,6 +59,8 @@ namespace AisTests
       var client = f.Client;
       Assert.Equal(new[] { 1, 2 }, client.ExecSQLReader("select c_isso from i_isso where c_database = 1 order by c_isso").Rows.Cast<DataRow>().Select(r => (int)r[0]));
       Assert.Throws<FaultException<ExceptionDetail>>(() => client.ExecSQLReader("select c_isso from no_such_table"));
+      Assert.Equal("через р. Тестовую", client.ExecSQLReader("select name_isso from i_isso where c_isso = @c_isso",
+        new[] { new aisDbParam { PName = "c_isso", PType = aisDbDataType.db_integer, PValue = 1 } }).Rows[0][0]);
 
       client.ExecSQL("delete from i_isso where c_isso = 900");
       try

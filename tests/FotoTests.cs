@@ -95,7 +95,8 @@ namespace AisTests
     }
 
     static short[] stored(string table, int cIsso) =>
-      aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQLReader($"select n from {table} where c_isso = {cIsso} order by n")
+      aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQLReader($"select n from {table} where c_isso = @c_isso order by n",
+        new[] { new aisDbParam { PName = "c_isso", PType = aisDbDataType.db_integer, PValue = cIsso } })
         .Rows.Cast<System.Data.DataRow>().Select(r => Convert.ToInt16(r["n"])).ToArray();
 
     [Fact(Skip = "в домене тестов клиента запуск модуля не доведен до конца (не разобрано)")]

@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using Ais7Database;
+using AisDatabaseCore;
 using Ais7IssoManagement.IssoContracts;
 using AisModuleCore;
 using Xunit;
@@ -20,9 +21,9 @@ namespace AisTests
       if (aisAppCoordinator.Instance == null) aisAppCoordinator.Init();
       if (!aisAppCoordinator.Instance.IsModuleTypeLoaded(typeof(IaisSystemId))) aisAppCoordinator.Instance.AddModule(new noKey());
       var db = new aisDatabase462();
-      const int cid = 9010;
-      db.ExecSQL($"delete from i_sorg where cid = {cid}");
-      var info = new ais7IssoContractInfo { Id = cid, CIsso = new[] { 3, 999999 }, Kor = 1, CType = ais7IssoContractInfo.ContractType.Survey,
+      var cid = new[] { new aisDbParam { PName = "cid", PType = aisDbDataType.db_integer, PValue = 9010 } };
+      db.ExecSQL(null, "delete from i_sorg where cid = @cid", cid);
+      var info = new ais7IssoContractInfo { Id = 9010, CIsso = new[] { 3, 999999 }, Kor = 1, CType = ais7IssoContractInfo.ContractType.Survey,
         DateStart = new DateTime(2024, 1, 1), DateEnd = new DateTime(2024, 12, 31), Info = "Контракт 'О-1'" };
 
       info.WriteToDB(db);
@@ -30,8 +31,8 @@ namespace AisTests
       info.DateEnd = new DateTime(2025, 6, 30);
       info.WriteToDB(db);
 
-      DataTable t = db.ExecSQLReader($"select c_isso, c_typ_org, c_org, god_end, prim from i_sorg where cid = {cid}");
-      db.ExecSQL($"delete from i_sorg where cid = {cid}");
+      DataTable t = db.ExecSQLReader("select c_isso, c_typ_org, c_org, god_end, prim from i_sorg where cid = @cid", cid);
+      db.ExecSQL(null, "delete from i_sorg where cid = @cid", cid);
       Assert.Equal(1, t.Rows.Count);
       Assert.Equal(3, (int)t.Rows[0]["c_isso"]);
       Assert.Equal((short)6, (short)t.Rows[0]["c_typ_org"]);

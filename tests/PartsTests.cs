@@ -11,7 +11,7 @@ namespace AisTests
       // values substituted into a markup formula: either decimal point, negative value, power before product
       Assert.Equal(23.85, ais7PriceFormula.Exec("(100+-50)*0,117+2*3^2"), 6);
       Assert.Null(new ais7PriceFormula(ais7PriceFormula.NaklFormula).CheckFormulaSilent());
-      Assert.NotNull(new ais7PriceFormula("(ЗпРаб+ЗпМаш").CheckFormulaSilent());
+      Assert.Equal("Не хватает закрывающей скобки ')'.", new ais7PriceFormula("(ЗпРаб+ЗпМаш").CheckFormulaSilent());
     }
   }
 }

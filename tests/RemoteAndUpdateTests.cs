@@ -2,6 +2,7 @@ using System;
 using System.Configuration;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Threading;
@@ -108,7 +109,8 @@ namespace AisTests
 
     public void Dispose() => Directory.Delete(folder, true);
 
-    string param(int id) => db.ExecSQLScalar(new aisDbSettings(0), "select value from sys_param where id = " + id)?.ToString();
+    string param(int id) => db.ExecSQLReader(new aisDbSettings(0), "select value from sys_param where id = @id",
+      new[] { new aisDbParam { PName = "id", PType = aisDbDataType.db_integer, PValue = id } }).Select().FirstOrDefault()?[0].ToString();
 
     // шаги программы после проверки ключа (ключа нет - ключ 0): скрипты новее версии БД от сервиса обновлений,
     // выполнение в одной транзакции и новая версия в sys_param 1
@@ -145,7 +147,8 @@ namespace AisTests
       finally
       {
         db.ExecSQL(new aisDbSettings(0), "delete from sys_param where id = 77");
-        db.ExecSQL(new aisDbSettings(0), $"update sys_param set value = '{version}' where id = 1");
+        db.ExecSQL(new aisDbSettings(0), "update sys_param set value = @value where id = 1",
+          new[] { new aisDbParam { PName = "value", PType = aisDbDataType.db_text, PValue = version } });
       }
     }
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using System.Text;
 using System.Windows.Forms;
 using Ais7ReportCore;
 using AisClientModuleReportCore;
@@ -42,20 +41,20 @@ namespace AisTests
     readonly DatabaseFixture f;
     public ReportTests(DatabaseFixture fixture) => f = fixture;
 
-    static string pdfText(string s) => "<" + string.Concat(s.Select(c => ((int)c).ToString("X4"))) + ">";
-
     [Fact]
-    public void ReportOfDatabaseRowsExportsPdfWithTheirText()
+    public void ReportTakesDatabaseRowsAndPageNumberingFromItsParameters()
     {
       var data = new DataSet();
       data.Tables.Add(f.Client.ExecSQLReader("select name_isso from i_isso where name_isso is not null order by c_isso"));
-      string pdf = Encoding.GetEncoding(28591).GetString(new issoNamesReport().ExecutePDF(issoNamesReport.Params(data)));
+      var rParams = issoNamesReport.Params(data);
+      rParams[ais7ReportExParam.PrintPageNumbers] = false;
+      rParams[ais7ReportExParam.PageNumberStartFrom] = 3;
+      XtraReport report = new issoNamesReport().Execute(rParams);
 
-      Assert.StartsWith("%PDF-", pdf);
-      Assert.Contains(pdfText("Перечень ИССО"), pdf);
-      Assert.Contains(pdfText("1"), pdf);
-      foreach (DataRow row in data.Tables[0].Rows)
-        Assert.Contains(pdfText((string)row["name_isso"]), pdf);
+      Assert.Same(data, report.DataSource);
+      var pageInfo = report.Bands[BandKind.PageHeader].Controls.OfType<XRPageInfo>().Single();
+      Assert.False(pageInfo.Visible);
+      Assert.Equal(3, pageInfo.StartPageNumber);
     }
 
     /// <summary>

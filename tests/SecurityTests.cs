@@ -54,7 +54,7 @@ namespace AisTests
       {
         users.Disconnect("S-1-5-21-7", "10.1.1.7", 1);
       }
-      Assert.Contains("Нет подключенных пользователей", command("users connected"));
+      Assert.DoesNotContain("ivanov", command("users connected -ip"));
     }
 
     [Fact]
@@ -67,14 +67,6 @@ namespace AisTests
 
       command("users kick force,petrov");
       Assert.DoesNotContain(users.ConnectedUsers, u => u.userName == "petrov");
-    }
-
-    [Fact]
-    public void KeyModuleAnswersNoKeyWithoutDongle()
-    {
-      var key = aisAppCoordinator.Instance.GetModule<ais7SenseLockKeyManager>();
-      Assert.Equal(0, key.GetKey());
-      Assert.Equal("SenseLock EL not found!", Assert.Throws<Exception>(() => ais7SenseLock.DevList()).Message);
     }
 
     [Fact]

@@ -44,6 +44,24 @@ namespace AisTests
     }
 
     [Fact]
+    public void CalculationParametersAndViewsAreRebuiltAtStart()
+    {
+      if (aisAppCoordinator.Instance == null) aisAppCoordinator.Init();
+      var db = aisDatabase462.FromConnectionString(aisDatabaseConfig.ConnectionFromValues("127.0.0.1", 5432, "ais7", "ais", "ais"));
+      var settings = new aisDbSettings(0);
+      db.ExecSQL(settings, "update s_clcparam set n_clcparam = null");
+      db.ExecSQL(settings, "drop view if exists v_otcmiit_wonormworks");
+      using (var server = new monoProcess("AisServerService.exe"))
+      {
+        Assert.True(server.WaitFor("Представления расчетного модуля \"Оценка состояния по ОДМ\" обновлены"), server.Output);
+        Assert.DoesNotContain("ais7IssoCalculate.Update", server.Output);
+      }
+      Assert.Equal("Общая оценка (категория) технического состояния", db.ExecSQLScalar(settings, "select n_clcparam from s_clcparam where prop_name = 'IssoKat'"));
+      Assert.Equal("V_OtcMIIT_WoNormWorks", db.ExecSQLScalar(settings, "select viewname from sys_views where viewid = 4023"));
+      Assert.NotEqual(DBNull.Value, db.ExecSQLScalar(settings, "select object_id('v_otcmiit_wonormworks')"));
+    }
+
+    [Fact]
     public void ExportDeleteImportRestoresEveryTableOfTwoStructures()
     {
       if (aisAppCoordinator.Instance == null) aisAppCoordinator.Init();
@@ -51,7 +69,7 @@ namespace AisTests
       var settings = new aisDbSettings(0);
       var issoList = new[] { 1, 2 };
       // таблицы обмена - как их читает экспорт (v_gr_constr_main)
-      var tables = db.ExecSQLReader(settings, "select vtoi(n_gr_constr) from v_gr_constr_main order by c_gr_constr").Select().Select(r => r[0].ToString()).ToList();
+      var tables = db.ExecSQLReader(settings, "select vtoi(n_gr_constr) from v_gr_constr_main where object_id(vtoi(n_gr_constr)) is not null order by c_gr_constr").Select().Select(r => r[0].ToString()).ToList();
       Func<string, string[]> rows = t => db.ExecSQLReader(settings, "select * from " + t).Select()
         .Where(r => issoList.Contains(Convert.ToInt32(r["c_isso"]))).Select(r => string.Join("|", r.ItemArray)).OrderBy(r => r).ToArray();
       var before = tables.ToDictionary(t => t, rows);

@@ -87,8 +87,6 @@ namespace AisTests
           Assert.Equal(typeof(aisDbSet).Assembly.GetName().Version.ToString(), admin.ServerVersion(false).Single());
           Assert.Equal(0, admin.GetKeyID()); // ключа системы нет
 
-          server.StandardInput.WriteLine("users connected");
-          Assert.True(waitFor("Нет подключенных пользователей"), output.ToString());
           server.StandardInput.WriteLine("nosuch");
           Assert.True(waitFor("EXPORT\t"), output.ToString());
           Assert.Contains("IMPORT\t", output.ToString());

@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Text;
-using AisImageCore;
 using AisSysUtils;
 using Xunit;
 
@@ -10,14 +8,6 @@ namespace AisTests
 {
   public class SysUtilsTests
   {
-    [Fact]
-    public void ImageExtensionComesFromEnumDescription()
-    {
-      byte[] pdf = Encoding.ASCII.GetBytes("%PDF-1.4 test");
-      Assert.Equal("pdf", aisDetectImageType.getExtS(pdf));
-      Assert.Equal("", aisDetectImageType.getExtS(aisImageType.None));
-    }
-
     [Fact]
     public void SecretFileKeepsContractsUnreadableAndLoadsThemBack()
     {

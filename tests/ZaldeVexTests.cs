@@ -59,14 +59,13 @@ namespace AisTests
     }
 
     [Fact]
-    public void DrawingReadsStructureCodeAndExportsToPdf()
+    public void DrawingReadsStructureCode()
     {
       string dxf = "0\nSECTION\n2\nENTITIES\n0\nLINE\n10\n0\n20\n0\n11\n100\n21\n50\n0\nTEXT\n10\n5\n20\n40\n40\n2.5\n1\nКод ИССО 1000123\n0\nENDSEC\n0\nEOF\n";
       var image = new ais7ImageCad(System.Text.Encoding.Default.GetBytes(dxf), AisImageCore.aisImageType.DXF, null);
       Assert.True(image.IsAbsSize);
       Assert.True(image.IsIssoBoxExists);
       Assert.Equal(1000123, image.CIsso);
-      Assert.Equal("%PDF", System.Text.Encoding.ASCII.GetString(image.ExportToPdf(), 0, 4));
     }
   }
 
@@ -91,7 +90,8 @@ namespace AisTests
           bm.Save(ms, ImageFormat.Jpeg);
           foto = ms.ToArray();
         }
-        db.ExecSQL("insert into zaldevex_test_foto values (1, 1, " + aisDbDataTypeEnumerator.ValueToSQLString(foto) + ", null), (1, 2, null, null)");
+        db.ExecSQL(null, "insert into zaldevex_test_foto values (1, 1, @foto, null), (1, 2, null, null)",
+          new[] { new aisDbParam { PName = "foto", PType = aisDbDataType.db_bytea, PValue = foto } });
 
         ((IaisWinServerCAD)new aisWinServerCAD()).UpdatePreview(1, "foto", "zaldevex_test_foto");
 

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Data;
 using AisDatabaseCore.WCF;
 using AisIssoCore.IssoTree;
@@ -40,8 +39,11 @@ namespace AisClientModuleIssoView
             if (row == null || row.RowState == DataRowState.Detached) return false;
             int n = Convert.ToInt32(row["n"]);
             aisAppCoordinator.Instance.GetModule<aisClientModuleDocManager>().OpenKniga(CIsso, n, null, (r, data) =>
-                aisAppCoordinator.Instance.GetModule<aisDatabaseClient>().ExecSQLUpdate(Object.NodeTable.Name,
-                    new Dictionary<string, object> { { "docu", data } }, string.Format("where c_isso = {0} and n = {1}", CIsso, n)));
+            {
+                r["docu"] = data;
+                r.Table.TableName = Object.NodeTable.Name;
+                aisAppCoordinator.Instance.GetModule<aisDatabaseClient>().UpdateData(r.Table);
+            });
             return true;
         }
     }

@@ -16,6 +16,7 @@ namespace AisDatabaseCore
     public interface IaisDatabase
     {
         DataTable ExecSQLReader(string sqlText);
+        DataTable ExecSQLReader(string sqlText, IEnumerable<aisDbParam> pList);
         object ExecSQLScalar(string sqlText);
         T ExecSQLScalar<T>(string sqlText);
         int ExecSQL(string sqlText);

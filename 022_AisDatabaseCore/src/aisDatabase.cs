@@ -146,6 +146,7 @@ namespace AisDatabaseCore
         public abstract int ExecSQL(aisDbSettings settings, string sqlText, IEnumerable<aisDbParam> pList);
         
         public abstract DataTable ExecSQLReader(aisDbSettings settings, string sqlText);
+        public abstract DataTable ExecSQLReader(aisDbSettings settings, string sqlText, IEnumerable<aisDbParam> pList);
         public abstract object ExecSQLScalar(aisDbSettings settings, string sqlText);
         public abstract T ExecSQLScalar<T>(aisDbSettings settings, string sqlText);
         public abstract int ExecSQLTransaction(aisDbSettings settings, IEnumerable<string> queries);
@@ -198,6 +199,7 @@ namespace AisDatabaseCore
         protected internal Dictionary<aisDbObjectName, aisDbTable> Tables { get; protected set; } = new Dictionary<aisDbObjectName, aisDbTable>(new aisDbObjectName.Comparer());
         public int ExecSQL(string sqlText) => ExecSQL(null, sqlText);
         public DataTable ExecSQLReader(string sqlText) => ExecSQLReader(null, sqlText);
+        public DataTable ExecSQLReader(string sqlText, IEnumerable<aisDbParam> pList) => ExecSQLReader(null, sqlText, pList);
         public object ExecSQLScalar(string sqlText) => ExecSQLScalar(null, sqlText);
         public T ExecSQLScalar<T>(string sqlText) => ExecSQLScalar<T>(null, sqlText);
 

@@ -78,30 +78,34 @@ namespace AisDatabaseCore
         return;
       aisLogger.Write(logFile, "Откат истории изменений", aisLogItemType.Warning);
       var settings = new aisDbSettings(-1) { SkipTriggers = 1 };
-      var rows = ExecSQLReader($"select * from history.v_history where id in ({string.Join(",", history)}) order by id desc");
-      foreach (DataRow row in rows.Rows)
+      Func<string, aisDbDataType, object, aisDbParam> param = (name, type, value) => new aisDbParam { PName = name, PType = type, PValue = value };
+      var rows = history.OrderByDescending(i => i).SelectMany(i => ExecSQLReader(null, "select * from history.v_history where id = @id", new[] { param("id", aisDbDataType.db_integer, i) }).Select());
+      foreach (DataRow row in rows)
       {
+        var id = new[] { param("id", aisDbDataType.db_integer, Convert.ToInt32(row["id"])) };
         try
         {
           var table = this[row["schemaname"].ToString() + "." + row["tablename"]];
           var keys = string.IsNullOrEmpty(row["keys"].ToString()) ? new List<string>() : row["keys"].ToString().Split(';').ToList();
           keys.Insert(0, row["c_isso"].ToString());
-          string whereStr = table.GetKeysSQL(keys.ToArray(), aisDbValueString.SQLquery);
+          var keyColumns = table.Columns.OfType<aisDbColumn>().Where(c => c.PrimaryKey).ToList();
+          var keyParams = keyColumns.Select((c, i) => param(c.Name, c.DataType, aisDbDataTypeEnumerator.ParseJSON(keys[i], c.DataType))).ToArray();
+          string whereStr = string.Join(" and ", keyColumns.Select(c => $"{c.Name} = @{c.Name}"));
 
           if (Convert.ToInt32(row["op_id"]) == 1)
-            ExecSQL(settings, $"delete from {table.Name} where {whereStr}");
+            ExecSQL(settings, $"delete from {table.Name} where {whereStr}", keyParams);
           else
           {
-            var data = table.GetData(whereStr);
+            var data = ExecSQLReader(null, $"select * from {table.Name} where {whereStr}", keyParams);
             var dataRow = data.Rows.Count == 0 ? data.NewRow() : data.Rows[0];
-            foreach (DataRow value in ExecSQLReader($"select * from history.old_val({row["id"]})").Rows)
+            foreach (DataRow value in ExecSQLReader(null, "select * from history.old_val(@id)", id).Rows)
               if (value["value"] != DBNull.Value)
                 dataRow[value["key"].ToString()] = aisDbDataTypeEnumerator.ParseJSON(value["value"].ToString(), table[value["key"].ToString()].DataType);
             if (data.Rows.Count == 0)
               data.Rows.Add(dataRow);
             table.Update(settings, data);
           }
-          ExecSQL(settings, $"delete from history.sys_history where id = {row["id"]}");
+          ExecSQL(settings, "delete from history.sys_history where id = @id", id);
         }
         catch (Exception ex)
         {

@@ -58,14 +58,16 @@ namespace Ais7Database
 			return result;
 		}
 
-		public byte[] ExecSQLReaderAsBytes(aisDbSettings settings, string sqlText)
+		public byte[] ExecSQLReaderAsBytes(aisDbSettings settings, string sqlText, aisDbParam[] pList = null)
 		{
-			using (DataTable resTable = ExecSQLReader(settings, sqlText)) {
+			using (DataTable resTable = ExecSQLReader(settings, sqlText, pList)) {
 				return aisBinaryOStream.SerializeDataTable(resTable).ToArray();
 			}
 		}
 
-		public override DataTable ExecSQLReader(aisDbSettings settings, string sqlText)
+		public override DataTable ExecSQLReader(aisDbSettings settings, string sqlText) => ExecSQLReader(settings, sqlText, null);
+
+		public override DataTable ExecSQLReader(aisDbSettings settings, string sqlText, IEnumerable<aisDbParam> pList)
 		{
 			try {
 				if (settings != null)
@@ -84,6 +86,8 @@ namespace Ais7Database
 					NpgsqlCommand cmd = connect.CreateCommand();
 					cmd.CommandTimeout = 300; 
 					cmd.CommandText = aisDataTableDriver_S.ModifySQL4Settings(settings, sqlText);
+					foreach (aisDbParam param in pList ?? new aisDbParam[0])
+						cmd.Parameters.AddWithValue("@" + param.PName, NpgsqlDataTypeEnumerator.ToPgSqlDbType(param.PType), param.PValue);
 					NpgsqlDataReader dr = cmd.ExecuteReader();
 					result.Load(dr);
 					dr.Close();

@@ -8,6 +8,9 @@ namespace Ais7ClientModuleCallback
     /// </summary>
     public static class MessageBoxEx
     {
+        // подписи кнопок по значению DialogResult (None, OK, Cancel, Abort, Retry, Ignore, Yes, No)
+        static readonly string[] captions = { "", "ОК", "Отмена", "Прервать", "Повторить", "Пропустить", "Да", "Нет" };
+
         public static DialogResult Show(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon, MessageBoxDefaultButton defaultButton, int timeout)
         {
             DialogResult[] results;
@@ -35,7 +38,7 @@ namespace Ais7ClientModuleCallback
                 var panel = new FlowLayoutPanel { AutoSize = true, FlowDirection = FlowDirection.RightToLeft, Dock = DockStyle.Fill };
                 for (int i = results.Length - 1; i >= 0; i--)
                 {
-                    var button = new Button { Text = results[i] == DialogResult.Cancel ? "Отмена" : results[i].ToString(), DialogResult = results[i] };
+                    var button = new Button { Text = captions[(int)results[i]], DialogResult = results[i] };
                     panel.Controls.Add(button);
                     if (i == defIndex)
                         form.AcceptButton = button;

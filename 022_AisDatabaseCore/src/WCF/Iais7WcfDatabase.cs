@@ -10,7 +10,7 @@ namespace AisDatabaseCore.WCF
     public interface Iais7WcfDatabase
     {
         [OperationContract]
-        byte[] ExecSQLReaderAsBytes(aisDbSettings settings, string sqlText);
+        byte[] ExecSQLReaderAsBytes(aisDbSettings settings, string sqlText, aisDbParam[] pList = null);
 
         [OperationContract]
         [ServiceKnownType(typeof (System.DBNull))]

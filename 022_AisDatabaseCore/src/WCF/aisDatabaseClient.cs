@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
+using System.Linq;
 using System.ServiceModel;
 using System.Threading;
 using MimeBex;
@@ -151,10 +152,12 @@ namespace AisDatabaseCore.WCF
             set { internalSettings = value; }
         }
 
-        public DataTable ExecSQLReader(string sqlText)
+        public DataTable ExecSQLReader(string sqlText) => ExecSQLReader(sqlText, null);
+
+        public DataTable ExecSQLReader(string sqlText, IEnumerable<aisDbParam> pList)
         {
             DataTable table;
-            using (MemoryStream ms = new MemoryStream(proxy.ExecSQLReaderAsBytes(UserSettings, sqlText)))
+            using (MemoryStream ms = new MemoryStream(proxy.ExecSQLReaderAsBytes(UserSettings, sqlText, pList?.ToArray())))
             {
                 table = new aisBinaryIStream(ms).ReadDataTable();
             }

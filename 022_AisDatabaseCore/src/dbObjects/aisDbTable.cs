@@ -219,7 +219,7 @@ namespace AisDatabaseCore.dbObjects
             var commonColumns = Columns.OfType<aisDbColumn>().Where(i => table.Columns.Contains(i.Name));
             if (commonColumns.Count(i => i.PrimaryKey) < Columns.OfType<aisDbColumn>().Count(i => i.PrimaryKey))
                 throw new Exception("В представленном наборе данных для обновление отсутствуют все первичные ключи");
-            settings.ExecuteTimeout = 600;
+            if (settings != null) settings.ExecuteTimeout = 600;
             try
             {
                 if (table.Select().Any(rr => rr.RowState == DataRowState.Added))

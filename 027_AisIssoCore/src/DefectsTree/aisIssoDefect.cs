@@ -34,7 +34,7 @@ namespace AisIssoCore.DefectsTree
                     left join i_def_mod on i_def_mod.c_isso = I_DEFECT.c_isso and i_def_mod.n_def = I_DEFECT.n_def
                         and i_def_mod.date = (select max(date) from i_def_mod m where m.c_isso = I_DEFECT.c_isso and m.n_def = I_DEFECT.n_def)
                     left join s_rem using (c_rem) left join s_unit_dimension on c_unit_dimen = ind_unit
-                where I_DEFECT.c_isso = {cIsso} and ({filter}) order by I_DEFECT.c_gr_constr, n_constr, I_DEFECT.n_def").Rows.Cast<DataRow>();
+                where I_DEFECT.c_isso = @c_isso and ({filter}) order by I_DEFECT.c_gr_constr, n_constr, I_DEFECT.n_def", aisIssoDefectsTree.CIssoParam(cIsso)).Rows.Cast<DataRow>();
             return rows.Select((r, i) =>
             {
                 int cGrConstr = Convert.ToInt32(r["c_gr_constr"]), nConstr = r["n_constr"] == DBNull.Value ? int.MinValue : Convert.ToInt32(r["n_constr"]);

@@ -18,6 +18,8 @@ namespace AisIssoCore.DefectsTree
 
         internal static IaisDatabase db { get { return aisAppCoordinator.Instance.GetModule<IaisDatabase>(); } }
 
+        internal static aisDbParam[] CIssoParam(int cIsso) => new[] { new aisDbParam { PName = "c_isso", PType = aisDbDataType.db_integer, PValue = cIsso } };
+
         /// <summary>
         /// Связь дефектов с группами конструкций
         /// </summary>
@@ -239,7 +241,7 @@ namespace AisIssoCore.DefectsTree
             if (!constr.IsConstr || string.IsNullOrEmpty(constr.TableName))
                 return new aisConstrItem[] { };
             string table = "i" + constr.TableName.Substring(1), key = "n" + constr.TableName.Substring(1);
-            return aisIssoDefectsTree.db.ExecSQLReader(string.Format("select {0} from {1} where c_isso = {2} order by {0}", key, table, cIsso)).Rows
+            return aisIssoDefectsTree.db.ExecSQLReader(string.Format("select {0} from {1} where c_isso = @c_isso order by {0}", key, table), aisIssoDefectsTree.CIssoParam(cIsso)).Rows
                 .Cast<DataRow>().Select(r => new aisConstrItem(Convert.ToInt32(r[0]), constr.GetConstrMainName(Convert.ToInt32(r[0])))).ToArray();
         }
 
@@ -251,9 +253,9 @@ namespace AisIssoCore.DefectsTree
             if (Level == 0) return true;
             var top = this;
             while (top.Level > 1) top = top.ParentNode;
-            bool ret = Convert.ToInt32(aisIssoDefectsTree.db.ExecSQLScalar(string.Format(
-                "select count(*) from s_cnct where c_nmd2 = {0} and c_nmd1 = (select s_typisso.c_gr_constr from i_isso inner join s_typisso on s_typisso.c_typisso = i_isso.c_typisso where c_isso = {1})",
-                top.CGrConstr, cIsso))) > 0;
+            bool ret = aisIssoDefectsTree.db.ExecSQLReader(
+                "select 1 from s_cnct where c_nmd2 = @c_nmd2 and c_nmd1 = (select s_typisso.c_gr_constr from i_isso inner join s_typisso on s_typisso.c_typisso = i_isso.c_typisso where c_isso = @c_isso)",
+                aisIssoDefectsTree.CIssoParam(cIsso).Append(new aisDbParam { PName = "c_nmd2", PType = aisDbDataType.db_integer, PValue = top.CGrConstr })).Rows.Count > 0;
             if (ret && mode == VisibleMode.forResultOnly && GetConstrNode().IsConstr)
                 ret = ConstrList(cIsso).Length > 0;
             return ret;

@@ -28,7 +28,8 @@ namespace Ais7IssoInfoView
             StartPosition = FormStartPosition.CenterParent;
             var db = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
 
-            string descr = Convert.ToString(db.ExecSQLScalar("select IssoDescrUser(" + cIsso + ")"));
+            string descr = Convert.ToString(db.ExecSQLReader("select IssoDescrUser(@c_isso)",
+                new[] { new aisDbParam { PName = "c_isso", PType = aisDbDataType.db_integer, PValue = cIsso } }).Rows[0][0]);
             DataRow otc = null;
             foreach (DataRow r in db.GetTable("I_OTC", cIsso).Select("", "data_otc desc"))
             {

@@ -63,7 +63,7 @@ namespace AisServerService
 
         private static Iais7WcfDatabase db => aisAppCoordinator.Instance.GetModule<Iais7WcfDatabase>();
 
-        public byte[] ExecSQLReaderAsBytes(aisDbSettings settings, string sqlText) => db.ExecSQLReaderAsBytes(settings, sqlText);
+        public byte[] ExecSQLReaderAsBytes(aisDbSettings settings, string sqlText, aisDbParam[] pList = null) => db.ExecSQLReaderAsBytes(settings, sqlText, pList);
 
         // WCF под Mono не передает DBNull и как известный тип: клиент получает null (aisDatabaseClient вернет DBNull)
         public object ExecSQLScalar(aisDbSettings settings, string sqlText) => db.ExecSQLScalar(settings, sqlText) is var value && value is DBNull ? null : value;

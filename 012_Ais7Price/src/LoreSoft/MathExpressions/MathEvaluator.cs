@@ -15,12 +15,12 @@ namespace LoreSoft.MathExpressions
         public double Evaluate(string expression)
         {
             if (string.IsNullOrWhiteSpace(expression))
-                throw new ArgumentException("Expression is empty.", "expression");
+                throw new ArgumentException("Выражение пусто.");
             text = expression.Replace(" ", "");
             pos = 0;
             double result = ParseSum();
             if (pos < text.Length)
-                throw new FormatException(string.Format("Unexpected '{0}' at position {1}.", text[pos], pos + 1));
+                throw new FormatException(string.Format("Недопустимый символ '{0}' в позиции {1}.", text[pos], pos + 1));
             return result;
         }
 
@@ -63,7 +63,7 @@ namespace LoreSoft.MathExpressions
                 pos++;
                 double value = ParseSum();
                 if (pos >= text.Length || text[pos] != ')')
-                    throw new FormatException("Missing ')'.");
+                    throw new FormatException("Не хватает закрывающей скобки ')'.");
                 pos++;
                 return value;
             }
@@ -75,7 +75,7 @@ namespace LoreSoft.MathExpressions
             if (pos > start && pos + 1 < text.Length && (text[pos] == 'E' || text[pos] == 'e') && (char.IsDigit(text[pos + 1]) || "+-".IndexOf(text[pos + 1]) >= 0))
                 for (pos += 2; pos < text.Length && char.IsDigit(text[pos]); pos++) { }
             if (start == pos)
-                throw new FormatException(pos < text.Length ? string.Format("Unexpected '{0}' at position {1}.", text[pos], pos + 1) : "Unexpected end of expression.");
+                throw new FormatException(pos < text.Length ? string.Format("Недопустимый символ '{0}' в позиции {1}.", text[pos], pos + 1) : "Выражение оборвано.");
             return double.Parse(text.Substring(start, pos - start), NumberStyles.Float, NumberFormatInfo.CurrentInfo);
         }
 
