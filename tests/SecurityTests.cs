@@ -4,7 +4,6 @@ using System.Linq;
 using Ais7Admin;
 using Ais7Sequrity;
 using AisModuleCore;
-using LannoVan;
 using LannoVan.ServerModule;
 using Xunit;
 
