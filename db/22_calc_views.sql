@@ -53,7 +53,7 @@ comment on column i_isso_clc.value_3s is 'Значение назначенно�
 
 insert into s_gr_constr (c_gr_constr, n_gr_constr, text) values
   (-1, null, 'Представления расчетов'),
-  (2101, 'i_isso_clc', 'Результаты расчетов');
+  (2201, 'i_isso_clc', 'Результаты расчетов');
 
 insert into s_clc values
   (10, 'Безопасная скорость'),
