@@ -173,10 +173,11 @@ namespace AisTests
         }
     }
 
-    [Fact]
-    public void StartEndsWithLicenceRefusal()
+    /// <summary>
+    /// Сервер из bin/ на порту клиентского домена (настройка тестов): ссылки на файлы bin/ и своя настройка
+    /// </summary>
+    internal static Process serverOnTestPort(StringBuilder output)
     {
-      // сервер из bin/ на порту клиентского домена (настройка тестов): ссылки на файлы bin/ и своя настройка
       string dir = Path.Combine(Path.GetTempPath(), "AisServerOnTestPort");
       if (Directory.Exists(dir)) Directory.Delete(dir, true);
       Process.Start("cp", $"-rs \"{binDir}\" \"{dir}\"").WaitForExit();
@@ -186,8 +187,14 @@ namespace AisTests
       File.Delete(Path.Combine(dir, "AisServerService.exe"));
       File.Copy(Path.Combine(binDir, "AisServerService.exe"), Path.Combine(dir, "AisServerService.exe"));
       File.WriteAllText(config, text.Replace("key=\"port\" value=\"9991\"", "key=\"port\" value=\"" + ConfigurationManager.AppSettings["port"].Trim() + "\""));
+      return run(Path.Combine(dir, "AisServerService.exe"), output);
+    }
+
+    [Fact]
+    public void StartEndsWithLicenceRefusal()
+    {
       var output = new StringBuilder();
-      using (var server = run(Path.Combine(dir, "AisServerService.exe"), output))
+      using (var server = serverOnTestPort(output))
         try
         {
           Assert.True(waitFor(output, "Сервер запущен"), output.ToString());
