@@ -178,7 +178,7 @@ namespace AisTests
     /// </summary>
     internal static Process serverOnTestPort(StringBuilder output)
     {
-      string dir = Path.Combine(Path.GetTempPath(), "AisServerOnTestPort");
+      string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AisServerOnTestPort");
       if (Directory.Exists(dir)) Directory.Delete(dir, true);
       Process.Start("cp", $"-rs \"{binDir}\" \"{dir}\"").WaitForExit();
       string config = Path.Combine(dir, "AisServerService.exe.config");
