@@ -26,44 +26,15 @@ using ZaldeVex;
 namespace AisTests
 {
   /// <summary>
-  /// Сервер из bin/ (как в README), запущенный на время тестов класса
+  /// Копия сервера из bin/ на порту клиентского домена (WebServerTests.serverOnClientPort), запущенная на время тестов класса
   /// </summary>
   public class RunningServer : IDisposable
   {
-    readonly Process server;
-    readonly TcpListener forward;
-    public readonly StringBuilder Output = new StringBuilder();
+    readonly monoProcess server = WebServerTests.serverOnClientPort();
 
-    public RunningServer()
-    {
-      server = ClientTests.run("AisServerService.exe", Output);
-      Assert.True(ClientTests.waitFor(Output, "Сервер запущен"), Output.ToString());
-      // клиент в домене тестов знает порт из настроек тестов: соединения с ним передаются на порт сервера
-      int port = int.Parse(ConfigurationManager.OpenExeConfiguration(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "bin", "AisServerService.exe")).AppSettings.Settings["port"].Value);
-      forward = new TcpListener(IPAddress.Loopback, int.Parse(aisConfig.keyValue("port")));
-      forward.Start();
-      new Thread(() =>
-      {
-        try
-        {
-          while (true)
-          {
-            var client = forward.AcceptTcpClient();
-            var target = new TcpClient("127.0.0.1", port);
-            client.GetStream().CopyToAsync(target.GetStream()).ContinueWith(_ => target.Client.Shutdown(SocketShutdown.Send));
-            target.GetStream().CopyToAsync(client.GetStream()).ContinueWith(_ => { client.Close(); target.Close(); });
-          }
-        }
-        catch (SocketException) { }
-      }) { IsBackground = true }.Start();
-    }
+    public RunningServer() => Assert.True(server.WaitFor("Сервер запущен"), server.Output);
 
-    public void Dispose()
-    {
-      forward.Stop();
-      server.Kill();
-      server.WaitForExit();
-    }
+    public void Dispose() => server.Dispose();
   }
 
   /// <summary>
@@ -74,6 +45,8 @@ namespace AisTests
     internal static ais7ClientModuleFoto open(int cIsso, ais7FotoView view)
     {
       Program.Open(new aisDbSet { Id = 1, Name = "Тестовая база 1" }).Show();
+      // изображения прежних запусков
+      aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQL($"delete from i_foto where c_isso = {cIsso}; delete from i_sxema where c_isso = {cIsso}");
       return aisAppCoordinator.Instance.GetModule<ais7ClientModuleFoto>(new aisModuleParams(new[]
       {
         new aisModuleParam(aisModuleParamKey.CIsso, cIsso), new aisModuleParam(aisModuleParamKey.ModuleType, view)
@@ -98,7 +71,7 @@ namespace AisTests
       aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQLReader($"select n from {table} where c_isso = {cIsso} order by n")
         .Rows.Cast<System.Data.DataRow>().Select(r => Convert.ToInt16(r["n"])).ToArray();
 
-    [Fact(Skip = "в домене тестов клиента запуск модуля не доведен до конца (не разобрано)")]
+    [Fact]
     public void PhotosAddDeleteZoomAndSaveBackIdentical()
     {
       ClientTests.inClientDomain(null, () =>
@@ -136,7 +109,7 @@ namespace AisTests
       });
     }
 
-    [Fact(Skip = "в домене тестов клиента запуск модуля не доведен до конца (не разобрано)")]
+    [Fact]
     public void DrawingAddedAndExportedToPdf()
     {
       ClientTests.inClientDomain(null, () =>
