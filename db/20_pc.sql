@@ -69,9 +69,44 @@ insert into s_gr_constr (c_gr_constr, n_gr_constr, text, parent_group, item_type
 -- Тестовые данные (придуманы): на мосту №5 (db/16_calc.sql) пролетное строение 1 длиной 21 м из железобетона;
 -- точка проверки 1 - по сопоставлению воздействий: линия влияния момента в середине пролета (0 -> 5.25 в 10.5 м -> 0),
 -- условная несущая способность 250 тс·м, сверхпроектная постоянная нагрузка 60 тс·м.
-update i_ps set c_mpsbm = 10, c_sistps = 10, c_typps = 10 where c_isso = 5 and n_ps = 1;
+update i_ps set c_mpsbm = 40, c_sistps = 10, c_typps = 20 where c_isso = 5 and n_ps = 1;
 update i_mp_proezd set b_ogr_l = 0.5, b_ogr_r = 0.5 where c_isso = 5 and n_ps = 1;
 insert into i_mp (c_isso, n_ps, h_od) values (5, 1, 0.1);
 insert into i_checkpoint (c_isso, n, n_ps, c_cptype, c_typnk, lob_pos, lambda, relem, crnnm, mirror, data) values
   (5, 1, 1, 70, 10, 0, 21, 'Главная балка, середина пролета', 1, false,
    decode('f9ff0100010003001c000000546f72766f5472612e5366446174612e61697337506c6f7444617461030000000000000000000000000000000000000000000000000025400000000000001540000000000000354000000000000000000000000000406f400000000000004e40000000000000f03f', 'hex'));
+
+-- Поля пролетного строения, по которым конструктор пролетов (018 ais7FormEditBeam через 032 ais7GbBeamSxema) строит
+-- поперечную схему, и сохраненная схема (ps_data).
+alter table i_ps add column if not exists l_ps double precision, add column if not exists b_ps double precision,
+  add column if not exists l_rps double precision, add column if not exists c_typprch smallint,
+  add column if not exists c_typezd smallint, add column if not exists k_pop smallint,
+  add column if not exists psxema_ps varchar(255), add column if not exists h_gb1 double precision,
+  add column if not exists b_reb double precision, add column if not exists h_plit double precision,
+  add column if not exists c_pokps smallint, add column if not exists h_pop double precision,
+  add column if not exists b_pop double precision, add column if not exists n_over_plate boolean,
+  add column if not exists over_plate_width double precision, add column if not exists over_plate_work boolean,
+  add column if not exists ps_data bytea;
+comment on column i_ps.l_ps is 'Длина пролетного строения, м';
+comment on column i_ps.b_ps is 'Ширина пролетного строения, м';
+comment on column i_ps.l_rps is 'Расчетный пролет, м';
+comment on column i_ps.c_typprch is 'Антисептирование';
+comment on column i_ps.c_typezd is 'Ездовая часть';
+comment on column i_ps.k_pop is 'Количество диафрагм';
+comment on column i_ps.psxema_ps is 'Поперечная схема';
+comment on column i_ps.h_gb1 is 'Высота балки, м';
+comment on column i_ps.b_reb is 'Толщина ребра, м';
+comment on column i_ps.h_plit is 'Толщина плиты, м';
+comment on column i_ps.c_pokps is 'Поперечное объединение';
+comment on column i_ps.h_pop is 'Высота диафрагмы, м';
+comment on column i_ps.b_pop is 'Толщина диафрагмы, м';
+comment on column i_ps.n_over_plate is 'Накладная плита';
+comment on column i_ps.over_plate_width is 'Толщина накладной плиты, м';
+comment on column i_ps.over_plate_work is 'Накладная плита включена в работу';
+comment on column i_ps.ps_data is 'Схема пролетного строения';
+
+-- Пролетное строение 1 моста №5 - железобетонное балочное: шесть балок через 1.8 м, консоли по 0.8 м.
+update i_ps set c_typprch = 20, c_typezd = 10, l_ps = 21, b_ps = 10.6, l_rps = 20.4, k_pop = 5,
+  psxema_ps = 'к0.8+5х1.8+к0.8', h_gb1 = 1.2, b_reb = 0.2, h_plit = 0.18, c_pokps = 10, h_pop = 1.0, b_pop = 0.15,
+  n_over_plate = false, over_plate_width = 0, over_plate_work = false
+  where c_isso = 5 and n_ps = 1;

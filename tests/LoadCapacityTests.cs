@@ -195,3 +195,61 @@ namespace AisTests
     }
   }
 }
+
+namespace AisTests
+{
+  /// <summary>
+  /// Конструктор пролетов (018) в главном окне клиента, с сервером из bin/
+  /// </summary>
+  public class LoadCapacityWindowTests : IClassFixture<RunningServer>
+  {
+    static T field<T>(object o, string name) =>
+      (T)o.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o);
+
+    // пролет 1 моста №5 (db/20_pc.sql): схема по полям пролета, чертеж сечения в 2D-панели, сохранение схемы кнопкой
+    [Fact]
+    public void SpanDesignerDrawsAndSavesScheme()
+    {
+      // нарисовано; вкладки: схема и три типа балок (крайние с консолями и средние); схема сохранена с шестью балками
+      ClientTests.inClientDomain(domain => Assert.Equal("True:True:4 6", domain.GetData("seen")), () =>
+      {
+        AisClient.Program.Open(new Ais7Admin.aisDbSet { Id = 1, Name = "Тестовая база 1" }).Show();
+        DataRow row = aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQLReader("select * from i_ps where c_isso = 5 and n_ps = 1").Rows[0];
+        string seen = null;
+        int ticks = 0;
+        var timer = new System.Windows.Forms.Timer { Interval = 200 };
+        timer.Tick += (s, e) =>
+        {
+          var form = System.Windows.Forms.Application.OpenForms.OfType<AisClientModuleIssoView.Forms.ais7FormEditBeam>().FirstOrDefault();
+          if (form == null && ++ticks < 100) return;
+          timer.Stop();
+          if (form == null)
+          {
+            seen = "нет окна конструктора: " + string.Join(", ", System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Select(f => f.GetType().Name + " " + f.Text));
+            foreach (var f in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f.Modal).ToList()) f.Close();
+            return;
+          }
+          try
+          {
+            var panel = field<Ais7Object3dView.ais72DViewPanel>(form, "viewPanel");
+            using (var bmp = new System.Drawing.Bitmap(panel.Width, panel.Height))
+            {
+              panel.DrawToBitmap(bmp, new System.Drawing.Rectangle(0, 0, bmp.Width, bmp.Height));
+              int dark = 0;
+              for (int x = 0; x < bmp.Width; x += 2)
+                for (int y = 0; y < bmp.Height; y += 2)
+                  if (bmp.GetPixel(x, y).GetBrightness() < 0.3) dark++;
+              seen = $"{panel.LastDrawSettings?.k > 0}:{dark > 50}:{field<AisClientModuleIssoView.Controls.ais7ColoredTabControl>(form, "xtcBeamSxema").TabPages.Count}";
+            }
+          }
+          catch (System.Exception ex) { seen = ex.ToString(); }
+          field<DevExpress.XtraEditors.SimpleButton>(form, "buttonCreate").PerformClick();
+        };
+        timer.Start();
+        bool ok = new AisClientModuleIssoView.SubModules.ais7ClientModuleGbPsCalculate().RunDesigner(row, AisClientModuleIssoView.SubModules.ais7ClientModuleGbPsCalculate.DesignerMode.New);
+        var saved = ok ? TorvoTra.PsModels.ais7BeamSxema.FromMemoryStream(new System.IO.MemoryStream((byte[])row["PS_DATA"]), 5, 1) as TorvoTra.PsModels.ais7GbBeamSxema : null;
+        System.AppDomain.CurrentDomain.SetData("seen", seen + " " + saved?.Балки.Length);
+      });
+    }
+  }
+}
