@@ -104,6 +104,16 @@ namespace AisTests
       Assert.Empty(cp.CheckData());
     }
 
+    // расчет классов (плагин карточки) не идет по точкам с ошибками данных: исключение с их перечнем
+    [Fact]
+    public void AnalyzerStopsOnBadPointData()
+    {
+      var bad = ais7CheckPoint.Create(CpSubType.st70);
+      bad.CIsso = 5;
+      var ex = Assert.Throws<Ais7PassConditionCore.ais7CpDataAnalizer.ais7CpDataAnalizerException>(() => Ais7PassConditionCore.ais7CpDataAnalizer.Check(new[] { bad }));
+      Assert.Contains("Отсутствуют данные линии влияния", ex.Message);
+    }
+
     // сталежелезобетонная точка: несущая способность по моменту сопротивления сечения, сечение в потоке точки
     [Fact]
     public void SteelConcreteSectionGivesStrength()

@@ -13,6 +13,7 @@ namespace AisIssoCore
         [Description("Н")]
         Assigned = 2,
         [Description("Р")] Value = Calculate,
+        [Description("Р")] calculated = Calculate,
     }
 
     public enum ais7ICDefValueType
@@ -27,6 +28,7 @@ namespace AisIssoCore
         WoNormWorks = 3,
         [Description("Общая оценка")] DefAll = All,
         [Description("Оценка состояния конструкций")] DefConstruct = Construct,
+        [Description("Оценка состояния конструкций")] layer = Construct,
     }
 
     public interface Iais7ICValues

@@ -546,6 +546,7 @@ namespace DevExpress.XtraTreeList.Columns
     public string FieldName { get; set; } = "";
     public string Name { get; set; } = "";
     public int MinWidth { get; set; }
+    public int MaxWidth { get; set; }
     public int Width { get; set; } = 75;
     public TreeListOptionsColumn OptionsColumn { get; } = new TreeListOptionsColumn();
     public int VisibleIndex { get => visibleIndex; set { visibleIndex = value; TreeList?.Invalidate(); } }
