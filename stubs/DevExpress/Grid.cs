@@ -34,7 +34,12 @@ namespace DevExpress.XtraGrid
     }
 
     BaseView mainView;
-    public BaseView MainView { get => mainView; set { mainView = value; if (value != null) value.GridControl = this; } }
+    /// <summary>A view set as the main one takes the place of the previous main view among Views</summary>
+    public BaseView MainView
+    {
+      get => mainView;
+      set { int i = Views.IndexOf(mainView); if (i >= 0 && value != null) Views[i] = value; mainView = value; if (value != null) value.GridControl = this; }
+    }
     public BaseView FocusedView => MainView;
     public BaseView DefaultView => MainView;
     /// <summary>Shows the bound list again</summary>
@@ -277,7 +282,9 @@ namespace DevExpress.XtraGrid.Views.Grid
       if (forEditing) CustomRowCellEditForEditing?.Invoke(this, e);
       return e.RepositoryItem;
     }
-    public event DragObjectOverEventHandler DragObjectOver;
+    /// <summary>Key of DragObjectOver's handlers in Events</summary>
+    static readonly object dragObjectOver = new object();
+    public event DragObjectOverEventHandler DragObjectOver { add => Events.AddHandler(dragObjectOver, value); remove => Events.RemoveHandler(dragObjectOver, value); }
     public event RowCellCustomDrawEventHandler CustomDrawCell;
 
     internal void RaiseShownEditor() => ShownEditor?.Invoke(this, EventArgs.Empty);
