@@ -29,6 +29,8 @@ namespace DevExpress.XtraTab
         }
       }
     }
+    /// <summary>The tab control of the page, hidden or shown</summary>
+    public XtraTabControl TabControl => (home ?? Parent) as XtraTabControl;
   }
 
   /// <summary>The pages of a tab control; Add(text) makes an XtraTabPage.</summary>
@@ -38,6 +40,7 @@ namespace DevExpress.XtraTab
     System.Collections.Generic.IEnumerator<XtraTabPage> System.Collections.Generic.IEnumerable<XtraTabPage>.GetEnumerator()
     { foreach (var p in this) yield return p as XtraTabPage; }
     public new XtraTabPage Add(string text) { var page = new XtraTabPage { Text = text }; base.Add(page); return page; }
+    public XtraTabPage Add() => Add("");
   }
 
   public class XtraTabControl : TabControl, System.ComponentModel.ISupportInitialize
