@@ -46,13 +46,24 @@ namespace AisTests
     }
 
     /// <summary>
+    /// Главное окно базы 1. Поток теста не выбирает сообщения окон: без контекста синхронизации WinForms, иначе
+    /// завершение вызова WCF под Mono ждет очереди этого потока и вызов не возвращается
+    /// </summary>
+    static void openMain()
+    {
+      WindowsFormsSynchronizationContext.AutoInstall = false;
+      System.Threading.SynchronizationContext.SetSynchronizationContext(null);
+      Program.Open(new aisDbSet { Id = 1, Name = "Тестовая база 1" }).Show();
+    }
+
+    /// <summary>
     /// Клиент допущен к базе 1 сервером и открывает главное окно
     /// </summary>
     static IaisClientStart connect()
     {
       var start = aisBinding.GetChannel<IaisClientStart>();
       Assert.NotEqual(Guid.Empty, start.CheckUser(1));
-      Program.Open(new aisDbSet { Id = 1, Name = "Тестовая база 1" }).Show();
+      openMain();
       return start;
     }
 
@@ -118,8 +129,7 @@ namespace AisTests
     {
       ClientTests.inClientDomain(null, () =>
       {
-        try {
-        connect().Disconnect(1);
+        openMain();
         string[] fieldAccess(FrmAis7Security f)
         {
           f.treeListAdmin.FocusedNode = f.treeListAdmin.Nodes.SelectMany(n => n.Nodes).Single(n => n.GetValue(0).ToString() == "Инженер первого района");
@@ -149,7 +159,6 @@ namespace AisTests
           applyToFields(form, "Не заданы");
           form.Close();
         }
-        } catch (Exception ex) { throw new Exception("DBG " + ex.ToString()); }
       });
     }
   }
