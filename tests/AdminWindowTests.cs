@@ -18,19 +18,9 @@ using Xunit;
 namespace AisTests
 {
   /// <summary>
-  /// Сервер на порту клиентского домена на время тестов класса
-  /// </summary>
-  public class AdminServer : IDisposable
-  {
-    readonly monoProcess server = WebServerTests.serverOnClientPort();
-    public AdminServer() { Assert.True(server.WaitFor("Сервер запущен"), server.Output); }
-    public void Dispose() => server.Dispose();
-  }
-
-  /// <summary>
   /// Модуль администрирования (001) в главном окне клиента, открытом за проверкой лицензии (как Program.Open)
   /// </summary>
-  public class AdminWindowTests : IClassFixture<AdminServer>
+  public class AdminWindowTests : IClassFixture<RunningServer>
   {
     static RibbonPage adminPage => aisUICoordinator.Instance.ApplicationRibbon.Pages.GetPageByText("Администрирование");
 
@@ -45,16 +35,7 @@ namespace AisTests
       return aisUICoordinator.Instance.ApplicationForm.MdiChildren.OfType<T>().Single(f => f.Visible);
     }
 
-    /// <summary>
-    /// Главное окно базы 1. Поток теста не выбирает сообщения окон: без контекста синхронизации WinForms, иначе
-    /// завершение вызова WCF под Mono ждет очереди этого потока и вызов не возвращается
-    /// </summary>
-    static void openMain()
-    {
-      WindowsFormsSynchronizationContext.AutoInstall = false;
-      System.Threading.SynchronizationContext.SetSynchronizationContext(null);
-      Program.Open(new aisDbSet { Id = 1, Name = "Тестовая база 1" }).Show();
-    }
+    static void openMain() => Program.Open(new aisDbSet { Id = 1, Name = "Тестовая база 1" }).Show();
 
     /// <summary>
     /// Клиент допущен к базе 1 сервером и открывает главное окно
