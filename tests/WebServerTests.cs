@@ -111,7 +111,7 @@ namespace AisTests
     /// <summary>
     /// Копия сервера из bin/ на порту, который читает клиентский домен (tests/App.config): файлы - жесткие ссылки на bin/, свой .config
     /// </summary>
-    static monoProcess serverOnClientPort()
+    internal static monoProcess serverOnClientPort()
     {
       string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "server");
       if (Directory.Exists(dir)) Directory.Delete(dir, true);

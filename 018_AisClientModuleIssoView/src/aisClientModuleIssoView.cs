@@ -90,6 +90,14 @@ namespace AisClientModuleIssoView
                     break;
             }
 
+            return Open(mParams, problemStr);
+        }
+
+        /// <summary>
+        /// Карточка после проверки доступа к сооружению (problemStr - ограничение редактирования для строки состояния)
+        /// </summary>
+        internal bool Open(aisModuleParams mParams, string problemStr)
+        {
             //проверка пользовательской настройки для отключения режима редактирования
             string BlockEditIsso = aisAppCoordinator.Instance.GetModule<IaisConfig>().KeyValueString("BlockEditIsso");
             bool boolBlockEditIsso = false;

@@ -1,0 +1,114 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Ais7Admin;
+using AisClient;
+using AisClientModuleIssoView;
+using AisDatabaseCore;
+using AisModuleCore;
+using AisModuleCoreUI;
+using Xunit;
+
+namespace AisTests
+{
+  /// <summary>
+  /// Сервер из bin/ на порту клиентского домена на время тестов класса
+  /// </summary>
+  public class ServerOnClientPort : IDisposable
+  {
+    readonly monoProcess server = WebServerTests.serverOnClientPort();
+
+    public ServerOnClientPort() => Assert.True(server.WaitFor("Сервер запущен"), server.Output);
+
+    public void Dispose() => server.Dispose();
+  }
+
+  /// <summary>
+  /// Карточка сооружения (018) в главном окне клиента. Ее запуск (aisClientModuleIssoView.Start) спрашивает доступ к
+  /// сооружению, а без ключа системы сервер в нем отказывает: тесты начинают за этой проверкой - с того, что Start вызывает
+  /// после нее (Open), как это делает aisAppCoordinator.GetModule с прошедшим проверку модулем. Сообщения об ограничении
+  /// редактирования разделов (та же проверка) закрываются кнопкой OK.
+  /// </summary>
+  public class IssoCardWindowTests : IClassFixture<ServerOnClientPort>
+  {
+    const BindingFlags any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+
+    internal static aisClientModuleIssoView open(int cIsso, bool full)
+    {
+      var module = new aisClientModuleIssoView();
+      var mParams = new aisModuleParams(aisModuleParamKey.CIsso, cIsso);
+      mParams.Add(new aisModuleParam(aisModuleParamKey.showSingleIssoView, full));
+      typeof(aisClientModuleIssoView).GetProperty("CIsso").SetValue(module, cIsso);
+      Assert.True((bool)typeof(aisClientModuleIssoView).GetMethod("Open", any).Invoke(module, new object[] { mParams, null }));
+      aisUICoordinator.Instance.AddModule(module);
+      module.Activate();
+      return module;
+    }
+
+    /// <summary>
+    /// Главное окно (как Program.Open) и закрытие модальных сообщений кнопкой OK на время шага
+    /// </summary>
+    internal static void inMainWindow(Action step)
+    {
+      bool done = false;
+      new Thread(() =>
+      {
+        while (!done)
+        {
+          Thread.Sleep(300);
+          foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
+            form.BeginInvoke(new Action(() => form.DialogResult = DialogResult.OK));
+        }
+      }) { IsBackground = true }.Start();
+      try
+      {
+        WindowsFormsSynchronizationContext.AutoInstall = false;
+        SynchronizationContext.SetSynchronizationContext(null);
+        if (aisUICoordinator.Instance.ApplicationForm == null)
+          Program.Open(new aisDbSet { Id = 1, Name = "Тестовая база 1" }).Show();
+        step();
+      }
+      catch (Exception ex)
+      {
+        // ошибка службы (FaultException) не переходит в домен тестов под Mono: ее текст
+        throw new Exception(ex.ToString());
+      }
+      finally
+      {
+        done = true;
+      }
+    }
+
+    static T field<T>(object o, string name) => (T)o.GetType().GetField(name, any).GetValue(o);
+
+    /// <summary>
+    /// Карточка открывается в полном виде (дерево разделов и редактор раздела) с заголовком IssoDescrUser и
+    /// переключается в краткий вид (HTML 037)
+    /// </summary>
+    [Fact]
+    public void CardOpensWithTitleAndSwitchesView()
+    {
+      ClientTests.inClientDomain(null, () => inMainWindow(() =>
+      {
+        var module = open(1400, true);
+        var form = Assert.IsType<aisIssoViewForm>(module.ModuleForm);
+        string descr = aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQLScalar("select IssoDescrUser(1400)").ToString();
+        Assert.Contains("карточка", descr);
+        Assert.Equal(descr + " (Код ИССО: 1400)", form.IssoName);
+        Assert.True(field<DevExpress.XtraTreeList.TreeList>(form, "trList").Nodes.Count > 0);
+        Assert.NotNull(form.focusedObject);
+
+        // кнопка "Вид представления" закрывает карточку и открывает сооружение с параметрами другого вида
+        form.Close();
+        Assert.False(aisAppCoordinator.Instance.IsModuleStarted<aisClientModuleIssoView>(new aisModuleParams(aisModuleParamKey.CIsso, 1400)));
+        var shortView = open(1400, false);
+        Assert.Equal("aisIssoViewShortForm", shortView.ModuleForm.GetType().Name);
+        Assert.Equal(descr + " (Код ИССО: 1400)", ((aisIssoViewFormBase)shortView.ModuleForm).IssoName);
+        shortView.ModuleForm.Close();
+      }));
+    }
+  }
+}
