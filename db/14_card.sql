@@ -61,3 +61,21 @@ alter table s_gr_constr add column if not exists parent_view integer references 
 comment on column s_gr_constr.parent_view is 'Раздел, на вкладке которого показывается группа';
 create or replace view v_gr_constr_main as
   select c_gr_constr, n_gr_constr, parent_view, is_constr from s_gr_constr where n_gr_constr is not null;
+
+-- Точки сооружения на карте (раздел "Искусственное сооружение": aisGeo.GeoFields)
+alter table i_isso add column if not exists p1_latitude numeric(10,6), add column if not exists p1_longitude numeric(10,6),
+  add column if not exists p2_latitude numeric(10,6), add column if not exists p2_longitude numeric(10,6);
+comment on column i_isso.p1_latitude is 'Начало сооружения, широта';
+comment on column i_isso.p1_longitude is 'Начало сооружения, долгота';
+comment on column i_isso.p2_latitude is 'Конец сооружения, широта';
+comment on column i_isso.p2_longitude is 'Конец сооружения, долгота';
+create or replace view v_isso as
+  select i_isso.c_isso, i_isso.c_database, i_isso.c_typisso, i_isso.name_isso, i_isso.c_dor, i_isso.w_isso, i_isso.kra,
+    i_isso.upr, s_typisso.n_typisso, s_dor.n_dor, s_ra.nra, s_region.n_obl, s_sorg.snam,
+    i_isso.p1_latitude, i_isso.p1_longitude, i_isso.p2_latitude, i_isso.p2_longitude
+  from i_isso
+    left join s_typisso using (c_typisso)
+    left join s_dor using (c_dor)
+    left join s_ra using (kra)
+    left join s_region on s_region.c_obl = s_ra.c_obl
+    left join s_sorg on s_sorg.kor = i_isso.upr;
