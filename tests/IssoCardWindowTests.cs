@@ -15,24 +15,12 @@ using Xunit;
 namespace AisTests
 {
   /// <summary>
-  /// Сервер из bin/ на порту клиентского домена на время тестов класса
-  /// </summary>
-  public class ServerOnClientPort : IDisposable
-  {
-    readonly monoProcess server = WebServerTests.serverOnClientPort();
-
-    public ServerOnClientPort() => Assert.True(server.WaitFor("Сервер запущен"), server.Output);
-
-    public void Dispose() => server.Dispose();
-  }
-
-  /// <summary>
   /// Карточка сооружения (018) в главном окне клиента. Ее запуск (aisClientModuleIssoView.Start) спрашивает доступ к
   /// сооружению, а без ключа системы сервер в нем отказывает: тесты начинают за этой проверкой - с того, что Start вызывает
   /// после нее (Open), как это делает aisAppCoordinator.GetModule с прошедшим проверку модулем. Сообщения об ограничении
   /// редактирования разделов (та же проверка) закрываются кнопкой OK.
   /// </summary>
-  public class IssoCardWindowTests : IClassFixture<ServerOnClientPort>
+  public class IssoCardWindowTests : IClassFixture<RunningServer>
   {
     const BindingFlags any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
 
@@ -65,8 +53,6 @@ namespace AisTests
       }) { IsBackground = true }.Start();
       try
       {
-        WindowsFormsSynchronizationContext.AutoInstall = false;
-        SynchronizationContext.SetSynchronizationContext(null);
         if (aisUICoordinator.Instance.ApplicationForm == null)
           Program.Open(new aisDbSet { Id = 1, Name = "Тестовая база 1" }).Show();
         step();
