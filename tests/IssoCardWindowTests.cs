@@ -10,6 +10,8 @@ using AisClientModuleIssoView;
 using AisDatabaseCore;
 using AisModuleCore;
 using AisModuleCoreUI;
+using AisIssoManagementUI.IssoTree;
+using AisClientModuleIssoView.ais7GridControl;
 using Xunit;
 
 namespace AisTests
@@ -94,6 +96,47 @@ namespace AisTests
         Assert.Equal("aisIssoViewShortForm", shortView.ModuleForm.GetType().Name);
         Assert.Equal(descr + " (Код ИССО: 1400)", ((aisIssoViewFormBase)shortView.ModuleForm).IssoName);
         shortView.ModuleForm.Close();
+      }));
+    }
+    /// <summary>
+    /// Раздел дерева карточки в общем редакторе (как выбор узла дерева при "Все группы параметров")
+    /// </summary>
+    static ais7VGridControl section(aisIssoViewForm form, string table)
+    {
+      field<DevExpress.XtraBars.BarCheckItem>(form, "allItemsCItem").Checked = true;
+      var tree = field<DevExpress.XtraTreeList.TreeList>(form, "trList");
+      tree.FocusedNode = tree.LocateNode(n => ((aisIssoTreeNodeUI)n.GetValue(0)).NodeTable.Name == table);
+      Assert.Equal(table, form.focusedObject.Object.NodeTable.Name);
+      return (ais7VGridControl)form.focusedObject.rootGrid;
+    }
+
+    /// <summary>
+    /// Общий редактор раздела: запись добавляется, ее значение меняется и сохраняется (UpdateData), после повторного открытия
+    /// карточки оно показано; запись удаляется
+    /// </summary>
+    [Fact]
+    public void SectionValueSavedShownOnReopenAndRowDeleted()
+    {
+      ClientTests.inClientDomain(null, () => inMainWindow(() =>
+      {
+        var db = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
+        db.ExecSQL("delete from i_prep where c_isso = 1400");
+        var form = (aisIssoViewForm)open(1400, true).ModuleForm;
+        var grid = section(form, "i_prep");
+        Assert.NotNull(grid.DoAddNew());
+        Assert.Equal(1L, Convert.ToInt64(db.ExecSQLScalar("select count(*) from i_prep where c_isso = 1400")));
+        grid.FocusedRecord["nameprep"] = "р. Проверочная";
+        Assert.True(grid.DoSave());
+        form.Close();
+
+        form = (aisIssoViewForm)open(1400, true).ModuleForm;
+        grid = section(form, "i_prep");
+        var row = ((DataSet)grid.DataSource.DataSource).Tables[grid.DataSource.DataMember].Rows.Cast<DataRow>().Single();
+        Assert.Equal("р. Проверочная", row["nameprep"]);
+        grid.FocusedRecord = row;
+        grid.DoDelete();
+        Assert.Equal(0L, Convert.ToInt64(db.ExecSQLScalar("select count(*) from i_prep where c_isso = 1400")));
+        form.Close();
       }));
     }
   }
