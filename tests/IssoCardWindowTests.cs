@@ -139,5 +139,28 @@ namespace AisTests
         form.Close();
       }));
     }
+    /// <summary>
+    /// Буфер обмена карточки (018 ais7ClientModuleClipboard): запись раздела копируется и вставляется новой записью
+    /// </summary>
+    [Fact]
+    public void RecordCopiedAndPastedAsNew()
+    {
+      ClientTests.inClientDomain(null, () => inMainWindow(() =>
+      {
+        var db = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
+        db.ExecSQL("delete from i_prep where c_isso = 1400; insert into i_prep (c_isso, n_prep, nameprep) values (1400, 1, 'ручей')");
+        var form = (aisIssoViewForm)open(1400, true).ModuleForm;
+        var grid = section(form, "i_prep");
+        grid.FocusedRecord = ((DataSet)grid.DataSource.DataSource).Tables[grid.DataSource.DataMember].Rows[0];
+        typeof(aisIssoViewForm).GetMethod("DoCopy", any).Invoke(form, null);
+        Assert.True(aisAppCoordinator.Instance.GetModule<Ais7ClientModuleClipboard.ais7ClientModuleClipboard>().IsDataSet);
+        typeof(aisIssoViewForm).GetMethod("DoPaste", any).Invoke(form, new object[] { false });
+        var rows = db.ExecSQLReader("select n_prep, nameprep from i_prep where c_isso = 1400 order by n_prep").Rows.Cast<DataRow>().ToArray();
+        Assert.Equal(new[] { "ручей", "ручей" }, rows.Select(r => r["nameprep"].ToString()));
+        Assert.Equal(2, Convert.ToInt32(rows[1]["n_prep"]));
+        form.Close();
+        db.ExecSQL("delete from i_prep where c_isso = 1400");
+      }));
+    }
   }
 }
