@@ -162,5 +162,24 @@ namespace AisTests
         db.ExecSQL("delete from i_prep where c_isso = 1400");
       }));
     }
+    /// <summary>
+    /// "Информация о сооружении" карточки: диалог Ais7IssoInfoView перечисляет дефекты сооружения (мост 5 из db/16_calc)
+    /// </summary>
+    [Fact]
+    public void InfoDialogListsStructureDefects()
+    {
+      ClientTests.inClientDomain(null, () => inMainWindow(() =>
+      {
+        var module = open(5, true);
+        using (var info = new Ais7IssoInfoView.ais7IssoInfoView(module, module.CIsso))
+        {
+          long defects = Convert.ToInt64(aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQLScalar("select count(*) from i_defect where c_isso = 5"));
+          Assert.True(defects > 0);
+          Assert.Equal(defects, info.DefectList.Items.Count);
+          Assert.StartsWith(((aisIssoViewFormBase)module.ModuleForm).IssoName.Replace(" (Код ИССО: 5)", ""), info.IssoLabel.Text);
+        }
+        module.ModuleForm.Close();
+      }));
+    }
   }
 }
