@@ -55,12 +55,10 @@ insert into s_gr_constr (c_gr_constr, n_gr_constr, text, parent_group, item_type
   (1401, 'i_remont', 'Ремонтные работы', null, 0, false, false),
   (1402, 'i_def_rem', 'Связь работ с дефектами', null, 0, false, false);
 
--- Дерево разделов карточки (aisIssoTree.MakeTree): раздел, показываемый вкладкой другого раздела (parent_view), и
--- признак конструкции читаются из v_gr_constr_main
+-- Дерево разделов карточки (aisIssoTree.MakeTree): раздел, показываемый вкладкой другого раздела (parent_view; в
+-- v_gr_constr_main его добавляет 23_card_tree.sql)
 alter table s_gr_constr add column if not exists parent_view integer references s_gr_constr;
 comment on column s_gr_constr.parent_view is 'Раздел, на вкладке которого показывается группа';
-create or replace view v_gr_constr_main as
-  select c_gr_constr, n_gr_constr, parent_view, is_constr from s_gr_constr where n_gr_constr is not null;
 
 -- Точки сооружения на карте (раздел "Искусственное сооружение": aisGeo.GeoFields)
 alter table i_isso add column if not exists p1_latitude numeric(10,6), add column if not exists p1_longitude numeric(10,6),
