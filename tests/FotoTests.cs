@@ -11,7 +11,10 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Windows.Forms;
 using Ais7ClientModuleFoto;
+using Ais7ImportExportCore.FileContents;
+using Ais7IssoManagement.Requests;
 using Ais7Utils;
 using Ais7Admin;
 using Ais7Admin.WCF;
@@ -93,8 +96,15 @@ namespace AisTests
 
         call(module, "deleteItems", new[] { n[0] });
         Assert.Equal(new[] { n[1] }, stored("i_foto", 3));
+        module.ModuleForm.Close();
 
-        field<aisGalleryDb>(module, "fotoList").SelectByID(n[1]);
+        // открытый снова модуль показывает оставшуюся фотографию
+        module = aisAppCoordinator.Instance.GetModule<ais7ClientModuleFoto>(new aisModuleParams(new[]
+        {
+          new aisModuleParam(aisModuleParamKey.CIsso, 3), new aisModuleParam(aisModuleParamKey.ModuleType, ais7FotoView.Foto)
+        }));
+        Assert.Equal(1, field<aisGalleryDb>(module, "fotoList").FotoCount);
+        Assert.Equal(n[1], (short)field<zaldeVex>(module, "mainFoto").Tag);
         var viewer = field<zaldeVex>(module, "mainFoto");
         viewer.FitToScreen();
         float scale = viewer.ScaleValue;
@@ -131,6 +141,36 @@ namespace AisTests
         Assert.Contains("OPORA 1", text);
         module.ModuleForm.Close();
       });
+    }
+  }
+
+  /// <summary>
+  /// Экспорт на центральный сервер через контракт сервера (модуль сервера 010, стенд-ин stubs/ExportCentral)
+  /// </summary>
+  public class ImportExportScreenTests : IClassFixture<RunningServer>
+  {
+    [Fact]
+    public void ExportToCentralServerSendsFileAndListsAttempt()
+    {
+      string folder = Path.Combine(Path.GetTempPath(), "central" + Guid.NewGuid().ToString("N"));
+      var central = new ExportCentral.exportCentral(folder);
+      central.Start(9992);
+      try
+      {
+        if (aisAppCoordinator.Instance == null) aisAppCoordinator.Init();
+        var export = aisBinding.Connect<Iais7ExportIssoToServer>("127.0.0.1", int.Parse(ConfigurationManager.AppSettings["port"].Trim()));
+        Assert.True(export.Started());
+        export.StartExport(new System.Collections.Generic.List<int> { 1 }, new ais7RemoteExport { Comments = "проверка" });
+        var attempt = Assert.Single(export.GetAttempts());
+        Assert.Equal(ais7ExportStatus.Delivered, attempt.RequestStatus);
+        Assert.Equal(1, attempt.IssoCount);
+        using (var contents = new BinaryFileContents(central.FileOf(attempt.Id)))
+          Assert.Equal(new[] { 1 }, contents.header.issolist);
+      }
+      finally
+      {
+        central.Stop();
+      }
     }
   }
 }

@@ -83,7 +83,7 @@ namespace ZaldeVex.Properties {
         internal static global::System.Drawing.Bitmap color {
             get {
                 object obj = ResourceManager.GetObject("color", resourceCulture);
-                return ((global::System.Drawing.Bitmap)(obj));
+                return ((global::System.Drawing.Bitmap)(obj)) ?? new global::System.Drawing.Bitmap(16, 16); // картинки нет в поставке: пустая
             }
         }
         
@@ -113,7 +113,7 @@ namespace ZaldeVex.Properties {
         internal static global::System.Drawing.Bitmap gray {
             get {
                 object obj = ResourceManager.GetObject("gray", resourceCulture);
-                return ((global::System.Drawing.Bitmap)(obj));
+                return ((global::System.Drawing.Bitmap)(obj)) ?? new global::System.Drawing.Bitmap(16, 16); // картинки нет в поставке: пустая
             }
         }
         
