@@ -176,11 +176,12 @@ namespace AisTests
         }
     }
 
-    [Fact]
-    public void StartEndsWithLicenceRefusal()
+    /// <summary>
+    /// Сервер из bin/ на порту клиентского домена (настройка тестов): ссылки на файлы bin/ и своя настройка
+    /// </summary>
+    internal static Process serverOnTestPort(StringBuilder output)
     {
-      // сервер из bin/ на порту клиентского домена (настройка тестов): ссылки на файлы bin/ и своя настройка
-      string dir = Path.Combine(Path.GetTempPath(), "AisServerOnTestPort");
+      string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AisServerOnTestPort");
       if (Directory.Exists(dir)) Directory.Delete(dir, true);
       Process.Start("cp", $"-rs \"{binDir}\" \"{dir}\"").WaitForExit();
       string config = Path.Combine(dir, "AisServerService.exe.config");
@@ -189,8 +190,14 @@ namespace AisTests
       File.Delete(Path.Combine(dir, "AisServerService.exe"));
       File.Copy(Path.Combine(binDir, "AisServerService.exe"), Path.Combine(dir, "AisServerService.exe"));
       File.WriteAllText(config, text.Replace("key=\"port\" value=\"9991\"", "key=\"port\" value=\"" + ConfigurationManager.AppSettings["port"].Trim() + "\""));
+      return run(Path.Combine(dir, "AisServerService.exe"), output);
+    }
+
+    [Fact]
+    public void StartEndsWithLicenceRefusal()
+    {
       var output = new StringBuilder();
-      using (var server = run(Path.Combine(dir, "AisServerService.exe"), output))
+      using (var server = serverOnTestPort(output))
         try
         {
           Assert.True(waitFor(output, "Сервер запущен"), output.ToString());

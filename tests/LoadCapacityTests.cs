@@ -103,6 +103,42 @@ namespace AisTests
       cp.CRnnm = ais7EnumSRnnm.AM;
       Assert.Empty(cp.CheckData());
     }
+
+    // расчет классов (плагин карточки) не идет по точкам с ошибками данных: исключение с их перечнем
+    [Fact]
+    public void AnalyzerStopsOnBadPointData()
+    {
+      var bad = ais7CheckPoint.Create(CpSubType.st70);
+      bad.CIsso = 5;
+      var ex = Assert.Throws<Ais7PassConditionCore.ais7CpDataAnalizer.ais7CpDataAnalizerException>(() => Ais7PassConditionCore.ais7CpDataAnalizer.Check(new[] { bad }));
+      Assert.Contains("Отсутствуют данные линии влияния", ex.Message);
+    }
+
+    // сталежелезобетонная точка: несущая способность по моменту сопротивления сечения, сечение в потоке точки
+    [Fact]
+    public void SteelConcreteSectionGivesStrength()
+    {
+      var cp = new ais7CheckPoint_StGb { Ry = 300 };
+      var cs = cp.CS;
+      cs.Add(TorvoTra.CheckPoint.StGbCrossSection.ais7StGbCrossSection.DefaultVL(cs), 0);
+      cs.VerticalItem.Height = 1000; cs.VerticalItem.Width = 10;
+      cs.AddLowerItem(); cs.AddUpperItem();
+      foreach (var i in cs.Items.Where(i => !i.Vertical)) { i.Width = 400; i.Height = 20; }
+      // симметричный двутавр: A = 26000 мм2, ц.т. на 520 мм, I = 2·(400·20³/12 + 8000·510²) + 10·1000³/12
+      double I = 2 * (400 * 8000 / 12.0 + 8000 * 510.0 * 510) + 10 * 1e9 / 12;
+      Assert.Equal(26000, cs.A, 6);
+      Assert.Equal(520, cs.Yc, 6);
+      Assert.Equal(I, cs.I, 0);
+      Assert.Equal(300 * I / 520 / 9.80665e6, cp.Strength, 6);
+      Assert.Contains("Нет железобетонной плиты", cs.Messages);
+
+      var ms = new System.IO.MemoryStream();
+      cp.ToStream(ms);
+      var cp2 = new ais7CheckPoint_StGb();
+      cp2.FromStream(new System.IO.MemoryStream(ms.ToArray()));
+      Assert.Equal(cp.Strength, cp2.Strength, 6);
+      Assert.Equal(3, cp2.CS.Items.Count);
+    }
   }
 
   /// <summary>
@@ -166,6 +202,64 @@ namespace AisTests
       Assert.Equal(cp.Class(ais7Nagruzka.Create(ais7PcNItemId.A11), ais7PcSnip.sn84).Class, r.kAk, 3);
       Assert.Equal(cp.Class(ais7Nagruzka.Create(ais7PcNItemId.N11), ais7PcSnip.sn84).Class, r.kNk, 3);
       Assert.True(r.kAk > 0 && r.kNk > 0);
+    }
+  }
+}
+
+namespace AisTests
+{
+  /// <summary>
+  /// Конструктор пролетов (018) в главном окне клиента, с сервером из bin/
+  /// </summary>
+  public class LoadCapacityWindowTests : IClassFixture<RunningServer>
+  {
+    static T field<T>(object o, string name) =>
+      (T)o.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o);
+
+    // пролет 1 моста №5 (db/20_pc.sql): схема по полям пролета, чертеж сечения в 2D-панели, сохранение схемы кнопкой
+    [Fact]
+    public void SpanDesignerDrawsAndSavesScheme()
+    {
+      // нарисовано; вкладки: схема и три типа балок (крайние с консолями и средние); схема сохранена с шестью балками
+      ClientTests.inClientDomain(domain => Assert.Equal("True:True:4 6", domain.GetData("seen")), () =>
+      {
+        AisClient.Program.Open(new Ais7Admin.aisDbSet { Id = 1, Name = "Тестовая база 1" }).Show();
+        DataRow row = aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQLReader("select * from i_ps where c_isso = 5 and n_ps = 1").Rows[0];
+        string seen = null;
+        int ticks = 0;
+        var timer = new System.Windows.Forms.Timer { Interval = 200 };
+        timer.Tick += (s, e) =>
+        {
+          var form = System.Windows.Forms.Application.OpenForms.OfType<AisClientModuleIssoView.Forms.ais7FormEditBeam>().FirstOrDefault();
+          if (form == null && ++ticks < 100) return;
+          timer.Stop();
+          if (form == null)
+          {
+            seen = "нет окна конструктора: " + string.Join(", ", System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Select(f => f.GetType().Name + " " + f.Text));
+            foreach (var f in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f.Modal).ToList()) f.Close();
+            return;
+          }
+          try
+          {
+            var panel = field<Ais7Object3dView.ais72DViewPanel>(form, "viewPanel");
+            using (var bmp = new System.Drawing.Bitmap(panel.Width, panel.Height))
+            {
+              panel.DrawToBitmap(bmp, new System.Drawing.Rectangle(0, 0, bmp.Width, bmp.Height));
+              int dark = 0;
+              for (int x = 0; x < bmp.Width; x += 2)
+                for (int y = 0; y < bmp.Height; y += 2)
+                  if (bmp.GetPixel(x, y).GetBrightness() < 0.3) dark++;
+              seen = $"{panel.LastDrawSettings?.k > 0}:{dark > 50}:{field<AisClientModuleIssoView.Controls.ais7ColoredTabControl>(form, "xtcBeamSxema").TabPages.Count}";
+            }
+          }
+          catch (System.Exception ex) { seen = ex.ToString(); }
+          field<DevExpress.XtraEditors.SimpleButton>(form, "buttonCreate").PerformClick();
+        };
+        timer.Start();
+        bool ok = new AisClientModuleIssoView.SubModules.ais7ClientModuleGbPsCalculate().RunDesigner(row, AisClientModuleIssoView.SubModules.ais7ClientModuleGbPsCalculate.DesignerMode.New);
+        var saved = ok ? TorvoTra.PsModels.ais7BeamSxema.FromMemoryStream(new System.IO.MemoryStream((byte[])row["PS_DATA"]), 5, 1) as TorvoTra.PsModels.ais7GbBeamSxema : null;
+        System.AppDomain.CurrentDomain.SetData("seen", seen + " " + saved?.Балки.Length);
+      });
     }
   }
 }
