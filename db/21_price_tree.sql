@@ -274,3 +274,5 @@ insert into s_rem_cycle_ex (c_database, id_hierarchy, id, c_gr_constr, c_rem, is
 
 insert into i_rem_plan (c_isso, c_rem, vol, enabled, n5, n9, p1, p2, p3, p4, p6, p7, p8, p9, p10) values
   (1, 501, 20, true, 1, 1, 960, 360, 720, 1680, 1188, 660, 1113.6, 0, 6681.6);
+-- перерасчет стоимости (ais7ClientModuleRemont.UpdatePrice) читает признак "в населенном пункте" (rast = 0)
+update i_isso set rast = 0 where c_isso = 1;

@@ -202,6 +202,7 @@ namespace DevExpress.XtraEditors
   {
     readonly BaseEdit owner;
     internal TextBoxMaskBox(BaseEdit owner) { this.owner = owner; }
+    public TextEdit OwnerEdit => owner as TextEdit;
 
     protected override void OnMouseWheel(MouseEventArgs e)
     {
@@ -216,6 +217,8 @@ namespace DevExpress.XtraEditors
     internal override Control CreateInnerControl() => new TextBoxMaskBox(this);
     public override string EditorTypeName => "TextEdit";
     public new RepositoryItemTextEdit Properties => (RepositoryItemTextEdit)base.Properties;
+    public int SelectionStart { get => ((TextBox)inner).SelectionStart; set => ((TextBox)inner).SelectionStart = value; }
+    public int SelectionLength { get => ((TextBox)inner).SelectionLength; set => ((TextBox)inner).SelectionLength = value; }
 
     protected override void ParseEditorValue() { EditValue = inner.Text; }
 

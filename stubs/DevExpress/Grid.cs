@@ -37,6 +37,8 @@ namespace DevExpress.XtraGrid
     public BaseView MainView { get => mainView; set { mainView = value; if (value != null) value.GridControl = this; } }
     public BaseView FocusedView => MainView;
     public BaseView DefaultView => MainView;
+    /// <summary>The record navigator under the grid (not shown)</summary>
+    public Control EmbeddedNavigator { get; } = new Control();
     /// <summary>Shows the bound list again</summary>
     public void RefreshDataSource() { (DataSource as BindingSource)?.ResetBindings(false); Refresh(); }
     public Collection<BaseView> Views { get; } = new Collection<BaseView>();
@@ -184,7 +186,9 @@ namespace DevExpress.XtraGrid.Views.Grid
   {
     readonly Dictionary<DataGridViewColumn, GridColumn> columns = new Dictionary<DataGridViewColumn, GridColumn>();
 
-    public GridView(GridControl grid) { GridControl = grid; OptionsView = new GridOptionsView(this); }
+    public GridView(GridControl grid) { GridControl = grid; OptionsView = new GridOptionsView(this); ActiveFilter.Changed += (s, e) => ActiveFilterEnabled = true; }
+    public int DetailHeight { get; set; }
+    public int FixedLineWidth { get; set; }
 
     public GridViewAppearances Appearance { get; } = new GridViewAppearances();
     public GridOptionsMenu OptionsMenu { get; } = new GridOptionsMenu();
@@ -372,7 +376,25 @@ namespace DevExpress.XtraGrid.Views.Grid
     bool activeFilterEnabled;
   }
 
-  public class ViewFilter : Dictionary<GridColumn, object> { public bool IsEmpty => Count == 0; }
+  /// <summary>Column filters by column; a filter asked for a column without one is null</summary>
+  public class ViewFilter : Dictionary<GridColumn, object>
+  {
+    public bool IsEmpty => Count == 0;
+    public new ViewColumnFilterInfo this[GridColumn column] => ContainsKey(column) ? new ViewColumnFilterInfo(this, column) : null;
+    public new void Add(GridColumn column, object info) { base.Add(column, info); Changed?.Invoke(this, EventArgs.Empty); }
+    public new void Clear() { base.Clear(); Changed?.Invoke(this, EventArgs.Empty); }
+    internal void Set(GridColumn column, object info) { base[column] = info; Changed?.Invoke(this, EventArgs.Empty); }
+    public event EventHandler Changed;
+  }
+
+  /// <summary>The filter of one column in a view's filters</summary>
+  public class ViewColumnFilterInfo
+  {
+    readonly ViewFilter owner;
+    readonly GridColumn column;
+    internal ViewColumnFilterInfo(ViewFilter owner, GridColumn column) { this.owner = owner; this.column = column; }
+    public object Filter { get => ((Dictionary<GridColumn, object>)owner)[column]; set => owner.Set(column, value); }
+  }
 
   public delegate void CustomColumnDisplayTextEventHandler(object sender, CustomColumnDisplayTextEventArgs e);
   public class CustomColumnDisplayTextEventArgs : EventArgs
@@ -398,6 +420,7 @@ namespace DevExpress.XtraGrid.Views.Grid
     /// <summary>A new column: once columns are added, the grid shows only its own columns</summary>
     /// <summary>Adds the column: once columns are added, the grid shows only its own columns</summary>
     public void Add(GridColumn column) => Insert(view.GridControl.Columns.Count, column);
+    public void AddRange(GridColumn[] columns) { foreach (var c in columns) Add(c); }
 
     public void Insert(int index, GridColumn column)
     {
@@ -448,6 +471,15 @@ namespace DevExpress.XtraGrid.Columns
 {
   public enum FilterPopupMode { Default, List, CheckedList, DateSmart, Date, DateAlt }
 
+  /// <summary>A column filter: a row filter expression and its text for the user</summary>
+  public class ColumnFilterInfo
+  {
+    public ColumnFilterInfo(string filterString, string displayText) { FilterString = filterString; DisplayText = displayText; }
+    public string FilterString { get; }
+    public string DisplayText { get; }
+    public override string ToString() => FilterString;
+  }
+
   public class OptionsColumnFilter { public FilterPopupMode FilterPopupMode { get; set; } }
 
   public class OptionsColumn
@@ -478,6 +510,7 @@ namespace DevExpress.XtraGrid.Columns
 
     public string FieldName { get => column.DataPropertyName; set => column.DataPropertyName = value; }
     public int Width { get => column.Width; set => column.Width = value; }
+    public int MinWidth { get => column.MinimumWidth; set => column.MinimumWidth = Math.Max(2, value); }
     public int VisibleWidth => column.Visible ? column.Width : 0;
     int sortIndex = -1;
     DevExpress.Data.ColumnSortOrder sortOrder;

@@ -251,7 +251,7 @@ namespace DevExpress.XtraEditors.Repository
   /// <summary>Values with a check state (a checked combo box's items)</summary>
   public class CheckedListBoxItemCollection : System.Collections.ObjectModel.Collection<DevExpress.XtraEditors.Controls.CheckedListBoxItem>
   {
-    public void Add(object value) => Add(new DevExpress.XtraEditors.Controls.CheckedListBoxItem(value));
+    public int Add(object value) { Add(new DevExpress.XtraEditors.Controls.CheckedListBoxItem(value)); return Count - 1; }
     public void AddRange(object[] values) { foreach (var v in values) Add(v); }
   }
 
@@ -267,6 +267,7 @@ namespace DevExpress.XtraEditors.Repository
     /// <summary>The values that can be checked</summary>
     public CheckedListBoxItemCollection Items { get; } = new CheckedListBoxItemCollection();
     public string SelectAllItemCaption { get; set; } = "";
+    public char SeparatorChar { get; set; } = ',';
   }
 
   public class RepositoryItemHyperLinkEdit : RepositoryItemButtonEdit

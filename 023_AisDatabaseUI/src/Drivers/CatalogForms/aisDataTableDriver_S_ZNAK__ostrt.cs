@@ -13,6 +13,7 @@ namespace AisDatabaseUI.Drivers.CatalogForms
         Multiselect = 1,
         SelectAndInclude = Multiselect,
         Multi = Multiselect,
+        RequestList = Multiselect,
         [Description("Выбор прямой ремонтной работы")]
         DirectRemont = 2,
         [Description("Выбор ремонтной работы в разделе 'Планирование рем. работ'")]
