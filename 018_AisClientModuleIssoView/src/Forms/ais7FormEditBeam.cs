@@ -6,6 +6,7 @@ using DevExpress.XtraVerticalGrid.Events;
 using DevExpress.XtraVerticalGrid.Rows;
 using AisModuleCoreUI;
 using TorvoTra.PsModels;
+using TorvoTra.IaisPropGridItem;
 using AisPcUI;
 using Ais7Object3dView;
 using AisClientModuleIssoView.Controls;
@@ -417,7 +418,7 @@ namespace AisClientModuleIssoView.Forms
             mAddBeamLeft?.DropDownItems.Clear();
             mAddBeamRight?.DropDownItems.Clear();
 
-            foreach (var t in scheme.Типы)
+            foreach (ais7GbBeam t in scheme.Типы)
             {
                 if (!readOnly)
                 {
