@@ -363,7 +363,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 
     void SetColumnFilter(GridColumn column, string filter)
     {
-      if (string.IsNullOrEmpty(filter)) ActiveFilter.Remove(column); else ActiveFilter[column] = filter;
+      if (string.IsNullOrEmpty(filter)) ActiveFilter.Remove(column); else ActiveFilter.Set(column, filter);
       ActiveFilterEnabled = true;
     }
 
@@ -591,14 +591,6 @@ namespace DevExpress.XtraGrid.Columns
 {
   public enum FilterPopupMode { Default, List, CheckedList, DateSmart, Date, DateAlt }
 
-  /// <summary>A column filter: a row filter expression and its text for the user</summary>
-  public class ColumnFilterInfo
-  {
-    public ColumnFilterInfo(string filterString, string displayText) { FilterString = filterString; DisplayText = displayText; }
-    public string FilterString { get; }
-    public string DisplayText { get; }
-    public override string ToString() => FilterString;
-  }
 
   public class OptionsColumnFilter { public FilterPopupMode FilterPopupMode { get; set; } }
 
@@ -626,7 +618,9 @@ namespace DevExpress.XtraGrid.Columns
   {
     public ColumnFilterInfo() { FilterString = ""; }
     public ColumnFilterInfo(string filterString) { FilterString = filterString; }
+    public ColumnFilterInfo(string filterString, string displayText) : this(filterString) { }
     public string FilterString { get; }
+    public override string ToString() => FilterString;
   }
 
   public class OptionsColumn
