@@ -102,7 +102,8 @@ namespace AisTests
     [Fact]
     public void StartRegistersModulesAndTheirRibbonItems()
     {
-      inClientDomain(null, () =>
+      // модули читают базу при создании: окно открывается, когда сервер уже принял пользователя
+      withServer(() => inClientDomain(null, () =>
       {
         using (var form = Program.Open(new aisDbSet { Id = 1, Name = "Тестовая база 1" }))
         {
@@ -115,15 +116,33 @@ namespace AisTests
           Assert.True(app.IsModuleTypeLoaded(typeof(ais7ClientModuleCallback)));
           Assert.Contains(app.ApplicationRibbon.PageHeaderItemLinks, l => l.Item.Caption == "Настройки");
         }
-      });
+      }));
+    }
+
+    static void withServer(Action test)
+    {
+      var output = new StringBuilder();
+      using (var server = serverOnTestPort(output))
+        try
+        {
+          Assert.True(waitFor(output, "Сервер запущен"), output.ToString());
+          test();
+        }
+        finally
+        {
+          server.Kill();
+        }
     }
 
     [Fact]
     public void SettingsDialogSavesChangedValue()
     {
       // второй шаг - как после перезапуска: настройки читаются заново
-      inClientDomain(domain => Assert.Equal(domain.GetData("changed"), domain.GetData("reloaded")), () =>
+      // диалог открывается из главного окна: модули окна получают изменение настроек
+      withServer(() => inClientDomain(domain => Assert.Equal(domain.GetData("changed"), domain.GetData("reloaded")), () =>
       {
+        var main = Program.Open(new aisDbSet { Id = 1, Name = "Тестовая база 1" });
+        main.Show();
         var settings = new ais7UserSettings();
         settings.Load();
         bool changed = !(bool)settings[ais7UserSettings.Param.UseColorInList];
@@ -137,13 +156,14 @@ namespace AisTests
           apply.PerformClick();
           Assert.Equal(DialogResult.OK, form.DialogResult);
         }
+        main.Close();
         AppDomain.CurrentDomain.SetData("changed", changed);
       }, () =>
       {
         var reloaded = new ais7UserSettings();
         reloaded.Load();
         AppDomain.CurrentDomain.SetData("reloaded", reloaded[ais7UserSettings.Param.UseColorInList]);
-      });
+      }));
     }
 
     [Fact]

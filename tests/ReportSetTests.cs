@@ -86,7 +86,11 @@ namespace AisTests
     {
       // отчеты ищутся в загруженных сборках: клиент загружает сборку набора отчетов при старте (LoadModuleTypes)
       string passport = typeof(aisReportPassport).FullName, defectList = typeof(ais7ReportDefectList).FullName;
-      Assert.Contains(ais7ReportBase.GetReports(true), r => r.ReportTypeAsStr == passport);
+      string diag = "";
+      foreach (var a in AppDomain.CurrentDomain.GetAssemblies().Where(a => a.GetName().Name.Contains("Report")))
+        try { a.GetTypes(); diag += a.GetName().Name + "@" + a.Location + "; "; }
+        catch (System.Reflection.ReflectionTypeLoadException e) { diag += a.GetName().Name + "@" + a.Location + ": " + string.Join(" | ", e.LoaderExceptions.Select(x => x.Message).Distinct().Take(3)) + "; "; }
+      Assert.True(ais7ReportBase.GetReports(true).Any(r => r.ReportTypeAsStr == passport), diag);
       Assert.Contains(ais7ReportBase.GetReports(true), r => r.ReportTypeAsStr == defectList);
       Assert.DoesNotContain(ais7ReportBase.GetReports(false), r => r.ReportTypeAsStr == passport);
     }
