@@ -56,7 +56,7 @@ insert into s_gr_constr (c_gr_constr, n_gr_constr, text, parent_group, item_type
   (1402, 'i_def_rem', 'Связь работ с дефектами', null, 0, false, false);
 
 -- Дерево разделов карточки (aisIssoTree.MakeTree): раздел, показываемый вкладкой другого раздела (parent_view; в
--- v_gr_constr_main его добавляет 23_card_tree.sql)
+-- v_gr_constr_main его добавляет 24_card_tree.sql)
 alter table s_gr_constr add column if not exists parent_view integer references s_gr_constr;
 comment on column s_gr_constr.parent_view is 'Раздел, на вкладке которого показывается группа';
 
