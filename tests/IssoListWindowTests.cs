@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Configuration;
-using System.Diagnostics;
-using System.Text;
 using System.Data;
 using System.IO;
 using System.Linq;
@@ -25,40 +22,10 @@ using Xunit;
 namespace AisTests
 {
   /// <summary>
-  /// Сервер из bin/ на порту клиентского домена (настройка тестов), как в ClientTests.StartEndsWithLicenceRefusal: ссылки на
-  /// файлы bin/ и своя настройка; клиент соединяется с ним прямо
-  /// </summary>
-  public class ServerOnTestPort : IDisposable
-  {
-    readonly Process server;
-
-    public ServerOnTestPort()
-    {
-      string bin = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "bin")), dir = Path.Combine(Path.GetTempPath(), "AisServerForLists");
-      if (Directory.Exists(dir)) Directory.Delete(dir, true);
-      Process.Start("cp", $"-rs \"{bin}\" \"{dir}\"").WaitForExit();
-      string config = Path.Combine(dir, "AisServerService.exe.config"), text = File.ReadAllText(Path.Combine(bin, "AisServerService.exe.config"));
-      File.Delete(config);
-      File.Delete(Path.Combine(dir, "AisServerService.exe"));
-      File.Copy(Path.Combine(bin, "AisServerService.exe"), Path.Combine(dir, "AisServerService.exe"));
-      File.WriteAllText(config, text.Replace("key=\"port\" value=\"9991\"", "key=\"port\" value=\"" + ConfigurationManager.AppSettings["port"].Trim() + "\""));
-      var output = new StringBuilder();
-      server = ClientTests.run(Path.Combine(dir, "AisServerService.exe"), output);
-      Assert.True(ClientTests.waitFor(output, "Сервер запущен"), output.ToString());
-    }
-
-    public void Dispose()
-    {
-      server.Kill();
-      server.WaitForExit();
-    }
-  }
-
-  /// <summary>
   /// Список сооружений и рабочие списки (004) в главном окне клиента (база 2: сооружения 3, 4 на дороге 2, 1900 на дороге 1);
   /// диалоги выбора файла и вопросы отвечаются, как ответил бы пользователь
   /// </summary>
-  public class IssoListWindowTests : IClassFixture<ServerOnTestPort>
+  public class IssoListWindowTests : IClassFixture<RunningServer>
   {
     const BindingFlags any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
 
@@ -150,7 +117,7 @@ namespace AisTests
       finally { Console.SetOut(console); }
     }
 
-    [Fact(Skip = "в домене тестов клиента вызовы WCF под Mono то и дело не возвращаются (запуск модулей, столбцы списка)")]
+    [Fact(Skip = "в домене тестов клиента запуск модулей для базы 2 не доходит до конца: вызов WCF не возвращается (не разобрано)")]
     public void ListShowsStructuresAndFiltersByKmAndRoad() => run(() => guard(ListShowsStructuresAndFiltersByKmAndRoadInClient));
 
     static void ListShowsStructuresAndFiltersByKmAndRoadInClient()
@@ -176,7 +143,7 @@ namespace AisTests
       Assert.Contains(4, shown(module));
     }
 
-    [Fact(Skip = "в домене тестов клиента вызовы WCF под Mono то и дело не возвращаются (запуск модулей, столбцы списка)")]
+    [Fact(Skip = "в домене тестов клиента запуск модулей для базы 2 не доходит до конца: вызов WCF не возвращается (не разобрано)")]
     public void WorkListOfTwoRowsSavedOpenedAndExported() => run(() => guard(WorkListOfTwoRowsSavedOpenedAndExportedInClient));
 
     static void WorkListOfTwoRowsSavedOpenedAndExportedInClient()
@@ -209,11 +176,12 @@ namespace AisTests
       }
       finally
       {
-        aisAppCoordinator.Instance.GetModule<AisDatabaseCore.IaisDatabase>().ExecSQL($"delete from s_table where c_table = {work.ListID}");
+        aisAppCoordinator.Instance.GetModule<AisDatabaseCore.IaisDatabase>().ExecSQLReader("delete from s_table where c_table = @c_table returning c_table",
+            new[] { new AisDatabaseCore.aisDbParam { PName = "c_table", PType = AisDatabaseCore.aisDbDataType.db_integer, PValue = (int)work.ListID } });
       }
     }
 
-    [Fact(Skip = "в домене тестов клиента вызовы WCF под Mono то и дело не возвращаются (запуск модулей, столбцы списка)")]
+    [Fact(Skip = "в домене тестов клиента запуск модулей для базы 2 не доходит до конца: вызов WCF не возвращается (не разобрано)")]
     public void PopupOpensCardAndInfoOfFocusedStructure() => run(() => guard(PopupOpensCardAndInfoOfFocusedStructureInClient));
 
     static void PopupOpensCardAndInfoOfFocusedStructureInClient()
