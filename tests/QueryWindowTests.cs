@@ -127,5 +127,130 @@ namespace AisTests
         module.ModuleForm.Close();
       });
     }
+
+    [Fact]
+    public void QuerySavedToFileOpensAgain()
+    {
+      ClientTests.inClientDomain(null, () =>
+      {
+        var module = open();
+        addFields(module, "c_isso", "name_isso");
+        // как после "Сохранить как" с выбранным файлом: его имя в строке состояния, "Сохранить" пишет в него
+        string file = Path.Combine(Path.GetTempPath(), "query.asq");
+        File.Delete(file);
+        field<BarStaticItem>(module, "labelFileName").Caption = file;
+        click(field<BarButtonItem>(module, "bSave"));
+        Assert.True(File.Exists(file));
+        click(field<BarButtonItem>(module, "bClear"));
+        Assert.Empty(field<aisQueryManager>(module, "manager").QueryItems);
+
+        // как "Открыть" после выбора файла
+        field<aisQueryManager>(module, "manager").FromFile(file);
+        call(field<object>(module, "qManager"), "UpdateNodes");
+        Assert.Equal(new[] { "c_isso", "name_isso" }, field<aisQueryManager>(module, "manager").QueryItems.Select(i => i.ColumnName));
+        Assert.Equal(sql("select count(*) from i_isso where c_database = 1").Rows[0][0].ToString(), run(module).Rows.Count.ToString());
+        module.ModuleForm.Close();
+      });
+    }
+
+    [Fact]
+    public void ResultRowsCopiedAndDeleted()
+    {
+      ClientTests.inClientDomain(null, () =>
+      {
+        var module = open();
+        addFields(module, "c_isso", "name_isso");
+        var result = run(module);
+        int count = result.Rows.Count;
+        var view = (GridView)field<GridControl>(module, "resultGrid").MainView;
+        view.ClearSelection();
+        view.SelectRow(0);
+        view.SelectRow(1);
+        var chosen = new[] { result.Rows[0]["name_isso"].ToString(), result.Rows[1]["name_isso"].ToString() };
+        click(field<BarButtonItem>(module, "bCopyToClpb"));
+        Assert.All(chosen, name => Assert.Contains(name, Clipboard.GetText()));
+
+        click(field<BarButtonItem>(module, "bDelete"));
+        Assert.Equal(count - 2, result.Rows.Count);
+        Assert.DoesNotContain(result.Rows.Cast<DataRow>(), r => chosen.Contains(r["name_isso"].ToString()));
+        module.ModuleForm.Close();
+      });
+    }
+
+    [Fact]
+    public void StructuresSentToWorkList()
+    {
+      ClientTests.inClientDomain(null, () =>
+      {
+        var module = open();
+        addFields(module, "c_isso", "name_isso");
+        var result = run(module);
+        ((GridView)field<GridControl>(module, "resultGrid").MainView).SelectAll();
+        // "В рабочий список будет отправлено сооружений ... Продолжить?" - Да
+        answering(DialogResult.Yes, new List<string>(), () => click(field<BarButtonItem>(module, "bToTable")));
+        var sent = aisAppCoordinator.Instance.GetModule<ais7ClientModuleTable>().IssoList(aisGetIssoListType.eAll);
+        Assert.Equal(result.Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["c_isso"])).OrderBy(i => i), sent.OrderBy(i => i));
+        module.ModuleForm.Close();
+      });
+    }
+
+    [Fact]
+    public void ChartOfRowsDrawn()
+    {
+      ClientTests.inClientDomain(null, () =>
+      {
+        var module = open();
+        addFields(module, "name_isso", "w_isso");
+        var result = run(module);
+        // окно мастера, как его открывает кнопка "Сформировать диаграммы": ряд - числовой столбец, аргумент - наименование
+        using (var wizard = new FormChartWizard(result))
+        {
+          wizard.Show();
+          field<TreeList>(wizard, "treeListSeries").Nodes[0].Checked = true;
+          field<DevExpress.XtraEditors.ComboBoxEdit>(wizard, "comboBoxEditAxisX").SelectedItem = field<DevExpress.XtraEditors.ComboBoxEdit>(wizard, "comboBoxEditAxisX").Properties.Items[0];
+          var wizardControl = field<DevExpress.XtraWizard.WizardControl>(wizard, "wizardControl1");
+          var next = ((Control)wizardControl).Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()).OfType<Button>().Single(b => b.Text == "Далее >");
+          while (wizardControl.SelectedPage != field<DevExpress.XtraWizard.WizardPage>(wizard, "wizardPageSettings"))
+            next.PerformClick();
+          var chart = field<ChartControl>(wizard, "chartControl1");
+          var points = chart.Series.Cast<Series>().Single().Points;
+          Assert.Equal(result.Rows.Cast<DataRow>().Select(r => r["name_isso"] + " " + Convert.ToDouble(r["w_isso"] == DBNull.Value ? 0 : r["w_isso"])),
+            points.Select(p => p.Argument + " " + p.Values[0]));
+          // нарисованная диаграмма - не пустая картинка
+          using (var ms = new MemoryStream())
+          {
+            chart.ExportToImage(ms, System.Drawing.Imaging.ImageFormat.Png);
+            ms.Position = 0;
+            using (var bmp = new System.Drawing.Bitmap(ms))
+              Assert.True(Enumerable.Range(0, bmp.Width).SelectMany(x => Enumerable.Range(0, bmp.Height).Where(y => y % 7 == 0).Select(y => bmp.GetPixel(x, y).ToArgb())).Distinct().Count() > 2);
+          }
+        }
+        module.ModuleForm.Close();
+      });
+    }
+
+    [Fact]
+    public void HiddenModuleRunsSavedQueryFile()
+    {
+      ClientTests.inClientDomain(null, () =>
+      {
+        var module = open();
+        addFields(module, "c_isso", "name_isso");
+        string file = Path.Combine(Path.GetTempPath(), "list.asq");
+        field<aisQueryManager>(module, "manager").ToFile(file);
+        module.ModuleForm.Close();
+
+        // список сооружений по запросу пользователя (009) берет запрос из файла, названного в настройках
+        var settings = aisAppCoordinator.Instance.GetModule<ais7UserSettingsModule>().Settings;
+        settings[ais7UserSettings.Param.IssoListQuery] = file;
+        var hidden = aisAppCoordinator.Instance.GetModule(aisModuleEnum.UserSelectQuery);
+        Assert.IsType<aisHiddenModuleQuery>(hidden);
+        var columns = new List<Tuple<string, string, string>>();
+        string text = aisHiddenModuleQuery.QueryFromFile(columns);
+        Assert.Equal(new[] { "c_isso", "name_isso" }, columns.Select(c => c.Item1.Split('.').Last().ToLower()));
+        Assert.Equal(sql("select count(*) from i_isso where c_database = 1").Rows[0][0].ToString(), sql(text).Rows.Count.ToString());
+        settings[ais7UserSettings.Param.IssoListQuery] = null;
+      });
+    }
   }
 }
