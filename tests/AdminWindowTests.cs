@@ -18,19 +18,9 @@ using Xunit;
 namespace AisTests
 {
   /// <summary>
-  /// Сервер на порту клиентского домена на время тестов класса
-  /// </summary>
-  public class AdminServer : IDisposable
-  {
-    readonly monoProcess server = WebServerTests.serverOnClientPort();
-    public AdminServer() { Assert.True(server.WaitFor("Сервер запущен"), server.Output); }
-    public void Dispose() => server.Dispose();
-  }
-
-  /// <summary>
   /// Модуль администрирования (001) в главном окне клиента, открытом за проверкой лицензии (как Program.Open)
   /// </summary>
-  public class AdminWindowTests : IClassFixture<AdminServer>
+  public class AdminWindowTests : IClassFixture<RunningServer>
   {
     static RibbonPage adminPage => aisUICoordinator.Instance.ApplicationRibbon.Pages.GetPageByText("Администрирование");
 
@@ -45,6 +35,8 @@ namespace AisTests
       return aisUICoordinator.Instance.ApplicationForm.MdiChildren.OfType<T>().Single(f => f.Visible);
     }
 
+    static void openMain() => Program.Open(new aisDbSet { Id = 1, Name = "Тестовая база 1" }).Show();
+
     /// <summary>
     /// Клиент допущен к базе 1 сервером и открывает главное окно
     /// </summary>
@@ -52,7 +44,7 @@ namespace AisTests
     {
       var start = aisBinding.GetChannel<IaisClientStart>();
       Assert.NotEqual(Guid.Empty, start.CheckUser(1));
-      Program.Open(new aisDbSet { Id = 1, Name = "Тестовая база 1" }).Show();
+      openMain();
       return start;
     }
 
@@ -118,8 +110,7 @@ namespace AisTests
     {
       ClientTests.inClientDomain(null, () =>
       {
-        try {
-        connect().Disconnect(1);
+        openMain();
         string[] fieldAccess(FrmAis7Security f)
         {
           f.treeListAdmin.FocusedNode = f.treeListAdmin.Nodes.SelectMany(n => n.Nodes).Single(n => n.GetValue(0).ToString() == "Инженер первого района");
@@ -149,7 +140,6 @@ namespace AisTests
           applyToFields(form, "Не заданы");
           form.Close();
         }
-        } catch (Exception ex) { throw new Exception("DBG " + ex.ToString()); }
       });
     }
   }

@@ -55,6 +55,9 @@ namespace AisTests
       domain.ExecuteAssembly(hostExe.Value);
       domain.DoCallBack(() =>
       {
+        // под Mono в домене, не первом в процессе, завершение запроса WCF, отправленное в контекст синхронизации WinForms
+        // ожидающего потока, теряется, и вызов ждет вечно: окна домена создаются без этого контекста
+        WindowsFormsSynchronizationContext.AutoInstall = false;
         aisUICoordinator.Init();
         aisUICoordinator.Instance.AppType = aisApplicationType.ABDM;
       });
@@ -178,7 +181,7 @@ namespace AisTests
     /// </summary>
     internal static Process serverOnTestPort(StringBuilder output)
     {
-      string dir = Path.Combine(Path.GetTempPath(), "AisServerOnTestPort");
+      string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AisServerOnTestPort");
       if (Directory.Exists(dir)) Directory.Delete(dir, true);
       Process.Start("cp", $"-rs \"{binDir}\" \"{dir}\"").WaitForExit();
       string config = Path.Combine(dir, "AisServerService.exe.config");

@@ -11,7 +11,10 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Windows.Forms;
 using Ais7ClientModuleFoto;
+using Ais7ImportExportCore.FileContents;
+using Ais7IssoManagement.Requests;
 using Ais7Utils;
 using Ais7Admin;
 using Ais7Admin.WCF;
@@ -26,44 +29,15 @@ using ZaldeVex;
 namespace AisTests
 {
   /// <summary>
-  /// Сервер из bin/ (как в README), запущенный на время тестов класса
+  /// Копия сервера из bin/ на порту клиентского домена (WebServerTests.serverOnClientPort), запущенная на время тестов класса
   /// </summary>
   public class RunningServer : IDisposable
   {
-    readonly Process server;
-    readonly TcpListener forward;
-    public readonly StringBuilder Output = new StringBuilder();
+    readonly monoProcess server = WebServerTests.serverOnClientPort();
 
-    public RunningServer()
-    {
-      server = ClientTests.run("AisServerService.exe", Output);
-      Assert.True(ClientTests.waitFor(Output, "Сервер запущен"), Output.ToString());
-      // клиент в домене тестов знает порт из настроек тестов: соединения с ним передаются на порт сервера
-      int port = int.Parse(ConfigurationManager.OpenExeConfiguration(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "bin", "AisServerService.exe")).AppSettings.Settings["port"].Value);
-      forward = new TcpListener(IPAddress.Loopback, int.Parse(aisConfig.keyValue("port")));
-      forward.Start();
-      new Thread(() =>
-      {
-        try
-        {
-          while (true)
-          {
-            var client = forward.AcceptTcpClient();
-            var target = new TcpClient("127.0.0.1", port);
-            client.GetStream().CopyToAsync(target.GetStream()).ContinueWith(_ => target.Client.Shutdown(SocketShutdown.Send));
-            target.GetStream().CopyToAsync(client.GetStream()).ContinueWith(_ => { client.Close(); target.Close(); });
-          }
-        }
-        catch (SocketException) { }
-      }) { IsBackground = true }.Start();
-    }
+    public RunningServer() => Assert.True(server.WaitFor("Сервер запущен"), server.Output);
 
-    public void Dispose()
-    {
-      forward.Stop();
-      server.Kill();
-      server.WaitForExit();
-    }
+    public void Dispose() => server.Dispose();
   }
 
   /// <summary>
@@ -74,6 +48,8 @@ namespace AisTests
     internal static ais7ClientModuleFoto open(int cIsso, ais7FotoView view)
     {
       Program.Open(new aisDbSet { Id = 1, Name = "Тестовая база 1" }).Show();
+      // изображения прежних запусков
+      aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQL($"delete from i_foto where c_isso = {cIsso}; delete from i_sxema where c_isso = {cIsso}");
       return aisAppCoordinator.Instance.GetModule<ais7ClientModuleFoto>(new aisModuleParams(new[]
       {
         new aisModuleParam(aisModuleParamKey.CIsso, cIsso), new aisModuleParam(aisModuleParamKey.ModuleType, view)
@@ -99,7 +75,7 @@ namespace AisTests
         new[] { new aisDbParam { PName = "c_isso", PType = aisDbDataType.db_integer, PValue = cIsso } })
         .Rows.Cast<System.Data.DataRow>().Select(r => Convert.ToInt16(r["n"])).ToArray();
 
-    [Fact(Skip = "в домене тестов клиента запуск модуля не доведен до конца (не разобрано)")]
+    [Fact]
     public void PhotosAddDeleteZoomAndSaveBackIdentical()
     {
       ClientTests.inClientDomain(null, () =>
@@ -121,8 +97,15 @@ namespace AisTests
 
         call(module, "deleteItems", new[] { n[0] });
         Assert.Equal(new[] { n[1] }, stored("i_foto", 3));
+        module.ModuleForm.Close();
 
-        field<aisGalleryDb>(module, "fotoList").SelectByID(n[1]);
+        // открытый снова модуль показывает оставшуюся фотографию
+        module = aisAppCoordinator.Instance.GetModule<ais7ClientModuleFoto>(new aisModuleParams(new[]
+        {
+          new aisModuleParam(aisModuleParamKey.CIsso, 3), new aisModuleParam(aisModuleParamKey.ModuleType, ais7FotoView.Foto)
+        }));
+        Assert.Equal(1, field<aisGalleryDb>(module, "fotoList").FotoCount);
+        Assert.Equal(n[1], (short)field<zaldeVex>(module, "mainFoto").Tag);
         var viewer = field<zaldeVex>(module, "mainFoto");
         viewer.FitToScreen();
         float scale = viewer.ScaleValue;
@@ -137,7 +120,7 @@ namespace AisTests
       });
     }
 
-    [Fact(Skip = "в домене тестов клиента запуск модуля не доведен до конца (не разобрано)")]
+    [Fact]
     public void DrawingAddedAndExportedToPdf()
     {
       ClientTests.inClientDomain(null, () =>
@@ -159,6 +142,36 @@ namespace AisTests
         Assert.Contains("OPORA 1", text);
         module.ModuleForm.Close();
       });
+    }
+  }
+
+  /// <summary>
+  /// Экспорт на центральный сервер через контракт сервера (модуль сервера 010, стенд-ин stubs/ExportCentral)
+  /// </summary>
+  public class ImportExportScreenTests : IClassFixture<RunningServer>
+  {
+    [Fact]
+    public void ExportToCentralServerSendsFileAndListsAttempt()
+    {
+      string folder = Path.Combine(Path.GetTempPath(), "central" + Guid.NewGuid().ToString("N"));
+      var central = new ExportCentral.exportCentral(folder);
+      central.Start(9992);
+      try
+      {
+        if (aisAppCoordinator.Instance == null) aisAppCoordinator.Init();
+        var export = aisBinding.Connect<Iais7ExportIssoToServer>("127.0.0.1", int.Parse(ConfigurationManager.AppSettings["port"].Trim()));
+        Assert.True(export.Started());
+        export.StartExport(new System.Collections.Generic.List<int> { 1 }, new ais7RemoteExport { Comments = "проверка" });
+        var attempt = Assert.Single(export.GetAttempts());
+        Assert.Equal(ais7ExportStatus.Delivered, attempt.RequestStatus);
+        Assert.Equal(1, attempt.IssoCount);
+        using (var contents = new BinaryFileContents(central.FileOf(attempt.Id)))
+          Assert.Equal(new[] { 1 }, contents.header.issolist);
+      }
+      finally
+      {
+        central.Stop();
+      }
     }
   }
 }
