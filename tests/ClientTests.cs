@@ -55,9 +55,6 @@ namespace AisTests
       domain.ExecuteAssembly(hostExe.Value);
       domain.DoCallBack(() =>
       {
-        // под Mono в домене, не первом в процессе, завершение запроса WCF, отправленное в контекст синхронизации WinForms
-        // ожидающего потока, теряется, и вызов ждет вечно: окна домена создаются без этого контекста
-        WindowsFormsSynchronizationContext.AutoInstall = false;
         aisUICoordinator.Init();
         aisUICoordinator.Instance.AppType = aisApplicationType.ABDM;
       });

@@ -47,6 +47,9 @@ namespace AisTests
   {
     internal static ais7ClientModuleFoto open(int cIsso, ais7FotoView view)
     {
+      // под Mono в домене, не первом в процессе, завершение запроса WCF, отправленное в контекст синхронизации WinForms
+      // ожидающего потока, теряется, и вызов ждет вечно: окна модуля создаются без этого контекста
+      WindowsFormsSynchronizationContext.AutoInstall = false;
       Program.Open(new aisDbSet { Id = 1, Name = "Тестовая база 1" }).Show();
       // изображения прежних запусков
       aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQL($"delete from i_foto where c_isso = {cIsso}; delete from i_sxema where c_isso = {cIsso}");
