@@ -194,8 +194,9 @@ namespace DevExpress.XtraTreeList
       return node;
     }
 
-    public TreeListNode AppendNode(object nodeData, int parentNodeId) => AppendNode(nodeData, (TreeListNode)null);
-    public TreeListNode AppendNode(object nodeData, int parentNodeId, int imageIndex, int selectImageIndex, int stateImageIndex) => AppendNode(nodeData, (TreeListNode)null);
+    /// <summary>Appends under the node of that Id (-1: at the root)</summary>
+    public TreeListNode AppendNode(object nodeData, int parentNodeId) => AppendNode(nodeData, parentNodeId < 0 ? null : LocateNode(n => n.Id == parentNodeId));
+    public TreeListNode AppendNode(object nodeData, int parentNodeId, int imageIndex, int selectImageIndex, int stateImageIndex) => AppendNode(nodeData, parentNodeId);
 
     /// <summary>Moves the node to that place among its siblings.</summary>
     public void SetNodeIndex(TreeListNode node, int index)
