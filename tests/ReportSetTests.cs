@@ -85,12 +85,9 @@ namespace AisTests
     public void ReportsForOneStructureAreOfferedOnlyWithStructuresSelected()
     {
       // отчеты ищутся в загруженных сборках: клиент загружает сборку набора отчетов при старте (LoadModuleTypes)
+      System.Reflection.Assembly.Load("Ais7ClientModuleReportCommon");
       string passport = typeof(aisReportPassport).FullName, defectList = typeof(ais7ReportDefectList).FullName;
-      string diag = "";
-      foreach (var a in AppDomain.CurrentDomain.GetAssemblies().Where(a => a.GetName().Name.Contains("Report")))
-        try { a.GetTypes(); diag += a.GetName().Name + "@" + a.Location + "; "; }
-        catch (System.Reflection.ReflectionTypeLoadException e) { diag += a.GetName().Name + "@" + a.Location + ": " + string.Join(" | ", e.LoaderExceptions.Select(x => x.Message).Distinct().Take(3)) + "; "; }
-      Assert.True(ais7ReportBase.GetReports(true).Any(r => r.ReportTypeAsStr == passport), diag);
+      Assert.Contains(ais7ReportBase.GetReports(true), r => r.ReportTypeAsStr == passport);
       Assert.Contains(ais7ReportBase.GetReports(true), r => r.ReportTypeAsStr == defectList);
       Assert.DoesNotContain(ais7ReportBase.GetReports(false), r => r.ReportTypeAsStr == passport);
     }
