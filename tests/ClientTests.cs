@@ -64,8 +64,22 @@ namespace AisTests
     internal static void inClientDomain(Action<AppDomain> test, params CrossAppDomainDelegate[] steps)
     {
       foreach (var step in steps)
+      {
+        clientDomain.Value.DoCallBack(noWinFormsContext);
         clientDomain.Value.DoCallBack(step);
+      }
       test?.Invoke(clientDomain.Value);
+    }
+
+    /// <summary>
+    /// Под Mono в домене, не первом в процессе, завершение запроса WCF, отправленное в контекст синхронизации WinForms
+    /// ожидающего потока, теряется, и вызов ждет вечно: окна домена создаются без этого контекста (настройка - своя у потока)
+    /// </summary>
+    static void noWinFormsContext()
+    {
+      WindowsFormsSynchronizationContext.AutoInstall = false;
+      if (SynchronizationContext.Current is WindowsFormsSynchronizationContext)
+        SynchronizationContext.SetSynchronizationContext(null);
     }
 
     /// <summary>
