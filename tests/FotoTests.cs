@@ -51,8 +51,8 @@ namespace AisTests
       // ожидающего потока, теряется, и вызов ждет вечно: окна модуля создаются без этого контекста
       WindowsFormsSynchronizationContext.AutoInstall = false;
       Program.Open(new aisDbSet { Id = 1, Name = "Тестовая база 1" }).Show();
-      // изображения прежних запусков
-      aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQL($"delete from i_foto where c_isso = {cIsso}; delete from i_sxema where c_isso = {cIsso}");
+      // изображения прежних запусков (оба теста - сооружение 3)
+      aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQL("delete from i_foto where c_isso = 3; delete from i_sxema where c_isso = 3");
       return aisAppCoordinator.Instance.GetModule<ais7ClientModuleFoto>(new aisModuleParams(new[]
       {
         new aisModuleParam(aisModuleParamKey.CIsso, cIsso), new aisModuleParam(aisModuleParamKey.ModuleType, view)
