@@ -78,7 +78,7 @@ namespace AisTests
         new[] { new aisDbParam { PName = "c_isso", PType = aisDbDataType.db_integer, PValue = cIsso } })
         .Rows.Cast<System.Data.DataRow>().Select(r => Convert.ToInt16(r["n"])).ToArray();
 
-    [Fact(Skip = "в общем домене клиента тестов после слияния частей вызов WCF при открытии модуля не возвращается (под Mono; не разобрано)")]
+    [Fact]
     public void PhotosAddDeleteZoomAndSaveBackIdentical()
     {
       ClientTests.inClientDomain(null, () =>
@@ -123,7 +123,7 @@ namespace AisTests
       });
     }
 
-    [Fact(Skip = "в общем домене клиента тестов после слияния частей вызов WCF при открытии модуля не возвращается (под Mono; не разобрано)")]
+    [Fact]
     public void DrawingAddedAndExportedToPdf()
     {
       ClientTests.inClientDomain(null, () =>

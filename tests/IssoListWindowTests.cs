@@ -55,15 +55,17 @@ namespace AisTests
     static int[] shown(object module) =>
       ((DataTable)field<GridControl>(module, "grid").DataSource).Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["c_isso"])).OrderBy(i => i).ToArray();
 
-    /// <summary>Нажатие кнопки ленты модуля</summary>
+    /// <summary>Нажатие кнопки ленты модуля (пункты выпадающего меню "Открыть список" модуль кладет прямо в элементы ленты)</summary>
     static void click(aisClientInterfaceModule module, string caption) =>
-      typeof(BarItem).GetMethod("OnClick", any).Invoke(field<List<BarItem>>(module, "barItems").First(i => i.Caption == caption), new object[] { null });
+      typeof(BarItem).GetMethod("OnClick", any).Invoke(field<List<BarItem>>(module, "barItems").FirstOrDefault(i => i.Caption == caption) ??
+        aisUICoordinator.Instance.ApplicationRibbon.Items.Last(i => i.Caption == caption), new object[] { null });
 
     static void select(GridView gv, params int[] cIsso)
     {
+      // фокус - первой строке, затем выделение (перевод фокуса выделяет одну строку)
+      gv.FocusedRowHandle = gv.LocateByValue("c_isso", cIsso[0]);
       gv.ClearSelection();
       foreach (int c in cIsso) gv.SelectRow(gv.LocateByValue("c_isso", c));
-      gv.FocusedRowHandle = gv.LocateByValue("c_isso", cIsso[0]);
     }
 
     /// <summary>
@@ -104,7 +106,7 @@ namespace AisTests
     }
 
     /// <summary>Тест в домене клиента: его ошибка передается в домен тестов</summary>
-    static void run(CrossAppDomainDelegate test) => ClientTests.inClientDomain(domain => Assert.Null(domain.GetData("error")), test);
+    static void run(CrossAppDomainDelegate test) => ClientTests.inClientDomain(domain => Assert.True(domain.GetData("error") == null, (string)domain.GetData("error")), test);
 
     static void guard(Action test)
     {
@@ -117,7 +119,7 @@ namespace AisTests
       finally { Console.SetOut(console); }
     }
 
-    [Fact(Skip = "в домене тестов клиента запуск модулей для базы 2 не доходит до конца: вызов WCF не возвращается (не разобрано)")]
+    [Fact]
     public void ListShowsStructuresAndFiltersByKmAndRoad() => run(() => guard(ListShowsStructuresAndFiltersByKmAndRoadInClient));
 
     static void ListShowsStructuresAndFiltersByKmAndRoadInClient()
@@ -143,7 +145,7 @@ namespace AisTests
       Assert.Contains(4, shown(module));
     }
 
-    [Fact(Skip = "в домене тестов клиента запуск модулей для базы 2 не доходит до конца: вызов WCF не возвращается (не разобрано)")]
+    [Fact]
     public void WorkListOfTwoRowsSavedOpenedAndExported() => run(() => guard(WorkListOfTwoRowsSavedOpenedAndExportedInClient));
 
     static void WorkListOfTwoRowsSavedOpenedAndExportedInClient()
@@ -181,16 +183,25 @@ namespace AisTests
       }
     }
 
-    [Fact(Skip = "в домене тестов клиента запуск модулей для базы 2 не доходит до конца: вызов WCF не возвращается (не разобрано)")]
-    public void PopupOpensCardAndInfoOfFocusedStructure() => run(() => guard(PopupOpensCardAndInfoOfFocusedStructureInClient));
+    [Fact]
+    public void PopupAsksForCardAndOpensInfoOfFocusedStructure() => run(() => guard(PopupAsksForCardAndOpensInfoOfFocusedStructureInClient));
 
-    static void PopupOpensCardAndInfoOfFocusedStructureInClient()
+    static void PopupAsksForCardAndOpensInfoOfFocusedStructureInClient()
     {
       var module = list();
       select(view(module), 4);
       var popup = field<ContextMenuStrip>(module, "gridPopup");
-      popup.Items.Cast<ToolStripItem>().First(i => i.Text == "Открыть сооружение").PerformClick();
-      Assert.Contains(aisAppCoordinator.Instance.Modules.OfType<aisClientModuleIssoView>(), card => card.CIsso == 4);
+      // карточку открывает запуск ее модуля, а он спрашивает доступ к сооружению: без ключа системы сервер отказывает,
+      // сообщение об этом закрывается
+      var console = Console.Out;
+      var log = new StringWriter();
+      Console.SetOut(log);
+      List<string> refused;
+      try { refused = answering(null, () => popup.Items.Cast<ToolStripItem>().First(i => i.Text == "Открыть сооружение").PerformClick()); }
+      finally { Console.SetOut(console); }
+      Assert.Contains("MessageBoxForm", refused);
+      Assert.True(log.ToString().Contains("Работа с сооружением 4 заблокирована"), log.ToString());
+      Assert.DoesNotContain(aisAppCoordinator.Instance.Modules.OfType<aisClientModuleIssoView>(), card => card.CIsso == 4);
 
       var shownForms = answering(null, () => popup.Items.Cast<ToolStripItem>().First(i => i.Text == "Информация о сооружении").PerformClick());
       Assert.Contains("ais7IssoInfoView", shownForms);

@@ -19,7 +19,7 @@ namespace AisTests
   /// </summary>
   public class ReportWindowTests
   {
-    [Fact(Skip = "под Mono вызовы WCF из домена клиента к серверу на порту тестов повисают (Program.Open, модуль фотографий): не разобрано")]
+    [Fact]
     public void ReportsButtonListsStructureReportsAndRunsOneIntoPreview()
     {
       var output = new StringBuilder();

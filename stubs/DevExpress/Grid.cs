@@ -421,7 +421,7 @@ namespace DevExpress.XtraGrid.Views.Grid
       get => GridControl.CurrentCell?.RowIndex ?? -1;
       set
       {
-        var column = GridControl.Columns.GetFirstColumn(DataGridViewElementStates.Visible);
+        var column = GridControl.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.DisplayIndex).FirstOrDefault(); // GetFirstColumn(Visible) finds none under Mono
         if (value >= 0 && value < GridControl.Rows.Count && column != null) GridControl.CurrentCell = GridControl.Rows[value].Cells[column.Index];
       }
     }
