@@ -42,13 +42,14 @@ namespace AisTests
       o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
 
     /// <summary>
-    /// Нажатие кнопки ленты там, где она показана
+    /// Нажатие кнопки ленты там, где она показана (у кнопки с выпадающим меню - на ее основную часть)
     /// </summary>
     static void click(BarItem item)
     {
       var link = aisUICoordinator.Instance.ApplicationRibbon.Pages.Cast<RibbonPage>().SelectMany(p => p.Groups.Cast<RibbonPageGroup>())
         .SelectMany(g => g.ItemLinks).Last(l => l.Item == item);
-      ((ToolStripItem)typeof(BarItemLink).GetField("View", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(link)).PerformClick();
+      var view = (ToolStripItem)typeof(BarItemLink).GetField("View", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(link);
+      if (view is ToolStripSplitButton split) split.PerformButtonClick(); else view.PerformClick();
     }
 
     /// <summary>
@@ -113,7 +114,7 @@ namespace AisTests
       return field<DataTable>(module, "resultTable");
     }
 
-    [Fact(Skip = "в окне выполнение запроса показывает сообщение (не разобрано)")]
+    [Fact]
     public void QueryOverIssoReturnsItsRows()
     {
       ClientTests.inClientDomain(null, () =>
@@ -129,7 +130,7 @@ namespace AisTests
       });
     }
 
-    [Fact(Skip = "в окне выполнение запроса показывает сообщение (не разобрано)")]
+    [Fact]
     public void QuerySavedToFileOpensAgain()
     {
       ClientTests.inClientDomain(null, () =>
@@ -154,7 +155,7 @@ namespace AisTests
       });
     }
 
-    [Fact(Skip = "в окне выполнение запроса показывает сообщение (не разобрано)")]
+    [Fact]
     public void ResultRowsCopiedAndDeleted()
     {
       ClientTests.inClientDomain(null, () =>
@@ -167,18 +168,18 @@ namespace AisTests
         view.ClearSelection();
         view.SelectRow(0);
         view.SelectRow(1);
-        var chosen = new[] { result.Rows[0]["name_isso"].ToString(), result.Rows[1]["name_isso"].ToString() };
+        var chosen = new[] { result.Rows[0][1].ToString(), result.Rows[1][1].ToString() };
         click(field<BarButtonItem>(module, "bCopyToClpb"));
         Assert.All(chosen, name => Assert.Contains(name, Clipboard.GetText()));
 
         click(field<BarButtonItem>(module, "bDelete"));
         Assert.Equal(count - 2, result.Rows.Count);
-        Assert.DoesNotContain(result.Rows.Cast<DataRow>(), r => chosen.Contains(r["name_isso"].ToString()));
+        Assert.DoesNotContain(result.Rows.Cast<DataRow>(), r => chosen.Contains(r[1].ToString()));
         module.ModuleForm.Close();
       });
     }
 
-    [Fact(Skip = "в окне выполнение запроса показывает сообщение (не разобрано)")]
+    [Fact]
     public void StructuresSentToWorkList()
     {
       ClientTests.inClientDomain(null, () =>
@@ -187,21 +188,33 @@ namespace AisTests
         addFields(module, "c_isso", "name_isso");
         var result = run(module);
         ((GridView)field<GridControl>(module, "resultGrid").MainView).SelectAll();
-        // "В рабочий список будет отправлено сооружений ... Продолжить?" - Да
-        answering(DialogResult.Yes, new List<string>(), () => click(field<BarButtonItem>(module, "bToTable")));
-        var sent = aisAppCoordinator.Instance.GetModule<ais7ClientModuleTable>().IssoList(aisGetIssoListType.eAll);
-        Assert.Equal(result.Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["c_isso"])).OrderBy(i => i), sent.OrderBy(i => i));
+        // сооружения уходят в текущий рабочий список (здесь - новый, удаляемый после проверки)
+        var table = aisAppCoordinator.Instance.GetModule<ais7ClientModuleTable>();
+        var work = table.CreateNew("Запрос " + Guid.NewGuid().ToString("N").Substring(0, 8));
+        try
+        {
+          // "В рабочий список будет отправлено сооружений ... Продолжить?" - Да
+          answering(DialogResult.Yes, new List<string>(), () => click(field<BarButtonItem>(module, "bToTable")));
+          var sent = ((DataTable)field<GridControl>(table, "grid").DataSource).Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["c_isso"]));
+          Assert.Equal(result.Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r[0])).OrderBy(i => i), sent.OrderBy(i => i));
+        }
+        finally
+        {
+          aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQLReader("delete from s_table where c_table = @c_table returning c_table",
+            new[] { new aisDbParam { PName = "c_table", PType = aisDbDataType.db_integer, PValue = (int)work.ListID } });
+        }
         module.ModuleForm.Close();
       });
     }
 
-    [Fact(Skip = "в окне выполнение запроса показывает сообщение (не разобрано)")]
+    [Fact]
     public void ChartOfRowsDrawn()
     {
       ClientTests.inClientDomain(null, () =>
       {
         var module = open();
-        addFields(module, "name_isso", "w_isso");
+        // w_isso показывается как км+м (строка): числовой столбец - c_isso
+        addFields(module, "name_isso", "c_isso");
         var result = run(module);
         // окно мастера, как его открывает кнопка "Сформировать диаграммы": ряд - числовой столбец, аргумент - наименование
         using (var wizard = new FormChartWizard(result))
@@ -215,7 +228,7 @@ namespace AisTests
             next.PerformClick();
           var chart = field<ChartControl>(wizard, "chartControl1");
           var points = chart.Series.Cast<Series>().Single().Points;
-          Assert.Equal(result.Rows.Cast<DataRow>().Select(r => r["name_isso"] + " " + Convert.ToDouble(r["w_isso"] == DBNull.Value ? 0 : r["w_isso"])),
+          Assert.Equal(result.Rows.Cast<DataRow>().Select(r => r[0] + " " + Convert.ToDouble(r[1])),
             points.Select(p => p.Argument + " " + p.Values[0]));
           // нарисованная диаграмма - не пустая картинка
           using (var ms = new MemoryStream())

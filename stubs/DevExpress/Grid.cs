@@ -54,8 +54,10 @@ namespace DevExpress.XtraGrid
       if (e.RowIndex >= 0 && e.ColumnIndex >= 0) (MainView as GridView)?.FormatCell(e);
     }
 
+    /// <summary>A view left without columns takes the columns of the new data source (populated, as the view does)</summary>
     protected override void OnDataSourceChanged(EventArgs e)
     {
+      if (Columns.Count == 0) AutoGenerateColumns = true;
       (MainView as GridView)?.ApplySort();
       base.OnDataSourceChanged(e);
     }
