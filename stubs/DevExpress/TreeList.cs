@@ -550,7 +550,8 @@ namespace DevExpress.XtraTreeList.Columns
     public int MaxWidth { get; set; }
     public int Width { get; set; } = 75;
     public TreeListOptionsColumn OptionsColumn { get; } = new TreeListOptionsColumn();
-    public int VisibleIndex { get => visibleIndex; set { visibleIndex = value; TreeList?.Invalidate(); } }
+    /// <summary>Visible indexes stay contiguous: a column set past the visible ones becomes the last of them.</summary>
+    public int VisibleIndex { get => visibleIndex; set { visibleIndex = value < 0 || TreeList == null ? value : Math.Min(value, TreeList.Columns.Count(c => c != this && c.Visible)); TreeList?.Invalidate(); } }
 
     public bool Visible
     {
