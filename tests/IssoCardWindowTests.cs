@@ -39,9 +39,10 @@ namespace AisTests
     }
 
     /// <summary>
-    /// Главное окно (как Program.Open) и закрытие модальных сообщений кнопкой OK на время шага
+    /// Главное окно (как Program.Open) и закрытие модальных сообщений кнопкой OK на время шага; диалог, который dialog
+    /// заполняет сам (ответ true), не закрывается
     /// </summary>
-    internal static void inMainWindow(Action step)
+    internal static void inMainWindow(Action step, Func<Form, bool> dialog = null)
     {
       bool done = false;
       new Thread(() =>
@@ -50,7 +51,7 @@ namespace AisTests
         {
           Thread.Sleep(300);
           foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
-            form.BeginInvoke(new Action(() => form.DialogResult = DialogResult.OK));
+            form.BeginInvoke(new Action(() => { if (dialog == null || !dialog(form)) form.DialogResult = DialogResult.OK; }));
         }
       }) { IsBackground = true }.Start();
       try
@@ -101,14 +102,16 @@ namespace AisTests
     /// <summary>
     /// Раздел дерева карточки в общем редакторе (как выбор узла дерева при "Все группы параметров")
     /// </summary>
-    static ais7VGridControl section(aisIssoViewForm form, string table)
+    static aisIssoPartObject part(aisIssoViewForm form, string table)
     {
       field<DevExpress.XtraBars.BarCheckItem>(form, "allItemsCItem").Checked = true;
       var tree = field<DevExpress.XtraTreeList.TreeList>(form, "trList");
       tree.FocusedNode = tree.LocateNode(n => ((aisIssoTreeNodeUI)n.GetValue(0)).NodeTable.Name == table);
       Assert.Equal(table, form.focusedObject.Object.NodeTable.Name);
-      return (ais7VGridControl)form.focusedObject.rootGrid;
+      return form.focusedObject;
     }
+
+    static ais7VGridControl section(aisIssoViewForm form, string table) => (ais7VGridControl)part(form, table).rootGrid;
 
     /// <summary>
     /// Общий редактор раздела: запись добавляется, ее значение меняется и сохраняется (UpdateData), после повторного открытия
@@ -181,5 +184,61 @@ namespace AisTests
         module.ModuleForm.Close();
       }));
     }
-  }
+  
+    /// <summary>
+    /// Мастер нового дефекта (ais7FormNewDefect) из раздела дефектов карточки: конструкция и дефект выбраны в дереве 027,
+    /// доля засоренных трубок 70 % попадает в диапазон 50-100 (db/25_card_jobs): дефект записан в I_DEFECT с категориями
+    /// этого диапазона, описан в I_DEF_MOD/I_DEF_DESCR и показан в списке дефектов раздела
+    /// </summary>
+    static bool filled;
+    static string wizardError;
+
+    [Fact]
+    public void DefectAddedThroughWizard()
+    {
+      const string clean = "delete from i_def_descr where c_isso = 5 and date = '2025-03-01'; delete from i_def_mod where c_isso = 5 and date = '2025-03-01'; " +
+        "delete from i_defect where c_isso = 5 and date = '2025-03-01'";
+      ClientTests.inClientDomain(null, () => inMainWindow(() =>
+      {
+        var db = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
+        db.ExecSQL(clean);
+        filled = false;
+        wizardError = null;
+        var form = (aisIssoViewForm)open(5, true).ModuleForm;
+        var defects = part(form, "i_defect");
+        typeof(aisIssoPartObject_I_DEFECT).GetMethod("AddNewDefect", any).Invoke(defects, null);
+        Assert.True(filled);
+        Assert.True(wizardError == null, wizardError);
+        var row = db.ExecSQLReader("select n_def, c_gr_constr, b, d, r from i_defect where c_isso = 5 and c_defect = 3 and date = '2025-03-01'").Rows.Cast<DataRow>().Single();
+        Assert.Equal(new[] { 76, 2, 3, 2 }, new[] { "c_gr_constr", "b", "d", "r" }.Select(c => Convert.ToInt32(row[c])));
+        Assert.Equal(2L, Convert.ToInt64(db.ExecSQLScalar("select count(*) from i_def_descr where c_isso = 5 and date = '2025-03-01'")));
+        var shown = (System.Collections.Generic.List<ais7DefectRowInTable>)field<DevExpress.XtraGrid.GridControl>(defects, "mainGrid").DataSource;
+        Assert.Contains(shown, d => d.NDef == Convert.ToInt16(row["n_def"]) && d.CDefect == 3);
+        form.Close();
+        db.ExecSQL(clean);
+      }, dialog =>
+      {
+        var wizard = dialog as AisClientModuleIssoView.Forms.ais7FormNewDefect;
+        if (wizard == null) return false;
+        if (filled) return true;
+        filled = true;
+        try
+        {
+          var constr = field<DevExpress.XtraTreeList.TreeList>(wizard, "treeListGrConstr");
+          constr.FocusedNode = constr.LocateNode(n => n.GetValue(0) is AisIssoCore.DefectsTree.aisIssoDefectsTreeNode g && g.CGrConstr == 76);
+          var list = field<DevExpress.XtraTreeList.TreeList>(wizard, "listBoxControlDefects");
+          list.FocusedNode = list.LocateNode(n => n.GetValue(0) is AisIssoCore.DefectsTree.aisDefectItem d && d.cDefect == 3);
+          var values = field<DevExpress.XtraTreeList.TreeList>(wizard, "treeListDefParams");
+          values.FocusedNode = values.Nodes[1].Nodes[0];
+          values.FocusedColumn = field<DevExpress.XtraTreeList.Columns.TreeListColumn>(wizard, "treeListColumnValue");
+          values.ShowEditor();
+          values.ActiveEditor.EditValue = 70m;
+          field<DevExpress.XtraEditors.DateEdit>(wizard, "deDefect").DateTime = new DateTime(2025, 3, 1);
+          field<DevExpress.XtraEditors.SimpleButton>(wizard, "buttonCreate").PerformClick();
+        }
+        catch (Exception ex) { wizardError = ex.ToString(); wizard.Close(); }
+        return true;
+      }));
+    }
+}
 }

@@ -7,8 +7,10 @@ namespace DevExpress.XtraEditors.DXErrorProvider
 {
   public enum ValidationMode { Default, Auto, Manual }
 
-  public class DXValidationProvider : Component
+  public class DXValidationProvider : Component, ISupportInitialize
   {
+    public void BeginInit() { }
+    public void EndInit() { }
     public DXValidationProvider() { }
     public DXValidationProvider(IContainer container) { container?.Add(this); }
     public ValidationMode ValidationMode { get; set; }

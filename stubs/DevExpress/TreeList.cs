@@ -112,7 +112,8 @@ namespace DevExpress.XtraTreeList
     public int FixedLineWidth { get; set; }
     public int MinWidth { get; set; }
     public int TreeLevelWidth { get => Indent; set => Indent = value; }
-    public TreeListNode FocusedNode { get => SelectedNode as TreeListNode; set => SelectedNode = value; }
+    /// <summary>The selected node; once the window is closed (TreeView drops its selection), the last focused node still in the tree.</summary>
+    public TreeListNode FocusedNode { get => SelectedNode as TreeListNode ?? (!IsHandleCreated && focusedNode?.TreeView == this ? focusedNode : null); set => SelectedNode = value; }
     public void SetFocusedNode(TreeListNode node) => FocusedNode = node;
     TreeListColumn focusedColumn;
     public TreeListColumn FocusedColumn
@@ -329,7 +330,10 @@ namespace DevExpress.XtraTreeList
       if (hit.Column != null && e.X >= hit.Node.Bounds.X) BeginInvoke((Action)(() => ShowEditor(hit.Node, hit.Column)));
     }
 
-    /// <summary>Opens the editor of the cell (CustomNodeCellEditForEditing picks it) over the cell.</summary>
+    /// <summary>Opens the editor of the focused cell.</summary>
+    public void ShowEditor() { if (FocusedNode != null && FocusedColumn != null) ShowEditor(FocusedNode, FocusedColumn); }
+
+    /// <summary>Opens the editor of the cell (CustomNodeCellEdit, then CustomNodeCellEditForEditing pick it) over the cell.</summary>
     void ShowEditor(TreeListNode node, TreeListColumn column)
     {
       EndEdit(ActiveEditor, true);
@@ -337,7 +341,8 @@ namespace DevExpress.XtraTreeList
       var showing = new CancelEventArgs();
       ShowingEditor?.Invoke(this, showing);
       if (showing.Cancel) return;
-      var e = new GetCustomNodeCellEditEventArgs(node, column, new RepositoryItemTextEdit());
+      var e = new GetCustomNodeCellEditEventArgs(node, column, column.ColumnEdit ?? new RepositoryItemTextEdit());
+      CustomNodeCellEdit?.Invoke(this, e);
       CustomNodeCellEditForEditing?.Invoke(this, e);
       if (e.RepositoryItem == null || e.RepositoryItem.ReadOnly) return;
       var editor = e.RepositoryItem.CreateEditor();

@@ -242,10 +242,11 @@ namespace DevExpress.XtraVerticalGrid
       shown.AddRange(Flatten(Rows.Items));
       view.Rows.Clear();
       view.Columns.Clear();
-      view.Columns.Add(new DataGridViewTextBoxColumn { Width = rowHeaderWidth, ReadOnly = true, SortMode = DataGridViewColumnSortMode.NotSortable });
+      // widths below the column's minimum (a grid not laid out yet) are raised to it
+      view.Columns.Add(new DataGridViewTextBoxColumn { Width = Math.Max(rowHeaderWidth, 5), ReadOnly = true, SortMode = DataGridViewColumnSortMode.NotSortable });
       int records = Math.Max(dataSource == null ? 1 : RecordCount, 0);
       for (int i = 0; i < records; i++)
-        view.Columns.Add(new DataGridViewTextBoxColumn { Width = recordWidth, SortMode = DataGridViewColumnSortMode.NotSortable });
+        view.Columns.Add(new DataGridViewTextBoxColumn { Width = Math.Max(recordWidth, 5), SortMode = DataGridViewColumnSortMode.NotSortable });
       foreach (var row in shown)
       {
         int i = view.Rows.Add();

@@ -97,7 +97,7 @@ namespace AisDatabaseCore.Drivers
 
         public int getNextFreeKey(string keyName, string filter)
         {
-            string sql = "select coalesce(max(" + keyName + ")+1, 1) from " + tableName + (string.IsNullOrEmpty(filter) ? "" : " where " + filter);
+            string sql = "select coalesce(max(" + keyName + ")+1, 1) from " + TableName + (string.IsNullOrEmpty(filter) ? "" : " where " + filter);
 
             int nextNumber = aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQLScalar<int>(sql);
 

@@ -212,7 +212,7 @@ namespace AisIssoCore.DefectsTree
         /// </summary>
         public object[] Values2()
         {
-            return new object[] { this, IsQual || double.IsNaN(ItemValue) ? (object)"" : ItemValue, B, B1, D, D1, R, R1, yesNo(G), yesNo(G1) };
+            return new object[] { this, IsQual || double.IsNaN(ItemValue) ? (object)"" : ItemValue, B, B1, D, D1, R, R1, G, G1 };
         }
 
         /// <summary>
