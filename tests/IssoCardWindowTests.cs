@@ -204,8 +204,14 @@ namespace AisTests
         db.ExecSQL(clean);
         filled = false;
         wizardError = null;
+        // ошибка в обработке сообщения окна раздела закрыла бы все приложение (Application.Exit): ее текст
+        string windowError = "";
+        System.Threading.ThreadExceptionEventHandler onError = (s, e) => windowError += e.Exception;
+        Application.ThreadException += onError;
         var form = (aisIssoViewForm)open(5, true).ModuleForm;
         var defects = part(form, "i_defect");
+        Application.ThreadException -= onError;
+        Assert.True(windowError == "", windowError);
         typeof(aisIssoPartObject_I_DEFECT).GetMethod("AddNewDefect", any).Invoke(defects, null);
         Assert.True(filled);
         Assert.True(wizardError == null, wizardError);
