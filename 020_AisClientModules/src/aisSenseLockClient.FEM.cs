@@ -8,6 +8,9 @@ namespace AisClientModules
 {
     public partial class aisSenseLockClient:aisClientModule,Iais7SenseLock
     {
+        // модуль ключа регистрируется прежде модулей, чей Init спрашивает ключ (иначе настройки получают -1, "ключ есть")
+        public override aisStartOrder StartOrder() => aisStartOrder.Critical_III;
+
         public override bool Start(aisModuleParams mParams)
         {
             var binding = IAis7Connect.aisBinding.GetBinding(true);
