@@ -261,5 +261,62 @@ namespace AisTests
         System.AppDomain.CurrentDomain.SetData("seen", seen + " " + saved?.Балки.Length);
       });
     }
+
+    // кнопка "Грузоподъемность" раздела "Мостовой переход" карточки моста №5: плагин DGCalcClasses по точкам проверки моста;
+    // точка без линии влияния - сообщение с перечнем ошибок данных, расчет не идет; с верными точками расчет проходит без
+    // сообщений, а рассчитанные классы в запись не пишутся: без ключа системы раздел только для чтения
+    [Fact]
+    public void CardLoadClassButtonRunsPlugin()
+    {
+      ClientTests.inClientDomain(null, () =>
+      {
+        if (AisModuleCoreUI.aisUICoordinator.Instance.ApplicationForm == null)
+          AisClient.Program.Open(new Ais7Admin.aisDbSet { Id = 1, Name = "Тестовая база 1" }).Show();
+        var db = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
+        db.ExecSQL("insert into i_checkpoint (c_isso, n, n_ps, c_cptype, relem) values (5, 2, 1, 70, 'Точка без линии влияния')");
+        var boxes = new List<string>();
+        bool done = false;
+        new System.Threading.Thread(() =>
+        {
+          while (!done)
+          {
+            System.Threading.Thread.Sleep(100);
+            foreach (var f in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f.Modal).ToArray())
+            {
+              var text = f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)?.GetValue(f);
+              lock (boxes) boxes.Add(f.Text + ": " + text);
+              f.Invoke(new System.Action(() => f.DialogResult = System.Windows.Forms.DialogResult.OK));
+            }
+          }
+        }) { IsBackground = true }.Start();
+        try
+        {
+          var form = (aisIssoViewForm)IssoCardWindowTests.open(5, true).ModuleForm;
+          field<DevExpress.XtraBars.BarCheckItem>(form, "allItemsCItem").Checked = true;
+          var tree = field<DevExpress.XtraTreeList.TreeList>(form, "trList");
+          tree.FocusedNode = tree.LocateNode(n => ((AisIssoManagementUI.IssoTree.aisIssoTreeNodeUI)n.GetValue(0)).NodeTable.Name == "i_adp");
+          var adp = Assert.IsType<aisIssoPartObject_I_ADP>(form.focusedObject);
+          var button = field<DevExpress.XtraBars.BarButtonItem>(adp, "bCalcClasses");
+          System.Action press = () => typeof(DevExpress.XtraBars.BarItem).GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+            .Invoke(button, new object[] { adp.myGroup.ItemLinks.Cast<DevExpress.XtraBars.BarItemLink>().Single(l => l.Item == button) });
+
+          lock (boxes) boxes.Clear();
+          press();
+          Assert.Contains(boxes, b => b.StartsWith("Мостовой переход: Ошибки в данных точек проверки") && b.Contains("Отсутствуют данные линии влияния"));
+
+          db.ExecSQL("delete from i_checkpoint where c_isso = 5 and n = 2");
+          lock (boxes) boxes.Clear();
+          press();
+          Assert.DoesNotContain(boxes, b => b.StartsWith("Мостовой переход"));
+          Assert.Equal(System.DBNull.Value, field<DataSet>(adp, "myDataSet").Tables[0].Rows[0]["k_ak_clc"]);
+          form.Close();
+        }
+        finally
+        {
+          done = true;
+          db.ExecSQL("delete from i_checkpoint where c_isso = 5 and n = 2");
+        }
+      });
+    }
   }
 }

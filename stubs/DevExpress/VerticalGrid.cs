@@ -211,7 +211,8 @@ namespace DevExpress.XtraVerticalGrid
     void SelectCell(BaseRow row, int record)
     {
       int r = row == null ? -1 : shown.IndexOf(row);
-      if (r >= 0 && record >= 0 && record + 1 < view.ColumnCount && view.Rows[r].Visible) view.CurrentCell = view.Rows[r].Cells[record + 1];
+      // Mono's DataGridView fails scrolling to a cell while no row is displayed (a grid of no height): no cell is chosen then
+      if (r >= 0 && record >= 0 && record + 1 < view.ColumnCount && view.Rows[r].Visible && view.DisplayedRowCount(false) > 0) view.CurrentCell = view.Rows[r].Cells[record + 1];
     }
 
     void OnCurrentCellChanged()
