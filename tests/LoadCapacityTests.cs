@@ -262,61 +262,102 @@ namespace AisTests
       });
     }
 
+    /// <summary>
+    /// Карточка моста №5 в главном окне (за проверкой доступа, как IssoCardWindowTests); окна сообщений закрываются кнопкой OK,
+    /// их заголовок и текст собираются в boxes
+    /// </summary>
+    static void inCard(System.Action<aisClientModuleIssoView, List<string>> step)
+    {
+      if (AisModuleCoreUI.aisUICoordinator.Instance.ApplicationForm == null)
+        AisClient.Program.Open(new Ais7Admin.aisDbSet { Id = 1, Name = "Тестовая база 1" }).Show();
+      var boxes = new List<string>();
+      bool done = false;
+      new System.Threading.Thread(() =>
+      {
+        while (!done)
+        {
+          System.Threading.Thread.Sleep(100);
+          foreach (var f in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f.Modal && f.GetType().Name == "MessageBoxForm").ToArray())
+          {
+            var text = f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)?.GetValue(f);
+            lock (boxes) boxes.Add(f.Text + ": " + text);
+            f.Invoke(new System.Action(() => f.DialogResult = System.Windows.Forms.DialogResult.OK));
+          }
+        }
+      }) { IsBackground = true }.Start();
+      try
+      {
+        var module = IssoCardWindowTests.open(5, true);
+        step(module, boxes);
+        module.ModuleForm.Close();
+      }
+      finally { done = true; }
+    }
+
+    static void press(DevExpress.XtraBars.BarItem button, DevExpress.XtraBars.BarItemLinkCollection links) =>
+      typeof(DevExpress.XtraBars.BarItem).GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+        .Invoke(button, new object[] { links.Cast<DevExpress.XtraBars.BarItemLink>().Single(l => l.Item == button) });
+
     // кнопка "Грузоподъемность" раздела "Мостовой переход" карточки моста №5: плагин DGCalcClasses по точкам проверки моста;
     // точка без линии влияния - сообщение с перечнем ошибок данных, расчет не идет; с верными точками расчет проходит без
     // сообщений, а рассчитанные классы в запись не пишутся: без ключа системы раздел только для чтения
     [Fact]
     public void CardLoadClassButtonRunsPlugin()
     {
-      ClientTests.inClientDomain(null, () =>
+      ClientTests.inClientDomain(null, () => inCard((module, boxes) =>
       {
-        if (AisModuleCoreUI.aisUICoordinator.Instance.ApplicationForm == null)
-          AisClient.Program.Open(new Ais7Admin.aisDbSet { Id = 1, Name = "Тестовая база 1" }).Show();
+        var form = (aisIssoViewForm)module.ModuleForm;
         var db = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
         db.ExecSQL("insert into i_checkpoint (c_isso, n, n_ps, c_cptype, relem) values (5, 2, 1, 70, 'Точка без линии влияния')");
-        var boxes = new List<string>();
-        bool done = false;
-        new System.Threading.Thread(() =>
-        {
-          while (!done)
-          {
-            System.Threading.Thread.Sleep(100);
-            foreach (var f in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f.Modal).ToArray())
-            {
-              var text = f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)?.GetValue(f);
-              lock (boxes) boxes.Add(f.Text + ": " + text);
-              f.Invoke(new System.Action(() => f.DialogResult = System.Windows.Forms.DialogResult.OK));
-            }
-          }
-        }) { IsBackground = true }.Start();
         try
         {
-          var form = (aisIssoViewForm)IssoCardWindowTests.open(5, true).ModuleForm;
           field<DevExpress.XtraBars.BarCheckItem>(form, "allItemsCItem").Checked = true;
           var tree = field<DevExpress.XtraTreeList.TreeList>(form, "trList");
           tree.FocusedNode = tree.LocateNode(n => ((AisIssoManagementUI.IssoTree.aisIssoTreeNodeUI)n.GetValue(0)).NodeTable.Name == "i_adp");
           var adp = Assert.IsType<aisIssoPartObject_I_ADP>(form.focusedObject);
           var button = field<DevExpress.XtraBars.BarButtonItem>(adp, "bCalcClasses");
-          System.Action press = () => typeof(DevExpress.XtraBars.BarItem).GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-            .Invoke(button, new object[] { adp.myGroup.ItemLinks.Cast<DevExpress.XtraBars.BarItemLink>().Single(l => l.Item == button) });
 
           lock (boxes) boxes.Clear();
-          press();
+          press(button, adp.myGroup.ItemLinks);
           Assert.Contains(boxes, b => b.StartsWith("Мостовой переход: Ошибки в данных точек проверки") && b.Contains("Отсутствуют данные линии влияния"));
 
           db.ExecSQL("delete from i_checkpoint where c_isso = 5 and n = 2");
           lock (boxes) boxes.Clear();
-          press();
+          press(button, adp.myGroup.ItemLinks);
           Assert.DoesNotContain(boxes, b => b.StartsWith("Мостовой переход"));
           Assert.Equal(System.DBNull.Value, field<DataSet>(adp, "myDataSet").Tables[0].Rows[0]["k_ak_clc"]);
-          form.Close();
         }
         finally
         {
-          done = true;
           db.ExecSQL("delete from i_checkpoint where c_isso = 5 and n = 2");
         }
-      });
+      }));
+    }
+
+    // "Схематическое изображение конструкции" в меню "Информация" карточки: окно с OpenGL-панелью рисует пролеты моста №5
+    // подряд (пролет 1 - 21 м шириной 10.6 м, у пролета 2 длина не задана)
+    [Fact]
+    public void CardShowsSpansIn3D()
+    {
+      ClientTests.inClientDomain(domain => Assert.Equal("2:21:10.6", domain.GetData("seen")), () => inCard((module, boxes) =>
+      {
+        string seen = null;
+        int ticks = 0;
+        var timer = new System.Windows.Forms.Timer { Interval = 100 };
+        Ais7Object3dView.ais7OpenGlViewSettings painted = null;
+        timer.Tick += (s, e) =>
+        {
+          var f = System.Windows.Forms.Application.OpenForms.OfType<Ais7IssoInfoView.ais7FormIsso3D>().FirstOrDefault();
+          if (f != null && painted == null) f.Panel.OnPaintObject += (ps, pe) => painted = pe.settings;
+          if ((f == null || painted == null) && ++ticks < 100) return;
+          timer.Stop();
+          seen = f == null ? "нет окна" : painted == null ? "не нарисовано" : $"{f.Spans.Spans.Count}:{painted.ObjectSize.maxY}:{painted.ObjectSize.maxX}";
+          f?.Close();
+        };
+        timer.Start();
+        press(module.bIsso3D, ((DevExpress.XtraBars.PopupMenu)module.bIssoInfo.DropDownControl).ItemLinks);
+        System.AppDomain.CurrentDomain.SetData("seen", seen);
+      }));
     }
   }
 }
