@@ -335,11 +335,12 @@ namespace AisTests
     }
 
     // "Схематическое изображение конструкции" в меню "Информация" карточки: окно с OpenGL-панелью рисует пролеты моста №5
-    // подряд (пролет 1 - 21 м шириной 10.6 м, у пролета 2 длина не задана)
+    // подряд моделями пролета 033 (пролет 1 - 21 м, с балками схемы PS_DATA, по ширине схемы полотна 0..7 м; у пролета 2
+    // длина не задана); кадр дорисован до конца (ошибки рисования панель глотает)
     [Fact]
     public void CardShowsSpansIn3D()
     {
-      ClientTests.inClientDomain(domain => Assert.Equal("2:21:10.6", domain.GetData("seen")), () => inCard((module, boxes) =>
+      ClientTests.inClientDomain(domain => Assert.Equal("2:21:0..7:True", domain.GetData("seen")), () => inCard((module, boxes) =>
       {
         string seen = null;
         int ticks = 0;
@@ -351,7 +352,7 @@ namespace AisTests
           if (f != null && painted == null) f.Panel.OnPaintObject += (ps, pe) => painted = pe.settings;
           if ((f == null || painted == null) && ++ticks < 100) return;
           timer.Stop();
-          seen = f == null ? "нет окна" : painted == null ? "не нарисовано" : $"{f.Spans.Spans.Count}:{painted.ObjectSize.maxY}:{painted.ObjectSize.maxX}";
+          seen = f == null ? "нет окна" : painted == null ? "не нарисовано" : $"{f.Spans.Spans.Count}:{painted.ObjectSize.maxY}:{painted.ObjectSize.minX}..{painted.ObjectSize.maxX}:{field<object>(f.Spans.Spans[0], "Beams") != null}";
           f?.Close();
         };
         timer.Start();

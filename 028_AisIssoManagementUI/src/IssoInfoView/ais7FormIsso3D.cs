@@ -6,8 +6,8 @@ using System.Windows.Forms;
 using Ais7Object3dView;
 using AisDatabaseCore;
 using AisModuleCore;
+using AisPcUI.PSModels;
 using TallaRel;
-using Tao.OpenGl;
 
 namespace Ais7IssoInfoView
 {
@@ -33,44 +33,42 @@ namespace Ais7IssoInfoView
     }
 
     /// <summary>
-    /// Пролётные строения сооружения: длина (L_PS) и ширина (B_PS) из I_PS по порядку N_PS
+    /// Пролётные строения сооружения по порядку N_PS подряд по длине; каждое - модель пролёта из базы (033
+    /// ais7IssoObject3D_I_PS: плита, балки по схеме PS_DATA, ограждения и перила)
     /// </summary>
     public class ais7IssoSpans3D : Ais7Object3dView.ais7IssoObject3D
     {
-        /// <summary>Длина и ширина пролётов по порядку</summary>
-        public List<Tuple<double, double>> Spans { get; } = new List<Tuple<double, double>>();
+        /// <summary>Пролёты эскиза по порядку</summary>
+        public List<ais7IssoObject3D_I_PS> Spans { get; } = new List<ais7IssoObject3D_I_PS>();
 
         public ais7IssoSpans3D(int cIsso) : base(cIsso, -1)
         {
             foreach (DataRow r in dbClient.GetTable("I_PS", cIsso).Select("", "n_ps"))
-                Spans.Add(Tuple.Create(r["l_ps"] == DBNull.Value ? 0 : Convert.ToDouble(r["l_ps"]), r["b_ps"] == DBNull.Value ? 1 : Convert.ToDouble(r["b_ps"])));
+                Spans.Add(new ais7IssoObject3D_I_PS(cIsso, Convert.ToInt16(r["n_ps"])));
         }
 
         public override string ObjectName() { return "Пролётные строения"; }
 
-        double length { get { double l = 0; foreach (var s in Spans) l += s.Item1; return l; } }
-        double width { get { double w = 0; foreach (var s in Spans) w = Math.Max(w, s.Item2); return w; } }
-
         public override aisBox GetObjectSize(ais7PlaneViewSettings settings)
         {
-            return new aisBox(0, width, 0, length, 0, 1);
+            var box = new aisBox();
+            double y = 0;
+            foreach (var span in Spans)
+            {
+                var b = span.GetObjectSize(settings);
+                box = box.Merge(new aisBox(b.minX, b.maxX, b.minY + y, b.maxY + y, b.minZ, b.maxZ));
+                y += span.Length;
+            }
+            return box;
         }
 
         public override void Draw3D(aisVector3D l, ais7OpenGlViewSettings s)
         {
-            double y = l.Y;
-            int i = 0;
+            double y = 0;
             foreach (var span in Spans)
             {
-                double x0 = l.X + (width - span.Item2) / 2, x1 = x0 + span.Item2;
-                if (i++ % 2 == 0) Gl.glColor4d(0.6, 0.6, 0.6, 1); else Gl.glColor4d(0.45, 0.45, 0.5, 1);
-                Gl.glBegin(Gl.GL_QUADS);
-                Gl.glVertex3d(x0, y, l.Z + 1);
-                Gl.glVertex3d(x1, y, l.Z + 1);
-                Gl.glVertex3d(x1, y + span.Item1, l.Z + 1);
-                Gl.glVertex3d(x0, y + span.Item1, l.Z + 1);
-                Gl.glEnd();
-                y += span.Item1;
+                span.Draw3D(new aisVector3D(l.X, l.Y + y, l.Z), s);
+                y += span.Length;
             }
         }
 
@@ -79,9 +77,21 @@ namespace Ais7IssoInfoView
             double y = 0;
             foreach (var span in Spans)
             {
-                s.PaintGraphics.DrawRectangle(Pens.Black, l.Xi, l.Yi - Convert.ToInt32((y + span.Item1) * s.k), Convert.ToInt32(span.Item2 * s.k), Convert.ToInt32(span.Item1 * s.k));
-                y += span.Item1;
+                span.Draw2D(new aisVector2D(l.X, l.Y - y * s.k), s);
+                y += span.Length;
             }
+        }
+
+        public override void AllocateResources()
+        {
+            foreach (var span in Spans)
+                span.AllocateResources();
+        }
+
+        public override void DeAllocateResources()
+        {
+            foreach (var span in Spans)
+                span.DeAllocateResources();
         }
     }
 }
