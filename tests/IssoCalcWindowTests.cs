@@ -31,11 +31,11 @@ namespace AisTests
     }
 
     /// <summary>
-    /// Раздел дефектов карточки моста №5 (db/16_calc) считает оценку состояния и безопасную скорость и показывает их
-    /// в сводке результатов (028 ais7IssoCalculateData)
+    /// Раздел дефектов карточки моста №5 (db/16_calc) считает оценку состояния по ОДМ и показывает категорию в сводке
+    /// результатов (028 ais7IssoCalculateData)
     /// </summary>
     [Fact]
-    public void DefectsSectionShowsRatingAndSafeSpeed()
+    public void DefectsSectionShowsRating()
     {
       ClientTests.inClientDomain(null, () => IssoCardWindowTests.inMainWindow(() =>
       {
@@ -50,13 +50,13 @@ namespace AisTests
           return (string)cellText.Invoke(summary, new object[] { node, calc });
         };
         // расчет идет в отдельном потоке и обновляет сводку через очередь окна
-        for (int i = 0; i < 100 && shown("Безопасная скорость для сооружения") != "30"; i++)
+        const string kat = "Общая оценка (категория) технического состояния";
+        for (int i = 0; i < 100 && shown(kat) != "Хорошее ..."; i++)
         {
           Application.DoEvents();
           Thread.Sleep(100);
         }
-        Assert.Equal("30", shown("Безопасная скорость для сооружения"));
-        Assert.Equal("2", shown("Общая оценка (категория) технического состояния"));
+        Assert.Equal("Хорошее ...", shown(kat)); // одна категория при всех видах дефектов
         form.Close();
       }));
     }

@@ -76,7 +76,7 @@ namespace AisIssoManagementUI.IssoCheck
           foreach (aisDbColumn col in dbinfo.Columns)
           {
             sql = sql + col.Name + ",";
-            sql2 += col.Name == "W_PROEZD" ? 10.ToString() + "," : col.Name + ",";
+            sql2 += col.Name.ToUpper() == "W_PROEZD" ? 10.ToString() + "," : col.Name + ",";
 
           }
           sql = sql.Substring(0, sql.Length - 1) + ") " + sql2.Substring(0, sql2.Length - 1) + " from i_proezd where c_isso = " + item.CIsso.ToString();
