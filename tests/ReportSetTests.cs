@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Windows.Forms;
 using Ais7ClientModuleReport.DataSets;
 using Ais7ClientModuleReportCommon.Passport;
 using Ais7ClientModuleReportCommon.RegulWorks;
@@ -106,6 +107,44 @@ namespace AisTests
       Assert.Equal(300 * 1.2 * 0.5 * 20 * 0.5 * 2 / 10, res["Автогидроподъемник"].TDriver, 3);
       Assert.Equal((1000 - 300) * 1.2 * 0.5 * 20 * 2 / 10, res["Автогидроподъемник"].TMech, 3);
       Assert.Equal(60 * 3 * 20 * 2 / 10, res["Мастика герметизирующая"].TMat, 3);
+    }
+
+    [Fact]
+    public void ExtendedPassportWizardBuildsFromTheChosenParts()
+    {
+      // мастер - как его открывает Execute (окно-владелец у координатора клиента, в домене тестов его нет); состав по умолчанию
+      using (var wizard = new ais7FormPassportCustomize(1, new ais7ReportDefFoto()) { cIsso = 1, passport = new aisReportPassportCustom() })
+      {
+        string error = null;
+        var timer = new Timer { Interval = 100 };
+        timer.Tick += delegate
+        {
+          foreach (var form in Application.OpenForms.Cast<Form>().Where(form => form.Modal).ToArray())
+          {
+            error = form.Text + string.Concat(form.Controls.Cast<Control>().Select(c => c.Text));
+            form.Close();
+          }
+        };
+        wizard.Show();
+        timer.Start();
+        try { wizard.AcceptButton.PerformClick(); } finally { timer.Stop(); }
+        Assert.True(error == null, error);
+        Assert.Equal(DialogResult.OK, wizard.DialogResult);
+        // снятые с паспорта фотографии не предлагаются
+        Assert.Equal(new[] { "Общий вид с верхового фасада" }, wizard.Photo.Rows.Cast<System.Data.DataRow>().Select(r => r["TITR"]).Distinct());
+        // у группы конструкций сооружения 1 нет страниц паспорта: отчет пуст (ветвь кода)
+        Assert.Empty(wizard.FinalReport.Pages);
+      }
+    }
+
+    [Fact]
+    public void TechnicalConditionReportRatesStructureByItsDefects()
+    {
+      // 028: оценка технического состояния моста 5 (расчеты 027 по db/16_calc.sql)
+      var report = new AisIssoManagementUI.Report.ais7ReportIssoOtc().Execute(forIsso(5));
+      var data = (AisIssoManagementUI.Report.ais7DataSetOtc)report.DataSource;
+      Assert.NotEmpty(data.DataTableOtcDetail.Rows);
+      Assert.Contains(pdfText("Код сооружения: 5"), pdf(report));
     }
   }
 }

@@ -26,6 +26,7 @@ namespace ZaldeVex
             /// </summary>
             [System.ComponentModel.Description("Изображение загружается")]
             Loading,
+            loading = Loading,
             /// <summary>
             /// Изображение загружено
             /// </summary>

@@ -82,7 +82,7 @@ namespace ZaldeVex
 			{
 				FPDFView.FPDF_InitLibrary(System.Diagnostics.Process.GetCurrentProcess().Handle);
 			}
-			pdf_doc = FPDFView.FPDF_LoadDocument(str, string.Empty);
+			pdf_doc = FPDFView.FPDF_LoadDocument(str.Replace('\\', Path.DirectorySeparatorChar), string.Empty); // путь - библиотеке вне Mono: разделители папок системы
 			int page_cnt = FPDFView.FPDF_GetPageCount(pdf_doc);
 			pdf_pages = new nint[page_cnt];
 			for (int i = 0; i < page_cnt; i++)

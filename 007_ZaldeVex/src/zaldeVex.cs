@@ -715,6 +715,8 @@ namespace ZaldeVex
             BlackWhite = GrayScale,
             etNormal = Color,
             etPalette = GrayScale,
+            viwColor = Color,
+            viwWhiteBackground = GrayScale,
         }
     }
 

@@ -76,6 +76,8 @@ namespace CADImport
     public bool IsWithoutMargins { get; set; }
     public int BorderSize { get; set; }
     public bool UseDoubleBuffering { get; set; } = true;
+    /// <summary>Толщина линий при выводе (доля пикселя на единицу толщины)</summary>
+    public float LineWeightScale { get; set; } = 1;
     protected RectangleF extents;
     public double AbsWidth => extents.Width;
     public double AbsHeight => extents.Height;
@@ -131,7 +133,7 @@ namespace CADImport
     {
       if (extents.Width <= 0 || extents.Height <= 0) return;
       Color color = DrawMode == CADDrawMode.GrayScale ? Color.DimGray : Color.Black;
-      using (var pen = new Pen(color))
+      using (var pen = new Pen(color, LineWeightScale))
       using (var brush = new SolidBrush(color))
         foreach (var e in Converter.Entities)
           if (e is CADText t)

@@ -96,7 +96,10 @@ namespace DevExpress.XtraPrinting
 
   public delegate void PagePaintEventHandler(object sender, PagePaintEventArgs e);
 
-  public class PageList : List<Page> { }
+  public class PageList : List<Page>
+  {
+    public Page Last => this[Count - 1];
+  }
 
   /// <summary>A bookmark placed by a control (its Bookmark) and the index of the page that holds it.</summary>
   public class BookmarkNode
@@ -362,6 +365,8 @@ namespace DevExpress.XtraReports.Parameters
     public string Description { get; set; }
     public Type Type { get; set; } = typeof(string);
     public object Value { get; set; }
+    /// <summary>The value written as text (the designer sets it after Type).</summary>
+    public string ValueInfo { get => Convert.ToString(Value, CultureInfo.InvariantCulture); set => Value = Convert.ChangeType(value, Type, CultureInfo.InvariantCulture); }
     public bool Visible { get; set; } = true;
   }
 
@@ -432,6 +437,7 @@ namespace DevExpress.XtraReports.UI
     public float Dpi { get; set; } = 100;
     public PointF LocationF { get; set; }
     public Utils.PointFloat LocationFloat { get => LocationF; set => LocationF = value; }
+    public Point Location { get => Point.Round(LocationF); set => LocationF = value; }
     public SizeF SizeF { get; set; } = new SizeF(100, 23);
     public float HeightF { get => SizeF.Height; set => SizeF = new SizeF(SizeF.Width, value); }
     public float WidthF { get => SizeF.Width; set => SizeF = new SizeF(value, SizeF.Height); }
