@@ -61,8 +61,8 @@ alter table s_gr_constr add column if not exists parent_view integer references 
 comment on column s_gr_constr.parent_view is 'Раздел, на вкладке которого показывается группа';
 
 -- Точки сооружения на карте (раздел "Искусственное сооружение": aisGeo.GeoFields)
-alter table i_isso add column if not exists p1_latitude numeric(10,6), add column if not exists p1_longitude numeric(10,6),
-  add column if not exists p2_latitude numeric(10,6), add column if not exists p2_longitude numeric(10,6);
+alter table i_isso add column if not exists p1_latitude double precision, add column if not exists p1_longitude double precision,
+  add column if not exists p2_latitude double precision, add column if not exists p2_longitude double precision;
 comment on column i_isso.p1_latitude is 'Начало сооружения, широта';
 comment on column i_isso.p1_longitude is 'Начало сооружения, долгота';
 comment on column i_isso.p2_latitude is 'Конец сооружения, широта';
