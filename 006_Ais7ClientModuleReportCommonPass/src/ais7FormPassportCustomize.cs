@@ -165,9 +165,12 @@ namespace Ais7ClientModuleReportCommon.Passport
         void loadPhotoDef()
         {
             var db = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
+            var rows = db.ExecSQLReader(string.Format(defFoto.SqlGetFotoDef, cIsso));
             photoDef = new ais7DataSetCustomize.PhotoDefDataTable();
-            photoDef.Columns.Add("FOTO", typeof(byte[]));
-            foreach (DataRow dr in db.ExecSQLReader(string.Format(defFoto.SqlGetFotoDef, cIsso)).Rows)
+            // столбцы запроса, из которых отчет о фотографиях дефектов пишет подписи
+            foreach (DataColumn c in rows.Columns)
+                if (!photoDef.Columns.Contains(c.ColumnName)) photoDef.Columns.Add(c.ColumnName, c.DataType);
+            foreach (DataRow dr in rows.Rows)
                 if (dr["FOTO"] != DBNull.Value)
                 {
                     var rw = (ais7DataSetCustomize.PhotoDefRow)photoDef.NewRow();
