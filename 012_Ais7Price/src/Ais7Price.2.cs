@@ -53,24 +53,25 @@ namespace Ais7Price
         [Description("Стоимость использования механизмов")]
         StMex = 4,
         p1 = ZpRab, p2 = ZpMash, p3 = StMat, p4 = StMex,
+        Gant_Ptr = ZpRab, Ipod_Isp = ZpMash, Mass_Eqip = StMat, Mass_Instrum = StMex,
 
         [Description("Транспортные расходы")]
-        TrRasx = 9,
+        TrRasx = 9, Rab_Sist_A = TrRasx,
 
         [Description("Накладные расходы")]
-        Nakl = 6,
+        Nakl = 6, Mass_Invent = Nakl,
 
         [Description("Прибыль")]
-        Prib = 7,
+        Prib = 7, Mass_Matr = Prib,
 
         [Description("НДС")]
-        NDS = 8,
+        NDS = 8, Pass_Part = NDS,
 
         [Description("Коэффициент сложности работ")]
         kSl = 1000,
 
         [Description("Итого стоимость (без транспортных расходов и НДС)")]
-        summ = 10,
+        summ = 10, Rab_Sist_B = summ,
     }
 
     public enum aisResourceType : int

@@ -103,7 +103,7 @@ namespace Ais7Price
 
         public string UpdateSQL()
         {
-            string vSQl = string.Join(", ", Enum.GetValues(typeof(ais7PriceFormulaValue)).OfType<ais7PriceFormulaValue>().ToList().ConvertAll<string>
+            string vSQl = string.Join(", ", Enum.GetValues(typeof(ais7PriceFormulaValue)).OfType<ais7PriceFormulaValue>().Distinct().ToList().ConvertAll<string>
                 (fv => (int)fv < 100 ? (Items.Any(i => i.fValue == fv)
                                    ? string.Format("P{0}={1}", (int)fv, this[fv].Value.ToDbString("f3"))
                                    : string.Format("P{0}=0", (int)fv)) : "").Where(i => !String.IsNullOrEmpty(i)));

@@ -31,6 +31,7 @@ using AisIssoCore;
 using AisIssoCore.IssoTree;
 using AisIssoCore.DefectsTree;
 using AisDatabaseCore.Drivers;
+using AisDatabaseCore.dbObjects;
 
 
 

@@ -120,6 +120,7 @@ namespace AisDatabaseCore
         SQLquery,
         [System.ComponentModel.Description("Для фильтров в .NET")]
         ProgramFilter,
+        DataTable = ProgramFilter,
         vInSQL = SQLquery,
         vParam = SQLquery,
         enNoAsName = SQLquery, ForString = SQLquery

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using Ais7Utils;
 using DevExpress.XtraBars;
 using DevExpress.XtraBars.Ribbon;
 
@@ -61,6 +62,8 @@ namespace Ais7UI.ClientInterface
       Items.Add(new ais7IssoListFilterItem(id, name) { selected = selected });
       refresh();
     }
+
+    public void AddFilterItem(ais7ListItem item, bool selected) => AddFilterItem(item.Id, item.Name, selected);
 
     public void Clear()
     {

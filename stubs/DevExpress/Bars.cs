@@ -101,6 +101,8 @@ namespace DevExpress.XtraBars
     BarItemVisibility visibility;
     public BarItemVisibility Visibility { get => visibility; set { visibility = value; foreach (var v in views) v.Visible = value != BarItemVisibility.Never; } }
     public BarItemPaintStyle PaintStyle { get; set; }
+    /// <summary>The bar manager that holds the item (ribbon items have none)</summary>
+    public BarManager Manager { get; set; }
   }
 
   public class BarBaseButtonItem : BarItem { }
@@ -304,6 +306,14 @@ namespace DevExpress.XtraBars
     public PopupMenu() { ItemLinks = new BarItemLinkCollection { Changed = Refill }; }
     public BarItemLinkCollection ItemLinks { get; }
     public BarItemLink AddItem(BarItem item) => ItemLinks.Add(item);
+    /// <summary>Shows the menu's items as a context menu at a screen point</summary>
+    public void ShowPopup(BarManager manager, Point screenPoint)
+    {
+      var menu = new ContextMenuStrip();
+      ItemLinks.Fill(menu.Items, true);
+      menu.Closed += (s, e) => BarItem.Forget(menu.Items.Cast<ToolStripItem>());
+      menu.Show(screenPoint);
+    }
     public void BeginInit() { }
     public void EndInit() { }
 

@@ -38,6 +38,10 @@ namespace DevExpress.XtraBars.Docking
     public int SavedIndex { get; set; }
     public ControlContainer ControlContainer => Controls.Count > 0 ? Controls[0] as ControlContainer : null;
     public DockVisibility Visibility { get => Visible ? DockVisibility.Visible : DockVisibility.Hidden; set => Visible = value != DockVisibility.Hidden; }
+    /// <summary>Closes the panel (hides it)</summary>
+    public void Close() => Visibility = DockVisibility.Hidden;
+    /// <summary>Slides an auto-hidden panel in at once: here an auto-hidden panel stays shown, so nothing moves</summary>
+    public void HideImmediately() { }
 
     public new DockingStyle Dock
     {
@@ -70,11 +74,21 @@ namespace DevExpress.XtraBars.Docking
   {
     public DockManager() { }
     public DockManager(IContainer container) { container?.Add(this); }
+    public DockManager(ContainerControl form) { Form = form; }
     public ContainerControl Form { get; set; }
     public DockPanelCollection RootPanels { get; } = new DockPanelCollection();
     public AutoHideContainerCollection AutoHideContainers { get; } = new AutoHideContainerCollection();
     public StringCollectionEx TopZIndexControls { get; } = new StringCollectionEx();
     public void BeginInit() { }
     public void EndInit() { }
+
+    /// <summary>A new panel docked to the given side of the manager's form</summary>
+    public DockPanel AddPanel(DockingStyle style)
+    {
+      var panel = new DockPanel { Dock = style };
+      Form?.Controls.Add(panel);
+      RootPanels.Add(panel);
+      return panel;
+    }
   }
 }

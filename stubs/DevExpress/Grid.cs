@@ -154,6 +154,8 @@ namespace DevExpress.XtraGrid.Views.Base
 
 namespace DevExpress.XtraGrid.Views.Grid
 {
+  public enum GridState { Normal, Editing }
+
   public delegate void RowCellClickEventHandler(object sender, RowCellClickEventArgs e);
   public class RowCellClickEventArgs : MouseEventArgs
   {
@@ -255,6 +257,8 @@ namespace DevExpress.XtraGrid.Views.Grid
       set { int r = GridControl.CurrentCell?.RowIndex ?? -1; if (value != null && r >= 0) GridControl.CurrentCell = GridControl.Rows[r].Cells[value.column.Index]; }
     }
     public void CloseEditor() => GridControl.EndEdit();
+    public GridState State => IsEditing ? GridState.Editing : GridState.Normal;
+    public void Invalidate() => GridControl.Invalidate();
     public object GetRow(int rowHandle) => rowHandle >= 0 && rowHandle < GridControl.Rows.Count ? GridControl.Rows[rowHandle].DataBoundItem : null;
     /// <summary>The row of a data source item: rows keep the order of the bound list</summary>
     public int GetRowHandle(int dataSourceIndex) => dataSourceIndex;

@@ -40,6 +40,7 @@ namespace DevExpress.XtraTreeList
     public bool ShowCheckBoxes { get => tree.CheckBoxes; set => tree.CheckBoxes = value; }
     public bool ShowPreview { get; set; }
     public bool ShowIndentAsRowStyle { get; set; }
+    public bool AutoWidth { get; set; } = true;
   }
 
   public class TreeListOptionsSelection
@@ -567,6 +568,7 @@ namespace DevExpress.XtraTreeList.Columns
     public DevExpress.Utils.AppearanceObject AppearanceHeader { get; } = new DevExpress.Utils.AppearanceObject();
     public object Tag { get; set; }
     public RepositoryItem ColumnEdit { get; set; }
+    public System.Windows.Forms.SortOrder SortOrder { get; set; }
   }
 
   public class TreeListColumnCollection : Collection<TreeListColumn>

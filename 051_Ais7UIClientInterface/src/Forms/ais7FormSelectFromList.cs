@@ -52,6 +52,9 @@ namespace Ais7UI.Forms
 
         public ais7ListItem SelectedItem => SelectedItems.FirstOrDefault();
 
+        /// <summary>Число значений в списке</summary>
+        public int Count => list.Items.Count;
+
         /// <summary>Отмечает (или делает текущим) значение с кодом id</summary>
         public void Select(int id)
         {

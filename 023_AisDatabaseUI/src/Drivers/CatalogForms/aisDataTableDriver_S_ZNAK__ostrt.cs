@@ -14,8 +14,10 @@ namespace AisDatabaseUI.Drivers.CatalogForms
         SelectAndInclude = Multiselect,
         Multi = Multiselect,
         RequestList = Multiselect,
+        MultiSelectFromList = Multiselect,
         [Description("Выбор прямой ремонтной работы")]
         DirectRemont = 2,
+        issoSelectMode = DirectRemont,
         [Description("Выбор ремонтной работы в разделе 'Планирование рем. работ'")]
         RemPlan = 3,
         [Description("Режим 1")]
