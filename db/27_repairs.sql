@@ -37,14 +37,13 @@ comment on column s_rem_constr.c_rem is 'Работа';
 comment on column s_rem_constr.c_gr_constr is 'Группа конструкций';
 comment on column s_rem_constr.main_f is 'Работа для сооружения';
 
--- работы базы данных в их порядке (справочник S_REM, план работ)
-create or replace function fn_s_rem(p_database integer)
-  returns table (c_rem integer, c_typrem smallint, ind_unit integer, n_rem varchar, ind_value numeric, shifr varchar,
-                 ind_comment varchar, ord integer)
-  language sql stable as $$
-  select s_rem.c_rem, s_rem.c_typrem, s_rem.ind_unit, s_rem.n_rem, s_rem.ind_value, s_rem.shifr, s_rem.ind_comment,
-         (row_number() over (order by s_rem.c_typrem, s_rem.c_rem))::integer
-  from s_rem
+-- порядок работы в перечнях (план работ по уходу); справочник работ, доступный базе данных: отдельного перечня работ по
+-- базам в схеме нет - базе доступны все работы S_REM (то же определение, что у мастера дефекта)
+alter table s_rem add column if not exists ord integer;
+comment on column s_rem.ord is 'Порядок в перечне';
+update s_rem set ord = c_rem where ord is null;
+create or replace function fn_s_rem(c_database integer) returns setof s_rem language sql stable as $$
+  select * from s_rem
 $$;
 
 -- цикличность работы на сооружении: строка циклов базы сооружения для его группы конструкций (самого нижнего уровня иерархии)
@@ -91,6 +90,26 @@ comment on column i_rem_plan_items.c_rem is 'Работа';
 comment on column i_rem_plan_items.rating is 'Оценка невыполнения, %';
 comment on column i_rem_plan_items.comments is 'Комментарий';
 comment on column i_rem_plan_items.photo is 'Фотография';
+
+-- кто и когда изменил дефект и фотографии дефектов (их читает и раздел "Ремонтные работы"; то же, что у раздела дефектов)
+alter table i_defect add column if not exists muser integer, add column if not exists mdate date;
+comment on column i_defect.muser is 'Изменил (пользователь портала)';
+comment on column i_defect.mdate is 'Дата изменения';
+-- фотографии дефектов (раздел "Ремонтные работы" показывает фотографию последнего описания дефекта)
+create table if not exists i_foto_def (
+  c_isso integer not null,
+  n_def smallint not null,
+  date date not null,
+  foto bytea,
+  primary key (c_isso, n_def, date),
+  foreign key (c_isso, n_def, date) references i_def_mod
+);
+comment on table i_foto_def is 'Фотографии дефектов';
+comment on column i_foto_def.c_isso is 'Код ИССО';
+comment on column i_foto_def.n_def is 'Номер дефекта';
+comment on column i_foto_def.date is 'Дата описания';
+comment on column i_foto_def.foto is 'Фотография';
+insert into s_gr_constr (c_gr_constr, n_gr_constr, text) values (2503, 'i_foto_def', 'Фотографии дефектов') on conflict do nothing;
 
 -- дата назначения ремонтной работы (раздел "Ремонтные работы")
 alter table i_remont add column if not exists date date;
@@ -221,10 +240,10 @@ insert into s_gr_constr (c_gr_constr, n_gr_constr, text, parent_group, item_type
 insert into s_cnct (c_nmd1, c_nmd2, cnct) values (2700, 2101, 0), (2700, 1401, 0), (2700, 2701, 0);
 insert into s_typisso (c_typisso, n_typisso, c_gr_constr) values (2700, 'Мост (содержание)', 2700);
 insert into i_isso (c_isso, c_database, c_typisso, name_isso, c_dor, w_isso, kra, upr, rast) values
-  (2700, 30, 2700, 'содержание: мост через р. Сметную', 1, 3 * 65536 + 500, 1, 1, 5);
+  (2700, 30, 2700, 'содержание: мост через р. Сметную', 1, 3 * 65536 + 500, 2, 1, 5);
 
-insert into s_rem (c_rem, n_rem, ind_unit, c_typrem, ind_value, shifr) values
-  (502, 'Очистка водоотводных трубок', 1, 5, 1, 'НС-2');
+insert into s_rem (c_rem, n_rem, ind_unit, c_typrem, ind_value, shifr, ord) values
+  (502, 'Очистка водоотводных трубок', 1, 5, 1, 'НС-2', 502);
 insert into s_rem_cycle_ex (c_database, id_hierarchy, id, c_gr_constr, c_rem, isso_cat, date_nd, n4, n7, n10) values
   (30, 0, 0, 2700, 502, 1, '2024-01-01', 1, 1, 1);
 insert into s_zona_map values (30, 1, 0, '2024-01-01', 'b1a2c3d4-0000-4000-8000-000000000030');
