@@ -70,6 +70,8 @@ namespace AisTests
 
     static aisIssoPartObject section(aisIssoViewForm form, string table)
     {
+      // события открытия карточки (ее первый раздел) обрабатываются до выбора раздела, как до щелчка пользователя
+      Application.DoEvents();
       field<BarCheckItem>(form, "allItemsCItem").Checked = true;
       var tree = field<DevExpress.XtraTreeList.TreeList>(form, "trList");
       tree.FocusedNode = tree.LocateNode(n => ((aisIssoTreeNodeUI)n.GetValue(0)).NodeTable.Name == table);
