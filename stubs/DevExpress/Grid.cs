@@ -54,8 +54,10 @@ namespace DevExpress.XtraGrid
       if (e.RowIndex >= 0 && e.ColumnIndex >= 0) (MainView as GridView)?.FormatCell(e);
     }
 
+    /// <summary>A view left without columns takes the columns of the new data source (populated, as the view does)</summary>
     protected override void OnDataSourceChanged(EventArgs e)
     {
+      if (Columns.Count == 0) AutoGenerateColumns = true;
       (MainView as GridView)?.ApplySort();
       base.OnDataSourceChanged(e);
     }
@@ -425,7 +427,7 @@ namespace DevExpress.XtraGrid.Views.Grid
       get => GridControl.CurrentCell?.RowIndex ?? -1;
       set
       {
-        var column = GridControl.Columns.GetFirstColumn(DataGridViewElementStates.Visible);
+        var column = GridControl.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.DisplayIndex).FirstOrDefault(); // GetFirstColumn(Visible) finds none under Mono
         if (value >= 0 && value < GridControl.Rows.Count && column != null) GridControl.CurrentCell = GridControl.Rows[value].Cells[column.Index];
       }
     }
