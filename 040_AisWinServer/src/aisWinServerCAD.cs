@@ -99,7 +99,7 @@ namespace AisWinServer
 
         aisModuleInitResult IaisModule.Init()
         {
-            return aisModuleInitResult.aisInitFailure;
+            return aisModuleInitResult.Success;
         }
 
         void IaisModule.UpdateParams(aisModuleParams mParams)

@@ -1,0 +1,135 @@
+using System;
+using System.Data;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using Ais7ClientModuleFoto;
+using Ais7Utils;
+using Ais7Admin;
+using AisClient;
+using AisDatabaseCore;
+using AisModuleCore;
+using AisModuleCoreUI;
+using Xunit;
+using ZaldeVex;
+
+namespace AisTests
+{
+  /// <summary>
+  /// Перенос изображений сооружения в книгу ИССО (002, кнопка "Перенести в книгу ИССО..."): в мастере выбираются все
+  /// изображения и нажимаются "Далее >" и "Готово", сообщение о записи закрывается
+  /// </summary>
+  public class FotoBookTests : IClassFixture<RunningServer>
+  {
+    const BindingFlags any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+
+    static object call(object o, string name, params object[] args) => o.GetType().GetMethod(name, any).Invoke(o, args);
+
+    static IaisDatabase db => aisAppCoordinator.Instance.GetModule<IaisDatabase>();
+
+    /// <summary>Модуль сооружения 3 с изображениями из файлов, переносимыми в книгу; возвращается файл новой записи книги (распакованный)</summary>
+    static (string ext, byte[] data) toBook(ais7FotoView view, params string[] files)
+    {
+      var module = aisAppCoordinator.Instance.GetModule<ais7ClientModuleFoto>(new aisModuleParams(new[]
+      {
+        new aisModuleParam(aisModuleParamKey.CIsso, 3), new aisModuleParam(aisModuleParamKey.ModuleType, view)
+      }));
+      foreach (var f in files)
+        using (var ms = new MemoryStream(File.ReadAllBytes(f)))
+          call(module, "addItem", ms, Path.GetFileNameWithoutExtension(f), false, null);
+      bool done = false;
+      new Thread(() =>
+      {
+        while (!done)
+        {
+          Thread.Sleep(300);
+          foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
+            form.BeginInvoke(new Action(() =>
+            {
+              if (form.IsDisposed) return;
+              if (form is ais7FormImageToKniga)
+              {
+                var page = form.GetType().GetField("wizardPagePhoto", any).GetValue(form);
+                if (((Control)page).Visible && !((ais7FormImageToKniga)form).Selected.Any())
+                  call(form.GetType().GetField("peSelectAllPhoto", any).GetValue(form), "OnClick", EventArgs.Empty);
+                buttons(form).FirstOrDefault(b => b.Visible && b.Enabled && (b.Text == "Далее >" || b.Text == "Готово"))?.PerformClick();
+              }
+              else form.Close();
+            }));
+        }
+      }) { IsBackground = true }.Start();
+      try { call(module, "sendToKniga"); }
+      finally { done = true; }
+      module.ModuleForm.Close();
+
+      var row = db.ExecSQLReader("select filetype, docu from i_kniga where c_isso = 3 order by n desc limit 1").Rows.Cast<DataRow>().Single();
+      using (var zip = new ZipArchive(new MemoryStream((byte[])row["docu"])))
+      using (var ms = new MemoryStream())
+      {
+        var entry = zip.Entries.Single();
+        Assert.Equal("." + row["filetype"], entry.FullName);
+        using (var s = entry.Open()) s.CopyTo(ms);
+        return ((string)row["filetype"], ms.ToArray());
+      }
+    }
+
+    static System.Collections.Generic.IEnumerable<Button> buttons(Control c) =>
+      c.Controls.Cast<Control>().SelectMany(i => (i is Button b ? new[] { b } : new Button[0]).Concat(buttons(i)));
+
+    [Fact]
+    public void PhotosGoToBookAsOnePdfAndDrawingsAsOnePdfEach()
+    {
+      ClientTests.inClientDomain(domain => Assert.True(domain.GetData("error") == null, (string)domain.GetData("error")), () =>
+      {
+        try
+        {
+          if (!(aisUICoordinator.Instance.ApplicationForm is Form main) || main.IsDisposed)
+            Program.Open(new aisDbSet { Id = 1, Name = "Тестовая база 1" }).Show();
+          db.ExecSQL("delete from i_foto where c_isso = 3; delete from i_sxema where c_isso = 3; delete from i_kniga where c_isso = 3");
+          var photos = new[] { Color.Red, Color.Blue }.Select(c =>
+          {
+            string f = Path.Combine(Path.GetTempPath(), "kniga_" + c.Name + ".jpg");
+            using (var bmp = new Bitmap(64, 48))
+            {
+              using (var g = Graphics.FromImage(bmp)) g.Clear(c);
+              bmp.Save(f, ImageFormat.Jpeg);
+            }
+            return f;
+          }).ToArray();
+          var (ext, pdf) = toBook(ais7FotoView.Foto, photos);
+          Assert.Equal("pdf", ext);
+          string text = Encoding.ASCII.GetString(pdf);
+          Assert.StartsWith("%PDF-", text);
+          // подписи фотографий (текст страниц - в UTF-16, шестнадцатеричными строками)
+          foreach (var title in new[] { "kniga_Red", "kniga_Blue" })
+            Assert.Contains(string.Concat(title.Select(c => ((int)c).ToString("X4"))), text);
+
+          string dxf = Path.Combine(Path.GetTempPath(), "kniga_sxema.dxf");
+          File.WriteAllText(dxf, "0\nSECTION\n2\nENTITIES\n0\nLINE\n10\n0\n20\n0\n11\n100\n21\n50\n0\nTEXT\n10\n5\n20\n40\n40\n2.5\n1\nOPORA 1\n0\nENDSEC\n0\nEOF\n");
+          var (zipExt, zipped) = toBook(ais7FotoView.Sxema, dxf);
+          Assert.Equal("zip", zipExt);
+          using (var zip = new ZipArchive(new MemoryStream(zipped)))
+          using (var ms = new MemoryStream())
+          {
+            var entry = zip.Entries.Single();
+            Assert.Equal("kniga_sxema.pdf", entry.FullName);
+            using (var s = entry.Open()) s.CopyTo(ms);
+            text = Encoding.ASCII.GetString(ms.ToArray());
+          }
+          Assert.StartsWith("%PDF-", text);
+          Assert.Contains("OPORA 1", text);
+          Assert.Equal(2, db.ExecSQLScalar<int>("select count(*) from i_kniga where c_isso = 3"));
+          AppDomain.CurrentDomain.SetData("error", null);
+        }
+        catch (Exception ex) { AppDomain.CurrentDomain.SetData("error", ex.ToString()); }
+        finally { db.ExecSQL("delete from i_foto where c_isso = 3; delete from i_sxema where c_isso = 3; delete from i_kniga where c_isso = 3"); }
+      });
+    }
+  }
+}
