@@ -64,7 +64,10 @@ namespace AisTests
             }));
         }
       }) { IsBackground = true }.Start();
-      try { call(module, "sendToKniga"); }
+      // кнопка "Перенести в книгу ИССО..." модуля
+      var button = (DevExpress.XtraBars.BarItem)module.GetType().GetField("bToKniga", any).GetValue(module);
+      Assert.True(button.Enabled);
+      try { typeof(DevExpress.XtraBars.BarItem).GetMethod("OnClick", any).Invoke(button, new object[] { null }); }
       finally { done = true; }
       module.ModuleForm.Close();
 
