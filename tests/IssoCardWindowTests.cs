@@ -204,15 +204,15 @@ namespace AisTests
         db.ExecSQL(clean);
         filled = false;
         wizardError = null;
-        // ошибка в обработке сообщения окна раздела закрыла бы все приложение (Application.Exit): ее текст
+        // ошибка в обработке сообщения окна раздела или мастера закрыла бы все приложение (Application.Exit): ее текст
         string windowError = "";
         System.Threading.ThreadExceptionEventHandler onError = (s, e) => windowError += e.Exception;
         Application.ThreadException += onError;
         var form = (aisIssoViewForm)open(5, true).ModuleForm;
         var defects = part(form, "i_defect");
+        typeof(aisIssoPartObject_I_DEFECT).GetMethod("AddNewDefect", any).Invoke(defects, null);
         Application.ThreadException -= onError;
         Assert.True(windowError == "", windowError);
-        typeof(aisIssoPartObject_I_DEFECT).GetMethod("AddNewDefect", any).Invoke(defects, null);
         Assert.True(filled);
         Assert.True(wizardError == null, wizardError);
         var row = db.ExecSQLReader("select n_def, c_gr_constr, b, d, r from i_defect where c_isso = 5 and c_defect = 3 and date = '2025-03-01'").Rows.Cast<DataRow>().Single();

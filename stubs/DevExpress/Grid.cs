@@ -140,7 +140,9 @@ namespace DevExpress.XtraGrid.Views.Base
     public AppearanceObject Appearance { get; }
     public string DisplayText { get; set; }
     public bool Handled { get; set; }
-    public Graphics Graphics => null;
+    /// <summary>The cell is drawn by the DataGridView: a handler's own drawing goes to a scratch surface, not shown.</summary>
+    public Graphics Graphics => scratch;
+    static readonly Graphics scratch = Graphics.FromImage(new Bitmap(1, 1));
     public Rectangle Bounds => Rectangle.Empty;
   }
 
