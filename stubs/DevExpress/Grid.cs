@@ -140,7 +140,9 @@ namespace DevExpress.XtraGrid.Views.Base
     public AppearanceObject Appearance { get; }
     public string DisplayText { get; set; }
     public bool Handled { get; set; }
-    public Graphics Graphics => null;
+    /// <summary>The cell is drawn by the DataGridView: a handler's own drawing goes to a scratch surface, not shown.</summary>
+    public Graphics Graphics => scratch;
+    static readonly Graphics scratch = Graphics.FromImage(new Bitmap(1, 1));
     public Rectangle Bounds => Rectangle.Empty;
   }
 
@@ -156,6 +158,8 @@ namespace DevExpress.XtraGrid.Views.Base
 
 namespace DevExpress.XtraGrid.Views.Grid
 {
+  public enum GridState { Normal, Editing }
+
   public delegate void RowCellClickEventHandler(object sender, RowCellClickEventArgs e);
   public class RowCellClickEventArgs : MouseEventArgs
   {
@@ -257,6 +261,8 @@ namespace DevExpress.XtraGrid.Views.Grid
       set { int r = GridControl.CurrentCell?.RowIndex ?? -1; if (value != null && r >= 0) GridControl.CurrentCell = GridControl.Rows[r].Cells[value.column.Index]; }
     }
     public void CloseEditor() => GridControl.EndEdit();
+    public GridState State => IsEditing ? GridState.Editing : GridState.Normal;
+    public void Invalidate() => GridControl.Invalidate();
     public object GetRow(int rowHandle) => rowHandle >= 0 && rowHandle < GridControl.Rows.Count ? GridControl.Rows[rowHandle].DataBoundItem : null;
     /// <summary>The row of a data source item: rows keep the order of the bound list</summary>
     public int GetRowHandle(int dataSourceIndex) => dataSourceIndex;
