@@ -74,8 +74,4 @@ insert into s_defparamvalue (c_defparamvalue, c_defect, c_gr_constr, c_defparam,
   (2501, 3, 76, 2501, 2500, 'Засорена меньшая часть трубок', null, 0, 50, 1, 2, 1, false),
   (2502, 3, 76, 2501, 2500, 'Засорено большинство трубок', null, 50, 100, 2, 3, 2, false);
 
--- Справочник работ, доступный базе данных (fn_s_rem(код базы): прямые ремонтные работы мастера дефекта, 022 S_REM):
--- отдельного перечня работ по базам в схеме нет - базе доступны все работы S_REM.
-create or replace function fn_s_rem(c_database integer) returns setof s_rem language sql stable as $$
-  select * from s_rem
-$$;
+-- Справочник работ, доступный базе данных (fn_s_rem(код базы)): db/27_repairs.sql

@@ -91,25 +91,7 @@ comment on column i_rem_plan_items.rating is 'Оценка невыполнен�
 comment on column i_rem_plan_items.comments is 'Комментарий';
 comment on column i_rem_plan_items.photo is 'Фотография';
 
--- кто и когда изменил дефект и фотографии дефектов (их читает и раздел "Ремонтные работы"; то же, что у раздела дефектов)
-alter table i_defect add column if not exists muser integer, add column if not exists mdate date;
-comment on column i_defect.muser is 'Изменил (пользователь портала)';
-comment on column i_defect.mdate is 'Дата изменения';
--- фотографии дефектов (раздел "Ремонтные работы" показывает фотографию последнего описания дефекта)
-create table if not exists i_foto_def (
-  c_isso integer not null,
-  n_def smallint not null,
-  date date not null,
-  foto bytea,
-  primary key (c_isso, n_def, date),
-  foreign key (c_isso, n_def, date) references i_def_mod
-);
-comment on table i_foto_def is 'Фотографии дефектов';
-comment on column i_foto_def.c_isso is 'Код ИССО';
-comment on column i_foto_def.n_def is 'Номер дефекта';
-comment on column i_foto_def.date is 'Дата описания';
-comment on column i_foto_def.foto is 'Фотография';
-insert into s_gr_constr (c_gr_constr, n_gr_constr, text) values (2503, 'i_foto_def', 'Фотографии дефектов') on conflict do nothing;
+-- кто и когда изменил дефект, фотографии дефектов (I_DEFECT.muser/mdate, I_FOTO_DEF): db/25_card_jobs.sql
 
 -- дата назначения ремонтной работы (раздел "Ремонтные работы")
 alter table i_remont add column if not exists date date;
