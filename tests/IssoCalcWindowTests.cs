@@ -1,9 +1,11 @@
 using System;
+using System.Data;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using AisClientModuleIssoView;
+using AisClientModuleIssoView.ais7GridControl;
 using AisDatabaseCore;
 using AisIssoManagementUI.IssoCheck;
 using AisIssoManagementUI.IssoTree;
@@ -58,6 +60,70 @@ namespace AisTests
         }
         Assert.Equal("Хорошее ...", shown(kat)); // одна категория при всех видах дефектов
         form.Close();
+      }));
+    }
+
+    // текст ячейки сводки результатов расчетов (028 ais7IssoCalculateData) в столбце расчетных величин
+    static string shownCalc(TreeList summary, string name)
+    {
+      var node = summary.LocateNode(n => n.ParentNode != null && n.GetValue(0).ToString() == name);
+      var calc = summary.Columns.Single(c => c.Caption == "Значения, полученные по расчетным величинам");
+      return (string)typeof(TreeList).GetMethod("CellText", any).Invoke(summary, new object[] { node, calc });
+    }
+
+    const string speedOgrDef = "Безопасная скорость по состоянию конструкций ограждений";
+    static string formSpeedShown;
+
+    /// <summary>
+    /// Раздел оценок состояния (I_OTC) карточки моста №5: без ключа системы новая запись не добавляется; за этой проверкой
+    /// (AddNewOtc) форма ais7FormNewOtc выполняет расчеты и показывает в сводке безопасную скорость по ограждению,
+    /// сниженную его дефектом Б1 до 90 км/ч (GetV_p3), и предлагает оценку по ОДМ; запись оценки и результаты расчетов
+    /// пишутся на ее дату и показаны в сводке раздела
+    /// </summary>
+    [Fact]
+    public void OtcSectionMakesRatingWithSafeSpeed()
+    {
+      const string clean = "delete from i_isso_clc where c_isso = 5; delete from i_otc where c_isso = 5";
+      ClientTests.inClientDomain(null, () => IssoCardWindowTests.inMainWindow(() =>
+      {
+        var db = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
+        db.ExecSQL(clean);
+        formSpeedShown = null;
+        var form = (aisIssoViewForm)IssoCardWindowTests.open(5, true).ModuleForm;
+        try
+        {
+          focus(form, "i_otc");
+          var section = Assert.IsType<aisIssoPartObject_I_OTC>(form.focusedObject);
+          typeof(aisIssoPartObject_I_OTC).GetMethod("rootGrid_BeforeAddNewRecord", any).Invoke(section, new object[] { null, new ais7BeforeEventArgs() });
+          Assert.Equal(0L, Convert.ToInt64(db.ExecSQLScalar("select count(*) from i_otc where c_isso = 5")));
+
+          string user = (string)typeof(aisIssoPartObject_I_OTC).GetMethod("getUserName", any).Invoke(section, null);
+          long key = aisAppCoordinator.Instance.GetModule<Ais7Admin.WCF.ais7AdminClient>().GetKeyID();
+          typeof(aisIssoPartObject_I_OTC).GetMethod("AddNewOtc", any).Invoke(section, new object[] { user, key });
+          Assert.Equal("90", formSpeedShown);
+          var otc = db.ExecSQLReader("select otc_exp, c_typobsl, name_exp from i_otc where c_isso = 5 and data_otc = '2025-03-02'").Rows.Cast<DataRow>().Single();
+          Assert.Equal(2, Convert.ToInt32(otc["otc_exp"])); // категория по ОДМ (IssoCalcTests)
+          Assert.Equal(user, otc["name_exp"]);
+          Func<int, double> saved = param => Convert.ToDouble(db.ExecSQLScalar("select value_1 from i_isso_clc where c_isso = 5 and " +
+            "data_otc = '2025-03-02' and def_type = 0 and c_clcparam = " + param));
+          Assert.Equal(90, saved(35)); // SpeedOgrDef
+          Assert.Equal(30, saved(20)); // Speed: перелом профиля Б3
+          var summary = (TreeList)((DevExpress.XtraTab.XtraTabPage)typeof(aisIssoPartObject_I_OTC).GetField("pSummary", any).GetValue(section)).Controls[0];
+          Assert.Equal("90", shownCalc(summary, speedOgrDef));
+        }
+        finally
+        {
+          form.Close();
+          db.ExecSQL(clean);
+        }
+      }, dialog =>
+      {
+        var newOtc = dialog as AisClientModuleIssoView.Forms.ais7FormNewOtc;
+        if (newOtc == null) return false;
+        var results = newOtc.Controls.OfType<DevExpress.XtraTab.XtraTabControl>().Single();
+        formSpeedShown = shownCalc((TreeList)results.TabPages[0].Controls[0], speedOgrDef);
+        newOtc.Controls.OfType<TableLayoutPanel>().Single().Controls.OfType<DateTimePicker>().Single().Value = new DateTime(2025, 3, 2);
+        return false;
       }));
     }
 

@@ -29,6 +29,8 @@ using System.DirectoryServices.AccountManagement;
 using System.Security.Principal;
 using DevExpress.XtraEditors;
 using Ais7Admin.WCF;
+using ClientInterface = Ais7UI.ClientInterface;
+using IssoCalculateExt = AisIssoManagementUI.IssoCalculateExt;
 
 namespace AisClientModuleIssoView
 {
@@ -151,7 +153,7 @@ namespace AisClientModuleIssoView
             foreach (ais7IssoCalculate clcObject in clcObjects)
             {
                 clcObject.Execute();
-                IssoCalculateExt.aisIssoCalculateUI.Create(clcObject).AddDetailsToControl(calcDetails);
+                IssoCalculateExt.aisIssoCalculateUI.Create(clcObject).AddDetailsToControl(new[] { calcDetails });
             }
 
             rootGrid.FocusedRecordChanged += (sender, e) => { RefreshInfo(); };
@@ -741,6 +743,14 @@ namespace AisClientModuleIssoView
                     Object.NodeTable.Caption), "Создание записи", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 return;
             }
+            AddNewOtc(userName, keyId);
+        }
+
+        /// <summary>
+        /// Новая запись оценки (за проверкой ключа): расчеты и значения записи в форме ais7FormNewOtc
+        /// </summary>
+        protected void AddNewOtc(string userName, long keyId)
+        {
             DataRow row = rootTable.NewRow();
             row["C_ISSO"] = CIsso;
             DateTime dt = DateTime.MinValue;

@@ -136,7 +136,7 @@ namespace AisIssoCore
         public string ToString(ais7ICDefValueType[] defTypes)
         {
             List<string> v = new List<string>();
-            foreach (ais7ICValueType val in Enum.GetValues(typeof(ais7ICValueType)))
+            foreach (ais7ICValueType val in Enum.GetValues(typeof(ais7ICValueType)).Cast<ais7ICValueType>().Distinct())
                 if (Items.ContainsKey(val))
                     v.Add(ToString(val, defTypes));
             return " " + string.Join(", ", v.ToArray());
@@ -332,7 +332,7 @@ namespace AisIssoCore
             List<string> vNames = new List<string>();
             List<string> vValues = new List<string>();
             string s = typeof(T) == typeof(string) ? "S" : "";
-            foreach (ais7ICValueType valueType in Enum.GetValues(typeof(ais7ICValueType)))
+            foreach (ais7ICValueType valueType in Enum.GetValues(typeof(ais7ICValueType)).Cast<ais7ICValueType>().Distinct())
                 if (IsValueExist(valueType))
                 {
                     vNames.Add($"value_{(int)valueType + 1}{s}");

@@ -26,6 +26,9 @@ namespace AisIssoCore
             [Description("Оценка состояния по умолчанию")]
             [SourceTableInfo("")]
             Default,
+            [Description("Оценка состояния по умолчанию")]
+            [SourceTableInfo("")]
+            I_OTC = Default,
             [Description("Временная оценка от ОУДХ")]
             [SourceTableInfo("_TMP")]
             Temp
@@ -143,7 +146,7 @@ namespace AisIssoCore
         {
             get
             {
-                return Enum.GetValues(typeof(ais7ICDefValueType)).Cast<ais7ICDefValueType>().ToArray();
+                return Enum.GetValues(typeof(ais7ICDefValueType)).Cast<ais7ICDefValueType>().Distinct().ToArray();
             }
         }
 

@@ -306,9 +306,12 @@ namespace DevExpress.XtraBars
     public PopupMenu() { ItemLinks = new BarItemLinkCollection { Changed = Refill }; }
     public BarItemLinkCollection ItemLinks { get; }
     public BarItemLink AddItem(BarItem item) => ItemLinks.Add(item);
+    /// <summary>Raised before the items are shown (the owner's drop-down opens, ShowPopup)</summary>
+    public event CancelEventHandler BeforePopup;
     /// <summary>Shows the menu's items as a context menu at a screen point</summary>
     public void ShowPopup(BarManager manager, Point screenPoint)
     {
+      BeforePopup?.Invoke(this, new CancelEventArgs());
       var menu = new ContextMenuStrip();
       ItemLinks.Fill(menu.Items, true);
       menu.Closed += (s, e) => BarItem.Forget(menu.Items.Cast<ToolStripItem>());
@@ -317,7 +320,12 @@ namespace DevExpress.XtraBars
     public void BeginInit() { }
     public void EndInit() { }
 
-    internal void Attach(ToolStripDropDownItem owner) { owners.Add(owner); Fill(owner); }
+    internal void Attach(ToolStripDropDownItem owner)
+    {
+      owners.Add(owner);
+      Fill(owner);
+      owner.DropDownOpening += (s, e) => BeforePopup?.Invoke(this, new CancelEventArgs());
+    }
 
     void Refill() { foreach (var o in owners) Fill(o); }
 

@@ -37,7 +37,7 @@ namespace Ais7IssoInfoView
                 break;
             }
             IssoLabel.Text = descr + Environment.NewLine + (otc == null ? "Оценка состояния не выполнялась"
-                : string.Format("Оценка состояния от {0:d}: {1}", otc["data_otc"], otc["c_otc_exp"] == DBNull.Value ? "" : db.GetReferenceTableValue("S_OTC_EXP", Convert.ToInt32(otc["c_otc_exp"]))));
+                : string.Format("Оценка состояния от {0:d}: {1}", otc["data_otc"], otc["otc_exp"] == DBNull.Value ? "" : db.GetReferenceTableValue("S_OTC_EXP", Convert.ToInt32(otc["otc_exp"]))));
 
             DefectList.Columns.Add("№", 40);
             DefectList.Columns.Add("Дефект", 220);
