@@ -44,21 +44,15 @@ namespace AisTests
         var form = (aisIssoViewForm)IssoCardWindowTests.open(5, true).ModuleForm;
         focus(form, "i_defect");
         var summary = (TreeList)typeof(aisIssoPartObject_I_DEFECT).GetField("issoClcSummaryControl", any).GetValue(form.focusedObject);
-        var cellText = typeof(TreeList).GetMethod("CellText", any);
-        var calc = summary.Columns.Single(c => c.Caption == "Значения, полученные по расчетным величинам");
-        Func<string, string> shown = name =>
-        {
-          var node = summary.LocateNode(n => n.ParentNode != null && n.GetValue(0).ToString() == name);
-          return (string)cellText.Invoke(summary, new object[] { node, calc });
-        };
+        Func<string, string> shown = name => shownCalc(summary, name);
         // расчет идет в отдельном потоке и обновляет сводку через очередь окна
         const string kat = "Общая оценка (категория) технического состояния";
-        for (int i = 0; i < 100 && shown(kat) != "Хорошее ..."; i++)
+        for (int i = 0; i < 100 && shown(kat) != "Хорошее"; i++)
         {
           Application.DoEvents();
           Thread.Sleep(100);
         }
-        Assert.Equal("Хорошее ...", shown(kat)); // одна категория при всех видах дефектов
+        Assert.Equal("Хорошее", shown(kat)); // показана общая оценка (настройка по умолчанию)
         form.Close();
       }));
     }
@@ -73,6 +67,7 @@ namespace AisTests
 
     const string speedOgrDef = "Безопасная скорость по состоянию конструкций ограждений";
     static string formSpeedShown;
+    static bool newOtcShown;
 
     /// <summary>
     /// Раздел оценок состояния (I_OTC) карточки моста №5: без ключа системы новая запись не добавляется; за этой проверкой
@@ -123,6 +118,38 @@ namespace AisTests
         var results = newOtc.Controls.OfType<DevExpress.XtraTab.XtraTabControl>().Single();
         formSpeedShown = shownCalc((TreeList)results.TabPages[0].Controls[0], speedOgrDef);
         newOtc.Controls.OfType<TableLayoutPanel>().Single().Controls.OfType<DateTimePicker>().Single().Value = new DateTime(2025, 3, 2);
+        return false;
+      }));
+    }
+
+    /// <summary>
+    /// Расчет, который не может быть выполнен (у моста №5 не осталось проездов: безопасная скорость по габариту), не дает
+    /// добавить запись оценки: форма не открывается, записи и результатов расчетов нет
+    /// </summary>
+    [Fact]
+    public void OtcRecordRefusedWhenCalculationFails()
+    {
+      ClientTests.inClientDomain(null, () => IssoCardWindowTests.inMainWindow(() =>
+      {
+        var db = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
+        db.ExecSQL("delete from i_isso_clc where c_isso = 5; delete from i_otc where c_isso = 5; update i_proezd set c_naprav = c_naprav + 100 where c_isso = 5");
+        newOtcShown = false;
+        var form = (aisIssoViewForm)IssoCardWindowTests.open(5, true).ModuleForm;
+        try
+        {
+          focus(form, "i_otc");
+          typeof(aisIssoPartObject_I_OTC).GetMethod("AddNewOtc", any).Invoke(form.focusedObject, new object[] { "PortalUser:0", 0L });
+          Assert.False(newOtcShown);
+          Assert.Equal(0L, Convert.ToInt64(db.ExecSQLScalar("select (select count(*) from i_otc where c_isso = 5) + (select count(*) from i_isso_clc where c_isso = 5)")));
+        }
+        finally
+        {
+          form.Close();
+          db.ExecSQL("update i_proezd set c_naprav = c_naprav - 100 where c_isso = 5");
+        }
+      }, dialog =>
+      {
+        newOtcShown |= dialog is AisClientModuleIssoView.Forms.ais7FormNewOtc;
         return false;
       }));
     }

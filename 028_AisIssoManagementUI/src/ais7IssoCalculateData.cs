@@ -50,7 +50,7 @@ namespace AisIssoManagementUI
         public ais7IssoCalculateData()
         {
             cMenu = new ContextMenuStrip();
-            foreach (ais7ICDefValueType type in Enum.GetValues(typeof(ais7ICDefValueType)))
+            foreach (ais7ICDefValueType type in Enum.GetValues(typeof(ais7ICDefValueType)).Cast<ais7ICDefValueType>().Distinct())
             {
                 if ((int)type == 0) continue;
                 ToolStripItem ts = cMenu.Items.Add(aisEnum.GetEnumDescription(type));
