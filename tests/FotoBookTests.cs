@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -13,7 +14,12 @@ using Ais7ClientModuleFoto;
 using Ais7Utils;
 using Ais7Admin;
 using AisClient;
+using AisClientModuleIssoView;
 using AisDatabaseCore;
+using AisIssoManagementUI.IssoDocs;
+using AisIssoManagementUI.IssoTree;
+using AisKniga;
+using IAis7Connect;
 using AisModuleCore;
 using AisModuleCoreUI;
 using Xunit;
@@ -23,7 +29,8 @@ namespace AisTests
 {
   /// <summary>
   /// Перенос изображений сооружения в книгу ИССО (002, кнопка "Перенести в книгу ИССО..."): в мастере выбираются все
-  /// изображения и нажимаются "Далее >" и "Готово", сообщение о записи закрывается
+  /// изображения и нажимаются "Далее >" и "Готово", сообщение о записи закрывается. Книга ИССО в карточке сооружения
+  /// (раздел I_KNIGA над 029) и ее документы в менеджере документов (028): карточка открывается, как в IssoCardWindowTests
   /// </summary>
   public class FotoBookTests : IClassFixture<RunningServer>
   {
@@ -132,6 +139,100 @@ namespace AisTests
         }
         catch (Exception ex) { AppDomain.CurrentDomain.SetData("error", ex.ToString()); }
         finally { db.ExecSQL("delete from i_foto where c_isso = 3; delete from i_sxema where c_isso = 3; delete from i_kniga where c_isso = 3"); }
+      });
+    }
+
+    /// <summary>Раздел "Книга ИССО" карточки сооружения 3 (как выбор узла дерева при "Все группы параметров")</summary>
+    static aisIssoPartObject_I_KNIGA bookPart(out aisIssoViewForm form)
+    {
+      form = (aisIssoViewForm)IssoCardWindowTests.open(3, true).ModuleForm;
+      ((DevExpress.XtraBars.BarCheckItem)form.GetType().GetField("allItemsCItem", any).GetValue(form)).Checked = true;
+      var tree = (DevExpress.XtraTreeList.TreeList)form.GetType().GetField("trList", any).GetValue(form);
+      tree.FocusedNode = tree.LocateNode(n => ((aisIssoTreeNodeUI)n.GetValue(0)).NodeTable.Name == "i_kniga");
+      return Assert.IsType<aisIssoPartObject_I_KNIGA>(form.focusedObject);
+    }
+
+    static DevExpress.XtraTreeList.TreeList bookTree(aisIssoPartObject_I_KNIGA book) =>
+      (DevExpress.XtraTreeList.TreeList)typeof(aisIssoPartObject_I_KNIGA).GetField("bookTree", any).GetValue(book);
+
+    /// <summary>
+    /// Документ из файла добавляется в книгу карточки, книга его показывает; "Открыть документ" передает его через менеджер
+    /// документов программе, сопоставленной файлу (здесь - своя xdg-open: меняет файл и завершается); менеджер замечает
+    /// изменение, на вопрос о сохранении - "Да", и документ записан в базу. Пока документ открыт, повторно он не открывается
+    /// </summary>
+    [Fact]
+    public void BookDocumentOpenedChangedInItsProgramSavedBack()
+    {
+      ClientTests.inClientDomain(domain => Assert.True(domain.GetData("error") == null, (string)domain.GetData("error")), () =>
+      {
+        string path = Environment.GetEnvironmentVariable("PATH");
+        try
+        {
+          IssoCardWindowTests.inMainWindow(() =>
+          {
+            db.ExecSQL("delete from i_kniga where c_isso = 3");
+            string file = Path.Combine(Path.GetTempPath(), "Акт осмотра.txt");
+            File.WriteAllText(file, "первая редакция");
+            var book = bookPart(out var form);
+            var item = book.AddDocument(file);
+            Assert.Equal("первая редакция", Encoding.UTF8.GetString(new aisKnigaItem(3, item.n).UnzippedDocData()));
+            Assert.Equal(item.ToString(), bookTree(book).FocusedNode.GetValue(0).ToString());
+            Assert.StartsWith("Акт осмотра (", item.ToString());
+
+            string dir = Path.Combine(Path.GetTempPath(), "kniga_opener");
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "xdg-open"), "#!/bin/sh\nsleep 2\nprintf 'вторая редакция' > \"$1\"\n");
+            Process.Start("chmod", "+x \"" + Path.Combine(dir, "xdg-open") + "\"").WaitForExit();
+            Environment.SetEnvironmentVariable("PATH", dir + ":" + path);
+            var docs = aisAppCoordinator.Instance.GetModule<aisClientModuleDocManager>();
+            Func<int> opened = () => (int)docs.GetType().GetProperty("Count", any).GetValue(docs);
+            Assert.True(book.OpenDocument());
+            Assert.Equal(1, opened());
+            Assert.False(book.OpenDocument());
+            // пока документ правится, пользователь допущен к базе, как при запуске клиента (Program.Main до слота лицензии;
+            // администратор - по группе пользователя процесса сервера): с правом на менеджер документов задается вопрос о
+            // записи в базу (допуск - после чтения описаний таблиц: клиент их хранит, а без ролей они только для чтения)
+            Assert.NotEqual(Guid.Empty, aisBinding.GetChannel<IaisClientStart>().CheckUser(1));
+            for (var until = DateTime.Now.AddSeconds(40); opened() > 0 && DateTime.Now < until; Thread.Sleep(100))
+              Application.DoEvents();
+            Assert.Equal(0, opened());
+            Assert.Equal("вторая редакция", Encoding.UTF8.GetString(new aisKnigaItem(3, item.n).UnzippedDocData()));
+            form.Close();
+          }, f => f.Text == "Менеджер документов" && (f.DialogResult = DialogResult.Yes) == DialogResult.Yes);
+          AppDomain.CurrentDomain.SetData("error", null);
+        }
+        catch (Exception ex) { AppDomain.CurrentDomain.SetData("error", ex.ToString()); }
+        finally
+        {
+          Environment.SetEnvironmentVariable("PATH", path);
+          aisBinding.GetChannel<IaisClientStart>().Disconnect(1);
+          db.ExecSQL("delete from i_kniga where c_isso = 3");
+        }
+      });
+    }
+
+    /// <summary>Файл больше 20 Мб в книгу не добавляется: сообщение о размере, записи нет</summary>
+    [Fact]
+    public void BookRefusesFileOver20Mb()
+    {
+      ClientTests.inClientDomain(domain => Assert.True(domain.GetData("error") == null, (string)domain.GetData("error")), () =>
+      {
+        try
+        {
+          IssoCardWindowTests.inMainWindow(() =>
+          {
+            db.ExecSQL("delete from i_kniga where c_isso = 3");
+            string file = Path.Combine(Path.GetTempPath(), "kniga_big.pdf");
+            using (var fs = File.Create(file)) fs.SetLength(21L * 1024 * 1024);
+            var book = bookPart(out var form);
+            Assert.Contains("20Мб", Assert.ThrowsAny<Exception>(() => book.AddDocument(file)).Message);
+            Assert.Equal(0, db.ExecSQLScalar<int>("select count(*) from i_kniga where c_isso = 3"));
+            File.Delete(file);
+            form.Close();
+          });
+          AppDomain.CurrentDomain.SetData("error", null);
+        }
+        catch (Exception ex) { AppDomain.CurrentDomain.SetData("error", ex.ToString()); }
       });
     }
   }

@@ -226,7 +226,9 @@ namespace AisIssoManagementUI.IssoDocs
       {
         try
         {
-          Process proc = Process.Start(FileName);
+          // вне Windows файл открывает программа, сопоставленная ему в системе (xdg-open), с путем через '/'
+          Process proc = Environment.OSVersion.Platform == PlatformID.Unix
+            ? Process.Start("xdg-open", "\"" + FileName.Replace('\\', '/') + "\"") : Process.Start(FileName);
 
           if (withTrace)
           {
