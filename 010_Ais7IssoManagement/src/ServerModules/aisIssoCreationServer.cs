@@ -191,11 +191,17 @@ namespace Ais7IssoManagement.ServerModules
         public int NewIsso(int dbId, int upr, short c_typisso, int kra, int c_dor, int w_isso)
         {
             // получить id
-            aisDbSettings settings = new aisDbSettings();
-
             int NewIsso = GetNewIssoID((short)upr);
             if (NewIsso == -1) return -1;
+            return NewIssoWithId(NewIsso, dbId, upr, c_typisso, kra, c_dor, w_isso);
+        }
 
+        /// <summary>
+        /// Создать пустое сооружение в БД с кодом <paramref name="NewIsso"/>, выданным GetNewIssoID
+        /// </summary>
+        public int NewIssoWithId(int NewIsso, int dbId, int upr, short c_typisso, int kra, int c_dor, int w_isso)
+        {
+            aisDbSettings settings = new aisDbSettings();
 
             IaisDatabaseAtServer dbisso = aisAppCoordinator.Instance.GetModule<IaisDatabaseAtServer>();
             ais7ConnectedUser user = aisAppCoordinator.Instance.GetModule<ais7ConnectedUsersData>().GetUserInfo(aisAppCoordinator.Instance.UserSid, aisAppCoordinator.Instance.UserIpAddress);
@@ -242,9 +248,17 @@ namespace Ais7IssoManagement.ServerModules
         public int NewIssoAs(int sourceCIsso, int upr, short c_typisso, int kra, int c_dor, int w_isso)
         {
             // получить id
-            aisDbSettings settings = new aisDbSettings();
             int destCIsso = GetNewIssoID((short)upr);
             if (destCIsso == -1) return -1;
+            return NewIssoAsWithId(destCIsso, sourceCIsso, upr, c_typisso, kra, c_dor, w_isso);
+        }
+
+        /// <summary>
+        /// Создать сооружение с кодом <paramref name="destCIsso"/>, выданным GetNewIssoID, на основе существующего в БД
+        /// </summary>
+        public int NewIssoAsWithId(int destCIsso, int sourceCIsso, int upr, short c_typisso, int kra, int c_dor, int w_isso)
+        {
+            aisDbSettings settings = new aisDbSettings();
 
             // таблицы, которые нельзя копировать
             aisDatabase sourceDb = aisAppCoordinator.Instance.GetModule<aisDatabase>();
@@ -289,10 +303,10 @@ namespace Ais7IssoManagement.ServerModules
 
             aisDbTable table = aisAppCoordinator.Instance.GetModule<aisDatabase>()[tableName];
             // количество записей для КС
-            int count = (int)db.ExecSQLScalar(settings, string.Format("select count(*) from {0} where c_isso = {1}", table.Name, sourceId));
+            int count = Convert.ToInt32(db.ExecSQLScalar(settings, string.Format("select count(*) from {0} where c_isso = {1}", table.Name, sourceId)));
             if (count > 0)
             {
-                if (!skipTables.Contains(tableName) && table.GetType() != typeof(aisDbView))
+                if (!skipTables.Contains(tableName.ToUpper()) && table.GetType() != typeof(aisDbView))
                 {
                     // часть sql для колонок таблицы
                     string colsForQuery = "";
