@@ -10,8 +10,8 @@ alter table i_otc drop column n_otc;
 alter table i_otc add primary key (c_isso, data_otc);
 alter table i_otc rename column c_otc_exp to otc_exp;
 alter table i_otc add column c_typobsl smallint references s_typobsl, add column c_dobsl smallint references s_typobsl,
-  add column name_exp varchar(255), add column kor bigint, add column prim_exp varchar(1000), add column pz bytea,
-  add column filetype varchar(10), add column title_page bytea, add column tpage_ftype varchar(10);
+  add column name_exp varchar(255), add column kor bigint, add column prim_exp varchar(1000), add column if not exists pz bytea,
+  add column if not exists filetype varchar(10), add column title_page bytea, add column tpage_ftype varchar(10);
 comment on column i_otc.c_typobsl is 'Вид обследования';
 comment on column i_otc.c_dobsl is 'Дополнительное обследование';
 comment on column i_otc.name_exp is 'Эксперт';
