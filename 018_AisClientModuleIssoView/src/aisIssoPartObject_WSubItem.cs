@@ -16,7 +16,6 @@ using Ais7Sequrity;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.Data;
 using AisDatabaseCore;
-using DevExpress.Export;
 using AisClientModuleIssoView.Properties;
 using AisLog;
 

@@ -123,7 +123,8 @@ namespace AisDatabaseCore
         DataTable = ProgramFilter,
         vInSQL = SQLquery,
         vParam = SQLquery,
-        enNoAsName = SQLquery, ForString = SQLquery
+        enNoAsName = SQLquery, ForString = SQLquery,
+        WithQuotationMarks = ProgramFilter
     }
 
     public enum aisDbDataType

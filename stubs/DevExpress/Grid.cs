@@ -192,6 +192,8 @@ namespace DevExpress.XtraGrid.Views.Grid
     readonly GridView view;
     internal GridOptionsView(GridView view) { this.view = view; }
     public bool ShowGroupPanel { get; set; }
+    /// <summary>When cell buttons show (the cell's editor opens on editing only)</summary>
+    public ShowButtonModeEnum ShowButtonMode { get; set; }
     public bool ColumnAutoWidth
     {
       get => view.GridControl.AutoSizeColumnsMode == DataGridViewAutoSizeColumnsMode.Fill;

@@ -7,6 +7,8 @@ using AisClientModuleIssoView.ais7GridControl.Editors;
 using AisDatabaseCore;
 using AisDatabaseCore.dbObjects;
 using AisDatabaseCore.WCF;
+using AisDatabaseCore.Drivers;
+using Ais7ClientModuleClipboard;
 using AisIssoCore.IssoTree;
 using AisModuleCore;
 using AisModuleCoreUI;
@@ -17,7 +19,6 @@ using Ais7UI.Forms;
 using AisImageCore;
 using AisIssoCore;
 using AisKniga;
-using DevExpress.Printing.Core;
 using DevExpress.XtraBars;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.BandedGrid;
@@ -235,6 +236,34 @@ namespace AisClientModuleIssoView.ais7GridControl
             {
                 return gGridMainView.GetSelectedRows().ToList().ConvertAll((int i) => gGridMainView.GetDataRow(i)).ToArray<DataRow>();
             }
+        }
+
+        public override bool CheckExistance(ais7CopyedValues sourceRow)
+        {
+            // запись с теми же значениями первичного ключа (кроме c_isso) среди записей основной таблицы
+            var keys = TableObject.NodeTable.Columns.Cast<aisDbColumn>().Where(column => column.PrimaryKey && column.Name != "c_isso").ToList();
+            return dataSet.Tables[TableObject.NodeTable.Name].Rows.Cast<DataRow>()
+                .Any(row => keys.All(column => sourceRow[column.Name].Equals(row[column.Name])));
+        }
+
+        /// <summary>
+        /// Записи основной таблицы, выделенные в сетке (значения по наборам - в подчиненной таблице)
+        /// </summary>
+        public override ais7CopyedRow[] GetClipboardData()
+        {
+            var driver = aisDataTableDriver.Create(TableObject.NodeTable.Name);
+            var mainGridSource = dataSet.Tables[TableObject.NodeTable.Name];
+            return SelectedRecords.Select(record =>
+            {
+                var row = ais7CopyedRow.Create(mainGridSource.Select(TableObject.NodeTable.GetKeysSQL(record, aisDbValueString.WithQuotationMarks)), TableObject.NodeTable.Name, driver.CopyAll);
+                row.rowValues[0].RemoveAll(item => item.colName == "c_isso");
+                return row;
+            }).ToArray();
+        }
+
+        public override ais7CopyedRow GetClipboardData(string filter)
+        {
+            return ais7CopyedRow.Create(dataSet.Tables[TableObject.NodeTable.Name].Select(filter), TableObject.NodeTable.Name, true);
         }
 
         public override void DoDelete()
@@ -512,9 +541,9 @@ namespace AisClientModuleIssoView.ais7GridControl
             if (bfStr.Count() > 1)
                 throw new NotImplementedException("Вариант для 4 и более полей в первичном ключе не реализован");
             bandField = bfStr.First();
-            this.bandEdit = getRowEdit(childTable, childTable.NodeTable.Columns[bandField] as aisDbColumn, false, true, false, null);
+            this.bandEdit = getRowEdit(childTable, childTable.NodeTable.Columns[bandField] as aisDbColumn, false, false, false, null); // только для подписи ленты: правка значения не пишется в запись
 
-            foreach (DataRow row in childData.AsDataView().ToTable(true, bandField).Select())
+            foreach (DataRow row in new DataView(childData).ToTable(true, bandField).Select()) // AsDataView в Mono не поддерживается
             {
                 AddBand(row[bandField]);
             }
