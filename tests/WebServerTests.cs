@@ -29,9 +29,9 @@ namespace AisTests
   {
     static readonly string binDir = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "bin"));
 
-    class webStandIn : IDisposable
+    internal class webStandIn : IDisposable
     {
-      readonly string folder = Path.Combine(Path.GetTempPath(), "web" + Guid.NewGuid().ToString("N"));
+      internal readonly string folder = Path.Combine(Path.GetTempPath(), "web" + Guid.NewGuid().ToString("N"));
       readonly webServer server;
 
       public webStandIn()

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using System.Reflection;
 
 namespace AisSysUtils
 {
@@ -25,16 +26,23 @@ namespace AisSysUtils
         /// </summary>
         public static T GetEnumAttibute<T>(Enum value) where T : Attribute
         {
-            var fi = value.GetType().GetField(value.ToString());
+            var fi = member(value, typeof(T));
             return fi == null ? null : (T)fi.GetCustomAttributes(typeof(T), false).FirstOrDefault();
         }
+
+        /// <summary>
+        /// Член перечисления со значением value: из равных ему (псевдонимов) - тот, у которого есть атрибут attrType
+        /// </summary>
+        static FieldInfo member(Enum value, Type attrType) =>
+            value.GetType().GetFields(BindingFlags.Public | BindingFlags.Static).Where(f => Equals(f.GetValue(null), value))
+                .OrderBy(f => f.IsDefined(attrType, false) ? 0 : 1).FirstOrDefault();
 
         /// <summary>
         /// Значение свойства propertyName атрибута attrType члена перечисления или null
         /// </summary>
         public static object GetEnumAttibute(Enum value, Type attrType, string propertyName)
         {
-            var fi = value.GetType().GetField(value.ToString());
+            var fi = member(value, attrType);
             var attr = fi?.GetCustomAttributes(attrType, false).FirstOrDefault();
             return attr?.GetType().GetProperty(propertyName).GetValue(attr, null);
         }
