@@ -102,7 +102,7 @@ namespace AisTests
     /// <summary>
     /// Раздел дерева карточки в общем редакторе (как выбор узла дерева при "Все группы параметров")
     /// </summary>
-    static aisIssoPartObject part(aisIssoViewForm form, string table)
+    internal static aisIssoPartObject part(aisIssoViewForm form, string table)
     {
       field<DevExpress.XtraBars.BarCheckItem>(form, "allItemsCItem").Checked = true;
       var tree = field<DevExpress.XtraTreeList.TreeList>(form, "trList");

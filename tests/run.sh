@@ -7,7 +7,7 @@ cd "$(dirname "$0")/.."
 dotnet build tests/AisTests.csproj -nologo -v q || exit 1
 
 # classes that open the client's window or start a server copy on its port (one client domain per test host; ReportTests and WebServerTests with the others: alone their host stalls), then all the others
-windows=(ClientTests FotoTests FotoBookTests AdminWindowTests ReportWindowTests LoadCapacityWindowTests IssoListWindowTests IssoCardWindowTests IssoCalcWindowTests QueryWindowTests ImportExportScreenTests RepairsWindowTests ImportExportWizardTests)
+windows=(ClientTests FotoTests FotoBookTests AdminWindowTests ReportWindowTests LoadCapacityWindowTests IssoListWindowTests IssoCardWindowTests IssoCalcWindowTests QueryWindowTests ImportExportScreenTests RepairsWindowTests ImportExportWizardTests IssoSectionsWindowTests)
 rest=""
 for c in "${windows[@]}"; do rest+="${rest:+&}FullyQualifiedName!~AisTests.$c"; done
 groups=("$rest")

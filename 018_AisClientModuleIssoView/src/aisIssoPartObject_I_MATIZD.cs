@@ -14,6 +14,7 @@ using AisIssoCore.IssoTree;
 using AisIssoCore.DefectsTree;
 
 using AisModuleCore;
+using AisIssoEnum;
 
 using DevExpress.XtraBars.Ribbon;
 

@@ -11,6 +11,7 @@ using AisDatabaseCore;
 using AisIssoCore.IssoTree;
 
 using AisModuleCore;
+using AisIssoEnum;
 
 using Ais7UI.ClientInterface;
 
@@ -78,6 +79,7 @@ namespace AisClientModuleIssoView
 
             foreach (System.Data.DataRow dr in rootTable.Rows)
             {
+                if (dr["C_TYPPREP"] == DBNull.Value) continue;
                 int visiblethrough = yPolaMappings.IndexOf(Convert.ToInt16(dr["C_TYPPREP"]));
 
                 if (visiblethrough != -1)

@@ -159,6 +159,30 @@ namespace AisIssoEnum
     High = 10
   }
 
+  /// <summary>Конструкции со своими полями в разделе "Материалы и изделия" (I_MATIZD): коды групп S_GR_CONSTR, где конструкция
+  /// записана своей таблицей (мостовое полотно I_MP_PROEZD, тротуары I_MP_TROT, мостовое полотно пролетов I_MP); ствола опоры и
+  /// деформационного шва в схеме нет, их коды условные</summary>
+  public enum aisConstructCode
+  {
+    proezd = 73,
+    trotyar = 79,
+    archizol = 921,
+    stvol = 3201,
+    sh = 3202
+  }
+
+  /// <summary>Сторона проезда (W_PROEZD, W_TROT, значения S_WHE для материалов): 20 - левая</summary>
+  public enum aisWheel
+  {
+    Vt20 = ais7EnumS_WHE.w_proezd_Enum_Links
+  }
+
+  /// <summary>Тип препятствия (S_TYPPREP): у водотока - уровни высоких вод (первая подчиненная таблица раздела "Препятствия")</summary>
+  public enum aisIssoPrepType
+  {
+    [Description("Водоток")] Ved = 10
+  }
+
   /// <summary>Оценка технического состояния (S_OTC_EXP); 6 - оценки нет (issootc(...) иначе 6)</summary>
   public enum ais7EnumS_OTC_EXP
   {

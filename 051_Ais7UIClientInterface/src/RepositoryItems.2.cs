@@ -27,6 +27,8 @@ public enum aisFieldName
 {
 	[Description("Наименование препятствия")]
 	Nameprep,
+	[Description("Наименование препятствия")]
+	vv = Nameprep,
 	[Description("Дополнительный идентификатор")]
 	IssoName
 }

@@ -181,6 +181,8 @@ namespace DevExpress.XtraEditors.Repository
     public object DataSource { get => dataSource; set { dataSource = value; OnPropertiesChanged(); } }
     public string ValueMember { get => valueMember; set { valueMember = value; OnPropertiesChanged(); } }
     public string DisplayMember { get => displayMember; set { displayMember = value; OnPropertiesChanged(); } }
+    /// <summary>The field that identifies a row (the rows are found by ValueMember here)</summary>
+    public string KeyMember { get; set; } = "";
     public LookUpColumnInfoCollection Columns { get; }
 
     internal object GetDataRow(object value)

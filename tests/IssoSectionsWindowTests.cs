@@ -1,0 +1,204 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using AisClientModuleIssoView;
+using AisClientModuleIssoView.ais7GridControl;
+using AisClientModuleIssoView.Forms;
+using AisDatabaseCore;
+using AisModuleCore;
+using AisSysUtils;
+using DevExpress.XtraTreeList;
+using DevExpress.XtraTreeList.Nodes;
+using Xunit;
+
+namespace AisTests
+{
+  /// <summary>
+  /// Разделы карточки со своими редакторами (018): материалы и изделия, учетные сведения, препятствия, пролетные строения
+  /// (db/32_card_sections.sql; мост 1400 из 14_card, мост 5 из 16_calc/20_pc). Карточка открывается за проверкой доступа,
+  /// как в IssoCardWindowTests; кнопки разделов без ключа системы закрыты, тесты делают то, что делают их обработчики.
+  /// </summary>
+  public class IssoSectionsWindowTests : IClassFixture<RunningServer>
+  {
+    const BindingFlags any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+
+    static T field<T>(Type type, object o, string name) => (T)type.GetField(name, any).GetValue(o);
+
+    static IaisDatabase db => aisAppCoordinator.Instance.GetModule<IaisDatabase>();
+
+    static DataTable rows(ais7VGridControlBase grid) => ((DataSet)grid.DataSource.DataSource).Tables[grid.DataSource.DataMember];
+
+    static bool filled;
+    static string dialogError;
+
+    /// <summary>
+    /// Материал добавляется через форму новой записи (aisFormNewMatidz): выбрано мостовое полотно пролета 1, запись раздела
+    /// получает конструкцию и материал гидроизоляции из I_MP и сохраняется
+    /// </summary>
+    [Fact]
+    public void MaterialAddedThroughFormIsSaved()
+    {
+      ClientTests.inClientDomain(null, () => IssoCardWindowTests.inMainWindow(() =>
+      {
+        filled = false;
+        dialogError = null;
+        db.ExecSQL("delete from i_matizd where c_isso = 1400");
+        var form = (aisIssoViewForm)IssoCardWindowTests.open(1400, true).ModuleForm;
+        var part = Assert.IsType<aisIssoPartObject_I_MATIZD>(IssoCardWindowTests.part(form, "i_matizd"));
+        part.rootGrid.DoAddNew();
+        Assert.True(filled);
+        Assert.True(dialogError == null, dialogError);
+        var row = db.ExecSQLReader("select n, c_gr_constr, n_constr, wp_material from i_matizd where c_isso = 1400").Rows.Cast<DataRow>().Single();
+        Assert.Equal(new object[] { 1, 921, 1, "Техноэластмост" },
+          new object[] { Convert.ToInt32(row["n"]), Convert.ToInt32(row["c_gr_constr"]), Convert.ToInt32(row["n_constr"]), row["wp_material"] });
+        Assert.Equal(1, rows(part.rootGrid).Rows.Count);
+        form.Close();
+        db.ExecSQL("delete from i_matizd where c_isso = 1400");
+      }, dialog =>
+      {
+        var f = dialog as aisFormNewMatidz;
+        if (f == null) return false;
+        if (filled) return true;
+        filled = true;
+        try
+        {
+          var constr = field<ComboBox>(typeof(aisFormNewMatidz), f, "cbConstr");
+          constr.SelectedItem = constr.Items.Cast<aisListItem<int>>().Single(i => i.Id == 921);
+          var n = field<ComboBox>(typeof(aisFormNewMatidz), f, "cbConstrN");
+          n.SelectedIndex = 0;
+          field<Button>(typeof(aisFormNewMatidz), f, "ok").PerformClick();
+        }
+        catch (Exception ex) { dialogError = ex.ToString(); f.Close(); }
+        return true;
+      }));
+    }
+
+    /// <summary>
+    /// Учетные сведения: дерево показывает учетное значение рядом со значением из данных сооружения; учетный номер
+    /// записывается в I_META (строки у сооружения еще нет) и показан после повторного открытия карточки
+    /// </summary>
+    [Fact]
+    public void MetaValueSavedBesideDataValue()
+    {
+      ClientTests.inClientDomain(null, () => IssoCardWindowTests.inMainWindow(() =>
+      {
+        db.ExecSQL("delete from i_meta where c_isso = 1400");
+        string name = db.ExecSQLScalar("select name_isso from i_isso where c_isso = 1400").ToString();
+        var form = (aisIssoViewForm)IssoCardWindowTests.open(1400, true).ModuleForm;
+        var part = Assert.IsType<aisIssoPartObject_V_META>(IssoCardWindowTests.part(form, "v_meta"));
+        TreeListNode node(string caption) => field<TreeList>(typeof(aisIssoPartObject_I_META), part, "treeParams").Nodes.Cast<TreeListNode>()
+          .Single(n => n.GetValue(0).ToString() == caption);
+        Assert.Equal(name, node("Наименование").GetValue(2));
+        rows(part.rootGrid).Rows[0]["nn"] = "ИН-1400";
+        Assert.True(part.DoSaveAll());
+        Assert.Equal("ИН-1400", db.ExecSQLScalar("select nn from i_meta where c_isso = 1400"));
+        form.Close();
+
+        form = (aisIssoViewForm)IssoCardWindowTests.open(1400, true).ModuleForm;
+        part = Assert.IsType<aisIssoPartObject_V_META>(IssoCardWindowTests.part(form, "v_meta"));
+        Assert.Equal("ИН-1400", node("Учетный номер").GetValue(1));
+        form.Close();
+        db.ExecSQL("delete from i_meta where c_isso = 1400");
+      }));
+    }
+
+    /// <summary>
+    /// Препятствия: поля типов препятствий сооружения раскрыты (водоток и дорога), уровни высоких вод добавляются только
+    /// к водотоку
+    /// </summary>
+    [Fact]
+    public void ObstacleTypesOpenTheirFieldsAndWaterLevelsOnlyForWatercourse()
+    {
+      ClientTests.inClientDomain(null, () => IssoCardWindowTests.inMainWindow(() =>
+      {
+        db.ExecSQL("delete from i_prep where c_isso = 1400; insert into i_prep (c_isso, n_prep, c_typprep, nameprep) values " +
+          "(1400, 1, 10, 'р. Высокая'), (1400, 2, 30, 'дорога А-1'); insert into i_prep_vv values (1400, 1, 1, 2020, 104.5)");
+        var form = (aisIssoViewForm)IssoCardWindowTests.open(1400, true).ModuleForm;
+        var part = Assert.IsType<aisIssoPartObject_I_PREP>(IssoCardWindowTests.part(form, "i_prep"));
+        var grid = (ais7VGridControl)part.rootGrid;
+        Assert.Equal(new[] { true, true, false, false }, Enumerable.Range(1, 4).Select(i => grid.VerticalGrid.Rows[i].Expanded));
+
+        var levels = field<ais7VGridControls>(typeof(aisIssoPartObject), part, "GridList")[1];
+        Assert.Equal("i_prep_vv", levels.TableObject.NodeTable.Name);
+        bool canAdd(int nPrep)
+        {
+          grid.FocusedRecord = rows(grid).Rows.Cast<DataRow>().Single(r => Convert.ToInt32(r["n_prep"]) == nPrep);
+          var args = new ais7CanAddOrDeleteArgs(true);
+          field<ais7CanAddOrDeleteHandler>(typeof(ais7VGridControlBase), levels, "CanAddNewRow")(levels, args);
+          return args.CanAddOrDelete;
+        }
+        Assert.True(canAdd(1));
+        Assert.False(canAdd(2));
+        form.Close();
+        db.ExecSQL("delete from i_prep where c_isso = 1400");
+      }));
+    }
+
+    /// <summary>
+    /// Пролетные строения: конструктор поперечной компоновки открывается для пролета 1 моста 5 (как кнопка "Расширенные
+    /// сведения" с правом редактирования), его результат сохраняется разделом в I_PS.PS_DATA; после повторного открытия
+    /// кнопка раздела (без права редактирования) открывает конструктор с сохраненной схемой
+    /// </summary>
+    [Fact]
+    public void SpanDesignerResultSavedAndReopened()
+    {
+      ClientTests.inClientDomain(null, () => IssoCardWindowTests.inMainWindow(() =>
+      {
+        filled = false;
+        dialogError = null;
+        db.ExecSQL("update i_ps set ps_data = null where c_isso = 5 and n_ps = 1");
+        try
+        {
+          var form = (aisIssoViewForm)IssoCardWindowTests.open(5, true).ModuleForm;
+          var part = Assert.IsType<aisIssoPartObject_I_PS>(IssoCardWindowTests.part(form, "i_ps"));
+          part.rootGrid.FocusedRecord = rows(part.rootGrid).Rows.Cast<DataRow>().Single(r => Convert.ToInt32(r["n_ps"]) == 1);
+          Assert.True(new AisClientModuleIssoView.SubModules.ais7ClientModuleGbPsCalculate().RunDesigner(part.rootGrid.FocusedRecord,
+            AisClientModuleIssoView.SubModules.ais7ClientModuleGbPsCalculate.DesignerMode.New));
+          Assert.True(dialogError == null, dialogError);
+          Assert.True(part.rootGrid.DoSave());
+          var saved = (byte[])db.ExecSQLScalar("select ps_data from i_ps where c_isso = 5 and n_ps = 1");
+          var scheme = Assert.IsType<TorvoTra.PsModels.ais7GbBeamSxema>(TorvoTra.PsModels.ais7BeamSxema.FromMemoryStream(new System.IO.MemoryStream(saved), 5, 1));
+          Assert.Equal(6, scheme.Балки.Length);
+          form.Close();
+
+          filled = false;
+          form = (aisIssoViewForm)IssoCardWindowTests.open(5, true).ModuleForm;
+          part = Assert.IsType<aisIssoPartObject_I_PS>(IssoCardWindowTests.part(form, "i_ps"));
+          part.rootGrid.FocusedRecord = rows(part.rootGrid).Rows.Cast<DataRow>().Single(r => Convert.ToInt32(r["n_ps"]) == 1);
+          var bNew = field<DevExpress.XtraBars.BarButtonItem>(typeof(aisIssoPartObject_I_PS), part, "bNew");
+          typeof(DevExpress.XtraBars.BarItem).GetMethod("OnClick", any).Invoke(bNew, new object[] { null });
+          Assert.True(filled);
+          Assert.True(dialogError == null, dialogError);
+          form.Close();
+        }
+        finally
+        {
+          db.ExecSQL("update i_ps set ps_data = null where c_isso = 5 and n_ps = 1");
+        }
+      }, dialog =>
+      {
+        var f = dialog as ais7FormEditBeam;
+        if (f == null) return false;
+        if (filled) return true;
+        filled = true;
+        try
+        {
+          var create = field<DevExpress.XtraEditors.SimpleButton>(typeof(ais7FormEditBeam), f, "buttonCreate");
+          if (create.Visible)
+            create.PerformClick();
+          else
+          {
+            // открыт только для просмотра: схема пролета из записи
+            var beams = field<object>(typeof(ais7FormEditBeam), f, "beamSxemaToEdit") as TorvoTra.PsModels.ais7GbBeamSxema;
+            if (beams?.Балки.Length != 6) dialogError = "в конструкторе нет сохраненной схемы";
+            f.DialogResult = DialogResult.Cancel;
+          }
+        }
+        catch (Exception ex) { dialogError = ex.ToString(); f.Close(); }
+        return true;
+      }));
+    }
+  }
+}
