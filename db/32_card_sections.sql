@@ -94,8 +94,9 @@ comment on column i_meta.hole_size is 'Отверстие, м';
 comment on column i_meta.c_rnnm is 'Проектные нагрузки';
 comment on column i_meta.unique_isso is 'Уникальное сооружение';
 
--- у каждого сооружения строка (раздел показывает первую); значения из данных: наименование и год из I_ISSO, длина,
--- ширина и площадь по пролетным строениям, габарит по проездам
+-- у каждого сооружения строка (раздел показывает первую; группа раздела v_meta стоит и за таблицей i_meta, как v_isso
+-- за i_isso); значения из данных: наименование и год из I_ISSO, длина, ширина и площадь по пролетным строениям, габарит
+-- по проездам
 create or replace view v_meta as
   select i.c_isso, m.nn, m.source_w_isso, m.descr, i.name_isso as descr_data, m.year, i.god::smallint as year_data,
     m.lengthinplan, ps.l as lengthinplan_data, m.length, ps.l as length_data, m.width, ps.b as min_width,
@@ -152,7 +153,6 @@ comment on column i_prep_vv.uvv is 'Уровень высоких вод, м';
 insert into s_gr_constr (c_gr_constr, n_gr_constr, text, parent_group, item_type, life, is_constr, parent_view) values
   (3210, 'i_matizd', 'Материалы и изделия', null, 0, false, false, null),
   (3211, 'v_meta', 'Учетные сведения', null, 0, false, false, null),
-  (3212, 'i_meta', 'Учетные сведения (таблица)', null, 0, false, false, null),
   (3213, 'i_prep_vv', 'Уровни высоких вод', null, 0, false, false, 13);
 -- мост карточки (1400 из 14_card): материалы, учетные сведения; мостовое полотно его пролета с гидроизоляцией
 insert into s_cnct (c_nmd1, c_nmd2, cnct) values (1400, 3210, 0), (1400, 3211, 1);
