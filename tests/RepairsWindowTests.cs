@@ -30,9 +30,9 @@ namespace AisTests
 
     /// <summary>
     /// Главное окно (как Program.Open) на время шага: в каталоге работ отмечается работа 502, остальные модальные окна
-    /// закрываются кнопкой OK
+    /// закрываются кнопкой OK; диалог, который dialog заполняет сам (ответ true), не закрывается
     /// </summary>
-    static void inMainWindow(Action step)
+    static void inMainWindow(Action step, Func<Form, bool> dialog = null)
     {
       bool done = false;
       new Thread(() =>
@@ -43,6 +43,7 @@ namespace AisTests
           foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
             form.BeginInvoke(new Action(() =>
             {
+              if (dialog != null && dialog(form)) return;
               (form as aisCatalogFormRem)?.Select(502);
               form.DialogResult = DialogResult.OK;
             }));
@@ -116,6 +117,111 @@ namespace AisTests
           db.ExecSQL("delete from i_rem_plan where c_isso = 2700");
         }
       }));
+    }
+
+    /// <summary>
+    /// Ремонтные работы: к дефекту сооружения работа 502 добавляется из каталога работ (объем - из описания дефекта) и
+    /// кнопкой "Выполнить" отмечается выполненной (ais7FormRemontExec). Дата раньше последнего описания устраняемого
+    /// дефекта не принимается; принятая записывается работе и дефекту, который она устраняет
+    /// </summary>
+    [Fact]
+    public void RepairWorkMarkedDoneFixesItsDefect()
+    {
+      ClientTests.inClientDomain(null, () =>
+      {
+        IaisDatabase db = null;
+        object early = null;
+        int attempts = 0;
+        inMainWindow(() =>
+        {
+          db = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
+          db.ExecSQL("delete from i_def_rem where c_isso = 2700; delete from i_remont where c_isso = 2700; delete from i_def_mod where c_isso = 2700; delete from i_defect where c_isso = 2700");
+          db.ExecSQL("insert into i_defect (c_isso, n_def, c_gr_constr, c_defect, date) values (2700, 1, 110, 1, '2025-03-01')");
+          db.ExecSQL("insert into i_def_mod (c_isso, n_def, date, l_def, c_rem, v_rem) values (2700, 1, '2025-03-01', 'у опоры 1', 502, 2)");
+          var form = (aisIssoViewForm)IssoCardWindowTests.open(2700, true).ModuleForm;
+          try
+          {
+            var rem = section(form, "i_remont");
+            ((DevExpress.XtraGrid.Views.Grid.GridView)field<DevExpress.XtraGrid.GridControl>(rem, "gridDefects").MainView).FocusedRowHandle = 0;
+            typeof(BarItem).GetMethod("OnClick", any).Invoke(field<BarButtonItem>(rem, "bNewRow"), new object[] { null });
+            var grid = field<DevExpress.XtraGrid.GridControl>(rem, "gridRemonts");
+            Assert.Equal(1, grid.Rows.Count);
+            ((DevExpress.XtraGrid.Views.Grid.GridView)grid.MainView).FocusedRowHandle = 0;
+            var exec = field<BarButtonItem>(rem, "bExec");
+            Assert.Equal("Выполнить", exec.Caption);
+            typeof(BarItem).GetMethod("OnClick", any).Invoke(exec, new object[] { null });
+            Assert.Equal(0, grid.Rows.Count);
+          }
+          finally
+          {
+            form.Close();
+          }
+        }, f =>
+        {
+          if (!(f is AisClientModuleIssoView.Forms.ais7FormRemontExec)) return false;
+          // форма занята своим сообщением или уже закрывается
+          if (!f.Visible || f.DialogResult != DialogResult.None || Application.OpenForms.Cast<Form>().Any(o => o.Modal && o != f)) return true;
+          if (++attempts == 2)
+            early = db.ExecSQLScalar("select datef from i_remont where c_isso = 2700");
+          var date = f.Controls.OfType<DateTimePicker>().Single();
+          date.Value = attempts == 1 ? new DateTime(2025, 2, 1) : new DateTime(2025, 6, 10);
+          f.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<Button>().Single(b => b.Text == "ОК").PerformClick();
+          return true;
+        });
+        // ранняя дата не закрыла форму и ничего не записала
+        Assert.Equal(2, attempts);
+        Assert.Equal(DBNull.Value, early);
+        var row = db.ExecSQLReader("select vol, datef from i_remont where c_isso = 2700").Rows.Cast<DataRow>().Single();
+        Assert.Equal(2.0, Convert.ToDouble(row["vol"]));
+        Assert.Equal(new DateTime(2025, 6, 10), Convert.ToDateTime(row["datef"]));
+        Assert.Equal(new DateTime(2025, 6, 10), db.ExecSQLScalar<DateTime>("select datef from i_defect where c_isso = 2700 and n_def = 1"));
+        db.ExecSQL("delete from i_def_rem where c_isso = 2700; delete from i_remont where c_isso = 2700; delete from i_def_mod where c_isso = 2700; delete from i_defect where c_isso = 2700");
+      });
+    }
+
+    /// <summary>
+    /// Работа, дефект которой ждет еще одной невыполненной работы, не устраняет ни одного дефекта: пользователь
+    /// подтверждает выполнение, дата записывается только работе, дефект и вторая работа остаются открытыми
+    /// </summary>
+    [Fact]
+    public void RepairWorkWhoseDefectAwaitsAnotherWorkFixesNothing()
+    {
+      ClientTests.inClientDomain(null, () =>
+      {
+        IaisDatabase db = null;
+        var asked = new System.Collections.Generic.List<string>();
+        inMainWindow(() =>
+        {
+          db = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
+          db.ExecSQL("delete from i_def_rem where c_isso = 2700; delete from i_remont where c_isso = 2700; delete from i_def_mod where c_isso = 2700; delete from i_defect where c_isso = 2700");
+          db.ExecSQL("insert into i_defect (c_isso, n_def, c_gr_constr, c_defect, date) values (2700, 1, 110, 1, '2025-03-01')");
+          db.ExecSQL("insert into i_def_mod (c_isso, n_def, date, l_def, c_rem, v_rem) values (2700, 1, '2025-03-01', 'у опоры 1', 502, 2)");
+          db.ExecSQL("insert into i_remont (c_isso, n_rem, c_rem, vol) values (2700, 1, 502, 2), (2700, 2, 1, 1)");
+          db.ExecSQL("insert into i_def_rem values (2700, 1, 1), (2700, 2, 1)");
+          var form = (aisIssoViewForm)IssoCardWindowTests.open(2700, true).ModuleForm;
+          try
+          {
+            var rem = section(form, "i_remont");
+            var grid = field<DevExpress.XtraGrid.GridControl>(rem, "gridRemonts");
+            ((DevExpress.XtraGrid.Views.Grid.GridView)grid.MainView).FocusedRowHandle = 0;
+            typeof(BarItem).GetMethod("OnClick", any).Invoke(field<BarButtonItem>(rem, "bExec"), new object[] { null });
+            Assert.Equal(1, grid.Rows.Count);
+          }
+          finally
+          {
+            form.Close();
+          }
+        }, f =>
+        {
+          asked.Add(f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(f) as string ?? f.Text);
+          return false;
+        });
+        Assert.Contains("При выполнении выбраных Вами ремонтных работ не будет устранено ни одного дефекта. Продолжить?", asked);
+        Assert.Equal(new object[] { DateTime.Today, DBNull.Value },
+          db.ExecSQLReader("select datef from i_remont where c_isso = 2700 order by n_rem").Rows.Cast<DataRow>().Select(r => r[0]));
+        Assert.Equal(DBNull.Value, db.ExecSQLScalar("select datef from i_defect where c_isso = 2700 and n_def = 1"));
+        db.ExecSQL("delete from i_def_rem where c_isso = 2700; delete from i_remont where c_isso = 2700; delete from i_def_mod where c_isso = 2700; delete from i_defect where c_isso = 2700");
+      });
     }
   }
 }

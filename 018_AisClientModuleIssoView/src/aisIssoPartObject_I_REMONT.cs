@@ -1266,7 +1266,7 @@ namespace AisClientModuleIssoView
                 if ((DefListToFix == null || DefListToFix.Length == 0) && MessageBox.Show("При выполнении выбраных Вами ремонтных работ не будет устранено ни одного дефекта. Продолжить?", Object.NodeTable.Caption, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
                     return;
 
-            DateTime minDateModDef = nAvailableCurrent ? dbClient.ExecSQLScalar<DateTime>(string.Format("select max(date) from i_def_mod where c_isso = {0} and n_def in ({1})", CIsso, DefListToFix.ToListStr())) : DateTime.MinValue;
+            DateTime minDateModDef = nAvailableCurrent ? dbClient.ExecSQLScalar<DateTime>(string.Format("select max(date) from i_def_mod where c_isso = {0} and n_def in ({1})", CIsso, DefListToFix.DefaultIfEmpty(-1).ToListStr())) : DateTime.MinValue;
 
 
             ais7FormRemontExec frm = new ais7FormRemontExec(remIdsSelected, this, nAvailableCurrent, minDateModDef);

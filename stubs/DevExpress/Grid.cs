@@ -96,9 +96,18 @@ namespace DevExpress.XtraGrid
       if (e.RowIndex >= 0 && e.ColumnIndex >= 0) (MainView as GridView)?.RaiseRowCellClick(new DataGridViewCellMouseEventArgs(e.ColumnIndex, e.RowIndex, e.X, e.Y, new MouseEventArgs(e.Button, 2, e.X, e.Y, e.Delta)));
     }
 
+    /// <summary>A bound row leaving the list moves the current cell before the rows follow the list: the view's focus
+    /// change is told once the row is removed</summary>
     protected override void OnCurrentCellChanged(EventArgs e)
     {
       base.OnCurrentCellChanged(e);
+      if (DataSource == null || CurrentCell == null || Rows[CurrentCell.RowIndex].DataBoundItem != null)
+        (MainView as GridView)?.RaiseFocusedRowChanged();
+    }
+
+    protected override void OnRowsRemoved(DataGridViewRowsRemovedEventArgs e)
+    {
+      base.OnRowsRemoved(e);
       (MainView as GridView)?.RaiseFocusedRowChanged();
     }
 
