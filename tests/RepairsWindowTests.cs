@@ -223,5 +223,44 @@ namespace AisTests
         db.ExecSQL("delete from i_def_rem where c_isso = 2700; delete from i_remont where c_isso = 2700; delete from i_def_mod where c_isso = 2700; delete from i_defect where c_isso = 2700");
       });
     }
+
+    /// <summary>
+    /// Отмена выполнения: среди выполненных работ (фильтр "Выполненные") кнопка "Отменить" снимает дату выполнения с
+    /// работы и восстанавливает дефект, который она устранила
+    /// </summary>
+    [Fact]
+    public void RepairWorkUndoneRestoresItsDefect()
+    {
+      ClientTests.inClientDomain(null, () => inMainWindow(() =>
+      {
+        var db = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
+        db.ExecSQL("delete from i_def_rem where c_isso = 2700; delete from i_remont where c_isso = 2700; delete from i_def_mod where c_isso = 2700; delete from i_defect where c_isso = 2700");
+        db.ExecSQL("insert into i_defect (c_isso, n_def, c_gr_constr, c_defect, date, datef) values (2700, 1, 110, 1, '2025-03-01', '2025-06-10')");
+        db.ExecSQL("insert into i_def_mod (c_isso, n_def, date, l_def, c_rem, v_rem) values (2700, 1, '2025-03-01', 'у опоры 1', 502, 2)");
+        db.ExecSQL("insert into i_remont (c_isso, n_rem, c_rem, vol, datef) values (2700, 1, 502, 2, '2025-06-10')");
+        db.ExecSQL("insert into i_def_rem values (2700, 1, 1)");
+        var form = (aisIssoViewForm)IssoCardWindowTests.open(2700, true).ModuleForm;
+        try
+        {
+          var rem = section(form, "i_remont");
+          var grid = field<DevExpress.XtraGrid.GridControl>(rem, "gridRemonts");
+          Assert.Equal(0, grid.Rows.Count);
+          field<Ais7UI.ClientInterface.ais7RibbonListFilter>(rem, "remontFilter").SelectItems(3);
+          Assert.Equal(1, grid.Rows.Count);
+          ((DevExpress.XtraGrid.Views.Grid.GridView)grid.MainView).FocusedRowHandle = 0;
+          var exec = field<BarButtonItem>(rem, "bExec");
+          Assert.Equal("Отменить", exec.Caption);
+          typeof(BarItem).GetMethod("OnClick", any).Invoke(exec, new object[] { null });
+          Assert.Equal(0, grid.Rows.Count);
+          Assert.Equal(DBNull.Value, db.ExecSQLScalar("select datef from i_remont where c_isso = 2700 and n_rem = 1"));
+          Assert.Equal(DBNull.Value, db.ExecSQLScalar("select datef from i_defect where c_isso = 2700 and n_def = 1"));
+        }
+        finally
+        {
+          form.Close();
+          db.ExecSQL("delete from i_def_rem where c_isso = 2700; delete from i_remont where c_isso = 2700; delete from i_def_mod where c_isso = 2700; delete from i_defect where c_isso = 2700");
+        }
+      }));
+    }
   }
 }
