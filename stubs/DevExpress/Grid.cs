@@ -97,7 +97,7 @@ namespace DevExpress.XtraGrid
     }
 
     /// <summary>A bound row leaving the list moves the current cell before the rows follow the list: the view's focus
-    /// change is told once the row is removed</summary>
+    /// change is told when the current cell stands on a bound row again</summary>
     protected override void OnCurrentCellChanged(EventArgs e)
     {
       base.OnCurrentCellChanged(e);
@@ -105,11 +105,6 @@ namespace DevExpress.XtraGrid
         (MainView as GridView)?.RaiseFocusedRowChanged();
     }
 
-    protected override void OnRowsRemoved(DataGridViewRowsRemovedEventArgs e)
-    {
-      base.OnRowsRemoved(e);
-      (MainView as GridView)?.RaiseFocusedRowChanged();
-    }
 
     /// <summary>A double click on a column header opens the column's filter drop-down</summary>
     protected override void OnColumnHeaderMouseDoubleClick(DataGridViewCellMouseEventArgs e)
