@@ -96,11 +96,15 @@ namespace DevExpress.XtraGrid
       if (e.RowIndex >= 0 && e.ColumnIndex >= 0) (MainView as GridView)?.RaiseRowCellClick(new DataGridViewCellMouseEventArgs(e.ColumnIndex, e.RowIndex, e.X, e.Y, new MouseEventArgs(e.Button, 2, e.X, e.Y, e.Delta)));
     }
 
+    /// <summary>A bound row leaving the list moves the current cell before the rows follow the list: the view's focus
+    /// change is told when the current cell stands on a bound row again</summary>
     protected override void OnCurrentCellChanged(EventArgs e)
     {
       base.OnCurrentCellChanged(e);
-      (MainView as GridView)?.RaiseFocusedRowChanged();
+      if (DataSource == null || CurrentCell == null || Rows[CurrentCell.RowIndex].DataBoundItem != null)
+        (MainView as GridView)?.RaiseFocusedRowChanged();
     }
+
 
     /// <summary>A double click on a column header opens the column's filter drop-down</summary>
     protected override void OnColumnHeaderMouseDoubleClick(DataGridViewCellMouseEventArgs e)
