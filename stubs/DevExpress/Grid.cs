@@ -105,7 +105,6 @@ namespace DevExpress.XtraGrid
         (MainView as GridView)?.RaiseFocusedRowChanged();
     }
 
-
     /// <summary>A double click on a column header opens the column's filter drop-down</summary>
     protected override void OnColumnHeaderMouseDoubleClick(DataGridViewCellMouseEventArgs e)
     {
