@@ -30,13 +30,6 @@ namespace AisTests
   {
     const BindingFlags any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
 
-    static T field<T>(object o, string name)
-    {
-      for (var t = o.GetType(); t != null; t = t.BaseType)
-        if (t.GetField(name, any) is FieldInfo f) return (T)f.GetValue(o);
-      throw new MissingFieldException(o.GetType().Name, name);
-    }
-
     /// <summary>Тест в домене клиента: его ошибка передается в домен тестов, затем then проверяет домен клиента</summary>
     static void run(CrossAppDomainDelegate test, Action<AppDomain> then = null) =>
       ClientTests.inClientDomain(domain => { Assert.True(domain.GetData("error") == null, (string)domain.GetData("error")); then?.Invoke(domain); }, test);
@@ -88,11 +81,11 @@ namespace AisTests
       if (!(aisUICoordinator.Instance.ApplicationForm is Form f) || f.IsDisposed)
         AisClient.Program.Open(new Ais7Admin.aisDbSet { Id = 2, Name = "Тестовая база 2" }).Show();
       var list = aisAppCoordinator.Instance.GetModule<ais7ClientModuleIssoList>(new aisModuleParams(aisModuleParamKey.startOption, ais7IssoList.DefaultStartOption));
-      var gv = (GridView)field<GridControl>(list, "grid").MainView;
+      var gv = (GridView)IssoListWindowTests.field<GridControl>(list, "grid").MainView;
       gv.FocusedRowHandle = gv.LocateByValue("c_isso", cIsso);
       gv.ClearSelection();
       gv.SelectRow(gv.FocusedRowHandle);
-      var popup = field<ContextMenuStrip>(list, "gridPopup");
+      var popup = IssoListWindowTests.field<ContextMenuStrip>(list, "gridPopup");
       popup.Items.OfType<ToolStripMenuItem>().Where(i => i.Text == "Заявка на изменение типов/перечня ИССО")
         .SelectMany(i => i.DropDownItems.OfType<ToolStripItem>()).First(i => i.Text == operation).PerformClick();
       var module = aisAppCoordinator.Instance.Modules.OfType<ais7ClientModuleChangesRequest>().Last();
@@ -102,11 +95,11 @@ namespace AisTests
     }
 
     static void click(ais7ClientModuleChangesRequest module, string name) =>
-      typeof(BarItem).GetMethod("OnClick", any).Invoke(field<BarButtonItem>(module, name), new object[] { null });
+      typeof(BarItem).GetMethod("OnClick", any).Invoke(IssoListWindowTests.field<BarButtonItem>(module, name), new object[] { null });
 
     static void reason(ais7ClientModuleChangesRequest module, ais7IssoModifyRequest.Reason value)
     {
-      var item = field<BarEditItem>(module, "bChangeReasons");
+      var item = IssoListWindowTests.field<BarEditItem>(module, "bChangeReasons");
       item.EditValue = ((DevExpress.XtraEditors.Repository.RepositoryItemComboBox)item.Edit).Items.Cast<aisListItem<int>>().Single(i => i.Id == (int)value);
     }
 
@@ -150,11 +143,11 @@ namespace AisTests
       try
       {
         string doc = document();
-        field<BarEditItem>(module, "bFile").EditValue = doc;
+        IssoListWindowTests.field<BarEditItem>(module, "bFile").EditValue = doc;
         reason(module, ais7IssoModifyRequest.Reason.WriteOff);
         typeof(ais7ClientModuleChangesRequest).GetMethod("UpdateButtons", any).Invoke(module, null);
         Assert.Empty(module.GetMessages());
-        Assert.True(field<BarButtonItem>(module, "bSend").Enabled);
+        Assert.True(IssoListWindowTests.field<BarButtonItem>(module, "bSend").Enabled);
 
         var messages = answering(() => click(module, "bSend"));
         var sent = Assert.Single(messages);
@@ -191,14 +184,14 @@ namespace AisTests
       {
         Assert.Equal(new[] { "Не выбран документ, подтверждающий заявку", "Не указана причина внесения изменений", "Не указан новый тип сооружения (код ИССО 3)" },
           module.GetMessages());
-        Assert.False(field<BarButtonItem>(module, "bSend").Enabled);
+        Assert.False(IssoListWindowTests.field<BarButtonItem>(module, "bSend").Enabled);
 
         var form = (AisClientModuleIssoView.Forms.ais7FormChangesRequest)module.ModuleForm;
-        ((System.ComponentModel.BindingList<ais7IssoModifyRequest.Modify>)field<GridControl>(form, "gridModify").DataSource)[0].NewCTypIsso = 1;
-        field<BarEditItem>(module, "bFile").EditValue = document();
+        ((System.ComponentModel.BindingList<ais7IssoModifyRequest.Modify>)IssoListWindowTests.field<GridControl>(form, "gridModify").DataSource)[0].NewCTypIsso = 1;
+        IssoListWindowTests.field<BarEditItem>(module, "bFile").EditValue = document();
         reason(module, ais7IssoModifyRequest.Reason.WriteOff);
         Assert.Empty(module.GetMessages());
-        Assert.True(field<BarButtonItem>(module, "bSend").Enabled);
+        Assert.True(IssoListWindowTests.field<BarButtonItem>(module, "bSend").Enabled);
 
         var messages = answering(() => click(module, "bSend"));
         Assert.Contains("Указанное значение причины внесения изменений (\"Списание\") не может быть использовано для данного типа заявок (\"Изменить тип\")", Assert.Single(messages));

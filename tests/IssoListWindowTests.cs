@@ -29,7 +29,7 @@ namespace AisTests
   {
     const BindingFlags any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
 
-    static T field<T>(object o, string name)
+    internal static T field<T>(object o, string name)
     {
       for (var t = o.GetType(); t != null; t = t.BaseType)
         if (t.GetField(name, any) is FieldInfo f) return (T)f.GetValue(o);
