@@ -73,7 +73,7 @@ comment on column i_ps.n_pl is 'Номер мостового полотна';
 
 create table if not exists i_mp_proezd (c_isso integer not null references i_isso, n_ps smallint not null, w_proezd smallint not null,
   primary key (c_isso, n_ps, w_proezd));
-alter table i_mp_proezd add column if not exists b_gab double precision, add column if not exists b_lp double precision,
+alter table i_mp_proezd add column if not exists n smallint, add column if not exists b_gab double precision, add column if not exists b_lp double precision,
   add column if not exists b_pb double precision, add column if not exists c_whe_l smallint, add column if not exists c_whe_r smallint,
   add column if not exists m_ogr_l double precision, add column if not exists m_ogr_r double precision,
   add column if not exists h_ogr_l double precision, add column if not exists h_ogr_r double precision,
@@ -82,6 +82,7 @@ comment on table i_mp_proezd is 'Мостовое полотно на проез
 comment on column i_mp_proezd.c_isso is 'Код ИССО';
 comment on column i_mp_proezd.n_ps is 'Номер пролетного строения';
 comment on column i_mp_proezd.w_proezd is 'Вид проезда';
+comment on column i_mp_proezd.n is 'Номер';
 comment on column i_mp_proezd.b_gab is 'Ширина проезда (габарит), м';
 comment on column i_mp_proezd.b_lp is 'Ширина левой полосы безопасности, м';
 comment on column i_mp_proezd.b_pb is 'Ширина правой полосы безопасности, м';
@@ -153,7 +154,7 @@ insert into i_isso (c_isso, c_database, c_typisso, name_isso, c_dor, w_isso, kra
 insert into i_adp (c_isso, l_most, k_polos, highway, k_ak, k_nk, k_n3, k) values (5, 42, 2, false, 11.5, 14, 25, 1.1);
 insert into i_ps (c_isso, n_ps, n_pl) values (5, 1, 1), (5, 2, 1);
 insert into i_proezd (c_isso, w_proezd, k_polos, w_speed, c_naprav, int_ch) values (5, 1, 2, 60, 20, 700);
-insert into i_mp_proezd (c_isso, n_ps, w_proezd, b_gab, b_lp, b_pb) values (5, 1, 1, 7, 0.5, 0.5), (5, 2, 1, 7, 0.5, 0.5);
+insert into i_mp_proezd (c_isso, n_ps, w_proezd, b_gab, b_lp, b_pb, n) values (5, 1, 1, 7, 0.5, 0.5, 1), (5, 2, 1, 7, 0.5, 0.5, 2);
 insert into i_defect (c_isso, n_def, c_gr_constr, n_constr, c_defect, b, b1, d, d1, r, r1, date, datef) values
   (5, 1, 72, 1, 1, 1, 1, 3, 2, 2, 2, '2024-05-01', null),
   (5, 2, 72, 1, 2, null, null, 2, 2, 2, 2, '2024-05-01', null),

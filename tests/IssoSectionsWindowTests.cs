@@ -32,10 +32,12 @@ namespace AisTests
 
     static bool filled;
     static string dialogError;
+    static int[] proezd;
 
     /// <summary>
     /// Материал добавляется через форму новой записи (aisFormNewMatidz): выбрано мостовое полотно пролета 1, запись раздела
-    /// получает конструкцию и материал гидроизоляции из I_MP и сохраняется
+    /// получает конструкцию и материал гидроизоляции из I_MP и сохраняется; мостовое полотно на проездах предлагает свои
+    /// экземпляры (номер N)
     /// </summary>
     [Fact]
     public void MaterialAddedThroughFormIsSaved()
@@ -44,18 +46,19 @@ namespace AisTests
       {
         filled = false;
         dialogError = null;
-        db.ExecSQL("delete from i_matizd where c_isso = 1400");
+        db.ExecSQL("delete from i_matizd where c_isso = 1400; insert into i_mp_proezd (c_isso, n_ps, w_proezd, n) values (1400, 1, 1, 1)");
         var form = (aisIssoViewForm)IssoCardWindowTests.open(1400, true).ModuleForm;
         var part = Assert.IsType<aisIssoPartObject_I_MATIZD>(IssoCardWindowTests.part(form, "i_matizd"));
         part.rootGrid.DoAddNew();
         Assert.True(filled);
         Assert.True(dialogError == null, dialogError);
+        Assert.Equal(new[] { 1 }, proezd);
         var row = db.ExecSQLReader("select n, c_gr_constr, n_constr, wp_material from i_matizd where c_isso = 1400").Rows.Cast<DataRow>().Single();
         Assert.Equal(new object[] { 1, 921, 1, "Техноэластмост" },
           new object[] { Convert.ToInt32(row["n"]), Convert.ToInt32(row["c_gr_constr"]), Convert.ToInt32(row["n_constr"]), row["wp_material"] });
         Assert.Equal(1, rows(part.rootGrid).Rows.Count);
         form.Close();
-        db.ExecSQL("delete from i_matizd where c_isso = 1400");
+        db.ExecSQL("delete from i_matizd where c_isso = 1400; delete from i_mp_proezd where c_isso = 1400");
       }, dialog =>
       {
         var f = dialog as aisFormNewMatidz;
@@ -65,8 +68,10 @@ namespace AisTests
         try
         {
           var constr = field<ComboBox>(typeof(aisFormNewMatidz), f, "cbConstr");
-          constr.SelectedItem = constr.Items.Cast<aisListItem<int>>().Single(i => i.Id == 921);
           var n = field<ComboBox>(typeof(aisFormNewMatidz), f, "cbConstrN");
+          constr.SelectedItem = constr.Items.Cast<aisListItem<int>>().Single(i => i.Id == 73);
+          proezd = n.Items.Cast<DataRowView>().Select(r => Convert.ToInt32(r["id"])).ToArray();
+          constr.SelectedItem = constr.Items.Cast<aisListItem<int>>().Single(i => i.Id == 921);
           n.SelectedIndex = 0;
           field<Button>(typeof(aisFormNewMatidz), f, "ok").PerformClick();
         }
@@ -106,7 +111,7 @@ namespace AisTests
 
     /// <summary>
     /// Препятствия: поля типов препятствий сооружения раскрыты (водоток и дорога), уровни высоких вод добавляются только
-    /// к водотоку
+    /// к водотоку; у моста типа "Мост" раздел в составе типа
     /// </summary>
     [Fact]
     public void ObstacleTypesOpenTheirFieldsAndWaterLevelsOnlyForWatercourse()
@@ -133,6 +138,13 @@ namespace AisTests
         Assert.False(canAdd(2));
         form.Close();
         db.ExecSQL("delete from i_prep where c_isso = 1400");
+
+        // мост 1 (тип "Мост", db/11_isso_list): препятствия в составе его типа - раздел показан и открыт с уровнями высоких вод
+        form = (aisIssoViewForm)IssoCardWindowTests.open(1, true).ModuleForm;
+        part = Assert.IsType<aisIssoPartObject_I_PREP>(IssoCardWindowTests.part(form, "i_prep"));
+        Assert.True(field<TreeList>(typeof(aisIssoViewForm), form, "trList").FocusedNode.Visible);
+        Assert.Equal("i_prep_vv", field<ais7VGridControls>(typeof(aisIssoPartObject), part, "GridList")[1].TableObject.NodeTable.Name);
+        form.Close();
       }));
     }
 
