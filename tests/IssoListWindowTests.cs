@@ -50,7 +50,7 @@ namespace AisTests
       return aisAppCoordinator.Instance.GetModule<ais7ClientModuleIssoList>(new aisModuleParams(aisModuleParamKey.startOption, ais7IssoList.DefaultStartOption));
     }
 
-    static GridView view(object module) => (GridView)field<GridControl>(module, "grid").MainView;
+    internal static GridView view(object module) => (GridView)field<GridControl>(module, "grid").MainView;
 
     static int[] shown(object module) =>
       ((DataTable)field<GridControl>(module, "grid").DataSource).Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["c_isso"])).OrderBy(i => i).ToArray();
@@ -60,7 +60,7 @@ namespace AisTests
       typeof(BarItem).GetMethod("OnClick", any).Invoke(field<List<BarItem>>(module, "barItems").FirstOrDefault(i => i.Caption == caption) ??
         aisUICoordinator.Instance.ApplicationRibbon.Items.Last(i => i.Caption == caption), new object[] { null });
 
-    static void select(GridView gv, params int[] cIsso)
+    internal static void select(GridView gv, params int[] cIsso)
     {
       // фокус - первой строке, затем выделение (перевод фокуса выделяет одну строку)
       gv.FocusedRowHandle = gv.LocateByValue("c_isso", cIsso[0]);
@@ -108,7 +108,7 @@ namespace AisTests
     /// <summary>Тест в домене клиента: его ошибка передается в домен тестов</summary>
     static void run(CrossAppDomainDelegate test) => ClientTests.inClientDomain(domain => Assert.True(domain.GetData("error") == null, (string)domain.GetData("error")), test);
 
-    static void guard(Action test)
+    internal static void guard(Action test)
     {
       // журнал клиента - не в вывод хоста тестов
       var console = Console.Out;

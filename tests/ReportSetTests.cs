@@ -39,9 +39,9 @@ namespace AisTests
       }
     }
 
-    static string pdfText(string s) => "<" + string.Concat(s.Select(c => ((int)c).ToString("X4"))) + ">";
+    internal static string pdfText(string s) => "<" + string.Concat(s.Select(c => ((int)c).ToString("X4"))) + ">";
 
-    static string pdf(XtraReport report)
+    internal static string pdf(XtraReport report)
     {
       using (var stream = new MemoryStream())
       {
@@ -80,6 +80,25 @@ namespace AisTests
 
       // у группы конструкций сооружения 1 нет страниц паспорта: отчета нет (ветвь default кода)
       Assert.Null(new aisReportPassport().Execute(forIsso(1, new ais7ListItem((int)enumReportParams.Паспорт, ""))));
+    }
+
+    [Fact]
+    public void PassportObstacleIsTheMainOne()
+    {
+      // как присоединяет препятствие страница общих сведений паспорта (ais7ReportCommonData): по номеру IssoNPrep (db/38)
+      const string sql = "select coalesce(nameprep, '') from i_isso left join i_prep on i_prep.c_isso = i_isso.c_isso and i_prep.n_prep = issonprep(i_isso.c_isso) where i_isso.c_isso = {0}";
+      f.Client.ExecSQL("insert into i_prep (c_isso, n_prep, nameprep, stat_prep) values (1, 2, 'Проверочная дорога', false), (5, 3, 'Овраг', null)");
+      try
+      {
+        Assert.Equal("р. Тестовая", f.Client.ExecSQLScalar(string.Format(sql, 1)));
+        // без основного - первое по номеру, без препятствий - пусто
+        Assert.Equal("Овраг", f.Client.ExecSQLScalar(string.Format(sql, 5)));
+        Assert.Equal("", f.Client.ExecSQLScalar(string.Format(sql, 2)));
+      }
+      finally
+      {
+        f.Client.ExecSQL("delete from i_prep where (c_isso, n_prep) in ((1, 2), (5, 3))");
+      }
     }
 
     [Fact]

@@ -81,7 +81,7 @@ namespace Ais7ReportCore
         {
             Name = name;
             ReportType = reportType;
-            ReportGroup = ais7ReportGroup.MultipleIsso;
+            ReportGroup = ais7ReportGroup.SingleIsso;
             Order = Int32.MaxValue;
             Location = "";
         }

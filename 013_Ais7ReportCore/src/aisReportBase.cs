@@ -48,7 +48,7 @@ namespace Ais7ReportCore
         MultipleOrSummary,
 
         IssosList = SingleIsso, Passport = SingleIsso, Паспортный = SingleIsso, Additional = SingleIsso,
-        Default = MultipleIsso, ObligatoryWork = MultipleIsso,
+        Default = SingleIsso, ObligatoryWork = MultipleIsso,
     }
 
     /// <summary>
