@@ -79,6 +79,8 @@ namespace AisTests
       run(() => guard(() =>
       {
         open();
+        // пользователь подключен, как при запуске клиента (Program.Main): его права - на сервере
+        Assert.NotEqual(Guid.Empty, IAis7Connect.aisBinding.GetChannel<IaisClientStart>().CheckUser(1));
         var list = aisAppCoordinator.Instance.GetModule<ais7ClientModuleIssoList>(new aisModuleParams(aisModuleParamKey.startOption, ais7IssoList.DefaultStartOption));
         var view = (GridView)field<GridControl>(list, "grid").MainView;
         view.ClearSelection();

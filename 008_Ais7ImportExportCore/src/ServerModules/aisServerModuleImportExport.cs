@@ -152,7 +152,7 @@ namespace Ais7ImportExportCore.ServerModules
                     {
                         sw.Reset();
                         sw.Start();
-                        ((s as ais7BaseItem).TableInfo as aisDbObject).Access = aisAccess.RW;
+                        ((s as ais7BaseItem).TableInfo as aisDbObject).GrantAccess(aisAccess.RW);
                     };
                     list.OperationFinished += (s, e) =>
                     {
