@@ -224,28 +224,37 @@ namespace AisTests
       return run(Path.Combine(dir, "AisServerService.exe"), output);
     }
 
-    [Fact]
-    public void StartEndsWithLicenceRefusal()
+    /// <summary>
+    /// Запуск клиента (Program.Main) при сервере на порту тестов, код выхода - 1: в модальных окнах нажимается клавиша key
+    /// (Keys.None и то, что не закрыли 10 нажатий, - кнопка OK); возвращает журнал клиента
+    /// </summary>
+    static string start(Keys key)
     {
       var output = new StringBuilder();
       using (var server = serverOnTestPort(output))
         try
         {
           Assert.True(waitFor(output, "Сервер запущен"), output.ToString());
-          // выбор базы и сообщение об ошибке закрываются кнопкой OK
-          inClientDomain(domain => Assert.True(((string)domain.GetData("log")).Contains("Слот лицензии"), (string)domain.GetData("log")), () =>
+          clientDomain.Value.SetData("key", key);
+          string log = null;
+          inClientDomain(domain => log = (string)domain.GetData("log"), () =>
           {
             var log = new StringWriter();
             var console = Console.Out;
+            var pressed = (Keys)AppDomain.CurrentDomain.GetData("key");
             bool done = false;
             new Thread(() =>
             {
-              while (!done)
-              {
-                Thread.Sleep(500);
+              for (int presses = 0; !done; Thread.Sleep(500))
                 foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
-                  form.BeginInvoke(new Action(() => form.DialogResult = DialogResult.OK));
-              }
+                {
+                  bool ok = pressed == Keys.None || presses++ > 10;
+                  form.BeginInvoke(new Action(() =>
+                  {
+                    if (ok) form.DialogResult = DialogResult.OK;
+                    else typeof(Form).GetMethod("ProcessDialogKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { pressed });
+                  }));
+                }
             }) { IsBackground = true }.Start();
             Console.SetOut(log);
             try
@@ -259,11 +268,28 @@ namespace AisTests
             }
             AppDomain.CurrentDomain.SetData("log", log.ToString());
           });
+          return log;
         }
         finally
         {
           server.Kill();
         }
+    }
+
+    [Fact]
+    public void StartEndsWithLicenceRefusal()
+    {
+      // выбор базы и сообщение об ошибке закрываются кнопкой OK
+      string log = start(Keys.None);
+      Assert.True(log.Contains("Слот лицензии"), log);
+    }
+
+    [Fact]
+    public void StartEndsWhenDatabaseChoiceIsCancelled()
+    {
+      // Escape в выборе базы: база не выбрана, пользователь не проверяется
+      string log = start(Keys.Escape);
+      Assert.False(log.Contains("Слот лицензии"), log);
     }
 
     [Fact]

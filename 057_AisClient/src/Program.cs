@@ -118,10 +118,12 @@ namespace AisClient
 
             var box = new ListBox { Dock = DockStyle.Fill, DataSource = list, DisplayMember = "Name" };
             var ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };
-            using (var form = new Form { Text = "Выбор базы данных", StartPosition = FormStartPosition.CenterScreen, AcceptButton = ok })
+            var cancel = new Button { Text = "Отмена", DialogResult = DialogResult.Cancel, Dock = DockStyle.Bottom };
+            using (var form = new Form { Text = "Выбор базы данных", StartPosition = FormStartPosition.CenterScreen, AcceptButton = ok, CancelButton = cancel })
             {
                 form.Controls.Add(box);
                 form.Controls.Add(ok);
+                form.Controls.Add(cancel);
                 box.DoubleClick += (s, e) => form.DialogResult = DialogResult.OK;
                 return form.ShowDialog() == DialogResult.OK ? (aisDbSet)box.SelectedItem : null;
             }
