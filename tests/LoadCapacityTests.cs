@@ -294,6 +294,21 @@ namespace AisTests
       finally { done = true; }
     }
 
+    /// <summary>Точек на экране в окне панели, отличных от ее белого фона (через точку по обеим осям)</summary>
+    static int drawn(System.Windows.Forms.Control panel)
+    {
+      using (var bmp = new System.Drawing.Bitmap(panel.Width, panel.Height))
+      {
+        using (var g = System.Drawing.Graphics.FromImage(bmp))
+          g.CopyFromScreen(panel.PointToScreen(System.Drawing.Point.Empty), System.Drawing.Point.Empty, bmp.Size);
+        int n = 0;
+        for (int x = 0; x < bmp.Width; x += 2)
+          for (int y = 0; y < bmp.Height; y += 2)
+            if (bmp.GetPixel(x, y).GetBrightness() < 0.95) n++;
+        return n;
+      }
+    }
+
     static void press(DevExpress.XtraBars.BarItem button, DevExpress.XtraBars.BarItemLinkCollection links) =>
       typeof(DevExpress.XtraBars.BarItem).GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
         .Invoke(button, new object[] { links.Cast<DevExpress.XtraBars.BarItemLink>().Single(l => l.Item == button) });
@@ -336,11 +351,12 @@ namespace AisTests
 
     // "Схематическое изображение конструкции" в меню "Информация" карточки: окно с OpenGL-панелью рисует пролеты моста №5
     // подряд моделями пролета 033 (пролет 1 - 21 м, с балками схемы PS_DATA, по ширине схемы полотна 0..7 м; у пролета 2
-    // длина не задана); кадр дорисован до конца (ошибки рисования панель глотает)
+    // длина не задана); кадр дорисован до конца (ошибки рисования панель глотает) и виден на экране: камера панели
+    // смотрит на пролеты, не в точку
     [Fact]
     public void CardShowsSpansIn3D()
     {
-      ClientTests.inClientDomain(domain => Assert.Equal("2:21:0..7:True", domain.GetData("seen")), () => inCard((module, boxes) =>
+      ClientTests.inClientDomain(domain => Assert.Matches(@"^2:21:0\.\.7:True:\d{4,}$", (string)domain.GetData("seen")), () => inCard((module, boxes) =>
       {
         string seen = null;
         int ticks = 0;
@@ -352,7 +368,7 @@ namespace AisTests
           if (f != null && painted == null) f.Panel.OnPaintObject += (ps, pe) => painted = pe.settings;
           if ((f == null || painted == null) && ++ticks < 100) return;
           timer.Stop();
-          seen = f == null ? "нет окна" : painted == null ? "не нарисовано" : $"{f.Spans.Spans.Count}:{painted.ObjectSize.maxY}:{painted.ObjectSize.minX}..{painted.ObjectSize.maxX}:{field<object>(f.Spans.Spans[0], "Beams") != null}";
+          seen = f == null ? "нет окна" : painted == null ? "не нарисовано" : $"{f.Spans.Spans.Count}:{painted.ObjectSize.maxY}:{painted.ObjectSize.minX}..{painted.ObjectSize.maxX}:{field<object>(f.Spans.Spans[0], "Beams") != null}:{drawn(f.Panel)}";
           f?.Close();
         };
         timer.Start();

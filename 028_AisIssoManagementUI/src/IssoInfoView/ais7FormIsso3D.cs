@@ -17,7 +17,7 @@ namespace Ais7IssoInfoView
     public class ais7FormIsso3D : Form
     {
         /// <summary>Панель OpenGL с эскизом</summary>
-        public ais7OpenGlPanel Panel { get; } = new ais7OpenGlPanel(new ais7Camera()) { Dock = DockStyle.Fill };
+        public ais7OpenGlPanel Panel { get; } = new ais7OpenGlPanel(new ais7RotatingCamera()) { Dock = DockStyle.Fill };
         /// <summary>Пролёты эскиза</summary>
         public ais7IssoSpans3D Spans { get; }
 
