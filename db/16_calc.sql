@@ -9,10 +9,9 @@ comment on column s_kat.c_kat is 'Код категории';
 comment on column s_kat.n_kat is 'Категория';
 comment on column s_kat.c_speed is 'Расчетная скорость, км/ч';
 
-alter table i_isso add column if not exists c_kat smallint references s_kat, add column if not exists c_grdu smallint,
+alter table i_isso add column if not exists c_kat smallint references s_kat,
   add column if not exists rast double precision;
 comment on column i_isso.c_kat is 'Категория дороги';
-comment on column i_isso.c_grdu is 'Группа дорог';
 comment on column i_isso.rast is 'Расстояние до населенного пункта, км';
 
 -- Мостовой переход: данные, которые читают расчеты скорости, грузоподъемности и знаков.
@@ -24,7 +23,7 @@ alter table i_adp add column if not exists c_speed smallint, add column if not e
   add column if not exists k_n3 double precision, add column if not exists k double precision,
   add column if not exists k_ak_clc double precision, add column if not exists k_n3_clc double precision,
   add column if not exists k_n3_axels_cnt smallint, add column if not exists k_n3_kg double precision,
-  add column if not exists k_n3_mn boolean;
+  add column if not exists k_n3_mn boolean, add column if not exists c_grdu smallint;
 comment on table i_adp is 'Мостовой переход';
 comment on column i_adp.c_isso is 'Код ИССО';
 comment on column i_adp.c_speed is 'Расчетная скорость, км/ч';
@@ -42,6 +41,7 @@ comment on column i_adp.k_n3_clc is 'Масса эталонной трехос�
 comment on column i_adp.k_n3_axels_cnt is 'Число осей эталонной нагрузки';
 comment on column i_adp.k_n3_kg is 'Коэффициент к массе эталонной нагрузки';
 comment on column i_adp.k_n3_mn is 'Одиночное транспортное средство';
+comment on column i_adp.c_grdu is 'Группа дорог';
 
 create or replace view v_adp as select * from i_adp;
 comment on view v_adp is 'Мостовой переход';

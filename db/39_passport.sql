@@ -2,11 +2,6 @@
 -- (70 - мостовой переход, 80 - водопропускная труба, ...); здесь таблицы и справочники, которые читают страницы этих двух
 -- групп и их подотчеты, в простейшем виде (только читаемые столбцы). Строки придуманы для проверки.
 
--- Типы тестовых сооружений (09_testdata.sql) - в группах, для которых у паспорта есть страницы: мост и водопропускная труба
-insert into s_gr_constr (c_gr_constr, n_gr_constr, text) values (80, 'i_truba', 'Водопропускная труба');
-update s_typisso set c_gr_constr = 70 where c_typisso = 1;
-update s_typisso set c_gr_constr = 80 where c_typisso = 3;
-
 -- Справочники: код и наименование
 create table s_alk (c_alk smallint primary key, n_alk varchar(255));
 create table s_constop (c_constop smallint primary key, n_constop varchar(255));
@@ -76,8 +71,8 @@ alter table i_isso add column if not exists c_orgpro integer references s_sorg, 
   add column if not exists god_end smallint, add column if not exists name_nas varchar(255), add column if not exists otc_exp smallint,
   add column if not exists dop_inf varchar(255);
 update i_isso set vrem = false where vrem is null;
-alter table i_isso alter column vrem set default false, alter column vrem set not null;
-alter table i_adp add column if not exists c_grdu smallint, add column if not exists c_typplan smallint, add column if not exists c_typukl smallint,
+alter table i_isso alter column vrem set default false;
+alter table i_adp add column if not exists c_typplan smallint, add column if not exists c_typukl smallint,
   add column if not exists cxema varchar(255), add column if not exists h_m double precision, add column if not exists uroven double precision,
   add column if not exists n_commun boolean, add column if not exists n_d_sh boolean, add column if not exists n_docum boolean,
   add column if not exists n_gd_p boolean, add column if not exists n_ledorez boolean, add column if not exists n_r_ps boolean,
@@ -184,16 +179,56 @@ create table i_truba (c_isso integer primary key references i_isso, ygol_t doubl
   c_typozk smallint, n_seism boolean, n_smotr boolean, n_commun boolean, n_reg_s boolean, n_ykr boolean, n_docum boolean, prim varchar(255));
 comment on table i_truba is 'Водопропускная труба';
 create view v_truba as select * from i_truba;
+insert into s_gr_constr (c_gr_constr, n_gr_constr, text) values (80, 'i_truba', 'Водопропускная труба');
 comment on view v_truba is 'Водопропускная труба';
 create table i_ych_tr (c_isso integer not null references i_isso, n smallint, c_typpro smallint, god_p smallint, l_ychtr double precision,
   c_fps smallint, k_otvtr smallint, b_otvtr double precision, h_otvtr double precision, c_mattr smallint, c_typconf smallint, c_matftr smallint,
   c_osnov smallint, c_grunt smallint, prim varchar(255));
 comment on table i_ych_tr is 'Участки трубы';
 
+-- Группы конструкций частей (каждая таблица частей ИССО - в своей группе: по ним идет обмен данными)
+insert into s_gr_constr (c_gr_constr, n_gr_constr, text) values
+  (3901, 'i_os_ysl', 'Особые условия'),
+  (3902, 'i_proezd_restriction', 'Ограничения движения по проездам'),
+  (3903, 'i_r_ps', 'Разводные пролетные строения'),
+  (3904, 'i_mp_vodotv', 'Водоотвод с мостового полотна'),
+  (3905, 'i_mp_ykl', 'Уклоны мостового полотна'),
+  (3906, 'i_op_ch', 'Опорные части'),
+  (3907, 'i_d_sh', 'Деформационные швы'),
+  (3908, 'i_sxod', 'Лестничные сходы'),
+  (3909, 'i_sxod_opora', 'Опоры лестничных сходов'),
+  (3910, 'i_dsh_ton', 'Деформационные швы тоннеля'),
+  (3911, 'i_seism', 'Антисейсмические устройства'),
+  (3912, 'i_smotr', 'Эксплуатационные обустройства'),
+  (3913, 'i_commun', 'Коммуникации'),
+  (3914, 'i_gd_p', 'Железнодорожный путь на мосту'),
+  (3915, 'i_ledorez', 'Ледорезы'),
+  (3916, 'i_reg_s', 'Регуляционные сооружения'),
+  (3917, 'i_ykr', 'Укрепления'),
+  (3918, 'i_s_upcon', 'Наземные сооружения'),
+  (3919, 'i_s_svet', 'Освещение и энергоснабжение'),
+  (3920, 'i_s_fire', 'Противопожарные устройства'),
+  (3921, 'i_s_vent', 'Вентиляция'),
+  (3922, 'i_s_avt', 'Автоматика'),
+  (3923, 'i_podxod', 'Подходы'),
+  (3924, 'i_podxod_proezd', 'Проезжая часть подходов'),
+  (3925, 'i_podxod_vodotv', 'Водоотвод на подходах'),
+  (3926, 'i_podxod_znak', 'Дорожные знаки на подходах'),
+  (3927, 'i_docum', 'Техническая документация'),
+  (3928, 'i_ych_tr', 'Участки трубы');
+
 -- Длина ИССО: полная длина моста или трубы
 create function issolength(cisso integer) returns double precision language sql stable as $$
   select coalesce((select l_most from i_adp where c_isso = cisso), (select l_tr from i_truba where c_isso = cisso))
 $$;
+
+-- Типы тестовых сооружений (09_testdata.sql) - в группах, для которых у паспорта есть страницы: мост, путепровод (группа
+-- мостового перехода) и водопропускная труба
+update s_typisso set c_gr_constr = 70 where c_typisso in (1, 2);
+update s_typisso set c_gr_constr = 80 where c_typisso = 3;
+-- их состав (v_isso, дефекты) и циклы работ по уходу - у новых групп
+insert into s_cnct (c_nmd1, c_nmd2, cnct) values (70, 500, 0), (80, 10, 1), (80, 500, 0) on conflict do nothing;
+update s_rem_cycle_ex set c_gr_constr = 70 where c_gr_constr = 1;
 
 -- Тестовые данные: ключ организации у оценок сооружения 1 (раздел I_OTC ставит его каждой новой оценке; без ключа - 0)
 update i_otc set kor = 0 where kor is null;
@@ -202,3 +237,70 @@ update i_otc set kor = 0 where kor is null;
 insert into s_matizd (c_matizd, n_matizd) values (1, 'Железобетон');
 insert into i_truba (c_isso, ygol_t, l_tr, h_nas, h_zas) values (2, 90, 24.5, 4.1, 2.6);
 insert into i_ych_tr (c_isso, n, god_p, l_ychtr, k_otvtr, b_otvtr, h_otvtr, c_mattr) values (2, 1, 1977, 24.5, 1, 1.5, 1.5, 1);
+
+-- Описания полей: сервер берет в схему только таблицы, у которых описано каждое поле (aisDbTable.Init); у справочников -
+-- код и наименование, у остальных - по имени поля
+do $$
+declare r record;
+begin
+  for r in
+    select c.table_name, c.column_name, case when c.table_name like 's\_%' then (array['Код', 'Наименование'])[c.ordinal_position] else d.text end as text
+    from information_schema.columns c join information_schema.tables t using (table_schema, table_name)
+      left join (values
+        ('c_isso', 'Код ИССО'), ('n', 'Номер'), ('n_ps', 'Номер пролетного строения'), ('prim', 'Примечание'), ('rpim', 'Примечание'),
+        ('n_podxod', 'Номер подхода'), ('n_sxod', 'Номер схода'), ('n_op', 'Номер опоры'), ('n_pl', 'Номер пролета'), ('n_pr', 'Номер пролета'),
+        ('ad_hotv', 'Отверстие по автодороге, м'), ('ad_opor', 'Расстояние между опорами по автодороге, м'), ('arhiv', 'Место хранения'),
+        ('avtor', 'Организация-автор'), ('b_gab', 'Габарит, м'), ('b_mp', 'Ширина мостового полотна, м'), ('b_op', 'Ширина опоры, м'),
+        ('b_otvtr', 'Ширина отверстия, м'), ('b_podxod', 'Ширина подхода, м'), ('b_rek', 'Ширина реки, м'), ('b_stoek', 'Ширина стоек, м'),
+        ('b_sxod', 'Ширина схода, м'), ('c_alk', 'Тип ледореза'), ('c_constop', 'Конструкция опоры'), ('c_constopch', 'Конструкция опорной части'),
+        ('c_dopok', 'Тип покрытия'), ('c_fps', 'Форма сечения'), ('c_gdp', 'Тип пути'), ('c_grunt', 'Грунт основания'), ('c_hrt', 'Характер работы'),
+        ('c_kat', 'Категория дороги'), ('c_kgy', 'Класс грузоподъемности'), ('c_matfok', 'Материал фундамента оголовка (выход)'),
+        ('c_matfon', 'Материал фундамента оголовка (вход)'), ('c_matftr', 'Материал фундамента'), ('c_matfund', 'Материал фундамента'),
+        ('c_matled', 'Материал ледореза'), ('c_matob', 'Материал облицовки'), ('c_matogk', 'Материал оголовка (выход)'),
+        ('c_matogn', 'Материал оголовка (вход)'), ('c_matop', 'Материал опоры'), ('c_matrig', 'Материал ригеля'), ('c_mattr', 'Материал звеньев'),
+        ('c_mpgdp', 'Мостовое полотно пути'), ('c_mregs', 'Материал'), ('c_mst', 'Материал ступеней'), ('c_msxod', 'Материал схода'),
+        ('c_orgpro', 'Проектная организация'), ('c_orgstr', 'Строительная организация'), ('c_orkopo', 'Конструкция фундамента'),
+        ('c_os_ysl', 'Особое условие'), ('c_osnov', 'Тип основания'), ('c_pg', 'Техническое состояние'), ('c_podxod', 'Вид подхода'),
+        ('c_poptypykl', 'Тип поперечного уклона'), ('c_prtypykl', 'Тип продольного уклона'), ('c_razvmex', 'Механизм разводки'),
+        ('c_razvps', 'Тип разводного пролета'), ('c_rnnm', 'Нормативная нагрузка'), ('c_s_avt', 'Вид автоматики'), ('c_s_fire', 'Вид устройства'),
+        ('c_s_svet', 'Вид освещения'), ('c_s_upcon', 'Вид сооружения'), ('c_s_vent', 'Вид вентиляции'), ('c_seism', 'Вид устройства'),
+        ('c_smotr', 'Вид обустройства'), ('c_soedmm', 'Соединение элементов'), ('c_sopr', 'Сопряжение с насыпью'), ('c_stoek', 'Тип стоек'),
+        ('c_sxod', 'Тип схода'), ('c_tipperil', 'Тип перил'), ('c_typ_com', 'Вид коммуникации'), ('c_typconf', 'Конструкция фундамента'),
+        ('c_typconfok', 'Конструкция фундамента (выход)'), ('c_typconfon', 'Конструкция фундамента (вход)'), ('c_typdoc', 'Вид документа'),
+        ('c_typdsh', 'Тип шва'), ('c_typgdp', 'Вид пути'), ('c_typog', 'Тип ограждения'), ('c_typog_l', 'Ограждение слева'),
+        ('c_typog_r', 'Ограждение справа'), ('c_typogk', 'Тип оголовка (выход)'), ('c_typogn', 'Тип оголовка (вход)'), ('c_typogop', 'Тип ригеля'),
+        ('c_typop', 'Тип опоры'), ('c_typopch', 'Тип опорной части'), ('c_typozk', 'Тип оголовка по защите (выход)'),
+        ('c_typozn', 'Тип оголовка по защите (вход)'), ('c_typplan', 'Расположение в плане'), ('c_typpro', 'Типовой проект'),
+        ('c_typptr', 'Материал покрытия тротуара'), ('c_typregs', 'Вид регуляционного сооружения'), ('c_typsh', 'Тип деформационного шва'),
+        ('c_typtrot', 'Тип тротуара'), ('c_typukl', 'Продольный профиль'), ('c_typuo', 'Вид укрепления'), ('c_vodotv', 'Тип водоотвода'),
+        ('c_whe_l', 'Сторона ограждения слева'), ('c_whe_r', 'Сторона ограждения справа'), ('c_znak', 'Знак'), ('cxema', 'Схема моста'),
+        ('dat_osm', 'Дата осмотра'), ('date_end', 'Окончание'), ('date_start', 'Начало'), ('dop_inf', 'Дополнительная информация'),
+        ('electr', 'Электрификация'), ('gd_hotv', 'Отверстие по железной дороге, м'), ('gd_opor', 'Расстояние между опорами по железной дороге, м'),
+        ('god_doc', 'Год'), ('god_end', 'Год окончания строительства'), ('god_p', 'Год проекта'), ('god_y', 'Год установки'),
+        ('h_fund', 'Глубина заложения фундамента, м'), ('h_m', 'Высота моста, м'), ('h_nas', 'Высота насыпи, м'), ('h_op', 'Высота опоры, м'),
+        ('h_opora', 'Высота опоры, м'), ('h_otvtr', 'Высота отверстия, м'), ('h_podxod', 'Высота насыпи подхода, м'), ('h_rek', 'Глубина реки, м'),
+        ('h_zas', 'Высота засыпки, м'), ('hper', 'Высота перил, м'), ('info_z', 'Информация на знаке'), ('k_dsh', 'Количество швов'),
+        ('k_gbal', 'Количество главных балок'), ('k_opch', 'Количество опорных частей'), ('k_otvtr', 'Количество очков'), ('k_pt', 'Количество путей'),
+        ('l_op', 'Длина опоры, м'), ('l_stoek', 'Длина стоек, м'), ('l_sxod', 'Длина схода, м'), ('l_tr', 'Длина трубы, м'),
+        ('l_ychtr', 'Длина участка, м'), ('ledoxod', 'Ледоход'), ('lsxema_ps', 'Схема пролетного строения'), ('marka', 'Марка'),
+        ('n_commun', 'Коммуникации'), ('n_d_sh', 'Деформационные швы'), ('n_docum', 'Техническая документация'), ('n_gd_p', 'Железнодорожный путь'),
+        ('n_ledorez', 'Ледорезы'), ('n_lift', 'Количество лифтов'), ('n_pandus', 'Количество пандусов'), ('n_polos', 'Количество полос'),
+        ('n_r_ps', 'Разводные пролеты'), ('n_reg_s', 'Регуляционные сооружения'), ('n_rst', 'Количество рядов стоек'), ('n_seism', 'Антисейсмические устройства'),
+        ('n_smotr', 'Эксплуатационные обустройства'), ('n_st', 'Количество стоек'), ('n_svet', 'Освещение'), ('n_vodotv', 'Водоотвод'),
+        ('n_ykr', 'Укрепления'), ('n_zg', 'Количество заграждений'), ('n_znak', 'Дорожные знаки'), ('name_doc', 'Название'), ('name_gd', 'Железная дорога'),
+        ('name_nas', 'Ближайший населенный пункт'), ('nazv', 'Название'), ('negab', 'Негабаритность'), ('otc_exp', 'Оценка состояния'),
+        ('popykl', 'Поперечный уклон, ‰'), ('prykl', 'Продольный уклон, ‰'), ('pv_gruntv', 'Грунтовые воды (паводок)'), ('pv_katvs', 'Категория водотока (паводок)'),
+        ('pv_naled', 'Наледь (паводок)'), ('pv_napr', 'Направление течения (паводок)'), ('rigel_x', 'Размер ригеля вдоль, м'),
+        ('rigel_y', 'Размер ригеля поперек, м'), ('ship', 'Судоходство'), ('status', 'Утрачен'), ('uroven', 'Уровень ответственности'),
+        ('v_rek', 'Скорость течения, м/с'), ('vodootv', 'Водоотвод'), ('vv_gruntv', 'Грунтовые воды (межень)'), ('vv_katvs', 'Категория водотока (межень)'),
+        ('vv_naled', 'Наледь (межень)'), ('vv_napr', 'Направление течения (межень)'), ('w_com', 'Расположение'), ('w_opch', 'Вид опорной части'),
+        ('w_proezd', 'Проезд'), ('w_seism', 'Расположение'), ('w_sh', 'Перемещение шва, мм'), ('w_smotr', 'Расположение'), ('w_ykr', 'Расположение'),
+        ('y_mp_trot', 'Уклон тротуаров, ‰'), ('y_mp_vodotv', 'Уклон водоотвода, ‰'), ('y_podxod', 'Уклон подхода, ‰'), ('y_tr', 'Уклон трубы, ‰'),
+        ('ygol_t', 'Угол пересечения, град')) d(column_name, text) using (column_name)
+    where t.table_schema = 'public' and t.table_type = 'BASE TABLE'
+      and col_description(format('%I.%I', c.table_schema, c.table_name)::regclass, c.ordinal_position) is null
+  loop
+    execute format('comment on column %I.%I is %L', r.table_name, r.column_name, r.text);
+  end loop;
+end
+$$;

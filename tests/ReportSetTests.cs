@@ -37,11 +37,14 @@ namespace AisTests
         Assert.Equal(aisModuleInitResult.Success, new aisResourcePrice().Init());
         app.AddMouleType(typeof(aisResourcePrice));
       }
+      // ключ (без него - водяной знак на каждой странице) и организация ключа оценки состояния - модули администрирования
+      if (!app.IsModuleTypeLoaded(typeof(Ais7Admin.WCF.Iais7Admin))) app.AddModule(new Ais7Admin.ServerModules.ais7AdminServer());
+      if (!app.IsModuleTypeLoaded(typeof(Ais7Admin.ClientModules.ais7Admin))) app.AddModule(new Ais7Admin.ClientModules.ais7Admin());
     }
 
-    static string pdfText(string s) => "<" + string.Concat(s.Select(c => ((int)c).ToString("X4"))) + ">";
+    internal static string pdfText(string s) => "<" + string.Concat(s.Select(c => ((int)c).ToString("X4"))) + ">";
 
-    static string pdf(XtraReport report)
+    internal static string pdf(XtraReport report)
     {
       using (var stream = new MemoryStream())
       {
@@ -68,7 +71,7 @@ namespace AisTests
     }
 
     [Fact]
-    public void PassportJoinsChosenPartsAndSkipsStructureWithoutPassportPages()
+    public void PassportJoinsChosenPartsAndPagesOfStructureGroup()
     {
       var report = new aisReportPassport();
       XtraReport passport = report.Execute(forIsso(1, new ais7ListItem((int)enumReportParams.Фотографии_сооружения, ""), new ais7ListItem((int)enumReportParams.Содержание, "")));
@@ -78,8 +81,15 @@ namespace AisTests
       // содержание - первой страницей, за ним фотографии
       Assert.Contains(pdfText("Общий вид с верхового фасада - " + new System.DateTime(2024, 5, 14).ToShortDateString()), text.Substring(text.IndexOf(pdfText("Содержание"))));
 
-      // у группы конструкций сооружения 1 нет страниц паспорта: отчета нет (ветвь default кода)
-      Assert.Null(new aisReportPassport().Execute(forIsso(1, new ais7ListItem((int)enumReportParams.Паспорт, ""))));
+      // мост (группа 70): страницы с данными сооружения 1 - общие сведения, опоры, препятствие, оценка состояния
+      var main = new ais7ListItem((int)enumReportParams.Паспорт, "");
+      string bridge = pdf(new aisReportPassport().Execute(forIsso(1, main)));
+      foreach (var shown in new[] { "через р. Тестовую", "Опоры моста", "р. Тестовая", "Раздел \"Оценка технического состояния\"" })
+        Assert.Contains(pdfText(shown), bridge);
+      // труба (группа 80): ее участок
+      Assert.Contains(pdfText("Участок конструкции № 1"), pdf(new aisReportPassport().Execute(forIsso(2, main))));
+      // у группы конструкций сооружения 1400 нет страниц паспорта: отчета нет (ветвь default кода)
+      Assert.Null(new aisReportPassport().Execute(forIsso(1400, main)));
     }
 
     [Fact]
@@ -132,8 +142,8 @@ namespace AisTests
         Assert.Equal(DialogResult.OK, wizard.DialogResult);
         // снятые с паспорта фотографии не предлагаются
         Assert.Equal(new[] { "Общий вид с верхового фасада" }, wizard.Photo.Rows.Cast<System.Data.DataRow>().Select(r => r["TITR"]).Distinct());
-        // у группы конструкций сооружения 1 нет страниц паспорта: отчет пуст (ветвь кода)
-        Assert.Empty(wizard.FinalReport.Pages);
+        // страницы паспорта моста 1
+        Assert.Contains(pdfText("через р. Тестовую"), pdf(wizard.FinalReport));
       }
     }
 

@@ -27,7 +27,7 @@ namespace AisTests
         try
         {
           Assert.True(ClientTests.waitFor(output, "Сервер запущен"), output.ToString());
-          ClientTests.inClientDomain(domain => Assert.Equal("Ведомость дефектов ИССО", domain.GetData("preview")), () =>
+          ClientTests.inClientDomain(domain => Assert.Equal("Ведомость дефектов ИССО, Паспорт ИССО", domain.GetData("preview")), () =>
           {
             // активное окно - фотографии сооружения 1: по нему и строится список
             FotoTests.open(1, ais7FotoView.Foto);
@@ -36,32 +36,40 @@ namespace AisTests
             var button = app.ApplicationRibbon.Pages.GetPageByText("Главная").Groups.GetGroupByText("Основные подсистемы")
               .ItemLinks.Select(l => l.Item).Single(i => i.Caption == "Отчеты");
 
+            // отчет из списка кнопки; части отчета (если он их спрашивает) - отмеченные по умолчанию
             string[] listed = null;
-            bool done = false;
-            new Thread(() =>
+            Action<string> run = name =>
             {
-              while (!done)
+              bool done = false;
+              new Thread(() =>
               {
-                Thread.Sleep(300);
-                var form = Application.OpenForms.OfType<ais7FormReports>().FirstOrDefault(f => f.Modal);
-                if (form != null)
-                  form.BeginInvoke(new Action(() =>
-                  {
-                    var list = form.Controls.OfType<ListBox>().Single();
-                    listed = list.Items.Cast<object>().Select(i => i.ToString()).ToArray();
-                    list.SelectedItem = list.Items.Cast<object>().First(i => i.ToString() == "Ведомость дефектов ИССО");
-                    form.DialogResult = DialogResult.OK;
-                  }));
+                while (!done)
+                {
+                  Thread.Sleep(300);
+                  var form = Application.OpenForms.OfType<Form>().FirstOrDefault(f => f.Modal && (f is ais7FormReports || f is ais7FormReportParams));
+                  if (form != null)
+                    form.BeginInvoke(new Action(() =>
+                    {
+                      if (form is ais7FormReports)
+                      {
+                        var list = form.Controls.OfType<ListBox>().Single();
+                        listed = list.Items.Cast<object>().Select(i => i.ToString()).ToArray();
+                        list.SelectedItem = list.Items.Cast<object>().First(i => i.ToString() == name);
+                      }
+                      form.DialogResult = DialogResult.OK;
+                    }));
+                }
+              }) { IsBackground = true }.Start();
+              try
+              {
+                typeof(BarItem).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(button, new object[] { null });
               }
-            }) { IsBackground = true }.Start();
-            try
-            {
-              typeof(BarItem).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(button, new object[] { null });
-            }
-            finally
-            {
-              done = true;
-            }
+              finally
+              {
+                done = true;
+              }
+            };
+            run("Ведомость дефектов ИССО");
             Assert.Contains("Паспорт ИССО", listed);
             Assert.Contains("Фотографии ИССО", listed);
             Assert.Contains("Смета", listed);
@@ -70,7 +78,15 @@ namespace AisTests
             Assert.Equal(1, preview.ReportCount);
             var page = (ais7FormReportPreview.reportPage)preview.xtraTabControl.SelectedTabPage;
             Assert.NotEmpty(page.Report.ResultReport.Pages);
-            AppDomain.CurrentDomain.SetData("preview", page.Report.Name);
+
+            // паспорт моста 1: страницы его группы конструкций с его данными
+            run("Паспорт ИССО");
+            Assert.Equal(2, preview.ReportCount);
+            var passport = (ais7FormReportPreview.reportPage)preview.xtraTabControl.SelectedTabPage;
+            string text = ReportSetTests.pdf(passport.Report.ResultReport);
+            foreach (var shown in new[] { "Код сооружения: 1", "через р. Тестовую", "Опоры моста" })
+              Assert.Contains(ReportSetTests.pdfText(shown), text);
+            AppDomain.CurrentDomain.SetData("preview", page.Report.Name + ", " + passport.Report.Name);
           });
         }
         finally
