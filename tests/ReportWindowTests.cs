@@ -30,7 +30,7 @@ namespace AisTests
           ClientTests.inClientDomain(domain => Assert.Equal("Ведомость дефектов ИССО, Паспорт ИССО", domain.GetData("preview")), () =>
           {
             // активное окно - фотографии сооружения 1: по нему и строится список
-            FotoTests.open(1, ais7FotoView.Foto);
+            var foto = FotoTests.open(1, ais7FotoView.Foto);
             var app = aisUICoordinator.Instance;
             Assert.Equal(new[] { 1 }, app.ActiveIssoList);
             var button = app.ApplicationRibbon.Pages.GetPageByText("Главная").Groups.GetGroupByText("Основные подсистемы")
@@ -79,7 +79,9 @@ namespace AisTests
             var page = (ais7FormReportPreview.reportPage)preview.xtraTabControl.SelectedTabPage;
             Assert.NotEmpty(page.Report.ResultReport.Pages);
 
-            // паспорт моста 1: страницы его группы конструкций с его данными
+            // паспорт моста 1 (снова из окна его фотографий): страницы его группы конструкций с его данными
+            foto.ModuleForm.Activate();
+            Assert.Equal(new[] { 1 }, app.ActiveIssoList);
             run("Паспорт ИССО");
             Assert.Equal(2, preview.ReportCount);
             var passport = (ais7FormReportPreview.reportPage)preview.xtraTabControl.SelectedTabPage;
