@@ -36,40 +36,7 @@ namespace AisTests
             var button = app.ApplicationRibbon.Pages.GetPageByText("Главная").Groups.GetGroupByText("Основные подсистемы")
               .ItemLinks.Select(l => l.Item).Single(i => i.Caption == "Отчеты");
 
-            // отчет из списка кнопки; части отчета (если он их спрашивает) - отмеченные по умолчанию
-            string[] listed = null;
-            Action<string> run = name =>
-            {
-              bool done = false;
-              new Thread(() =>
-              {
-                while (!done)
-                {
-                  Thread.Sleep(300);
-                  var form = Application.OpenForms.OfType<Form>().FirstOrDefault(f => f.Modal && (f is ais7FormReports || f is ais7FormReportParams));
-                  if (form != null)
-                    form.BeginInvoke(new Action(() =>
-                    {
-                      if (form is ais7FormReports)
-                      {
-                        var list = form.Controls.OfType<ListBox>().Single();
-                        listed = list.Items.Cast<object>().Select(i => i.ToString()).ToArray();
-                        list.SelectedItem = list.Items.Cast<object>().First(i => i.ToString() == name);
-                      }
-                      form.DialogResult = DialogResult.OK;
-                    }));
-                }
-              }) { IsBackground = true }.Start();
-              try
-              {
-                typeof(BarItem).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(button, new object[] { null });
-              }
-              finally
-              {
-                done = true;
-              }
-            };
-            run("Ведомость дефектов ИССО");
+            string[] listed = run(button, "Ведомость дефектов ИССО");
             Assert.Contains("Паспорт ИССО", listed);
             Assert.Contains("Фотографии ИССО", listed);
             Assert.Contains("Смета", listed);
@@ -82,7 +49,7 @@ namespace AisTests
             // паспорт моста 1 (снова из окна его фотографий): страницы его группы конструкций с его данными
             foto.ModuleForm.Activate();
             Assert.Equal(new[] { 1 }, app.ActiveIssoList);
-            run("Паспорт ИССО");
+            run(button, "Паспорт ИССО");
             Assert.Equal(2, preview.ReportCount);
             var passport = (ais7FormReportPreview.reportPage)preview.xtraTabControl.SelectedTabPage;
             string text = ReportSetTests.pdf(passport.Report.ResultReport);
@@ -95,6 +62,47 @@ namespace AisTests
         {
           server.Kill();
         }
+    }
+
+    /// <summary>Кнопка "Отчеты": в открывшемся списке выбирается отчет name, части отчета (если он их спрашивает) - отмеченные
+    /// по умолчанию; возвращает строки списка</summary>
+    static string[] run(BarItem button, string name)
+    {
+      string[] listed = null;
+      bool done = false;
+      new Thread(() =>
+      {
+        // одно окно выбора на вызов: поток прежнего вызова не отвечает окну следующего
+        ais7FormReports form = null;
+        while (!done && form == null)
+        {
+          Thread.Sleep(300);
+          form = Application.OpenForms.OfType<ais7FormReports>().FirstOrDefault(f => f.Modal);
+        }
+        form?.BeginInvoke(new Action(() =>
+        {
+          var list = form.Controls.OfType<ListBox>().Single();
+          listed = list.Items.Cast<object>().Select(i => i.ToString()).ToArray();
+          list.SelectedItem = list.Items.Cast<object>().First(i => i.ToString() == name);
+          form.DialogResult = DialogResult.OK;
+        }));
+        ais7FormReportParams parts = null;
+        while (!done && parts == null)
+        {
+          Thread.Sleep(300);
+          parts = Application.OpenForms.OfType<ais7FormReportParams>().FirstOrDefault(f => f.Modal);
+        }
+        parts?.BeginInvoke(new Action(() => parts.DialogResult = DialogResult.OK));
+      }) { IsBackground = true }.Start();
+      try
+      {
+        typeof(BarItem).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(button, new object[] { null });
+      }
+      finally
+      {
+        done = true;
+      }
+      return listed;
     }
   }
 }
