@@ -56,7 +56,7 @@ namespace AisTests
             // список сооружений, выбраны 1 и 2: по документу на каждое выбранное сооружение, с его данными
             var issoList = aisAppCoordinator.Instance.GetModule<ais7ClientModuleIssoList>(new aisModuleParams(aisModuleParamKey.startOption, ais7IssoList.DefaultStartOption));
             IssoListWindowTests.select(IssoListWindowTests.view(issoList), 1, 2);
-            foreach (var report in new[] { new[] { "Ведомость дефектов ИССО", "Трещины в бетоне" }, new[] { "Фотографии ИССО", "Общий вид с верхового фасада - " + new DateTime(2024, 5, 14).ToShortDateString() },
+            foreach (var report in new[] { new[] { "Паспорт ИССО", "Опоры моста" }, new[] { "Ведомость дефектов ИССО", "Трещины в бетоне" }, new[] { "Фотографии ИССО", "Общий вид с верхового фасада - " + new DateTime(2024, 5, 14).ToShortDateString() },
               new[] { "Фотографии дефектов ИССО", "Дефект №1 (" + new DateTime(2024, 6, 1).ToShortDateString() + "). Трещины в бетоне." }, new[] { "Смета", "Очистка деформационных швов" } })
             {
               // окно списка - снова активное (просмотр открылся поверх)
@@ -80,7 +80,8 @@ namespace AisTests
         }
     }
 
-    /// <summary>Кнопка "Отчеты": в открывшемся списке выбирается отчет name; возвращает строки списка</summary>
+    /// <summary>Кнопка "Отчеты": в открывшемся списке выбирается отчет name, части отчета (если он их спрашивает) - отмеченные
+    /// по умолчанию; возвращает строки списка</summary>
     static string[] run(BarItem button, string name)
     {
       string[] listed = null;
@@ -101,6 +102,13 @@ namespace AisTests
           list.SelectedItem = list.Items.Cast<object>().First(i => i.ToString() == name);
           form.DialogResult = DialogResult.OK;
         }));
+        ais7FormReportParams parts = null;
+        while (!done && parts == null)
+        {
+          Thread.Sleep(300);
+          parts = Application.OpenForms.OfType<ais7FormReportParams>().FirstOrDefault(f => f.Modal);
+        }
+        parts?.BeginInvoke(new Action(() => parts.DialogResult = DialogResult.OK));
       }) { IsBackground = true }.Start();
       try
       {
