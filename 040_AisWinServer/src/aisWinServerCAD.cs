@@ -99,6 +99,7 @@ namespace AisWinServer
 
         aisModuleInitResult IaisModule.Init()
         {
+            aisAppCoordinator.Instance.AddMouleType(typeof(aisWinImageConverter)); // превью фотографий (ais7ImageBase.PackToPreview)
             return aisModuleInitResult.Success;
         }
 

@@ -151,7 +151,7 @@ namespace AisServerService
                 && !Boolean.Parse(aisConfig.keyValue("skipUpdate"))
                 && File.Exists(Path.Combine(aisAppCoordinator.AppDir, "UpdateClient", "AisUpdateClient.exe"))
                 && (DateTime.Now - lastCheckUpdateTime > new TimeSpan(0, tm, 0))
-                && Process.GetProcesses().Where(item => item.ProcessName == "AisUpdateClient" || isMonoUpdateClient(item.Id)).Count() == 0)
+                && Process.GetProcesses().Where(isUpdateClient).Count() == 0)
             {
                 aisLogger.Write("Запуск подсистемы обновления");
                 lastCheckUpdateTime = DateTime.Now;
@@ -163,10 +163,10 @@ namespace AisServerService
                 aisLogger.Write("Подсистема автоматического обновления отключена параметром skipUpdate");
         }
 
-        // под Mono имя процесса - имя среды выполнения, сборка видна в командной строке
-        private static bool isMonoUpdateClient(int pid)
+        // под Mono имя процесса - имя среды выполнения, сборка видна в командной строке; процесс, уже завершившийся, - не клиент обновления
+        private static bool isUpdateClient(Process item)
         {
-            try { return File.ReadAllText($"/proc/{pid}/cmdline").Contains("AisUpdateClient.exe"); }
+            try { return item.ProcessName == "AisUpdateClient" || File.ReadAllText($"/proc/{item.Id}/cmdline").Contains("AisUpdateClient.exe"); }
             catch { return false; }
         }
 

@@ -566,7 +566,7 @@ namespace IAis7Connect
             List <string> listOut = new List<string>();
             foreach(var p in extList)
                 foreach(var pr in ais7Assembly.PrefList)
-                    listOut.AddRange(Directory.GetFiles(path, string.Format("*{0}*{1}",pr, p)));
+                    listOut.AddRange(Directory.GetFiles(path, "*" + p).Where(f => Path.GetFileName(f).ToLower().Contains(pr))); // имена без учета регистра, как в Windows
             return listOut.ToArray();
         }
 

@@ -156,7 +156,10 @@ namespace Ais7Admin.ServerModules
 
 		public bool AmIAdmin()
 		{
-			var winPrincipal = new WindowsPrincipal(OperationContext.Current.ServiceSecurityContext.WindowsIdentity);
+			// вызов без удостоверения Windows - не администратора (под Mono ServiceSecurityContext без свойства Security падает)
+			var identity = OperationContext.Current.IncomingMessageProperties?.Security?.ServiceSecurityContext?.WindowsIdentity;
+			if (identity == null) return false;
+			var winPrincipal = new WindowsPrincipal(identity);
 			var temp = winPrincipal.IsInRole(WindowsBuiltInRole.Administrator);
 			return temp;
 		}
@@ -191,7 +194,7 @@ namespace Ais7Admin.ServerModules
 			var virtualKey = false;
 			try
 			{
-				if (OperationContext.Current != null && OperationContext.Current.ServiceSecurityContext != null)
+				if (OperationContext.Current != null && OperationContext.Current.IncomingMessageProperties?.Security?.ServiceSecurityContext != null) // под Mono свойство ServiceSecurityContext без Security падает
 				{
 					var winPrincipal = new WindowsPrincipal(OperationContext.Current.ServiceSecurityContext.WindowsIdentity);
 					var winIdentity = winPrincipal.Identity as WindowsIdentity;
@@ -284,6 +287,7 @@ namespace Ais7Admin.ServerModules
         public List<string> GetClientModules()
         {
 			List<string> res = new List<string>();
+			if (!Directory.Exists(aisAppCoordinator.AppDir + "\\ClnModules\\")) return res; // клиентских модулей нет (как GetClientUpdates)
 			foreach (var item in ais7Assembly.PrefList)
 			{
                 res.AddRange(Directory.GetFiles(aisAppCoordinator.AppDir + "\\ClnModules\\", item + "*.dll"));

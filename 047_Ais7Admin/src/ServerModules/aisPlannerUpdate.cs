@@ -54,7 +54,7 @@ namespace Ais7Admin.ServerModules
 					server.GetType().GetMethod("ClearConnects").Invoke(server, null);
 
 					aisLogger.Write("Запуск подсистемы обновления");
-					ProcessStartInfo pi = new ProcessStartInfo(aisAppCoordinator.AppDir + @"\UpdateClient\AisUpdateClient.exe");
+					ProcessStartInfo pi = new ProcessStartInfo(Path.Combine(aisAppCoordinator.AppDir, "UpdateClient", "AisUpdateClient.exe"));
 					pi.CreateNoWindow = false;
 					pi.UseShellExecute = true;
 					Process.Start(pi);
