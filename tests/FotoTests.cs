@@ -22,6 +22,7 @@ using AisClient;
 using AisDatabaseCore;
 using AisModuleCore;
 using AisModuleCoreUI;
+using AisWinServer;
 using IAis7Connect;
 using Xunit;
 using ZaldeVex;
@@ -73,8 +74,8 @@ namespace AisTests
         call(module, "addItem", ms, Path.GetFileNameWithoutExtension(file), false, null);
     }
 
-    static short[] stored(string table, int cIsso) =>
-      aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQLReader($"select n from {table} where c_isso = @c_isso order by n",
+    static short[] stored(string table, int cIsso, string also = "") =>
+      aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQLReader($"select n from {table} where c_isso = @c_isso{also} order by n",
         new[] { new aisDbParam { PName = "c_isso", PType = aisDbDataType.db_integer, PValue = cIsso } })
         .Rows.Cast<System.Data.DataRow>().Select(r => Convert.ToInt16(r["n"])).ToArray();
 
@@ -101,6 +102,7 @@ namespace AisTests
         call(module, "deleteItems", new[] { n[0] });
         Assert.Equal(new[] { n[1] }, stored("i_foto", 3));
         module.ModuleForm.Close();
+        aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQL("update i_foto set preview = null where c_isso = 3"); // как после doSave
 
         // открытый снова модуль показывает оставшуюся фотографию
         module = aisAppCoordinator.Instance.GetModule<ais7ClientModuleFoto>(new aisModuleParams(new[]
@@ -109,6 +111,12 @@ namespace AisTests
         }));
         Assert.Equal(1, field<aisGalleryDb>(module, "fotoList").FotoCount);
         Assert.Equal(n[1], (short)field<zaldeVex>(module, "mainFoto").Tag);
+        Assert.Equal(new[] { n[1] }, stored("i_foto", 3, " and preview is not null")); // превью, стертое перед открытием, сделал сервер
+
+        // главное превью перед показом на карте (aisGeo.ShowOnMap)
+        aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQL("update i_foto set preview = null where c_isso = 3");
+        aisAppCoordinator.Instance.GetModule<IaisWinServerCAD>().UpdateMainPreview(3);
+        Assert.Equal(new[] { n[1] }, stored("i_foto", 3, " and preview is not null"));
         var viewer = field<zaldeVex>(module, "mainFoto");
         viewer.FitToScreen();
         float scale = viewer.ScaleValue;

@@ -6,9 +6,11 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Threading;
+using Ais7Admin;
 using Ais7Database;
 using AisDatabaseCore;
 using AisModuleCore;
+using IAis7Connect;
 using IAis7WCFUpdateConnect;
 using WebServer;
 using Xunit;
@@ -179,6 +181,33 @@ namespace AisTests
         Assert.True(update.WaitFor("Обновление не выполнено. См. предыдущие записи"), update.Output);
         Assert.Contains("Ключ системы не найден", update.Output);
         Assert.DoesNotContain("Подключение к серверу обновлений", update.Output);
+      }
+    }
+
+    // отключение последнего клиента при skipUpdate=false запускает задачу обновления, пока процессы машины завершаются:
+    // отключение проходит, клиент обновления запущен из своего каталога и останавливается на проверке ключа
+    [Fact]
+    public void LastDisconnectStartsUpdateClientUpToKeyCheck()
+    {
+      using (var server = WebServerTests.serverOnClientPort("skipUpdate=false", "updateTimeout=0"))
+      {
+        Assert.True(server.WaitFor("Сервер запущен"), server.Output);
+        var churn = Enumerable.Range(0, 4).Select(i => Process.Start(new ProcessStartInfo("sh", "-c 'while :; do /bin/true; done'") { UseShellExecute = false })).ToArray();
+        try
+        {
+          var start = aisBinding.Connect<IaisClientStart>("127.0.0.1", int.Parse(ConfigurationManager.AppSettings["port"].Trim()));
+          for (int i = 0; i < 20; i++)
+          {
+            start.CheckUser(1);
+            start.Disconnect(1);
+          }
+        }
+        finally
+        {
+          foreach (var p in churn) p.Kill();
+        }
+        Assert.True(server.WaitFor("Обновление не выполнено. См. предыдущие записи"), server.Output);
+        Assert.Contains("Ключ системы не найден", server.Output);
       }
     }
   }

@@ -86,6 +86,10 @@ namespace AisTests
           var admin = aisBinding.Connect<Iais7Admin>("127.0.0.1", port);
           Assert.Equal(typeof(aisDbSet).Assembly.GetName().Version.ToString(), admin.ServerVersion(false).Single());
           Assert.Equal(0, admin.GetKeyID()); // ключа системы нет
+          Assert.False(admin.AmIAdmin());   // вызов без удостоверения Windows
+          Assert.Empty(admin.GetClientModules()); // каталога bin/ClnModules нет
+          Assert.Contains(admin.GetAssemblyes("").AList, a => a.name == "AisModuleCore.dll"); // сборки Ais*.dll, как их сравнивает клиент обновления
+          Assert.DoesNotContain("Object reference not set", output.ToString());
 
           server.StandardInput.WriteLine("nosuch");
           Assert.True(waitFor("EXPORT\t"), output.ToString());

@@ -110,15 +110,18 @@ namespace AisTests
 
     /// <summary>
     /// Копия сервера из bin/ на порту, который читает клиентский домен (tests/App.config): файлы - жесткие ссылки на bin/, свой .config
+    /// (в нем и другие ключи settings: "ключ=значение")
     /// </summary>
-    internal static monoProcess serverOnClientPort()
+    internal static monoProcess serverOnClientPort(params string[] settings)
     {
       string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "server");
       if (Directory.Exists(dir)) Directory.Delete(dir, true);
       Process.Start("cp", $"-al \"{binDir}\" \"{dir}\"").WaitForExit();
       string config = Path.Combine(dir, "AisServerService.exe.config"), text = File.ReadAllText(config);
       File.Delete(config);
-      File.WriteAllText(config, Regex.Replace(text, "key=\"port\" value=\"\\d+\"", $"key=\"port\" value=\"{ConfigurationManager.AppSettings["port"].Trim()}\""));
+      foreach (var kv in settings.Append("port=" + ConfigurationManager.AppSettings["port"].Trim()).Select(s => s.Split('=')))
+        text = Regex.Replace(text, $"key=\"{kv[0]}\" value=\"[^\"]*\"", $"key=\"{kv[0]}\" value=\"{kv[1]}\"");
+      File.WriteAllText(config, text);
       return new monoProcess(Path.Combine(dir, "AisServerService.exe"));
     }
 

@@ -77,7 +77,7 @@ namespace AisTests
     [Fact]
     public void UpdatePreviewStoresSmallImageOfEachPhoto()
     {
-      if (!aisAppCoordinator.Instance.IsModuleTypeLoaded(typeof(aisWinImageConverter))) aisAppCoordinator.Instance.AddModule(new aisWinImageConverter());
+      ((IaisModule)new aisWinServerCAD()).Init(); // как при загрузке модулей сервера: регистрирует преобразователь изображений
       var db = f.Db;
       db.ExecSQL("drop table if exists zaldevex_test_foto");
       db.ExecSQL("create table zaldevex_test_foto (c_isso int, n int, foto bytea, preview bytea)");
