@@ -186,10 +186,11 @@ namespace AisTests
 
     // отключение последнего клиента при skipUpdate=false запускает задачу обновления, пока процессы машины завершаются:
     // отключение проходит, клиент обновления запущен из своего каталога и останавливается на проверке ключа
+    // (сервер в root/bin: каталог над ним, как корень репозитория над bin/, сборок не содержит)
     [Fact]
     public void LastDisconnectStartsUpdateClientUpToKeyCheck()
     {
-      using (var server = WebServerTests.serverOnClientPort("skipUpdate=false", "updateTimeout=0"))
+      using (var server = WebServerTests.serverOnClientPort(new[] { "skipUpdate=false", "updateTimeout=0" }, Path.Combine("root", "bin")))
       {
         Assert.True(server.WaitFor("Сервер запущен"), server.Output);
         var churn = Enumerable.Range(0, 4).Select(i => Process.Start(new ProcessStartInfo("sh", "-c 'while :; do /bin/true; done'") { UseShellExecute = false })).ToArray();

@@ -110,16 +110,17 @@ namespace AisTests
 
     /// <summary>
     /// Копия сервера из bin/ на порту, который читает клиентский домен (tests/App.config): файлы - жесткие ссылки на bin/, свой .config
-    /// (в нем и другие ключи settings: "ключ=значение")
+    /// (в нем и другие ключи settings: "ключ=значение") в каталоге folder тестовой сборки
     /// </summary>
-    internal static monoProcess serverOnClientPort(params string[] settings)
+    internal static monoProcess serverOnClientPort(string[] settings = null, string folder = "server")
     {
-      string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "server");
+      string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, folder);
       if (Directory.Exists(dir)) Directory.Delete(dir, true);
+      Directory.CreateDirectory(Path.GetDirectoryName(dir));
       Process.Start("cp", $"-al \"{binDir}\" \"{dir}\"").WaitForExit();
       string config = Path.Combine(dir, "AisServerService.exe.config"), text = File.ReadAllText(config);
       File.Delete(config);
-      foreach (var kv in settings.Append("port=" + ConfigurationManager.AppSettings["port"].Trim()).Select(s => s.Split('=')))
+      foreach (var kv in (settings ?? new string[0]).Append("port=" + ConfigurationManager.AppSettings["port"].Trim()).Select(s => s.Split('=')))
         text = Regex.Replace(text, $"key=\"{kv[0]}\" value=\"[^\"]*\"", $"key=\"{kv[0]}\" value=\"{kv[1]}\"");
       File.WriteAllText(config, text);
       return new monoProcess(Path.Combine(dir, "AisServerService.exe"));
