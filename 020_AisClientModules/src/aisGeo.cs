@@ -146,9 +146,11 @@ namespace AisClientModules
             public void run(mItems items)
             {
                 // Stage one posts the items and gets back a token; stage two opens the browser
-                // with that token, so the item data stays out of the URL.
+                // with that token, so the item data stays out of the URL. Outside Windows the
+                // address goes to the program the system gives it (xdg-open), as documents do.
                 var token = Post<mItems, Guid>("ShowStage1", items);
-                System.Diagnostics.Process.Start($"{baseAddress}{controllerName}/ShowStage2/{token}");
+                string url = $"{baseAddress}{controllerName}/ShowStage2/{token}";
+                if (Environment.OSVersion.Platform == PlatformID.Unix) System.Diagnostics.Process.Start("xdg-open", "\"" + url + "\""); else System.Diagnostics.Process.Start(url);
             }
         }
 

@@ -46,7 +46,7 @@ namespace DevExpress.XtraGrid
     public Control EmbeddedNavigator { get; } = new Control();
     /// <summary>Shows the bound list again</summary>
     public void RefreshDataSource() { (DataSource as BindingSource)?.ResetBindings(false); Refresh(); }
-    public Collection<BaseView> Views { get; } = new Collection<BaseView>();
+    public BaseViewCollection Views { get; } = new BaseViewCollection();
 
     protected override void OnCellFormatting(DataGridViewCellFormattingEventArgs e)
     {
@@ -82,7 +82,8 @@ namespace DevExpress.XtraGrid
 
     public void BeginUpdate() => SuspendLayout();
     public void EndUpdate() => ResumeLayout();
-    public BaseViewCollection ViewCollection { get; } = new BaseViewCollection();
+    /// <summary>The views of the grid, the main one first (no detail views here: the same collection as Views)</summary>
+    public BaseViewCollection ViewCollection => Views;
 
     protected override void OnCellMouseClick(DataGridViewCellMouseEventArgs e)
     {
@@ -115,6 +116,8 @@ namespace DevExpress.XtraGrid
 
   public class BaseViewCollection : Collection<BaseView>
   {
+    /// <summary>A view already held (the main view added again by the designer code) is not added twice</summary>
+    protected override void InsertItem(int index, BaseView item) { if (!Contains(item)) base.InsertItem(index, item); }
     public void AddRange(BaseView[] views) { foreach (var v in views) Add(v); }
   }
 }

@@ -149,6 +149,7 @@ namespace Ais7ClientModuleIssoList
             // событие нажатия на кнопку мыши в таблице сооружений для вывода попапа
             grid.MouseDown += new MouseEventHandler(delegate (object sender, MouseEventArgs e)
             {
+                mouseDownPoint = e.Location;
                 GridHitInfo hitInfo = (grid.Views[0] as GridView).CalcHitInfo(e.Location);
                 if (e.Button == System.Windows.Forms.MouseButtons.Right && hitInfo != null &&
                     hitInfo.InRow && gridPopup.Items.Count > 0)

@@ -48,6 +48,11 @@ namespace Ais7Admin.ClientModules
 
 		public override bool Start(aisModuleParams mParams) => true;
 
+		/// <summary>
+		/// Канал команд открывается раньше модулей, регистрирующих в нем свои команды при инициализации (рабочий список - First)
+		/// </summary>
+		public override aisStartOrder StartOrder() => aisStartOrder.Critical_III;
+
 		public override aisModuleInitResult Init()
 		{
 			try

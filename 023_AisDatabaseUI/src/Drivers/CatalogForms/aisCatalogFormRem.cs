@@ -14,12 +14,14 @@ namespace AisDatabaseUI.Drivers.CatalogForms
     /// <summary>
     /// Каталог работ (S_REM) для выбора: список работ базы данных (fn_s_rem драйвера S_REM); в режиме выбора нескольких
     /// значений работы отмечаются, в остальных выбирается одна (при выборе работы к дефекту - предложенная для него).
+    /// Так же выбирается из других каталогов (catalog): код и наименование - первые два поля запроса драйвера таблицы.
     /// </summary>
     [DriverForm(driverType = typeof(aisDataTableDriver_S_REM))]
     public class aisCatalogFormRem : ais7ClientModuleForm, IaisCatalogForm
     {
         readonly CheckedListBox list = new CheckedListBox { Dock = DockStyle.Fill, IntegralHeight = false };
         readonly bool multiSelect;
+        protected string catalog = "S_REM";
 
         public aisCatalogFormRem(aisModule module, ais7CatalogFormMode mode) : base(module)
         {
@@ -48,13 +50,13 @@ namespace AisDatabaseUI.Drivers.CatalogForms
 
         public void Init(int curValue, DataRow curRow)
         {
-            aisDataTableDriver driver = aisDataTableDriver.Create("S_REM");
+            aisDataTableDriver driver = aisDataTableDriver.Create(catalog);
             DataTable works = aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQLReader(driver.GetSql().ToString());
             list.Items.Clear();
             foreach (DataRow row in works.Rows)
             {
-                int id = Convert.ToInt32(row["c_rem"]);
-                list.Items.Add(new aisListItem<int>(id, row["n_rem"].ToString()));
+                int id = Convert.ToInt32(row[0]);
+                list.Items.Add(new aisListItem<int>(id, row[1].ToString()));
                 if (id == curValue) list.SelectedIndex = list.Items.Count - 1;
             }
         }
