@@ -8,6 +8,8 @@ using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using Ais7Admin;
+using Ais7Admin.ClientModules;
+using Ais7ClientModuleIssoIssoList;
 using Ais7ClientModuleIssoList;
 using Ais7IssoList;
 using AisClient;
@@ -15,6 +17,7 @@ using AisClientModuleIssoView;
 using AisModuleCore;
 using AisModuleCoreUI;
 using DevExpress.XtraBars;
+using DevExpress.XtraBars.Ribbon;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Grid;
 using Xunit;
@@ -57,8 +60,9 @@ namespace AisTests
 
     /// <summary>Нажатие кнопки ленты модуля (пункты выпадающего меню "Открыть список" модуль кладет прямо в элементы ленты)</summary>
     static void click(aisClientInterfaceModule module, string caption) =>
-      typeof(BarItem).GetMethod("OnClick", any).Invoke(field<List<BarItem>>(module, "barItems").FirstOrDefault(i => i.Caption == caption) ??
-        aisUICoordinator.Instance.ApplicationRibbon.Items.Last(i => i.Caption == caption), new object[] { null });
+      press(field<List<BarItem>>(module, "barItems").FirstOrDefault(i => i.Caption == caption) ?? aisUICoordinator.Instance.ApplicationRibbon.Items.Last(i => i.Caption == caption));
+
+    static void press(BarItem item) => typeof(BarItem).GetMethod("OnClick", any).Invoke(item, new object[] { null });
 
     static void select(GridView gv, params int[] cIsso)
     {
@@ -69,10 +73,10 @@ namespace AisTests
     }
 
     /// <summary>
-    /// Выполняет действие, отвечая на его окна: в диалоге файла - имя файла, на вопрос - "Да", прочие окна закрываются;
-    /// возвращает типы показанных окон
+    /// Выполняет действие, отвечая на его окна: в диалоге файла - имя файла, в окне выбора из списка отмечается строка,
+    /// содержащая pick, и "ОК", на вопрос - "Да", прочие окна закрываются; возвращает типы показанных окон
     /// </summary>
-    static List<string> answering(string file, Action job)
+    static List<string> answering(string file, Action job, string pick = null)
     {
       var seen = new List<string>();
       var handled = new HashSet<Form>();
@@ -82,6 +86,8 @@ namespace AisTests
         while (!done)
         {
           Thread.Sleep(300);
+          // окна следующего шага - уже не этого действия
+          if (done) break;
           foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Modal && !handled.Contains(f)).ToArray())
           {
             handled.Add(form);
@@ -89,7 +95,14 @@ namespace AisTests
             {
               var dialog = form.GetType().GetFields(any).Select(f => f.GetValue(form)).OfType<FileDialog>().FirstOrDefault();
               lock (seen) seen.Add(dialog?.GetType().Name ?? form.GetType().Name);
-              if (dialog == null)
+              var choice = form.Controls.OfType<CheckedListBox>().FirstOrDefault();
+              if (choice != null && pick != null)
+              {
+                choice.SelectedIndex = choice.Items.Cast<object>().ToList().FindIndex(i => i.ToString().Contains(pick));
+                choice.SetItemChecked(choice.SelectedIndex, true);
+                form.DialogResult = DialogResult.OK;
+              }
+              else if (dialog == null)
                 form.DialogResult = DialogResult.Yes;
               else
               {
@@ -127,6 +140,11 @@ namespace AisTests
       var module = list();
       Assert.Superset(new HashSet<int> { 3, 4, 1900 }, new HashSet<int>(shown(module)));
       Assert.DoesNotContain(1, shown(module));
+      // заголовки колонок - из описаний полей схемы, местоположение - км+м, как в запросной подсистеме
+      var grid = field<GridControl>(module, "grid");
+      Assert.DoesNotContain(grid.Columns.Cast<DataGridViewColumn>(), c => c.HeaderText == "[нет сведений]");
+      var wIsso = grid.Columns.Cast<DataGridViewColumn>().Single(c => c.DataPropertyName == "w_isso");
+      Assert.Equal("5+000", grid.Rows[view(module).LocateByValue("c_isso", 3)].Cells[wIsso.Index].FormattedValue);
 
       var filters = field<aisIssoListQueryGenerator>(module, "queryGenerator");
       filters.tbWIsso.EditValue = "30-";
@@ -181,6 +199,132 @@ namespace AisTests
         aisAppCoordinator.Instance.GetModule<AisDatabaseCore.IaisDatabase>().ExecSQLReader("delete from s_table where c_table = @c_table returning c_table",
             new[] { new AisDatabaseCore.aisDbParam { PName = "c_table", PType = AisDatabaseCore.aisDbDataType.db_integer, PValue = (int)work.ListID } });
       }
+    }
+
+    /// <summary>Новый рабочий список (текущий), удаляемый после действия</summary>
+    static void inWorkList(Action<ais7ClientModuleTable, ais7Table> job)
+    {
+      var table = aisAppCoordinator.Instance.GetModule<ais7ClientModuleTable>(new aisModuleParams(aisModuleParamKey.ListIsViewedMode, ais7IssoList.DefaultStartOption));
+      var work = table.CreateNew("Проверочный " + Guid.NewGuid().ToString("N").Substring(0, 8));
+      try { job(table, work); }
+      finally
+      {
+        aisAppCoordinator.Instance.GetModule<AisDatabaseCore.IaisDatabase>().ExecSQLReader("delete from s_table where c_table = @c_table returning c_table",
+            new[] { new AisDatabaseCore.aisDbParam { PName = "c_table", PType = AisDatabaseCore.aisDbDataType.db_integer, PValue = (int)work.ListID } });
+      }
+    }
+
+    /// <summary>
+    /// Мышь над строками списка сооружений и рабочего списка: без кнопки и с левой кнопкой, сдвинутой от точки нажатия не
+    /// больше чем на 2 точки, перетаскивание не начинается, списки открыты
+    /// </summary>
+    [Fact]
+    public void MouseOverListsStartsNoDrag() => run(() => guard(MouseOverListsStartsNoDragInClient));
+
+    /// <summary>Сооружения рабочего списка, как их хранит база</summary>
+    static int[] inList(ais7Table work) =>
+      aisAppCoordinator.Instance.GetModule<AisDatabaseCore.IaisDatabase>().ExecSQLReader("select c_isso from i_isso where " + ais7IssoList.ForTableFilter(work.ListID, 2))
+        .Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r[0])).OrderBy(i => i).ToArray();
+
+    static void MouseOverListsStartsNoDragInClient()
+    {
+      var lists = new object[] { list(), aisAppCoordinator.Instance.GetModule<ais7ClientModuleTable>(new aisModuleParams(aisModuleParamKey.ListIsViewedMode, ais7IssoList.DefaultStartOption)) };
+      inWorkList((table, work) =>
+      {
+        table.AddIssoList(new[] { 3 }, ais7TableAddIssoMode.Add, true);
+        foreach (var module in lists)
+        {
+          var grid = field<GridControl>(module, "grid");
+          var cell = grid.GetCellDisplayRectangle(1, 0, false);
+          var at = new System.Drawing.Point(cell.X + cell.Width / 2, cell.Y + cell.Height / 2);
+          Assert.True(view(module).CalcHitInfo(at).InRow);
+          call(grid, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, at.X, at.Y, 0));
+          call(grid, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, at.X, at.Y, 0));
+          call(grid, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, at.X + 1, at.Y + 1, 0));
+          call(grid, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, at.X + 1, at.Y + 1, 0));
+          Assert.False(((aisClientInterfaceModule)module).ModuleForm.IsDisposed);
+        }
+      });
+    }
+
+    /// <summary>
+    /// Список ИССО по маршруту: "Добавить дороги" открывает каталог дорог, отмеченная дорога встает в список; участок до 41 км
+    /// находит ее сооружения (с проездом по ходу км), "В Рабочий список" кладет их в выбранный рабочий список
+    /// </summary>
+    [Fact]
+    public void RouteListOfRoadFromCatalogSentToWorkList() => run(() => guard(RouteListOfRoadFromCatalogSentToWorkListInClient));
+
+    static void RouteListOfRoadFromCatalogSentToWorkListInClient()
+    {
+      open();
+      var route = aisAppCoordinator.Instance.GetModule<ais7ClientModuleIssoFromTrace>();
+      var tree = field<DevExpress.XtraTreeList.TreeList>(route, "treeDorList");
+      tree.Nodes.Clear();
+      Assert.Contains("aisCatalogFormDor", answering(null, () => press(field<BarItem>(route, "bAdd")), "Тестовая дорога вторая"));
+      Assert.Equal("Т-2 Тестовая дорога вторая", tree.Nodes.Single().GetValue(0).ToString());
+
+      tree.FocusedNode = tree.Nodes[0];
+      tree.FocusedColumn = tree.Columns[3];
+      tree.ShowEditor();
+      ((DevExpress.XtraEditors.SpinEdit)tree.ActiveEditor).Value = 41;
+      inWorkList((table, work) =>
+      {
+        answering(null, () => press(field<BarItem>(route, "bToTable")), work.ListName);
+        Assert.Equal(new[] { 5 }, inList(work));
+      });
+      route.ModuleForm.Close();
+    }
+
+    /// <summary>
+    /// Канал команд клиента: команду ADDTOLIST регистрирует рабочий список; исполнитель канала (его служба) добавляет
+    /// сооружения текущей базы в выбранный список
+    /// </summary>
+    [Fact]
+    public void CommandAddToListFillsChosenWorkList() => run(() => guard(CommandAddToListFillsChosenWorkListInClient));
+
+    static void CommandAddToListFillsChosenWorkListInClient()
+    {
+      open();
+      inWorkList((table, work) =>
+      {
+        answering(null, () => new ais7CommandExecutor().Execute("ADDTOLIST ADD 3, 4 1"), work.ListName);
+        Assert.Equal(new[] { 3, 4 }, inList(work));
+      });
+    }
+
+    /// <summary>
+    /// "Отобразить на карте" рабочего списка: сооружение с координатами уходит на страницу карт веб-сервера, ее адрес -
+    /// программе, сопоставленной адресам (здесь - своя xdg-open, записывающая адрес); страница называет сооружение и точки
+    /// </summary>
+    [Fact]
+    public void WorkListStructureShownOnMapPage() => run(() => guard(WorkListStructureShownOnMapPageInClient));
+
+    static void WorkListStructureShownOnMapPageInClient()
+    {
+      open();
+      string path = Environment.GetEnvironmentVariable("PATH");
+      string dir = Path.Combine(Path.GetTempPath(), "map_opener" + Guid.NewGuid().ToString("N")), opened = Path.Combine(dir, "url");
+      Directory.CreateDirectory(dir);
+      File.WriteAllText(Path.Combine(dir, "xdg-open"), "#!/bin/sh\nprintf '%s' \"$1\" > \"" + opened + "\"\n");
+      System.Diagnostics.Process.Start("chmod", "+x \"" + Path.Combine(dir, "xdg-open") + "\"").WaitForExit();
+      Environment.SetEnvironmentVariable("PATH", dir + ":" + path);
+      try
+      {
+        using (new WebServerTests.webStandIn())
+          inWorkList((table, work) =>
+          {
+            table.AddIssoList(new[] { 4 }, ais7TableAddIssoMode.Add, true);
+            view(table).SelectAll();
+            // кнопка - в группе операций страницы рабочего списка; одно сооружение с координатами показывается без вопроса
+            var listPage = aisUICoordinator.Instance.ApplicationRibbon.Pages.Cast<RibbonPage>().Last(p => p.Text == "Рабочий список");
+            Assert.Empty(answering(null, () => press(listPage.Groups.Cast<RibbonPageGroup>().SelectMany(g => g.ItemLinks).Single(l => l.Item.Caption == "Отобразить на карте").Item)));
+            for (var until = DateTime.Now.AddSeconds(20); !File.Exists(opened) && DateTime.Now < until; Thread.Sleep(100)) { }
+            string page = System.Net.WebUtility.HtmlDecode(new System.Net.WebClient { Encoding = System.Text.Encoding.UTF8 }.DownloadString(File.ReadAllText(opened)));
+            Assert.Contains("Мост через ручей км 31+700", page);
+            Assert.Contains("55.75, 37.61", page);
+          });
+      }
+      finally { Environment.SetEnvironmentVariable("PATH", path); }
     }
 
     [Fact]
