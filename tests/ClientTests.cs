@@ -83,6 +83,25 @@ namespace AisTests
     }
 
     /// <summary>
+    /// Шаг в потоке окна, как в программе: у потока контекст синхронизации WinForms (его ставит первое окно потока)
+    /// </summary>
+    internal static void onWindowThread(Action step)
+    {
+      Exception error = null;
+      var thread = new Thread(() =>
+      {
+        WindowsFormsSynchronizationContext.AutoInstall = true;
+        SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+        try { step(); }
+        catch (Exception ex) { error = ex; }
+      }) { IsBackground = true };
+      thread.SetApartmentState(ApartmentState.STA);
+      thread.Start();
+      if (!thread.Join(TimeSpan.FromMinutes(2))) throw new TimeoutException("шаг в потоке окна не закончился за 2 минуты");
+      if (error != null) throw new Exception(error.ToString());
+    }
+
+    /// <summary>
     /// Программа из bin/ (как в README); вывод собирается в output
     /// </summary>
     internal static Process run(string exe, StringBuilder output)
@@ -128,6 +147,53 @@ namespace AisTests
           Assert.Contains(app.ApplicationRibbon.PageHeaderItemLinks, l => l.Item.Caption == "Настройки");
         }
       }));
+    }
+
+    /// <summary>
+    /// Главное окно на базе 30 открывается из потока окна, как на базе 1: ответ сервера на запрос этого потока (модулей
+    /// от 003 до цен 012 при открытии, запроса, который сервер выполняет полсекунды, после) не ждет его контекста синхронизации
+    /// </summary>
+    [Fact]
+    public void MainWindowOnDatabase30OpensOnWindowThread()
+    {
+      withServer(() => inClientDomain(null, () => onWindowThread(() =>
+      {
+        using (Program.Open(new aisDbSet { Id = 30, Name = "База 30" }))
+        {
+          Assert.True(aisUICoordinator.Instance.IsModuleTypeLoaded(typeof(Ais7Price.aisResourcePrice)));
+          Assert.Equal(30, aisAppCoordinator.Instance.GetModule<AisDatabaseCore.IaisDatabase>().ExecSQLScalar<int>("select c_database from i_isso, pg_sleep(0.5) where c_isso = 2700"));
+        }
+      })));
+    }
+
+    /// <summary>
+    /// Карточка моста 1400 с препятствиями (водоток с уровнем высоких вод и пешеходный путь) открывается из потока окна
+    /// после Program.Open: окна карточки не возвращают потоку контекст синхронизации WinForms
+    /// </summary>
+    [Fact]
+    public void CardWithObstaclesOpensOnWindowThread()
+    {
+      withServer(() => inClientDomain(null, () => onWindowThread(() => IssoCardWindowTests.inMainWindow(() =>
+      {
+        var db = aisAppCoordinator.Instance.GetModule<AisDatabaseCore.IaisDatabase>();
+        db.ExecSQL("delete from i_prep where c_isso = 1400; insert into i_prep (c_isso, n_prep, c_typprep, nameprep) values " +
+          "(1400, 1, 10, 'р. Высокая'), (1400, 2, 60, 'тропа'); insert into i_prep_vv values (1400, 1, 1, 2020, 104.5)");
+        try
+        {
+          using (var main = Program.Open(new aisDbSet { Id = 1, Name = "Тестовая база 1" }))
+          {
+            main.Show();
+            var form = (AisClientModuleIssoView.aisIssoViewForm)IssoCardWindowTests.open(1400, true).ModuleForm;
+            var part = Assert.IsType<AisClientModuleIssoView.aisIssoPartObject_I_PREP>(IssoCardWindowTests.part(form, "i_prep"));
+            Assert.Equal(2, ((System.Data.DataSet)part.rootGrid.DataSource.DataSource).Tables[part.rootGrid.DataSource.DataMember].Rows.Count);
+            form.Close();
+          }
+        }
+        finally
+        {
+          db.ExecSQL("delete from i_prep where c_isso = 1400");
+        }
+      }))));
     }
 
     static void withServer(Action test)

@@ -27,6 +27,7 @@ namespace AisClient
         [STAThread]
         public static int Main(string[] args)
         {
+            WindowsFormsSynchronizationContext.AutoInstall = false;
             // UI-координатор создается первым: aisAppCoordinator.Instance - приведение общего экземпляра
             aisUICoordinator.Init();
             var app = aisUICoordinator.Instance;
@@ -66,10 +67,14 @@ namespace AisClient
         }
 
         /// <summary>
-        /// Главное окно для выбранной базы: лента и заставка назначаются до загрузки модулей (их Init добавляет кнопки)
+        /// Главное окно для выбранной базы: лента и заставка назначаются до загрузки модулей (их Init добавляет кнопки).
+        /// Поток окна работает без контекста синхронизации WinForms: под Mono завершение запроса WCF, отправленное в этот
+        /// контекст, ждет сам поток окна, занятый запросом, и вызов стоит до своего тайм-аута (10 минут)
         /// </summary>
         public static aisMainForm Open(aisDbSet db)
         {
+            WindowsFormsSynchronizationContext.AutoInstall = false;
+            SynchronizationContext.SetSynchronizationContext(null);
             var app = aisUICoordinator.Instance;
             app.DatabaseId = db.Id;
             app.DatabaseName = db.Name;
