@@ -22,7 +22,7 @@ insert into sys_viewinfo values
   (1, 'god', 'i_isso.god', null, false),
   (1, 'supertype', null, 'Надтип', true),
   (1, 'n_typprep', 's_typprep.n_typprep', null, false),
-  (1, 'nameprep', 'i_prep.nameprep', 'Препятствие', false),
+  (1, 'nameprep', null, 'Препятствие', true),
   (1, 'c_org_2', 's_sorg.snam', 'Содержащая организация', false),
   (1, 'otc_exp', 's_otc_exp.n_otc_exp', 'Оценка состояния', false);
 
