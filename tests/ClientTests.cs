@@ -160,6 +160,7 @@ namespace AisTests
       {
         using (Program.Open(new aisDbSet { Id = 30, Name = "База 30" }))
         {
+          Assert.Null(SynchronizationContext.Current);
           Assert.True(aisUICoordinator.Instance.IsModuleTypeLoaded(typeof(Ais7Price.aisResourcePrice)));
           Assert.Equal(30, aisAppCoordinator.Instance.GetModule<AisDatabaseCore.IaisDatabase>().ExecSQLScalar<int>("select c_database from i_isso, pg_sleep(0.5) where c_isso = 2700"));
         }
@@ -186,6 +187,7 @@ namespace AisTests
             var form = (AisClientModuleIssoView.aisIssoViewForm)IssoCardWindowTests.open(1400, true).ModuleForm;
             var part = Assert.IsType<AisClientModuleIssoView.aisIssoPartObject_I_PREP>(IssoCardWindowTests.part(form, "i_prep"));
             Assert.Equal(2, ((System.Data.DataSet)part.rootGrid.DataSource.DataSource).Tables[part.rootGrid.DataSource.DataMember].Rows.Count);
+            Assert.Null(SynchronizationContext.Current);
             form.Close();
           }
         }
