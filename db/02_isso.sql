@@ -93,18 +93,6 @@ comment on column i_isso.w_isso is 'Местоположение (км+м)';
 comment on column i_isso.kra is 'Район';
 comment on column i_isso.upr is 'Балансодержатель';
 
--- Таблицы групп типов ИССО (s_typisso.c_gr_constr): новое сооружение (010 aisIssoCreationServer.NewIsso) получает в
--- таблице группы своего типа строку
-create table i_most (c_isso integer primary key references i_isso);
-create table i_pput (c_isso integer primary key references i_isso);
-create table i_vtrub (c_isso integer primary key references i_isso);
-comment on table i_most is 'Мост';
-comment on table i_pput is 'Путепровод';
-comment on table i_vtrub is 'Водопропускная труба';
-comment on column i_most.c_isso is 'Код ИССО';
-comment on column i_pput.c_isso is 'Код ИССО';
-comment on column i_vtrub.c_isso is 'Код ИССО';
-
 create view v_isso as
   select i_isso.*, s_typisso.n_typisso, s_dor.n_dor, s_ra.nra, s_region.n_obl, s_sorg.snam
   from i_isso

@@ -27,9 +27,9 @@ insert into sys_rolemodule values
   (3, 1, 4), (3, 2, 4), (3, 3, 4);
 
 insert into s_gr_constr values
-  (1, 'i_most', 'Мост'),
-  (2, 'i_pput', 'Путепровод'),
-  (3, 'i_vtrub', 'Водопропускная труба'),
+  (1, null, 'Мост'),
+  (2, null, 'Путепровод'),
+  (3, null, 'Водопропускная труба'),
   (10, 'v_isso', 'Искусственное сооружение');
 
 insert into sys_roleaccess values

@@ -213,7 +213,7 @@ insert into s_gr_constr values
   (14, 'i_otc', 'Оценки состояния', null, 0, false, false),
   (501, 'i_def_mod', 'Развитие дефектов', null, 0, false, false),
   (502, 'i_def_descr', 'Параметры дефектов', null, 0, false, false);
-insert into s_cnct values (1, 10, 1), (1, 500, 0), (1, 13, 0), (2, 10, 1), (2, 500, 0), (2, 13, 0), (3, 10, 1), (3, 500, 0);
+insert into s_cnct values (1, 10, 1), (1, 500, 0), (2, 10, 1), (2, 500, 0), (3, 10, 1), (3, 500, 0);
 insert into s_defect values (1, 'Трещины в бетоне'), (2, 'Разрушение защитного слоя');
 insert into s_defparam values (1, 'Ширина раскрытия трещин');
 insert into s_unit_dimension values (1, 'м');

@@ -227,7 +227,7 @@ $$;
 update s_typisso set c_gr_constr = 70 where c_typisso in (1, 2);
 update s_typisso set c_gr_constr = 80 where c_typisso = 3;
 -- их состав (v_isso, дефекты) и циклы работ по уходу - у новых групп
-insert into s_cnct (c_nmd1, c_nmd2, cnct) values (70, 500, 0), (80, 10, 1), (80, 500, 0) on conflict do nothing;
+insert into s_cnct (c_nmd1, c_nmd2, cnct) values (70, 500, 0), (70, 13, 0), (80, 10, 1), (80, 500, 0) on conflict do nothing;
 update s_rem_cycle_ex set c_gr_constr = 70 where c_gr_constr = 1;
 
 -- Тестовые данные: ключ организации у оценок сооружения 1 (раздел I_OTC ставит его каждой новой оценке; без ключа - 0)

@@ -32,7 +32,7 @@ namespace AisTests
       if (!app.IsModuleTypeLoaded(typeof(IaisSequrity))) app.AddModule(new aisSequrityServerModule());
     }
 
-    static readonly string[] tables = { "i_adp", "i_ps", "i_mp_proezd", "i_mp", "i_proezd", "i_checkpoint", "i_defect", "i_most" };
+    static readonly string[] tables = { "i_adp", "i_ps", "i_mp_proezd", "i_mp", "i_proezd", "i_checkpoint", "i_defect" };
 
     void delete(int cIsso)
     {
@@ -43,7 +43,7 @@ namespace AisTests
     int count(string table, int cIsso) => Convert.ToInt32(f.Db.ExecSQLScalar($"select count(*) from {table} where c_isso = {cIsso}"));
 
     /// <summary>
-    /// Пустое сооружение: строка I_ISSO с данными базой, дорогой, км, типом и строка таблицы группы его типа (I_MOST у моста)
+    /// Пустое сооружение: строка I_ISSO с данными базой, дорогой, км, типом и строка таблицы группы его типа (I_ADP у моста)
     /// </summary>
     [Fact]
     public void NewIssoCreatesRowWithGivenPlaceAndType()
@@ -54,7 +54,7 @@ namespace AisTests
         Assert.Equal(99001, new aisIssoCreationServer().NewIssoWithId(99001, 2, 2, 1, 3, 2, 12 * 65536 + 300));
         DataRow row = f.Db.ExecSQLReader("select c_database, upr, c_typisso, kra, c_dor, w_isso from i_isso where c_isso = 99001").Rows[0];
         Assert.Equal(new object[] { 2, 2, 1, 3, 2, 12 * 65536 + 300 }, row.ItemArray);
-        Assert.Equal(1, count("i_most", 99001));
+        Assert.Equal(1, count("i_adp", 99001));
       }
       finally
       {
