@@ -25,8 +25,8 @@ create table s_dor (
   c_typ smallint,
   sh_dor varchar(50),
   n_dor varchar(255) not null,
-  begin1 integer,
-  end1 integer,
+  begin1 double precision,
+  end1 double precision,
   archive boolean
 );
 comment on table s_dor is 'Дороги';
@@ -34,8 +34,8 @@ comment on column s_dor.c_dor is 'Код дороги';
 comment on column s_dor.c_typ is 'Тип дороги';
 comment on column s_dor.sh_dor is 'Шифр дороги';
 comment on column s_dor.n_dor is 'Наименование дороги';
-comment on column s_dor.begin1 is 'Начало (км+м)';
-comment on column s_dor.end1 is 'Конец (км+м)';
+comment on column s_dor.begin1 is 'Начало (км)';
+comment on column s_dor.end1 is 'Конец (км)';
 comment on column s_dor.archive is 'Архивная';
 
 create table s_sorg (

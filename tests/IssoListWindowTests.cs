@@ -248,8 +248,8 @@ namespace AisTests
     }
 
     /// <summary>
-    /// Список ИССО по маршруту: "Добавить дороги" открывает каталог дорог, отмеченная дорога встает в список; участок до 41 км
-    /// находит ее сооружения (с проездом по ходу км), "В Рабочий список" кладет их в выбранный рабочий список
+    /// Список ИССО по маршруту: "Добавить дороги" открывает каталог дорог, отмеченная дорога встает в список (с км начала
+    /// и конца); участок до 41 км находит ее сооружения (с проездом по ходу км), "В Рабочий список" кладет их в выбранный рабочий список
     /// </summary>
     [Fact]
     public void RouteListOfRoadFromCatalogSentToWorkList() => run(() => guard(RouteListOfRoadFromCatalogSentToWorkListInClient));
@@ -262,6 +262,7 @@ namespace AisTests
       tree.Nodes.Clear();
       Assert.Contains("aisCatalogFormDor", answering(null, () => press(field<BarItem>(route, "bAdd")), "Тестовая дорога вторая"));
       Assert.Equal("Т-2 Тестовая дорога вторая", tree.Nodes.Single().GetValue(0).ToString());
+      Assert.Equal("0.000 - 50.000", tree.Nodes.Single().GetValue(1));
 
       tree.FocusedNode = tree.Nodes[0];
       tree.FocusedColumn = tree.Columns[3];
