@@ -64,12 +64,12 @@ namespace AisTests
     /// <summary>Файл экспорта (путь - один в обоих доменах)</summary>
     static readonly string file = Path.Combine(Path.GetTempPath(), "ImportExportWizardTests.bin");
 
-    /// <summary>Строки таблиц файла у сооружений 1 и 2, как текст</summary>
+    /// <summary>Строки таблиц файла у сооружений 1 и 2, как текст, без миниатюр (импорт их сбрасывает)</summary>
     static string[] rows()
     {
       using (var contents = new BinaryFileContents(file))
         return contents.TableNames.SelectMany(t => aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQLReader($"select * from {t} where c_isso in (1, 2)")
-          .Rows.Cast<DataRow>().Select(r => t + ": " + string.Join("; ", r.ItemArray))).OrderBy(s => s).ToArray();
+          .Rows.Cast<DataRow>().Select(r => t + ": " + string.Join("; ", r.ItemArray.Where((v, i) => r.Table.Columns[i].ColumnName != "preview")))).OrderBy(s => s).ToArray();
     }
 
     [Fact]

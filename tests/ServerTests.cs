@@ -87,7 +87,12 @@ namespace AisTests
           Assert.Equal(typeof(aisDbSet).Assembly.GetName().Version.ToString(), admin.ServerVersion(false).Single());
           Assert.Equal(0, admin.GetKeyID()); // ключа системы нет
           Assert.False(admin.AmIAdmin());   // вызов без удостоверения Windows
-          Assert.Empty(admin.GetClientModules()); // каталога bin/ClnModules нет
+          string cln = Path.Combine(Path.GetDirectoryName(exe), "ClnModules"), probe = Path.Combine(cln, "AisClnProbe.dll");
+          bool made = !Directory.Exists(cln);
+          Directory.CreateDirectory(cln);
+          File.WriteAllBytes(probe, new byte[0]);
+          try { Assert.Contains(admin.GetClientModules(), m => m.EndsWith("AisClnProbe.dll")); } // имя Ais*.dll, как в Windows
+          finally { File.Delete(probe); if (made) Directory.Delete(cln); }
           Assert.Contains(admin.GetAssemblyes("").AList, a => a.name == "AisModuleCore.dll"); // сборки Ais*.dll, как их сравнивает клиент обновления
           Assert.DoesNotContain("Object reference not set", output.ToString());
 

@@ -290,7 +290,7 @@ namespace Ais7Admin.ServerModules
 			if (!Directory.Exists(aisAppCoordinator.AppDir + "\\ClnModules\\")) return res; // клиентских модулей нет (как GetClientUpdates)
 			foreach (var item in ais7Assembly.PrefList)
 			{
-                res.AddRange(Directory.GetFiles(aisAppCoordinator.AppDir + "\\ClnModules\\", item + "*.dll"));
+                res.AddRange(Directory.GetFiles(aisAppCoordinator.AppDir + "\\ClnModules\\", "*.dll").Where(f => Path.GetFileName(f).ToLower().StartsWith(item))); // имена без учета регистра, как в Windows
             }
 			return res;
         }
