@@ -7,7 +7,7 @@ create or replace view v_isso as
     i_isso.god, issosupertype(i_isso.c_isso) as supertype, s_typprep.n_typprep, i_prep.nameprep,
     (select ss2.snam from i_sorg join s_sorg ss2 on ss2.kor = i_sorg.c_org where i_sorg.c_isso = i_isso.c_isso and i_sorg.c_typ_org = 2
       order by i_sorg.n desc limit 1) as c_org_2,
-    (select n_otc_exp from s_otc_exp where c_otc_exp = coalesce(issootc(i_isso.c_isso), 6)) as otc_exp
+    coalesce(issootc(i_isso.c_isso), 6)::smallint as otc_exp
   from i_isso
     left join s_typisso using (c_typisso)
     left join s_dor using (c_dor)

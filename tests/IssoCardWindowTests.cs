@@ -115,7 +115,7 @@ namespace AisTests
 
     /// <summary>
     /// Общий редактор раздела: запись добавляется, ее значение меняется и сохраняется (UpdateData), после повторного открытия
-    /// карточки оно показано; запись удаляется
+    /// карточки оно показано; запись удаляется. Так же сохраняется и показано наименование в разделе самого сооружения (v_isso)
     /// </summary>
     [Fact]
     public void SectionValueSavedShownOnReopenAndRowDeleted()
@@ -125,6 +125,10 @@ namespace AisTests
         var db = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
         db.ExecSQL("delete from i_prep where c_isso = 1400");
         var form = (aisIssoViewForm)open(1400, true).ModuleForm;
+        var main = section(form, "v_isso");
+        string name = main.FocusedRecord["name_isso"].ToString();
+        main.FocusedRecord["name_isso"] = name + " (изм.)";
+        Assert.True(main.DoSave());
         var grid = section(form, "i_prep");
         Assert.NotNull(grid.DoAddNew());
         Assert.Equal(1L, Convert.ToInt64(db.ExecSQLScalar("select count(*) from i_prep where c_isso = 1400")));
@@ -133,6 +137,10 @@ namespace AisTests
         form.Close();
 
         form = (aisIssoViewForm)open(1400, true).ModuleForm;
+        main = section(form, "v_isso");
+        Assert.Equal(name + " (изм.)", main.FocusedRecord["name_isso"]);
+        main.FocusedRecord["name_isso"] = name;
+        Assert.True(main.DoSave());
         grid = section(form, "i_prep");
         var row = ((DataSet)grid.DataSource.DataSource).Tables[grid.DataSource.DataMember].Rows.Cast<DataRow>().Single();
         Assert.Equal("р. Проверочная", row["nameprep"]);
