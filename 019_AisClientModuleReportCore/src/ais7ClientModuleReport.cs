@@ -600,6 +600,7 @@ namespace AisClientModuleReportCore
             ais7ClientModuleReport module = aisAppCoordinator.Instance.GetModule<ais7ClientModuleReport>();
 
             XtraReport report = reportInfo.ResultReport;
+            if (report == null) return; // отчет без результата (паспорт сооружения группы без страниц) - без вкладки
             (module.ModuleForm as ais7FormReportPreview).AddReport(reportInfo);
 
             //здесь перехватываем событие печати документа и перенаправляем его на наш метод printDocument, который спрашивает у пользователя необходимость печати документа
