@@ -72,6 +72,15 @@ namespace AisTests
               Assert.Contains(ReportSetTests.pdfText(report[1]), text[0]);
               Assert.DoesNotContain(ReportSetTests.pdfText(report[1]), text[1]);
             }
+
+            // база 2: путепровод 3 и мост 1400 (его группа без страниц паспорта) - паспорт только путепровода, клиент работает
+            issoList.Terminate();
+            AisClient.Program.Open(new Ais7Admin.aisDbSet { Id = 2, Name = "Тестовая база 2" }).Show();
+            issoList = aisAppCoordinator.Instance.GetModule<ais7ClientModuleIssoList>(new aisModuleParams(aisModuleParamKey.startOption, ais7IssoList.DefaultStartOption));
+            IssoListWindowTests.select(IssoListWindowTests.view(issoList), 3, 1400);
+            int count = preview.ReportCount;
+            run(button, "Паспорт ИССО");
+            Assert.Equal(new[] { "Паспорт ИССО (Код ИССО: 3)" }, preview.xtraTabControl.TabPages.Cast<ais7FormReportPreview.reportPage>().Skip(count).Select(p => p.Text));
           }));
         }
         finally
