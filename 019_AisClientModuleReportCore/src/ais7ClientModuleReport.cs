@@ -595,12 +595,12 @@ namespace AisClientModuleReportCore
         /// <param name="report"></param>
         internal static void AddReport(ais7ReportBase reportInfo)
         {
+            if (reportInfo.ResultReport == null) return; // отчета без результата (паспорт сооружения группы без страниц паспорта) в просмотре нет
             // AddReport is static, so it finds the running module through the coordinator and uses
             // that instance's preview form.
             ais7ClientModuleReport module = aisAppCoordinator.Instance.GetModule<ais7ClientModuleReport>();
 
             XtraReport report = reportInfo.ResultReport;
-            if (report == null) return; // отчет без результата (паспорт сооружения группы без страниц) - без вкладки
             (module.ModuleForm as ais7FormReportPreview).AddReport(reportInfo);
 
             //здесь перехватываем событие печати документа и перенаправляем его на наш метод printDocument, который спрашивает у пользователя необходимость печати документа
