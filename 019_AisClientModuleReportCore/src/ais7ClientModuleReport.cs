@@ -595,6 +595,7 @@ namespace AisClientModuleReportCore
         /// <param name="report"></param>
         internal static void AddReport(ais7ReportBase reportInfo)
         {
+            if (reportInfo.ResultReport == null) return; // отчета без результата (паспорт сооружения группы без страниц паспорта) в просмотре нет
             // AddReport is static, so it finds the running module through the coordinator and uses
             // that instance's preview form.
             ais7ClientModuleReport module = aisAppCoordinator.Instance.GetModule<ais7ClientModuleReport>();
