@@ -3,7 +3,9 @@ using System.Configuration;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Collections.Generic;
 using System.Reflection;
+using System.Reflection.Emit;
 using System.Text;
 using System.Threading;
 using Ais7Admin;
@@ -12,6 +14,7 @@ using AisDatabaseCore;
 using AisModuleCore;
 using IAis7Connect;
 using IAis7WCFUpdateConnect;
+using AisUpdateClient;
 using WebServer;
 using Xunit;
 
@@ -48,6 +51,8 @@ namespace AisTests
     public void WriteLine(string line) => process.StandardInput.WriteLine(line);
 
     public string Output { get { lock (output) return output.ToString(); } }
+
+    public bool HasExited => process.HasExited;
 
     public bool WaitFor(string text)
     {
@@ -114,36 +119,108 @@ namespace AisTests
     string param(int id) => db.ExecSQLReader(new aisDbSettings(0), "select value from sys_param where id = @id",
       new[] { new aisDbParam { PName = "id", PType = aisDbDataType.db_integer, PValue = id } }).Select().FirstOrDefault()?[0].ToString();
 
-    // шаги программы после проверки ключа (ключа нет - ключ 0): скрипты новее версии БД от сервиса обновлений,
-    // выполнение в одной транзакции и новая версия в sys_param 1
-    Version runScripts()
+    /// <summary>
+    /// Шаги LaunchUpdate после проверки ключа (ключа нет - ключ 0), как их вызывает программа, в домене клиента обновления
+    /// копии сервера (aisAppCoordinator.AppDir - ее UpdateClient, настройки - его .config); возвращает результат скриптов
+    /// </summary>
+    public class updateSteps : MarshalByRefObject
     {
+      static readonly BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static;
+      static object call(string type, string name, params object[] args) => client.GetType("AisUpdateClient." + type).GetMethod(name, flags).Invoke(null, args);
+      static object call(object inter, string name, params object[] args) => inter.GetType().GetMethod(name).Invoke(inter, args);
+
+      public bool Run()
+      {
+        if (aisAppCoordinator.AppDir != AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/')) throw new InvalidOperationException("клиент обновления не из своего каталога: " + aisAppCoordinator.AppDir);
+        aisAppCoordinator.Init();
+        aisAppCoordinator.Instance.AddModule(new AisSystemID.aisSystemID());
+        var program = client.GetType("AisUpdateClient.Program");
+        var admin = (Ais7Admin.WCF.ais7AdminClient)program.GetField("adminClient", flags).GetValue(null);
+        admin.Start("localhost", Convert.ToInt32(AisConfig.aisConfig.keyValue("aisport")));
+        string connect = admin.GetConnectionString();
+        var init = new ais7AssemblyData(admin.GetAssemblyes(""), admin.GetAssemblyes(@"\ClnModules"));
+        object inter = Activator.CreateInstance(client.GetType("AisUpdateClient.aisUpdateApiClient"), 0L);
+        program.GetField("inter", flags).SetValue(null, inter);
+        var modules = ((IEnumerable<aisUpdateAssembly>)call(inter, "GetModulesEx", init.JoinedList.AList.Select(i => new aisUpdateAssembly { Name = i.name, VersionStr = i.versionStr }))).ToList();
+        string dir = Path.Combine(aisAppCoordinator.AppDir, "..");
+        modules.RemoveAll(i => i.Hash != null && i.Another && File.Exists(Path.Combine(dir, i.Name)) && ((byte[])call("Program", "fileHash", Path.Combine(dir, i.Name))).SequenceEqual(i.Hash));
+        var start = new Version(aisDatabase462.FromConnectionString(connect).ExecSQLScalar(new aisDbSettings(0), "select value from sys_param where id = 1").ToString());
+        var scripts = call(inter, "LoadScriptsEx", start);
+        call("Program", "DownloadModules", modules, inter);
+        call("aisUpdateClientUtils", "StopServerService", call("Program", "getService"));
+        call("Program", "Wait4ServerClosed");
+        call("Program", "CreateBackUp");
+        bool scriptSuccess = true;
+        try { call(inter, "CommitScriptEx", call("Program", "RunScripts", start, connect, 0L, scripts)); }
+        catch (TargetInvocationException) { scriptSuccess = false; }
+        call("Program", "InstallOtherModules", modules, false);
+        if (scriptSuccess && modules.Any(i => i.Main))
+        {
+          call("Program", "Wait4ServerClosed");
+          call("Program", "InstallModules", @"\");
+          call("Program", "InstallModules", @"\ClnModules\");
+        }
+        call("aisUpdateClientUtils", "StartServerService", call("Program", "getService"));
+        if (scriptSuccess) call(inter, "CommitUpdateEx");
+        return scriptSuccess;
+      }
+
+      public void StopServer() => call("aisUpdateClientUtils", "StopServerService", call("Program", "getService"));
+    }
+
+    // сервер - копия bin/ на порту тестов, у веб-сервера - сборки Ais* ее каталога, новая сборка AisUpdateProbe 1.0.1.0 и скрипты БД:
+    // обновление останавливает сервер, делает резервную копию, выполняет скрипты, ставит сборку и запускает сервер снова
+    bool update(string server)
+    {
+      Directory.CreateDirectory(Path.Combine(folder, "files", "ClnModules"));
+      foreach (string file in Directory.GetFiles(server).Where(f => ais7Assembly.IsAisFile(f) && !new[] { ".config", ".log" }.Contains(Path.GetExtension(f).ToLower())))
+        File.Copy(file, Path.Combine(folder, "files", Path.GetFileName(file)));
+      var probe = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("AisUpdateProbe") { Version = new Version(1, 0, 1, 0) }, AssemblyBuilderAccess.Save, Path.Combine(folder, "files"));
+      probe.DefineDynamicModule("AisUpdateProbe", "AisUpdateProbe.dll");
+      probe.Save("AisUpdateProbe.dll");
+      string config = Path.Combine(server, "UpdateClient", "AisUpdateClient.exe.config"), text = File.ReadAllText(config);
+      File.Delete(config); // ссылка на файл bin/
+      File.WriteAllText(config, text.Replace("\"9991\"", "\"" + ConfigurationManager.AppSettings["port"].Trim() + "\""));
       var service = new webServer(folder);
       service.Start(int.Parse(ConfigurationManager.AppSettings["Portal"].Split(':')[1]));
+      // сборки домена (и этих тестов, иначе под Mono их ссылки берутся из папки тестов) - из каталога клиента обновления
+      string tests = Path.Combine(server, "UpdateClient", "AisTests.dll");
+      File.Copy(typeof(updateSteps).Assembly.Location, tests);
+      var domain = AppDomain.CreateDomain("update", null, new AppDomainSetup { ApplicationBase = Path.GetDirectoryName(config), ConfigurationFile = config });
+      var steps = (updateSteps)domain.CreateInstanceFromAndUnwrap(tests, typeof(updateSteps).FullName);
       try
       {
-        object inter = Activator.CreateInstance(client.GetType("AisUpdateClient.aisUpdateApiClient"), 0L);
-        var program = client.GetType("AisUpdateClient.Program");
-        program.GetField("inter", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, inter);
-        var start = new Version(param(1));
-        var scripts = inter.GetType().GetMethod("LoadScriptsEx").Invoke(inter, new object[] { start });
-        return (Version)program.GetMethod("RunScripts", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { start, connectString, 0L, scripts });
+        bool result = steps.Run();
+        Assert.NotEmpty(aisBinding.Connect<Ais7Admin.WCF.Iais7Admin>("127.0.0.1", int.Parse(ConfigurationManager.AppSettings["port"].Trim())).ServerVersion(false)); // сервер запущен снова
+        Assert.NotEmpty(Directory.GetFiles(Path.Combine(server, "UpdateClient", "backup"), "*.zip"));
+        Assert.False(File.Exists(Path.Combine(server, "ais7Database.dll")));
+        return result;
       }
       finally
       {
+        steps.StopServer();
         service.Stop();
+        AppDomain.Unload(domain);
       }
     }
 
     [Fact]
-    public void NewerScriptIsAppliedAndRaisesDatabaseVersion()
+    public void UpdateInstallsNewerFileRunsScriptAndRestartsServer()
     {
       string version = param(1);
-      File.WriteAllText(Path.Combine(folder, "scripts", "7.14.1.sql"), "insert into sys_param values (77, 'обновление')");
+      File.WriteAllText(Path.Combine(folder, "scripts", "1.0.1.0.sql"), "insert into sys_param values (77, 'обновление')");
+      File.WriteAllText(Path.Combine(folder, "scripts", "0.9.0.0.sql"), "insert into no_such_table values (1)");
       try
       {
-        Assert.Equal(new Version(7, 14, 1), runScripts());
-        Assert.Equal("7.14.1", param(1));
+        using (var server = WebServerTests.serverOnClientPort(null, "UpdateServer"))
+        {
+          Assert.True(server.WaitFor("Сервер запущен"), server.Output);
+          string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "UpdateServer");
+          Assert.True(update(dir));
+          Assert.True(server.HasExited); // сервер остановлен и запущен снова
+          Assert.Equal(new Version(1, 0, 1, 0), AssemblyName.GetAssemblyName(Path.Combine(dir, "AisUpdateProbe.dll")).Version);
+        }
+        Assert.Equal("1.0.1.0", param(1));
         Assert.Equal("обновление", param(77));
       }
       finally
@@ -155,15 +232,21 @@ namespace AisTests
     }
 
     [Fact]
-    public void FailedScriptRollsBackAllAndKeepsVersion()
+    public void FailedScriptKeepsVersionAndInstallsNothing()
     {
       string version = param(1);
-      File.WriteAllText(Path.Combine(folder, "scripts", "7.14.1.sql"), "insert into sys_param values (78, 'обновление')");
-      File.WriteAllText(Path.Combine(folder, "scripts", "7.14.2.sql"), "insert into no_such_table values (1)");
+      File.WriteAllText(Path.Combine(folder, "scripts", "1.0.1.0.sql"), "insert into sys_param values (78, 'обновление')");
+      File.WriteAllText(Path.Combine(folder, "scripts", "1.0.2.0.sql"), "insert into no_such_table values (1)");
       try
       {
-        var ex = Assert.Throws<TargetInvocationException>(() => runScripts());
-        Assert.StartsWith("Не удалось закончить транзакцию", ex.InnerException.Message);
+        using (var server = WebServerTests.serverOnClientPort(null, "UpdateServer"))
+        {
+          Assert.True(server.WaitFor("Сервер запущен"), server.Output);
+          string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "UpdateServer");
+          Assert.False(update(dir));
+          Assert.True(server.HasExited);
+          Assert.False(File.Exists(Path.Combine(dir, "AisUpdateProbe.dll")));
+        }
         Assert.Equal(version, param(1));
         Assert.Null(param(78));
       }

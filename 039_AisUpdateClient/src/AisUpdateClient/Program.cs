@@ -82,7 +82,7 @@ namespace AisUpdateClient
 
         static bool Wait4ServerClosed()
         {
-            string fileName = aisAppCoordinator.AppDir + "\\..\\ais7Database.dll";
+            string fileName = aisAppCoordinator.AppDir + "\\..\\Ais7Database.dll";
             int i = 0;
             while (i < 200)
                 try

@@ -1,11 +1,15 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
 using System.Management;
 using System.ServiceProcess;
 using System.Threading;
 using Ais7Admin.WCF;
 using Ais7Admin;
 using AisConfig;
+using AisModuleCore;
 using AisLog;
 using IAisConnect;
 using IAis7Connect;
@@ -17,7 +21,16 @@ namespace AisUpdateClient
         public static void StartServerService(ServiceController serviceController)
         {
             Console.Write("Запуск сервера...");
-            serviceController.Start();
+            try
+            {
+                serviceController.Start();
+            }
+            catch (NotImplementedException)
+            {
+                StartServerProcess();
+                Console.Write("ок\n");
+                return;
+            }
             while (serviceController.Status != ServiceControllerStatus.Running)
             {
                 Thread.Sleep(new TimeSpan(0, 0, 5));
@@ -25,6 +38,32 @@ namespace AisUpdateClient
                 if (serviceController.Status == ServiceControllerStatus.Stopped) throw new Exception("Error occured when starting server");
             }          
             Console.Write("ок\n");
+        }
+
+        // Mono: служб нет - сервер это процесс mono со сборкой AisServerService.exe каталога сервера (запуск из README)
+        static string serverExe => Path.GetFullPath(Path.Combine(aisAppCoordinator.AppDir, "..", "AisServerService.exe"));
+
+        static Process[] serverProcesses() => Process.GetProcesses().Where(p =>
+        {
+            try { return File.ReadLines($"/proc/{p.Id}/maps").Any(l => l.EndsWith(" " + serverExe)); }
+            catch { return false; }
+        }).ToArray();
+
+        static void StartServerProcess()
+        {
+            var server = Process.Start(new ProcessStartInfo("mono", "\"" + serverExe + "\"") { UseShellExecute = false, RedirectStandardInput = true, WorkingDirectory = Path.GetDirectoryName(serverExe) });
+            server.StandardInput.Close(); // ввод закрыт: консольный сервер работает до остановки процесса
+            while (true)
+                try
+                {
+                    aisBinding.GetChannel<Iais7Admin>("localhost", Convert.ToInt32(aisConfig.keyValue("aisport"))).ServerVersion(false);
+                    return;
+                }
+                catch
+                {
+                    if (server.HasExited) throw new Exception("Error occured when starting server");
+                    Thread.Sleep(new TimeSpan(0, 0, 5));
+                }
         }
 
         public static void KillProcess(string serviceName)
@@ -45,7 +84,16 @@ namespace AisUpdateClient
 
         public static void StopServerService(ServiceController serviceController)
         {           
-            if (serviceController.Status == ServiceControllerStatus.Stopped) return;
+            bool mono = false;
+            try
+            {
+                if (serviceController.Status == ServiceControllerStatus.Stopped) return;
+            }
+            catch (NotImplementedException)
+            {
+                mono = true;
+                if (serverProcesses().Length == 0) return;
+            }
             List<ais7UserConnectedInfoShort> users = null;
             users = Program.adminClient?.GetConnectedUsers();
             if (users?.Count > 0)
@@ -61,7 +109,14 @@ namespace AisUpdateClient
                 }
             }
             
-            if (Boolean.Parse(aisConfig.keyValue("ForceKill")))
+            if (mono)
+            {
+                foreach (var p in serverProcesses())
+                    p.Kill();
+                while (serverProcesses().Length > 0)
+                    Thread.Sleep(500);
+            }
+            else if (Boolean.Parse(aisConfig.keyValue("ForceKill")))
             {
 
                 aisLogger.Write("Завершение процесса службы принудительно (ForceKill = true)...", aisLogItemType.Information);
