@@ -131,6 +131,12 @@ namespace AisTests
 
       public bool Run()
       {
+        try { return run(); }
+        catch (Exception e) { throw new Exception(e.ToString()); } // исключения WCF под Mono не переходят границу домена
+      }
+
+      bool run()
+      {
         if (aisAppCoordinator.AppDir != AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/')) throw new InvalidOperationException("клиент обновления не из своего каталога: " + aisAppCoordinator.AppDir);
         aisAppCoordinator.Init();
         aisAppCoordinator.Instance.AddModule(new AisSystemID.aisSystemID());
