@@ -87,7 +87,7 @@ namespace AisTests
           Assert.Equal(typeof(aisDbSet).Assembly.GetName().Version.ToString(), admin.ServerVersion(false).Single());
           Assert.Equal(0, admin.GetKeyID()); // ключа системы нет
           Assert.False(admin.AmIAdmin());   // вызов без удостоверения Windows
-          Assert.Empty(admin.GetClientModules()); // каталога bin/ClnModules нет
+          Assert.Empty(admin.GetClientModules()); // каталог bin/ClnModules пуст
           Assert.Contains(admin.GetAssemblyes("").AList, a => a.name == "AisModuleCore.dll"); // сборки Ais*.dll, как их сравнивает клиент обновления
           Assert.DoesNotContain("Object reference not set", output.ToString());
 
