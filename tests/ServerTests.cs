@@ -87,12 +87,10 @@ namespace AisTests
           Assert.Equal(typeof(aisDbSet).Assembly.GetName().Version.ToString(), admin.ServerVersion(false).Single());
           Assert.Equal(0, admin.GetKeyID()); // ключа системы нет
           Assert.False(admin.AmIAdmin());   // вызов без удостоверения Windows
-          string cln = Path.Combine(Path.GetDirectoryName(exe), "ClnModules"), probe = Path.Combine(cln, "AisClnProbe.dll");
-          bool made = !Directory.Exists(cln);
-          Directory.CreateDirectory(cln);
+          string probe = Path.Combine(Path.GetDirectoryName(exe), "ClnModules", "AisClnProbe.dll"); // каталог ClnModules создает сборка сервера
           File.WriteAllBytes(probe, new byte[0]);
           try { Assert.Contains(admin.GetClientModules(), m => m.EndsWith("AisClnProbe.dll")); } // имя Ais*.dll, как в Windows
-          finally { File.Delete(probe); if (made) Directory.Delete(cln); }
+          finally { File.Delete(probe); }
           Assert.Contains(admin.GetAssemblyes("").AList, a => a.name == "AisModuleCore.dll"); // сборки Ais*.dll, как их сравнивает клиент обновления
           Assert.DoesNotContain("Object reference not set", output.ToString());
 
