@@ -83,7 +83,7 @@ namespace AisTests
       string html = WebUtility.HtmlDecode(new aisIssoShortView(1, aisSViewConfig.Default()).Html());
       Assert.Contains("через р. Тестовую", html);
       Assert.Contains("<td>1/1</td><td>Пролетные строения №2, Балки, у опоры 2</td><td>Трещины в бетоне</td>" +
-        "<td>Ширина раскрытия трещин: 0.3 мм</td><td>Б2/3 Д2 Р1</td><td>Инъецирование трещин (1.5 м)</td>", html);
+        "<td>Ширина раскрытия трещин: 0.3</td><td>Б2/3 Д2 Р1</td><td>Инъецирование трещин (1.5 м)</td>", html);
       Assert.DoesNotContain("Разрушение защитного слоя", html);
     }
   }

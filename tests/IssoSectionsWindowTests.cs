@@ -212,5 +212,20 @@ namespace AisTests
         return true;
       }));
     }
+
+    /// <summary>
+    /// Дефекты моста 1 (db/11_isso_list): у дефекта 1 показаны значения его описаний (I_DEF_DESCR) в том виде, что пишет мастер
+    /// </summary>
+    [Fact]
+    public void DefectDescriptionValuesShown()
+    {
+      ClientTests.inClientDomain(null, () => IssoCardWindowTests.inMainWindow(() =>
+      {
+        var form = (aisIssoViewForm)IssoCardWindowTests.open(1, true).ModuleForm;
+        var tree = field<TreeList>(typeof(aisIssoPartObject_I_DEFECT), IssoCardWindowTests.part(form, "i_defect"), "treeDefModInfo");
+        Assert.Equal(new object[] { 0.2, 0.3 }, tree.Nodes.SelectMany(n => n.Nodes).Select(n => n.GetValue(1)));
+        form.Close();
+      }));
+    }
   }
 }
