@@ -227,5 +227,20 @@ namespace AisTests
         form.Close();
       }));
     }
+
+    /// <summary>
+    /// Выполнение плана содержания моста 1: раздел открывается и показывает работы плана и строки оценки выполнения
+    /// </summary>
+    [Fact]
+    public void RemPlanExecShowsRows()
+    {
+      ClientTests.inClientDomain(null, () => IssoCardWindowTests.inMainWindow(() =>
+      {
+        var form = (aisIssoViewForm)IssoCardWindowTests.open(1, true).ModuleForm;
+        var tree = field<TreeList>(typeof(aisIssoPartObject_I_REM_PLAN_EXEC), IssoCardWindowTests.part(form, "i_rem_plan_exec"), "tree");
+        Assert.Equal(new[] { "Регламентная работа", "Оценка выполнения работ по содержанию" }, tree.Nodes.Select(n => n.GetValue(1)));
+        form.Close();
+      }));
+    }
   }
 }

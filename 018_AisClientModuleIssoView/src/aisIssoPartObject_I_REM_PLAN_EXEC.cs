@@ -134,10 +134,10 @@ namespace AisClientModuleIssoView
                                                                               "left outer join I_REM_PLAN on (I_REM_PLAN.C_ISSO = I_REM_PLAN_ITEMS.C_ISSO and I_REM_PLAN.C_REM = I_REM_PLAN_ITEMS.C_REM)"+
                                                                               $"where I_REM_PLAN_ITEMS.C_ISSO = {CIsso}");
             rootTable.TableName = "I_REM_PLAN_ITEMS";
-            var view = rootTable.AsDataView();
+            var view = new DataView(rootTable); // AsDataView в Mono не поддерживается
             view.Sort = "C_REM";
             DataTable remDt = view.ToTable(true, new string[] { "C_REM", "N_REM", "VOL", "SN_UNIT_DIME" });
-            view =  rootTable.AsDataView();
+            view =  new DataView(rootTable);
             view.Sort = "PERIOD desc";
             DataTable dcyckle = view.ToTable(true, new string[] { "PERIOD" });
             DataTable dOrgs = AisModuleCore.aisAppCoordinator.Instance.GetModule<AisDatabaseCore.IaisDatabase>().
