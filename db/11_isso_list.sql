@@ -201,8 +201,8 @@ insert into s_typcross values (1, 'Над водотоком'), (2, 'Над до
 insert into s_issostate values (1, 'Эксплуатируется', true), (2, 'Выведено из эксплуатации', false);
 insert into s_otc_exp values (3, 'Удовлетворительное'), (4, 'Предаварийное'), (5, 'Аварийное'), (6, 'Оценка не проводилась');
 update i_isso set god = 1975 + c_isso, c_issostate = 1, c_typcross = case when c_isso = 3 then 2 else 1 end;
-insert into s_typprep values (1, 'Водоток'), (2, 'Железная дорога');
-insert into i_prep values (1, 1, 1, 'р. Тестовая', true), (3, 1, 2, 'Тестовая железная дорога', true);
+insert into s_typprep values (10, 'Водоток'), (60, 'Железная дорога');
+insert into i_prep values (1, 1, 10, 'р. Тестовая', true), (3, 1, 60, 'Тестовая железная дорога', true);
 insert into i_otc values (1, 1, '2020-05-10', 3), (1, 2, '2024-06-01', 4);
 
 insert into s_gr_constr values

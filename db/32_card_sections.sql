@@ -121,18 +121,15 @@ insert into sys_viewinfo (viewid, colname, sourcecolumn, caption, calculated) va
   (3211, 'gab_data', null, 'Габарит по проездам', true),
   (3211, 'c_rnnm_data', null, 'Проектные нагрузки (из данных)', true);
 
--- Препятствия: поля по типам препятствий (категории редактора раздела раскрыты, когда есть препятствие этого типа:
--- 10, 30, 50, 60 по порядку) и уровни высоких вод водотока (вкладка раздела)
-alter table i_prep add column if not exists sudoh boolean, add column if not exists kat_dor varchar(10),
-  add column if not exists k_put smallint, add column if not exists b_pp double precision;
-comment on column i_prep.sudoh is 'Судоходный';
-comment on column i_prep.kat_dor is 'Категория дороги';
-comment on column i_prep.k_put is 'Число путей';
-comment on column i_prep.b_pp is 'Ширина пешеходного пути, м';
-insert into s_typprep values (10, 'Водоток с уровнями высоких вод'), (30, 'Автомобильная дорога'), (50, 'Железная дорога (пути)'),
-  (60, 'Пешеходный путь');
-insert into sys_tablesdescr (c_gr_constr, column_name, category) values
-  (13, 'sudoh', 'Водоток'), (13, 'kat_dor', 'Автомобильная дорога'), (13, 'k_put', 'Железная дорога'), (13, 'b_pp', 'Пешеходный путь');
+-- Препятствия: поля по типам препятствий (027 aisColumnsRule_I_PREP, столбцы из 39_passport: 10 - водоток, 30 - периодический
+-- водоток, 50 - автомобильная дорога, 60 - железная дорога; категории редактора раздела раскрыты, когда есть препятствие
+-- этого типа, по порядку) и уровни высоких вод водотока (вкладка раздела)
+insert into s_typprep values (30, 'Периодический водоток'), (50, 'Автомобильная дорога');
+insert into sys_tablesdescr (c_gr_constr, column_name, category) select 13, unnest(c), n from (values
+  ('Водоток', array['b_rek', 'h_rek', 'v_rek', 'pv_napr', 'ship', 'ledoxod', 'pv_naled', 'pv_gruntv', 'pv_katvs']),
+  ('Периодический водоток', array['vv_napr', 'vv_naled', 'vv_gruntv', 'vv_katvs']),
+  ('Автомобильная дорога', array['c_kat', 'b_gab', 'ad_opor', 'c_typog', 'c_kgy', 'ad_hotv']),
+  ('Железная дорога', array['k_put', 'gd_opor', 'electr', 'gd_hotv'])) t(n, c);
 
 create table if not exists i_prep_vv (
   c_isso integer not null,

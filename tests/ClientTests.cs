@@ -168,7 +168,7 @@ namespace AisTests
     }
 
     /// <summary>
-    /// Карточка моста 1400 с препятствиями (водоток с уровнем высоких вод и пешеходный путь) открывается из потока окна
+    /// Карточка моста 1400 с препятствиями (водоток с уровнем высоких вод и железная дорога) открывается из потока окна
     /// после Program.Open: окна карточки не возвращают потоку контекст синхронизации WinForms
     /// </summary>
     [Fact]
@@ -178,7 +178,7 @@ namespace AisTests
       {
         var db = aisAppCoordinator.Instance.GetModule<AisDatabaseCore.IaisDatabase>();
         db.ExecSQL("delete from i_prep where c_isso = 1400; insert into i_prep (c_isso, n_prep, c_typprep, nameprep) values " +
-          "(1400, 1, 10, 'р. Высокая'), (1400, 2, 60, 'тропа'); insert into i_prep_vv values (1400, 1, 1, 2020, 104.5)");
+          "(1400, 1, 10, 'р. Высокая'), (1400, 2, 60, 'ж.-д. ветка'); insert into i_prep_vv values (1400, 1, 1, 2020, 104.5)");
         try
         {
           using (var main = Program.Open(new aisDbSet { Id = 1, Name = "Тестовая база 1" }))

@@ -110,8 +110,8 @@ namespace AisTests
     }
 
     /// <summary>
-    /// Препятствия: поля типов препятствий сооружения раскрыты (водоток и дорога), уровни высоких вод добавляются только
-    /// к водотоку; у моста типа "Мост" раздел в составе типа
+    /// Препятствия: поля типов препятствий сооружения раскрыты (водоток и периодический водоток), уровни высоких вод
+    /// добавляются только к водотоку; у моста типа "Мост" раздел в составе типа, уровень добавляется к его водотоку и сохраняется
     /// </summary>
     [Fact]
     public void ObstacleTypesOpenTheirFieldsAndWaterLevelsOnlyForWatercourse()
@@ -119,7 +119,7 @@ namespace AisTests
       ClientTests.inClientDomain(null, () => IssoCardWindowTests.inMainWindow(() =>
       {
         db.ExecSQL("delete from i_prep where c_isso = 1400; insert into i_prep (c_isso, n_prep, c_typprep, nameprep) values " +
-          "(1400, 1, 10, 'р. Высокая'), (1400, 2, 30, 'дорога А-1'); insert into i_prep_vv values (1400, 1, 1, 2020, 104.5)");
+          "(1400, 1, 10, 'р. Высокая'), (1400, 2, 30, 'лог Сухой'); insert into i_prep_vv values (1400, 1, 1, 2020, 104.5)");
         var form = (aisIssoViewForm)IssoCardWindowTests.open(1400, true).ModuleForm;
         var part = Assert.IsType<aisIssoPartObject_I_PREP>(IssoCardWindowTests.part(form, "i_prep"));
         var grid = (ais7VGridControl)part.rootGrid;
@@ -139,12 +139,36 @@ namespace AisTests
         form.Close();
         db.ExecSQL("delete from i_prep where c_isso = 1400");
 
-        // мост 1 (тип "Мост", db/11_isso_list): препятствия в составе его типа - раздел показан и открыт с уровнями высоких вод
+        // мост 1 (тип "Мост", db/11_isso_list): препятствия в составе его типа - раздел показан и открыт с уровнями высоких вод;
+        // поля типов его водотока разбираются без ошибок (их пишет консоль), уровень добавляется и сохраняется
+        db.ExecSQL("delete from i_prep_vv where c_isso = 1");
+        var console = Console.Out;
+        var output = new System.IO.StringWriter();
+        Console.SetOut(output);
         form = (aisIssoViewForm)IssoCardWindowTests.open(1, true).ModuleForm;
         part = Assert.IsType<aisIssoPartObject_I_PREP>(IssoCardWindowTests.part(form, "i_prep"));
+        Application.DoEvents();
+        Console.SetOut(console);
+        Assert.DoesNotContain("was not present", output.ToString());
         Assert.True(field<TreeList>(typeof(aisIssoViewForm), form, "trList").FocusedNode.Visible);
-        Assert.Equal("i_prep_vv", field<ais7VGridControls>(typeof(aisIssoPartObject), part, "GridList")[1].TableObject.NodeTable.Name);
+        grid = (ais7VGridControl)part.rootGrid;
+        levels = field<ais7VGridControls>(typeof(aisIssoPartObject), part, "GridList")[1];
+        Assert.Equal("i_prep_vv", levels.TableObject.NodeTable.Name);
+        Assert.True(canAdd(1));
+        // фильтр уровней по водотоку (меню "Фильтр" раздела), затем новая запись
+        field<ContextMenuStrip>(typeof(aisIssoPartObject), part, "filterMenu").Items.Cast<ToolStripItem>().Single(i => i.Tag == grid.FocusedRecord).PerformClick();
+        Assert.NotNull(levels.DoAddNew());
+        rows(levels).Rows.Cast<DataRow>().Single()["uvv"] = 101.5;
+        Assert.True(part.DoSaveAll());
+        Assert.Equal(101.5, Convert.ToDouble(db.ExecSQLScalar("select uvv from i_prep_vv where c_isso = 1 and n_prep = 1")));
         form.Close();
+        db.ExecSQL("delete from i_prep_vv where c_isso = 1");
+      }, dialog =>
+      {
+        // номер новой записи уровня
+        if (dialog is Ais7UI.Forms.ais7AddRecordForm add)
+          ((DevExpress.XtraVerticalGrid.Rows.CategoryRow)add.vGridControlData.Rows[0]).ChildRows[0].Properties.Value = 1;
+        return false;
       }));
     }
 
