@@ -41,3 +41,6 @@ $$;
 create function fn_isso_ex(cdatabase integer, filterstring text) returns setof v_isso language sql stable as $$
   select * from fn_isso(filterstring) where c_database = cdatabase
 $$;
+
+-- Сложение строк, как в MS SQL (null дает null): наименование параметра расчета (022 aisDataTableDriver_S_CLCPARAM).
+create operator + (leftarg = text, rightarg = text, function = textcat);

@@ -227,5 +227,23 @@ namespace AisTests
         form.Close();
       }));
     }
+
+    /// <summary>
+    /// Результаты расчетов моста 1: раздел открывается (параметры расчета в списке поля C_CLCPARAM - наименования, сложенные
+    /// "+") и показывает свою запись
+    /// </summary>
+    [Fact]
+    public void CalculationResultsShown()
+    {
+      ClientTests.inClientDomain(null, () => IssoCardWindowTests.inMainWindow(() =>
+      {
+        db.ExecSQL("delete from i_isso_clc where c_isso = 1; insert into i_isso_clc (c_isso, c_clcparam, data_otc, def_type, c_gr_constr, n_constr, value_1) " +
+          "values (1, 20, '2020-05-01', 0, 70, 0, 60)");
+        var form = (aisIssoViewForm)IssoCardWindowTests.open(1, true).ModuleForm;
+        Assert.Equal(60.0, Convert.ToDouble(rows(IssoCardWindowTests.part(form, "i_isso_clc").rootGrid).Rows.Cast<DataRow>().Single()["value_1"]));
+        form.Close();
+        db.ExecSQL("delete from i_isso_clc where c_isso = 1");
+      }));
+    }
   }
 }
