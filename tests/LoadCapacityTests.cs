@@ -349,6 +349,20 @@ namespace AisTests
       }));
     }
 
+    // раздел "Мостовой переход" карточки моста 1 (тип "Мост" - в группе 70, db/39_passport): открыт, в "Ограничениях" -
+    // экспертные значения его строки I_ADP (скорость, классы АК и НК; масса и коэффициент не заданы)
+    [Fact]
+    public void CardSectionOfBridge1ShowsItsLimits()
+    {
+      ClientTests.inClientDomain(null, () => IssoCardWindowTests.inMainWindow(() =>
+      {
+        var form = (aisIssoViewForm)IssoCardWindowTests.open(1, true).ModuleForm;
+        var adp = Assert.IsType<aisIssoPartObject_I_ADP>(IssoCardWindowTests.part(form, "i_adp"));
+        Assert.Equal(new double?[] { 60, 11, 14, null, null }, field<DevExpress.XtraTreeList.TreeList>(adp, "treeParams").Nodes.Select(n => (double?)n.GetValue(2)));
+        form.Close();
+      }));
+    }
+
     // "Схематическое изображение конструкции" в меню "Информация" карточки: окно с OpenGL-панелью рисует пролеты моста №5
     // подряд моделями пролета 033 (пролет 1 - 21 м, с балками схемы PS_DATA, по ширине схемы полотна 0..7 м; у пролета 2
     // длина не задана); кадр дорисован до конца (ошибки рисования панель глотает) и виден на экране: камера панели
