@@ -237,8 +237,9 @@ update i_otc set kor = 0 where kor is null;
 insert into s_matizd (c_matizd, n_matizd) values (1, 'Железобетон');
 insert into i_truba (c_isso, ygol_t, l_tr, h_nas, h_zas) values (2, 90, 24.5, 4.1, 2.6);
 insert into i_ych_tr (c_isso, n, god_p, l_ychtr, k_otvtr, b_otvtr, h_otvtr, c_mattr) values (2, 1, 1977, 24.5, 1, 1.5, 1.5, 1);
--- мост 1 (группа 70): его строка мостового перехода - длина, полосы, безопасная скорость и классы нагрузки АК и НК
-insert into i_adp (c_isso, l_most, k_polos, speed, k_ak, k_nk) values (1, 63.5, 2, 60, 11, 14);
+-- мосты и путепроводы (группа 70): их строки мостового перехода - длина, полосы, безопасная скорость и классы нагрузки АК и НК
+insert into i_adp (c_isso, l_most, k_polos, speed, k_ak, k_nk) values (1, 63.5, 2, 60, 11, 14),
+  (3, 42, 2, 60, 11, 14), (4, 24, 2, 60, 11, 14), (1900, 30, 2, 60, 11, 14);
 
 -- Описания полей: сервер берет в схему только таблицы, у которых описано каждое поле (aisDbTable.Init); у справочников -
 -- код и наименование, у остальных - по имени поля
