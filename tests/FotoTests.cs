@@ -132,6 +132,22 @@ namespace AisTests
     }
 
     [Fact]
+    public void PhotosClosedWhileTheirImagesLoad()
+    {
+      ClientTests.inClientDomain(domain => Assert.True((bool)domain.GetData("loaded")), () =>
+      {
+        // окно фотографий сооружения 1 закрывается сразу: изображение догружается в своем потоке через 300 мс,
+        // и ошибка там завершила бы клиент (хост тестов ошибки потоков пропускает: видно, кончилась ли загрузка)
+        var module = open(1, ais7FotoView.Foto);
+        bool loaded = false;
+        field<zaldeVex>(module, "mainFoto").OnLoad += (s, e) => loaded = true;
+        module.ModuleForm.Close();
+        Thread.Sleep(1000);
+        AppDomain.CurrentDomain.SetData("loaded", loaded);
+      });
+    }
+
+    [Fact]
     public void DrawingAddedAndExportedToPdf()
     {
       ClientTests.inClientDomain(null, () =>

@@ -76,7 +76,7 @@ namespace ZaldeVex
         private void DoOnLoad2()
         {
             Thread.Sleep(300);
-            if (Viewer != null && Viewer.InvokeRequired)
+            if (Viewer != null && Viewer.IsHandleCreated && Viewer.InvokeRequired)
                 Viewer.Invoke(new Action(DoOnLoad));
             else
                 DoOnLoad();
