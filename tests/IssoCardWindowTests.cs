@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Reflection;
@@ -12,6 +13,7 @@ using AisModuleCore;
 using AisModuleCoreUI;
 using AisIssoManagementUI.IssoTree;
 using AisClientModuleIssoView.ais7GridControl;
+using DevExpress.XtraTreeList.Nodes;
 using Xunit;
 
 namespace AisTests
@@ -97,6 +99,33 @@ namespace AisTests
         Assert.Equal("aisIssoViewShortForm", shortView.ModuleForm.GetType().Name);
         Assert.Equal(descr + " (Код ИССО: 1400)", ((aisIssoViewFormBase)shortView.ModuleForm).IssoName);
         shortView.ModuleForm.Close();
+      }));
+    }
+    /// <summary>
+    /// Дерево карточки моста 1: разделы, скрытые (Visible = false) составом типа или пустые, не показаны вместе с подчиненными
+    /// и не выбираются щелчком там, где шла бы их строка; "Все группы параметров" возвращает пустые разделы на их места
+    /// </summary>
+    [Fact]
+    public void HiddenSectionsNeitherShownNorChosen()
+    {
+      ClientTests.inClientDomain(null, () => inMainWindow(() =>
+      {
+        var form = (aisIssoViewForm)open(1, true).ModuleForm;
+        var tree = field<DevExpress.XtraTreeList.TreeList>(form, "trList");
+        var all = new List<TreeListNode>();
+        tree.LocateNode(n => { all.Add(n); return false; });
+        bool shown(TreeListNode n) => n == null || n.Visible && shown(n.ParentNode);
+        IEnumerable<TreeNode> rows() { for (var n = ((TreeView)tree).Nodes[0]; n != null; n = n.NextVisibleNode) yield return n; }
+        Assert.Equal(all.Where(shown), rows());
+        // щелчок под строкой, за которой шел бы первый скрытый раздел
+        var before = all[all.FindIndex(n => !n.Visible) - 1];
+        before.EnsureVisible();
+        typeof(Control).GetMethod("OnMouseDown", any).Invoke(tree, new object[] { new MouseEventArgs(MouseButtons.Left, 1, tree.Width / 2, before.Bounds.Bottom + 1, 0) });
+        Application.DoEvents();
+        Assert.Contains(tree.FocusedNode, all.Where(shown));
+        field<DevExpress.XtraBars.BarCheckItem>(form, "allItemsCItem").Checked = true;
+        Assert.Equal(all.Where(shown), rows());
+        form.Close();
       }));
     }
     /// <summary>

@@ -190,8 +190,8 @@ namespace DevExpress.XtraTreeList
     /// <summary>Adds a node; nodeData is an array with one value per column (by column index).</summary>
     public TreeListNode AppendNode(object nodeData, TreeListNode parentNode)
     {
-      var node = new TreeListNode(nodeData as object[] ?? new[] { nodeData }) { Id = nextId++ };
-      (parentNode == null ? BaseNodes : parentNode.BaseNodes).Add(node);
+      var node = new TreeListNode(nodeData as object[] ?? new[] { nodeData }) { Id = nextId++, TreeList = this, ParentNode = parentNode };
+      (parentNode?.Nodes ?? Nodes).Append(node);
       node.RefreshText();
       return node;
     }
@@ -201,13 +201,7 @@ namespace DevExpress.XtraTreeList
     public TreeListNode AppendNode(object nodeData, int parentNodeId, int imageIndex, int selectImageIndex, int stateImageIndex) => AppendNode(nodeData, parentNodeId);
 
     /// <summary>Moves the node to that place among its siblings.</summary>
-    public void SetNodeIndex(TreeListNode node, int index)
-    {
-      var siblings = node.Parent != null ? node.Parent.Nodes : BaseNodes;
-      if (index < 0 || index >= siblings.Count || siblings.IndexOf(node) == index) return;
-      siblings.Remove(node);
-      siblings.Insert(index, node);
-    }
+    public void SetNodeIndex(TreeListNode node, int index) => (node.ParentNode?.Nodes ?? Nodes).Move(node, index);
 
     /// <summary>The first node (depth first) that the predicate accepts, or null.</summary>
     public TreeListNode LocateNode(Predicate<TreeListNode> match) => Locate(Nodes, match);
@@ -264,7 +258,6 @@ namespace DevExpress.XtraTreeList
     protected override void OnDrawNode(DrawTreeNodeEventArgs e)
     {
       var node = e.Node as TreeListNode;
-      if (node != null && !node.Visible) return;
       if (node == null || Columns.Count == 0 || e.Bounds.IsEmpty) { e.DrawDefault = true; base.OnDrawNode(e); return; }
       bool selected = IsSelected(node);
       var row = Appearance.FocusedRow;
@@ -427,7 +420,7 @@ namespace DevExpress.XtraTreeList
     public event CustomDrawNodeCheckBoxEventHandler CustomDrawNodeCheckBox;
     public List<RepositoryItem> RepositoryItems { get; } = new List<RepositoryItem>();
 
-    /// <summary>Asks FilterNode which nodes to show (when EnableFiltering); a hidden node draws as an empty row.</summary>
+    /// <summary>Asks FilterNode which nodes to show (when EnableFiltering); a hidden node leaves the tree with its children.</summary>
     public event FilterNodeEventHandler FilterNode;
 
     public void FilterNodes()
@@ -605,10 +598,14 @@ namespace DevExpress.XtraTreeList.Nodes
 
     public new TreeListNodes Nodes { get; }
     internal TreeNodeCollection BaseNodes => base.Nodes;
-    public TreeList TreeList => TreeView as TreeList;
+    /// <summary>The tree and the parent of the node, also while it is hidden (out of the TreeView)</summary>
+    public TreeList TreeList { get; internal set; }
     public bool Expanded { get => IsExpanded; set { if (value) Expand(); else Collapse(); } }
     public bool Selected { get => TreeList != null && TreeList.IsSelected(this); set => TreeList?.Select(this, value); }
-    public TreeListNode ParentNode => Parent as TreeListNode;
+    public TreeListNode ParentNode { get; internal set; }
+    public new int Level => ParentNode == null ? 0 : ParentNode.Level + 1;
+    /// <summary>Expands the node and all below it, hidden ones too</summary>
+    public new void ExpandAll() { Expanded = true; foreach (var n in Nodes) n.ExpandAll(); }
     public TreeListNode RootNode => ParentNode?.RootNode ?? this;
     public int Id { get; internal set; }
     /// <summary>Checked or not; Indeterminate shows as checked (a TreeView box has two states)</summary>
@@ -657,7 +654,9 @@ namespace DevExpress.XtraTreeList.Nodes
     }
 
     public bool HasChildren => Nodes.Count > 0;
-    public bool Visible { get; set; } = true;
+    bool visible = true;
+    /// <summary>A hidden node stays in its Nodes collection but is taken out of the TreeView with its children (put back at its place when shown)</summary>
+    public bool Visible { get => visible; set { if (value == visible) return; visible = value; (ParentNode?.Nodes ?? TreeList.Nodes).Show(this); } }
     public string GetDisplayText(object columnId)
     {
       var tree = TreeList;
@@ -672,36 +671,58 @@ namespace DevExpress.XtraTreeList.Nodes
     readonly TreeListNode owner;
     internal TreeListNodes(TreeList tree, TreeListNode owner) { this.tree = tree; this.owner = owner; }
 
+    // all the nodes in order; the TreeView's collection (Base) holds the visible ones
+    readonly List<TreeListNode> list = new List<TreeListNode>();
     TreeNodeCollection Base => owner != null ? owner.BaseNodes : tree.BaseNodes;
     TreeList Tree => tree ?? owner.TreeList;
 
-    public int Count => Base.Count;
-    public TreeListNode this[int index] => (TreeListNode)Base[index];
+    public int Count => list.Count;
+    public TreeListNode this[int index] => list[index];
     public TreeListNode LastNode => Count == 0 ? null : this[Count - 1];
 
     public TreeListNode Add(params object[] nodeData) => Tree.AppendNode(nodeData, owner);
 
-    public void RemoveAt(int index)
-    {
-      var node = this[index];
-      Base.RemoveAt(index);
-      Tree?.Removed(node);
-    }
+    public void RemoveAt(int index) => Remove(this[index]);
 
     public void Remove(TreeListNode node)
     {
-      Base.Remove(node);
+      list.Remove(node);
+      if (node.Visible) Base.Remove(node);
       Tree?.Removed(node);
+    }
+
+    internal void Append(TreeListNode node)
+    {
+      list.Add(node);
+      Show(node);
+    }
+
+    /// <summary>Puts the node into the TreeView after the visible nodes before it, or takes it out when hidden.</summary>
+    internal void Show(TreeListNode node)
+    {
+      if (node.Visible) Base.Insert(list.Take(list.IndexOf(node)).Count(n => n.Visible), node);
+      else Base.Remove(node);
+    }
+
+    internal void Move(TreeListNode node, int index)
+    {
+      if (index < 0 || index >= Count || list.IndexOf(node) == index) return;
+      list.Remove(node);
+      list.Insert(index, node);
+      if (!node.Visible) return;
+      Base.Remove(node);
+      Show(node);
     }
 
     public TreeListNode FirstNode => Count > 0 ? this[0] : null;
 
-    public IEnumerator<TreeListNode> GetEnumerator() => Base.Cast<TreeListNode>().ToList().GetEnumerator();
+    public IEnumerator<TreeListNode> GetEnumerator() => list.ToList().GetEnumerator();
     IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 
     public void Clear()
     {
       foreach (var node in this) Tree?.Removed(node);
+      list.Clear();
       Base.Clear();
     }
   }
