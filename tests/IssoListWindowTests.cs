@@ -328,6 +328,41 @@ namespace AisTests
       finally { Environment.SetEnvironmentVariable("PATH", path); }
     }
 
+    /// <summary>
+    /// Двойной щелчок по заголовку колонки (под Mono сетка получает его сообщениями мыши) открывает выпадающий список
+    /// фильтра колонки с флажками (режим списка по умолчанию); отмеченная дорога оставляет ее сооружения, снова открытый
+    /// список показывает ее отмеченной, без отметок - все
+    /// </summary>
+    [Fact]
+    public void HeaderDoubleClickOpensCheckedFilterOfColumn() => run(() => guard(HeaderDoubleClickOpensCheckedFilterOfColumnInClient));
+
+    static void HeaderDoubleClickOpensCheckedFilterOfColumnInClient()
+    {
+      var grid = field<GridControl>(list(), "grid");
+      var column = grid.Columns.Cast<DataGridViewColumn>().Single(c => c.DataPropertyName == "c_dor");
+      var header = grid.GetCellDisplayRectangle(column.Index, -1, false);
+      Func<ContextMenuStrip> doubleClick = () =>
+      {
+        foreach (int msg in new[] { 0x201, 0x202, 0x203, 0x202 }) // WM_LBUTTONDOWN, UP, DBLCLK, UP
+          typeof(Control).GetMethod("WndProc", any).Invoke(grid, new object[] { Message.Create(grid.Handle, msg, (IntPtr)(msg == 0x202 ? 0 : 1),
+            (IntPtr)((header.Y + header.Height / 2) << 16 | (header.X + header.Width / 2))) });
+        return ((List<WeakReference>)typeof(ToolStripManager).GetField("toolstrips", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null))
+          .Select(w => w.Target).OfType<ContextMenuStrip>().Single(m => m.Visible);
+      };
+      Func<int[]> rows = () => grid.Rows.Cast<DataGridViewRow>().Select(r => Convert.ToInt32(((DataRowView)r.DataBoundItem)["c_isso"])).OrderBy(i => i).ToArray();
+      var all = rows();
+      Func<ToolStripMenuItem> road1 = () => doubleClick().Items.OfType<ToolStripMenuItem>().Single(i => i.Text == "Т-1 Тестовая дорога первая");
+      var item = road1();
+      item.PerformClick();
+      item.Owner.Hide(); // щелчок по пункту под Mono прячет список
+      Assert.Equal(new[] { 1900 }, rows());
+      item = road1();
+      Assert.True(item.Checked);
+      item.PerformClick();
+      item.Owner.Hide();
+      Assert.Equal(all, rows());
+    }
+
     [Fact]
     public void PopupAsksForCardAndOpensInfoOfFocusedStructure() => run(() => guard(PopupAsksForCardAndOpensInfoOfFocusedStructureInClient));
 

@@ -106,11 +106,19 @@ namespace DevExpress.XtraGrid
         (MainView as GridView)?.RaiseFocusedRowChanged();
     }
 
-    /// <summary>A double click on a column header opens the column's filter drop-down</summary>
-    protected override void OnColumnHeaderMouseDoubleClick(DataGridViewCellMouseEventArgs e)
+    /// <summary>A double click on a column header opens the drop-down of the column clicked first: Mono raises no
+    /// ColumnHeaderMouseDoubleClick, only the control's MouseDoubleClick, after the first click's sort has scrolled the grid</summary>
+    int headerClicked = -1;
+    protected override void OnColumnHeaderMouseClick(DataGridViewCellMouseEventArgs e)
     {
-      base.OnColumnHeaderMouseDoubleClick(e);
-      if (e.ColumnIndex >= 0 && MainView is GridView v) v.ShowFilterPopup(v.Wrap(Columns[e.ColumnIndex]));
+      headerClicked = e.ColumnIndex;
+      base.OnColumnHeaderMouseClick(e);
+    }
+
+    protected override void OnMouseDoubleClick(MouseEventArgs e)
+    {
+      base.OnMouseDoubleClick(e);
+      if (HitTest(e.X, e.Y).Type == DataGridViewHitTestType.ColumnHeader && headerClicked >= 0 && MainView is GridView v) v.ShowFilterPopup(v.Wrap(Columns[headerClicked]));
     }
   }
 
@@ -354,11 +362,18 @@ namespace DevExpress.XtraGrid.Views.Grid
         var e = new FilterPopupCheckedListBoxEventArgs(column, new RepositoryItemCheckedComboBoxEdit());
         foreach (var v in values) e.CheckedComboBox.Items.Add(new FilterItem(Convert.ToString(v), v));
         ShowFilterPopupCheckedListBox?.Invoke(this, e);
+        // the values that the column's filter lets through stand checked
         foreach (var it in e.CheckedComboBox.Items)
-          menu.Items.Add(new ToolStripMenuItem(Convert.ToString(it.Value)) { CheckOnClick = true, Tag = (it.Value as FilterItem)?.Value ?? it.Value });
-        menu.Closing += (s, a) =>
         {
-          if (a.CloseReason == ToolStripDropDownCloseReason.ItemClicked) { a.Cancel = true; return; }
+          var value = (it.Value as FilterItem)?.Value ?? it.Value;
+          menu.Items.Add(new ToolStripMenuItem(Convert.ToString(it.Value)) { CheckOnClick = true, Tag = value,
+            Checked = ActiveFilter.TryGetValue(column, out var f) && table.Select("(" + f + ") AND " + field + " = " + FilterLiteral(value)).Length > 0 });
+        }
+        menu.Closing += (s, a) => a.Cancel = a.CloseReason == ToolStripDropDownCloseReason.ItemClicked;
+        // Mono hides the drop-down on an item click without Closing: the checked values filter the rows when it hides
+        menu.VisibleChanged += (s, a) =>
+        {
+          if (menu.Visible) return;
           var chosen = menu.Items.OfType<ToolStripMenuItem>().Where(i => i.Checked).Select(i => FilterLiteral(i.Tag)).ToArray();
           SetColumnFilter(column, chosen.Length == 0 ? null : field + " IN (" + string.Join(", ", chosen) + ")");
         };

@@ -261,7 +261,7 @@ namespace DevExpress.XtraEditors.Repository
   /// <summary>Values with a check state (a checked combo box's items)</summary>
   public class CheckedListBoxItemCollection : System.Collections.ObjectModel.Collection<DevExpress.XtraEditors.Controls.CheckedListBoxItem>
   {
-    public int Add(object value) { Add(new DevExpress.XtraEditors.Controls.CheckedListBoxItem(value)); return Count - 1; }
+    public int Add(object value) { base.Add(new DevExpress.XtraEditors.Controls.CheckedListBoxItem(value)); return Count - 1; }
     public void AddRange(object[] values) { foreach (var v in values) Add(v); }
   }
 
