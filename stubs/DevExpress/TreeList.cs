@@ -243,14 +243,15 @@ namespace DevExpress.XtraTreeList
       return draw.CellText;
     }
 
-    /// <summary>Left edges of the visible columns; the first starts where the node's text starts.</summary>
+    /// <summary>Left edges of the visible columns; the first starts where the node's text starts. With AutoWidth the
+    /// columns share the tree's width in the ratio of their widths.</summary>
     IEnumerable<(TreeListColumn column, Rectangle bounds)> Cells(TreeListNode node)
     {
-      int x = 0;
+      int x = 0, total = VisibleColumns.Sum(c => c.Width);
       foreach (var c in VisibleColumns)
       {
         int left = x == 0 ? node.Bounds.X : x;
-        x += c.Width;
+        x += OptionsView.AutoWidth && total > 0 ? c.Width * ClientSize.Width / total : c.Width;
         yield return (c, new Rectangle(left, node.Bounds.Y, Math.Max(x - left, 0), node.Bounds.Height));
       }
     }
