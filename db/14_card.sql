@@ -15,11 +15,11 @@ comment on column s_defparamcat.c_cat is 'Код группы';
 comment on column s_defparamcat.n_cat is 'Группа';
 comment on column s_defparamcat.c_parent is 'Верхняя группа';
 
--- Сооружение своего типа (группа 1400): его состав - препятствия (группа 13 из 11_isso_list), а основного препятствия у
--- него нет (предупреждение I_PREP)
+-- Сооружение своего типа (группа 1400): его состав - сооружение (корень дерева карточки, группа 10) и препятствия (группа 13
+-- из 11_isso_list), а основного препятствия у него нет (предупреждение I_PREP)
 insert into s_gr_constr (c_gr_constr, n_gr_constr, text, parent_group, item_type, life, is_constr) values
   (1400, null, 'Мост (карточка)', null, 0, false, false);
-insert into s_cnct (c_nmd1, c_nmd2, cnct) values (1400, 13, 0);
+insert into s_cnct (c_nmd1, c_nmd2, cnct) values (1400, 10, 1), (1400, 13, 0);
 insert into s_typisso (c_typisso, n_typisso, c_gr_constr) values (1400, 'Мост (карточка)', 1400);
 insert into i_isso (c_isso, c_database, c_typisso, name_isso, c_dor, w_isso, kra, upr) values
   (1400, 2, 1400, 'карточка: мост через р. Проверочную', 2, 14 * 65536 + 100, 3, 2);

@@ -220,7 +220,7 @@ insert into s_rem_constr values (501, 1, true);
 insert into sys_database (c_database, n_database) values (30, 'Тестовая база 30 (цены по индексам)');
 insert into s_gr_constr (c_gr_constr, n_gr_constr, text, parent_group, item_type, life, is_constr) values
   (2700, null, 'Мост (содержание)', null, 0, false, false);
-insert into s_cnct (c_nmd1, c_nmd2, cnct) values (2700, 2101, 0), (2700, 1401, 0), (2700, 2701, 0);
+insert into s_cnct (c_nmd1, c_nmd2, cnct) values (2700, 10, 1), (2700, 2101, 0), (2700, 1401, 0), (2700, 2701, 0);
 insert into s_typisso (c_typisso, n_typisso, c_gr_constr) values (2700, 'Мост (содержание)', 2700);
 insert into i_isso (c_isso, c_database, c_typisso, name_isso, c_dor, w_isso, kra, upr, rast) values
   (2700, 30, 2700, 'содержание: мост через р. Сметную', 1, 3 * 65536 + 500, 2, 1, 5);

@@ -152,6 +152,6 @@ insert into s_gr_constr (c_gr_constr, n_gr_constr, text, parent_group, item_type
   (3211, 'v_meta', 'Учетные сведения', null, 0, false, false, null),
   (3213, 'i_prep_vv', 'Уровни высоких вод', null, 0, false, false, 13);
 -- мост карточки (1400 из 14_card): материалы, учетные сведения; мостовое полотно его пролета с гидроизоляцией
-insert into s_cnct (c_nmd1, c_nmd2, cnct) values (1400, 3210, 0), (1400, 3211, 1);
+insert into s_cnct (c_nmd1, c_nmd2, cnct) values (1400, 3210, 0), (1400, 3211, 1), (1400, 921, 0);
 insert into s_rnnm values (1, 'Н-30, НК-80', 1), (2, 'А11, НК-80', 2), (3, 'А14, Н14', 3);
 insert into i_mp (c_isso, n_ps, c_typizol, matizol) values (1400, 1, null, 'Техноэластмост');

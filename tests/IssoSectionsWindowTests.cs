@@ -284,5 +284,54 @@ namespace AisTests
         db.ExecSQL("delete from i_isso_clc where c_isso = 1");
       }));
     }
+
+    /// <summary>
+    /// Состав сооружения (s_cnct) на карточках моста 1 (группа 70) и моста 1400: каждый раздел, что состав не скрывает,
+    /// открывается выбором в дереве без ошибки; разделы мостового перехода, что предлагает карточка, в составе, а у скрытых
+    /// разделов нет записей сооружения
+    /// </summary>
+    [Fact]
+    public void SectionsOfMakeUpOpen()
+    {
+      ClientTests.inClientDomain(null, () => IssoCardWindowTests.inMainWindow(() =>
+      {
+        string windowError = "";
+        System.Threading.ThreadExceptionEventHandler onError = (s, e) => windowError += e.Exception;
+        Application.ThreadException += onError;
+        var shown = new System.Collections.Generic.List<string>();
+        var errors = new System.Collections.Generic.List<string>();
+        foreach (int cIsso in new[] { 1, 1400 })
+        {
+          var form = (aisIssoViewForm)IssoCardWindowTests.open(cIsso, true).ModuleForm;
+          var tree = field<TreeList>(typeof(aisIssoViewForm), form, "trList");
+          var nodes = AisIssoManagementUI.IssoTree.aisIssoTreeUI.TableList((AisIssoManagementUI.IssoTree.aisIssoTreeNodeUI)tree.Nodes[0].GetValue(0));
+          var inViews = nodes.SelectMany(n => n.TreeNode.ChildrenInView).ToList();
+          foreach (var node in nodes)
+          {
+            string name = node.NodeTable.Name;
+            if (node.DisabledInTree)
+            {
+              if (!inViews.Contains(node.TreeNode) && node.NodeTable["c_isso"] != null && Convert.ToInt64(db.ExecSQLScalar($"select count(*) from {name} where c_isso = {cIsso}")) > 0)
+                errors.Add($"{cIsso} {name}: скрыт с записями");
+              continue;
+            }
+            if (cIsso == 1) shown.Add(name);
+            try
+            {
+              tree.FocusedNode = node.myNode;
+              Application.DoEvents();
+              if (form.focusedObject?.Object.NodeTable.Name != name) errors.Add($"{cIsso} {name}: не открыт");
+            }
+            catch (Exception ex) { errors.Add($"{cIsso} {name}: {ex}"); }
+            if (windowError != "") { errors.Add($"{cIsso} {name}: {windowError}"); windowError = ""; }
+          }
+          form.Close();
+        }
+        Application.ThreadException -= onError;
+        Assert.True(errors.Count == 0, string.Join("\n", errors));
+        Assert.Empty(new[] { "i_adp", "i_foto", "i_sxema", "i_kniga", "i_remont", "i_rem_plan", "i_rem_plan_exec", "i_isso_clc", "i_matizd", "v_meta",
+          "i_concrete", "i_sfcurve", "i_opora", "i_proezd" }.Except(shown));
+      }));
+    }
   }
 }
