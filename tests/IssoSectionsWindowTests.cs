@@ -311,7 +311,8 @@ namespace AisTests
             string name = node.NodeTable.Name;
             if (node.DisabledInTree)
             {
-              if (!inViews.Contains(node.TreeNode) && node.NodeTable["c_isso"] != null && Convert.ToInt64(db.ExecSQLScalar($"select count(*) from {name} where c_isso = {cIsso}")) > 0)
+              if (!inViews.Contains(node.TreeNode) && node.NodeTable["c_isso"] != null && Convert.ToInt64(db.ExecSQLReader($"select count(*) from {name} where c_isso = @c_isso",
+                new[] { new aisDbParam { PName = "c_isso", PType = aisDbDataType.db_integer, PValue = cIsso } }).Rows[0][0]) > 0)
                 errors.Add($"{cIsso} {name}: скрыт с записями");
               continue;
             }
