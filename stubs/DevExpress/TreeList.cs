@@ -698,11 +698,24 @@ namespace DevExpress.XtraTreeList.Nodes
       Show(node);
     }
 
-    /// <summary>Puts the node into the TreeView after the visible nodes before it, or takes it out when hidden.</summary>
+    /// <summary>Puts the node into the TreeView after the visible nodes before it, or takes it out when hidden. The focus
+    /// leaves a hidden node for its nearest shown parent once the caller is done (Mono would focus each next node in turn,
+    /// as a caller hides them one by one).</summary>
     internal void Show(TreeListNode node)
     {
-      if (node.Visible) Base.Insert(list.Take(list.IndexOf(node)).Count(n => n.Visible), node);
-      else Base.Remove(node);
+      if (node.Visible) { Base.Insert(list.Take(list.IndexOf(node)).Count(n => n.Visible), node); return; }
+      var view = Tree;
+      bool focused = false;
+      for (var n = view?.SelectedNode as TreeListNode; n != null; n = n.ParentNode) focused |= n == node;
+      if (focused) view.SelectedNode = null;
+      Base.Remove(node);
+      if (focused && view.IsHandleCreated)
+        view.BeginInvoke((Action)(() =>
+        {
+          var parent = node.ParentNode;
+          while (parent != null && parent.TreeView == null) parent = parent.ParentNode;
+          if (view.SelectedNode == null) view.SelectedNode = parent ?? view.Nodes.FirstOrDefault(n => n.Visible);
+        }));
     }
 
     internal void Move(TreeListNode node, int index)
