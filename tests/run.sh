@@ -1,8 +1,8 @@
 #!/usr/bin/env bash
 # The README's test command: builds the tests and runs them in groups, each group in its own test host. Under Mono a
 # request from a test now and then never completes (the server has answered and closed the connection, the completion
-# is lost), which stalls the whole host: a group that stalls or fails is stopped and run once more in a fresh host. A test may take up to 7
-# minutes (the card test that opens every section of two structures takes about 4).
+# is lost), which stalls the whole host: a group that stalls or fails is stopped and run once more in a fresh host.
+# A test may take up to 7 minutes (the card test that opens every section of two structures takes about 4).
 set -uo pipefail
 cd "$(dirname "$0")/.."
 dotnet build tests/AisTests.csproj -nologo -v q || exit 1
