@@ -139,7 +139,7 @@ comment on column i_rem2.c_orgpror is 'Проектная организация
 comment on column i_rem2.c_orgrem is 'Организация, выполнившая ремонт';
 
 create table if not exists i_rem2_items (
-  c_isso integer not null references i_isso,
+  c_isso integer not null, -- сооружение - через заявку (ниже): в дереве карточки этапы стоят только под ней
   id integer not null,
   n smallint not null,
   date_begin date,

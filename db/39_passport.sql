@@ -221,6 +221,10 @@ insert into s_gr_constr (c_gr_constr, n_gr_constr, text) values
 create function issolength(cisso integer) returns double precision language sql stable as $$
   select coalesce((select l_most from i_adp where c_isso = cisso), (select l_tr from i_truba where c_isso = cisso))
 $$;
+-- Длина ИССО в плане (проверка размеров трубы, 010 ais7WarningCheckerI_DEFECT): длина моста или трубы
+create function issolengthinplan(cisso integer) returns double precision language sql stable as $$
+  select coalesce((select l_most from i_adp where c_isso = cisso), (select l_tr from i_truba where c_isso = cisso))
+$$;
 
 -- Типы тестовых сооружений (09_testdata.sql) - в группах, для которых у паспорта есть страницы: мост, путепровод (группа
 -- мостового перехода) и водопропускная труба
@@ -228,10 +232,11 @@ update s_typisso set c_gr_constr = 70 where c_typisso in (1, 2);
 update s_typisso set c_gr_constr = 80 where c_typisso = 3;
 -- их состав (v_isso, дефекты) и циклы работ по уходу - у новых групп
 insert into s_cnct (c_nmd1, c_nmd2, cnct) values (70, 500, 0), (70, 13, 0), (80, 10, 1), (80, 500, 0) on conflict do nothing;
--- состав мостового перехода (группа 70) - разделы карточки (группы верхнего уровня, кроме трубы): мостовой переход и
--- учетные сведения - по одной записи, остальные - любое число записей
+-- состав мостового перехода (группа 70) - разделы карточки (группы верхнего уровня, кроме трубы и тоннеля): мостовой
+-- переход и учетные сведения - по одной записи, остальные - любое число записей
 insert into s_cnct (c_nmd1, c_nmd2, cnct) select 70, c_gr_constr, case when c_gr_constr in (70, 3211) then 1 else 0 end
-  from v_gr_constr_main where c_gr_constr > 10 and parent_view is null and c_gr_constr not in (80, 3928) on conflict do nothing;
+  from v_gr_constr_main where c_gr_constr > 10 and parent_view is null
+    and c_gr_constr not in (80, 3928, 3910, 3918, 3919, 3920, 3921, 3922) on conflict do nothing;
 update s_rem_cycle_ex set c_gr_constr = 70 where c_gr_constr = 1;
 
 -- Тестовые данные: ключ организации у оценок сооружения 1 (раздел I_OTC ставит его каждой новой оценке; без ключа - 0)
