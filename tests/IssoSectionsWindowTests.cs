@@ -286,9 +286,10 @@ namespace AisTests
     }
 
     /// <summary>
-    /// Состав сооружения (s_cnct) на карточках моста 1 (группа 70) и моста 1400: каждый раздел, что состав не скрывает,
-    /// открывается выбором в дереве без ошибки; разделы мостового перехода, что предлагает карточка, в составе, а у скрытых
-    /// разделов нет записей сооружения
+    /// Состав сооружения (s_cnct) на карточках моста 1 (группа 70), моста 1400 и трубы 2 (группа 80, ее предупреждения
+    /// считает issolengthinplan): каждый раздел, что состав не скрывает, открывается выбором в дереве без ошибки; разделы
+    /// мостового перехода, что предлагает карточка, в составе, каждый по разу и без разделов тоннеля, а у скрытых разделов
+    /// мостов нет записей сооружения (состав трубы - само сооружение и дефекты)
     /// </summary>
     [Fact]
     public void SectionsOfMakeUpOpen()
@@ -300,7 +301,7 @@ namespace AisTests
         Application.ThreadException += onError;
         var shown = new System.Collections.Generic.List<string>();
         var errors = new System.Collections.Generic.List<string>();
-        foreach (int cIsso in new[] { 1, 1400 })
+        foreach (int cIsso in new[] { 1, 1400, 2 })
         {
           var form = (aisIssoViewForm)IssoCardWindowTests.open(cIsso, true).ModuleForm;
           var tree = field<TreeList>(typeof(aisIssoViewForm), form, "trList");
@@ -311,7 +312,7 @@ namespace AisTests
             string name = node.NodeTable.Name;
             if (node.DisabledInTree)
             {
-              if (!inViews.Contains(node.TreeNode) && node.NodeTable["c_isso"] != null && Convert.ToInt64(db.ExecSQLReader($"select count(*) from {name} where c_isso = @c_isso",
+              if (cIsso != 2 && !inViews.Contains(node.TreeNode) && node.NodeTable["c_isso"] != null && Convert.ToInt64(db.ExecSQLReader($"select count(*) from {name} where c_isso = @c_isso",
                 new[] { new aisDbParam { PName = "c_isso", PType = aisDbDataType.db_integer, PValue = cIsso } }).Rows[0][0]) > 0)
                 errors.Add($"{cIsso} {name}: скрыт с записями");
               continue;
@@ -331,7 +332,9 @@ namespace AisTests
         Application.ThreadException -= onError;
         Assert.True(errors.Count == 0, string.Join("\n", errors));
         Assert.Empty(new[] { "i_adp", "i_foto", "i_sxema", "i_kniga", "i_remont", "i_rem_plan", "i_rem_plan_exec", "i_isso_clc", "i_matizd", "v_meta",
-          "i_concrete", "i_sfcurve", "i_opora", "i_proezd" }.Except(shown));
+          "i_concrete", "i_sfcurve", "i_opora", "i_proezd", "i_rem2_items" }.Except(shown));
+        Assert.Empty(shown.GroupBy(n => n).Where(g => g.Count() > 1).Select(g => g.Key)
+          .Concat(shown.Intersect(new[] { "i_dsh_ton", "i_s_upcon", "i_s_svet", "i_s_fire", "i_s_vent", "i_s_avt" })));
       }));
     }
   }
