@@ -356,11 +356,11 @@ namespace DevExpress.XtraGrid.Views.Grid
       if (!(GridControl.DataSource is DataTable table) || !table.Columns.Contains(column.FieldName)) return;
       string field = "[" + column.FieldName.Replace("]", "\\]") + "]";
       var values = table.Rows.Cast<DataRow>().Select(r => r[column.FieldName]).Where(v => v != DBNull.Value).Distinct().OrderBy(v => v).ToList();
-      var menu = new ContextMenuStrip();
+      var menu = new FilterPopupMenu();
       if (column.OptionsFilter.FilterPopupMode == FilterPopupMode.CheckedList)
       {
         var e = new FilterPopupCheckedListBoxEventArgs(column, new RepositoryItemCheckedComboBoxEdit());
-        foreach (var v in values) e.CheckedComboBox.Items.Add(new FilterItem(Convert.ToString(v), v));
+        foreach (var v in values) e.CheckedComboBox.Items.Add(new FilterItem(DisplayText(column, column.ColumnEdit, -1, v), v));
         ShowFilterPopupCheckedListBox?.Invoke(this, e);
         // the values that the column's filter lets through stand checked
         foreach (var it in e.CheckedComboBox.Items)
@@ -382,7 +382,7 @@ namespace DevExpress.XtraGrid.Views.Grid
       {
         var e = new FilterPopupListBoxEventArgs(column, new RepositoryItemComboBox());
         e.ComboBox.Items.Add(new FilterItem("(Все)", new ColumnFilterInfo()));
-        foreach (var v in values) e.ComboBox.Items.Add(new FilterItem(Convert.ToString(v), v));
+        foreach (var v in values) e.ComboBox.Items.Add(new FilterItem(DisplayText(column, column.ColumnEdit, -1, v), v));
         ShowFilterPopupListBox?.Invoke(this, e);
         foreach (var it in e.ComboBox.Items)
         {
@@ -416,17 +416,20 @@ namespace DevExpress.XtraGrid.Views.Grid
       var appearance = new AppearanceObject();
       var column = Wrap(GridControl.Columns[e.ColumnIndex]);
       var edit = CellEdit(e.RowIndex, column, false);
-      var args = new RowCellCustomDrawEventArgs(column, e.RowIndex, appearance) { DisplayText = edit != null ? edit.GetDisplayText(null, e.Value) : Convert.ToString(e.Value) };
-      if (CustomColumnDisplayText != null)
-      {
-        var text = new CustomColumnDisplayTextEventArgs(column, e.RowIndex, e.Value) { DisplayText = args.DisplayText };
-        CustomColumnDisplayText(this, text);
-        args.DisplayText = text.DisplayText;
-      }
+      var args = new RowCellCustomDrawEventArgs(column, e.RowIndex, appearance) { DisplayText = DisplayText(column, edit, e.RowIndex, e.Value) };
       CustomDrawCell?.Invoke(this, args);
       if (edit != null || args.DisplayText != Convert.ToString(e.Value)) { e.Value = args.DisplayText; e.FormattingApplied = true; }
       if (appearance.Options.UseBackColor) e.CellStyle.BackColor = appearance.BackColor;
       if (appearance.Options.UseForeColor) e.CellStyle.ForeColor = appearance.ForeColor;
+    }
+
+    /// <summary>The text that the column's cells show for the value: its repository item's, then CustomColumnDisplayText's
+    /// (a filter drop-down asks it for no row: ListSourceRowIndex -1)</summary>
+    string DisplayText(GridColumn column, RepositoryItem edit, int row, object value)
+    {
+      var text = new CustomColumnDisplayTextEventArgs(column, row, value) { DisplayText = edit != null ? edit.GetDisplayText(null, value) : Convert.ToString(value) };
+      CustomColumnDisplayText?.Invoke(this, text);
+      return text.DisplayText;
     }
 
     public GridView() : this(null) { }
@@ -591,6 +594,19 @@ namespace DevExpress.XtraGrid.Views.Grid
     public string Text { get; set; }
     public object Value { get; set; }
     public override string ToString() => Text;
+  }
+
+  /// <summary>A column's filter drop-down: Return checks or unchecks the selected value of a checked list, which stays open to
+  /// the keys (Mono's item click lets the keys go: Escape and a click outside would leave it open)</summary>
+  class FilterPopupMenu : ContextMenuStrip
+  {
+    protected override bool ProcessDialogKey(Keys keyData)
+    {
+      var item = Items.OfType<ToolStripMenuItem>().FirstOrDefault(i => i.Selected && i.CheckOnClick);
+      if (keyData != Keys.Return || item == null) return base.ProcessDialogKey(keyData);
+      item.Checked = !item.Checked;
+      return true;
+    }
   }
 
   public delegate void FilterPopupListBoxEventHandler(object sender, FilterPopupListBoxEventArgs e);
