@@ -330,8 +330,8 @@ namespace AisTests
 
     /// <summary>
     /// Двойной щелчок по заголовку колонки (под Mono сетка получает его сообщениями мыши) открывает выпадающий список
-    /// фильтра колонки с флажками (режим списка по умолчанию); отмеченная дорога оставляет ее сооружения, снова открытый
-    /// список показывает ее отмеченной, без отметок - все
+    /// фильтра колонки с флажками (режим списка по умолчанию); дорога, отмеченная клавишами (Escape закрывает список), оставляет
+    /// ее сооружения, снова открытый список показывает ее отмеченной, без отметок - все
     /// </summary>
     [Fact]
     public void HeaderDoubleClickOpensCheckedFilterOfColumn() => run(() => guard(HeaderDoubleClickOpensCheckedFilterOfColumnInClient));
@@ -352,14 +352,19 @@ namespace AisTests
       Func<int[]> rows = () => grid.Rows.Cast<DataGridViewRow>().Select(r => Convert.ToInt32(((DataRowView)r.DataBoundItem)["c_isso"])).OrderBy(i => i).ToArray();
       var all = rows();
       Func<ToolStripMenuItem> road1 = () => doubleClick().Items.OfType<ToolStripMenuItem>().Single(i => i.Text == "Т-1 Тестовая дорога первая");
-      var item = road1();
-      item.PerformClick();
-      item.Owner.Hide(); // щелчок по пункту под Mono прячет список
+      // клавишами: вниз - к первой дороге, Enter отмечает ее, Escape закрывает список
+      var menu = doubleClick();
+      foreach (var key in new[] { Keys.Down, Keys.Return, Keys.Escape })
+      {
+        var m = Message.Create(menu.Handle, 0x100, (IntPtr)key, IntPtr.Zero); // WM_KEYDOWN
+        menu.PreProcessMessage(ref m);
+      }
+      Assert.False(menu.Visible);
       Assert.Equal(new[] { 1900 }, rows());
-      item = road1();
+      var item = road1();
       Assert.True(item.Checked);
       item.PerformClick();
-      item.Owner.Hide();
+      item.Owner.Hide(); // щелчок по пункту под Mono прячет список
       Assert.Equal(all, rows());
     }
 

@@ -120,12 +120,20 @@ namespace AisTests
       ClientTests.inClientDomain(null, () =>
       {
         var module = open();
-        addFields(module, "c_isso", "name_isso");
+        addFields(module, "c_isso", "name_isso", "otc_exp");
         var result = run(module);
         var expected = sql("select c_isso, name_isso from i_isso where c_database = 1 order by c_isso");
         Assert.Equal(expected.Rows.Cast<DataRow>().Select(r => r["c_isso"] + " " + r["name_isso"]),
           result.Rows.Cast<DataRow>().Select(r => r[0] + " " + r[1]).OrderBy(s => int.Parse(s.Split(' ')[0])));
-        Assert.Equal(expected.Rows.Count, field<GridControl>(module, "resultGrid").Rows.Count);
+        var grid = field<GridControl>(module, "resultGrid");
+        Assert.Equal(expected.Rows.Count, grid.Rows.Count);
+        // список фильтра оценки показывает ее значения, как ячейки (по справочнику, не коды)
+        ((GridView)grid.MainView).ShowFilterPopup(((GridView)grid.MainView).Columns[2]);
+        var menu = ((List<WeakReference>)typeof(ToolStripManager).GetField("toolstrips", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null))
+          .Select(w => w.Target).OfType<ContextMenuStrip>().Single(m => m.Visible);
+        Assert.Equal(grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[2].FormattedValue.ToString()).Distinct().OrderBy(s => s),
+          menu.Items.Cast<ToolStripItem>().Select(i => i.Text).OrderBy(s => s));
+        menu.Close();
         module.ModuleForm.Close();
       });
     }
