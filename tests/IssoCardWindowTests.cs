@@ -103,7 +103,9 @@ namespace AisTests
     }
     /// <summary>
     /// Дерево карточки моста 1: разделы, скрытые (Visible = false) составом типа или пустые, не показаны вместе с подчиненными
-    /// и не выбираются щелчком там, где шла бы их строка; "Все группы параметров" возвращает пустые разделы на их места
+    /// и не выбираются щелчком там, где шла бы их строка; "Все группы параметров" возвращает пустые разделы на их места.
+    /// Фильтр колонки в табличном виде раздела "Опоры" и в списке мест дефектов: выбранное значение оставляет свои строки,
+    /// снятая отметка или "(Все)" - все
     /// </summary>
     [Fact]
     public void HiddenSectionsNeitherShownNorChosen()
@@ -125,8 +127,36 @@ namespace AisTests
         Assert.Contains(tree.FocusedNode, all.Where(shown));
         field<DevExpress.XtraBars.BarCheckItem>(form, "allItemsCItem").Checked = true;
         Assert.Equal(all.Where(shown), rows());
+        var supports = section(form, "i_opora");
+        supports.DoFlipGrid();
+        filterKeeps(((Ais7UI.ais7FlipGrid)typeof(ais7VGridControl).GetField("grid", any).GetValue(supports)).HorizontalGrid, "nazv", "О-2", "О-2");
+        filterKeeps(field<DevExpress.XtraGrid.GridControl>(part(form, "i_defect"), "mainGrid"), "NDefect", "Трещины в бетоне", "(Все)");
         form.Close();
       }));
+    }
+
+    /// <summary>
+    /// Выбор в выпадающем списке фильтра колонки (его открывает двойной щелчок по заголовку): значение оставляет свои строки,
+    /// второй выбор (clear) возвращает все
+    /// </summary>
+    static void filterKeeps(DevExpress.XtraGrid.GridControl grid, string fieldName, string value, string clear)
+    {
+      var view = (DevExpress.XtraGrid.Views.Grid.GridView)grid.MainView;
+      var column = view.Columns[fieldName];
+      Func<string[]> shown = () => grid.Rows.Cast<DataGridViewRow>().Where(r => r.Visible).Select(r => Convert.ToString(r.Cells[column.AbsoluteIndex].Value)).ToArray();
+      Action<string> choose = text =>
+      {
+        view.ShowFilterPopup(column);
+        var item = IssoListWindowTests.shownMenu().Items.OfType<ToolStripMenuItem>().Single(i => i.Text == text);
+        item.PerformClick();
+        item.Owner.Hide();
+      };
+      var all = shown();
+      Assert.Contains(all, v => v != value);
+      choose(value);
+      Assert.Equal(new[] { value }, shown());
+      choose(clear);
+      Assert.Equal(all, shown());
     }
     /// <summary>
     /// Раздел дерева карточки в общем редакторе (как выбор узла дерева при "Все группы параметров")

@@ -336,6 +336,11 @@ namespace AisTests
     [Fact]
     public void HeaderDoubleClickOpensCheckedFilterOfColumn() => run(() => guard(HeaderDoubleClickOpensCheckedFilterOfColumnInClient));
 
+    /// <summary>Открытый выпадающий список (фильтр колонки)</summary>
+    internal static ContextMenuStrip shownMenu() =>
+      ((List<WeakReference>)typeof(ToolStripManager).GetField("toolstrips", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null))
+        .Select(w => w.Target).OfType<ContextMenuStrip>().Single(m => m.Visible);
+
     static void HeaderDoubleClickOpensCheckedFilterOfColumnInClient()
     {
       var grid = field<GridControl>(list(), "grid");
@@ -346,8 +351,7 @@ namespace AisTests
         foreach (int msg in new[] { 0x201, 0x202, 0x203, 0x202 }) // WM_LBUTTONDOWN, UP, DBLCLK, UP
           typeof(Control).GetMethod("WndProc", any).Invoke(grid, new object[] { Message.Create(grid.Handle, msg, (IntPtr)(msg == 0x202 ? 0 : 1),
             (IntPtr)((header.Y + header.Height / 2) << 16 | (header.X + header.Width / 2))) });
-        return ((List<WeakReference>)typeof(ToolStripManager).GetField("toolstrips", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null))
-          .Select(w => w.Target).OfType<ContextMenuStrip>().Single(m => m.Visible);
+        return shownMenu();
       };
       Func<int[]> rows = () => grid.Rows.Cast<DataGridViewRow>().Select(r => Convert.ToInt32(((DataRowView)r.DataBoundItem)["c_isso"])).OrderBy(i => i).ToArray();
       var all = rows();

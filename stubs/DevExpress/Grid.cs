@@ -353,7 +353,8 @@ namespace DevExpress.XtraGrid.Views.Grid
     /// mode); handlers may change the items; the chosen values filter the rows through ActiveFilter.</summary>
     public void ShowFilterPopup(GridColumn column)
     {
-      if (!(GridControl.DataSource is DataTable table) || !table.Columns.Contains(column.FieldName)) return;
+      var table = FilterTable();
+      if (table == null || !table.Columns.Contains(column.FieldName)) return;
       string field = "[" + column.FieldName.Replace("]", "\\]") + "]";
       var values = table.Rows.Cast<DataRow>().Select(r => r[column.FieldName]).Where(v => v != DBNull.Value).Distinct().OrderBy(v => v).ToList();
       var menu = new ContextMenuStrip();
@@ -392,6 +393,20 @@ namespace DevExpress.XtraGrid.Views.Grid
         }
       }
       menu.Show(GridControl, GridControl.PointToClient(Cursor.Position));
+    }
+
+    /// <summary>The rows that column filters choose from: the bound table, the table behind a binding source, or a table of
+    /// the bound list's items (a row an item, in the list's order, a column a property)</summary>
+    DataTable FilterTable()
+    {
+      var source = GridControl.DataSource is BindingSource bs ? bs.List : GridControl.DataSource;
+      if (source is DataTable || source is DataView) return source as DataTable ?? ((DataView)source).Table;
+      if (!(source is IList list)) return null;
+      var table = new DataTable();
+      var properties = ListBindingHelper.GetListItemProperties(list).Cast<PropertyDescriptor>().ToArray();
+      foreach (var p in properties) table.Columns.Add(p.Name, Nullable.GetUnderlyingType(p.PropertyType) ?? p.PropertyType);
+      foreach (var item in list) table.Rows.Add(properties.Select(p => p.GetValue(item) ?? DBNull.Value).ToArray());
+      return table;
     }
 
     static string FilterLiteral(object value) =>
@@ -488,12 +503,29 @@ namespace DevExpress.XtraGrid.Views.Grid
       set
       {
         activeFilterEnabled = value;
+        string filter = value ? string.Join(" AND ", ActiveFilter.Values.Select(v => "(" + v + ")")) : "";
         if (GridControl.DataSource is DataTable table)
-          table.DefaultView.RowFilter = value ? string.Join(" AND ", ActiveFilter.Values.Select(v => "(" + v + ")")) : "";
+          table.DefaultView.RowFilter = filter;
+        else if (GridControl.DataSource is BindingSource source && source.SupportsFiltering)
+        {
+          // a filter that the source has from elsewhere (the rows of a parent record) stays beside the columns'
+          if (source.Filter != sourceFilter) ownFilter = source.Filter;
+          source.Filter = sourceFilter = string.Join(" AND ", new[] { ownFilter, filter }.Where(f => !string.IsNullOrEmpty(f)).Select(f => "(" + f + ")"));
+        }
+        else if (FilterTable() is DataTable items)
+        {
+          // a list that can't filter itself: its items' rows left out are hidden, once the focus is on a row shown (Mono
+          // hides no row at the list's position: with no row left, that one stays)
+          var shown = new HashSet<int>(items.Select(filter).Select(items.Rows.IndexOf));
+          var list = GridControl.BindingContext[GridControl.DataSource];
+          if (shown.Count > 0 && !shown.Contains(list.Position)) FocusedRowHandle = shown.Min();
+          foreach (DataGridViewRow row in GridControl.Rows) row.Visible = shown.Contains(row.Index) || row.Index == list.Position;
+        }
         ColumnFilterChanged?.Invoke(this, EventArgs.Empty);
       }
     }
     bool activeFilterEnabled;
+    string ownFilter, sourceFilter;
   }
 
   /// <summary>Column filters by column; a filter asked for a column without one is null</summary>
