@@ -12,6 +12,7 @@ SET client_min_messages = warning;
 DROP DATABASE IF EXISTS $DB_NAME WITH (FORCE);
 SELECT 'CREATE ROLE $DB_USER LOGIN' WHERE NOT EXISTS (SELECT FROM pg_roles WHERE rolname = '$DB_USER') \\gexec
 ALTER ROLE $DB_USER PASSWORD '$DB_PASS';
+GRANT postgres TO $DB_USER; -- history.sys_history and system.update_otc_last_trigger() are given to postgres (022 triggers_v1, otc_trigger)
 CREATE DATABASE $DB_NAME OWNER $DB_USER ENCODING 'UTF8' TEMPLATE template0;
 SQL
 
