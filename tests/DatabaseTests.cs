@@ -105,6 +105,41 @@ namespace AisTests
       Assert.Equal("Наименование дороги", view.Columns["n_dor"].Caption);
     }
 
+    /// <summary>
+    /// История изменений: триггеры, которые сервер создает за проверкой ключа (triggersThread; с ключом 0 он возвращается сразу),
+    /// записывают изменения сооружения и новую оценку, Restore через контракт возвращает прежние значения
+    /// </summary>
+    [Fact]
+    public void TriggersRecordChangesAndRestoreRollsThemBack()
+    {
+      aisDbTrigger.CreateTriggers(f.Db, true);
+      // сеанс за ключом сервера: changes_trigger отказывает сеансу с ключом 0 (Restore пишет так же, с ключом -1)
+      var behindKey = new aisDbSettings(-1);
+      try
+      {
+        object name = f.Db.ExecSQLScalar("select name_isso from i_isso where c_isso = 2");
+        DataTable isso = f.Db.GetTable("i_isso", 2);
+        isso.Rows[0]["name_isso"] = "измененное";
+        Assert.Equal(1, f.Db.UpdateData(behindKey, isso));
+        DataTable otc = f.Db.GetTable("i_otc", 2);
+        otc.Rows.Add(2, new DateTime(2025, 5, 1), 5);
+        Assert.Equal(1, f.Db.UpdateData(behindKey, otc));
+        Assert.Equal(5, f.Db.ExecSQLScalar<int>("select otc_exp from i_isso where c_isso = 2")); // последняя оценка
+
+        var history = f.Db.ExecSQLReader("select id, tablename, op_id from history.v_history where c_isso = 2 order by id").Select();
+        Assert.Equal(new[] { "i_isso 2", "i_otc 1", "i_isso 2" }, history.Select(r => $"{r["tablename"]} {r["op_id"]}"));
+        f.Client.Restore(history.Select(r => (int)r["id"]), "ais7SyncLog.log");
+        Assert.Equal(name, f.Db.ExecSQLScalar("select name_isso from i_isso where c_isso = 2"));
+        Assert.Equal(0L, f.Db.ExecSQLScalar("select count(*) from i_otc where c_isso = 2"));
+        Assert.Equal(DBNull.Value, f.Db.ExecSQLScalar("select otc_exp from i_isso where c_isso = 2"));
+        Assert.Equal(0L, f.Db.ExecSQLScalar("select count(*) from history.v_history"));
+      }
+      finally
+      {
+        f.Db.ExecSQL("select strip_all_triggers()"); // сеансы с ключом 0 (другие тесты) триггеры не пропускают
+      }
+    }
+
     [Fact]
     public void IssoRowsAreFilteredByUserRoles()
     {

@@ -99,8 +99,8 @@ namespace AisDatabaseCore
             var data = ExecSQLReader(null, $"select * from {table.Name} where {whereStr}", keyParams);
             var dataRow = data.Rows.Count == 0 ? data.NewRow() : data.Rows[0];
             foreach (DataRow value in ExecSQLReader(null, "select * from history.old_val(@id)", id).Rows)
-              if (value["value"] != DBNull.Value)
-                dataRow[value["key"].ToString()] = aisDbDataTypeEnumerator.ParseJSON(value["value"].ToString(), table[value["key"].ToString()].DataType);
+              dataRow[value["key"].ToString()] = value["value"] == DBNull.Value ? DBNull.Value
+                : aisDbDataTypeEnumerator.ParseJSON(value["value"].ToString(), table[value["key"].ToString()].DataType);
             if (data.Rows.Count == 0)
               data.Rows.Add(dataRow);
             table.Update(settings, data);
