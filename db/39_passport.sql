@@ -223,7 +223,7 @@ create function issolength(cisso integer) returns double precision language sql 
 $$;
 -- Длина ИССО в плане (проверка размеров трубы, 010 ais7WarningCheckerI_DEFECT): длина моста или трубы
 create function issolengthinplan(cisso integer) returns double precision language sql stable as $$
-  select coalesce((select l_most from i_adp where c_isso = cisso), (select l_tr from i_truba where c_isso = cisso))
+  select issolength(cisso)
 $$;
 
 -- Типы тестовых сооружений (09_testdata.sql) - в группах, для которых у паспорта есть страницы: мост, путепровод (группа

@@ -129,8 +129,7 @@ namespace AisTests
         Assert.Equal(expected.Rows.Count, grid.Rows.Count);
         // список фильтра оценки показывает ее значения, как ячейки (по справочнику, не коды)
         ((GridView)grid.MainView).ShowFilterPopup(((GridView)grid.MainView).Columns[2]);
-        var menu = ((List<WeakReference>)typeof(ToolStripManager).GetField("toolstrips", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null))
-          .Select(w => w.Target).OfType<ContextMenuStrip>().Single(m => m.Visible);
+        var menu = IssoListWindowTests.shownMenu();
         Assert.Equal(grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[2].FormattedValue.ToString()).Distinct().OrderBy(s => s),
           menu.Items.Cast<ToolStripItem>().Select(i => i.Text).OrderBy(s => s));
         menu.Close();
