@@ -46,8 +46,7 @@ namespace AisTests
     [Fact]
     public void CalculationParametersAndViewsAreRebuiltAtStart()
     {
-      if (aisAppCoordinator.Instance == null) aisAppCoordinator.Init();
-      var db = aisDatabase462.FromConnectionString(aisDatabaseConfig.ConnectionFromValues("127.0.0.1", 5432, "ais7", "ais", "ais"));
+      var db = WebServerTests.database();
       var settings = new aisDbSettings(0);
       db.ExecSQL(settings, "update s_clcparam set n_clcparam = null");
       db.ExecSQL(settings, "drop view if exists v_otcmiit_wonormworks");
@@ -64,8 +63,7 @@ namespace AisTests
     [Fact]
     public void ExportDeleteImportRestoresEveryTableOfTwoStructures()
     {
-      if (aisAppCoordinator.Instance == null) aisAppCoordinator.Init();
-      var db = aisDatabase462.FromConnectionString(aisDatabaseConfig.ConnectionFromValues("127.0.0.1", 5432, "ais7", "ais", "ais"));
+      var db = WebServerTests.database();
       var settings = new aisDbSettings(0);
       var issoList = new[] { 1, 2 };
       // таблицы обмена - как их читает экспорт (v_gr_constr_main)

@@ -57,11 +57,18 @@ namespace AisTests
     // контракты образца (сервер, запущенный при веб-сервере, пишет их в I_SORG)
     static readonly aisDatabase462 db = aisDatabase462.FromConnectionString(aisDatabaseConfig.ConnectionFromValues("127.0.0.1", 5432, "ais7", "ais", "ais"));
 
-    static void dropContracts()
+    /// <summary>
+    /// Модуль БД сервера с модулем ключа, как на сервере: без него каждый запрос с фильтром ролей пользователя оставляет
+    /// открытое соединение (aisDatabase462.connection), пока их не останется ни одного
+    /// </summary>
+    internal static aisDatabase462 database()
     {
       if (aisAppCoordinator.Instance == null) aisAppCoordinator.Init();
-      db.ExecSQL(new aisDbSettings(0), "delete from i_sorg where cid in (1201, 1202)");
+      if (!aisAppCoordinator.Instance.IsModuleTypeLoaded(typeof(IaisSystemId))) aisAppCoordinator.Instance.AddModule(new AisSystemID.aisSystemID());
+      return db;
     }
+
+    static void dropContracts() => database().ExecSQL(new aisDbSettings(0), "delete from i_sorg where cid in (1201, 1202)");
 
     [Fact]
     public void TypedIssoContractWritesContractsOfStructures()

@@ -19,7 +19,11 @@ for filter in "${groups[@]}"; do
   for try in 1 2; do
     timeout 900 dotnet test tests/AisTests.csproj --no-build -nologo --filter "$filter" \
       --blame-hang --blame-hang-timeout 420s --blame-hang-dump-type none && break
+    # the retry starts without the failed try's programs and database sessions (a statement waiting on a lock keeps its slot
+    # after its client has gone; the sessions are listed first)
     pkill -f "$PWD/.*(AisServerService|WebServer|ExportCentral)\.exe" || true
+    runuser -u postgres -- psql -qAt -d postgres -c "select count(*), current_setting('max_connections'), datname, usename, state, wait_event, left(replace(query, E'\n', ' '), 100) from pg_stat_activity where backend_type = 'client backend' group by 3, 4, 5, 6, 7" || true
+    runuser -u postgres -- psql -qAt -d postgres -c "select pg_terminate_backend(pid) from pg_stat_activity where datname = 'ais7'" >/dev/null || true
     sleep 2
     [ $try = 2 ] && status=1
   done
