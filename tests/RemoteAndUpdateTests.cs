@@ -101,16 +101,12 @@ namespace AisTests
 
   public class UpdateClientTests : IDisposable
   {
-    // база db/load.sh, строка как от сервера (ais7AdminClient.GetConnectionString)
-    static readonly string connectString = aisDatabaseConfig.ConnectionFromValues("127.0.0.1", 5432, "ais7", "ais", "ais");
     static readonly Assembly client = typeof(ais7ScriptInfo).Assembly;
-    readonly aisDatabase462 db = aisDatabase462.FromConnectionString(connectString);
+    readonly aisDatabase462 db = WebServerTests.database(); // база db/load.sh, с модулем ключа
     readonly string folder = Path.Combine(Path.GetTempPath(), "upd" + Guid.NewGuid().ToString("N"));
 
     public UpdateClientTests()
     {
-      if (aisAppCoordinator.Instance == null) aisAppCoordinator.Init();
-      if (!aisAppCoordinator.Instance.IsModuleTypeLoaded(typeof(IaisSystemId))) aisAppCoordinator.Instance.AddModule(new AisSystemID.aisSystemID());
       Directory.CreateDirectory(Path.Combine(folder, "scripts"));
     }
 
