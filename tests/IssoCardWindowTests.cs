@@ -105,7 +105,9 @@ namespace AisTests
     /// Дерево карточки моста 1: разделы, скрытые (Visible = false) составом типа или пустые, не показаны вместе с подчиненными
     /// и не выбираются щелчком там, где шла бы их строка; "Все группы параметров" возвращает пустые разделы на их места.
     /// Фильтр колонки в табличном виде раздела "Опоры" и в списке мест дефектов: выбранное значение оставляет свои строки,
-    /// снятая отметка или "(Все)" - все
+    /// снятая отметка или "(Все)" - все; два фильтра без общей строки не оставляют ни одной. Фильтр дефектов на ленте
+    /// открывается стрелкой из переполнения ленты, его пункт перезагружает список, и фильтр колонки остается в силе; так же
+    /// у дочерней таблицы (уровни высоких вод моста 1400) после выбора другого препятствия
     /// </summary>
     [Fact]
     public void HiddenSectionsNeitherShownNorChosen()
@@ -130,8 +132,58 @@ namespace AisTests
         var supports = section(form, "i_opora");
         supports.DoFlipGrid();
         filterKeeps(((Ais7UI.ais7FlipGrid)typeof(ais7VGridControl).GetField("grid", any).GetValue(supports)).HorizontalGrid, "nazv", "О-2", "О-2");
-        filterKeeps(field<DevExpress.XtraGrid.GridControl>(part(form, "i_defect"), "mainGrid"), "NDefect", "Трещины в бетоне", "(Все)");
+        var defects = part(form, "i_defect");
+        var grid = field<DevExpress.XtraGrid.GridControl>(defects, "mainGrid");
+        filterKeeps(grid, "NDefect", "Трещины в бетоне", "(Все)");
+        chooseFilter(grid, "SConstruction", "Пролетные строения №1");
+        chooseFilter(grid, "NDefect", "Трещины в бетоне");
+        Assert.Empty(shownRows(grid, "NDefect"));
+        chooseFilter(grid, "NDefect", "(Все)");
+        Assert.Equal(new[] { "Разрушение защитного слоя" }, shownRows(grid, "NDefect"));
+
+        // стрелка фильтра ленты в переполнении ленты (ниже его первого ряда) открывает список
+        var filter = field<Ais7UI.ClientInterface.ais7RibbonListFilter>(defects, "defectsFilter");
+        var split = aisUICoordinator.Instance.ApplicationRibbon.Pages.SelectMany(p => ((ToolStrip)typeof(DevExpress.XtraBars.Ribbon.RibbonPage).GetField("strip", any).GetValue(p)).Items.OfType<ToolStripSplitButton>()).Single(i => i.Tag == filter);
+        var overflow = split.Owner.OverflowButton.DropDown;
+        split.Owner.OverflowButton.ShowDropDown();
+        Assert.True(split.IsOnOverflow && split.Bounds.Y > split.Height);
+        var arrow = new MouseEventArgs(MouseButtons.Left, 1, split.Bounds.Right - 3, split.Bounds.Bottom - 3, 0);
+        foreach (var handler in new[] { "OnMouseMove", "OnMouseDown" }) typeof(ToolStrip).GetMethod(handler, any).Invoke(overflow, new object[] { arrow });
+        Assert.True(split.DropDown.Visible);
+        // первый пункт - пролетные строения дефекта 1, скрытого фильтром колонки; "Все дефекты" возвращает дефект 2
+        Assert.Equal("Пролетные строения", split.DropDownItems[1].Text);
+        split.DropDownItems[1].PerformClick();
+        Assert.False(overflow.Visible);
+        Assert.Empty(shownRows(grid, "NDefect"));
+        split.DropDownItems[0].PerformClick();
+        Assert.Equal(new[] { "Разрушение защитного слоя" }, shownRows(grid, "NDefect"));
+        chooseFilter(grid, "SConstruction", "(Все)");
+        Assert.Equal(2, shownRows(grid, "NDefect").Length);
         form.Close();
+
+        var db = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
+        db.ExecSQL("delete from i_prep where c_isso = 1400; insert into i_prep (c_isso, n_prep, nameprep) values (1400, 1, 'р. Высокая'), (1400, 2, 'ручей'); " +
+          "insert into i_prep_vv values (1400, 1, 1, 2019, 104.5), (1400, 1, 2, 2020, 105), (1400, 2, 1, 2019, 3)");
+        try
+        {
+          form = (aisIssoViewForm)open(1400, true).ModuleForm;
+          var obstacles = part(form, "i_prep");
+          var menu = (ContextMenuStrip)typeof(aisIssoPartObject).GetField("filterMenu", any).GetValue(obstacles);
+          var levels = field<ais7VGridControls>(obstacles, "GridList").OfType<ais7VGridControl>().Single(g => g.TableObject.NodeTable.Name == "i_prep_vv");
+          levels.DoFlipGrid();
+          var table = ((Ais7UI.ais7FlipGrid)typeof(ais7VGridControl).GetField("grid", any).GetValue(levels)).HorizontalGrid;
+          menu.Items[1].PerformClick();
+          chooseFilter(table, "god", "2019.00");
+          Assert.Equal(new[] { "104.5" }, shownRows(table, "uvv"));
+          menu.Items[2].PerformClick();
+          menu.Items[1].PerformClick();
+          Assert.Equal(new[] { "104.5" }, shownRows(table, "uvv"));
+          form.Close();
+        }
+        finally
+        {
+          db.ExecSQL("delete from i_prep where c_isso = 1400");
+        }
       }));
     }
 
@@ -141,22 +193,26 @@ namespace AisTests
     /// </summary>
     static void filterKeeps(DevExpress.XtraGrid.GridControl grid, string fieldName, string value, string clear)
     {
-      var view = (DevExpress.XtraGrid.Views.Grid.GridView)grid.MainView;
-      var column = view.Columns[fieldName];
-      Func<string[]> shown = () => grid.Rows.Cast<DataGridViewRow>().Where(r => r.Visible).Select(r => Convert.ToString(r.Cells[column.AbsoluteIndex].Value)).ToArray();
-      Action<string> choose = text =>
-      {
-        view.ShowFilterPopup(column);
-        var item = IssoListWindowTests.shownMenu().Items.OfType<ToolStripMenuItem>().Single(i => i.Text == text);
-        item.PerformClick();
-        item.Owner.Hide();
-      };
-      var all = shown();
+      var all = shownRows(grid, fieldName);
       Assert.Contains(all, v => v != value);
-      choose(value);
-      Assert.Equal(new[] { value }, shown());
-      choose(clear);
-      Assert.Equal(all, shown());
+      chooseFilter(grid, fieldName, value);
+      Assert.Equal(new[] { value }, shownRows(grid, fieldName));
+      chooseFilter(grid, fieldName, clear);
+      Assert.Equal(all, shownRows(grid, fieldName));
+    }
+
+    static DevExpress.XtraGrid.Columns.GridColumn column(DevExpress.XtraGrid.GridControl grid, string fieldName) =>
+      ((DevExpress.XtraGrid.Views.Grid.GridView)grid.MainView).Columns[fieldName];
+
+    static string[] shownRows(DevExpress.XtraGrid.GridControl grid, string fieldName) =>
+      grid.Rows.Cast<DataGridViewRow>().Where(r => r.Visible).Select(r => Convert.ToString(r.Cells[column(grid, fieldName).AbsoluteIndex].Value)).ToArray();
+
+    static void chooseFilter(DevExpress.XtraGrid.GridControl grid, string fieldName, string text)
+    {
+      ((DevExpress.XtraGrid.Views.Grid.GridView)grid.MainView).ShowFilterPopup(column(grid, fieldName));
+      var item = IssoListWindowTests.shownMenu().Items.OfType<ToolStripMenuItem>().Single(i => i.Text == text);
+      item.PerformClick();
+      item.Owner.Hide();
     }
     /// <summary>
     /// Раздел дерева карточки в общем редакторе (как выбор узла дерева при "Все группы параметров")

@@ -141,13 +141,29 @@ namespace DevExpress.XtraBars
       if (inMenu) view = new ToolStripMenuItem();
       else
       {
-        var split = new ToolStripSplitButton();
+        var split = new SplitButton();
         split.ButtonClick += (s, e) => OnClick(link);
         view = split;
       }
       if (DropDownControl is PopupMenu menu) menu.Attach(view);
       else if (DropDownControl is PopupControlContainer panel) view.DropDownItems.Add(new ToolStripControlHost(panel) { AutoSize = false, Size = panel.Size });
       return view;
+    }
+  }
+
+  /// <summary>A split button whose arrow opens its drop-down also on a lower row of the strip's overflow (Mono places that
+  /// arrow at the overflow's top, where no click reaches it); an item chosen there closes the overflow too</summary>
+  class SplitButton : ToolStripSplitButton
+  {
+    protected override void OnMouseDown(MouseEventArgs e)
+    {
+      if (IsOnOverflow && e.X >= DropDownButtonBounds.X && !DropDown.Visible) ShowDropDown(); else base.OnMouseDown(e);
+    }
+
+    protected override void OnDropDownItemClicked(ToolStripItemClickedEventArgs e)
+    {
+      base.OnDropDownItemClicked(e);
+      if (IsOnOverflow) (GetCurrentParent() as ToolStripDropDown)?.Close();
     }
   }
 

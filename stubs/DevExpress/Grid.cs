@@ -59,8 +59,22 @@ namespace DevExpress.XtraGrid
     {
       if (Columns.Count == 0) AutoGenerateColumns = true;
       (MainView as GridView)?.ApplySort();
+      // a binding source's rows made anew (its filter set from elsewhere) keep the column filters too
+      if (DataSource is BindingSource source)
+        source.ListChanged += (s, a) => { if (a.ListChangedType == ListChangedType.Reset) (MainView as GridView)?.FilterBoundRows(); };
       base.OnDataSourceChanged(e);
     }
+
+    /// <summary>Rows bound anew (another list set as the source) are filtered by the view's column filters</summary>
+    protected override void OnDataBindingComplete(DataGridViewBindingCompleteEventArgs e)
+    {
+      base.OnDataBindingComplete(e);
+      (MainView as GridView)?.FilterBoundRows();
+    }
+
+    /// <summary>While set, the grid shows no binding context: Mono then lets the row at the list's position be hidden</summary>
+    internal bool unbound;
+    public override BindingContext BindingContext { get => unbound ? null : base.BindingContext; set => base.BindingContext = value; }
 
     protected override void OnSelectionChanged(EventArgs e)
     {
@@ -506,29 +520,46 @@ namespace DevExpress.XtraGrid.Views.Grid
       set
       {
         activeFilterEnabled = value;
-        string filter = value ? string.Join(" AND ", ActiveFilter.Values.Select(v => "(" + v + ")")) : "";
-        if (GridControl.DataSource is DataTable table)
-          table.DefaultView.RowFilter = filter;
-        else if (GridControl.DataSource is BindingSource source && source.SupportsFiltering)
-        {
-          // a filter that the source has from elsewhere (the rows of a parent record) stays beside the columns'
-          if (source.Filter != sourceFilter) ownFilter = source.Filter;
-          source.Filter = sourceFilter = string.Join(" AND ", new[] { ownFilter, filter }.Where(f => !string.IsNullOrEmpty(f)).Select(f => "(" + f + ")"));
-        }
-        else if (FilterTable() is DataTable items)
-        {
-          // a list that can't filter itself: its items' rows left out are hidden, once the focus is on a row shown (Mono
-          // hides no row at the list's position: with no row left, that one stays)
-          var shown = new HashSet<int>(items.Select(filter).Select(items.Rows.IndexOf));
-          var list = GridControl.BindingContext[GridControl.DataSource];
-          if (shown.Count > 0 && !shown.Contains(list.Position)) FocusedRowHandle = shown.Min();
-          foreach (DataGridViewRow row in GridControl.Rows) row.Visible = shown.Contains(row.Index) || row.Index == list.Position;
-        }
+        FilterRows();
         ColumnFilterChanged?.Invoke(this, EventArgs.Empty);
       }
     }
-    bool activeFilterEnabled;
+    bool activeFilterEnabled, filtering;
     string ownFilter, sourceFilter;
+
+    /// <summary>Rows bound anew keep the column filters that stand set</summary>
+    internal void FilterBoundRows()
+    {
+      if (activeFilterEnabled && !ActiveFilter.IsEmpty && !filtering) FilterRows();
+    }
+
+    void FilterRows()
+    {
+      filtering = true;
+      string filter = activeFilterEnabled ? string.Join(" AND ", ActiveFilter.Values.Select(v => "(" + v + ")")) : "";
+      if (GridControl.DataSource is DataTable table)
+        table.DefaultView.RowFilter = filter;
+      else if (GridControl.DataSource is BindingSource source && source.SupportsFiltering)
+      {
+        // a filter that the source has from elsewhere (the rows of a parent record) stays beside the columns'
+        if (source.Filter != sourceFilter) ownFilter = source.Filter;
+        source.Filter = sourceFilter = string.Join(" AND ", new[] { ownFilter, filter }.Where(f => !string.IsNullOrEmpty(f)).Select(f => "(" + f + ")"));
+      }
+      else if (FilterTable() is DataTable items)
+      {
+        // a list that can't filter itself: its items' rows left out are hidden, once the focus is on a row shown (with no
+        // row left, on none)
+        var shown = new HashSet<int>(items.Select(filter).Select(items.Rows.IndexOf));
+        var list = GridControl.BindingContext[GridControl.DataSource];
+        foreach (DataGridViewRow row in GridControl.Rows) if (shown.Contains(row.Index)) row.Visible = true;
+        if (shown.Count == 0) GridControl.CurrentCell = null;
+        else if (GridControl.CurrentCell == null || !shown.Contains(list.Position)) FocusedRowHandle = shown.Min();
+        GridControl.unbound = true;
+        foreach (DataGridViewRow row in GridControl.Rows) row.Visible = shown.Contains(row.Index);
+        GridControl.unbound = false;
+      }
+      filtering = false;
+    }
   }
 
   /// <summary>Column filters by column; a filter asked for a column without one is null</summary>
