@@ -150,8 +150,9 @@ namespace AisTests
         var arrow = new MouseEventArgs(MouseButtons.Left, 1, split.Bounds.Right - 3, split.Bounds.Bottom - 3, 0);
         foreach (var handler in new[] { "OnMouseMove", "OnMouseDown" }) typeof(ToolStrip).GetMethod(handler, any).Invoke(overflow, new object[] { arrow });
         Assert.True(split.DropDown.Visible);
-        // первый пункт - пролетные строения дефекта 1, скрытого фильтром колонки; "Все дефекты" возвращает дефект 2
-        Assert.Equal("Пролетные строения", split.DropDownItems[1].Text);
+        // пункт на конструкцию (пролетные строения обоих дефектов) оставляет неустраненный дефект 1, скрытый фильтром колонки;
+        // "Все дефекты" возвращает дефект 2
+        Assert.Equal(new[] { "Пролетные строения" }, split.DropDownItems.Cast<ToolStripItem>().Skip(1).Select(i => i.Text));
         split.DropDownItems[1].PerformClick();
         Assert.False(overflow.Visible);
         Assert.Empty(shownRows(grid, "NDefect"));
@@ -176,6 +177,11 @@ namespace AisTests
           chooseFilter(table, "god", "2019.00");
           Assert.Equal(new[] { "104.5" }, shownRows(table, "uvv"));
           menu.Items[2].PerformClick();
+          menu.Items[1].PerformClick();
+          Assert.Equal(new[] { "104.5" }, shownRows(table, "uvv"));
+          // фильтр раздела снят и поставлен вновь при той же записи препятствия
+          menu.Items[0].PerformClick();
+          Assert.Equal(new[] { "104.5", "3" }, shownRows(table, "uvv"));
           menu.Items[1].PerformClick();
           Assert.Equal(new[] { "104.5" }, shownRows(table, "uvv"));
           form.Close();

@@ -59,6 +59,7 @@ namespace Ais7UI.ClientInterface
 
     public void AddFilterItem(int id, string name, bool selected = false)
     {
+      if (Items.Any(i => i.id == id)) return; // one item a code
       Items.Add(new ais7IssoListFilterItem(id, name) { selected = selected });
       refresh();
     }

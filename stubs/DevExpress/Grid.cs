@@ -541,8 +541,10 @@ namespace DevExpress.XtraGrid.Views.Grid
         table.DefaultView.RowFilter = filter;
       else if (GridControl.DataSource is BindingSource source && source.SupportsFiltering)
       {
-        // a filter that the source has from elsewhere (the rows of a parent record) stays beside the columns'
-        if (source.Filter != sourceFilter) ownFilter = source.Filter;
+        // a filter that the source has from elsewhere (the rows of a parent record) stays beside the columns'; read from the
+        // list, which holds it while the source's setter (that stores it after) resets the rows
+        string listFilter = ((IBindingListView)source.List).Filter;
+        if (listFilter != sourceFilter) ownFilter = listFilter;
         source.Filter = sourceFilter = string.Join(" AND ", new[] { ownFilter, filter }.Where(f => !string.IsNullOrEmpty(f)).Select(f => "(" + f + ")"));
       }
       else if (FilterTable() is DataTable items)
