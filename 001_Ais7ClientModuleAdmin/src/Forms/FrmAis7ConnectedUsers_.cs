@@ -76,10 +76,12 @@ namespace Ais7ClientModuleAdmin.Forms
                 string msgText = "";
                 if (msgCode == ais7ModuleMessageId.saText)
                 {
-                    ais7FormInputText frm = new ais7FormInputText("Сообщение", "Введите текст сообщения");
-                    if(frm.ShowDialog(this) == DialogResult.Cancel)
-                        return;
-                    msgText = frm.Value;
+                    using (ais7FormInputText frm = new ais7FormInputText("Сообщение", "Введите текст сообщения"))
+                    {
+                        if(frm.ShowDialog(this) == DialogResult.Cancel)
+                            return;
+                        msgText = frm.Value;
+                    }
                 }
                 adminProxy.DoMessage(selIds, new aisMessage4User((int)msgCode, msgText));
             }
