@@ -62,7 +62,7 @@ namespace Ais7ClientModuleAdmin.Forms
             this.treeListIpAddress.VisibleIndex = 1;
 
             this.treeListConnected.Caption = "Подключен";
-            this.treeListConnected.FieldName = "treeListColumn1";
+            this.treeListConnected.FieldName = "treeListColumn3";
             this.treeListConnected.Name = "treeListConnected";
             this.treeListConnected.OptionsColumn.AllowEdit = false;
             this.treeListConnected.Visible = true;
