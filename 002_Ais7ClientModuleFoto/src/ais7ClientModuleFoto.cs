@@ -127,7 +127,7 @@ namespace Ais7ClientModuleFoto
             var database = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
             // The archive toggle is shown only when at least one row of this structure has state =
             // true.
-            bArchiveFilter.Visibility = database.ExecSQLScalar<bool>($"select case when count(*)>0 then true else false end from {currentPreset.SourceTable} where state = true and c_isso = {FocusedIsso()}") ? BarItemVisibility.Always : BarItemVisibility.Never;
+            bArchiveFilter.Visibility = currentPreset.ArchiveButtonVisible && database.ExecSQLScalar<bool>($"select case when count(*)>0 then true else false end from {currentPreset.SourceTable} where state = true and c_isso = {FocusedIsso()}") ? BarItemVisibility.Always : BarItemVisibility.Never;
             loadData();
         }
         #endregion
@@ -679,6 +679,7 @@ namespace Ais7ClientModuleFoto
             // Rows added since the last accept are removed, and edited rows get back their
             // original values.
             FotoDataSet.Tables[0].RejectChanges();
+            fotoCache.Clear();
             fotoList.RefreshList();
             Modified = false;
             DisableBinding();
@@ -687,8 +688,10 @@ namespace Ais7ClientModuleFoto
                 dateEdit.EditValue = fotoList.FocusedItem.FotoDate;
                 descrTextEdit.EditValue = fotoList.FocusedItem.Titr;
                 var database = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
-                var tmp = (byte[])database.ExecSQLScalar($"select {currentPreset.DataColumn} from {currentPreset.SourceTable} where c_isso = {CIsso} and n = {fotoList.FocusedItem.Id}");
-                fotoCache[fotoList.FocusedItem.Id] = tmp;
+                var raw = database.ExecSQLScalar($"select {currentPreset.DataColumn} from {currentPreset.SourceTable} where c_isso = {CIsso} and n = {fotoList.FocusedItem.Id}");
+                var tmp = (raw == DBNull.Value || raw == null) ? null : (byte[])raw;
+                if (tmp != null)
+                    fotoCache[fotoList.FocusedItem.Id] = tmp;
                 mainFoto.ImageData = tmp;
                 mainFoto.FitToScreen();
             }
@@ -1043,9 +1046,12 @@ namespace Ais7ClientModuleFoto
                     // needs its stream open while it is used.
                     using (MemoryStream ms = new MemoryStream(mainFoto.ImageData))
                     {
-                        ais7FormBrightness form = new ais7FormBrightness(Image.FromStream(ms, true));
-                        if (form.ShowDialog(aisUICoordinator.Instance.ApplicationForm) == DialogResult.OK)
-                            setFotoImage(form.Stream);
+                        using (Image img = Image.FromStream(ms, true))
+                        using (ais7FormBrightness form = new ais7FormBrightness(img))
+                        {
+                            if (form.ShowDialog(aisUICoordinator.Instance.ApplicationForm) == DialogResult.OK)
+                                setFotoImage(form.Stream);
+                        }
                     }
                 };
                 bBrightness.Visibility = ReadOnly ? BarItemVisibility.Never : BarItemVisibility.Always;
@@ -1387,7 +1393,7 @@ namespace Ais7ClientModuleFoto
                 // Centered in the visible area: a 200-pixel-wide text in an 800-pixel clip starts
                 // at x = 300.
                 PointF p = new PointF((float)((e.Graphics.VisibleClipBounds.Width - s.Width) / 2.0), (float)((e.Graphics.VisibleClipBounds.Height - s.Height) / 2.0));
-                e.Graphics.DrawString(loadingText, (sender as Form).Font, new SolidBrush(Color.Black), p);
+                e.Graphics.DrawString(loadingText, (sender as Form).Font, Brushes.Black, p);
             }
         }
         #endregion
