@@ -22,6 +22,7 @@ namespace Ais7ClientModuleFoto
       DevExpress.Utils.SerializableAppearanceObject serializableAppearanceObject2 = new DevExpress.Utils.SerializableAppearanceObject();
       DevExpress.Utils.SerializableAppearanceObject serializableAppearanceObject3 = new DevExpress.Utils.SerializableAppearanceObject();
       DevExpress.Utils.SerializableAppearanceObject serializableAppearanceObject4 = new DevExpress.Utils.SerializableAppearanceObject();
+      this.components = new System.ComponentModel.Container();
       this.panelPage1 = new System.Windows.Forms.Panel();
       this.wizardToKniga = new DevExpress.XtraWizard.WizardControl();
       this.welcomeWizardPage1 = new DevExpress.XtraWizard.WelcomeWizardPage();
@@ -50,7 +51,7 @@ namespace Ais7ClientModuleFoto
       this.comboBoxEditCKniga = new DevExpress.XtraEditors.TreeListLookUpEdit();
       this.treeListLookUpEdit1TreeList = new DevExpress.XtraTreeList.TreeList();
       this.treeListColumn1 = new DevExpress.XtraTreeList.Columns.TreeListColumn();
-      this.contextMenuStrip1 = new System.Windows.Forms.ContextMenuStrip();
+      this.contextMenuStrip1 = new System.Windows.Forms.ContextMenuStrip(this.components);
       this.toolStripMenuItemCalc = new System.Windows.Forms.ToolStripMenuItem();
       this.toolStripMenuItemExam = new System.Windows.Forms.ToolStripMenuItem();
       this.toolStripMenuItemOTC = new System.Windows.Forms.ToolStripMenuItem();
@@ -60,7 +61,7 @@ namespace Ais7ClientModuleFoto
       this.ToolStripMenuItemOTCBlank = new System.Windows.Forms.ToolStripMenuItem();
       this.ToolStripMenuItemFileBlank = new System.Windows.Forms.ToolStripMenuItem();
       this.toolStripMenuItemLoadFile = new System.Windows.Forms.ToolStripMenuItem();
-      this.toolTip1 = new System.Windows.Forms.ToolTip();
+      this.toolTip1 = new System.Windows.Forms.ToolTip(this.components);
       this.panelPage1.SuspendLayout();
       ((System.ComponentModel.ISupportInitialize)(this.wizardToKniga)).BeginInit();
       this.wizardToKniga.SuspendLayout();
