@@ -98,7 +98,7 @@ namespace Ais7ClientModuleFoto
             ais7ImagePanel tmp = imagePanelChild;
             // A null state counts as not archived.
             tmp.IsArchive = r["state"] != System.DBNull.Value && Convert.ToBoolean(r["state"]);
-            tmp.Titr = r["Titr"].ToString();
+            tmp.Titr = r[preset.TitrColumn].ToString();
             tmp.Selected = false;
             tmp.ArchivePictureLocation = aisFotoItem.ArchiveLocation.TopRight;
             tmp.Visible = true;
@@ -213,7 +213,7 @@ namespace Ais7ClientModuleFoto
       switch (e.Button.Kind)
       {
         case DevExpress.XtraEditors.Controls.ButtonPredefines.Plus:
-          ais7FormInputText box = new ais7FormInputText("Новая папка", "Введите название новой папки", null);
+          using (ais7FormInputText box = new ais7FormInputText("Новая папка", "Введите название новой папки", null))
           if (box.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
           {
             // The data source is detached while the folder is added and saved, then rebound so the
