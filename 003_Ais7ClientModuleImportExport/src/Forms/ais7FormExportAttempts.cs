@@ -86,7 +86,7 @@ namespace Ais7ClientModuleImportExport.Forms
                     offset += (long)(chunk.Count() - 2);
                     if (panel != null)
                     {
-                        panel.SetProgress((int)offset / 1000000);
+                        panel.SetProgress((int)(offset / 1000000));
                         if (panel.Terminated)
                         {
                             File.Delete(fileName);
