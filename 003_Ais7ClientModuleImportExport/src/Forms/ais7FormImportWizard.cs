@@ -179,7 +179,7 @@ namespace Ais7ClientModuleImportExport.Forms
                                 k++;
                             }
 
-                        if (k == e.Node.ParentNode.Nodes.Count)
+                        if (k == 0)
                             e.Node.ParentNode.CheckState = System.Windows.Forms.CheckState.Unchecked;
                         else
                             e.Node.ParentNode.CheckState = System.Windows.Forms.CheckState.Indeterminate;
@@ -362,6 +362,8 @@ namespace Ais7ClientModuleImportExport.Forms
                 totalRecords += dt.Rows.Count;
                 if (dt.Columns.Contains("PZ"))
                 {
+                    if (withPZ == -1)
+                        withPZ = 0;
                     foreach (DataRow r in dt.Rows)
                         if (r["PZ"] != DBNull.Value)
                             withPZ++;
@@ -369,8 +371,6 @@ namespace Ais7ClientModuleImportExport.Forms
                 dt = contents.GetDataChunk("I_OTC");
             }
 
-            if (withPZ > -1)
-                ++withPZ;
             if (withPZ == -1)
             {
                 e.Logger.Write(@"В разделе ""Оценка технического состояния"" в импортируемом файле отсутствует поле ""Документ""", aisLogItemType.Warning);
@@ -544,6 +544,8 @@ namespace Ais7ClientModuleImportExport.Forms
 
         private void DoImport()
         {
+            if (contents != null)
+                contents.Dispose();
             switch(importType)
             {
                 case ImportType.bin: contents = new BinaryFileContents(dbName); break;
