@@ -107,7 +107,7 @@ namespace Ais7ClientModuleImportExport.Forms
       {
         try
         {
-          using (var fs = new FileStream(rowDocument.Properties.Value.ToString(), FileMode.Open))
+          using (var fs = new FileStream(rowDocument.Properties.Value.ToString(), FileMode.Open, FileAccess.Read))
           {
             if (fs.Length > ais7Request.MaxDocSize)
             {
@@ -117,7 +117,7 @@ namespace Ais7ClientModuleImportExport.Forms
             }
           }
         }
-        catch (IOException)
+        catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
         {
           MessageBox.Show("Файл сопроводительного письма не может быть открыт поскольку возможно используется другим приложением. Выполнение экспорта невозможно",
                           this.Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
