@@ -27,6 +27,7 @@ namespace Ais7ClientModuleImportExport.ImportItem
         private static Dictionary<string, long> tables = new Dictionary<string, long>();
         private static string m_FileName;
         private static Dictionary<string, DataTable> constraints = new Dictionary<string, DataTable>();
+        private static XmlSerializer m_Serializer;
         #endregion
 
         #region Инициализация
@@ -34,6 +35,7 @@ namespace Ais7ClientModuleImportExport.ImportItem
         {
             m_FileName = fileName;
             tables.Clear();
+            constraints.Clear();
             FileStream file = new FileStream(fileName, FileMode.Open);
             try
             {
@@ -41,7 +43,7 @@ namespace Ais7ClientModuleImportExport.ImportItem
                 {
                     long pos = file.Position;
                     string fragment = GetFragment(file);
-                    XmlSerializer xs = new XmlSerializer(typeof(ExportItem.XMLExportTable), new Type[] {
+                    XmlSerializer xs = m_Serializer ?? (m_Serializer = new XmlSerializer(typeof(ExportItem.XMLExportTable), new Type[] {
                         typeof(int),
                         typeof(short),
                         typeof(bool),
@@ -49,7 +51,7 @@ namespace Ais7ClientModuleImportExport.ImportItem
                         typeof(DBNull),
                         typeof(double),
                         typeof(DateTime),
-                        typeof(Byte[])});
+                        typeof(Byte[])}));
 
                     XmlDocument xmlDoc = new XmlDocument();
                     xmlDoc.LoadXml(fragment);
