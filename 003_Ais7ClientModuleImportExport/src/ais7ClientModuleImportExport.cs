@@ -313,8 +313,8 @@ namespace Ais7ClientModuleImportExport
 
         public override string ToString()
         {
-            // The "заменить" column shows TotalImportIssoCount, not ImportIssoCount.
-            return string.Format("{0}. Всего ИССО: {1}, без конфл.: {2}, заменить: {3}, пропустить: {4}", fileName, totalIssoCount, notConflictIssoCount, TotalImportIssoCount, SkipIssoCount);
+            // The "заменить" column shows ImportIssoCount, not TotalImportIssoCount.
+            return string.Format("{0}. Всего ИССО: {1}, без конфл.: {2}, заменить: {3}, пропустить: {4}", fileName, totalIssoCount, notConflictIssoCount, ImportIssoCount, SkipIssoCount);
         }
     }
 

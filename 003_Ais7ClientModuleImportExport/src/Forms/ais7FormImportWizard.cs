@@ -633,7 +633,7 @@ namespace Ais7ClientModuleImportExport.Forms
             list.EndUpdate();
 
             updateTopCheckers(root, page);
-            fileInfo.ImportIssoCount = issoListToUpdate.Count;
+            fileInfo.ImportIssoCount = issoListToUpdate.Count - addIsso.Count;
         }
 
         private void updateTopCheckers (TreeListNode root, WizardPage page)
@@ -702,7 +702,7 @@ namespace Ais7ClientModuleImportExport.Forms
                 treeListResolveConflicts.EndUpdate();
 
                 updateTopCheckers(rootConflict, wizardPageConflicts);
-                fileInfo.ImportIssoCount = issoListToUpdate.Count;
+                fileInfo.ImportIssoCount = issoListToUpdate.Count - addIsso.Count;
             }
         }
 
