@@ -9,7 +9,7 @@ namespace Ais7ClientModuleIssoList
         public override string ViewName { get { return "Custom"; } }
         public override BaseTabPainter CreatePainter(DevExpress.XtraTab.IXtraTab tabControl)
         {
-            var p = (DevExpress.XtraTab.Drawing.BaseTabPainter) base.CreatePainter(tabControl);
+            var p = (DevExpress.XtraTab.Drawing.BaseTabPainter) new CustomTabPainter(tabControl);
             return p;
         }
     }
@@ -25,14 +25,14 @@ namespace Ais7ClientModuleIssoList
         {
             if (TabControl.PageCount == 0)
             {
-                e.Graphics.FillRectangle(new SolidBrush(Color.Transparent), e.Bounds);
+                e.Graphics.FillRectangle(Brushes.Transparent, e.Bounds);
 
                 var font = TabControl.OwnerControl.Font;
 
                 SizeF size = e.Graphics.MeasureString("Нет рабочих списков для отображения. Создайте рабочий список с помощью кнопки \"Новый список\"", font);
 
                 e.Graphics.DrawString("Нет рабочих списков для отображения. Создайте рабочий список с помощью кнопки \"Новый список\"", 
-                font, new SolidBrush(Color.FromArgb(0,0,0)), new PointF((e.Bounds.Width - size.Width) / 2, (e.Bounds.Height - size.Height) / 2));
+                font, Brushes.Black, new PointF((e.Bounds.Width - size.Width) / 2, (e.Bounds.Height - size.Height) / 2));
             }
             else base.DrawTabPage(e);
         }
