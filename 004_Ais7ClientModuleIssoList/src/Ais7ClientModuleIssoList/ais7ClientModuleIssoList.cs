@@ -225,6 +225,16 @@ namespace Ais7ClientModuleIssoList
 		void makeButtonMenu()
 		{
 			// A fresh PopupMenu means entries from an earlier call are dropped from the drop-down.
+			var oldMenu = mainButton.DropDownControl as PopupMenu;
+			if (oldMenu != null)
+			{
+				foreach (var oldItem in oldMenu.ItemLinks.Cast<BarItemLink>().Select(l => l.Item).ToList())
+				{
+					uicoordinator.ApplicationRibbon.Items.Remove(oldItem);
+					oldItem.Dispose();
+				}
+				oldMenu.Dispose();
+			}
 			mainButton.DropDownControl = new PopupMenu();
 			mainButton.ButtonStyle = BarButtonStyle.DropDown;
 
