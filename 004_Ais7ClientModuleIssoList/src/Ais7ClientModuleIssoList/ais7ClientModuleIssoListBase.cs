@@ -315,7 +315,7 @@ namespace Ais7ClientModuleIssoList
 
         public override int FocusedIsso()
         {
-            return GetSelectedList(grid, aisGetIssoListType.focused)[0];
+            return GetSelectedList(grid, aisGetIssoListType.focused).FirstOrDefault();
         }
 
         public override void Terminate()
@@ -364,6 +364,8 @@ namespace Ais7ClientModuleIssoList
                         cTable = Ais7IssoList.aisIssoListProcessing.Join(cTable, out nouUnsetList);
                     }
                     grid.BeginUpdate();
+                    try
+                    {
                     GridView gv = grid.MainView as GridView;
                     int tri = gv.TopRowIndex;
 
@@ -380,7 +382,11 @@ namespace Ais7ClientModuleIssoList
                             gv.SelectRow(gv.GetRowHandle(cTable.Rows.IndexOf(issoRow)));
                     }
                     gv.TopRowIndex = tri;
-                    grid.EndUpdate();
+                    }
+                    finally
+                    {
+                        grid.EndUpdate();
+                    }
 
                     UpdateLabelCount();
 
