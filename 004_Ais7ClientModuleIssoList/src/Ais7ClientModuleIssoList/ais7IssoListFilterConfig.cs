@@ -33,6 +33,8 @@ namespace Ais7ClientModuleIssoList
         public int[] UprList
         {
             get {
+                if (String.IsNullOrEmpty(uprList_))
+                    return new int[0];
                 List<int> res=uprList_.Split(',').ToList().ConvertAll<int>(s => {                   
                     int x = -1;
                     if (Int32.TryParse(s, out x))
