@@ -153,7 +153,8 @@ namespace Ais7ClientModuleIssoList
                 GridColumn tbc = f.GridColumn;
                 // Widths in the descriptions are scaled to the grid's display through its Graphics
                 // before the column is added.
-                tbc.Width = AisModuleCoreUI.aisWindowsUI.ConvertWithScale(tbc.Width, grid.CreateGraphics());
+                using (Graphics g = grid.CreateGraphics())
+                    tbc.Width = AisModuleCoreUI.aisWindowsUI.ConvertWithScale(tbc.Width, g);
                 tbc.VisibleIndex = index++;
                 gw.Columns.Add(tbc);
             }
@@ -183,6 +184,7 @@ namespace Ais7ClientModuleIssoList
                  {
                      // создание списка команд
                      ContextMenuStrip cms = new ContextMenuStrip();
+                     cms.Closed += (sc, ec) => grid.BeginInvoke(new Action(cms.Dispose));
                      // Items[0] hides the clicked column; ghi is captured, so the handler acts on
                      // the header under the cursor when the menu opened.
                      cms.Items.Add("Cкрыть колонку").Click += new EventHandler((ss, ee) => { ghi.Column.Visible = false; });
@@ -244,8 +246,10 @@ namespace Ais7ClientModuleIssoList
                              col.SortIndex = -1;
                          }
                          // настроки сортировки
+                         index = 0;
                          foreach (var col in ais7QgFieldDescription.SortColumns)
                          {
+                             if (gw.Columns[col] == null) continue;
                              gw.Columns[col].SortIndex = index++;
                              gw.Columns[col].SortMode = DevExpress.XtraGrid.ColumnSortMode.Value;
                              gw.Columns[col].SortOrder = DevExpress.Data.ColumnSortOrder.Ascending;
@@ -279,7 +283,7 @@ namespace Ais7ClientModuleIssoList
                 {
                     // Drops the leading entries that are plain strings or carry a
                     // ColumnFilterInfo, so only value entries remain in the popup.
-                    while (e.ComboBox.Items[0] is string || (e.ComboBox.Items[0] as FilterItem).Value is ColumnFilterInfo)
+                    while (e.ComboBox.Items.Count > 0 && (e.ComboBox.Items[0] is string || (e.ComboBox.Items[0] as FilterItem).Value is ColumnFilterInfo))
                         e.ComboBox.Items.RemoveAt(0);
                     foreach (var item in e.ComboBox.Items.OfType<FilterItem>())
                     {

@@ -233,6 +233,7 @@ namespace Ais7ClientModuleIssoList
                              col.SortIndex = -1;
                          }
                          
+                         idx = 0;
                          foreach (var colName in ais7QgFieldDescription.SortColumns)
                          {
                              if (gw.Columns[colName] == null)
