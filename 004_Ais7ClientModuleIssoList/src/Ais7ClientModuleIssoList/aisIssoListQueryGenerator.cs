@@ -159,7 +159,8 @@ namespace Ais7ClientModuleIssoList
             foreach (var f in flist)
             {
                 var column = gridColumnFromDescr(f);
-                column.Width = aisWindowsUI.ConvertWithScale(column.Width, grid.CreateGraphics());
+                using (var g = grid.CreateGraphics())
+                    column.Width = aisWindowsUI.ConvertWithScale(column.Width, g);
                 column.VisibleIndex = visIndex++;
                 gw.Columns.Add(column);
             }
@@ -173,6 +174,7 @@ namespace Ais7ClientModuleIssoList
                     gw.Columns[colName].SortOrder = DevExpress.Data.ColumnSortOrder.Ascending;
                 }
 
+            System.Windows.Forms.ContextMenuStrip lastMenu = null;
             //Обработка нажатия правой кнопки мыши по полям сетки
             gw.MouseDown += delegate (object sender, MouseEventArgs e)
             {
@@ -180,7 +182,10 @@ namespace Ais7ClientModuleIssoList
                 // Right Click at column
                 if (e.Button == MouseButtons.Right && info != null && info.InColumn)
                 {
+                    if (lastMenu != null)
+                        lastMenu.Dispose();
                     System.Windows.Forms.ContextMenuStrip m = new System.Windows.Forms.ContextMenuStrip();
+                    lastMenu = m;
                     m.Items.Add("Cкрыть колонку").Click += delegate (object ss, EventArgs ee)
                     {
                         info.Column.Visible = false;
@@ -271,7 +276,7 @@ namespace Ais7ClientModuleIssoList
                     var fd = flist.FirstOrDefault(i => i.ColumnName.Equals(e.Column.FieldName, StringComparison.CurrentCultureIgnoreCase));
                     if (fd != null && fd.HasColumnDriver)
                     {
-                        while (e.ComboBox.Items[0] is System.String  || (e.ComboBox.Items[0] as FilterItem).Value is ColumnFilterInfo)
+                        while (e.ComboBox.Items.Count > 0 && (e.ComboBox.Items[0] is System.String  || (e.ComboBox.Items[0] as FilterItem).Value is ColumnFilterInfo))
                             e.ComboBox.Items.RemoveAt(0);
 
                         //metric src texts.
