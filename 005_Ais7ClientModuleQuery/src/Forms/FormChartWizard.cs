@@ -263,8 +263,8 @@ namespace Ais7ClientModuleQuery.Forms
                 // ExportToImage leaves the position at the end of the written data, so it must be
                 // rewound before Bitmap can read it.
                 stream.Seek(0, SeekOrigin.Begin);
-                Bitmap bitmap = new Bitmap(stream);
-                Clipboard.SetImage(bitmap);
+                using (Bitmap bitmap = new Bitmap(stream))
+                    Clipboard.SetImage(bitmap);
             }
             finally
             {
@@ -359,7 +359,7 @@ namespace Ais7ClientModuleQuery.Forms
 
                     spinEditMarksAngleAxis.Value = (decimal)axix.Label.Angle;
                     textEditAxisTitleText.Text = axix.Title.Text;
-                    comboBoxEditAxisTitleAlingment.SelectedItem = axix.Title.Alignment;
+                    comboBoxEditAxisTitleAlingment.SelectedItem = FindAlignmentItem(axix.Title.Alignment);
                     checkEditShowLines.Checked = axix.GridLines.Visible;
 
                     // Clearing the children first makes the list mirror this axis alone. Add
@@ -413,7 +413,7 @@ namespace Ais7ClientModuleQuery.Forms
 
                     spinEditMarksAngleAxis.Value = (decimal)axix.Label.Angle;
                     textEditAxisTitleText.Text = axix.Title.Text;
-                    comboBoxEditAxisTitleAlingment.SelectedItem = axix.Title.Alignment;
+                    comboBoxEditAxisTitleAlingment.SelectedItem = FindAlignmentItem(axix.Title.Alignment);
                     checkEditShowLines.Checked = axix.GridLines.Visible;
 
                     treeListExtraElements.Nodes[0].Nodes.Clear();
@@ -447,6 +447,17 @@ namespace Ais7ClientModuleQuery.Forms
                     spinEditMarksAngleAxis.Value = (decimal)axis.Label.Angle;
                 }
             }
+        }
+
+        private object FindAlignmentItem(StringAlignment alignment)
+        {
+            foreach (object item in comboBoxEditAxisTitleAlingment.Properties.Items)
+            {
+                AisSysUtils.aisListItem<StringAlignment> listItem = item as AisSysUtils.aisListItem<StringAlignment>;
+                if (listItem != null && listItem.Value.Equals(alignment))
+                    return listItem;
+            }
+            return null;
         }
 
         /// <summary>
@@ -593,7 +604,8 @@ namespace Ais7ClientModuleQuery.Forms
         {
             foreach (Series series in chartControl1.Series)
             {
-                ((series.Label as SideBySideBarSeriesLabel)).Position = ((comboBoxEditLabelPosition.SelectedItem as AisSysUtils.aisListItem<BarSeriesLabelPosition>).Value);
+                if (series.Label is SideBySideBarSeriesLabel)
+                    ((series.Label as SideBySideBarSeriesLabel)).Position = ((comboBoxEditLabelPosition.SelectedItem as AisSysUtils.aisListItem<BarSeriesLabelPosition>).Value);
             }
         }
 
@@ -601,7 +613,8 @@ namespace Ais7ClientModuleQuery.Forms
         {
             foreach (Series series in chartControl1.Series)
             {
-                ((series.Label as SideBySideBarSeriesLabel)).TextOrientation = (comboBoxEditLabelOrientation.SelectedItem as AisSysUtils.aisListItem<TextOrientation>).Value;
+                if (series.Label is SideBySideBarSeriesLabel)
+                    ((series.Label as SideBySideBarSeriesLabel)).TextOrientation = (comboBoxEditLabelOrientation.SelectedItem as AisSysUtils.aisListItem<TextOrientation>).Value;
             }
         }
 
@@ -769,7 +782,7 @@ namespace Ais7ClientModuleQuery.Forms
                 else
                     diagram.AxisY.Strips.Remove(node.GetValue(1) as Strip);
                 // The axis and the tree are changed together so the tree keeps mirroring the axis.
-                treeListExtraElements.Nodes.Remove(node);
+                node.ParentNode.Nodes.Remove(node);
             }
             else
             {
@@ -779,7 +792,7 @@ namespace Ais7ClientModuleQuery.Forms
                 else
                     diagram.AxisY.ConstantLines.Remove(node.GetValue(1) as ConstantLine);
 
-                treeListExtraElements.Nodes.Remove(node);
+                node.ParentNode.Nodes.Remove(node);
             }
         }
 
