@@ -563,9 +563,9 @@ namespace Ais7ClientModuleQuery
                 // Rows are removed one at a time, always taking the first still-selected handle,
                 // because removing a row shifts handles and selection; the loop ends when nothing
                 // is selected.
-                while ((resultGrid.MainView as GridView).GetSelectedRows().Length != 0)
+                while ((resultGrid.MainView as GridView).GetSelectedRows().Any(h => h >= 0))
                 {
-                    DataRow dr = ((resultGrid.MainView as GridView).GetRow((resultGrid.MainView as GridView).GetSelectedRows()[0]) as DataRowView).Row;
+                    DataRow dr = ((resultGrid.MainView as GridView).GetRow((resultGrid.MainView as GridView).GetSelectedRows().First(h => h >= 0)) as DataRowView).Row;
                     if (dr != null) resultTable.Rows.Remove(dr);
                 }
             };
@@ -744,9 +744,9 @@ namespace Ais7ClientModuleQuery
             // because the table may now be empty.
             bDelete.ItemClick += (sender, e) =>
             {
-                while ((resultGrid.Views[0] as GridView).GetSelectedRows().Length != 0)
+                while ((resultGrid.Views[0] as GridView).GetSelectedRows().Any(h => h >= 0))
                 {
-                    DataRow dr = ((resultGrid.Views[0] as GridView).GetRow((resultGrid.Views[0] as GridView).GetSelectedRows()[0]) as DataRowView).Row;
+                    DataRow dr = ((resultGrid.Views[0] as GridView).GetRow((resultGrid.Views[0] as GridView).GetSelectedRows().First(h => h >= 0)) as DataRowView).Row;
                     if (dr != null) resultTable.Rows.Remove(dr);
                 }
                 UpdateResultButtons();

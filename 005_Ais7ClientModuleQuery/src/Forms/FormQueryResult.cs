@@ -52,6 +52,16 @@ namespace Ais7ClientModuleQuery.Forms
         /// </summary>
         private DataTable table = new DataTable();
 
+        /// <summary>
+        /// The result form that was activated last; the module's ribbon buttons act on it only.
+        /// </summary>
+        private static FormQueryResult activeResultForm = null;
+
+        /// <summary>
+        /// Number of result forms that are currently open.
+        /// </summary>
+        private static int openFormCount = 0;
+
         public FormQueryResult(aisModule module, int id)
             : base(module)
         {
@@ -61,6 +71,7 @@ namespace Ais7ClientModuleQuery.Forms
             // module's buttons act on the active result form.
             this.Activated += (sender, e) =>
             {
+                activeResultForm = this;
                 if(aisUICoordinator.Instance.ApplicationRibbon.SelectedPage != (module as ais7ClientModuleQuery).ModulePage)
                     aisUICoordinator.Instance.ApplicationRibbon.SelectedPage = (module as ais7ClientModuleQuery).ModulePage;
             };
@@ -136,15 +147,24 @@ namespace Ais7ClientModuleQuery.Forms
         
         private void bCopy_ItemClick(object sender, ItemClickEventArgs e)
         {
+            if (e != null && activeResultForm != this) return;
             gridView.CopyToClipboard();
         }
 
         void FormQueryResult_FormClosed(object sender, FormClosedEventArgs e)
         {
-            (Module as ais7ClientModuleQuery).bCopyToClpb.Enabled = false;
-            if ((Module as ais7ClientModuleQuery).bToTable != null) (Module as ais7ClientModuleQuery).bToTable.Enabled = false;
-            if ((Module as ais7ClientModuleQuery).bToPlan != null) (Module as ais7ClientModuleQuery).bToPlan.Enabled = false;
-            (Module as ais7ClientModuleQuery).bDelete.Enabled = false;
+            (Module as ais7ClientModuleQuery).bDelete.ItemClick -= bDelete_ItemClick;
+            (Module as ais7ClientModuleQuery).bCopyToClpb.ItemClick -= bCopy_ItemClick;
+            if (activeResultForm == this) activeResultForm = null;
+
+            if (--openFormCount <= 0)
+            {
+                openFormCount = 0;
+                (Module as ais7ClientModuleQuery).bCopyToClpb.Enabled = false;
+                if ((Module as ais7ClientModuleQuery).bToTable != null) (Module as ais7ClientModuleQuery).bToTable.Enabled = false;
+                if ((Module as ais7ClientModuleQuery).bToPlan != null) (Module as ais7ClientModuleQuery).bToPlan.Enabled = false;
+                (Module as ais7ClientModuleQuery).bDelete.Enabled = false;
+            }
 
             // Only visible query items whose alias still matches a grid column get ItemOrd, stored
             // as the column's 1-based visible position.
@@ -158,12 +178,15 @@ namespace Ais7ClientModuleQuery.Forms
 
         private void bDelete_ItemClick(object sender, ItemClickEventArgs e)
         {
+            if (e != null && activeResultForm != this) return;
             // The first selected handle is re-read on every pass because removing a row shifts the
             // handles and changes the selection; the loop ends once nothing is selected.
             while (gridView.GetSelectedRows().Length != 0)
             {
-                DataRow r = (gridView.GetRow(gridView.GetSelectedRows()[0]) as DataRowView).Row;
-                if (r != null) table.Rows.Remove(r);
+                int handle = gridView.GetSelectedRows()[0];
+                DataRowView rv = gridView.GetRow(handle) as DataRowView;
+                DataRow r = rv != null ? rv.Row : null;
+                if (r != null) table.Rows.Remove(r); else gridView.UnselectRow(handle);
             }
             (Module as ais7ClientModuleQuery).bCopyToClpb.Enabled = table.Rows.Count > 0;
             if ((Module as ais7ClientModuleQuery).bToTable != null) (Module as ais7ClientModuleQuery).bToTable.Enabled &= table.Rows.Count > 0;
@@ -239,11 +262,14 @@ namespace Ais7ClientModuleQuery.Forms
 
                 UpdateStatus();
                 this.Show();
+                openFormCount++;
             }
             catch (Exception ex)
             {
                 // When the query fails, the SQL goes to the clipboard and an error box is shown,
                 // and the form is not opened.
+                (Module as ais7ClientModuleQuery).bDelete.ItemClick -= bDelete_ItemClick;
+                (Module as ais7ClientModuleQuery).bCopyToClpb.ItemClick -= bCopy_ItemClick;
                 Clipboard.SetText(SQL);
                 MessageBox.Show("Ошибка при выполнении запроса: " + ex.Message, "Ошибка", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
             }
