@@ -170,6 +170,7 @@ namespace Ais7ClientModuleQuery
                     hi.Node.SetValue(i, hi.Node.GetValue(i+1));
                 hi.Node.SetValue(this.Columns.Count - 1, null);
                 updateWhereColumns();
+                DoQueryChanged();
             };
 
             this.popupMenu.Items.Add(new ToolStripSeparator());
@@ -345,7 +346,7 @@ namespace Ais7ClientModuleQuery
             // Menu commands pass the right-click point here, so the hit test finds the clicked
             // cell just as a real double click would.
             var ci = CalcHitInfo(new Point(e.X, e.Y));
-            if (ci.Column == null) return;
+            if (ci.Column == null || ci.Node == null) return;
             // The first criteria column gives index 0, so index 0 or more means a criteria cell.
             var whereindex = CalcHitInfo(new Point(e.X, e.Y)).Column.VisibleIndex - 3;
             // Only attribute rows take criteria; table rows are level 0.
@@ -387,6 +388,7 @@ namespace Ais7ClientModuleQuery
                     updateWhereColumns();
                     DoQueryChanged();
                 }
+                form.Dispose();
             }
         }
 
