@@ -103,7 +103,7 @@ namespace Ais7ClientModuleQuery
         /// Static, so one value is shared by every instance of the module; Start assigns it, so it
         /// holds the tables tree of the most recently started instance.
         /// </summary>
-        internal static TreeList TablesTreeList;                          // дерево таблиц
+        internal TreeList TablesTreeList;                                 // дерево таблиц
         /// <summary>
         /// Fields of the table focused in TablesTreeList, refilled by trList_AfterFocusNode; each
         /// node's value 0 is an aisIssoTreeColumn read by the style, draw and double-click
@@ -551,6 +551,7 @@ namespace Ais7ClientModuleQuery
             // when the id column is in the query, as set in MouseUp.
             cmPopup.Items.Add("Открыть сооружение").Click += (ss, ee) => {
                 DataRow dr = (resultView.GetRow(resultView.FocusedRowHandle) as DataRowView).Row;
+                if (dr[qManager.cIssoAliace] == DBNull.Value) return;
                 int nIntID = (int)dr[qManager.cIssoAliace];
 
                 aisAppCoordinator.Instance.GetModule<AisClientModuleIssoView.aisClientModuleIssoView>(
@@ -633,10 +634,11 @@ namespace Ais7ClientModuleQuery
 
             // Left panel that holds the tables tree above the fields tree; its width is 350
             // converted by ConvertWithScale for the form's graphics.
+            Graphics gScale = ModuleForm.CreateGraphics();
             Panel plColumns = new Panel()
             {
                 Dock = DockStyle.Left,
-                Width = aisWindowsUI.ConvertWithScale(350, ModuleForm.CreateGraphics())
+                Width = aisWindowsUI.ConvertWithScale(350, gScale)
             };
 
             columns = new TreeList();
@@ -657,7 +659,8 @@ namespace Ais7ClientModuleQuery
             columns.OptionsBehavior.Editable = false;
             columns.Columns.AddRange(new TreeListColumn[] { tcc });
             columns.Dock = DockStyle.Bottom;
-            columns.Height = aisWindowsUI.ConvertWithScale(150, ModuleForm.CreateGraphics());
+            columns.Height = aisWindowsUI.ConvertWithScale(150, gScale);
+            gScale.Dispose();
             ais7ClientInterfaceControls.UpdateTreeListView(columns);
 
             columns.NodeCellStyle += Columns_NodeCellStyle;
@@ -1031,7 +1034,8 @@ namespace Ais7ClientModuleQuery
                 case aisGetIssoListType.eFocused:
                     nRow = (resultGrid.Views[0] as GridView).FocusedRowHandle;
                     if (nRow >= 0 && (resultGrid.Views[0] as GridView).GetRow(nRow) is DataRowView
-                         && ((resultGrid.Views[0] as GridView).GetRow(nRow) as DataRowView).Row != null)
+                         && ((resultGrid.Views[0] as GridView).GetRow(nRow) as DataRowView).Row != null
+                         && ((resultGrid.Views[0] as GridView).GetRow(nRow) as DataRowView).Row[nParamAliace] != DBNull.Value)
                         il.Add(Convert.ToInt32(((resultGrid.Views[0] as GridView).GetRow(nRow) as DataRowView).Row[nParamAliace]));
                     break;
 
@@ -1039,7 +1043,8 @@ namespace Ais7ClientModuleQuery
                 // duplicates kept.
                 case aisGetIssoListType.ePossibleSelection:
                     foreach (int i in (resultGrid.Views[0] as GridView).GetSelectedRows())
-                        il.Add(Convert.ToInt32(((resultGrid.Views[0] as GridView).GetRow(i) as DataRowView).Row[nParamAliace]));
+                        if (i >= 0 && ((resultGrid.Views[0] as GridView).GetRow(i) as DataRowView).Row[nParamAliace] != DBNull.Value)
+                            il.Add(Convert.ToInt32(((resultGrid.Views[0] as GridView).GetRow(i) as DataRowView).Row[nParamAliace]));
                     break;
             }
             return il.ToArray();
