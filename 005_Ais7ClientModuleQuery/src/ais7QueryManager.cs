@@ -334,6 +334,7 @@ namespace Ais7ClientModuleQuery
                     updateWhereColumns();
                     DoQueryChanged();
                 }
+                f.Dispose();
             }
         }
         private void ColumnEdit_EditValueChanging(object sender, ChangingEventArgs e)
@@ -552,7 +553,7 @@ namespace Ais7ClientModuleQuery
                                     joinStr = "inner join ";
                                     break;
                             }
-                            string whereClause = string.Join(" and ", items.Where(item => item.ParentTable.Aliace == tList[i].Aliace && !string.IsNullOrEmpty(item.WhereCaluse) && !item.IsGroupFn).ToList().ConvertAll(item => item.WhereCaluse).ToArray());
+                            string whereClause = string.Join(" and ", items.Where(item => item.ParentTable.Aliace == tList[i].Aliace && !string.IsNullOrEmpty(item.WhereCaluse) && !item.IsGroupFn && item != skipItem).ToList().ConvertAll(item => item.WhereCaluse).ToArray());
                             string refClause = tList[i].RefClause + (string.IsNullOrEmpty(whereClause) ? "" : " and " + whereClause);
                             sqlFrom.Add(joinStr + fromTableName(tList[i].NodeTable.Name, skipItem) + " " + tList[i].Aliace + " on (" + refClause + ") ");
                         }
@@ -583,7 +584,7 @@ namespace Ais7ClientModuleQuery
                     if (item.Sorting.Value == aisQueryColumnSorting.SortDesc)
                         sqlOrder.Add(item.SQLaliace + " desc");
                 }
-                if (!item.IsGroupFn && !item.Option.Equals(aisQueryColumnOptions.OptionHide))
+                if (!item.IsGroupFn && item.Option.Value != aisQueryColumnOptions.OptionHide)
                     sqlGroup.Add(item.SQLfunction);
             }
 
@@ -650,8 +651,15 @@ namespace Ais7ClientModuleQuery
         {
             XmlSerializer s = new XmlSerializer(typeof(Saver));
             TextReader tr = new StreamReader(fileName);
-            Saver r = (Saver)s.Deserialize(tr);
-            tr.Close();
+            Saver r;
+            try
+            {
+                r = (Saver)s.Deserialize(tr);
+            }
+            finally
+            {
+                tr.Close();
+            }
 
             r.toLower();
 

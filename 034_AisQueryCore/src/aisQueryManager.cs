@@ -144,7 +144,7 @@ namespace AisQueryCore
                             case aisQueryTableOptions.TableOptionOuterJoin: leftJoin = "left join "; break;
                             case aisQueryTableOptions.TableOptionInnerJoin: leftJoin = "inner join "; break;
                         }
-                        string conditionRight = string.Join(" and ", Items.Where(item => item.ParentTable.Aliace == tList[i].Aliace && !string.IsNullOrEmpty(item.WhereCaluse) && !item.IsGroupFn).ToList().ConvertAll<string>(item => item.WhereCaluse).ToArray());
+                        string conditionRight = string.Join(" and ", Items.Where(item => item.ParentTable.Aliace == tList[i].Aliace && !string.IsNullOrEmpty(item.WhereCaluse) && !item.IsGroupFn && item != selectItemValues).ToList().ConvertAll<string>(item => item.WhereCaluse).ToArray());
                         string joinClause = tList[i].RefClause + (string.IsNullOrEmpty(conditionRight) ? "" : " and " + conditionRight);
                         fromList.Add(leftJoin + fromTableName(tList[i].NodeTable.Name, selectItemValues) + " " + tList[i].Aliace + " on (" + joinClause + ") ");
                     }
