@@ -220,7 +220,7 @@ namespace Ais7ClientModuleReport.RegulWorks
             foreach (DataRow rw in data.Rows)
             {
                 ais7DataSetReportNormWorks.ObligatoryRow obligatoryRow = dataSet.Obligatory.NewObligatoryRow();
-                obligatoryRow.N = (++i).ToString() + ".";
+                obligatoryRow.N = (i + 1).ToString() + ".";
                 obligatoryRow.WorkName = Convert.ToString(rw["n_rem"]);
                 obligatoryRow.Units = Convert.ToString(rw["sn_unit_dime"]);
                 obligatoryRow["YearVolume"] = rw["vol"];
@@ -239,7 +239,10 @@ namespace Ais7ClientModuleReport.RegulWorks
                     IntValue(rw["n11"]) +
                     IntValue(rw["n12"]);
                 if (Convert.ToBoolean(rw["enabled"]))
+                {
                     dataSet.Obligatory.Rows.Add(obligatoryRow);
+                    i++;
+                }
             }
 
             report.DataSource = dataSet;
@@ -305,7 +308,7 @@ namespace Ais7ClientModuleReport.RegulWorks
                 row.SRoadName = iss["descr"].ToString();
                 row.SOperating = iss["NAME"].ToString();
                 for (int i = 1; i <= 12; i++)
-                    row["S" + (i < 10 ? "0" + i.ToString() : i.ToString())] = cycles.Sum() == 0 ? DBNull.Value : (object)(TotalPayment / cycles[i - 1]);
+                    row["S" + (i < 10 ? "0" + i.ToString() : i.ToString())] = cycles.Sum() == 0 ? DBNull.Value : (object)(TotalPayment * cycles[i - 1] / cycles.Sum());
                 row["STotal"] = TotalPayment;
                 report.Spending.Rows.Add(row);
             }
