@@ -213,7 +213,7 @@ namespace Ais7ClientModuleReportCommon.RegulWorks
             foreach (DataRow r in plan.Rows)
             {
                 ais7DataSetReportNormWorks.ObligatoryRow o_row = reportData.Obligatory.NewObligatoryRow();
-                o_row.N = (++N).ToString() + ".";
+                o_row.N = (N + 1).ToString() + ".";
                 o_row.WorkName = Convert.ToString(r["n_rem"]);
                 o_row.Units = Convert.ToString(r["sn_unit_dime"]);
                 o_row["YearVolume"] = r["vol"];
@@ -222,7 +222,7 @@ namespace Ais7ClientModuleReportCommon.RegulWorks
                                  base.IntValue(r["n4"]) + base.IntValue(r["n5"]) + base.IntValue(r["n6"]) +
                                  base.IntValue(r["n7"]) + base.IntValue(r["n8"]) + base.IntValue(r["n9"]) +
                                  base.IntValue(r["n10"]) + base.IntValue(r["n11"]) + base.IntValue(r["n12"]);
-                if (Convert.ToBoolean(r["enabled"])) reportData.Obligatory.Rows.Add(o_row);
+                if (Convert.ToBoolean(r["enabled"])) { reportData.Obligatory.Rows.Add(o_row); N++; }
             }
 
 
