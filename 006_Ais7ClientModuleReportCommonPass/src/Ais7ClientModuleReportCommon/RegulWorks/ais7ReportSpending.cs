@@ -72,7 +72,7 @@ namespace Ais7ClientModuleReportCommon.RegulWorks
                 sRow.SRoadName = issoR["descr"].ToString();
                 sRow.SOperating = issoR["NAME"].ToString();
                 for (int i = 1; i <= 12; i++) sRow["S" + (i < 10 ? "0" + i.ToString() : i.ToString())] = 
-                        months.Sum()==0 ? DBNull.Value : (object)(totalsum / months[i - 1]);
+                        months.Sum()==0 ? DBNull.Value : (object)(totalsum * months[i - 1] / months.Sum());
                 sRow["STotal"] = totalsum;
                 reportData.Spending.Rows.Add(sRow);
             }
