@@ -39,7 +39,7 @@ namespace Ais7ClientModuleReportCommon.Passport
             foreach (DataRow bRow in resultBlocks.Rows)
             {
                 var dRow = reportDataSet.NormWorks.NewNormWorksRow();
-                dRow.NWN = ++i + ".";
+                dRow.NWN = (i + 1) + ".";
                 dRow.NWWorkType = Convert.ToString(bRow["n_rem"]);
                 dRow.NWUnits = Convert.ToString(bRow["sn_unit_dime"]);
                 dRow["NWVol"] = bRow["vol"];
@@ -57,7 +57,7 @@ namespace Ais7ClientModuleReportCommon.Passport
                 dRow["NW11"] = (bRow["n11"] != DBNull.Value && Convert.ToInt32(bRow["n11"]) != 0) ? bRow["n11"] : "-";
                 dRow["NW12"] = (bRow["n12"] != DBNull.Value && Convert.ToInt32(bRow["n12"]) != 0) ? bRow["n12"] : "-";
 
-                if (Convert.ToBoolean(bRow["enabled"])) reportDataSet.NormWorks.Rows.Add(dRow);
+                if (Convert.ToBoolean(bRow["enabled"])) { reportDataSet.NormWorks.Rows.Add(dRow); i++; }
             }
 
             rParams[ais7ReportExParam.ReportExternalParams] = rep;
