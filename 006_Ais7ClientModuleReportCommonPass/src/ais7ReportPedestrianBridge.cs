@@ -55,8 +55,10 @@ namespace Ais7ClientModuleReportCommon.Passport
                 ds_PropPasp = new ais7ReportDataSetPasport();
 
 
-                // Only the first row is used. If no bridge record exists for the code, Rows[0]
-                // throws IndexOutOfRangeException.
+                // Only the first row is used. If no bridge record exists for the code, the
+                // sheet is left empty.
+                if (t_passp.Rows.Count > 0)
+                {
                 DataRow row = t_passp.Rows[0];
                 ais7ReportDataSetPasport.PedestrianBridgeRow r = ds_PropPasp.PedestrianBridge.NewPedestrianBridgeRow();
 
@@ -88,6 +90,7 @@ namespace Ais7ClientModuleReportCommon.Passport
                 r.PB19Docs = BooleanValue(row["I_PE_M_19_N_DOCUM"], "есть");
 
                 ds_PropPasp.PedestrianBridge.Rows.Add(r);
+                }
             }
 
             ais7XtraReportPedestrianBridge xtraReport = new ais7XtraReportPedestrianBridge();
