@@ -108,7 +108,7 @@ namespace Ais7ClientModuleReportCommon.Passport
                 for (int j = i; j < tabSupportSlopes.Rows.Count; j++)
                 {
                     bool bIdentical = true;
-                    for (int k = 1; k < tabSupportSlopes.Columns.Count; k++)
+                    for (int k = 0; k < tabSupportSlopes.Columns.Count; k++)
                     {
                         DataRow slopeRow1 = tabSupportSlopes.Rows[i];
                         DataRow slopeRow2 = tabSupportSlopes.Rows[j];
