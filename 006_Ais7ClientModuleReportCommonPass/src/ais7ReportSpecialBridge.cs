@@ -32,6 +32,9 @@ namespace Ais7ClientModuleReportCommon.Passport
             //а это набор данных для припечатки
             ais7ReportDataSetPasport dataSetPasport = new ais7ReportDataSetPasport();
 
+            if (_rdr.Rows.Count == 0)
+                return base.Execute(rParams.Clone(dataSetPasport));
+
             System.Data.DataRow dr = _rdr.Rows[0];
 
             //заполняем его данными из таблицы
