@@ -48,17 +48,19 @@ namespace Ais7ClientModuleReportCommon.Passport
                 {
                     try
                     {
-                        var s = new RichEditDocumentServer();
-                        s.LoadDocument(m);
-                        var pipo = new PdfExportOptions();
-                        pipo.Compressed = false;
-                        pipo.ImageQuality = PdfJpegImageQuality.Highest;
-                        pipo.RasterizationResolution = 900;
-
-                        using (var f = new MemoryStream())
+                        using (var s = new RichEditDocumentServer())
                         {
-                            s.ExportToPdf(f, pipo);
-                            return new ais7ImagePdf(f.ToArray(), ais7ImageType.PDF, null, true);
+                            s.LoadDocument(m);
+                            var pipo = new PdfExportOptions();
+                            pipo.Compressed = false;
+                            pipo.ImageQuality = PdfJpegImageQuality.Highest;
+                            pipo.RasterizationResolution = 900;
+
+                            using (var f = new MemoryStream())
+                            {
+                                s.ExportToPdf(f, pipo);
+                                return new ais7ImagePdf(f.ToArray(), ais7ImageType.PDF, null, true);
+                            }
                         }
                     }
                     catch (Exception f)
@@ -72,21 +74,23 @@ namespace Ais7ClientModuleReportCommon.Passport
         {
             try
             {
-                var s = new RichEditDocumentServer();
-                s.LoadDocument(fileName);
-                
-                foreach (KeyValuePair<string, string> kvp in this.replacements)
-                    s.Document.ReplaceAll(kvp.Key, kvp.Value, SearchOptions.None);
-
-                var pipo = new PdfExportOptions();
-                pipo.Compressed = false;
-                pipo.ImageQuality = PdfJpegImageQuality.Highest;
-                pipo.RasterizationResolution = 900;
-
-                using (var m = new MemoryStream())
+                using (var s = new RichEditDocumentServer())
                 {
-                    s.ExportToPdf(m, pipo);
-                    return new ais7ImagePdf(m.ToArray(), ais7ImageType.PDF, null, false);
+                    s.LoadDocument(fileName);
+                    
+                    foreach (KeyValuePair<string, string> kvp in this.replacements)
+                        s.Document.ReplaceAll(kvp.Key, kvp.Value, SearchOptions.None);
+
+                    var pipo = new PdfExportOptions();
+                    pipo.Compressed = false;
+                    pipo.ImageQuality = PdfJpegImageQuality.Highest;
+                    pipo.RasterizationResolution = 900;
+
+                    using (var m = new MemoryStream())
+                    {
+                        s.ExportToPdf(m, pipo);
+                        return new ais7ImagePdf(m.ToArray(), ais7ImageType.PDF, null, false);
+                    }
                 }
 
             }
