@@ -92,7 +92,7 @@ namespace Ais7ClientModuleReportCommon.Passport
 
             bool IsFirstNote = true;
             string lastOrg = "";
-            var notes = config.Notes;
+            var notes = config.Notes ?? Enumerable.Empty<Tuple<ais7FormPassportCustomize.ItemType, aisKnigaItem>>();
             foreach (var itemType in notes.Select(i => i.Item1).Distinct().OrderBy(i => i))
                 foreach (var i in notes.Where(i => i.Item1 == itemType).OrderBy(i => i.Item2.GetOrderId()))
                     if (i.Item2.HasData)
