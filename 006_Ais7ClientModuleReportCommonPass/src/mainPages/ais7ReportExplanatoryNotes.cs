@@ -51,7 +51,7 @@ namespace Ais7ClientModuleReportCommon.Passport.mainPages
 
         public static ais7ImagePdf OpenDocument(string fileName)
         {
-            var type = Path.GetExtension(fileName).Substring(1);
+            var type = Path.GetExtension(fileName).TrimStart('.');
             return OpenDocument(File.ReadAllBytes(fileName), type);
         }
 
@@ -63,16 +63,18 @@ namespace Ais7ClientModuleReportCommon.Passport.mainPages
             {
                 try
                 {
-                    var ds = new RichEditDocumentServer();
-                    ds.LoadDocument(ms);
-                    var exp = new PdfExportOptions();
-                    exp.Compressed = false;
-                    exp.ImageQuality = PdfJpegImageQuality.Highest;
-                    exp.RasterizationResolution = 900;
-                    using (var ms2 = new MemoryStream())
+                    using (var ds = new RichEditDocumentServer())
                     {
-                        ds.ExportToPdf(ms2, exp);
-                        return new ais7ImagePdf(ms2.ToArray(), aisImageType.document, null, false);
+                        ds.LoadDocument(ms);
+                        var exp = new PdfExportOptions();
+                        exp.Compressed = false;
+                        exp.ImageQuality = PdfJpegImageQuality.Highest;
+                        exp.RasterizationResolution = 900;
+                        using (var ms2 = new MemoryStream())
+                        {
+                            ds.ExportToPdf(ms2, exp);
+                            return new ais7ImagePdf(ms2.ToArray(), aisImageType.document, null, false);
+                        }
                     }
                 }
                 catch (Exception ex)
