@@ -72,7 +72,7 @@ namespace Ais7ClientModuleReportCommon.Passport.mainPages
 					if(!cheked[j] && equals)
 					{
 						cheked[j] = true;
-						newRow.Add(j+1);
+						newRow.Add(Convert.ToInt32(dt.Rows[j]["I_PS_N_PS"]));
 					}
 				}
 				if(newRow.Count > 0)
@@ -81,7 +81,7 @@ namespace Ais7ClientModuleReportCommon.Passport.mainPages
 			for(int i = 0; i < rolls.Count; i++)
 			{
 				
-				DataRow row = dt.Rows[rolls[i][0]-1];
+				DataRow row = dt.Select("I_PS_N_PS = " + rolls[i][0])[0];
 				var newRow = ds.BPSpan.NewBPSpanRow();
 				newRow.Info = ((rolls[i].Count == 1) ? "Пролетное строение № " : "Пролетные строения №");
 				

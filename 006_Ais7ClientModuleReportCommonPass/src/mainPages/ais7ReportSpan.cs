@@ -65,10 +65,10 @@ namespace Ais7ClientModuleReportCommon.Passport.mainPages
                 for (int j = i; j < SourceTable.Rows.Count; j++)
                 {
                     bool eq = true;
+                    DataRow view = SourceTable.Rows[j];
                     for (int k = 0; k < SourceTable.Columns.Count; k++)
                     {
                         DataRow looked = SourceTable.Rows[i];
-                        DataRow view = SourceTable.Rows[j];
 
                         if (!looked[SourceTable.Columns[k].ToString()].
                             Equals(view[SourceTable.Columns[k].ToString()]))
@@ -79,7 +79,7 @@ namespace Ais7ClientModuleReportCommon.Passport.mainPages
                     if (!indexIsUsed[j] && eq)
                     {
                         indexIsUsed[j] = true;
-                        sameAs.Add(j + 1);
+                        sameAs.Add(Convert.ToInt32(view["I_PS_24_N_PS"]));
                     }
                 }
 
@@ -89,7 +89,7 @@ namespace Ais7ClientModuleReportCommon.Passport.mainPages
 
             for (int i = 0; i < equal.Count; i++)
             {
-                DataRow currRepRow = SourceTable.Rows[equal[i][0] - 1];
+                DataRow currRepRow = SourceTable.Select("I_PS_24_N_PS = " + Convert.ToString(equal[i][0]))[0];
                 ais7ReportDataSetPasport.PSRow PSRow = newSourceSet.PS.NewPSRow();
                 ais7ReportDataSetPasport.ConcreteSpanRow ConcreteSpanRow = newSourceSet.ConcreteSpan.NewConcreteSpanRow();
                 ais7ReportDataSetPasport.OverplateRow OverlpatePowRow = newSourceSet.Overplate.NewOverplateRow();
