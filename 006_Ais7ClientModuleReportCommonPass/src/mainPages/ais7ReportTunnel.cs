@@ -12,11 +12,13 @@ namespace Ais7ClientModuleReportCommon.Passport.mainPages {
 
         public override DevExpress.XtraReports.UI.XtraReport Execute(Ais7ReportCore.ais7ReportParams rParams) {
             var db = AisModuleCore.aisAppCoordinator.Instance.GetModule<AisDatabaseCore.IaisDatabase>();
-            var dr = db.ExecSQLReader(string.Format(C01SQL, Convert.ToString(rParams.SingleIsso))).Rows[0];
+            var rows = db.ExecSQLReader(string.Format(C01SQL, Convert.ToString(rParams.SingleIsso))).Rows;
 
             //create report dataset
             ais7ReportDataSetPasport ds = new ais7ReportDataSetPasport();
 
+            if (rows.Count > 0) {
+            var dr = rows[0];
             ais7ReportDataSetPasport.TunnelRow r = ds.Tunnel.NewTunnelRow();
             r["T01GalleryLength"] = dr[colL_TON];
             r["T02Nways"] = dr[colK_POL];
@@ -49,6 +51,7 @@ namespace Ais7ClientModuleReportCommon.Passport.mainPages {
             r.T21HasDocs = BooleanValue(dr[colN_DOCUM], "есть");
             r.T22Extra = dr[colPRIM].ToString();
             ds.Tunnel.Rows.Add(r);
+            }
 
             ais7XtraReportTunnel xtraReportTunnel = new ais7XtraReportTunnel();
             xtraReportTunnel.IssoInfo.Format = "Код сооружения: " + System.Convert.ToString(rParams.SingleIsso);
