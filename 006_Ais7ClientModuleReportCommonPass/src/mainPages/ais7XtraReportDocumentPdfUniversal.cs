@@ -205,12 +205,12 @@ namespace Ais7ClientModuleReportCommon.Passport.mainPages
             using (var bitmap = new Bitmap((int)pictureBox.WidthF, (int)pictureBox.HeightF))
             {
                 bitmap.SetResolution(pictureBox.Dpi, pictureBox.Dpi);
-                Graphics gr = Graphics.FromImage(bitmap);
-                draw(gr, new Size(bitmap.Width, bitmap.Height), img, page);
+                using (Graphics gr = Graphics.FromImage(bitmap))
+                    draw(gr, new Size(bitmap.Width, bitmap.Height), img, page);
                 using (var stream = new MemoryStream())
                 {
                     bitmap.Save(stream, ImageFormat.Png);
-                    return Image.FromStream(stream);
+                    return Image.FromStream(new MemoryStream(stream.ToArray()));
                 }
 
             }
