@@ -10,7 +10,7 @@ namespace Ais7ClientModuleReportCommon.Passport
         public pzFilePages(int cIsso,string fielName): base(cIsso, -1)
         {
             FileName = fielName;
-            filetype = Path.GetExtension(fielName).Substring(1);
+            filetype = Path.GetExtension(fielName).TrimStart('.');
         }
 
         public override byte[] UnzippedDocData() => File.ReadAllBytes(FileName);
