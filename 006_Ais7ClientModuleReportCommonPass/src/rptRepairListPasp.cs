@@ -157,12 +157,14 @@ namespace Ais7ClientModuleReportCommon.Passport
         items.Add(new ais7ListItem((int)enumReportParams.Фотографии_дефектов_сооружения, "Фотографии дефектов сооружения") { SelectedByDefault = true });
         items.Add(new ais7ListItem((int)enumReportParams.Ведомость_дефектов, "Ведомость дефектов") { SelectedByDefault = true });
 
-        AisClientModuleReportCore.Forms.ais7FormReportParams _f =
-          new AisClientModuleReportCore.Forms.ais7FormReportParams(items, true, false);
-        if (_f.ShowDialog(AisModuleCoreUI.aisUICoordinator.Instance.ApplicationForm) == System.Windows.Forms.DialogResult.OK)
-          return _f.SelectedItems;
-        else
-          return null;
+        using (AisClientModuleReportCore.Forms.ais7FormReportParams _f =
+          new AisClientModuleReportCore.Forms.ais7FormReportParams(items, true, false))
+        {
+          if (_f.ShowDialog(AisModuleCoreUI.aisUICoordinator.Instance.ApplicationForm) == System.Windows.Forms.DialogResult.OK)
+            return _f.SelectedItems;
+          else
+            return null;
+        }
       }
     }
 
