@@ -30,8 +30,8 @@ namespace Ais7ClientModuleReportCommon.Passport.subReports
                 newRow["DC05Width"] = tmpRow["I_PROEZD_TO_21_H_OD"];
                 newRow.DC06CoverMat = tmpRow["I_PROEZD_TO_C_TYPPMP_S_MATIZD_N_MATIZD"].ToString();
                 newRow["DC07ExtraWidth"] = tmpRow["I_PROEZD_TO_21_H_DOP"];
-                newRow.DC08HydroType = tmpRow["I_PROEZD_TO_21_MATIZOL"].ToString();
-                newRow.DC09HydroMat = tmpRow["I_PROEZD_TO_C_TYPIZOL_S_TYPIZOL_N_TYPIZOL"].ToString();
+                newRow.DC08HydroType = tmpRow["I_PROEZD_TO_C_TYPIZOL_S_TYPIZOL_N_TYPIZOL"].ToString();
+                newRow.DC09HydroMat = tmpRow["I_PROEZD_TO_21_MATIZOL"].ToString();
                 DSPasport.DrivewayCloth.Rows.Add(newRow);
             }
             return base.Execute(rParams.Clone(DSPasport));
