@@ -28,7 +28,8 @@ namespace ZaldeVex.Forms
         /// </summary>
         private void InitializeComponent()
         {
-            this.contextMenuStrip = new System.Windows.Forms.ContextMenuStrip();
+            this.components = new System.ComponentModel.Container();
+            this.contextMenuStrip = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.MenuZoomIn = new System.Windows.Forms.ToolStripMenuItem();
             this.MenuZoomOut = new System.Windows.Forms.ToolStripMenuItem();
             this.MenuZoomFit = new System.Windows.Forms.ToolStripMenuItem();
