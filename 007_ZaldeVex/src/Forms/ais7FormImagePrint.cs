@@ -45,6 +45,7 @@ namespace ZaldeVex.Forms
         {
             InitializeComponent();
             copies = 1;
+            Format = prdoc.DefaultPageSettings.PaperSize;
 
             spMargins.EditMask = "F2";
 
@@ -250,14 +251,16 @@ namespace ZaldeVex.Forms
 
 
                 IntPtr PrinterDevmode = ps.GetHdevmode();
+                IntPtr pPrinterDevmode = GlobalLock(PrinterDevmode);
 
                 IntPtr PageDevmode = printPreviewControl.Document.PrinterSettings.GetHdevmode(printPreviewControl.Document.DefaultPageSettings);
 
                 int PrinterSize = DocumentProperties(Handle, IntPtr.Zero, ps.PrinterName.ToString(), IntPtr.Zero, ref PrinterDevmode, 0);
 
                 IntPtr Devmode = Marshal.AllocHGlobal(PrinterSize);
-                int Status = DocumentProperties(Handle, IntPtr.Zero, ps.PrinterName, Devmode, ref PrinterDevmode, 6);
+                int Status = DocumentProperties(Handle, IntPtr.Zero, ps.PrinterName, Devmode, pPrinterDevmode, 14);
                 GlobalUnlock(PageDevmode);
+                GlobalUnlock(PrinterDevmode);
 
                 //передать все необходимые параметры
                 ps.DefaultPageSettings.Margins = printPreviewControl.Document.DefaultPageSettings.Margins;
@@ -266,6 +269,7 @@ namespace ZaldeVex.Forms
                 ps.DefaultPageSettings.SetHdevmode(Devmode); // это параметры страницы
 
                 GlobalFree(PageDevmode);
+                GlobalFree(PrinterDevmode);
                 Marshal.FreeHGlobal(Devmode);
                 if (Status == 1)
                 {
@@ -318,6 +322,12 @@ namespace ZaldeVex.Forms
         static extern Int32 DocumentProperties(IntPtr hwnd, IntPtr hPrinter,
         [MarshalAs(UnmanagedType.LPWStr)] string pDeviceName,
         IntPtr pDevModeOutput, ref IntPtr pDevModeInput,
+        int fMode);
+
+        [DllImport("winspool.Drv", EntryPoint = "DocumentPropertiesW", SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+        static extern Int32 DocumentProperties(IntPtr hwnd, IntPtr hPrinter,
+        [MarshalAs(UnmanagedType.LPWStr)] string pDeviceName,
+        IntPtr pDevModeOutput, IntPtr pDevModeInput,
         int fMode);
 
         [DllImport("kernel32.dll", ExactSpelling = true)]
