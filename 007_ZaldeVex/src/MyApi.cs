@@ -227,8 +227,27 @@ namespace ZaldeVex
 		/// including its terminating null. lpUsedDefaultChar reports whether a character had no
 		/// mapping in the code page.
 		/// </summary>
-		[DllImport("kernel32.dll")]
-		public static extern int WideCharToMultiByte(
+		public static int WideCharToMultiByte(
+			uint CodePage,
+			uint dwFlags,
+			string lpWideCharStr,
+			int cchWideChar,
+			byte[] lpMultiByteStr,
+			int cbMultiByte,
+			IntPtr lpDefaultChar,
+			out bool lpUsedDefaultChar
+			)
+		{
+			if (CodePage == (uint)MyApi.CodePage.CP_UTF8 || CodePage == (uint)MyApi.CodePage.CP_UTF7)
+			{
+				lpUsedDefaultChar = false;
+				return WideCharToMultiByteNoUsed(CodePage, dwFlags, lpWideCharStr, cchWideChar, lpMultiByteStr, cbMultiByte, lpDefaultChar, IntPtr.Zero);
+			}
+			return WideCharToMultiByteUsed(CodePage, dwFlags, lpWideCharStr, cchWideChar, lpMultiByteStr, cbMultiByte, lpDefaultChar, out lpUsedDefaultChar);
+		}
+
+		[DllImport("kernel32.dll", EntryPoint = "WideCharToMultiByte")]
+		private static extern int WideCharToMultiByteUsed(
 			uint CodePage,
 			uint dwFlags,
 			[MarshalAs(UnmanagedType.LPWStr)]string lpWideCharStr,
@@ -237,6 +256,18 @@ namespace ZaldeVex
 			int cbMultiByte,
 			IntPtr lpDefaultChar,
 			out bool lpUsedDefaultChar
+			);
+
+		[DllImport("kernel32.dll", EntryPoint = "WideCharToMultiByte")]
+		private static extern int WideCharToMultiByteNoUsed(
+			uint CodePage,
+			uint dwFlags,
+			[MarshalAs(UnmanagedType.LPWStr)]string lpWideCharStr,
+			int cchWideChar,
+			[MarshalAs(UnmanagedType.LPArray)] byte[] lpMultiByteStr,
+			int cbMultiByte,
+			IntPtr lpDefaultChar,
+			IntPtr lpUsedDefaultChar
 			);
 
 		/// <summary>
