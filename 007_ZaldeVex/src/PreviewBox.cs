@@ -47,8 +47,8 @@ namespace ZaldeVex
                 var errText = "[пред. просмотр" + Environment.NewLine + "   недоступен]";
                 var gfx = e.Graphics;
                 var size = gfx.MeasureString(errText, Font);
-                e.Graphics.FillRectangle(new SolidBrush(SystemColors.Window), e.ClipRectangle);
-                gfx.DrawString(errText, Font, new SolidBrush(Color.Black), new PointF(e.ClipRectangle.Width / 2 - size.Width / 2, e.ClipRectangle.Height / 2 - size.Height / 2));
+                e.Graphics.FillRectangle(SystemBrushes.Window, e.ClipRectangle);
+                gfx.DrawString(errText, Font, Brushes.Black, new PointF(e.ClipRectangle.Width / 2 - size.Width / 2, e.ClipRectangle.Height / 2 - size.Height / 2));
             }
             else
                 base.OnPaint(e);
