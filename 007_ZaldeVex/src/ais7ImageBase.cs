@@ -160,7 +160,10 @@ namespace ZaldeVex
                             bm.Dispose();
                         }
                         else
-                            myImage = bm;
+                        {
+                            myImage = new Bitmap(bm);
+                            bm.Dispose();
+                        }
                         return myImage;
                     }
                 case aisImageType.DWG:
@@ -201,7 +204,7 @@ namespace ZaldeVex
             switch (ext)
             {
                 case aisImageType.PDF:
-                    Image bm = ConvertImage(source);
+                    using (Image bm = ConvertImage(source))
                     using (MemoryStream mmb = new MemoryStream())
                     {
                         bm.Save(mmb, System.Drawing.Imaging.ImageFormat.Jpeg);
@@ -269,6 +272,7 @@ namespace ZaldeVex
                 {
                     source = null;
                     img.Dispose();
+                    return null;
                 }
 
                 img.Dispose();
@@ -289,7 +293,9 @@ namespace ZaldeVex
                 aisImageType ext = aisDetectImageType.getExt(bytes);
                 try
                 {
-                    Bitmap bm = new Bitmap((int)(img.Width / Math.Sqrt(4)), (int)(img.Height / Math.Sqrt(4)), Graphics.FromImage(img));
+                    Bitmap bm;
+                    using (Graphics srcGr = Graphics.FromImage(img))
+                        bm = new Bitmap((int)(img.Width / Math.Sqrt(4)), (int)(img.Height / Math.Sqrt(4)), srcGr);
 
                     using (Graphics gr = Graphics.FromImage(bm))
                     {
@@ -303,13 +309,14 @@ namespace ZaldeVex
                     st.Dispose();
                     st = new MemoryStream();
                     bm.Save(st, ext == aisImageType.BMP ? ImageFormat.Bmp : ImageFormat.Jpeg);
+                    bm.Dispose();
                 }
                 catch
                 {
                     st = null;
                 }
             }
-            return st.ToArray();
+            return st == null ? null : st.ToArray();
         }
 
         /// <summary>
@@ -321,7 +328,9 @@ namespace ZaldeVex
         /// <returns></returns>
         public static Image PackImage(Image source, int newWidth, int newHeight)
         {
-            var nbt = new Bitmap(newWidth, newHeight, Graphics.FromImage(source));
+            Bitmap nbt;
+            using (Graphics srcGr = Graphics.FromImage(source))
+                nbt = new Bitmap(newWidth, newHeight, srcGr);
 
             using (Graphics gr = Graphics.FromImage(nbt))
             {
@@ -360,6 +369,8 @@ namespace ZaldeVex
 
             ais7FormImagePrint fpreview = new ais7FormImagePrint(pd);
             fpreview.ShowDialog();
+            fpreview.Dispose();
+            pd.Dispose();
         }
 
         private void pd_PrintPage(object sender, System.Drawing.Printing.PrintPageEventArgs e)

@@ -363,6 +363,8 @@ namespace ZaldeVex
 			}
 			Forms.ais7FormImagePrint fp = new Forms.ais7FormImagePrint(printDocument);
 			fp.ShowDialog(aisUICoordinator.Instance.ApplicationForm);
+			fp.Dispose();
+			printDocument.Dispose();
 		}
 
 
