@@ -25,10 +25,11 @@ namespace ZaldeVex
             dpiX = source.dpiX;
             dpiY = source.dpiY;
 
-            using (var bt = new MemoryStream(source.msSource))
-                myImage = Image.FromStream(bt);
+            if (source.msSource != null)
+                myImage = Image.FromStream(new MemoryStream(source.msSource));
             ImageLoadedState = ImageState.Loaded;
-            Viewer.Invalidate();
+            if (Viewer != null)
+                Viewer.Invalidate();
         }
 
         public override bool RasterImage
@@ -62,8 +63,7 @@ namespace ZaldeVex
                 myImage = ConvertImage(data, 200);
             else
             {
-                using (var bt = new MemoryStream(data))
-                    myImage = Image.FromStream(bt);
+                myImage = Image.FromStream(new MemoryStream(data));
             }
 
             if (Viewer != null)
@@ -94,14 +94,17 @@ namespace ZaldeVex
 
         public override void FreeImage()
         {
-            myImage.Dispose();
+            if (myImage != null)
+                myImage.Dispose();
+            myImage = null;
             msSource = null;
             base.FreeImage();
         }
 
         public override void Draw(Graphics gr, RectangleF rect)
         {
-            gr.DrawImage(myImage, rect.Location.X, rect.Location.Y, rect.Size.Width, rect.Size.Height);
+            if (myImage != null)
+                gr.DrawImage(myImage, rect.Location.X, rect.Location.Y, rect.Size.Width, rect.Size.Height);
         }
     }
 }

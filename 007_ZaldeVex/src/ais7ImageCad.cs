@@ -66,7 +66,8 @@ namespace ZaldeVex {
 
             this.image = source.image;
             this.ImageLoadedState = ImageState.Loaded;
-            Viewer.Invalidate();
+            if (Viewer != null)
+                Viewer.Invalidate();
         }
 
         public ais7ImageCad(byte[] data, aisImageType ext, zaldeVex viewer = null) : base(data, ext, viewer) {
