@@ -122,7 +122,8 @@ namespace ZaldeVex {
             if (Viewer != null)
                 Viewer.Invalidate();
 
-            new Thread(new ThreadStart(DoOnLoad2)).Start();
+            if (!(image is CADImport.RasterImage.CADRasterImage))
+                new Thread(new ThreadStart(DoOnLoad2)).Start();
         }
 
         public bool IsIssoBoxExists {
@@ -195,7 +196,7 @@ namespace ZaldeVex {
                             c.Settings.PageHeight = tsize.Height;
                         }
                         else {
-                            c.Settings.PageWidth = tsize.Width / k;
+                            c.Settings.PageWidth = tsize.Width * k;
                             c.Settings.PageHeight = tsize.Width;
                         }
 
@@ -204,7 +205,7 @@ namespace ZaldeVex {
 
                         c.SaveToStream(ms);
                         return ms.ToArray();
-                    } catch { }
+                    } catch { throw; }
                 }
                 return null;
             }
@@ -219,10 +220,11 @@ namespace ZaldeVex {
         }
 
         public MemoryStream ConvertToPdf(MemoryStream stream) {
-            CADToPDF converter = new CADToPDF(image);
-            MemoryStream pdf = new MemoryStream();
-            converter.SaveToStream(pdf);
-            return pdf;
+            using (CADToPDF converter = new CADToPDF(image)) {
+                MemoryStream pdf = new MemoryStream();
+                converter.SaveToStream(pdf);
+                return pdf;
+            }
         }
 
         public static byte[] ExportToPDFWithoutViewer(byte[] ms, bool inGrayScale) {
@@ -237,14 +239,14 @@ namespace ZaldeVex {
                     SizeF tsize = new SizeF(420, 297);
                     double ratio = cadImage.AbsSize.X / cadImage.AbsSize.Y;
 
-                    CADToPDF c = new CADToPDF(cadImage.image);
+                    using (CADToPDF c = new CADToPDF(cadImage.image)) {
                     if (ratio > 1) {
                         c.Settings.PageWidth = tsize.Height * ratio; 
                         c.Settings.PageHeight = tsize.Height;
                         c.Settings.XScale = c.Settings.PageWidth / cadImage.image.AbsWidth;
                     }
                     else {
-                        c.Settings.PageWidth = tsize.Width / ratio;
+                        c.Settings.PageWidth = tsize.Width * ratio;
                         c.Settings.PageHeight = tsize.Width;
                         c.Settings.XScale = c.Settings.PageWidth / cadImage.image.AbsWidth;
                     }
@@ -262,6 +264,7 @@ namespace ZaldeVex {
                     else
                         c.Settings.DrawMode = CADDrawMode.Color;
                     c.SaveToStream(pdf);
+                    }
                 }
                 return pdf.ToArray();
             }
@@ -329,13 +332,15 @@ namespace ZaldeVex {
                 }
 
                 image.GetExtents();
-                Bitmap bm = new Bitmap(10, 10);
-                image.Draw(Graphics.FromImage(bm), new RectangleF(0, 0, 10, 10));
+                using (Bitmap bm = new Bitmap(10, 10))
+                using (Graphics g = Graphics.FromImage(bm))
+                    image.Draw(g, new RectangleF(0, 0, 10, 10));
 
                 int ms = 11250;
                 using (MemoryStream destination = new MemoryStream()) {
                     image.SaveToStream(destination, System.Drawing.Imaging.ImageFormat.Jpeg, new DRect(0, 0, ms, ms / 15 * 10));
-                    return Image.FromStream(destination);
+                    using (Image img = Image.FromStream(destination))
+                        return new Bitmap(img);
                 }
             }
         }
