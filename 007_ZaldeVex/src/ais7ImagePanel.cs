@@ -82,7 +82,9 @@ namespace ZaldeVex {
             clImges.Images.Add(global::ZaldeVex.Properties.Resources.color);
             Controls.Add(checkedPicture);
             checkedPicture.Parent = this;
-            var ss = aisWindowsUI.ConvertWithScale(16, CreateGraphics());
+            var scaleGraphics = CreateGraphics();
+            var ss = aisWindowsUI.ConvertWithScale(16, scaleGraphics);
+            scaleGraphics.Dispose();
             checkedPicture.Size = new Size(ss,ss);
             checkedPicture.SizeMode = PictureBoxSizeMode.StretchImage;
             checkedPicture.BringToFront();
@@ -104,7 +106,7 @@ namespace ZaldeVex {
                     SelectedChanged(this, new EventArgs());
             };
 
-            checkedPicture.Visible = Convert.ToBoolean(fotoDataRow["enabled"]);
+            Selected = Convert.ToBoolean(fotoDataRow["enabled"]);
             Controls.Add(colorPicture);
             colorPicture.Visible = false;
             colorPicture.Location = new Point(this.Width - 34, 2);
@@ -114,7 +116,10 @@ namespace ZaldeVex {
             colorPicture.BringToFront();
             colorPicture.Click += (sender, e) => {
                 inColour = !inColour;
+                var previousImage = colorPicture.Image;
                 colorPicture.Image = (clImges.Images[inColour ? 1 : 0]);
+                if (previousImage != null)
+                    previousImage.Dispose();
                 if (ColorChanged != null)
                     ColorChanged(this, new EventArgs());
             };
