@@ -12,8 +12,8 @@ namespace ZaldeVex
         public const short BaseItemWidth = 152;
         private const short baseV = 122;
 
-        public static short ItemWidth { get => AisModuleCoreUI.aisWindowsUI.ConvertWithScale(BaseItemWidth, new Panel().CreateGraphics()); }
-        public static short ItemHeight { get => AisModuleCoreUI.aisWindowsUI.ConvertWithScale(baseV, new Panel().CreateGraphics()); }
+        public static short ItemWidth { get { using (Panel p = new Panel()) using (Graphics g = p.CreateGraphics()) return AisModuleCoreUI.aisWindowsUI.ConvertWithScale(BaseItemWidth, g); } }
+        public static short ItemHeight { get { using (Panel p = new Panel()) using (Graphics g = p.CreateGraphics()) return AisModuleCoreUI.aisWindowsUI.ConvertWithScale(baseV, g); } }
 
         public static int GetWidth() =>  aisFotoItem.ItemWidth;
 
@@ -85,7 +85,9 @@ namespace ZaldeVex
 
             // пиктограмма "в архиве"
             archivePicture.Image = ZaldeVex.Properties.Resources.archive;
-            int rz = AisModuleCoreUI.aisWindowsUI.ConvertWithScale(16, CreateGraphics());
+            int rz;
+            using (Graphics g = CreateGraphics())
+                rz = AisModuleCoreUI.aisWindowsUI.ConvertWithScale(16, g);
             archivePicture.Size = new Size(rz, rz);
             archivePicture.SizeMode = PictureBoxSizeMode.StretchImage;
             this.ArchivePictureLocation = ArchiveLocation.RightTop;
@@ -138,9 +140,12 @@ namespace ZaldeVex
             {
                 int distToBorder = 8;
                 int transparency = 178;
-                Font nDrawFont = new Font("Arial", 40);
-                SizeF sizef = e.Graphics.MeasureString(this.OrderNumber.ToString(), nDrawFont);
-                e.Graphics.DrawString(this.OrderNumber.ToString(), nDrawFont, new SolidBrush(Color.FromArgb(transparency, Color.Black)), myImageViewer.Width - sizef.Width - distToBorder, distToBorder);
+                using (Font nDrawFont = new Font("Arial", 40))
+                using (SolidBrush nBrush = new SolidBrush(Color.FromArgb(transparency, Color.Black)))
+                {
+                    SizeF sizef = e.Graphics.MeasureString(this.OrderNumber.ToString(), nDrawFont);
+                    e.Graphics.DrawString(this.OrderNumber.ToString(), nDrawFont, nBrush, myImageViewer.Width - sizef.Width - distToBorder, distToBorder);
+                }
             }
         }
         protected virtual void updateFoto()
