@@ -134,7 +134,7 @@ namespace ZaldeVex
             set
             {
                 var dt = (value != DateTime.MinValue) ? (object)value : DBNull.Value;
-                if ((fotoDataRow != null) && (fotoDataRow[dateColumn] != dt))
+                if ((fotoDataRow != null) && !object.Equals(fotoDataRow[dateColumn], dt))
                     fotoDataRow[dateColumn] = dt;
             }
         }
@@ -148,10 +148,10 @@ namespace ZaldeVex
             {
                 fotoDataRow[imageColumn] = value;
                 // иначе почему-то при заруске нет изменений в бд
-                using (MemoryStream ms = new MemoryStream(value))
-                {
-                    InternalViewer.Image = Image.FromStream(ms);
-                }
+                if (value != null && value.Length > 0)
+                    InternalViewer.Image = Image.FromStream(new MemoryStream(value));
+                else
+                    InternalViewer.Image = null;
                 Refresh();
             }
         }
