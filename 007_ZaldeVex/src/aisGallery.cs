@@ -182,6 +182,7 @@ namespace ZaldeVex
         public void ClearList()
         {
             loadedCount = 0;
+            FocusedItem = null;
 
             Controls.Clear();
 
