@@ -80,7 +80,12 @@ namespace ZaldeVex
 					RefreshList();
 					
 					if (aboveItem == null || dragItem.Id == aboveItem.Id)
+					{
+						fotoListTable.RejectChanges();
+						RefreshList();
+						module.EnableBinding();
 						return;
+					}
 					
 					string tname = fotoListTable.TableName;
 					string sql = string.Join(" ", Controls.Cast<aisFotoItem>().Select(
@@ -96,6 +101,7 @@ namespace ZaldeVex
 				catch (Exception eee) 
 				{
 					MessageBox.Show(eee.Message);
+					fotoListTable.RejectChanges();
 					RefreshList();
 				}
 				module.EnableBinding();
