@@ -37,18 +37,22 @@ namespace ZaldeVex
 		    // heights up from the bottom.
 		    PointF stringPosition = new PointF(img.Width - stringSize.Width*1.2F -20, img.Height - stringSize.Height*2);
         
-		    graphics.DrawString(photoDate.ToShortDateString(), arialFont, new SolidBrush(Color.DarkOrange), stringPosition);
+		    graphics.DrawString(photoDate.ToShortDateString(), arialFont, Brushes.DarkOrange, stringPosition);
 		    //еще вариант
 		    System.Drawing.Drawing2D.GraphicsPath p = new System.Drawing.Drawing2D.GraphicsPath();
             // Draws a black outline of the same text over the orange fill, at DpiY×fontSize/74.
+            using (StringFormat format = new StringFormat())
             p.AddString(
             photoDate.ToShortDateString(),
             FontFamily.GenericSansSerif,
             (int)FontStyle.Bold,
             graphics.DpiY * fontSize / 74,
             stringPosition,
-            new StringFormat());
+            format);
             graphics.DrawPath(Pens.Black, p);
+            p.Dispose();
+            arialFont.Dispose();
+            graphics.Dispose();
         
 		    ImageCodecInfo jpegEncoder = getEncoder(ImageFormat.Jpeg);
         
@@ -59,6 +63,7 @@ namespace ZaldeVex
 		    EncoderParameter myEncoderParameter = new EncoderParameter(myEncoder, 80L); //80 is jpeg quality
         
 		    myEncoderParameters.Param[0] = myEncoderParameter;
+		    using (myEncoderParameters)
 		    using (MemoryStream ms = new MemoryStream())
 		    {
 		        img.Save(ms, jpegEncoder, myEncoderParameters);
