@@ -151,7 +151,8 @@ namespace ZaldeVex
 			while (ImageLoadedState != ImageState.Loaded)
 				System.Threading.Thread.Sleep(10);
 			Bitmap bmp = new Bitmap(Convert.ToInt32(AbsSize.X), Convert.ToInt32(AbsSize.Y), PixelFormat.Format32bppPArgb);
-			Draw(Graphics.FromImage(bmp), new Rectangle(0, 0, bmp.Width, bmp.Height));
+			using (Graphics g = Graphics.FromImage(bmp))
+				Draw(g, new Rectangle(0, 0, bmp.Width, bmp.Height));
 			return bmp;
 		}
 
@@ -165,8 +166,8 @@ namespace ZaldeVex
 			int physicalOffsetY = MyApi.GetDeviceCaps(hdc, MyApi.DeviceCap.PHYSICALOFFSETY);
 			int aspectX = MyApi.GetDeviceCaps(hdc, MyApi.DeviceCap.ASPECTX);
 			int aspectY = MyApi.GetDeviceCaps(hdc, MyApi.DeviceCap.ASPECTY);
-			float factorX = aspectX / 100;
-			float factorY = aspectY / 100;
+			float factorX = aspectX / 100f;
+			float factorY = aspectY / 100f;
 			double aspRatio = AbsSize.X / AbsSize.Y;
 			int w = (int)((e.MarginBounds.Right - e.MarginBounds.Left) * factorX);
 			int h = -(int)((e.MarginBounds.Top - e.MarginBounds.Bottom) * factorY);
@@ -246,7 +247,6 @@ namespace ZaldeVex
 			sh = h / ImageRect.Height;
 			float wholePageW = 0;
 			float wholePageH = 0;
-			e.Graphics.ReleaseHdc(hdc);
 			if (ClipRect.Width == 0)
 			{
 				float prop = 1f;
@@ -329,15 +329,16 @@ namespace ZaldeVex
 						3
 						);
 				}
+				using (Graphics gr = Graphics.FromHdc(hdc))
 				{
-					Graphics gr = Graphics.FromHdc(hdc);
-					gr.FillRectangle(new SolidBrush(Color.White), new Rectangle(0, 0, e.MarginBounds.Left, e.PageBounds.Height));
-					gr.FillRectangle(new SolidBrush(Color.White), new Rectangle(0, 0, e.PageBounds.Width, e.MarginBounds.Top));
-					gr.FillRectangle(new SolidBrush(Color.White), new Rectangle((int)(wholePageW / factorX + e.MarginBounds.Left), 0, e.PageBounds.Width, e.PageBounds.Height));
-					gr.FillRectangle(new SolidBrush(Color.White), new Rectangle(0, (int)(wholePageH / factorY + e.MarginBounds.Top), e.PageBounds.Width, e.PageBounds.Height));
+					gr.FillRectangle(Brushes.White, new Rectangle(0, 0, e.MarginBounds.Left, e.PageBounds.Height));
+					gr.FillRectangle(Brushes.White, new Rectangle(0, 0, e.PageBounds.Width, e.MarginBounds.Top));
+					gr.FillRectangle(Brushes.White, new Rectangle((int)(wholePageW / factorX + e.MarginBounds.Left), 0, e.PageBounds.Width, e.PageBounds.Height));
+					gr.FillRectangle(Brushes.White, new Rectangle(0, (int)(wholePageH / factorY + e.MarginBounds.Top), e.PageBounds.Width, e.PageBounds.Height));
 				}
 			}
 
+			e.Graphics.ReleaseHdc(hdc);
 			e.HasMorePages = false;
 		}
 
