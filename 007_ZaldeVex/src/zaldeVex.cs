@@ -232,34 +232,9 @@ namespace ZaldeVex
                     MouseWheel += new MouseEventHandler(pictureBox_MouseWheel);
                     ScrollEvent += new ScrollEventHandlerExt(pictureBox_ScrollEvent);
                     MouseMove += new MouseEventHandler(pictureBox_MouseMove);
-                    MouseDown += new MouseEventHandler((s, e) =>
-                    {
-                        if (e.Button == System.Windows.Forms.MouseButtons.Left)
-                        {
-                            if ((Control.ModifierKeys & Keys.Control) == Keys.Control )
-                                mouseMoveClip = new Point(e.X, e.Y);
-                            if (e.X > mouseMoveClip.X && e.X < mouseMoveClip.X + clipWidth && e.Y > mouseMoveClip.Y && e.Y < mouseMoveClip.Y + clipHeight)
-                                clickOnClip = true;
-                            else
-                            {
-                                clickOnClip = false;
-                                clipHeight = 0;
-                                clipWidth = 0;
-                                this.Invalidate();
-                            }
-                            mouseMovePoint = new Point(e.X, e.Y);
-                        }
-                    });
-                    MouseUp += new MouseEventHandler((s, e) =>
-                    {
-                        if (e.Button == System.Windows.Forms.MouseButtons.Left)
-                            mouseMovePoint = Point.Empty;
-                    });
-                    MouseDoubleClick += new MouseEventHandler((object sender, MouseEventArgs e) =>
-                    {
-                        if (e.Button == System.Windows.Forms.MouseButtons.Middle)
-                            FitToScreen();
-                    });
+                    MouseDown += new MouseEventHandler(pictureBox_MouseDown);
+                    MouseUp += new MouseEventHandler(pictureBox_MouseUp);
+                    MouseDoubleClick += new MouseEventHandler(pictureBox_MouseDoubleClick);
                 }
                 else
                 {
@@ -267,34 +242,9 @@ namespace ZaldeVex
                     MouseWheel -= new MouseEventHandler(pictureBox_MouseWheel);
                     ScrollEvent -= new ScrollEventHandlerExt(pictureBox_ScrollEvent);
                     MouseMove -= new MouseEventHandler(pictureBox_MouseMove);
-                    MouseDown -= new MouseEventHandler((s, e) =>
-                    {
-                        if (e.Button == System.Windows.Forms.MouseButtons.Left)
-                        {
-                            if ((Control.ModifierKeys & Keys.Control) == Keys.Control)
-                                mouseMoveClip = new Point(e.X,e.Y);
-                            if (e.X > mouseMoveClip.X && e.X < mouseMoveClip.X + clipWidth && e.Y > mouseMoveClip.Y && e.Y < mouseMoveClip.Y + clipHeight)
-                                clickOnClip = true;
-                            else
-                            {
-                                clickOnClip = false;
-                                clipHeight = 0;
-                                clipWidth = 0;
-                                this.Invalidate();
-                            }
-                            mouseMovePoint = new Point(e.X, e.Y);
-                        }
-                    });
-                    MouseUp -= new MouseEventHandler((s, e) =>
-                    {
-                        if (e.Button == System.Windows.Forms.MouseButtons.Left)
-                            mouseMovePoint = Point.Empty;
-                    });
-                    MouseDoubleClick -= new MouseEventHandler((object sender, MouseEventArgs e) =>
-                    {
-                        if (e.Button == System.Windows.Forms.MouseButtons.Middle)
-                            FitToScreen();
-                    });
+                    MouseDown -= new MouseEventHandler(pictureBox_MouseDown);
+                    MouseUp -= new MouseEventHandler(pictureBox_MouseUp);
+                    MouseDoubleClick -= new MouseEventHandler(pictureBox_MouseDoubleClick);
 
                     MouseDown += new MouseEventHandler((s, e) =>
                     {
@@ -309,6 +259,37 @@ namespace ZaldeVex
                     });
                 }
             }
+        }
+
+        private void pictureBox_MouseDown(object s, MouseEventArgs e)
+        {
+            if (e.Button == System.Windows.Forms.MouseButtons.Left)
+            {
+                if ((Control.ModifierKeys & Keys.Control) == Keys.Control )
+                    mouseMoveClip = new Point(e.X, e.Y);
+                if (e.X > mouseMoveClip.X && e.X < mouseMoveClip.X + clipWidth && e.Y > mouseMoveClip.Y && e.Y < mouseMoveClip.Y + clipHeight)
+                    clickOnClip = true;
+                else
+                {
+                    clickOnClip = false;
+                    clipHeight = 0;
+                    clipWidth = 0;
+                    this.Invalidate();
+                }
+                mouseMovePoint = new Point(e.X, e.Y);
+            }
+        }
+
+        private void pictureBox_MouseUp(object s, MouseEventArgs e)
+        {
+            if (e.Button == System.Windows.Forms.MouseButtons.Left)
+                mouseMovePoint = Point.Empty;
+        }
+
+        private void pictureBox_MouseDoubleClick(object sender, MouseEventArgs e)
+        {
+            if (e.Button == System.Windows.Forms.MouseButtons.Middle)
+                FitToScreen();
         }
 
         public int MouseDownY
@@ -384,13 +365,13 @@ namespace ZaldeVex
         protected override void OnPaint(PaintEventArgs e)
         {
             String NullString = null;
-            if (image == null || (image.ImageData != null && image.ImageData.Length == 0)) NullString = defNullString;
+            if (image == null || (image.ImageData != null && image.ImageData.Length == 0)) NullString = String.IsNullOrEmpty(this.NullString) ? defNullString : this.NullString;
             if (inLoadingState) NullString = "Загрузка изображения...";
             if (!String.IsNullOrEmpty(NullString))
             {
                 SizeF ss = e.Graphics.MeasureString(NullString, Font);
                 e.Graphics.DrawString(NullString, Font, 
-                            new System.Drawing.SolidBrush(System.Drawing.Color.Black), 
+                            System.Drawing.Brushes.Black, 
                             new PointF(e.ClipRectangle.Width / 2 - ss.Width / 2, e.ClipRectangle.Height / 2 - ss.Height / 2));
             }
             else
@@ -494,10 +475,12 @@ namespace ZaldeVex
             if (image == null || image.ImageLoadedState == ais7ImageBase.ImageState.NotLoaded)
             {
                 String nullText = String.IsNullOrEmpty(NullString) ? defNullString : NullString;
-                e.Graphics.FillRectangle(new System.Drawing.SolidBrush(BackColor), e.ClipRectangle);
+                using (SolidBrush backBrush = new System.Drawing.SolidBrush(BackColor))
+                    e.Graphics.FillRectangle(backBrush, e.ClipRectangle);
                 SizeF ss = e.Graphics.MeasureString(nullText, Font);
+                using (SolidBrush textBrush = new System.Drawing.SolidBrush(ForeColor))
                 e.Graphics.DrawString(nullText, Font,
-                            new System.Drawing.SolidBrush(ForeColor), 
+                            textBrush, 
                             new PointF(e.ClipRectangle.Width / 2 + e.ClipRectangle.Left  - ss.Width / 2, e.ClipRectangle.Height / 2 + e.ClipRectangle.Top - ss.Height / 2));
             }
             else
@@ -524,6 +507,8 @@ namespace ZaldeVex
                         e.Graphics.FillRectangle(brush, new Rectangle(0, rec.Top, rec.Left, rec.Height));
                         e.Graphics.FillRectangle(brush, new Rectangle(rec.Right, rec.Top, e.ClipRectangle.Width, rec.Height));
                         e.Graphics.DrawRectangle(pen, rec);
+                        pen.Dispose();
+                        brush.Dispose();
                     }
                 }
             }
@@ -603,6 +588,7 @@ namespace ZaldeVex
         /// </summary>
         public void ZoomIn()
         {
+            Fitted = false;
             float f = 1.25f;
             ImageLeft = (ImageLeft - Width / 2) * f + Width / 2;
             ImageTop = (ImageTop - Height / 2) * f + Height / 2;
@@ -617,6 +603,7 @@ namespace ZaldeVex
         /// </summary>
         public void ZoomOut()
         {
+            Fitted = false;
             float f = 0.8f;
             ImageLeft = (ImageLeft - Width / 2) * f + Width / 2;
             ImageTop = (ImageTop - Height / 2) * f + Height / 2;
@@ -631,6 +618,7 @@ namespace ZaldeVex
         /// </summary>
         public void Zoom100()
         {
+            Fitted = false;
             ScaleValue = 1;
             Invalidate();
             DoScale();
@@ -673,6 +661,7 @@ namespace ZaldeVex
 
         public void PrintPreview()
         {
+            if (image == null) return;
             image.ImageRect = new RectangleF(ImageLeft, ImageTop, image.AbsSize.X * ScaleValue, image.AbsSize.Y * ScaleValue);
             image.ClipRect = GetClip(mouseMoveClip,
                             new System.Drawing.Point((int)(mouseMoveClip.X + clipWidth), (int)(mouseMoveClip.Y + clipHeight)));
@@ -682,7 +671,7 @@ namespace ZaldeVex
         /// <summary>
         /// Признак того, что изображение в контроле можно экспортировать в pdf
         /// </summary>
-        public bool CanExportToPdf { get => image.CanExportPdf; }
+        public bool CanExportToPdf { get => image != null && image.CanExportPdf; }
 
         /// <summary>
         /// Экспорт в pdf
