@@ -67,7 +67,7 @@ namespace Ais7ImportExportCore.Backup
                             RecursiveChangeLogTable(dependTableName, logged, alreadyLogged, aisDatabase);
                     }
                 }
-                if (!alreadyLogged.Contains(tableName))
+                if (alreadyLogged.Contains(tableName))
                 {
                     aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQL($"alter table {tableName} set {logged}");
                 }
@@ -78,6 +78,8 @@ namespace Ais7ImportExportCore.Backup
         {
             AisLog.aisLogger.Write("ais7BackupLog.log", "Отключаем ссылочную целостность для импортируемых таблиц...");
             ChangeReferentialIntegrity(false);
+            try
+            {
             var tables = aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQLReader("select * from information_schema.tables where table_schema='public' and table_type='BASE TABLE'");
             foreach (var table in tables.AsEnumerable().Select(r => r.Field<string>("table_name")).ToList())
             {
@@ -87,8 +89,12 @@ namespace Ais7ImportExportCore.Backup
                 var addedRowCount = Convert.ToInt32(aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQLScalar("select count(*) from " + table));
                 AisLog.aisLogger.Write(Path.Combine(aisAppCoordinator.AppDir, "Ais7BackupLog.log"), $"{table}. Восстановлено {addedRowCount} записей.");
             }
+            }
+            finally
+            {
             AisLog.aisLogger.Write("ais7BackupLog.log", "Включаем ссылочную целостность для импортируемых таблиц...");
             ChangeReferentialIntegrity(true);
+            }
         }
     }
 }

@@ -124,6 +124,8 @@ namespace Ais7ImportExportCore.FileContents
         {
             aisLogger.Write("ais7BackupLog.log", "Отключаем ссылочную целостность для импортируемых таблиц...");
             ChangeReferentialIntegrity(false);
+            try
+            {
             var tables = aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQLReader("select * from information_schema.tables where table_schema='public' and table_type='BASE TABLE'");
             foreach (var table in tables.AsEnumerable().Select(r => r.Field<string>("table_name")).ToList())
             {
@@ -133,8 +135,12 @@ namespace Ais7ImportExportCore.FileContents
                 var addedRowCount = Convert.ToInt32(aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQLScalar("select count(*) from " + table));
                 aisLogger.Write(Path.Combine(aisAppCoordinator.AppDir, "Ais7BackupLog.log"), $"{table}. Восстановлено {addedRowCount} записей.");
             }
+            }
+            finally
+            {
             aisLogger.Write("ais7BackupLog.log", "Включаем ссылочную целостность для импортируемых таблиц...");
             ChangeReferentialIntegrity(true);
+            }
         }
 
         public void DoExport(string path)
