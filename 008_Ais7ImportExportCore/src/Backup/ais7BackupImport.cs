@@ -85,7 +85,8 @@ namespace Ais7ImportExportCore.Backup
             {
                 var rowCount = Convert.ToInt32(aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQL("delete from " + table));
                 AisLog.aisLogger.Write(Path.Combine(aisAppCoordinator.AppDir, "Ais7BackupLog.log"), $"{table}. Удалено {rowCount} записей.");
-                aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQL($"copy {table} from '{path?.Replace("'", "''")}' with ENCODING 'UTF-8' binary");
+                var fileName = Path.Combine(path, table + ".bin");
+                aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQL($"copy {table} from '{fileName.Replace("'", "''")}' with ENCODING 'UTF-8' binary");
                 var addedRowCount = Convert.ToInt32(aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQLScalar("select count(*) from " + table));
                 AisLog.aisLogger.Write(Path.Combine(aisAppCoordinator.AppDir, "Ais7BackupLog.log"), $"{table}. Восстановлено {addedRowCount} записей.");
             }

@@ -113,7 +113,7 @@ namespace Ais7ImportExportCore.FileContents
                             RecursiveChangeLogTable(dependTableName, logged, alreadyLogged, aisDatabase);
                     }
                 }
-                if (!alreadyLogged.Contains(tableName))
+                if (alreadyLogged.Contains(tableName))
                 {
                     aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQL($"alter table {tableName} set {logged}");
                 }
@@ -131,7 +131,8 @@ namespace Ais7ImportExportCore.FileContents
             {
                 var rowCount = Convert.ToInt32(aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQL("delete from " + table));
                 aisLogger.Write(Path.Combine(aisAppCoordinator.AppDir, "Ais7BackupLog.log"), $"{table}. Удалено {rowCount} записей.");
-                aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQL($"copy {table} from '{path?.Replace("'", "''")}' with ENCODING 'UTF-8' binary");
+                var fileName = Path.Combine(path, table + ".bin");
+                aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQL($"copy {table} from '{fileName.Replace("'", "''")}' with ENCODING 'UTF-8' binary");
                 var addedRowCount = Convert.ToInt32(aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQLScalar("select count(*) from " + table));
                 aisLogger.Write(Path.Combine(aisAppCoordinator.AppDir, "Ais7BackupLog.log"), $"{table}. Восстановлено {addedRowCount} записей.");
             }
