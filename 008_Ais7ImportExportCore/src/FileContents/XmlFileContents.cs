@@ -70,20 +70,22 @@ namespace Ais7ImportExportCore.FileContents
 
         public override DataTable GetData(string table)
         {
-            var reader = new XmlTextReader(filename) { XmlResolver = null };
-            while (reader.Read())
-                if (reader.Name.Equals("Name") && reader.ReadString() == table)
-                    break;
-            reader.Read();
-            var str = readString(reader);
-            var dt = new DataTable { TableName = table };
-            foreach (var col in str.Split(','))
-                dt.Columns.Add(new DataColumn(col.Split(':').First(), Type.GetType(col.Split(':').Last())));
-            reader.Read();
-            dt.ReadXml(reader);
-            reader.Close();
-            readedData.Add(table);
-            return dt;
+            using (var reader = new XmlTextReader(filename) { XmlResolver = null })
+            {
+                while (reader.Read())
+                    if (reader.Name.Equals("Name") && string.Equals(reader.ReadString(), table, StringComparison.CurrentCultureIgnoreCase))
+                        break;
+                reader.Read();
+                var str = readString(reader);
+                var dt = new DataTable { TableName = tables.Find(t => string.Equals(t, table, StringComparison.CurrentCultureIgnoreCase)) };
+                foreach (var col in str.Split(','))
+                    dt.Columns.Add(new DataColumn(col.Split(':').First(), Type.GetType(col.Split(':').Last())));
+                reader.Read();
+                dt.ReadXml(reader);
+                reader.Close();
+                readedData.Add(table);
+                return dt;
+            }
         }
         private string readString(XmlTextReader reader)
         {
