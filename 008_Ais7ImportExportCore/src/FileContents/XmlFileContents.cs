@@ -37,7 +37,7 @@ namespace Ais7ImportExportCore.FileContents
                     if (reader.Name == "IssoList")
                     {
                         var isso = reader.ReadString();
-                        idList = isso.Split(',').ToList().ConvertAll(i => int.Parse(i));
+                        idList = isso.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).ToList().ConvertAll(i => int.Parse(i));
                         break;
                     }
                 }

@@ -25,7 +25,7 @@ namespace Ais7ImportExportCore.FileContents
 
         public override void Read(aisBinaryIStream stream)
         {
-            Version = stream.ReadInt32();
+            Version = stream.ReadInt32() & 0x00FFFFFF;
         }
 
         public override void Write(aisBinaryOStream stream)
@@ -46,7 +46,7 @@ namespace Ais7ImportExportCore.FileContents
         public override void Read(aisBinaryIStream stream)
         {
             string s = stream.ReadString();
-            issolist = s?.Split(';')?.ToList().ConvertAll(item => Int32.Parse(item));            
+            issolist = s?.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries)?.ToList().ConvertAll(item => Int32.Parse(item));            
             date = stream.ReadDateTime();
             stream.ReadString();
         }
