@@ -30,6 +30,8 @@ namespace Ais7ImportExportCore.FileContents
         public BinaryFileContents(string file) : base(file)
         {
             fileStream = new FileStream(file, FileMode.Open, FileAccess.Read);
+            try
+            {
             stream = new aisBinaryIStream(fileStream);
             deserialiser = new ais7BinaryDeserializer(stream);
             BinaryElementBase first = deserialiser.GetNextElement();
@@ -73,6 +75,12 @@ namespace Ais7ImportExportCore.FileContents
                     TableInfo tInfo = new TableInfo() { offset = pos, tableName = tb.scheme.TableName };
                     tables.Add(tb.scheme.TableName, tInfo);
                 }
+            }
+            }
+            catch
+            {
+                fileStream.Close();
+                throw;
             }
         }
 
