@@ -130,8 +130,8 @@ namespace Ais7ImportExportCore.Targets
             {
                 if (File.Exists(FileName)) File.Delete(FileName);
                 writer = new XmlTextWriter(FileName, Encoding.UTF8);
+                writeHeader();
             }
-            writeHeader();
         }
 
         protected void writeHeader()
@@ -229,9 +229,12 @@ namespace Ais7ImportExportCore.Targets
         {
 
             if (OpType == OperationType.BackupImport) readFile = new aisBinaryIStream(internalStream);
-            else fileStream = new aisBinaryOStream(internalStream);
-            serializer = new ais7BinarySerializer(fileStream);
-            writeStreamHeader();
+            else
+            {
+                fileStream = new aisBinaryOStream(internalStream);
+                serializer = new ais7BinarySerializer(fileStream);
+                writeStreamHeader();
+            }
         }
 
         protected void writeStreamHeader()
