@@ -14,7 +14,7 @@ namespace Ais7ImportExportCore
     public int FileVersion { get; protected set; } = 0;
     public ais7BinaryDeserializer(string file)
     {
-      stream = new aisBinaryIStream(new FileStream(file, FileMode.Open));
+      stream = new aisBinaryIStream(new FileStream(file, FileMode.Open, FileAccess.Read));
       initParser();
     }
     public ais7BinaryDeserializer(Stream input)
