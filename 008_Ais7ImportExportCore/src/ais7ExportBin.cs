@@ -20,7 +20,17 @@ namespace Ais7ImportExportCore
     {
       operationParams = opParams;
       inProgress = true;
-      System.Threading.Thread thr = new System.Threading.Thread(StartExport);
+      System.Threading.Thread thr = new System.Threading.Thread(() =>
+      {
+        try
+        {
+          StartExport();
+        }
+        catch (Exception ex)
+        {
+          FinishOperation(new OperationResultError() { Message = ex.Message, });
+        }
+      });
       thr.Start();
     }
     private void StartExport()
@@ -65,7 +75,7 @@ namespace Ais7ImportExportCore
           int[] issos = data.Select().ToList().ConvertAll(i => (int)i[0]).ToArray();
           foreach (var issoList in issos.Split(drv.ExportIssoCount))
           {
-            var issoFilter2 = TableInfo.Columns.Exists(item => item.Name == "c_isso") ?
+            var issoFilter2 = TableInfo.Columns.Exists(item => item.Name.ToLower() == "c_isso") ?
                 "C_ISSO in (" + issoList.ToListStr() + ")" : "";
             using (var res = dbModule.ExecSQLReader(forEachIsso +(issoFilter2!="" ? " where " + issoFilter2 : "")))
             {
