@@ -166,6 +166,7 @@ namespace Ais7ImportExportCore
                         {
                             logger.Write(ex);
                             aLogger.Write(ex);
+                            hasErrors = true;
                         }
 
                     existedIndexes.Add(importTableSchema.Columns.IndexOf(column.Name));
