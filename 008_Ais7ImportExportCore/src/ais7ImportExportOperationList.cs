@@ -121,6 +121,7 @@ namespace Ais7ImportExportCore
         {
             this.param = operationParam;
             current = 0;
+            terminated = false;
             result.Completed = false;
 
             BeforeStart?.Invoke(this, new EventArgs());
