@@ -155,8 +155,11 @@ namespace Ais7IssoList
 
                     Match m = regex.Match(sql);
 
-                    IIssoAliace = m?.Value.Substring(1, m.Value.ToString().Length - 12);
-                    CIssoField = IIssoAliace + "_c_isso";
+                    if (m.Success)
+                    {
+                        IIssoAliace = m.Value.Substring(1, m.Value.ToString().Length - 12);
+                        CIssoField = IIssoAliace + "_c_isso";
+                    }
 
                     if (!string.IsNullOrEmpty(sql))
                     {
