@@ -177,7 +177,7 @@ namespace Ais7IssoManagement.IssoCheck
                 System.Double.NaN :
                 System.Math.Min(System.Convert.ToDouble(row["m1"]), System.Convert.ToDouble(row["m2"]));
 
-            if (!System.Double.IsNaN(trubaD) && trubaD < 1.5 && ais7WarningItemTrubaSize.WinterKraList.Contains(System.Convert.ToInt16(row["c_obl"])))
+            if (!System.Double.IsNaN(trubaD) && trubaD < 1.5 && row["c_obl"] != System.DBNull.Value && ais7WarningItemTrubaSize.WinterKraList.Contains(System.Convert.ToInt16(row["c_obl"])))
                 retVal.Add(new ais7WarningItemTrubaSize(cIsso, issoGrKod, issoGrName, 1342));
             else
             {
