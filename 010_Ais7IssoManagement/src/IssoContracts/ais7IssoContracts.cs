@@ -22,6 +22,8 @@ namespace Ais7IssoManagement.IssoContracts
         private aisServiceHosting<ais7IssoContractsServerModule, IaisIssoContracts> host;
         private static ais7IssoContractInfo[] cData;
         private static ais7IssoContractInfo.ContractType[] cTypes;
+        private static ais7IssoContractInfo[] cDataRaw;
+        private static readonly object cDataLock = new object();
         private bool forceOnRefreshDb = false;
 
         public Type getWCFInterface()
@@ -142,12 +144,17 @@ namespace Ais7IssoManagement.IssoContracts
         {
             try
             {
-                forceOnRefreshDb = force;
-
                 aisLogger.Write("Обновление сведений о контрактах по ИССО...", aisLogItemType.Info, aisLogVerbosity.Trace);
-                cData = new aisIssoContractsClient().ContractsInfo(false);
-                if (cData != null)
+                var newData = new aisIssoContractsClient().ContractsInfo(false);
+                if (newData != null)
+                {
+                    lock (cDataLock)
+                    {
+                        cDataRaw = newData;
+                        forceOnRefreshDb = force;
+                    }
                     aisAppCoordinator.Instance.GetModule<aisDatabaseThread>().AddThread(new Thread(refreshDB), "Обновление сведений о контрактах по ИССО");
+                }
             }
             catch (Exception ex)
             {
@@ -159,13 +166,22 @@ namespace Ais7IssoManagement.IssoContracts
         {
             var db = aisAppCoordinator.Instance.GetModule<aisDatabase>();
             while (!db.InitComplete) Thread.Sleep(200);
-            var dataTemp = cData.ToList();
-            if (!forceOnRefreshDb)
+            ais7IssoContractInfo[] source;
+            bool force;
+            lock (cDataLock)
+            {
+                source = cDataRaw;
+                force = forceOnRefreshDb;
+                cDataRaw = null;
+            }
+            if (source == null) return;
+            var dataTemp = source.ToList();
+            if (!force)
             {
                 // Оставляем в контрактах только ИССО, существующие в базе
                 var allIssoExistsDT = db.ExecSQLReader("select c_isso from i_isso").Select();
                 var allIssoExists = allIssoExistsDT.ToList().ConvertAll(i => (int)i["c_isso"]);
-                foreach (var i in cData)
+                foreach (var i in source)
                 {
                     i.ClearISSO(allIssoExists.ToArray());
 
@@ -177,10 +193,11 @@ namespace Ais7IssoManagement.IssoContracts
             // Удаляем пустые, с нулевыми ИССО
             dataTemp.RemoveAll(i => i.IssoCount == 0);
             // Переложили данные в финальный массив
-            cData = dataTemp.ToArray();
+            var result = dataTemp.ToArray();
+            cData = result;
 
-            aisLogger.Write("Обновление сведений о контрактах по ИССО. Получено записей: " + cData.Length.ToString(), aisLogItemType.Debug, aisLogVerbosity.Trace);
-            foreach (var i in cData)
+            aisLogger.Write("Обновление сведений о контрактах по ИССО. Получено записей: " + result.Length.ToString(), aisLogItemType.Debug, aisLogVerbosity.Trace);
+            foreach (var i in result)
                 i.WriteToDB(db);
 
             // Обрабатываем коллизии в таблице I_SORG - все текущие записи по тем ИССО, которые не вксключены в обработанную коллекцию
@@ -188,7 +205,7 @@ namespace Ais7IssoManagement.IssoContracts
             List<iSorgItem> delItem = new List<iSorgItem>();
             foreach (var i in dt.Select().Select(i => iSorgItem.Parse(i)))
             {
-                if (cData.All(j => !i.ContainsIn(j)))
+                if (result.All(j => !i.ContainsIn(j)))
                     delItem.Add(i);
             }
 
@@ -298,7 +315,7 @@ namespace Ais7IssoManagement.IssoContracts
         }
         public void ClearISSO(int[] issoList)
         {
-            var list = CIsso.ToList();
+            var list = CIsso?.ToList() ?? new List<int>();
             list.RemoveAll(i => !issoList.Contains(i));
             CIsso = list.ToArray();
         }
@@ -313,7 +330,9 @@ namespace Ais7IssoManagement.IssoContracts
         internal void CheckDB(IaisDatabaseAtServer dbObject)
         {
             var session = new aisDbSettings() { KeyID = 0, SkipTriggers = 1 };
-            string dbCheckSQL = $@"declare @cisso int = {CIsso}
+            foreach (var cIssoItem in CIsso)
+            {
+            string dbCheckSQL = $@"declare @cisso int = {cIssoItem}
                             declare @godend date = {DateEnd.DateToDbString()}
                             
                             declare @nn smallint
@@ -325,6 +344,7 @@ namespace Ais7IssoManagement.IssoContracts
                             
                             update i_sorg set GOD_END = @godend where C_ISSO = @cisso and n = @nn";
             dbObject.ExecSQL(session, dbCheckSQL);
+            }
         }
     }
 
