@@ -26,7 +26,7 @@ namespace Ais7IssoManagement.Requests
             {
                 switch (issoGroup)
                 {
-                    case "I_ADP":
+                    case "i_adp":
                         return new String[] { ", uroven", ", 0" };
                     default:
                         return new String[] { "", "" };
