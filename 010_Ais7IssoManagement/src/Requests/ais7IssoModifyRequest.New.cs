@@ -278,6 +278,10 @@ namespace Ais7IssoManagement.Requests
                         return String.IsNullOrEmpty(csvValue) ? 0 : csvValue.ParseDouble();
                     case "System.String":
                         return csvValue;
+                    case "System.Boolean":
+                        return !String.IsNullOrEmpty(csvValue) && (csvValue.Trim() == "1"
+                            || csvValue.Trim().Equals("true", StringComparison.OrdinalIgnoreCase)
+                            || csvValue.Trim().Equals("Да", StringComparison.CurrentCultureIgnoreCase));
                     default:
                         throw new NotImplementedException("Type " + pi.PropertyType.ToString() + " not implimented in New.convertCsvValue");
                 }
