@@ -112,7 +112,6 @@ namespace Ais7IssoManagement.Requests
             foreach (New newItem in ToNew)
             {
                 ais7IssoLocation wissoDelta = new ais7IssoLocation(newItem.WIsso);
-                wissoDelta.M += delta;
                 int hasCopyInDb = dbObject.ExecSQLScalar<int>("select * from i_isso where c_database = "+DatabaseId+" and "
                     +"c_dor = "+newItem.CDor+" and w_isso between " + wissoDelta.AddMeters(-delta).Value + " and " + wissoDelta.AddMeters(delta).Value);
             }
