@@ -50,7 +50,7 @@ namespace Ais7IssoManagement.Requests
                         Comments.Replace("'", "''"),
                         DatePost.DateTimeToDbString(),
                         DatabaseId, aisDbDataTypeEnumerator.ValueToSQLString(Document),
-                        Path.GetFileName(DocumentFileName),
+                        (Path.GetFileName(DocumentFileName) ?? "").Replace("'", "''"),
                          KeyID
                         ));
                 }
@@ -65,7 +65,7 @@ namespace Ais7IssoManagement.Requests
                         Comments.Replace("'", "''"),
                         DatePost.DateTimeToDbString(),
                         DatabaseId, aisDbDataTypeEnumerator.ValueToSQLString(Document),
-                        Path.GetFileName(DocumentFileName),
+                        (Path.GetFileName(DocumentFileName) ?? "").Replace("'", "''"),
                         KeyID
                         ));
                 }
