@@ -247,7 +247,7 @@ namespace Ais7IssoManagement.Requests
         {
             get
             {
-                return @"[a-zA-Z1-9\-\._]+@[a-z1-9]+(.[a-z1-9]+){1,}";
+                return @"[a-zA-Z0-9\-\._]+@[a-zA-Z0-9\-]+(\.[a-zA-Z0-9\-]+){1,}";
             }
         }
 
