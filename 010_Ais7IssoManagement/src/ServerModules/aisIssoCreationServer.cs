@@ -28,6 +28,9 @@ namespace Ais7IssoManagement.ServerModules
         private
             aisServiceHosting<aisIssoCreationServer, WCF.IaisIssoCreation> host;
 
+        private static readonly object issoIdLock = new object();
+        private static readonly HashSet<int> issuedIssoIds = new HashSet<int>();
+
 
         /// <summary>
         /// Возвращает интерфейс сервиса взаимодействия модуля по WCF
@@ -172,9 +175,13 @@ namespace Ais7IssoManagement.ServerModules
             int max = (SenseCode + 1) * 100000 - 1;
             IaisDatabase db = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
 
-            int NewIsso = db.ExecSQLScalar<int>(string.Format("select max(c_isso) from i_isso where c_isso>{0} and c_isso<{1}", min, max));
-            NewIsso = NewIsso != 0 ? NewIsso + 1 : min + 1;
-            return NewIsso;
+            lock (issoIdLock)
+            {
+                int NewIsso = db.ExecSQLScalar<int>(string.Format("select max(c_isso) from i_isso where c_isso>{0} and c_isso<={1}", min, max));
+                NewIsso = NewIsso != 0 ? NewIsso + 1 : min + 1;
+                while (!issuedIssoIds.Add(NewIsso)) NewIsso++;
+                return NewIsso;
+            }
 
         }
 
@@ -279,6 +286,7 @@ namespace Ais7IssoManagement.ServerModules
             catch (Exception e)
             {
                 aisLogger.Write("Ошибка создания сооружения \"как\": " + e.Message, aisLogItemType.Error);
+                return -1;
             }
 
 
