@@ -113,7 +113,7 @@ namespace Ais7IssoManagement.ServerModules
         public IEnumerable<ais7IssoModifyRequest> GetRList(string filter, int dbId)
         {
             var db = new aisDatabase462(aisDatabaseConfig.DatabaseType.Server);
-            string typeFilter = " typeRequest in (null, 0,1,2,3) ";
+            string typeFilter = " (typeRequest is null or typeRequest in (0,1,2,3)) ";
             string sql =
                 string.Format(
                     @"select id, UserId, datePost, Requests.keyId, Requests.status, dateExec, data 
