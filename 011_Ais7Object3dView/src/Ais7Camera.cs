@@ -30,7 +30,7 @@ namespace Ais7Object3dView
         /// <summary>
         /// вектор вправо от камеры
         /// </summary>
-        public aisVector3D right { get { return position.crossProduct(up).GetNormalized(); } }
+        public aisVector3D right { get { return look.crossProduct(up).GetNormalized(); } }
 
         /// <summary>
         /// искусственный интеллект камеры 
@@ -392,7 +392,7 @@ namespace Ais7Object3dView
         public override void SetView(aisBox bbox)
         {
             float l_fov = fov / aspect;
-            if (owner.Width/owner.Height > aspect)
+            if ((float)owner.Width/owner.Height > aspect)
             {
                 double w = 2 * near * Math.Tan(fov/aspect * 3.1415926 / 180);
                 int l_w = 4 * owner.Width / 3;
