@@ -41,7 +41,7 @@ namespace Ais7Object3dView
                 Type tp = (Type)e.Node.Tag;
                 if ((tp != null) && (glPanel.LayerVisibility.ContainsKey(tp)))
                 {
-                    glPanel.LayerVisibility[tp] = !glPanel.LayerVisibility[tp];
+                    glPanel.LayerVisibility[tp] = e.Node.Checked;
                     glPanel.SaveConfig();
                     glPanel.Invalidate();
                 }
@@ -145,7 +145,7 @@ namespace Ais7Object3dView
                 Type tp = (Type)e.Node.Tag;
                 if ((tp != null) && (glPanel.LayerVisibility.ContainsKey(tp)))
                 {
-                    glPanel.LayerVisibility[tp] = !glPanel.LayerVisibility[tp];
+                    glPanel.LayerVisibility[tp] = e.Node.Checked;
                     glPanel.SaveConfig();
                     glPanel.Invalidate();
                 }
