@@ -81,10 +81,10 @@ namespace Ais7Object3dView.IssoObjects
         private int buffer;
 
         /// <summary>
-        /// Post i is centred at X 0 and Y = step*i - extra/2. Face j joins octagon corners j and
+        /// Post i is centred at X 0 and Y = step*i + (step + extra)/2. Face j joins octagon corners j and
         /// j+1, written bottom j, top j, top j+1, bottom j+1, so GL_QUADS draws one side wall.
-        /// Example: Length 1.0 gives siteCnt 6 and extra 0.1, so the posts stand at Y -0.05, 0.10 …
-        /// 0.70, and the array holds 6*8*4 = 192 vertices, or 576 floats.
+        /// Example: Length 1.0 gives siteCnt 6 and extra 0.1, so the posts stand at Y 0.125, 0.275 …
+        /// 0.875, and the array holds 6*8*4 = 192 vertices, or 576 floats.
         /// </summary>
         private void InitMesh(int siteCnt, double extra)
         {
@@ -96,19 +96,19 @@ namespace Ais7Object3dView.IssoObjects
                 for (int j = 0; j < 8; j++)
                 {
                     points[i * 8 * 12 + j * 12] = (float)(supportD * Math.Sin(2 * Math.PI * j / 8.0));
-                    points[i * 8 * 12 + j * 12 + 1] = (float)(supportD * Math.Cos(2 * Math.PI * j / 8.0) - extra / 2 + step * i);
+                    points[i * 8 * 12 + j * 12 + 1] = (float)(supportD * Math.Cos(2 * Math.PI * j / 8.0) + (step + extra) / 2 + step * i);
                     points[i * 8 * 12 + j * 12 + 2] = 0;
 
                     points[i * 8 * 12 + j * 12 + 3] = (float)(supportD * Math.Sin(2 * Math.PI * j / 8.0));
-                    points[i * 8 * 12 + j * 12 + 4] = (float)(supportD * Math.Cos(2 * Math.PI * j / 8.0) - extra / 2 + step * i);
+                    points[i * 8 * 12 + j * 12 + 4] = (float)(supportD * Math.Cos(2 * Math.PI * j / 8.0) + (step + extra) / 2 + step * i);
                     points[i * 8 * 12 + j * 12 + 5] = (float)Height;
 
                     points[i * 8 * 12 + j * 12 + 6] = (float)(supportD * Math.Sin(2 * Math.PI * (j + 1) / 8.0));
-                    points[i * 8 * 12 + j * 12 + 7] = (float)(supportD * Math.Cos(2 * Math.PI * (j + 1) / 8.0) - extra / 2 + step * i);
+                    points[i * 8 * 12 + j * 12 + 7] = (float)(supportD * Math.Cos(2 * Math.PI * (j + 1) / 8.0) + (step + extra) / 2 + step * i);
                     points[i * 8 * 12 + j * 12 + 8] = (float)Height;
 
                     points[i * 8 * 12 + j * 12 + 9] = (float)(supportD * Math.Sin(2 * Math.PI * (j + 1) / 8.0));
-                    points[i * 8 * 12 + j * 12 + 10] = (float)(supportD * Math.Cos(2 * Math.PI * (j + 1) / 8.0) - extra / 2 + step * i);
+                    points[i * 8 * 12 + j * 12 + 10] = (float)(supportD * Math.Cos(2 * Math.PI * (j + 1) / 8.0) + (step + extra) / 2 + step * i);
                     points[i * 8 * 12 + j * 12 + 11] = 0;
                 }
             }
