@@ -108,8 +108,9 @@ namespace Ais7Object3dView.IssoObjects
                     startPoint = Length;
                 // A left barrier starts at l.Xi and extends right by Width*s.k pixels; a right
                 // barrier ends at l.Xi.
-                s.PaintGraphics.FillRectangle(new SolidBrush(color), new Rectangle(new System.Drawing.Point(l.Xi - (IsLeft ? 0 : Convert.ToInt32(Width * s.k)), l.Yi - Convert.ToInt32(Length * s.k) + Convert.ToInt32(lastPoint * s.k)),
-                    new System.Drawing.Size(Convert.ToInt32(Width * s.k), Convert.ToInt32((startPoint - lastPoint) * s.k))));
+                using (SolidBrush brush = new SolidBrush(color))
+                    s.PaintGraphics.FillRectangle(brush, new Rectangle(new System.Drawing.Point(l.Xi - (IsLeft ? 0 : Convert.ToInt32(Width * s.k)), l.Yi - Convert.ToInt32(Length * s.k) + Convert.ToInt32(lastPoint * s.k)),
+                        new System.Drawing.Size(Convert.ToInt32(Width * s.k), Convert.ToInt32((startPoint - lastPoint) * s.k))));
 
                 lastPoint = startPoint;
 
