@@ -118,7 +118,7 @@ namespace Ais7Object3dView.IssoObjects
 
                 Tao.OpenGl.Gl.glBegin(Tao.OpenGl.Gl.GL_LINE_LOOP);
                 for (int i = 0; i < 8; i++)
-                    Tao.OpenGl.Gl.glVertex3d(left + railD * Math.Sin(2 * Math.PI * i / 8), -Length, h + railD * Math.Cos(2 * Math.PI * i / 8));
+                    Tao.OpenGl.Gl.glVertex3d(left + railD * Math.Sin(2 * Math.PI * i / 8), Length, h + railD * Math.Cos(2 * Math.PI * i / 8));
                 Tao.OpenGl.Gl.glEnd();
 
             }
