@@ -39,7 +39,7 @@ namespace Ais7Object3dView.IssoObjects
         {
             if (!s.IsVisible(this)) return;
 
-            s.PaintGraphics.FillRectangle(new SolidBrush(Color.White), new Rectangle(new Point(l.Xi, l.Yi - Convert.ToInt32(length * s.k)),
+            s.PaintGraphics.FillRectangle(Brushes.White, new Rectangle(new Point(l.Xi, l.Yi - Convert.ToInt32(length * s.k)),
                 new Size(Convert.ToInt32(0.05 * s.k), Convert.ToInt32(length * s.k))));
         }
 
