@@ -37,6 +37,7 @@ namespace Ais7Object3dView
             pbVisible.MouseDown += (sender, e) =>
             {
                 var c = new ToolStripDropDown { Margin = Padding.Empty, Padding = Padding.Empty };
+                c.Closed += (s2, e2) => BeginInvoke((Action)c.Dispose);
                 c.Items.Add(new ToolStripControlHost(new ais72DViewPanelSettings(this)) { Margin = Padding.Empty, Padding = Padding.Empty });
                 c.Show(pbVisible, 0, pbVisible.Height);
             };

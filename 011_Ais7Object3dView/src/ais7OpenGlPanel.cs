@@ -131,6 +131,7 @@ namespace Ais7Object3dView
             pbVisible.MouseDown += (sender, e) => 
             {
                 var c = new ToolStripDropDown();
+                c.Closed += (s2, e2) => BeginInvoke((Action)c.Dispose);
                 c.Margin = Padding.Empty;
                 c.Padding = Padding.Empty;
                 var host = new ToolStripControlHost(new ais7OpenGlPanelSettings(this));
@@ -228,7 +229,7 @@ namespace Ais7Object3dView
             };
             MouseWheel += (sender, e) =>
             {
-                if (Bounds.IntersectsWith(new System.Drawing.Rectangle(e.Location, new System.Drawing.Size(1,1)))) 
+                if (ClientRectangle.IntersectsWith(new System.Drawing.Rectangle(e.Location, new System.Drawing.Size(1,1)))) 
                 {
                     if ((ModifierKeys & Keys.Alt) == Keys.Alt)
                     {
@@ -420,10 +421,10 @@ namespace Ais7Object3dView
                 Gl.glNormal3f(0, 0, 0);
                 var box = GetObjectSize(s);
                 Gl.glVertex3d(box.minX, box.minY, 0);
-                Gl.glVertex3d(box.minX, -box.minY, 0);
+                Gl.glVertex3d(box.minX, box.maxY, 0);
 
-                Gl.glVertex3d(-box.minX, -box.minY, 0);
-                Gl.glVertex3d(-box.minX, box.minY, 0);
+                Gl.glVertex3d(box.maxX, box.maxY, 0);
+                Gl.glVertex3d(box.maxX, box.minY, 0);
             Gl.glEnd();
 
             Gl.glDisable(Gl.GL_BLEND);
@@ -442,8 +443,8 @@ namespace Ais7Object3dView
             Gl.glEnable(Gl.GL_LIGHTING);
 
             Gl.glPushMatrix();
-            Gl.glMaterialfv(Gl.GL_FRONT, Gl.GL_SPECULAR, new float[] { color.R / 255.0f, color.G / 255.0f, color.B / 255.0f });
-            Gl.glMaterialfv(Gl.GL_FRONT_AND_BACK, Gl.GL_DIFFUSE, new float[] { color.R / 255.0f, color.G / 255.0f, color.B / 255.0f });
+            Gl.glMaterialfv(Gl.GL_FRONT, Gl.GL_SPECULAR, new float[] { color.R / 255.0f, color.G / 255.0f, color.B / 255.0f, 1.0f });
+            Gl.glMaterialfv(Gl.GL_FRONT_AND_BACK, Gl.GL_DIFFUSE, new float[] { color.R / 255.0f, color.G / 255.0f, color.B / 255.0f, 1.0f });
             Gl.glMaterialfv(Gl.GL_FRONT_AND_BACK, Gl.GL_AMBIENT, new float[] { 0.0f, 0.0f, 0.0f, s.Blend });
             Gl.glTranslated(x, y, z + e*(float)kZglobal);
             Glut.glutSolidCylinder(kk / 5f * kLim/*линия*/, 0.5 /*Длина линии*/ * kL*(float)kZglobal*kLim, (int)10, (int)2);
@@ -478,6 +479,11 @@ namespace Ais7Object3dView
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                timer.Stop();
+                timer.Dispose();
+            }
             this.DestroyContexts();
             base.Dispose(disposing);
         }
