@@ -29,7 +29,9 @@ namespace Ais7Object3dView
         public ais7OpenGlPanelSettings(ais7OpenGlPanel glPanel)
         {
             this.glPanel = glPanel;
-            var scale = (double)this.CreateGraphics().DpiX *1.04 / 100;
+            double scale;
+            using (var g = this.CreateGraphics())
+                scale = (double)g.DpiX *1.04 / 100;
             Width = (int)(200 * scale);
             Height = (int)(220 * scale) + trackBlend.Height;
             MinimumSize = new System.Drawing.Size(this.Width, this.Height);
