@@ -46,8 +46,8 @@ namespace Ais7Object3dView
             this.ObjectSize = source.ObjectSize;
         }
 
-        public new double centerX { get; private set; }
-        public new double centerY { get; private set; }
-        public new double k { get; private set; }
+        public new double centerX { get { return base.centerX; } }
+        public new double centerY { get { return base.centerY; } }
+        public new double k { get { return base.k; } }
     }
 }
