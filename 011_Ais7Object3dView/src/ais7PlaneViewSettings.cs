@@ -29,6 +29,7 @@ namespace Ais7Object3dView
             viewPanel = source.viewPanel;
             centerX = source.centerX;
             centerY = source.centerY;
+            k = source.k;
         }
         public virtual bool IsVisible(Type objType)
         {
