@@ -166,7 +166,7 @@ namespace Ais7Price
         public override double Calculate(int cIsso)
         {
             double BREK = execScalar<double>(string.Format("select max(b_rek) from i_prep where c_typprep = 10 and stat_prep = true and c_isso = {0}", cIsso));
-            return (Lm(cIsso) + 36) * (Bps(cIsso) + 50) - 36 * Bm(cIsso) - (50 + Math.Max(Bps(cIsso), Bps(cIsso))) * BREK;
+            return (Lm(cIsso) + 36) * (Bps(cIsso) + 50) - 36 * Bm(cIsso) - (50 + Math.Max(Bmp(cIsso), Bps(cIsso))) * BREK;
         }
     }
 
@@ -209,7 +209,7 @@ namespace Ais7Price
         public override double Calculate(int cIsso)
         {
             double BREK = execScalar<double>(string.Format("select max(b_rek) from i_prep where c_typprep = 10 and stat_prep = true and c_isso = {0}", cIsso));
-            return ((Lm(cIsso) + 36) * (Bps(cIsso) + 50) - 36 * Bm(cIsso) - (50 + Math.Max(Bps(cIsso), Bps(cIsso))) * BREK) * 0.2;
+            return ((Lm(cIsso) + 36) * (Bps(cIsso) + 50) - 36 * Bm(cIsso) - (50 + Math.Max(Bmp(cIsso), Bps(cIsso))) * BREK) * 0.2;
         }
     }
 
