@@ -56,11 +56,11 @@ namespace Ais7Price.IndexPrice
 
         public static aisIPValue GetPrice(int cRem, int year, Guid zonaId)
         {
-            // Takes the first row whose price_year is not after the requested year, in the order
-            // DataTable.Select yields them, since no sort expression is given.
+            // Takes the latest row whose price_year is not after the requested year, sorting by
+            // price_year descending.
             var sqlRow = sRemIndexPrice.Select(
                 String.Format("c_rem = {0} and c_zona = '{1}' and price_year <= {2}",
-                    cRem,zonaId, year)).FirstOrDefault();
+                    cRem,zonaId, year), "price_year desc").FirstOrDefault();
             if (sqlRow != null)
             {
                 var result = new aisIPValue(cRem, zonaId);
@@ -72,13 +72,13 @@ namespace Ais7Price.IndexPrice
                 }
                 result.Value = Convert.ToDouble(sqlRow["price_value"]);
                 // Example: a price of 1000 stored for year Y, requested for Y+1 while the current
-                // year is Y+2, with indices 1.05 and 1.10, becomes 1000 × 1.155 = 1155, because
-                // indexing runs to the current year, not the requested one.
+                // year is Y+2, with indices 1.05 and 1.10, becomes 1000 × 1.05 = 1050, because
+                // indexing runs to the requested year, not the current one.
                 result.ThroughIndex = !(Convert.ToInt32(sqlRow["price_year"]) == year);
                 if (result.ThroughIndex)
                 {
                     var i = Convert.ToInt32(sqlRow["price_year"]);
-                    var indexValue = zonaIndex.calcIndex(i, zonaId);
+                    var indexValue = zonaIndex.calcIndex(i, zonaId) / zonaIndex.calcIndex(year, zonaId);
                     result.Value = result.Value * indexValue;
                 }
                 return result;
@@ -100,7 +100,7 @@ namespace Ais7Price.IndexPrice
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return CRem.GetHashCode();
         }
 
         class zonaIndex
@@ -142,11 +142,14 @@ namespace Ais7Price.IndexPrice
             {
                 var dbContext = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
                 // The left join keeps every general year; where a zone row exists its value wins
-                // via coalesce, otherwise c_zona is null and the general value is used.
+                // via coalesce, otherwise c_zona is null and the general value is used. The union
+                // adds a general row with a null c_zona for every year.
                 string queryStr = @"select s_index_global.index_year, c_zona,  coalesce(s_index_zona.index_value, s_index_global.index_value) as value
                                     from s_index_global
                                     left outer
-                                    join s_index_zona on s_index_global.index_year = s_index_zona.index_year";
+                                    join s_index_zona on s_index_global.index_year = s_index_zona.index_year
+                                    union all
+                                    select index_year, null, index_value from s_index_global";
                 var dataRoows =  dbContext.ExecSQLReader(queryStr).Select();
                 return from i in dataRoows
                      select zonaIndex.Parse(i);
