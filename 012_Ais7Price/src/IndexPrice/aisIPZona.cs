@@ -35,7 +35,7 @@ namespace Ais7Price.IndexPrice
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Id.GetHashCode();
         }
     }
 }
