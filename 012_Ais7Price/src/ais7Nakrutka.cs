@@ -84,7 +84,8 @@ namespace Ais7Price
         /// </summary>
         public override bool Equals(object obj)
         {
-            return (obj as ais7Nakrutka).id == id;
+            ais7Nakrutka other = obj as ais7Nakrutka;
+            return other != null && other.id == id;
         }
         public override string ToString()
         {
@@ -92,7 +93,7 @@ namespace Ais7Price
         }
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return id.GetHashCode();
         }
     }
 }
