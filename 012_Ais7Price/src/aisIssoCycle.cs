@@ -107,7 +107,7 @@ namespace Ais7Price
             // None is always first, so the result is never empty even when no database category
             // matches.
             List<aisCycleCategory> Ans = new List<aisCycleCategory>(new aisCycleCategory[] { aisCycleCategory.None });
-            foreach(var i in databaseCategoryes)
+            foreach(var i in databaseCategoryes ?? new List<aisCycleCategory>())
                 if ((AisSysUtils.aisEnum.GetEnumAttibute<UseAsStandAlone>(i) != null && (res & i) > 0) ||
                     i == res)
                     Ans.Add(i);
