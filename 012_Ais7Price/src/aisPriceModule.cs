@@ -27,12 +27,15 @@ namespace Ais7Price
             if (res == DBNull.Value || res == null)
                 return aisModuleInitResult.objectDbError;
 
-            // Any failure while loading categories is swallowed, so Init still reports success.
+            // Any failure while loading categories makes Init report a database-object error.
             try
             {
                 aisCycleCategoryDetect.initDbCats();
             }
-            catch { }
+            catch
+            {
+                return aisModuleInitResult.objectDbError;
+            }
 
             return aisModuleInitResult.success;
         }
