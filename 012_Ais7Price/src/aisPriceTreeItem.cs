@@ -153,7 +153,7 @@ namespace Ais7Price
                 row["ID"] = Id;
                 row["DATE_ND"] = DateTime.Now;
                 row["C_RES"] = cRes;
-                row["C_DATABASE"] = 10;
+                row["C_DATABASE"] = aisAppCoordinator.Instance.DatabaseId;
                 row["PRICE1"] = double.IsNaN(price1) ? DBNull.Value : (object)price1;
                 row["PRICE2"] = double.IsNaN(price2) ? DBNull.Value : (object)price2;
                 Owner.dataSet.Tables["S_RES_PRICE"].Rows.Add(row);
@@ -166,7 +166,7 @@ namespace Ais7Price
                 row["ID"] = Id;
                 row["DATE_ND"] = DateTime.Now;
                 row["C_RES"] = cRes;
-                row["C_DATABASE"] = 10;
+                row["C_DATABASE"] = aisAppCoordinator.Instance.DatabaseId;
                 row["PRICE1"] = double.IsNaN(price1) ? DBNull.Value : (object)price1;
                 row["PRICE2"] = double.IsNaN(price2) ? DBNull.Value : (object)price2;
                 Owner.dataSet.Tables["S_RES_PRICE"].Rows.Add(row);
