@@ -103,15 +103,15 @@ namespace Ais7Price
         public aisPriceTreeIssoItem GetItem4Isso(int cIsso)
         {
             int db = -1;
-            if (issoDb.ContainsKey(cIsso))
+            lock (issoDbLock)
             {
-                db = issoDb[cIsso];
-            }
-            else
-            {
-                db = aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQLScalar<int>($"select c_database from i_isso where c_isso = {cIsso}");
-                lock (issoDbLock)
+                if (issoDb.ContainsKey(cIsso))
                 {
+                    db = issoDb[cIsso];
+                }
+                else
+                {
+                    db = aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQLScalar<int>($"select c_database from i_isso where c_isso = {cIsso}");
                     issoDb.Add(cIsso, db);
                 }
             }
@@ -196,11 +196,23 @@ namespace Ais7Price
                     return false;
                 }
                 dataSet.Tables["S_RES_PRICE"].AcceptChanges();
-                db.UpdateData(dataSet.Tables["S_RES_K"]);
+                if (db.UpdateData(dataSet.Tables["S_RES_K"]) == int.MinValue)
+                {
+                    DoCancel();
+                    return false;
+                }
                 dataSet.Tables["S_RES_K"].AcceptChanges();
-                db.UpdateData(dataSet.Tables["S_NAKRUTKA_DATA"]);
+                if (db.UpdateData(dataSet.Tables["S_NAKRUTKA_DATA"]) == int.MinValue)
+                {
+                    DoCancel();
+                    return false;
+                }
                 dataSet.Tables["S_NAKRUTKA_DATA"].AcceptChanges();
-                db.UpdateData(dataSet.Tables["S_REM_CYCLE_ex"]);
+                if (db.UpdateData(dataSet.Tables["S_REM_CYCLE_ex"]) == int.MinValue)
+                {
+                    DoCancel();
+                    return false;
+                }
                 dataSet.Tables["S_REM_CYCLE_ex"].AcceptChanges();
                 return true;
             }
@@ -252,7 +264,7 @@ namespace Ais7Price
             }
             internal DataRow[] cycleRows(int idH, int id, int grConstr, int cRem)
             {
-                return dataSet.Tables["S_REM_CYCLE_ex"].Select($@"c_database = {aisAppCoordinator.Instance.DatabaseId} and 
+                return dataSet.Tables["S_REM_CYCLE_ex"].Select($@"c_database = {Db} and 
                                                                     id_hierarchy = {idH} and id = {id} and
                                                                     c_gr_constr = {grConstr} and
                                                                     c_rem = {cRem}");
