@@ -92,7 +92,7 @@ namespace Ais7Price
                 newRow["ID"] = Id;
                 newRow["DATE_ND"] = DateTime.Now;
                 newRow["C_RES"] = cRes;
-                newRow["C_DATABASE"] = 10;
+                newRow["C_DATABASE"] = aisAppCoordinator.Instance.DatabaseId;
                 newRow["PRICE1"] = double.IsNaN(price1) ? (object)DBNull.Value : price1;
                 newRow["PRICE2"] = double.IsNaN(price2) ? (object)DBNull.Value : price2;
                 Owner.dataSet.Tables["S_RES_PRICE"].Rows.Add(newRow);
@@ -108,7 +108,7 @@ namespace Ais7Price
                     newRow["ID"] = Id;
                     newRow["DATE_ND"] = DateTime.Now;
                     newRow["C_RES"] = cRes;
-                    newRow["C_DATABASE"] = 10;
+                    newRow["C_DATABASE"] = aisAppCoordinator.Instance.DatabaseId;
                     newRow["PRICE1"] = double.IsNaN(price1) ? (object)DBNull.Value : price1;
                     newRow["PRICE2"] = double.IsNaN(price2) ? (object)DBNull.Value : price2;
                     Owner.dataSet.Tables["S_RES_PRICE"].Rows.Add(newRow);
