@@ -490,7 +490,8 @@ namespace Ais7ReportCore
 			// заготовка для вставки штрих-кода в рабочую форму
 			Bitmap bmp = new Bitmap(im, new Size(barCodeWidth + 20, im.Height + 20));
 			Graphics g = Graphics.FromImage(bmp);
-			g.FillRectangle(new SolidBrush(Color.White), new Rectangle(0, 0, bmp.Width, bmp.Height));
+			SolidBrush whiteBrush = new SolidBrush(Color.White);
+			g.FillRectangle(whiteBrush, new Rectangle(0, 0, bmp.Width, bmp.Height));
 			g.DrawImage(im, new Point(0, 20));
 
 			// текст отметки о печати документов
@@ -503,15 +504,24 @@ namespace Ais7ReportCore
 			string text = String.Format("*{0} {1}*", DateTime.Today.ToShortDateString(), whom);
 			
 			// размер текста
-			int sizeText = (int)g.MeasureString(text, new Font("Courier New", 6)).Width;
+			Font textFont = new Font("Courier New", 6);
+			int sizeText = (int)g.MeasureString(text, textFont).Width;
 			// смещение для размещения в центре
 			int startS = (barCodeWidth - sizeText) / 2;
 			// высота текста
-			int heightText = 20 + BarCodeControl.Height - (int)g.MeasureString(text, new Font("Courier New", 6)).Height;
+			int heightText = 20 + BarCodeControl.Height - (int)g.MeasureString(text, textFont).Height;
 
 
-			g.FillRectangle(new SolidBrush(Color.White), new Rectangle(startS - 5, heightText, sizeText + 10, 20));
-			g.DrawString(text, new Font("Courier New", 6), new SolidBrush(Color.Black), startS, heightText);
+			g.FillRectangle(whiteBrush, new Rectangle(startS - 5, heightText, sizeText + 10, 20));
+			using (SolidBrush blackBrush = new SolidBrush(Color.Black))
+				g.DrawString(text, textFont, blackBrush, startS, heightText);
+
+			textFont.Dispose();
+			whiteBrush.Dispose();
+			g.Dispose();
+			gr.Dispose();
+			im.Dispose();
+			tmpReport.Dispose();
 
 			return bmp;
 		}
@@ -585,6 +595,7 @@ namespace Ais7ReportCore
 				this.bExportPdf.Enabled = true;
 				this.bExportRtf.Enabled = true;
 				this.bExportXlsx.Enabled = true;
+				this.bExport.Enabled = true;
 
 				AisModuleCoreUI.aisUICoordinator.Instance.ApplicationRibbon.Refresh();
 			}

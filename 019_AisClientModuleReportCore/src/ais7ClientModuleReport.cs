@@ -538,7 +538,7 @@ namespace AisClientModuleReportCore
             // The Bitmap constructor scales img into the new size. That content is then painted
             // over in white, and img is drawn again unscaled 20 pixels down, cut off at the canvas
             // width; with wdt 619 the canvas is 639 pixels wide and 20 pixels taller than img.
-            stretchedGraph.FillRectangle(new SolidBrush(Color.White), new Rectangle(0, 0, imgStretched.Width, imgStretched.Height));
+            stretchedGraph.FillRectangle(Brushes.White, new Rectangle(0, 0, imgStretched.Width, imgStretched.Height));
             stretchedGraph.DrawImage(img, new Point(0, 20));
 
             //сначала достаем текущего пользователя
@@ -554,17 +554,24 @@ namespace AisClientModuleReportCore
             // The caption combines today's date and the user name between asterisks and is drawn
             // in 6-point Courier New.
             string s = String.Format("*{0} {1}*", DateTime.Today.ToShortDateString(), userName);
-            int wdt1 = (int)stretchedGraph.MeasureString(s, new Font("Courier New", 6)).Width;
+            Font font = new Font("Courier New", 6);
+            int wdt1 = (int)stretchedGraph.MeasureString(s, font).Width;
             // s1 centres the caption within wdt. A caption wider than wdt gives a negative s1, so
             // its start falls left of the image.
             int s1 = (wdt - wdt1) / 2;
 
             //рисуем дату, в которой генерировались данные, по центру штрих-кода
-            int hgt1 = 20 + barCode.Height - (int)stretchedGraph.MeasureString(s, new Font("Courier New", 6)).Height;
+            int hgt1 = 20 + barCode.Height - (int)stretchedGraph.MeasureString(s, font).Height;
             // A white box 5 pixels wider on each side and 20 high blanks the bars behind the
             // caption so the text stays readable.
-            stretchedGraph.FillRectangle(new SolidBrush(Color.White), new Rectangle(s1 - 5, hgt1, wdt1 + 10, 20));
-            stretchedGraph.DrawString(s, new Font("Courier New", 6), new SolidBrush(Color.Black), new PointF(s1, hgt1)); //hgt - через 20 пунктов ниже от шапки листа 
+            stretchedGraph.FillRectangle(Brushes.White, new Rectangle(s1 - 5, hgt1, wdt1 + 10, 20));
+            stretchedGraph.DrawString(s, font, Brushes.Black, new PointF(s1, hgt1)); //hgt - через 20 пунктов ниже от шапки листа 
+
+            font.Dispose();
+            stretchedGraph.Dispose();
+            imgGraph.Dispose();
+            img.Dispose();
+            report.Dispose();
 
             return imgStretched;
         }
@@ -652,16 +659,17 @@ namespace AisClientModuleReportCore
         /// <param name="formats"></param>
         public void SetExportTypes(ais7ExportFormat[] formats)
         {
-            // A list containing none turns on all four format buttons, and bExport's own Enabled
-            // state is left as it was. Otherwise each button is on only if its format is listed,
-            // and bExport is on if any of them is. For example, {pdf} leaves only PDF and bExport
-            // on, while {xls} turns all of them off. The ribbon is refreshed in both branches.
+            // A list containing none turns on all four format buttons and bExport. Otherwise each
+            // button is on only if its format is listed, and bExport is on if any of them is. For
+            // example, {pdf} leaves only PDF and bExport on, while {xls} turns all of them off. The
+            // ribbon is refreshed in both branches.
             if (formats.Contains(ais7ExportFormat.none))
             {
                 bExportHtml.Enabled = true;
                 bExportPdf.Enabled = true;
                 bExportRtf.Enabled = true;
                 bExportXlsx.Enabled = true;
+                bExport.Enabled = true;
 
                 aisUICoordinator.Instance.ApplicationRibbon.Refresh();
             }
