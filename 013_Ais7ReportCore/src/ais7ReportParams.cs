@@ -124,6 +124,8 @@ namespace Ais7ReportCore
         {
             var res = new ais7ReportParams(IssoList);
             res.ExParams.Clear();
+            res.DataSet = DataSet;
+            res.ExtraParams = ExtraParams;
 
             foreach (var kp in ExParams)
                 res.ExParams.Add(kp.Key, kp.Value);
@@ -141,6 +143,7 @@ namespace Ais7ReportCore
         {
             var res = new ais7ReportParams(dataSet);
             res.ExParams.Clear();
+            res.ExtraParams = ExtraParams;
             foreach (var kp in ExParams)
                 res.ExParams.Add(kp.Key, kp.Value);
 
@@ -157,6 +160,7 @@ namespace Ais7ReportCore
         {
             var res = new ais7ReportParams(cIsso);
             res.ExParams.Clear();
+            res.ExtraParams = ExtraParams;
 
             foreach (var kp in ExParams)
                 res.ExParams.Add(kp.Key, kp.Value);
