@@ -37,8 +37,8 @@ namespace Ais7ReportCore
         {
             this.cIsso = cIsso;
 
-            replacements.Add(@"\[ ", @"\[");
-            replacements.Add(@" \]", @"\]");
+            replacements.Add(@"[ ", @"[");
+            replacements.Add(@" ]", @"]");
             replacements.Add(@"[код]", cIsso.ToString());
             replacements.Add(@"[название]", AisModuleCore.aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQLScalar(String.Format("select IssoDescr({0}) from i_isso where c_isso = {0}", cIsso)).ToString());
             replacements.Add(@"[дата]", DateTime.Today.ToShortDateString());
@@ -56,20 +56,22 @@ namespace Ais7ReportCore
             {
                 try
                 {
-                    RichEditDocumentServer wordProcessor = new RichEditDocumentServer();
-                    wordProcessor.LoadDocument(ms);
-
-                    PdfExportOptions op = new PdfExportOptions
+                    using (RichEditDocumentServer wordProcessor = new RichEditDocumentServer())
                     {
-                        Compressed = false,
-                        ImageQuality = PdfJpegImageQuality.Highest,
-                        RasterizationResolution = 900
-                    };
+                        wordProcessor.LoadDocument(ms);
 
-                    using (MemoryStream result = new MemoryStream())
-                    {
-                        wordProcessor.ExportToPdf(result, op);
-                        return new ais7ImagePdf(result.ToArray(), aisImageType.Pdf, null, true);
+                        PdfExportOptions op = new PdfExportOptions
+                        {
+                            Compressed = false,
+                            ImageQuality = PdfJpegImageQuality.Highest,
+                            RasterizationResolution = 900
+                        };
+
+                        using (MemoryStream result = new MemoryStream())
+                        {
+                            wordProcessor.ExportToPdf(result, op);
+                            return new ais7ImagePdf(result.ToArray(), aisImageType.Pdf, null, true);
+                        }
                     }
                 }
                 catch (Exception ex)
@@ -84,23 +86,25 @@ namespace Ais7ReportCore
         {
             try
             {
-                RichEditDocumentServer wordProcessor = new RichEditDocumentServer();
-                wordProcessor.LoadDocument(fileName);
-
-                foreach (var rep in replacements)
-                    wordProcessor.Document.ReplaceAll(rep.Key, rep.Value, DevExpress.XtraRichEdit.API.Native.SearchOptions.None);    
-
-                PdfExportOptions op = new PdfExportOptions
+                using (RichEditDocumentServer wordProcessor = new RichEditDocumentServer())
                 {
-                    Compressed = false,
-                    ImageQuality = PdfJpegImageQuality.Highest,
-                    RasterizationResolution = 900
-                };
+                    wordProcessor.LoadDocument(fileName);
 
-                using (MemoryStream result = new MemoryStream())
-                {
-                    wordProcessor.ExportToPdf(result, op);
-                    return new ais7ImagePdf(result.ToArray(), aisImageType.Pdf, null, false);
+                    foreach (var rep in replacements)
+                        wordProcessor.Document.ReplaceAll(rep.Key, rep.Value, DevExpress.XtraRichEdit.API.Native.SearchOptions.None);    
+
+                    PdfExportOptions op = new PdfExportOptions
+                    {
+                        Compressed = false,
+                        ImageQuality = PdfJpegImageQuality.Highest,
+                        RasterizationResolution = 900
+                    };
+
+                    using (MemoryStream result = new MemoryStream())
+                    {
+                        wordProcessor.ExportToPdf(result, op);
+                        return new ais7ImagePdf(result.ToArray(), aisImageType.Pdf, null, false);
+                    }
                 }
             }
             catch (Exception ex)
