@@ -15,7 +15,8 @@ namespace Ais7UserConfig
             editor.EditValueChangedFiringMode = EditValueChangedFiringMode.Default;
             editor.ButtonClick += (sender, e) =>
             {
-                var openDialog = new OpenFileDialog() {Filter = $"Запросы {AisModuleCore.aisAppCoordinator.Instance.AppName}|*.asq"};
+                using (var openDialog = new OpenFileDialog() {Filter = $"Запросы {AisModuleCore.aisAppCoordinator.Instance.AppName}|*.asq"})
+                {
                 if (openDialog.ShowDialog(AisModuleCoreUI.aisUICoordinator.Instance.ApplicationForm) != DialogResult.OK) return;
                 (sender as ButtonEdit).Text = openDialog.FileName;
                 (sender as ButtonEdit).EditValue = openDialog.FileName;
@@ -24,6 +25,7 @@ namespace Ais7UserConfig
                         openDialog.FileName);
                 ((sender as ButtonEdit).Parent as DevExpress.XtraTreeList.TreeList).PostEditor();
                 invokeValueChanged(sender);
+                }
             };
             return editor;
         }

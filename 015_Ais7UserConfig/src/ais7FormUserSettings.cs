@@ -523,6 +523,7 @@ namespace Ais7UserConfig
                             MessageBoxButtons.OK,
                             MessageBoxIcon.Asterisk);
                 }
+                fdlg.Dispose();
             };
 
             return bEdit;
