@@ -58,11 +58,9 @@ namespace Ais7UserConfig
 
 				if (treeList.ActiveEditor is DevExpress.XtraEditors.SpinEdit)
 				{
-					(((DevExpress.XtraEditors.SpinEdit)treeList.ActiveEditor).Controls[0] as DevExpress.XtraEditors.TextBoxMaskBox).MouseWheel += delegate (object s2, MouseEventArgs e2)
-					{
-						if (e2.Delta != 0)
-							DevExpress.Utils.DXMouseEventArgs.GetMouseArgs(e2).Handled = true;
-					};
+					var maskBox = ((DevExpress.XtraEditors.SpinEdit)treeList.ActiveEditor).Controls[0] as DevExpress.XtraEditors.TextBoxMaskBox;
+					maskBox.MouseWheel -= SpinEditMouseWheel;
+					maskBox.MouseWheel += SpinEditMouseWheel;
 				}
 			};
 
@@ -87,6 +85,12 @@ namespace Ais7UserConfig
             treeList.Appearance.FocusedCell.Options.UseForeColor = true;
         }
 
+
+        private static void SpinEditMouseWheel(object s2, MouseEventArgs e2)
+        {
+            if (e2.Delta != 0)
+                DevExpress.Utils.DXMouseEventArgs.GetMouseArgs(e2).Handled = true;
+        }
 
         public ais7FormUserSettings(ais7UserSettings settings)
 		{
@@ -161,6 +165,7 @@ namespace Ais7UserConfig
                             "Настройки", 
                             System.Windows.Forms.MessageBoxButtons.OK, 
                             System.Windows.Forms.MessageBoxIcon.Exclamation);
+                        return;
                     }
                     catch (Exception e3)
                     {
@@ -507,7 +512,7 @@ namespace Ais7UserConfig
                     // `IsQueryFromFileValid` on the query module decides whether the file is
                     // usable. When it returns false, a message is shown and the editor value stays
                     // as it was.
-                    if ((bool)method.Invoke(module, new object[] { fdlg.FileName }))
+                    if (method != null && (bool)method.Invoke(module, new object[] { fdlg.FileName }))
                     {
                         (sender as DevExpress.XtraEditors.ButtonEdit).Text = fdlg.FileName;
                         (sender as DevExpress.XtraEditors.ButtonEdit).EditValue = fdlg.FileName;
