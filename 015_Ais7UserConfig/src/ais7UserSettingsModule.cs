@@ -15,7 +15,7 @@ namespace Ais7UserConfig
 
         public IssoListType IssoListType => this.Settings[ais7UserSettings.Param.IssoListType] == null ? IssoListType.Standard : (IssoListType)this.Settings[ais7UserSettings.Param.IssoListType];
 
-        public PlanKamWorksInList PlanKamWorksInList => (PlanKamWorksInList)this.Settings[ais7UserSettings.Param.PlanKamWorksInList];
+        public PlanKamWorksInList PlanKamWorksInList => this.Settings[ais7UserSettings.Param.PlanKamWorksInList] == null ? PlanKamWorksInList.All : (PlanKamWorksInList)this.Settings[ais7UserSettings.Param.PlanKamWorksInList];
 
         public string IssoListQuery => this.Settings[ais7UserSettings.Param.IssoListQuery]?.ToString();
         #endregion
