@@ -186,7 +186,9 @@ namespace MimeBex
 			rCount = ReadInt32();
 			for (int i = 0; i < count; i++)
 			{
-				var lcolumn = dtResult.Columns.Add(ReadString(), Type.GetType(ReadString()));
+				var lcolumnName = ReadString();
+				var ltypeName = ReadString();
+				var lcolumn = dtResult.Columns.Add(lcolumnName, Type.GetType(ltypeName) ?? typeof(DataTable).Assembly.GetType(ltypeName));
 				if (lcolumn.DataType == typeof(DateTime)) lcolumn.DateTimeMode = DataSetDateTime.Unspecified;
 			}
 
@@ -252,6 +254,7 @@ namespace MimeBex
             else if (type == typeof(Guid)) Seek(16, SeekOrigin.Current);
             else if (type == typeof(decimal)) Seek(sizeof(decimal), SeekOrigin.Current);
             else if (type == typeof(TimeSpan)) Seek(sizeof(long), SeekOrigin.Current);
+            else if (type == typeof(DataTable)) ReadDataTable();
             else throw new NotImplementedException();
         }
 
