@@ -184,6 +184,7 @@ namespace MimeBex
                 case Int16 l16: Write(l16); return;
                 case UInt16 l16: Write(l16); return;
                 case UInt32 l32: Write(l32); return;
+                case UInt64 ul64: writer.Write(ul64); return;
                 case byte l8: Write(l8); return;
                 case DateTime dateTime: Write(dateTime); return;
                 case double dd: Write(dd); return;
