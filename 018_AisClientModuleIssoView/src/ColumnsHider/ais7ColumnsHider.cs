@@ -335,7 +335,7 @@ namespace AisClientModuleIssoView.ColumnsHider
                 short starttype = -1;
                 if (row["C_TYPOGOP"] != DBNull.Value)
                     starttype = (short)row["C_TYPOGOP"];
-                return starttype == 20 && (newValue == null || (short)newValue != 20) && IsChildColumnsHasValues(row);
+                return starttype == 20 && (newValue == null || newValue == DBNull.Value || (short)newValue != 20) && IsChildColumnsHasValues(row);
             }
             return false;
         }
@@ -509,7 +509,7 @@ namespace AisClientModuleIssoView.ColumnsHider
                 short starttype = 30;
                 if (row["C_TYPOPCH"] != DBNull.Value)
                     starttype = (short)row["C_TYPOPCH"];
-                return IsChildColumnsHasValues(row) && (!(newValue == null && newValue != DBNull.Value) || starttype > 20 && !((short)newValue > 20));
+                return IsChildColumnsHasValues(row) && (newValue != null && newValue != DBNull.Value && starttype > 20 && !((short)newValue > 20));
             }
             
             return false;

@@ -382,7 +382,7 @@ namespace AisIssoCore.ColumnsRule
                     old = (short)row["C_TYPOGOP"];
                 // Clearing happens only when the type leaves 20. Example: stored 20, new 10, and
                 // rigel_x is set, so the result is true; stored 10, new 30 gives false.
-                return old == 20 && (newValue == null || (short)newValue != 20) && IsChildColumnsHasValues(row);
+                return old == 20 && (newValue == null || newValue == DBNull.Value || (short)newValue != 20) && IsChildColumnsHasValues(row);
             }
             else return false;
         }
@@ -429,7 +429,7 @@ namespace AisIssoCore.ColumnsRule
                 short old = 30;
                 if (row["C_TYPOPCH"] != DBNull.Value)
                     old = (short)row["C_TYPOPCH"];
-                return IsChildColumnsHasValues(row) && (!(newValue == null && newValue != DBNull.Value) || (old > 20 && (short)newValue <= 20));
+                return IsChildColumnsHasValues(row) && newValue != null && newValue != DBNull.Value && old > 20 && (short)newValue <= 20;
             }
             else return false;
         }
