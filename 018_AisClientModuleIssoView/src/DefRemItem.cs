@@ -85,6 +85,8 @@ namespace AisClientModuleIssoView {
       int radius = 20;
       g.FillEllipse(br, new RectangleF(-radius / 2, (int) (pt1Y - radius / 2), radius, radius));
       g.FillEllipse(br, new RectangleF(clipRectangle.Width - radius / 2, (int) (pt2Y - radius / 2), radius, radius));
+      p.Dispose();
+      br.Dispose();
     }
 
 
@@ -208,10 +210,13 @@ namespace AisClientModuleIssoView {
     /// <returns>Высота</returns>
     public static int itemHeight (double scale) {
       int height = Convert.ToInt32(70 * scale);
-      Label l = new Label();
-      l.Font = new Font(l.Font.Name, baseFontSize);
-
-      int minHeight = Convert.ToInt32(Graphics.FromHwnd(l.Handle).MeasureString("N", l.Font).Height) + 9;
+      int minHeight;
+      using (Label l = new Label())
+      using (Font f = new Font(l.Font.Name, baseFontSize)) {
+        l.Font = f;
+        using (Graphics g = Graphics.FromHwnd(l.Handle))
+          minHeight = Convert.ToInt32(g.MeasureString("N", l.Font).Height) + 9;
+      }
 
       return height < minHeight ? minHeight : height;
     }
@@ -336,7 +341,8 @@ namespace AisClientModuleIssoView {
       headerPanel.Controls.Add(headerLabel);
 
       headerLabel.Font = new Font(headerLabel.Font.Name, baseFontSize * (float) scale);
-      headerPanel.Height = Convert.ToInt32(Graphics.FromHwnd(headerPanel.Handle).MeasureString("N", headerLabel.Font).Height) + headerPanel.Padding.All + 4;
+      using (Graphics g = Graphics.FromHwnd(headerPanel.Handle))
+        headerPanel.Height = Convert.ToInt32(g.MeasureString("N", headerLabel.Font).Height) + headerPanel.Padding.All + 4;
 
       headerLabel.Dock = DockStyle.Fill;
       headerPanel.Padding = new System.Windows.Forms.Padding(headerPanel.Padding.All);
@@ -453,7 +459,8 @@ namespace AisClientModuleIssoView {
         headerLabel.Font = new Font(headerLabel.Font.Name, font);
         itemText.Font = new Font(itemText.Font.Name, font);
         Size = new Size(itemWidth(scale), itemHeight(scale));
-        headerPanel.Height = Convert.ToInt32(Graphics.FromHwnd(headerPanel.Handle).MeasureString("N", headerLabel.Font).Height) + headerPanel.Padding.All + 4;
+        using (Graphics g = Graphics.FromHwnd(headerPanel.Handle))
+          headerPanel.Height = Convert.ToInt32(g.MeasureString("N", headerLabel.Font).Height) + headerPanel.Padding.All + 4;
       }
       catch { }
     }
