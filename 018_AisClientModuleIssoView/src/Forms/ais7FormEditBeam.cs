@@ -61,6 +61,9 @@ namespace AisClientModuleIssoView.Forms
 
         private bool modified = false;
 
+        private Font boldFont = null;
+        private Font regularFont = null;
+
         private zaldeVex preview = new zaldeVex() { UserEnabled = true, Dock = DockStyle.Fill };
 
         private bool readOnly = false;
@@ -176,9 +179,9 @@ namespace AisClientModuleIssoView.Forms
                     Point p = new Point(e.X, e.Y);
                     if (e.Button == MouseButtons.Right)
                     {
-                        popupMenuType.Show(viewPanel, p.X, p.Y);
+                        popupMenuType.Show(viewPanel1, p.X, p.Y);
                     }
-                    viewPanel.Invalidate();
+                    viewPanel1.Invalidate();
                 };
             }
         }
@@ -312,9 +315,9 @@ namespace AisClientModuleIssoView.Forms
                 };
                 this.popupMenu.Items.Add(new ToolStripSeparator());
                 this.mAddBeamLeft = (ToolStripMenuItem)this.popupMenu.Items.Add("Добавить балку слева");
-                this.mAddBeamLeft.Click += (_, __) => { Modified = true; beamSxemaToEdit.AddBeam(0, 0, beamSxemaToEdit.MinC); this.viewPanel.FitToScreen(); this.propGrid.Refresh(); };
+                this.mAddBeamLeft.Click += (_, __) => { if (this.mAddBeamLeft.DropDownItems.Count > 0) return; Modified = true; beamSxemaToEdit.AddBeam(0, 0, beamSxemaToEdit.MinC); this.viewPanel.FitToScreen(); this.propGrid.Refresh(); };
                 this.mAddBeamRight = (ToolStripMenuItem)this.popupMenu.Items.Add("Добавить балку справа");
-                this.mAddBeamRight.Click += (_, __) => { Modified = true; beamSxemaToEdit.AddBeam(0, beamSxemaToEdit.MinC); this.viewPanel.FitToScreen(); this.propGrid.Refresh(); };
+                this.mAddBeamRight.Click += (_, __) => { if (this.mAddBeamRight.DropDownItems.Count > 0) return; Modified = true; beamSxemaToEdit.AddBeam(0, beamSxemaToEdit.MinC); this.viewPanel.FitToScreen(); this.propGrid.Refresh(); };
                 this.mDelBeam = (ToolStripMenuItem)this.popupMenu.Items.Add("Удалить выделенную балку");
                 this.mDelBeam.Click += (_, __) => { Modified = true; beamSxemaToEdit.DeleteBeam(beamSxemaToEdit.SelectedBeamId); this.viewPanel.FitToScreen(); this.propGrid.Refresh(); };
             }
@@ -388,12 +391,12 @@ namespace AisClientModuleIssoView.Forms
                     if ((p.PropertyType == typeof(double) && Math.Abs(Convert.ToDouble(attributes[0].Value) - e.CellValue.ParseDouble()) > .0001) ||
                         (p.PropertyType.IsEnum && !object.Equals(attributes[0].Value, e.CellValue)) ||
                         (p.PropertyType == typeof(double[]) && e.CellValue != null && attributes[0].Value.ToString() != e.CellValue.ToString()))
-                        e.Appearance.Font = new Font(propGrid.Font, FontStyle.Bold);
-                    else e.Appearance.Font = new Font(propGrid.Font, FontStyle.Regular);
+                        e.Appearance.Font = boldFont ?? (boldFont = new Font(propGrid.Font, FontStyle.Bold));
+                    else e.Appearance.Font = regularFont ?? (regularFont = new Font(propGrid.Font, FontStyle.Regular));
                 }
-                else e.Appearance.Font = new Font(propGrid.Font, FontStyle.Regular);
+                else e.Appearance.Font = regularFont ?? (regularFont = new Font(propGrid.Font, FontStyle.Regular));
             }
-            else e.Appearance.Font = new Font(propGrid.Font, FontStyle.Regular);
+            else e.Appearance.Font = regularFont ?? (regularFont = new Font(propGrid.Font, FontStyle.Regular));
         }
         private void refreshBeamList()
         {
@@ -424,13 +427,13 @@ namespace AisClientModuleIssoView.Forms
                 {
                     var item = (ToolStripMenuItem)this.mSetType.DropDownItems.Add($"{i}: {t.Описание}");
                     item.Tag = (short)(i - 1);
-                    item.Click += (sender, e) => { scheme.SetBeamType(scheme.SelectedBeamId, Convert.ToInt16((sender as ToolStripItem).Tag)); (this.xtcBeamSxema.SelectedTabPage.Controls[0] as ais72DViewPanel).FitToScreen(); };
+                    item.Click += (sender, e) => { Modified = true; scheme.SetBeamType(scheme.SelectedBeamId, Convert.ToInt16((sender as ToolStripItem).Tag)); (this.xtcBeamSxema.SelectedTabPage.Controls[0] as ais72DViewPanel).FitToScreen(); };
                     item = (ToolStripMenuItem)this.mAddBeamLeft.DropDownItems.Add($"{i}: {t.Описание}");
                     item.Tag = (short)(i - 1);
-                    item.Click += (sender, e) => { scheme.AddBeam(0, Convert.ToInt16((sender as ToolStripMenuItem).Tag), scheme.MinC); this.viewPanel.FitToScreen(); this.propGrid.Refresh(); };
+                    item.Click += (sender, e) => { Modified = true; scheme.AddBeam(0, Convert.ToInt16((sender as ToolStripMenuItem).Tag), scheme.MinC); this.viewPanel.FitToScreen(); this.propGrid.Refresh(); };
                     item = (ToolStripMenuItem)this.mAddBeamRight.DropDownItems.Add($"{i}: {t.Описание}");
                     item.Tag = (short)(i - 1);
-                    item.Click += (sender, e) => { scheme.AddBeam(Convert.ToInt16((sender as ToolStripMenuItem).Tag), scheme.MinC); this.viewPanel.FitToScreen(); this.propGrid.Refresh(); };
+                    item.Click += (sender, e) => { Modified = true; scheme.AddBeam(Convert.ToInt16((sender as ToolStripMenuItem).Tag), scheme.MinC); this.viewPanel.FitToScreen(); this.propGrid.Refresh(); };
                 }
                 xtcBeamSxema.TabPages[i].Text = $"{i}: {t.Описание}";
                 var v = (ais72DViewPanel)xtcBeamSxema.TabPages[i].Controls[0];
@@ -488,6 +491,11 @@ namespace AisClientModuleIssoView.Forms
                 components.Dispose();
             }
             base.Dispose(disposing);
+            if (disposing)
+            {
+                boldFont?.Dispose();
+                regularFont?.Dispose();
+            }
         }
 
         #region Windows Form Designer generated code
