@@ -118,7 +118,7 @@ namespace AisClientModuleIssoView.Forms
 				bZoomOut.Enabled = (defPanel.Scale >= 0.2);
 			};
 
-			if (((aisDbObject)aisAppCoordinator.Instance.GetModule<Ais7Sequrity.IaisSequrity>().DbTableInfo("I_DEF_REM")).Access != aisAccess.ReadOnly)
+			if (((aisDbObject)aisAppCoordinator.Instance.GetModule<Ais7Sequrity.IaisSequrity>().DbTableInfo("I_DEF_REM")).Access == aisAccess.ReadOnly)
 			{
 				bNewLink.Visibility = BarItemVisibility.Never;
 				bLinksDelete.Visibility = BarItemVisibility.Never;
@@ -168,7 +168,11 @@ namespace AisClientModuleIssoView.Forms
 				if (aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQL(
 					string.Format("delete from i_def_rem where c_isso={0} and n_def={1} and n_rem={2}", cIsso, e.nDef, e.nRem)
 					) == -1)
+				{
+					// удаление в базе данных не выполнено, возвращаем связь на панель
+					linksPanel.AddItem(e.nDef, e.nRem, true);
 					return;
+				}
 				DataTable t = myDS.Tables["I_DEF_REM"];
 				t.Rows.Remove(t.Select(string.Format("n_def={0} and n_rem={1}", e.nDef, e.nRem))[0]);
 				t.AcceptChanges();
@@ -438,13 +442,16 @@ namespace AisClientModuleIssoView.Forms
 		protected override void OnPaint(PaintEventArgs e)
 		{
 			base.OnPaint(e);
-			Bitmap buffer = new Bitmap(e.ClipRectangle.Width, e.ClipRectangle.Height);
-			Graphics buffer_Gh = Graphics.FromImage(buffer);
-			buffer_Gh.FillRectangle(new SolidBrush(Color.Transparent), e.ClipRectangle);
+			using (Bitmap buffer = new Bitmap(e.ClipRectangle.Width, e.ClipRectangle.Height))
+			using (Graphics buffer_Gh = Graphics.FromImage(buffer))
+			using (SolidBrush brush = new SolidBrush(Color.Transparent))
+			{
+				buffer_Gh.FillRectangle(brush, e.ClipRectangle);
 
-			foreach (DefRemLink l in links)
-				l.Paint(buffer_Gh, e.ClipRectangle);
-			e.Graphics.DrawImage(buffer, 0, 0);
+				foreach (DefRemLink l in links)
+					l.Paint(buffer_Gh, e.ClipRectangle);
+				e.Graphics.DrawImage(buffer, 0, 0);
+			}
 		}
 
 		internal void AddItem(int defN, int remN, bool selected = false)
@@ -497,7 +504,9 @@ namespace AisClientModuleIssoView.Forms
 
 		internal void RemoveLink(int nDef, int nRem)
 		{
-			RemoveLink(links.FirstOrDefault(i => i.Equals(nDef, nRem)));
+			// связь, не записанная в базу данных, убирается только с панели
+			links.Remove(links.LastOrDefault(i => i.Equals(nDef, nRem)));
+			Refresh();
 		}
 	}
 
