@@ -239,10 +239,13 @@ namespace AisClientModuleIssoView.Forms
             var editor = vGridControlDopDefInfo.ActiveEditor;
             spellChecker.SpellCheckMode = DevExpress.XtraSpellChecker.SpellCheckMode.AsYouType;
             spellChecker.SetShowSpellCheckMenu(editor, true);
+            spellChecker.CheckCompleteFormShowing -= spellChecker_CheckCompleteFormShowing;
             spellChecker.CheckCompleteFormShowing += spellChecker_CheckCompleteFormShowing;
+            spellChecker.SpellingFormShowing -= spellChecker_SpellingFormShowing;
             spellChecker.SpellingFormShowing += spellChecker_SpellingFormShowing;
 
             spellChecker.Check(editor);
+            spellChecker.FinishCheckingMainPart -= spellChecker_FinishCheckingMainPart;
             spellChecker.FinishCheckingMainPart += spellChecker_FinishCheckingMainPart;
         }
 
@@ -531,7 +534,7 @@ namespace AisClientModuleIssoView.Forms
             listBoxControlDefects.FocusedNodeChanged += listBoxControlDefects_SelectedValueChanged;
             treeListDefParamsInfo.DoubleClick += (sender, e) =>
             {
-                if ((treeListDefParamsInfo.FocusedNode.GetValue(0) is aisDefectParamValue) && (treeListDefParamsInfo.FocusedNode.GetValue(0) as aisDefectParamValue).IsQual)
+                if ((treeListDefParamsInfo.FocusedNode != null) && (treeListDefParamsInfo.FocusedNode.GetValue(0) is aisDefectParamValue) && (treeListDefParamsInfo.FocusedNode.GetValue(0) as aisDefectParamValue).IsQual)
                 {
                     var node = treeListDefParamsInfo.FocusedNode;
                     var val = (aisDefectParamValue)node.GetValue(0);
@@ -825,7 +828,7 @@ namespace AisClientModuleIssoView.Forms
                 if ((frm.ShowDialog(aisUICoordinator.Instance.ApplicationForm) == DialogResult.OK) && (frm.SelectedItems.Length > 0))
                 {
                     var text = String.Join("; ", frm.SelectedItems.ToList().ConvertAll(i => i.Name).ToArray());
-                    var editVal = editor.EditValue == null ? "" : editor.EditValue.ToString();
+                    var editVal = editor.EditValue == null ? "" : editor.EditValue.ToString().Trim();
 
                     if (!String.IsNullOrEmpty(editVal))
                     {

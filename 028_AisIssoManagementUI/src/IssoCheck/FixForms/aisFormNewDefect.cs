@@ -186,9 +186,12 @@ namespace AisIssoManagementUI.IssoCheck.FixForms
             DevExpress.XtraEditors.BaseEdit be = vGridControlDefInfo.ActiveEditor;
             spellChecker.SpellCheckMode = SpellCheckMode.OnDemand;
             spellChecker.SetShowSpellCheckMenu(be, true);
+            spellChecker.CheckCompleteFormShowing -= spellChecker_CheckCompleteFormShowing;
             spellChecker.CheckCompleteFormShowing += spellChecker_CheckCompleteFormShowing;
+            spellChecker.SpellingFormShowing -= spellChecker_SpellingFormShowing;
             spellChecker.SpellingFormShowing += spellChecker_SpellingFormShowing;
             spellChecker.Check(be);
+            spellChecker.FinishCheckingMainPart -= spellChecker_FinishCheckingMainPart;
             spellChecker.FinishCheckingMainPart += spellChecker_FinishCheckingMainPart;
         }
 
