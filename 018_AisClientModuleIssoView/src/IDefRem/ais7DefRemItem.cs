@@ -47,9 +47,13 @@ namespace AisClientModuleIssoView.IDefRem
             int _height = Convert.ToInt32(70 * scale);
 
             //реальная минимальная высота
-            Label _label = new Label();
-            _label.Font = new Font(_label.Font.Name, baseFontSize);
-            int _font_height = Convert.ToInt32(Graphics.FromHwnd(_label.Handle).MeasureString("N", _label.Font).Height) + 9;
+            int _font_height;
+            using (Label _label = new Label())
+            {
+                _label.Font = new Font(_label.Font.Name, baseFontSize);
+                using (Graphics _g = Graphics.FromHwnd(_label.Handle))
+                    _font_height = Convert.ToInt32(_g.MeasureString("N", _label.Font).Height) + 9;
+            }
 
             if (_height < _font_height)
                 return _font_height;
@@ -150,7 +154,8 @@ namespace AisClientModuleIssoView.IDefRem
             headerPanel.Controls.Add(headerLabel);
 
             headerLabel.Font = new Font(headerLabel.Font.Name, (float)(baseFontSize * scale));
-            headerPanel.Height = Convert.ToInt32(Graphics.FromHwnd(headerPanel.Handle).MeasureString("N", headerLabel.Font).Height) + headerPanel.Padding.All + 4;
+            using (Graphics _g = Graphics.FromHwnd(headerPanel.Handle))
+                headerPanel.Height = Convert.ToInt32(_g.MeasureString("N", headerLabel.Font).Height) + headerPanel.Padding.All + 4;
 
             headerLabel.Dock = DockStyle.Fill;
             headerPanel.Padding = new Padding(headerPanel.Padding.All);
@@ -239,7 +244,8 @@ namespace AisClientModuleIssoView.IDefRem
                 headerLabel.Font = new Font(headerLabel.Font.Name, _fontSize);
                 itemText.Font = new Font(itemText.Font.Name, _fontSize);
                 this.Size = new Size(itemWidth(scale), itemHeight(scale));
-                headerPanel.Height = Convert.ToInt32(Graphics.FromHwnd(headerPanel.Handle).MeasureString("N", headerLabel.Font).Height) + headerPanel.Padding.All + 4;
+                using (Graphics _g = Graphics.FromHwnd(headerPanel.Handle))
+                    headerPanel.Height = Convert.ToInt32(_g.MeasureString("N", headerLabel.Font).Height) + headerPanel.Padding.All + 4;
             }
             catch { }
 
@@ -280,7 +286,9 @@ namespace AisClientModuleIssoView.IDefRem
             double B = pt1.X - pt2.X;
             double C = -A * pt1.X - B * pt1.Y;
 
-            if (Math.Abs(A * point.X + B * point.Y + C) < 0.001) return true;
+            if (Math.Abs(A * point.X + B * point.Y + C) < 0.001)
+                return point.X >= Math.Min(pt1.X, pt2.X) && point.X <= Math.Max(pt1.X, pt2.X)
+                    && point.Y >= Math.Min(pt1.Y, pt2.Y) && point.Y <= Math.Max(pt1.Y, pt2.Y);
 
             double lamX = (double)(point.X - pt2.X) / (double)(pt1.X - pt2.X);
             double lamY = (double)(point.Y - pt2.Y) / (double)(pt1.Y - pt2.Y);
