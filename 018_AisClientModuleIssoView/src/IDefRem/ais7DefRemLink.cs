@@ -27,7 +27,7 @@ namespace AisClientModuleIssoView.IDefRem
 
             Line borderDefect = defect.ConnectPoint;
             Line borderRemont = remont.ConnectPoint;
-            Pen pen = Selected ? new Pen(new SolidBrush(ais7DefRemContainer.ItemSelectedColor), 2) : new Pen(new SolidBrush(ais7DefRemContainer.ItemColor));
+            Pen pen = Selected ? new Pen(ais7DefRemContainer.ItemSelectedColor, 2) : new Pen(ais7DefRemContainer.ItemColor);
             if (defect.isClosed || remont.isClosed)
             {
                 pen.DashStyle = DashStyle.Dash;
@@ -45,6 +45,7 @@ namespace AisClientModuleIssoView.IDefRem
                 e.Graphics.DrawLine(pen, new Point(borderRemont.pt1.X - ais7DefRemItem.delta / 2, borderRemont.pt1.Y), new Point(borderRemont.pt1.X + ais7DefRemItem.delta / 2, borderRemont.pt1.Y));
             else
                 e.Graphics.DrawLine(pen, new Point(borderRemont.pt1.X, borderRemont.pt1.Y - ais7DefRemItem.delta / 2), new Point(borderRemont.pt1.X, borderRemont.pt1.Y + ais7DefRemItem.delta / 2));
+            pen.Dispose();
         }
         public bool CheckPoint(Point point)
         {
