@@ -62,7 +62,8 @@ namespace AisClientModuleIssoView {
 
       //Сначала проверим простое уравнение для точки, не требующее погрешности
       if (Math.Abs(a0 * point.X + b0 * point.Y + c0) < 0.001)
-        return true;
+        return point.X >= Math.Min(pt1.X, pt2.X) && point.X <= Math.Max(pt1.X, pt2.X)
+            && point.Y >= Math.Min(pt1.Y, pt2.Y) && point.Y <= Math.Max(pt1.Y, pt2.Y);
 
       //Затем будем работать с точкой на отрезке по координате x. Это задаётся параметром t
       double t = (double) (point.X - pt2.X) / (pt1.X - pt2.X);
