@@ -113,7 +113,7 @@ namespace AisClientModuleIssoView.SubModules
             ribbonPage.ItemLinks.Add(bSave);
             bSave.ItemClick+= (sender,e)=>
             {
-                SaveFileDialog oFile = new SaveFileDialog() { Filter = $"Заявка {aisAppCoordinator.Instance.AppName}|*.art" };
+                using (SaveFileDialog oFile = new SaveFileDialog() { Filter = $"Заявка {aisAppCoordinator.Instance.AppName}|*.art" })
                 if (oFile.ShowDialog(aisUICoordinator.Instance.ApplicationForm) == DialogResult.OK)
                 {
                     var oRequest = CreateRequest();
@@ -129,7 +129,7 @@ namespace AisClientModuleIssoView.SubModules
             ribbonPage.ItemLinks.Add(bLoadRequest);
             bLoadRequest.ItemClick += (sender, e) =>
             {
-                OpenFileDialog oFile = new OpenFileDialog() { Filter = $"Заявка {aisAppCoordinator.Instance.AppName}|*.art;*.csv" };
+                using (OpenFileDialog oFile = new OpenFileDialog() { Filter = $"Заявка {aisAppCoordinator.Instance.AppName}|*.art;*.csv" })
                 try
                 {
                     if (oFile.ShowDialog(aisUICoordinator.Instance.ApplicationForm) == DialogResult.OK)
@@ -259,9 +259,17 @@ namespace AisClientModuleIssoView.SubModules
                     Ais7IssoManagement.Requests.ais7IssoModifyRequest oRequest = new Ais7IssoManagement.Requests.ais7IssoModifyRequest();
                     oRequest.DatabaseId = aisAppCoordinator.Instance.DatabaseId;
                     oRequest.UserId = aisAppCoordinator.Instance.GetModule<Ais7UserConfig.ais7UserSettingsModule>().Settings.PortalUserId;
-                    var header = fileLines[1].Split(';');
-                    for (int i = 2; i < fileLines.Length; i++)
-                        oRequest.ToNew.Add(Ais7IssoManagement.Requests.ais7IssoModifyRequest.New.Parse(fileLines[i], header));
+                    try
+                    {
+                        var header = fileLines[1].Split(';');
+                        for (int i = 2; i < fileLines.Length; i++)
+                            oRequest.ToNew.Add(Ais7IssoManagement.Requests.ais7IssoModifyRequest.New.Parse(fileLines[i], header));
+                    }
+                    catch
+                    {
+                        MessageBox.Show("Ошибка чтения файла: формат не соответствует требуемому");
+                        return null;
+                    }
                     return oRequest;
                 default:
                     break;
