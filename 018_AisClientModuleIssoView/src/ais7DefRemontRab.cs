@@ -31,7 +31,7 @@ namespace AisClientModuleIssoView
         }
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return cRem.GetHashCode();
         }
 
         public static List<ais7DefRemontRab> GetList()
