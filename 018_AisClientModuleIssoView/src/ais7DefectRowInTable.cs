@@ -420,7 +420,8 @@ namespace AisClientModuleIssoView
             gUser.OptionsColumn.AllowSort = DevExpress.Utils.DefaultBoolean.True;
 
             //Настройка вида грида
-            mainGridView.RowHeight = Convert.ToInt32(mainGrid.CreateGraphics().MeasureString("T", mainGrid.Font).Height) * 2 + 5;
+            mainGridView.RowHeight = Convert.ToInt32(g.MeasureString("T", mainGrid.Font).Height) * 2 + 5;
+            g.Dispose();
 
 
 
@@ -438,10 +439,12 @@ namespace AisClientModuleIssoView
                                 Color cColorForFotoN = SystemColors.WindowText;
                                 if (fRow.HasDateF) cColorForFotoN=Color.RoyalBlue;
                                 Font useFont;
-                                if (!fRow.Life) useFont=e.Appearance.Font; else useFont = e.Appearance.Font=new Font(e.Appearance.Font, FontStyle.Underline);
-                                e.Graphics.DrawString(Txt, useFont,
-                                    new SolidBrush(cColorForFotoN),
-                                    new RectangleF(e.Bounds.Left + 2, e.Bounds.Top + 2, e.Bounds.Width, e.Bounds.Height));
+                                if (!fRow.Life) useFont=e.Appearance.Font; else useFont = new Font(e.Appearance.Font, FontStyle.Underline);
+                                using (SolidBrush textBrush = new SolidBrush(cColorForFotoN))
+                                    e.Graphics.DrawString(Txt, useFont,
+                                        textBrush,
+                                        new RectangleF(e.Bounds.Left + 2, e.Bounds.Top + 2, e.Bounds.Width, e.Bounds.Height));
+                                if (fRow.Life) useFont.Dispose();
                                 e.Handled = true;
                             }
                             break;
