@@ -68,7 +68,7 @@ namespace AisClientModuleIssoView.ais7GridControl.Editors
                 return;
             ais7EditValueChangeEventArgs args = new ais7EditValueChangeEventArgs(grid.FocusedRecord, this.column, e.OldValue, e.NewValue);
             bool messageMustBeShown = false;
-            if (((sender as CheckEdit).EditValue == null) && (this.column.NotNull))//проверка CustomNoteBool (не null)
+            if ((e.NewValue == null) && (this.column.NotNull))//проверка CustomNoteBool (не null)
             {
                 MessageBox.Show("Параметр \""+this.column.Caption+"\" не может содержать пустое значение", "Редактирование", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);//caption
                 messageMustBeShown = true;
@@ -77,7 +77,7 @@ namespace AisClientModuleIssoView.ais7GridControl.Editors
                 BeforeChange(this, args);
             if ((!args.cancelEdit) && (!messageMustBeShown))
             {
-                grid.FocusedRecord[fName] = (sender as CheckEdit).EditValue;
+                grid.FocusedRecord[fName] = e.NewValue;
                 grid.DataSource.EndEdit();
                 (sender as CheckEdit).IsModified = false;
                 if (AfterChange != null)
@@ -102,9 +102,11 @@ namespace AisClientModuleIssoView.ais7GridControl.Editors
         /// <returns>Текстовую информацию об ячейке</returns>
         public string GetText(object value)
         {
-            BaseEdit edit = this.CreateEditor();
-            edit.EditValue = value;
-            return edit.Text;
+            using (BaseEdit edit = this.CreateEditor())
+            {
+                edit.EditValue = value;
+                return edit.Text;
+            }
         }
     }
 }
