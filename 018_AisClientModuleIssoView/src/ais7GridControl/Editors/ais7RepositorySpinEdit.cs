@@ -119,9 +119,11 @@ namespace AisClientModuleIssoView.ais7GridControl.Editors
         /// <returns>Текстовую информацию об ячейке</returns>
         public string GetText(object value)
         {
-            BaseEdit edit = this.CreateEditor();
-            edit.EditValue = value;
-            return edit.Text;
+            using (BaseEdit edit = this.CreateEditor())
+            {
+                edit.EditValue = value;
+                return edit.Text;
+            }
         }
     }
 }
