@@ -94,9 +94,11 @@ namespace AisClientModuleIssoView.ais7GridControl.Editors
 
         public string GetText(object value)
         {
-            var editor = this.CreateEditor();
-            editor.EditValue = value;
-            return editor.Text;
+            using (var editor = this.CreateEditor())
+            {
+                editor.EditValue = value;
+                return editor.Text;
+            }
         }
 
     }
