@@ -187,6 +187,8 @@ namespace AisClientModuleIssoView.ais7GridControl
 
 
             var bValue = dr[bandField];
+            if (bValue == DBNull.Value || this.bandValues.Contains(bValue))
+                return;
             AddBand(bValue);
         }
 
@@ -205,13 +207,7 @@ namespace AisClientModuleIssoView.ais7GridControl
             get { return gGridMainView.GetFocusedDataRow(); }
             set
             {
-                string orderBy = "";
-                foreach (aisDbColumn curColumn in this.TableObject.NodeTable.Columns)
-                {
-                    if (curColumn.PrimaryKey)
-                        orderBy += curColumn.Name + ",";
-                }
-                int index = (DataSource.DataSource as DataSet).Tables[DataSource.DataMember].Select("1=1", orderBy.Substring(0, orderBy.Length - 1)).ToList().IndexOf(value);
+                int index = (DataSource.DataSource as DataSet).Tables[DataSource.DataMember].Rows.IndexOf(value);
                 index = gGridMainView.GetRowHandle(index);
                 (this.gGridMainView as GridView).FocusedRowHandle = index;
             }
