@@ -23,7 +23,7 @@ namespace AisClientModuleIssoView.ais7GridControl
                 }
                 if (HGridColumn != null)
                 {
-                    HGridColumn.VisibleIndex = -1;
+                    HGridColumn.Visible = value;
                 }
             }
         }
