@@ -77,7 +77,8 @@ namespace Ais7UI.ClientInterface
         /// <param name="readOnly">Режим только для чтения.</param>
         public static void UpdateGridControlView(this VGridControl grid, bool readOnly)
         {
-            grid.OptionsView.MinRowAutoHeight = Convert.ToInt32(Graphics.FromHwnd(grid.Handle).MeasureString("T", grid.Font).Height + 5);
+            using (Graphics gfx = Graphics.FromHwnd(grid.Handle))
+                grid.OptionsView.MinRowAutoHeight = Convert.ToInt32(gfx.MeasureString("T", grid.Font).Height + 5);
 
             grid.ShownEditor += (sender, e) =>
             {

@@ -248,7 +248,7 @@ namespace AisClientModuleIssoView.ais7GridControl
         {
             VGridControl view = sender as VGridControl;
             EditorRow row = (EditorRow)e?.Row;
-            DataRowView rowObj = row != null ? view.GetRecordObject(row.Index) as DataRowView : null;
+            DataRowView rowObj = row != null ? view.GetRecordObject(e.RecordIndex) as DataRowView : null;
             if (rowObj != null && grid.SelectedRecords.Contains(rowObj.Row))
             {
                 ais7CustomCellPaintArgs paintArgs = new ais7CustomCellPaintArgs(grid.VerticalGrid, e);
@@ -387,6 +387,7 @@ namespace AisClientModuleIssoView.ais7GridControl
             parentGrid = parent;
             Graphics gfx = Graphics.FromHwnd(Handle);
             grid.VerticalGrid.OptionsView.MinRowAutoHeight = Convert.ToInt32(gfx.MeasureString("T", Font).Height + 5);
+            gfx.Dispose();
             grid.VerticalGrid.OptionsBehavior.ShowEditorOnMouseUp = false;
             grid.VerticalGrid.OptionsView.AutoScaleBands = true;
             grid.VerticalGrid.RowHeaderWidth = 250;
@@ -455,8 +456,9 @@ namespace AisClientModuleIssoView.ais7GridControl
         public void First()
         {
             DataTable dataTable = dataSet.Tables[TableObject.NodeTable.Name];
-            if (dataTable.Rows.Count > 0)
-                FocusedRecord = (dataTable as DataTable).Select("c_isso>0", sortOrder)[0];
+            DataRow[] rows = (dataTable as DataTable).Select("c_isso>0", sortOrder);
+            if (rows.Length > 0)
+                FocusedRecord = rows[0];
 
         }
 
@@ -467,8 +469,9 @@ namespace AisClientModuleIssoView.ais7GridControl
         public void Last()
         {
             var dataTable = dataSet.Tables[TableObject.NodeTable.Name];
-            if (dataTable.Rows.Count > 0)
-                FocusedRecord = dataTable.Select("c_isso>0", sortOrder)[dataTable.Rows.Count - 1];
+            DataRow[] rows = dataTable.Select("c_isso>0", sortOrder);
+            if (rows.Length > 0)
+                FocusedRecord = rows[rows.Length - 1];
         }
 
         /// <summary>
@@ -995,9 +998,12 @@ namespace AisClientModuleIssoView.ais7GridControl
             var editor = grid.VerticalGrid.ActiveEditor;
             spellChecker.SpellCheckMode = SpellCheckMode.AsYouType;
             spellChecker.SetShowSpellCheckMenu(editor, true);
+            spellChecker.CheckCompleteFormShowing -= spellChecker_CheckCompleteFormShowing;
             spellChecker.CheckCompleteFormShowing += spellChecker_CheckCompleteFormShowing;
+            spellChecker.SpellingFormShowing -= spellChecker_SpellingFormShowing;
             spellChecker.SpellingFormShowing += spellChecker_SpellingFormShowing;
             spellChecker.Check(editor);
+            spellChecker.FinishCheckingMainPart -= spellChecker_FinishCheckingMainPart;
             spellChecker.FinishCheckingMainPart += spellChecker_FinishCheckingMainPart;
         }
 
