@@ -284,9 +284,8 @@ namespace AisClientModuleIssoView.ais7GridControl
 
 		protected void DoRecordChanged()
 		{
-			if (FocusedRecordChanged == null)
-				return;
-			FocusedRecordChanged(this, new ais7RowArgs(FocusedRecord, null));
+			if (FocusedRecordChanged != null)
+				FocusedRecordChanged(this, new ais7RowArgs(FocusedRecord, null));
 			DoDataChanged();
 		}
 
@@ -344,6 +343,7 @@ namespace AisClientModuleIssoView.ais7GridControl
 			}
 
 			ais7AddRowInitColumnArgs args = new ais7AddRowInitColumnArgs(initColumns, sourceRow);
+			OnInitColumns(this, args);
 			if (args.Cancel)
 				return null;
 
@@ -407,7 +407,8 @@ namespace AisClientModuleIssoView.ais7GridControl
 						}
 
 						(gridControl.Rows[0] as CategoryRow).ChildRows.Add(gridRow);
-						gridRow.Properties.Value = column.value;
+						if (!column.IsNull)
+							gridRow.Properties.Value = column.value;
 						n2++;
 					}
 					else
@@ -467,7 +468,7 @@ namespace AisClientModuleIssoView.ais7GridControl
 				{
 					return null;
 				}
-				catch
+				catch (ConstraintException)
 				{
 					string strKey = "";
 					byte keysCount = 0;
@@ -481,7 +482,8 @@ namespace AisClientModuleIssoView.ais7GridControl
 							keysCount++;
 						}
 
-					strKey = strKey.Substring(0, strKey.Length - 2);
+					if (strKey.Length > 0)
+						strKey = strKey.Substring(0, strKey.Length - 2);
 
 					switch (keysCount)
 					{
@@ -494,6 +496,11 @@ namespace AisClientModuleIssoView.ais7GridControl
 							MessageBox.Show(string.Format("В данном сочетании ({0}) запись для раздела данных \"{1}\" уже существует. Добавление невозможно.", strKey, TableObject.NodeTable.Caption), "Добавление новой записи", MessageBoxButtons.OK, MessageBoxIcon.Error);
 							break;
 					}
+					return null;
+				}
+				catch (Exception ex)
+				{
+					MessageBox.Show(ex.Message, "Добавление новой записи", MessageBoxButtons.OK, MessageBoxIcon.Error);
 					return null;
 				}
 			}
