@@ -36,7 +36,7 @@ namespace AisClientModuleIssoView.ais7GridControl
             {
                 bool ret = false;
                 foreach (ais7VGridControlFilterItem item in this)
-                    ret = ret || item.clName != "C_ISSO";
+                    ret = ret || !string.Equals(item.clName, "C_ISSO", System.StringComparison.OrdinalIgnoreCase);
                 return ret;
             }
         }
