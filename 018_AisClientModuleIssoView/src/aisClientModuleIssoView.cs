@@ -102,7 +102,7 @@ namespace AisClientModuleIssoView
             string BlockEditIsso = aisAppCoordinator.Instance.GetModule<IaisConfig>().KeyValueString("BlockEditIsso");
             bool boolBlockEditIsso = false;
             if (!string.IsNullOrEmpty(BlockEditIsso) && bool.TryParse(BlockEditIsso, out boolBlockEditIsso))
-                AllowEdit = !boolBlockEditIsso;                
+                AllowEdit = AllowEdit && !boolBlockEditIsso;                
 
             ais7UserSettings usSettings = aisAppCoordinator.Instance.GetModule<ais7UserSettingsModule>().Settings;
 
@@ -182,16 +182,16 @@ namespace AisClientModuleIssoView
             pageGroup.ItemLinks.Add(bIssoInfo, true);
             bIssoInfo.ItemClick += (sender, e) =>
             {
-                Ais7IssoInfoView.ais7IssoInfoView f = new Ais7IssoInfoView.ais7IssoInfoView(this, CIsso);
-                f.ShowDialog(aisUICoordinator.Instance.ApplicationForm);
+                using (Ais7IssoInfoView.ais7IssoInfoView f = new Ais7IssoInfoView.ais7IssoInfoView(this, CIsso))
+                    f.ShowDialog(aisUICoordinator.Instance.ApplicationForm);
             };
 
             BarButtonItem buttonInfo = ais7ClientInterfaceControls.CreateButton("Информация о сооружении", "Информация о техническом состоянии сооружения", null, null);
             AddBarItem(buttonInfo);
             buttonInfo.ItemClick += (sender, e) =>
             {
-                Ais7IssoInfoView.ais7IssoInfoView f = new Ais7IssoInfoView.ais7IssoInfoView(this, CIsso);
-                f.ShowDialog(aisUICoordinator.Instance.ApplicationForm);
+                using (Ais7IssoInfoView.ais7IssoInfoView f = new Ais7IssoInfoView.ais7IssoInfoView(this, CIsso))
+                    f.ShowDialog(aisUICoordinator.Instance.ApplicationForm);
             };
             (bIssoInfo.DropDownControl as PopupMenu).ItemLinks.Add(buttonInfo);
 
@@ -251,8 +251,8 @@ namespace AisClientModuleIssoView
 
         private void bIsso3D_ItemClick(object sender, ItemClickEventArgs e)
         {
-            Ais7IssoInfoView.ais7FormIsso3D f = new Ais7IssoInfoView.ais7FormIsso3D(CIsso);
-            f.ShowDialog();
+            using (Ais7IssoInfoView.ais7FormIsso3D f = new Ais7IssoInfoView.ais7FormIsso3D(CIsso))
+                f.ShowDialog();
         }
 
         #region Описание модуля
