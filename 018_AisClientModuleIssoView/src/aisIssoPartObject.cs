@@ -372,9 +372,10 @@ namespace AisClientModuleIssoView {
                     case DialogResult.Cancel:
                         return false;
                     case DialogResult.Yes:
-                        return DoSaveAll();
+                        if (!DoSaveAll()) return false;
+                        break;
                     case DialogResult.No:
-                        return true;
+                        break;
                 }
             }                                                
             foreach (ais7VGridControlBase grid in GridList) {
