@@ -194,8 +194,8 @@ namespace AisClientModuleIssoView {
         };
 
         bUndo.ItemClick += (_, __) => {
-          aisAppCoordinator.Instance.GetModule<IaisDatabase>().UpdateData(fotoData);
           fotoData.RejectChanges();
+          aisAppCoordinator.Instance.GetModule<IaisDatabase>().UpdateData(fotoData);
           rootGrid.DoCancel();
           EnableButtons();
         };
@@ -277,7 +277,7 @@ namespace AisClientModuleIssoView {
           fileName = Path.GetFileNameWithoutExtension(ofd.FileName);
           if (result == null) return null;
 
-          if (printDate & canPack) {
+          if (printDate & canPack && photoDate.HasValue) {
             using (MemoryStream ms = new MemoryStream(result))
             using (Image img = Image.FromStream(ms))
               result = aisImageProcessing.PrintDate(img, photoDate.Value);
