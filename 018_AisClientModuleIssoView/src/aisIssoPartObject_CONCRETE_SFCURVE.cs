@@ -64,7 +64,7 @@ namespace AisClientModuleIssoView
             {
                 if (bView.Enabled)
                     BView_ItemClick(null, null);
-                else
+                else if (bLoadSx.Enabled)
                     bLoadSx_ItemClick(null, null);
             };
 
