@@ -126,6 +126,7 @@ namespace AisClientModuleIssoView
                             {
                                 rootGrid.FocusedRecord["speed_clc"] = v;
                                 updateClcValues();
+                                updateTreeValues();
                                 rootGrid.Refresh();
                             }
                         }
@@ -179,6 +180,7 @@ namespace AisClientModuleIssoView
                             if (ModifierKeys == Keys.Control)
                             {
                                 var ctx_menu = new ContextMenuStrip();
+                                ctx_menu.Closed += (ss, ee) => BeginInvoke((MethodInvoker)ctx_menu.Dispose);
 
                                 foreach (TorvoTra.ais7PcSnip snip in Enum.GetValues(typeof(TorvoTra.ais7PcSnip)))
                                     ctx_menu.Items.Add(AisSysUtils.aisEnum.GetEnumDescription(snip)).Click +=
