@@ -50,12 +50,17 @@ namespace AisClientModuleIssoView
             e.Proceed = true;
         }
 
+        private System.Drawing.Font regularFont;
+        private System.Drawing.Font boldFont;
+
         void RootGrid_CustomDrawRowValueCell(object sender, ais7CustomCellPaintArgs e)
         {
-            e.Appearance.Font = new System.Drawing.Font(e.Appearance.Font, System.Drawing.FontStyle.Regular);
+            if (regularFont == null) regularFont = new System.Drawing.Font(e.Appearance.Font, System.Drawing.FontStyle.Regular);
+            if (boldFont == null) boldFont = new System.Drawing.Font(e.Appearance.Font, System.Drawing.FontStyle.Bold);
+            e.Appearance.Font = regularFont;
             if(e.Row == rootTable.Rows[1])
                 if (!e.Row[e.FieldName].Equals(rootTable.Rows[0][e.FieldName]) && rootTable.Rows[0][e.FieldName] != DBNull.Value)
-                e.Appearance.Font = new System.Drawing.Font(e.Appearance.Font, System.Drawing.FontStyle.Bold);
+                e.Appearance.Font = boldFont;
 
         }
 
