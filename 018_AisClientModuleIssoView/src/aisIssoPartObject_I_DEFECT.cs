@@ -152,7 +152,7 @@ namespace AisClientModuleIssoView {
       if(lockGroupByAnotherUser.Item1 == aisAccess.FullAccess) lockIssoGroup(); else myModuleForm.AccessString = lockGroupByAnotherUser.Item2;
 
       issoClcSummaryControl = AisIssoManagementUI.IssoCalculateExt.aisIssoCalculateUI.GetSummaryControl(CIsso, clcObjects,false);
-      new System.Threading.Thread(new ThreadStart(RefreshClcSummaryControl)).Start();
+      RefreshClcSummaryControl();
       issoClcSummaryControl.Dock = DockStyle.Right;
       (issoClcSummaryControl as TreeList).CustomDrawNodeCell += (sender, e) => {
         if(bForecast.Checked && e.Column.VisibleIndex > 0)
@@ -231,10 +231,11 @@ namespace AisClientModuleIssoView {
 
       mainPanel.Controls.Add(mainGrid);
 
+      System.Drawing.Font underlineFont = null;
       gGridMainView.CustomDrawCell += (sender, e) => {
         ais7DefectRowInTable row = (ais7DefectRowInTable)gGridMainView.GetRow(e.RowHandle);
         if(row.Life && e.Column.Name == "clN")
-          e.Appearance.Font = new System.Drawing.Font(e.Appearance.Font, FontStyle.Underline);
+          e.Appearance.Font = underlineFont ?? (underlineFont = new System.Drawing.Font(e.Appearance.Font, FontStyle.Underline));
         if(e.Column.Name =="clUser" && row.mUser != 0) {
           string userName = "[нет данных]";
           IaisPortalIntegration portalIntegration = aisAppCoordinator.Instance.GetModule<IaisPortalIntegration>();
@@ -617,6 +618,9 @@ namespace AisClientModuleIssoView {
       var wmEdit = gridDefInfo.ActiveEditor;
       spellChecker.SpellCheckMode = DevExpress.XtraSpellChecker.SpellCheckMode.OnDemand;
       spellChecker.SetShowSpellCheckMenu(wmEdit, true);
+      spellChecker.CheckCompleteFormShowing -= new DevExpress.XtraSpellChecker.FormShowingEventHandler(spellChecker_CheckCompleteFormShowing);
+      spellChecker.SpellingFormShowing -= new DevExpress.XtraSpellChecker.SpellingFormShowingEventHandler(spellChecker_SpellingFormShowing);
+      spellChecker.FinishCheckingMainPart -= new DevExpress.XtraSpellChecker.FinishCheckingMainPartEventHandler(spellChecker_FinishCheckingMainPart);
       spellChecker.CheckCompleteFormShowing += new DevExpress.XtraSpellChecker.FormShowingEventHandler(spellChecker_CheckCompleteFormShowing);
       spellChecker.SpellingFormShowing += new DevExpress.XtraSpellChecker.SpellingFormShowingEventHandler(spellChecker_SpellingFormShowing);
       spellChecker.Check(wmEdit);
@@ -1271,11 +1275,11 @@ namespace AisClientModuleIssoView {
         return false;
       } else {
         IDefect.AcceptChanges();
-        dbClient.UpdateData(IDefMod);
+        if(dbClient.UpdateData(IDefMod) == int.MinValue) return false;
         IDefMod.AcceptChanges();
-        dbClient.UpdateData(IDefDescr);
+        if(dbClient.UpdateData(IDefDescr) == int.MinValue) return false;
         IDefDescr.AcceptChanges();
-        dbClient.UpdateData(IFotoDefect);
+        if(dbClient.UpdateData(IFotoDefect) == int.MinValue) return false;
         IFotoDefect.AcceptChanges();
         refreshFotoInfo();
         dr.Enabled = false; du.Enabled = false;
@@ -1286,7 +1290,7 @@ namespace AisClientModuleIssoView {
     }
     protected override void DoCancelAll() {
       if((mainGrid.Views[0] as GridView).FocusedRowHandle < 0) return;
-      short nDef = ((mainGrid.DataSource as List<ais7DefectRowInTable>))[(mainGrid.Views[0] as GridView).FocusedRowHandle].NDef;
+      short nDef = ((mainGrid.Views[0] as GridView).GetRow((mainGrid.Views[0] as GridView).FocusedRowHandle) as ais7DefectRowInTable).NDef;
       IDefect.RejectChanges();
       IDefMod.RejectChanges();
       IDefDescr.RejectChanges();

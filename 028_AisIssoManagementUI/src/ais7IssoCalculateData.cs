@@ -162,12 +162,13 @@ namespace AisIssoManagementUI
 
             OptionsBehavior.Editable = false;
 
+            System.Drawing.Font boldFont = null;
             CustomDrawNodeCell += (object sender, CustomDrawNodeCellEventArgs e) =>
             {
                 byte[] visiblyty = e.Node.GetValue(0) is NodeItem ? (e.Node.GetValue(0) as NodeItem).Visibility : null;
                 NodeItem nItem = e.Node.GetValue(0) is NodeItem ? e.Node.GetValue(0) as NodeItem : null;
                 if (e.Node.GetValue(0) is NodeItem && (e.Node.GetValue(0) as NodeItem).Value.IsBold()) //Выделение жирным шрифтом
-                    e.Appearance.Font = new System.Drawing.Font(e.Appearance.Font, System.Drawing.FontStyle.Bold); 
+                    e.Appearance.Font = boldFont ?? (boldFont = new System.Drawing.Font(e.Appearance.Font, System.Drawing.FontStyle.Bold)); 
                 if (e.Column.VisibleIndex > 0 && e.Node.GetValue(0) is NodeItem && visiblyty != null && visiblyty.Length >= 2 && visiblyty[e.Column.VisibleIndex - 1] == (byte)0) //Заливка серым значений, являющихся недоступными для заполнения
                     e.Appearance.BackColor = Color.FromArgb(128, Color.LightGray);
                 if (e.Column.VisibleIndex >= 1 && e.Node.GetValue(0) is NodeItem && visiblyty != null && visiblyty.Length >= 2 && visiblyty[e.Column.VisibleIndex - 1] != (byte)0)
