@@ -62,7 +62,7 @@ namespace AisClientModuleIssoView
                     }
                 }
 
-                objDel.DisabledInTree = e.newValue != System.DBNull.Value && e.newValue != null ? !((bool)e.newValue) : false;
+                objDel.DisabledInTree = e.newValue != System.DBNull.Value && e.newValue != null ? !((bool)e.newValue) : true;
                 myModuleForm.UpdatePartList();
             }
         }

@@ -88,7 +88,7 @@ namespace AisClientModuleIssoView
                     }
                 }
 
-                objDel.DisabledInTree = e.newValue != System.DBNull.Value && e.newValue != null ? !((bool)e.newValue) : false;
+                objDel.DisabledInTree = e.newValue != System.DBNull.Value && e.newValue != null ? !((bool)e.newValue) : true;
                 myModuleForm.UpdatePartList();
             }
         }
