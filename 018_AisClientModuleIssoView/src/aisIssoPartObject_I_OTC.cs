@@ -234,7 +234,7 @@ namespace AisClientModuleIssoView
                 if (Clipboard.ContainsData(DataFormats.FileDrop))
                 {
                     System.Collections.Specialized.StringCollection fileList = Clipboard.GetFileDropList();
-                    bPasteKn.Enabled = fileList.Count == 1 && (new string[] { ".doc", ".docx" }.Contains(Path.GetExtension(fileList[0]).ToLower()));
+                    bPasteKn.Enabled = bOpenKn.Enabled && fileList.Count == 1 && (new string[] { ".doc", ".docx" }.Contains(Path.GetExtension(fileList[0]).ToLower()));
                 }
                 else bPasteKn.Enabled = false;
             };
@@ -270,7 +270,7 @@ namespace AisClientModuleIssoView
                 DateTime dt = (DateTime)rootGrid.FocusedRecord["data_otc"];
                 if (!titleData.ContainsKey(dt))
                     titleData.Add(dt, (byte[])aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQLScalar(string.Format("select title_page from i_otc where c_isso = {0} and data_otc={1}", CIsso, dt.DateToDbString())));
-                OpenedDocID.Add(aisAppCoordinator.Instance.GetModule<aisClientModuleDocManager>().OpenDocument(Object.NodeTable, rootGrid.FocusedRecord, "title_page", rootGrid.FocusedRecord["tpage_ftype"].ToString(), SaveDoc, titleData[dt]));
+                OpenedDocID.Add(aisAppCoordinator.Instance.GetModule<aisClientModuleDocManager>().OpenDocument(Object.NodeTable, rootGrid.FocusedRecord, "title_page", rootGrid.FocusedRecord["tpage_ftype"].ToString(), SaveTitleDoc, titleData[dt]));
 
             };
             rootGrid.FocusedRecordChanged += (s, e) => EnableButtons();
@@ -362,7 +362,9 @@ namespace AisClientModuleIssoView
 
         private void checkIsActual()
         {
-            var cOtcMasx = myDataSet.Tables["I_OTC"].Select().ToList().ConvertAll(row => (DateTime)row["DATA_OTC"]).Max();
+            var otcRows = myDataSet.Tables["I_OTC"].Select();
+            if (otcRows.Length == 0) return;
+            var cOtcMasx = otcRows.ToList().ConvertAll(row => (DateTime)row["DATA_OTC"]).Max();
             var clcList = ais7IssoCalculate.GetObjects(CIsso, false);
             var equals = true;
             foreach (var clcObject in clcList.Where(i => !i.SkipWhenCheckIsso))
@@ -429,6 +431,7 @@ namespace AisClientModuleIssoView
             }
 
             bReadTitle.Enabled = rootGrid.FocusedRecord != null
+                                && rootGrid.FocusedRecord.RowState != DataRowState.Deleted
                                 && rootGrid.FocusedRecord["title_status"] != DBNull.Value
                                 && (bool)rootGrid.FocusedRecord["title_status"];
             bClearTitle.Enabled = bReadTitle.Enabled && AllowEdit;
@@ -445,7 +448,7 @@ namespace AisClientModuleIssoView
             {
                 if (ofd.ShowDialog(aisUICoordinator.Instance.ApplicationForm) == DialogResult.OK)
                 {
-                    rootGrid.FocusedRecord["FILETYPE"] = Path.GetExtension(ofd.FileName).Substring(1).ToLower();
+                    rootGrid.FocusedRecord["FILETYPE"] = Path.GetExtension(ofd.FileName).TrimStart('.').ToLower();
                     LoadKniga(ofd.FileName);
                 }
                 EnableButtons();
@@ -488,18 +491,22 @@ namespace AisClientModuleIssoView
 
         }
 
-        private void SaveDoc(DataRow row, byte[] data)
+        private void SaveDoc(DataRow row, byte[] data) => SaveDoc(row, data, pzData, "pz_status", "PZ");
+
+        private void SaveTitleDoc(DataRow row, byte[] data) => SaveDoc(row, data, titleData, "title_status", "title_page");
+
+        private void SaveDoc(DataRow row, byte[] data, Dictionary<DateTime, byte[]> docData, string statusColumn, string dataColumn)
         {
             DateTime dt = (DateTime)row["data_otc"];
-            if (pzData.ContainsKey(dt)) pzData.Remove(dt);
-            pzData.Add(dt, data);
-            rootGrid.FocusedRecord["pz_status"] = 1;
+            if (docData.ContainsKey(dt)) docData.Remove(dt);
+            docData.Add(dt, data);
+            row[statusColumn] = 1;
 
             rootGrid.DoSave();
             aisAppCoordinator.Instance.GetModule<aisDatabaseClient>().ExecSQLUpdate("i_otc",
                 new Dictionary<string, object>
                 {
-                    { "PZ", pzData[dt] }
+                    { dataColumn, docData[dt] }
                 },
                 String.Format("where c_isso = {0} and data_otc = {1}", CIsso, dt.DateToDbString()), null);
         }
@@ -520,7 +527,7 @@ namespace AisClientModuleIssoView
                 DataRow row = rootGrid.FocusedRecord;
                 DateTime dt = (DateTime)rootGrid.FocusedRecord["DATA_OTC"];
 
-                rootGrid.FocusedRecord["FILETYPE"] = Path.GetExtension(fileName).Substring(1);
+                rootGrid.FocusedRecord["FILETYPE"] = Path.GetExtension(fileName).TrimStart('.');
                 string tempFile = String.Format("pz{0}_{1}.{2}",
                     CIsso, ((DateTime)rootGrid.FocusedRecord["DATA_OTC"]).ToString("ddMMyyyy"),
                     rootGrid.FocusedRecord["FILETYPE"]);
@@ -538,7 +545,7 @@ namespace AisClientModuleIssoView
                     String.Format("where c_isso = {0} and data_otc = {1}", CIsso, dt.DateToDbString()), null);
 
             }
-            catch (FileLoadException)
+            catch (IOException)
             {
                 MessageBox.Show(
                    "Невозможно загрузить документ. Возможно он открыт в другом приложении"
@@ -772,10 +779,11 @@ namespace AisClientModuleIssoView
                 row["c_dobsl"] = form.TypDopobsl;
                 rootTable.Rows.Add(row);
                 if (!rootGrid.DoSave()) rootGrid.DoCancel();
-                foreach (ais7IssoCalculate clcObject in form.ClcObjects)
-                {
-                    clcObject.SaveToDB(form.DataOtc);
-                }
+                else
+                    foreach (ais7IssoCalculate clcObject in form.ClcObjects)
+                    {
+                        clcObject.SaveToDB(form.DataOtc);
+                    }
                 RefreshInfo();
                 ((ais7VGridControl)rootGrid).Last();
             }
