@@ -72,7 +72,7 @@ namespace AisClientModuleIssoView
             //ищем объект по классу
             AisIssoCore.IssoTree.aisIssoTreeTable objDel = AisIssoCore.IssoTree.aisIssoTree.GetTable(tableColName, obj);
 
-            if ((testClass || e.column.Name[0] == 'Y') && objDel != null)
+            if ((testClass || char.ToLower(e.column.Name[0]) == 'y') && objDel != null)
             {
                 if ((!(e.newValue != System.DBNull.Value && e.newValue != null)) || ((bool)e.newValue) == false)
                 {
