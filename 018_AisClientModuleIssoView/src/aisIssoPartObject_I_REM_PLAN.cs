@@ -36,6 +36,7 @@ namespace AisClientModuleIssoView
         BarButtonItem bCalcVolume = Ais7UI.ClientInterface.ais7ClientInterfaceControls.CreateButton("Определить объемы", "Определить объемы для работ на сооружении", null, Properties.Resources.ruler, null);
         BarButtonItem bRecalc = Ais7UI.ClientInterface.ais7ClientInterfaceControls.CreateButton("Пересчитать стоимости работ", "Пересчитать стоимости работ нормативного и сверхнормативного содержания согласно стоимости ресурсов", null, Properties.Resources.recalc, null);
         DevExpress.XtraBars.Docking.DockPanel resourcePanel;
+        DevExpress.XtraBars.Docking.DockManager resourceManager;
         DevExpress.XtraTreeList.TreeList resourceTree = new DevExpress.XtraTreeList.TreeList() { Dock = System.Windows.Forms.DockStyle.Fill };
         string[] NFields = new string[] { "n1", "n2", "n3", "n4", "n5", "n6", "n7", "n8", "n9", "n10", "n11", "n12" };
         DataTable sRemResources, sRemParts, sRem;
@@ -51,7 +52,10 @@ namespace AisClientModuleIssoView
         public override bool Close()
         {
             resourcePanel.Close();
-            return base.Close();
+            if (!base.Close()) return false;
+            resourcePanel.Dispose();
+            resourceManager.Dispose();
+            return true;
         }
         protected override DataTable LoadData(string tableName, int cIsso)
         {
@@ -78,6 +82,7 @@ namespace AisClientModuleIssoView
 
             aisClientModuleIssoView modView = aisAppCoordinator.Instance.GetModule<aisClientModuleIssoView>(new aisModuleParams(new aisModuleParam(aisModuleParamKey.CIsso, CIsso)), false, false);
             DevExpress.XtraBars.Docking.DockManager manager = new DevExpress.XtraBars.Docking.DockManager(modView.ModuleForm);
+            this.resourceManager = manager;
             this.resourcePanel = manager.AddPanel(DevExpress.XtraBars.Docking.DockingStyle.Right);
             this.resourcePanel.Options.ShowCloseButton = false;
             this.resourcePanel.Visibility = DevExpress.XtraBars.Docking.DockVisibility.AutoHide;
