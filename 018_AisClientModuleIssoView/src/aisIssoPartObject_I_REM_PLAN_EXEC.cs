@@ -179,8 +179,8 @@ namespace AisClientModuleIssoView
 
             named = tree.AppendNode(new string[] { null, "Оценка выполнения работ по содержанию"}, null);
 
-            tree.AppendNode(new object[] { null, "Исполнитель", null }.Concat(dOrgs.Select().ToList().ConvertAll(item => item["performer"])).ToArray(), named).Tag = TAG_EXECUTOR;
-            tree.AppendNode(new object[] { null, "Эксплуатирующая организация", null }.Concat(dOrgs.Select().ToList().ConvertAll(item => item["name"])).ToArray(), named);
+            tree.AppendNode(new object[] { null, "Исполнитель", null }.Concat(dcyckle.Select().ToList().ConvertAll(item => dOrgs.Select().FirstOrDefault(o => o["period"].Equals(item["PERIOD"]))?["performer"])).ToArray(), named).Tag = TAG_EXECUTOR;
+            tree.AppendNode(new object[] { null, "Эксплуатирующая организация", null }.Concat(dcyckle.Select().ToList().ConvertAll(item => (object)string.Join(", ", dOrgs.Select().Where(o => o["period"].Equals(item["PERIOD"])).Select(o => o["name"].ToString()).Distinct()))).ToArray(), named);
             tree.AppendNode(new string[] {null, "Итоговый коэффициент снятия", null }, named).Tag = TAG_COEFFICIENT;
             tree.AppendNode(new string[] {null, "Градация для текущей оценки", null }, named).Tag = TAG_MARK;
             tree.GetNodeDisplayValue += Tree_GetNodeDisplayValue;
