@@ -61,7 +61,7 @@ namespace AisClientModuleIssoView
                         e.Row["C_GR_CONSTR"])).ToString();
                 var dt = aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQLReader(
                     string.Format("select '{0} №' + cast({1} as varchar) as NAME, {1} as NUM from {2} where C_ISSO = {3}",
-                        karkasname,
+                        karkasname.Replace("'", "''"),
                         aisDataTableDriver.Create(table).SecondaryKeyName, table, e.Row["C_ISSO"]));
 				
                 var dr = dt.NewRow();
