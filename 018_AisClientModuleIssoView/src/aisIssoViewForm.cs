@@ -99,7 +99,8 @@ namespace AisClientModuleIssoView
             trList = new TreeList();
             //Создаем левую панель, на которой будут размещаться дерево
             var panelLeft = new Panel() { Dock = DockStyle.Left };
-            panelLeft.Width = aisWindowsUI.ConvertWithScale(270, CreateGraphics());
+            using (var graphics = CreateGraphics())
+                panelLeft.Width = aisWindowsUI.ConvertWithScale(270, graphics);
             panelLeft.Controls.Add(trList);
 
             // trList
@@ -410,6 +411,8 @@ namespace AisClientModuleIssoView
                 // Recomputed at once because focusedObject has just been replaced.
                 UpdateClipboardButtons();
 
+                foreach (Control oldControl in panelGroupView.Controls.Cast<Control>().ToArray())
+                    oldControl.Dispose();
                 panelGroupView.Controls.Clear();
                 panelGroupView.Controls.Add(object_I_OP_CH);
 
@@ -502,6 +505,7 @@ namespace AisClientModuleIssoView
                 // A new popup with the editor's alternative copy item is built on every refresh
                 // while multi-copy mode is on.
                 bCopy.DropDownEnabled = true;
+                (bCopy.DropDownControl as PopupMenu)?.Dispose();
                 PopupMenu menuCopy = new PopupMenu();
                 menuCopy.ItemLinks.AddRange(new BarItem[] { focusedObject.AlternativeCopy() });
                 bCopy.DropDownControl = menuCopy;
