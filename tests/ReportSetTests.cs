@@ -112,6 +112,22 @@ namespace AisTests
     }
 
     [Fact]
+    public void PassportSpanGroupNamesTheSpanNumbers()
+    {
+      // пролетные строения 1, 2 сооружения 5 (db/16_calc.sql) и такое же, как 2-е, строение 4 (3-е удалено)
+      f.Client.ExecSQL("insert into i_ps (c_isso, n_ps, n_pl) values (5, 4, 1)");
+      try
+      {
+        var data = (ais7ReportDataSetPasport)new Ais7ClientModuleReportCommon.Passport.mainPages.ais7ReportSpan().Execute(forIsso(5)).DataSource;
+        Assert.Contains("Группа параметров \"Пролетные строения №2, 4\"", data.PS.Rows.Cast<ais7ReportDataSetPasport.PSRow>().Select(r => r.Info));
+      }
+      finally
+      {
+        f.Client.ExecSQL("delete from i_ps where c_isso = 5 and n_ps = 4");
+      }
+    }
+
+    [Fact]
     public void ReportsForOneStructureAreOfferedOnlyWithStructuresSelected()
     {
       // отчеты ищутся в загруженных сборках: клиент загружает сборку набора отчетов при старте (LoadModuleTypes)
