@@ -1,4 +1,8 @@
+using System;
 using System.Linq;
+using Ais7Price;
+using Ais7Price.IndexPrice;
+using AisDatabaseCore;
 using AisIssoCore;
 using AisIssoCore.DefectsTree;
 using AisIssoCore.IssoOTC;
@@ -61,6 +65,27 @@ namespace AisTests
       Assert.True(otc.Execute(true, new[] { 1, 3 }));
       Assert.Equal(3, otc.KdMin[clc, all]);
       Assert.Equal(3, otc.IssoKat[clc, all]);
+    }
+
+    // объемы работ плана (018 ais7FormCalcVolume, 012): у сооружения без опор площадь ригелей - 0
+    [Fact]
+    public void WorkVolumeOfStructureWithoutSupportsIsZero()
+    {
+      Assert.Equal(0, ais7RemWorkVolume.GetVolume(4, 1120, out _));
+    }
+
+    // цена работы по индексам (012): последняя цена не позже года; год без индекса зоны - по общему индексу (db/27_repairs.sql)
+    [Fact]
+    public void IndexPriceTakesLatestPriceAndGeneralIndexForZoneWithoutItsOwn()
+    {
+      var db = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
+      var zone = new Guid("b1a2c3d4-0000-4000-8000-000000000031");
+      db.ExecSQL($"insert into s_rem_index_price values (502, '{zone}', 2023, 50), (502, '{zone}', 2024, 100) on conflict do nothing");
+      try
+      {
+        Assert.Equal(100 * Math.Pow(1.05, DateTime.Today.Year - 2024), aisIPRem.GetPrice(502, DateTime.Today.Year, zone).Value, 6);
+      }
+      finally { db.ExecSQL($"delete from s_rem_index_price where c_zona = '{zone}'"); }
     }
   }
 }
