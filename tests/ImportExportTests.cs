@@ -76,6 +76,7 @@ namespace AisTests
       var contents = new XmlFileContents(file);
       Assert.True(contents.FindTable("i_opora"));
       Assert.Equal(opora.Select().Select(r => r.ItemArray), contents.GetData("i_opora").Select().Select(r => r.ItemArray));
+      Assert.Equal(opora.Select().Select(r => r.ItemArray), contents.GetData("I_OPORA").Select().Select(r => r.ItemArray));
       File.Delete(file);
     }
   }
@@ -118,6 +119,25 @@ namespace AisTests
         Assert.Contains("Отсутствует колонка 'Номер опоры'", log);
         Assert.Contains("'n_old', которой не существует", log);
       }
+      File.Delete(file);
+    }
+
+    [Fact]
+    public void ExportWriteErrorIsReportedAsError()
+    {
+      // файл экспорта закрыт до записи таблицы: ошибка на потоке экспорта приходит результатом операции, сервер не падает
+      string file = Path.GetTempFileName();
+      var target = new aisTargetFile(new[] { 1 }, file);
+      var export = new ais7OperationExport();
+      export.SetTarget(target);
+      new ais7BeforeExportBin(null, null).Start(export);
+      target.Dispose();
+      var item = new ais7ExportBin(null, () => false, f.Db.GetTableInfo("i_opora"));
+      OperationResultBase result = null;
+      item.OperationFinished += (s, e) => result = e.result;
+      item.Start(export);
+      for (int i = 0; i < 300 && result == null; i++) Thread.Sleep(100);
+      Assert.IsType<OperationResultError>(result);
       File.Delete(file);
     }
   }
