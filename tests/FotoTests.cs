@@ -99,6 +99,19 @@ namespace AisTests
         short[] n = stored("i_foto", 3);
         Assert.Equal(2, n.Length);
 
+        // замена второй фотографии, отмененная при выбранной первой (ее изображение в базе - NULL), сохранением не записывается
+        var db = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
+        Func<object> second = () => db.ExecSQLReader("select foto from i_foto where c_isso = 3 order by n desc").Rows[0][0];
+        object before = second();
+        var list = field<aisGalleryDb>(module, "fotoList");
+        list.SelectByID(n[1]);
+        call(module, "setFotoImage", File.ReadAllBytes(files[0]));
+        list.SelectByID(n[0]);
+        db.ExecSQL("update i_foto set foto = null where c_isso = 3 and n = (select min(n) from i_foto where c_isso = 3)");
+        call(module, "doCancel");
+        call(module, "doSave");
+        Assert.Equal(before, second());
+
         call(module, "deleteItems", new[] { n[0] });
         Assert.Equal(new[] { n[1] }, stored("i_foto", 3));
         module.ModuleForm.Close();
