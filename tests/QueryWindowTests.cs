@@ -138,6 +138,27 @@ namespace AisTests
     }
 
     [Fact]
+    public void SecondWindowLeavesFieldsOfTheFirst()
+    {
+      ClientTests.inClientDomain(null, () =>
+      {
+        var module = open();
+        var tables = field<TreeList>(module, "TablesTreeList");
+        // второе окно подсистемы той же кнопкой, в его дереве - другая таблица
+        click(aisUICoordinator.Instance.ApplicationRibbon.Pages[0].Groups["mainPageGroup"].ItemLinks.Single(l => l.Item.Caption == "Запросная подсистема").Item);
+        var second = aisAppCoordinator.Instance.Modules.OfType<ais7ClientModuleQuery>().Last();
+        field<TreeList>(second, "TablesTreeList").FocusedNode = field<TreeList>(second, "TablesTreeList").Nodes[0].Nodes[0];
+        tables.FocusedNode = tables.Nodes[0];
+        var columns = field<TreeList>(module, "columns");
+        columns.FocusedNode = columns.Nodes.Single(n => ((aisIssoTreeColumn)n.GetValue(0)).Column.Name.ToLower() == "name_isso");
+        call(module, "columns_MouseDoubleClick", columns, null);
+        Assert.Same(((aisIssoTreeNodeUI)tables.Nodes[0].GetValue(0)).TreeNode, field<aisQueryManager>(module, "manager").QueryItems.Single().ParentTable);
+        second.ModuleForm.Close();
+        module.ModuleForm.Close();
+      });
+    }
+
+    [Fact]
     public void QuerySavedToFileOpensAgain()
     {
       ClientTests.inClientDomain(null, () =>
