@@ -67,6 +67,25 @@ namespace AisTests
       Assert.True(image.IsIssoBoxExists);
       Assert.Equal(1000123, image.CIsso);
     }
+
+    [Fact]
+    public void TallDrawingExportsToPortraitPage()
+    {
+      string dxf = "0\nSECTION\n2\nENTITIES\n0\nLINE\n10\n0\n20\n0\n11\n50\n21\n100\n0\nENDSEC\n0\nEOF\n";
+      var image = new ais7ImageCad(System.Text.Encoding.Default.GetBytes(dxf), AisImageCore.aisImageType.DXF, null);
+      var box = System.Text.RegularExpressions.Regex.Match(System.Text.Encoding.ASCII.GetString(image.ExportToPdf()), @"/MediaBox \[0 0 ([\d.]+) ([\d.]+)\]");
+      Assert.True(double.Parse(box.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture) < double.Parse(box.Groups[2].Value, System.Globalization.CultureInfo.InvariantCulture));
+    }
+
+    [Fact]
+    public void EmptyViewerHasNothingToPrint()
+    {
+      using (var viewer = new zaldeVex())
+      {
+        Assert.False(viewer.CanExportToPdf);
+        viewer.PrintPreview(); // пункт "Печать" контекстного меню
+      }
+    }
   }
 
   public class WinServerTests : IClassFixture<DatabaseFixture>
