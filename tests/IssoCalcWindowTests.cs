@@ -141,6 +141,8 @@ namespace AisTests
           typeof(aisIssoPartObject_I_OTC).GetMethod("AddNewOtc", any).Invoke(form.focusedObject, new object[] { "PortalUser:0", 0L });
           Assert.False(newOtcShown);
           Assert.Equal(0L, Convert.ToInt64(db.ExecSQLScalar("select (select count(*) from i_otc where c_isso = 5) + (select count(*) from i_isso_clc where c_isso = 5)")));
+          // проверка актуальности без записей оценки проходит без ошибки
+          typeof(aisIssoPartObject_I_OTC).GetMethod("checkIsActual", any).Invoke(form.focusedObject, null);
         }
         finally
         {

@@ -260,10 +260,18 @@ namespace AisTests
     {
       ClientTests.inClientDomain(null, () => IssoCardWindowTests.inMainWindow(() =>
       {
+        // оценки работ за два периода, обход (исполнитель 1) - только за ранний
+        const string clean = "delete from i_rem_plan_items where c_isso = 1; delete from i_rem_plan_exec where c_isso = 1";
+        db.ExecSQL(clean + "; insert into i_rem_plan_items (c_isso, period, c_rem) values (1, '2025-04-15', 1), (1, '2025-01-10', 1); " +
+          "insert into i_rem_plan_exec (c_isso, period, performer) values (1, '2025-01-10', 1)");
         var form = (aisIssoViewForm)IssoCardWindowTests.open(1, true).ModuleForm;
         var tree = field<TreeList>(typeof(aisIssoPartObject_I_REM_PLAN_EXEC), IssoCardWindowTests.part(form, "i_rem_plan_exec"), "tree");
         Assert.Equal(new[] { "Регламентная работа", "Оценка выполнения работ по содержанию" }, tree.Nodes.Select(n => n.GetValue(1)));
+        // исполнитель - под своим периодом (столбцы периодов от позднего)
+        var executor = tree.Nodes[1].Nodes[0];
+        Assert.Equal(new object[] { null, 1 }, new[] { executor.GetValue(3), executor.GetValue(4) });
         form.Close();
+        db.ExecSQL(clean);
       }));
     }
 
