@@ -1,3 +1,6 @@
+using System;
+using System.Data;
+using AisIssoCore.ColumnsRule;
 using TorvoTra.CheckPoint;
 using Xunit;
 
@@ -14,6 +17,24 @@ namespace AisTests
       Assert.Equal(8.365, X_factor.Get_ε(0.45, 0.335), 6);
       // за пределами таблицы 5.40 - значение крайней точки
       Assert.Equal(1.65, X_factor.Get_χ_X4(20.0, RibJoinType.Weld), 6);
+    }
+
+    /// <summary>
+    /// Правила зависимых полей (027): пустой тип опоры вместо 20 предлагает очистить размеры насадки, смена типа опорной
+    /// части между кодами выше 20 оставляет ее расширенные параметры
+    /// </summary>
+    [Fact]
+    public void ColumnsRulesAskToClearOnlyInapplicableFields()
+    {
+      var t = new DataTable();
+      foreach (var c in new[] { "c_typogop", "c_typopch" })
+        t.Columns.Add(c, typeof(short));
+      foreach (var c in new[] { "rigel_x", "rigel_y", "c_constopch", "c_typpro", "marka" })
+        t.Columns.Add(c);
+      var row = t.Rows.Add((short)20, (short)30, "1", null, "1", null, null);
+      Assert.True(new aisColumnsRule_I_OPORA().IsNeedClear(row, "c_typogop", DBNull.Value));
+      Assert.False(new aisColumnsRule_I_OP_CH().IsNeedClear(row, "c_typopch", (short)40));
+      Assert.True(new aisColumnsRule_I_OP_CH().IsNeedClear(row, "c_typopch", (short)10));
     }
   }
 }
