@@ -173,6 +173,25 @@ namespace AisTests
     }
 
     /// <summary>
+    /// Флажок "Основное" препятствия (i_prep.stat_prep, ячейка с немедленной записью): отметка пишется в запись раздела
+    /// новым значением
+    /// </summary>
+    [Fact]
+    public void ObstacleMainFlagTickedIsWritten()
+    {
+      ClientTests.inClientDomain(null, () => IssoCardWindowTests.inMainWindow(() =>
+      {
+        db.ExecSQL("delete from i_prep where c_isso = 1400; insert into i_prep (c_isso, n_prep, c_typprep, nameprep) values (1400, 1, 10, 'р. Высокая')");
+        var form = (aisIssoViewForm)IssoCardWindowTests.open(1400, true).ModuleForm;
+        var grid = (ais7VGridControl)IssoCardWindowTests.part(form, "i_prep").rootGrid;
+        grid.VerticalGrid.GetRowByFieldName("stat_prep").Properties.RowEdit.CreateEditor().EditValue = true;
+        Assert.Equal(true, grid.FocusedRecord["stat_prep"]);
+        form.Close();
+        db.ExecSQL("delete from i_prep where c_isso = 1400");
+      }));
+    }
+
+    /// <summary>
     /// Пролетные строения: конструктор поперечной компоновки открывается для пролета 1 моста 5 (как кнопка "Расширенные
     /// сведения" с правом редактирования), его результат сохраняется разделом в I_PS.PS_DATA; после повторного открытия
     /// кнопка раздела (без права редактирования) открывает конструктор с сохраненной схемой
