@@ -23,7 +23,9 @@ namespace AisClientModuleIssoView
 
         public aisIssoViewShortForm(aisModule module) : base(module)
         {
+            string title = Text;
             InitializeComponent();
+            Text = title;
             panelMain.Controls.Add(browser);
         }
 
