@@ -113,12 +113,12 @@ namespace AisClientModules
                 bool notify = p.Items.Count(i => i.geoExists) == 1 && p.Items.Count() == 1; //одно выбранное ИССО, и его геокоординаты известны. Выдавать ли предупреждение?
                 // The assignment inside the condition runs only when notify is false, so result
                 // stays No when the prompt is skipped.
-                if (notify || (result = MessageBox.Show($@"Выбрано сооружений – {issoList.Length}. Количество сооружений с зафиксированными геокоординатами – {p.Items.Count(i => i.geoExists)}. Отобразить на карте?", 
+                if (notify || p.Items.Any(i => i.geoExists) && (result = MessageBox.Show($@"Выбрано сооружений – {issoList.Length}. Количество сооружений с зафиксированными геокоординатами – {p.Items.Count(i => i.geoExists)}. Отобразить на карте?", 
                     "Отображение ИССО на картах", 
                     MessageBoxButtons.YesNo,
                     MessageBoxIcon.Information)) == DialogResult.Yes)
                     new aisMaps().run(p);
-                else if (result != DialogResult.No)
+                else if (!p.Items.Any(i => i.geoExists))
                     MessageBox.Show($"Сведения о геокоординатах для выбранных сооружений отсутствуют", "Отображение ИССО на картах", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
             else
