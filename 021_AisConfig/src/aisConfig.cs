@@ -181,7 +181,9 @@ namespace AisConfig
 
 		public static void SetUserSection<T>(ConfigurationSection section) where T: ConfigurationSection
 		{
-			Configuration fileCfg = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.PerUserRoamingAndLocal);
+			ExeConfigurationFileMap map = new ExeConfigurationFileMap();
+			map.ExeConfigFilename = userConfFile;
+			Configuration fileCfg = ConfigurationManager.OpenMappedExeConfiguration(map, ConfigurationUserLevel.None);
 			var cs = fileCfg.GetSection(typeof(T).ToString());
 			if (cs != null)
 			{
