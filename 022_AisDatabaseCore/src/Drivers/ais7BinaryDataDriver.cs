@@ -55,7 +55,7 @@ namespace AisDatabaseCore.Drivers
                 data1 = new byte[1];
 
             if (!data1.SequenceEqual(data2))
-                result.Add(new ais7BinaryDataDifference(ColumnName, "Расширенные сведения", data1, data2));
+                result.Add(new ais7BinaryDataDifference("Расширенные сведения", ColumnName, data1, data2));
 
             return result.ToArray();
         }
