@@ -12,13 +12,13 @@ namespace AisDatabaseCore.Drivers
         public override object Convert(object source)
         {
             int cref = -1;
-            if (source == null)
+            if (source == null || source is DBNull)
                 return "";
 
             if (source is string && !int.TryParse(source.ToString(), out cref))
                 return source;
 
-            cref = source is string ? int.Parse(source.ToString()) : (int)source;
+            cref = source is string ? int.Parse(source.ToString()) : System.Convert.ToInt32(source);
 
             var useFullDorName = false;
 
