@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 
 namespace AisDatabaseCore.Drivers
 {
@@ -190,7 +191,7 @@ namespace AisDatabaseCore.Drivers
 
         public DataTable GetDataForDetail(string filter)
         {
-            string sql = string.Format("select * from {0} {1}", TableName, filter.Equals("") ? "" : string.Format("where {0}", filter));
+            string sql = string.Format("select * from {0} {1}", TableName, string.IsNullOrEmpty(filter) ? "" : string.Format("where {0}", filter));
             DataTable table = aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQLReader(sql);
             table.TableName = TableName;
             return table;
@@ -314,7 +315,7 @@ namespace AisDatabaseCore.Drivers
                 if (resRows.Length != 0)
                     filter1 = resRows[0]["filter"].ToString();
 
-            filter1 = filter1.ToLower().Replace("@cisso", cIsso.ToString());
+            filter1 = Regex.Replace(filter1, "@cisso", cIsso.ToString(), RegexOptions.IgnoreCase);
 
             if (filter1.ToLower().StartsWith("select"))
                 filter1 = aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQLScalar(filter1).ToString();
