@@ -18,7 +18,7 @@ namespace AisDatabaseCore.Drivers
             if (source == null || source == DBNull.Value)
                 return "";
 
-            double value = source is string ? Double.Parse(source.ToString()) : (double)source;
+            double value = source is string ? Double.Parse(source.ToString()) : global::System.Convert.ToDouble(source);
             return value.AsGeoString();
         }
 
