@@ -51,9 +51,15 @@ namespace AisDatabaseCore.Drivers
 
         public override object Convert(object source)
         {
-            if (cache.ContainsKey(source))
-                return cache[source];
-            var value = convert(source);
+            if (source == null)
+                return convert(source);
+            object value;
+            lock (cache)
+            {
+                if (cache.TryGetValue(source, out value))
+                    return value;
+            }
+            value = convert(source);
 
             lock (cache)
             {
