@@ -17,7 +17,7 @@ namespace AisDatabaseCore.Drivers
             int result = -1;
             if (source is int || source is string && int.TryParse((string)source, out result))
             {
-                if (result == -1)
+                if (result == -1 && source is int)
                     result = (int)source;
 
                 if (cache.ContainsKey(result))
@@ -35,6 +35,7 @@ namespace AisDatabaseCore.Drivers
                     }
                     catch
                     {
+                        return value;
                     }
                 }
 
