@@ -83,15 +83,19 @@ namespace AisDatabaseCore.WCF
 
         public string GetReferenceTableValue(string tableName, int id, int columnN)
         {
-            DataTable table = (DataTable)cachedRefTables.Tables[tableName];
-            if (table == null)
+            DataTable table;
+            lock (cachedRefTables)
             {
-                using (MemoryStream ms = new MemoryStream(proxy.GetTable(UserSettings, tableName, "")))
+                table = (DataTable)cachedRefTables.Tables[tableName];
+                if (table == null)
                 {
-                    table = new aisBinaryIStream(ms).ReadDataTable();
+                    using (MemoryStream ms = new MemoryStream(proxy.GetTable(UserSettings, tableName, "")))
+                    {
+                        table = new aisBinaryIStream(ms).ReadDataTable();
+                    }
+                    table.TableName = tableName;
+                    cachedRefTables.Tables.Add(table);
                 }
-                table.TableName = tableName;
-                cachedRefTables.Tables.Add(table);
             }
 
             var rows = table.Select(table.Columns[0].ColumnName + "=" + id.ToString());
@@ -198,7 +202,7 @@ namespace AisDatabaseCore.WCF
         }
 
         public int ExecSQLUpdate(string tableName, Dictionary<string, object> param, string filter, aisDbSettings settings = null) => 
-            proxy.ExecSQL(settings, aisDbHelper.UpdateSQL(tableName, param, filter));
+            proxy.ExecSQL(settings == null ? UserSettings : settings, aisDbHelper.UpdateSQL(tableName, param, filter));
 
         public int UpdateData(DataTable data)
         {
