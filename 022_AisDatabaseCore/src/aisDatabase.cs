@@ -104,8 +104,8 @@ namespace AisDatabaseCore
                     AisLog.aisLogger.Write("Обновление триггеров запущено", aisLogItemType.Information, aisLogVerbosity.Low);
                     dbObjects.aisDbTrigger.CreateTriggers(this, true);
                     AisLog.aisLogger.Write("Триггеры успешно обновлены", aisLogItemType.Information, aisLogVerbosity.Low);
-                    triggersInitComplete = true;
                 }
+                triggersInitComplete = true;
             }
             catch (Exception err)
             {
@@ -128,7 +128,7 @@ namespace AisDatabaseCore
         {
             get
             {
-                Regex r = new Regex("Database=[^;]+;");
+                Regex r = new Regex("Database=[^;]+;?");
                 string result = r.Match(string.IsNullOrEmpty(connectString)? "" : connectString).Value.Split('=').Last().Trim(new char[] { ' ', ';' });
                 return result;
             }
@@ -216,6 +216,14 @@ namespace AisDatabaseCore
 
         public int ExecSQLTransaction(string queries) => ExecSQLTransaction(null, new string[] { queries });
 
+        private bool tryGetCachedRole(string user, out string filter)
+        {
+            lock (roleCache)
+            {
+                return roleCache.TryGetValue(user, out filter);
+            }
+        }
+
         public void ClearUserCache(string user)
         {
             lock (roleCache)
@@ -229,9 +237,10 @@ namespace AisDatabaseCore
             string roleFilter = "";
 
             var roleFilters = new List<string>();
+            string cachedFilter;
             if (settings.UserID != null)
-                if (roleCache.ContainsKey(settings.UserID))
-                    roleFilter = roleCache[settings.UserID];
+                if (tryGetCachedRole(settings.UserID, out cachedFilter))
+                    roleFilter = cachedFilter;
                 else
                 {
                     DataTable roles = ExecSQLReader(
@@ -331,6 +340,7 @@ namespace AisDatabaseCore
             get
             {
                 var tList = AllTables.ToList();
+                var seenStates = new HashSet<string>();
                 for (int i = 0; i < tList.Count;)
                 {
                     var t = tList[i];
@@ -338,7 +348,7 @@ namespace AisDatabaseCore
                     if (dependTabs.Count > 0)
                     {
                         var indexes = dependTabs.Select(ii => tList.FindIndex(I => I.Name.Equals(ii, StringComparison.InvariantCultureIgnoreCase))).ToList();
-                        if (indexes.Max() > i)
+                        if (indexes.Max() > i && seenStates.Add(i + ":" + string.Join(",", tList.Select(x => x.Name))))
                         {
                             tList.Remove(t);
                             tList.Insert(indexes.Max(), t);
@@ -422,7 +432,7 @@ namespace AisDatabaseCore
             catch (Exception)
             {
                 AisLog.aisLogger.Write("Ошибка при выполнении запроса\n" + query, aisLogItemType.Error, aisLogVerbosity.Low);
-                throw;
+                return;
             }
             AisLog.aisLogger.Write("Очистка базы данных завершена...");
         }
