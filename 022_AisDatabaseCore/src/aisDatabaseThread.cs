@@ -29,11 +29,22 @@ namespace AisDatabaseCore
             while (!db.InitComplete)
                 Thread.Sleep(100);
 
-            while (!doTerminate || thQueue.Count > 0)
+            while (true)
             {
-                if (thQueue.Count > 0)
+                thData thSrc = null;
+                lock (thQueue)
                 {
-                    thData thSrc = thQueue.Dequeue();
+                    if (thQueue.Count > 0)
+                        thSrc = thQueue.Dequeue();
+                    else if (doTerminate)
+                    {
+                        if (internalThread == Thread.CurrentThread)
+                            internalThread = null;
+                        break;
+                    }
+                }
+                if (thSrc != null)
+                {
                     if (thSrc.tread != null)
                     {
                         aisLogger.Write($"Модуль для последовательного выполнения операций: запуск задачи \"{thSrc.descr}\"");
@@ -48,17 +59,22 @@ namespace AisDatabaseCore
 
         public Thread AddThread(Thread th, string descr)
         {
-            thQueue.Enqueue(new thData { tread = th, descr = descr });
-            aisLogger.Write($"Модуль для последовательного выполнения операций: добавлена задача \"{descr}\"");
-            doTerminate = true;
-
-            if (internalThread == null || !internalThread.IsAlive)
+            Thread result;
+            lock (thQueue)
             {
-                internalThread = new Thread(internalProcedure);
-                internalThread.Start();
+                thQueue.Enqueue(new thData { tread = th, descr = descr });
+                aisLogger.Write($"Модуль для последовательного выполнения операций: добавлена задача \"{descr}\"");
+                doTerminate = true;
+
+                if (internalThread == null || !internalThread.IsAlive)
+                {
+                    internalThread = new Thread(internalProcedure);
+                    internalThread.Start();
+                }
+                result = internalThread;
             }
 
-            return internalThread;
+            return result;
         }
             
         public bool Equals(aisModuleParams mParams)
