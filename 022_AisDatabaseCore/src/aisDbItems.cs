@@ -92,6 +92,7 @@ namespace AisDatabaseCore
                     return Encoding.UTF8.GetString(array).Trim('\'').ParseDouble();
                 case aisDbDataType.db_integer:
                     return Int32.Parse(Encoding.UTF8.GetString(array).Trim('\''));
+                case aisDbDataType.db_text:
                 case aisDbDataType.db_character_varying:
                     return Encoding.UTF8.GetString(array).Trim('\'').Replace("''", "'");
                 case aisDbDataType.db_smallint:
@@ -111,7 +112,7 @@ namespace AisDatabaseCore
                     value is DateTime ? Convert.ToDateTime(value).DateTimeToDbString() :
                     value is bool ? ValueToSQLString(Convert.ToBoolean(value)) :
                     value == DBNull.Value || value == null ? "null" :
-                    value is Guid ? ValueToSQLString((Guid)value) : string.Format("{0}", value.ToString()));
+                    value is Guid ? ValueToSQLString((Guid)value) : string.Format(CultureInfo.InvariantCulture, "{0}", value));
 
         public static string ValueToSQLString(Guid g) => string.Format("'{0}'", g);
 
@@ -145,6 +146,8 @@ namespace AisDatabaseCore
                     return "text";
                 case aisDbDataType.db_character_varying:
                     return "character varying " + (length > 0 ? string.Format("({0})", length) : "");
+                case aisDbDataType.db_character:
+                    return "character " + (length > 0 ? string.Format("({0})", length) : "");
                 case aisDbDataType.db_decimal:
                     return "double precision";
                 case aisDbDataType.db_numeric:
@@ -311,7 +314,7 @@ namespace AisDatabaseCore
                 case aisDbDataType.db_smallint:
                     return DbType.Int16;
                 case aisDbDataType.db_text:
-                    return DbType.StringFixedLength;
+                    return DbType.String;
                 case aisDbDataType.db_character_varying:
                     return DbType.AnsiString;
                 case aisDbDataType.db_decimal:
@@ -381,10 +384,11 @@ namespace AisDatabaseCore
                     return ParseInt32(value);
                 case aisDbDataType.db_bigint:
                     return ParseInt64(value);
+                case aisDbDataType.db_numeric:
                 case aisDbDataType.db_decimal:
                     return ParseDecimal(value);
                 case aisDbDataType.db_double_precision:
-                    return ParseFloat(value);
+                    return ParseDoublePrecision(value);
                 case aisDbDataType.db_timestamp_without_time_zone:
                 case aisDbDataType.db_datetime:
                 case aisDbDataType.db_date:
@@ -407,6 +411,18 @@ namespace AisDatabaseCore
             catch
             {
                 return DateTime.MinValue;
+            }
+        }
+
+        private static double ParseDoublePrecision(string value)
+        {
+            try
+            {
+                return double.Parse(value);
+            }
+            catch
+            {
+                return 0d;
             }
         }
 
