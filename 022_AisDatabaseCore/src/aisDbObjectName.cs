@@ -48,7 +48,7 @@ namespace AisDatabaseCore
         public override int GetHashCode()
         {
             if (schema != null)
-                return name.GetHashCode() ^ schema.GetHashCode();
+                return name.GetHashCode() ^ schema.ToLower().GetHashCode();
             else
                 return name.GetHashCode();
         }
