@@ -38,7 +38,7 @@ namespace AisDatabaseCore
         {
             if (string.IsNullOrEmpty(select) || string.IsNullOrEmpty(from))
                 throw new Exception("Запрос не действительный");
-            return ("select " + select + " from " + from + "  " + (string.IsNullOrEmpty(where) ? "" : " where " + where) + " " + (String.IsNullOrEmpty(order) ? "" : " order by " + order)).ToLower();
+            return ("select " + select + " from " + from + "  ").ToLower() + (string.IsNullOrEmpty(where) ? "" : " where " + where) + (" " + (String.IsNullOrEmpty(order) ? "" : " order by " + order)).ToLower();
         }
     }
 
