@@ -382,6 +382,7 @@ namespace AisDatabaseCore.dbObjects
         /// <returns></returns>
         public override bool Equals(object obj)
         {
+            if (!(obj is dbObjects.aisDbColumn)) return false;
             return (Name.ToLower() == (obj as dbObjects.aisDbColumn).Name.ToLower() &&
                     DataType == (obj as dbObjects.aisDbColumn).DataType &&
                     Size == (obj as dbObjects.aisDbColumn).Size);
@@ -390,7 +391,7 @@ namespace AisDatabaseCore.dbObjects
         /// <inheritdoc />
         public override int GetHashCode()
         {
-            return base.GetHashCode(); 
+            return (Name?.ToLower().GetHashCode() ?? 0) ^ DataType.GetHashCode() ^ Size.GetHashCode();
         }
 
         #endregion
