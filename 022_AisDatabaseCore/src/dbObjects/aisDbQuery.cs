@@ -38,15 +38,17 @@ namespace AisDatabaseCore.dbObjects
         public void AddQueryField(string tableName, string columnName)
         {
             if (IsTableInQuery(tableName))
+            {
                 if (!IsColumnInQuery(tableName, columnName))
                     Columns.Add(new aisDbQueryColumn(tableName, columnName));
-                else if (Columns.Count == 0)
-                    Columns.Add(new aisDbQueryColumn(tableName, columnName));
-                else
-                {
-                    AddQueryTable(tableName, false);
-                    Columns.Add(new aisDbQueryColumn(tableName, columnName));
-                }
+            }
+            else if (Columns.Count == 0)
+                Columns.Add(new aisDbQueryColumn(tableName, columnName));
+            else
+            {
+                AddQueryTable(tableName, false);
+                Columns.Add(new aisDbQueryColumn(tableName, columnName));
+            }
         }
 
         /// <summary>
