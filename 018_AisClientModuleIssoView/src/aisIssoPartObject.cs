@@ -279,7 +279,7 @@ namespace AisClientModuleIssoView {
                                 ido = rootGrid.DoAddNew(null, rw[0].rowValues[0], true);
                             }
                             if (ido == null) return;
-                            DataRow[] dr = myDataSet.Tables[rootGrid.TableObject.NodeTable.Name].Select(rootGrid.TableObject.NodeTable.GetKeysSQL(ido));
+                            DataRow[] dr = myDataSet.Tables[rootGrid.TableObject.NodeTable.Name].Select(rootGrid.TableObject.NodeTable.GetKeysSQL(rootGrid.TableObject.NodeTable.GetKeys(ido)));
                             if (dr.Length > 0)
                                 for (int i = 0; i < filterMenu.Items.Count; i++)
                                     if (filterMenu.Items[i].Tag == dr[0]) ais7IssoPartObject_Click(filterMenu.Items[i], null);

@@ -25,7 +25,7 @@ namespace AisDatabaseCore.dbObjects
         {
             get
             {
-                aisDbTable grp = Depends.Select(i => locateTable(i)).FirstOrDefault(i => i != null);
+                aisDbTable grp = Depends.Select(i => locateTable(i)).FirstOrDefault(i => i != null && !ReferenceEquals(i, this));
                 if ((grp != null) && (grp.Name != "i_isso"))
                     return grp.FullCaption + ". " + Caption;
                 else
@@ -99,6 +99,7 @@ namespace AisDatabaseCore.dbObjects
             catch (Exception ex)
             {
                 aisLogger.Write("Ошибка aisDbTable.DeleteRecord: " + ex.Message);
+                throw;
             }
         }
         public DataTable CreateDataTable()
@@ -159,7 +160,7 @@ namespace AisDatabaseCore.dbObjects
                 return "";
             string result = "";
             var cols = Columns.Where(item => (((aisDbColumn)item).PrimaryKey && !skipFields.Contains(item.Name) && row[((aisDbColumn)item).KeyIndex] != DBNull.Value)).ToList();
-            result = string.Join(" and ", cols.Select(item => string.Format("{0}={1}", item.Name, aisDbDataTypeEnumerator.ValueToSQLString(((aisDbColumn)item).DataType, row[Columns.IndexOf(item)], vlString))));
+            result = string.Join(" and ", cols.Select(item => string.Format("{0}={1}", item.Name, aisDbDataTypeEnumerator.ValueToSQLString(((aisDbColumn)item).DataType, row[((aisDbColumn)item).KeyIndex], vlString))));
             return result;
         }
         public string GetKeysText(DataRow row) => GetKeysText(row, new string[] { });
@@ -257,15 +258,15 @@ namespace AisDatabaseCore.dbObjects
                 if (table.Select().Count(rr => rr.RowState == DataRowState.Modified) > 0)
                 {
                     var updatebleCommonColumns = commonColumns.Where(c => !c.PrimaryKey).ToList();
-                    if (updatebleCommonColumns.Count == 0)
-                        return 0;
-
-                    query = $"update {Name} set {string.Join(", ", updatebleCommonColumns.Select(item => $"{item.Name}=@{item.Name}"))} where {string.Join(" and ", commonColumns.Where(c => c.PrimaryKey).Select(c => $"{c.Name}=@{c.Name}"))}";
-
-                    foreach (DataRow row in table.Select().Where(rr => rr.RowState == DataRowState.Modified))
+                    if (updatebleCommonColumns.Count > 0)
                     {
-                        var pars = commonColumns.Select(c => new aisDbParam { PName = c.Name, PType = c.DataType, PValue = row[c.Name] });
-                        UpdatedCount += Database.ExecSQL(settings, query, pars);
+                        query = $"update {Name} set {string.Join(", ", updatebleCommonColumns.Select(item => $"{item.Name}=@{item.Name}"))} where {string.Join(" and ", commonColumns.Where(c => c.PrimaryKey).Select(c => $"{c.Name}=@{c.Name}"))}";
+
+                        foreach (DataRow row in table.Select().Where(rr => rr.RowState == DataRowState.Modified))
+                        {
+                            var pars = commonColumns.Select(c => new aisDbParam { PName = c.Name, PType = c.DataType, PValue = row[c.Name] });
+                            UpdatedCount += Database.ExecSQL(settings, query, pars);
+                        }
                     }
                 }
                 if (table.Rows.OfType<DataRow>().Count(rr => rr.RowState == DataRowState.Deleted) > 0)
@@ -472,7 +473,10 @@ namespace AisDatabaseCore.dbObjects
                 {
                     foreach (var reference in item.References)
                         if (reference.RefTableName.ToLower() == this.Name.ToLower())
+                        {
                             result.Add(item);
+                            break;
+                        }
                 }
             return result;
         }
@@ -504,7 +508,7 @@ namespace AisDatabaseCore.dbObjects
                 {
                     if (!filter.Trim().StartsWith("where", StringComparison.OrdinalIgnoreCase))
                         filter = " where " + filter;
-                    query += filter;
+                    query += " " + filter;
                 }
                 if (!string.IsNullOrEmpty(strOrderBy))
                     query = query + " order by " + strOrderBy;
