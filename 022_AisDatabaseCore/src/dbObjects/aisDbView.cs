@@ -80,7 +80,7 @@ namespace AisDatabaseCore.dbObjects
         public bool CalculateColumn { get { return 
                     Calculated || 
                     sourceColumns == null || sourceColumns.Count == 0 || 
-                     sourceColumns.Any(i=>!i.tableName.GetName().ToLower().Contains(MainViewTableName))
+                     (MainViewTableName != null && sourceColumns.Any(i=>!i.tableName.GetName().ToLower().Contains(MainViewTableName)))
                     ; } }
 
         public aisDbVColumn(IaisDbObject owner, string name, string description, string dataType, long size, bool primaryKey, bool notNull, ais7DbSourceColumn[] columns, string mainViewTableName, bool calculated)
@@ -271,12 +271,13 @@ namespace AisDatabaseCore.dbObjects
 
         public string FunctionCreateQuery()
         {
-            var functionName = Name.ToLower().Replace("v_", "fn_");
-            var targetTable = Name.ToLower().Replace("v_", "i_");
+            var functionName = Regex.Replace(Name.ToLower(), "^v_", "fn_");
+            var targetTable = Regex.Replace(Name.ToLower(), "^v_", "i_");
             
             var repl = new Regex(@"[ ]{2,}", RegexOptions.None);
             var createSql = repl.Replace(CreateText, " ").ToLower();
             createSql = createSql.Replace('\n', ' ');
+            createSql = createSql.Replace("'", "''").Replace("%", "%%");
 
             repl = new Regex($"{targetTable}[^.]");
             var qr = repl.Replace(createSql, $"(select * from {targetTable} where %s) {targetTable} ");
