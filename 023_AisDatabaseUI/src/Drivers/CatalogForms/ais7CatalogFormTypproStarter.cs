@@ -76,6 +76,7 @@ namespace AisDatabaseUI.Drivers.CatalogForms
                             DialogResult = DialogResult.OK;
                             selItems = f.SelectedItems;
                         }
+                        f.Dispose();
                         Close();
                     }
                 };
@@ -93,6 +94,7 @@ namespace AisDatabaseUI.Drivers.CatalogForms
                     selItems = f.SelectedItems;
                     DialogResult = DialogResult.OK;
                 }
+                f.Dispose();
                 Close();
             });
         }
