@@ -80,6 +80,7 @@ namespace AisDatabaseUI.Drivers.CatalogForms
             private static void AppendItem(TreeList tList, short id, string name, short parent)
             {
                 typproTypeItem newItem = new typproTypeItem(id, name, parent);
+                bool found = false;
                 foreach (TreeListNode item in tList.Nodes)
                 {
                     object nodeObj = item.GetValue(0);
@@ -87,8 +88,10 @@ namespace AisDatabaseUI.Drivers.CatalogForms
                     {
                         tList.AppendNode(new object[] { newItem }, item);
                         item.Expanded = true;
+                        found = true;
                     }
                 }
+                if (!found) tList.AppendNode(new object[] { newItem }, null);
             }
             /// <summary>
             /// додает элемент до дерева с учетом указанного узла - если узла нет, добавляет в корень
