@@ -117,8 +117,8 @@ namespace AisDatabaseUI.Drivers.CatalogForms
             
             if (viewCatalogSet.ImagePresets.Length == 1)
             {
-                imageView.Add("none", new ZaldeVex.zaldeVex() { UserEnabled = true, Dock = DockStyle.Fill });
-                panelImage.Controls.Add(imageView["none"]);
+                imageView.Add(viewCatalogSet.ImagePresets[0].PresetName, new ZaldeVex.zaldeVex() { UserEnabled = true, Dock = DockStyle.Fill });
+                panelImage.Controls.Add(imageView[viewCatalogSet.ImagePresets[0].PresetName]);
             }
             else
             {
@@ -195,24 +195,37 @@ namespace AisDatabaseUI.Drivers.CatalogForms
            
                 buttonApply.Enabled = sourceData.Rows.Count > 0;
            
+               ContextMenuStrip applyMenu = null;
+               Disposed += (sender, e) =>
+                {
+                    if (applyMenu != null)
+                        applyMenu.Dispose();
+                };
                buttonApply.Click += (sender, e) =>
                 {
                     if (cSet.ShowApplyMenu)
                     {
-                        ContextMenuStrip applyMenu = new ContextMenuStrip();
+                        if (applyMenu == null)
+                        {
+                        applyMenu = new ContextMenuStrip();
                         foreach(var item in cSet.ApplyMenu)
                         {
                             applyMenu.Items.Add(item.text).Click += (ss, ee) =>
                             {
+                                if (gridViewMain.GetFocusedDataRow() == null)
+                                    return;
                                 MethodInfo f = cSet.GetType().GetMethod(item.action);
                                 this.DialogResult = (bool)f.Invoke(cSet, new object[] { item.itemId, SelectedItemEx, curRow }) ? System.Windows.Forms.DialogResult.OK : System.Windows.Forms.DialogResult.Cancel;
                                 this.Close();
                             };
                         }
+                        }
                         applyMenu.Show(buttonApply.PointToScreen(new Point(0, buttonApply.Height)));
                     }
                     else
                     {
+                        if (gridViewMain.GetFocusedDataRow() == null)
+                            return;
                         this.DialogResult = System.Windows.Forms.DialogResult.OK;
 
                         this.Close();
