@@ -1848,7 +1848,7 @@ namespace CyvoNex
                 var bemLst = lst.Where(bm => (bm.Node1.X - posArray[i]).IsZero());
                 double xx3 = AA / 2 + BB / 2;
                 var pxs = PSBeamPos.ToList();
-                var closestDouble = pxs.OrderBy(bp => bp.CompareTo(posArray[i])).FirstOrDefault();
+                var closestDouble = pxs.OrderBy(bp => Math.Abs(bp - posArray[i])).FirstOrDefault();
                 int beamIndex = pxs.IndexOf(closestDouble);
 
                 var bm = PS.Beams[beamIndex];
@@ -2457,7 +2457,7 @@ namespace CyvoNex
                 pcdList.Add(pcd);
                 if (Progress != null)
                 {
-                    if (!Progress(startProgress + (i + 1) * k))
+                    if (!Progress(startProgress + (surfId + i + 1) * k))
                         throw new CancelException("Отмена вычисления результатов для узловых реакций");
                 }
             }
@@ -2621,8 +2621,9 @@ namespace CyvoNex
         public void GeneralWorkExtendedProps()
         {
             // !!!! Совершаем сдвиг по X !!!!
+            double shiftX = DX;
             for (int i = 0; i < PSBeamPos.Length; i++)
-                PSBeamPos[i] = PSBeamPos[i] - DX;
+                PSBeamPos[i] = PSBeamPos[i] - shiftX;
             FillCoreExtendedProps();
             FillCheckPoints();
 
@@ -2721,7 +2722,7 @@ namespace CyvoNex
                             aisPoints1.Add(new aisVector2D(0, 0));
                             aisPoints1.Add(new aisVector2D(Lp * xkj - 0.05, xkj));
                             aisPoints1.Add(new aisVector2D(Lp * xkj, 1 - xkj));
-                            aisPoints1.Add(new aisVector2D(0, 0));
+                            aisPoints1.Add(new aisVector2D(Lp, 0));
                         }
                         break;
                     case ais7EnumCpTypePs.ForcePz:
@@ -2742,13 +2743,13 @@ namespace CyvoNex
 
                 if (a1 < 0.0001)
                 {
-                    var ats = oPts.Where(vc => vc.X < -0.0001).ToList();
+                    var ats = oPts.Where(vc => vc.X < HH[1] - 0.0001).ToList();
                     foreach (aisVector3D vc in ats)
                         oPts.Remove(vc);
                 }
                 if (a2 < 0.0001)
                 {
-                    var ats = oPts.Where(vc => vc.X > PSData.b * PSData.BeamCount + 10000).ToList();
+                    var ats = oPts.Where(vc => vc.X > HH[HH.Length - 2] + 0.0001).ToList();
                     foreach (aisVector3D vc in ats)
                         oPts.Remove(vc);
 
