@@ -70,7 +70,7 @@ namespace AisIssoCore.ColumnsRule
         {
             short id = row != null && row["c_typprep"] != DBNull.Value ? Convert.ToInt16(row["c_typprep"]) : (short)(-1);
 
-            if (id == -1)
+            if (id == -1 || !fList.ContainsKey(id))
                 return clList.Any(i => i.Equals(columnName, StringComparison.OrdinalIgnoreCase));
             else
                 return clList.Any(i => i.Equals(columnName, StringComparison.OrdinalIgnoreCase)) 
