@@ -32,7 +32,7 @@ namespace AisIssoCore.ColumnsRule
         public override bool IsNeedClear(DataRow row, string editedColumn, object newValue)
         {
             if (editedColumn == "C_GR_CONSTR")
-                return (newValue == DBNull.Value || newValue == null || IsConstr(Convert.ToInt32(newValue)) && IsChildColumnsHasValues(row));
+                return ((newValue == DBNull.Value || newValue == null || IsConstr(Convert.ToInt32(newValue))) && IsChildColumnsHasValues(row));
             else
                 return false;
         }
