@@ -67,7 +67,7 @@ namespace AisIssoCore.IssoOTC.DefectsList
             if (!IsIssoLevel) return base.Count(kat);
             var res = Items.Count(item => ((item.kategory == kat) && !item.life));
             var hrcount = Items.Count(item => ((item.kategory == kat) && item.life));
-            var max = Items.Max(item => item.life == false ? 0 : item.kategory);
+            var max = Items.Count > 0 ? Items.Max(item => item.life == false ? 0 : item.kategory) : 0;
             if (kat == max && (kat > 1 || (kat == 1 && hrcount > 1))) hrcount--;
             return res + hrcount;
         }
