@@ -86,11 +86,11 @@ namespace AisIssoCore.IssoOb {
       var rslt = ObHeightCase.case2;
       if (wheOb == ais7EnumWheOb.СБО1яЖБ || wheOb == ais7EnumWheOb.СБО1яАрма) rslt = ObHeightCase.case1;
       if (wheOb == ais7EnumWheOb.РО1яМе) rslt = ObHeightCase.case5;
-      // Sidewalk width overrides any result except case1. A width from 0.5 up to but not including
-      // 1 gives case3, and 1 or more gives case4. A width above 0 but under 0.5 leaves the result
+      // Sidewalk width overrides any result except case1. A width from 0.75 up to but not including
+      // 1 gives case3, and 1 or more gives case4. A width above 0 but under 0.75 leaves the result
       // unchanged. Example: a non-median type with trotWidth 0.8 gives case3.
       if (rslt != ObHeightCase.case1 && trotWidth > 0) {
-        if (0.5 <= trotWidth && trotWidth < 1d) rslt = ObHeightCase.case3;
+        if (0.75 <= trotWidth && trotWidth < 1d) rslt = ObHeightCase.case3;
         if (trotWidth >= 1d) rslt = ObHeightCase.case4;
       }
 
