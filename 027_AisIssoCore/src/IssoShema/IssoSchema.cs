@@ -70,7 +70,7 @@ namespace AisIssoCore.IssoShema {
 
 				double leftPad = (dr["b_lp"] != DBNull.Value) ? (double)dr["b_lp"] : 0.0f;
 				double rightPad = (dr["b_pb"] != DBNull.Value) ? (double)dr["b_pb"] : 0.0f;
-				if (rightPad != 0.0f) SxemaItems.Add(new ais7PsShemaItem() { ItemType = ais7PsShemaItemType.SafetyLineLeft, ItemWidth = leftPad });
+				if (leftPad != 0.0f) SxemaItems.Add(new ais7PsShemaItem() { ItemType = ais7PsShemaItemType.SafetyLineLeft, ItemWidth = leftPad });
 
 				if (dr["b_gab"] != DBNull.Value) {
 					SxemaItems.Add(new ais7PsShemaItem() {
