@@ -142,7 +142,11 @@ namespace AisIssoCore.IssoTree
 
             System.Data.DataTable tablesWithViewData = proxy.ExecSQLReader("select c_gr_constr from V_GR_CONSTR_MAIN where is_constr = true");
             foreach (DataRow l in tablesWithViewData.Select())
-                treeRoot.LocateNode(Convert.ToInt32(l[0])).IsConstr = true;
+            {
+                aisIssoTreeTable constrNode = treeRoot.LocateNode(Convert.ToInt32(l[0]));
+                if (constrNode != null)
+                    constrNode.IsConstr = true;
+            }
 
             return treeRoot;
         }
