@@ -88,7 +88,7 @@ namespace AisIssoCore.IssoTree
                 DataRow[] rows = database.ExecSQLReader("select C_GR_CONSTR, N_GR_CONSTR, VtoI(N_GR_CONSTR) as N_GR_CONSTR2 from V_GR_CONSTR_MAIN").Select();
                 foreach (DataRow row in rows)
                 {
-                    if (row["N_GR_CONSTR"] != row["N_GR_CONSTR2"])
+                    if (row["N_GR_CONSTR"].ToString() != row["N_GR_CONSTR2"].ToString())
                     {
                         Result.Add(new aisListItem<int>(Convert.ToInt32(row["C_GR_CONSTR"]), row["N_GR_CONSTR"].ToString()));
                         Result.Add(new aisListItem<int>(Convert.ToInt32(row["C_GR_CONSTR"]), row["N_GR_CONSTR2"].ToString()));
