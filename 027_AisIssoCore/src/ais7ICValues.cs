@@ -95,9 +95,13 @@ namespace AisIssoCore
             {
                 if (Items.ContainsKey(valueType) && Items[valueType].ContainsKey(defType))
                     return Items[valueType][defType];
-                Dictionary<ais7ICDefValueType, T> Vals = new Dictionary<ais7ICDefValueType, T>();
+                Dictionary<ais7ICDefValueType, T> Vals;
+                if (!Items.TryGetValue(valueType, out Vals))
+                {
+                    Vals = new Dictionary<ais7ICDefValueType, T>();
+                    Items.Add(valueType, Vals);
+                }
                 Vals.Add(defType, default(T));
-                Items.Add(valueType, Vals);
                 s = Vals[defType];
             }
 
@@ -164,7 +168,7 @@ namespace AisIssoCore
                     lock (Items)
                     {
                         List<T> v = Items[valueType].Where<KeyValuePair<ais7ICDefValueType, T>>(item => defTypes.Contains(item.Key)).ToList().ConvertAll(item => item.Value);
-                        if (v.Count > 0 && v.Min(item => Convert.ToDouble(item)) == v.Max(item => Convert.ToDouble(item)))
+                        if (v.Count > 0 && v.Distinct().Count() == 1)
                             return formatValue(v.First()) + " ...";
                     }
                 }
@@ -212,8 +216,8 @@ namespace AisIssoCore
             foreach (ais7ICValueType valueType in new ais7ICValueType[] { ais7ICValueType.Calculate, ais7ICValueType.Expert })
                 foreach (ais7ICDefValueType defType in defTypes)
                     if (visibility[(int)valueType] == 1)
-                        result &= (obj as ais7ICValues<T>).IsValueExist(valueType) && IsValueExist(valueType) && typeof(T) == typeof(double) ? Math.Abs(Convert.ToDouble((obj as ais7ICValues<T>)[valueType, defType]) - Convert.ToDouble(this[valueType, defType])) < 0.001 :
-                        (obj as ais7ICValues<T>)[valueType, defType].Equals(this[valueType, defType]);
+                        result &= (obj as ais7ICValues<T>).IsValueExist(valueType) && IsValueExist(valueType) ? (typeof(T) == typeof(double) ? Math.Abs(Convert.ToDouble((obj as ais7ICValues<T>)[valueType, defType]) - Convert.ToDouble(this[valueType, defType])) < 0.001 :
+                        object.Equals((obj as ais7ICValues<T>)[valueType, defType], this[valueType, defType])) : (obj as ais7ICValues<T>).IsValueExist(valueType) == IsValueExist(valueType);
             return result;
         }
 
@@ -295,6 +299,8 @@ namespace AisIssoCore
                 return ((byte)Convert.ChangeType(v, typeof(byte))).ToString();
             else if (typeof(T) == typeof(bool))
                 return ((bool)Convert.ChangeType(v, typeof(bool))) ? "1" : "0";
+            else if (typeof(T) == typeof(string) && v != null)
+                return "'" + Convert.ToString(v).Replace("'", "''") + "'";
             else return "null";
         }
 
