@@ -233,7 +233,7 @@ namespace AisIssoCore
         public string GetSQL(DateTime date, Guid? inspectId = null)
         {
             var sqls = new List<string>();
-            string tbl = inspectId == null ? "I_ISSO_CLC" : "inspects.isso_clc";
+            string tbl = inspectId == null ? "I_ISSO_CLC" + GroupTable : "inspects.isso_clc";
             string inspIdF1 = inspectId == null ? "" : "inspectid, ";
             string inspIdF2 = inspectId == null ? "" : string.Format("'{0}', ", inspectId);
             string dateStr = date.DateToDbString();
