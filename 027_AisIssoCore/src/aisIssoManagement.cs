@@ -13,6 +13,7 @@ namespace AisIssoCore
     {
         public static aisIssoColors GetIssoColor(ais7EnumS_OTC_EXP otcExp, bool useColor = true)
         {
+            if (!useColor) return aisIssoColors.Default;
             switch (otcExp)
             {
                 case ais7EnumS_OTC_EXP.Emergency:
