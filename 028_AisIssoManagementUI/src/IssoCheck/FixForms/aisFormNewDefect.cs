@@ -160,7 +160,7 @@ namespace AisIssoManagementUI.IssoCheck.FixForms
             if (((ais7WarningCheckerI_DEFECT.ais7WarningItemDefect)eItem).DefaultRemID != -1)
             {
                 foreach (DefRemontRab dr in ((rowRem.Properties.RowEdit as RepositoryItemLookUpEdit).DataSource
-                as List<DefRemontRab>)) if (dr.cRem == ((ais7WarningCheckerI_DEFECT.ais7WarningItemDefect)eItem).DefaultRemID) rowRem.Properties.Value = dr;
+                as List<DefRemontRab>)) if (dr.cRem == ((ais7WarningCheckerI_DEFECT.ais7WarningItemDefect)eItem).DefaultRemID) rowRem.Properties.Value = dr.cRem;
 
             }
 
