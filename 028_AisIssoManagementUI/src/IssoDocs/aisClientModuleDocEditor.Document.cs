@@ -234,6 +234,8 @@ namespace AisIssoManagementUI.IssoDocs
           {
             (new Thread(new ParameterizedThreadStart(this.DoCheckWhenItClosed))).Start(proc);
           }
+          else if (proc != null)
+            proc.Dispose();
           
         }
         catch(System.ComponentModel.Win32Exception)
@@ -281,6 +283,9 @@ namespace AisIssoManagementUI.IssoDocs
             myProc.WaitForExit();
           EditFinished();
         }
+
+        if(myProc != null)
+          myProc.Dispose();
       }
     }
   }
