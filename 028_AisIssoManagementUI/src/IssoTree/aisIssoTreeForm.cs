@@ -66,6 +66,7 @@ namespace AisIssoManagementUI.IssoTree
         private void TreeListConstr_FocusedNodeChanged(object sender, DevExpress.XtraTreeList.FocusedNodeChangedEventArgs e)
         {
             cblParams.BeginUpdate();
+            cblParams.ItemCheck -= CblParams_ItemCheck;
             if (selectedNode != null)
             {
                 cblParams.Items.Clear();
@@ -78,6 +79,7 @@ namespace AisIssoManagementUI.IssoTree
                 }
             }
             else cblParams.Items.Clear();
+            cblParams.ItemCheck += CblParams_ItemCheck;
             cblParams.EndUpdate();
         }
 
