@@ -10,9 +10,8 @@ namespace AisIssoManagementUI.IssoTree
         {
             using (var frm = new aisIssoTreeForm(selectedNodes))
             {
-                frm.Parent = aisUICoordinator.Instance.ApplicationForm;
                 frm.StartPosition = FormStartPosition.CenterParent;
-                if (frm.ShowDialog() != DialogResult.OK)
+                if (frm.ShowDialog(aisUICoordinator.Instance.ApplicationForm) != DialogResult.OK)
                     return selectedNodes;
                 else
                     return frm.SelectedParams;
