@@ -68,10 +68,9 @@ namespace AisIssoManagementUI.IssoTree
             aisIssoTreeNodeUI n = treeNodes.FirstNode.GetValue(0) as aisIssoTreeNodeUI;
             try
             {
-                foreach (var s in ss)
+                foreach (var s in ss.Skip(1))
                 {
-                    if (s != ss.First())
-                        n = n.Nodes.First(i => i.NodeTable.Name.ToUpper() == s.ToUpper());
+                    n = n.Nodes.First(i => i.NodeTable.Name.ToUpper() == s.ToUpper());
                 }
             }
             catch (InvalidOperationException)
