@@ -14,17 +14,17 @@ namespace AisIssoManagementUI.Requests
 		{
 			var request = new ais7IssoModifyRequest.New();
 			foreach (TreeListColumn column in node.TreeList.Columns)
-				if (node.GetValue(column.VisibleIndex) != null)
+				if (node.GetValue(column) != null)
 				{
 					var prop = typeof (ais7IssoModifyRequest.New).GetProperty(column.FieldName);
 					if (prop != null)
 						switch (prop.PropertyType.ToString())
 						{
-							case "System.Int32": prop.SetValue(request, Convert.ToInt32(node.GetValue(column.VisibleIndex)));
+							case "System.Int32": prop.SetValue(request, Convert.ToInt32(node.GetValue(column)));
 								break;
-							case "System.Double": prop.SetValue(request, Convert.ToDouble(node.GetValue(column.VisibleIndex)));
+							case "System.Double": prop.SetValue(request, Convert.ToDouble(node.GetValue(column)));
 								break;
-							default: prop.SetValue(request, node.GetValue(column.VisibleIndex));
+							default: prop.SetValue(request, node.GetValue(column));
 								break;
 						}
 					else
@@ -38,7 +38,7 @@ namespace AisIssoManagementUI.Requests
 		{
 			var messages = new List<string>();
 			foreach (TreeListColumn column in node.TreeList.Columns)
-				if ((node.GetValue(column.VisibleIndex) == null) && (item.ValueRequired(column.FieldName) == ais7IssoModifyRequest.New.NullState.RequiredForInsert))
+				if ((node.GetValue(column) == null) && (item.ValueRequired(column.FieldName) == ais7IssoModifyRequest.New.NullState.RequiredForInsert))
 					messages.Add("Не указано значение \"" + column.Caption + "\"");
 
 
