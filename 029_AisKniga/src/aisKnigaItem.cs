@@ -32,7 +32,7 @@ namespace AisKniga
         }
         public string filetype { get; set; }
         /// <summary>
-        /// True only when the stored row carried a non-empty document, as set in init.
+        /// True only when the stored row carried a non-empty document, as set in init or after an upload.
         /// </summary>
         public override bool HasData => docuExists;
         public bool docuExists { get; set; }
@@ -247,7 +247,7 @@ namespace AisKniga
             if (source != null)
             {
                 descrip = source["descrip"] == DBNull.Value ? "" : source["descrip"].ToString();
-                folder = source["folder"] == DBNull.Value ? 0 : Convert.ToInt32(source["folder"]);
+                folder = source["folder"] == DBNull.Value ? -1 : Convert.ToInt32(source["folder"]);
                 data_kn = source["data_kn"] == DBNull.Value ? DateTime.MinValue : Convert.ToDateTime(source["data_kn"]);
             }
             modified = false;
@@ -286,8 +286,9 @@ namespace AisKniga
                 // Uploading writes to the database immediately, unlike renames and moves, which
                 // wait for Save.
                 SaveToDb();
+                docuExists = docData != null && docData.Length > 0;
             }
-            catch (FileLoadException)
+            catch (IOException)
             {
                 throw new Exception("Невозможно загрузить документ. Возможно он открыт в другом приложении");
             }
