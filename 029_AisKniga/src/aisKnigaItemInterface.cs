@@ -50,8 +50,10 @@ namespace AisKniga
 
                 return ret;
             }
-            else
+            else if ((node1 is aisKnigaFolderItem) != (node2 is aisKnigaFolderItem))
                 return node1 is aisKnigaFolderItem ? -1 : 1;
+            else
+                return string.CompareOrdinal(node1.GetType().FullName, node2.GetType().FullName);
         }
     }
 }
