@@ -105,7 +105,7 @@ namespace AisKniga
             var item = new aisKnigaFolderItem { c_isso = c_isso, name = "[новая папка]", parent = parent, Modified = true};
             // User folder ids start at 100 locally; the database-side id for new folders starts
             // above 200.
-            item.n = folders.Count == 0 ? 100 : folders.Max(i => i.n) + 1;
+            item.n = Math.Max(100, folders.Count == 0 ? 100 : folders.Max(i => i.n) + 1);
             folders.Add(item);
             return item;
         }
