@@ -39,7 +39,8 @@ namespace AisModuleCoreUI.Controls
             OuterCircleRadius = Convert.ToInt32(21 * sizeK);
             RotationSpeed = 20;
             Color = Color.DarkGray;
-            Size = new Size(65, 65);
+            int side = Math.Max(65, Convert.ToInt32(65 * sizeK));
+            Size = new Size(side, side);
 
             Active = true;
         }
