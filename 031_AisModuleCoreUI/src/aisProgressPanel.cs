@@ -38,16 +38,17 @@ namespace AisModuleCoreUI
             }
             else
             {
-                if ((aisUICoordinator.Instance.SSManager != null) && (!aisUICoordinator.Instance.SSManager.IsSplashFormVisible))
+                if ((form == null) && (aisUICoordinator.Instance.SSManager != null) && (!aisUICoordinator.Instance.SSManager.IsSplashFormVisible))
                 {
                     lock (doStopLock)
                     {
 
                         aisWaitFormInt.WaitFormTerminated = false;
                         aisUICoordinator.Instance.SSManager.SplashFormStartPosition = DevExpress.XtraSplashScreen.SplashFormStartPosition.Manual;
-                        aisUICoordinator.Instance.SSManager.SplashFormLocation = new System.Drawing.Point(aisUICoordinator.Instance.ApplicationForm.ClientSize.Width
-                            - aisWindowsUI.ConvertWithScale(549, aisUICoordinator.Instance.ApplicationForm.CreateGraphics()),
-                            aisUICoordinator.Instance.ApplicationForm.ClientSize.Height - aisWindowsUI.ConvertWithScale(132, aisUICoordinator.Instance.ApplicationForm.CreateGraphics()));
+                        using (System.Drawing.Graphics g = aisUICoordinator.Instance.ApplicationForm.CreateGraphics())
+                            aisUICoordinator.Instance.SSManager.SplashFormLocation = new System.Drawing.Point(aisUICoordinator.Instance.ApplicationForm.ClientSize.Width
+                                - aisWindowsUI.ConvertWithScale(549, g),
+                                aisUICoordinator.Instance.ApplicationForm.ClientSize.Height - aisWindowsUI.ConvertWithScale(132, g));
                         aisUICoordinator.Instance.SSManager.SplashFormLocation = aisUICoordinator.Instance.ApplicationForm.PointToScreen(aisUICoordinator.Instance.SSManager.SplashFormLocation);
 
                         aisUICoordinator.Instance.SSManager.ShowWaitForm();
@@ -65,7 +66,7 @@ namespace AisModuleCoreUI
         {
             if (form != null)
                 form.IncProgressBar(n);
-            else if (aisUICoordinator.Instance.SSManager.IsSplashFormVisible)
+            else if ((aisUICoordinator.Instance.SSManager != null) && aisUICoordinator.Instance.SSManager.IsSplashFormVisible)
             {
                 aisUICoordinator.Instance.SSManager.SendCommand(aisWaitFormInt.WaitFormCommand.IncProgress, n);
             }
@@ -76,7 +77,7 @@ namespace AisModuleCoreUI
         {
             if (form != null)
                 form.SetProgressBar(v);
-            else if (aisUICoordinator.Instance.SSManager.IsSplashFormVisible)
+            else if ((aisUICoordinator.Instance.SSManager != null) && aisUICoordinator.Instance.SSManager.IsSplashFormVisible)
             {
                 aisUICoordinator.Instance.SSManager.SendCommand(aisWaitFormInt.WaitFormCommand.SetProgress, v);
             }
