@@ -50,6 +50,8 @@ namespace AisIssoCore.ColumnsRule
                 if (row == null)
                     return false;
 
+                if (row["C_TYPNK"] == DBNull.Value)
+                    return true;
                 short typnk = (short)row["C_TYPNK"];
                 return row != null && (typnk == 10 || typnk == 20);
             }
