@@ -48,6 +48,8 @@ namespace TorvoTra.Calculate
                     profile = (sfData as ais7Surface).GetProfileY(cl.X - n.MaxWheelsDistance / 2);
                     if (profile.Length == 0)
                         profile = (sfData as ais7Surface).GetProfileY(cl.X + n.MaxWheelsDistance / 2);
+                    if (sign < 0 && profile != null)
+                        profile = new aisPoints2D(profile.Invert());
                 }
 
                 aisIntervals pInt = profile.PositiveIntervals;
