@@ -271,6 +271,7 @@ namespace TorvoTra.Calculate
                         new ais7PcCalculate(Surface, X, lstr, NagruzkaSxema, MaxAts, Distance);
                     eng.Sign = Sign;
                     
+                    if (Surface != null && Sign < 0) { eng.ProfileL = eng.ProfileL.Invert() as aisPoints2D; eng.ProfileR = eng.ProfileR.Invert() as aisPoints2D; }
                     eng.Calculate(i_interval == 0,  i_interval == iiList.Count - 1, iiList[i_interval]);
                     _pcLst.Add(eng.MaxPosition(pch));
                 }
@@ -293,6 +294,7 @@ namespace TorvoTra.Calculate
                             new ais7PcCalculateProfile(lstr, xSxema, MaxAts, Distance) as ais7PcCalculate :
                             new ais7PcCalculate(Surface, X, lstr, xSxema, MaxAts, Distance);
                         eng.Sign = Sign;
+                        if (Surface != null && Sign < 0) { eng.ProfileL = eng.ProfileL.Invert() as aisPoints2D; eng.ProfileR = eng.ProfileR.Invert() as aisPoints2D; }
                         eng.Calculate(i_interval == 0, i_interval == iiList.Count - 1, iiList[i_interval]);
                         newPC.Add(eng.MaxPosition());
                     }
