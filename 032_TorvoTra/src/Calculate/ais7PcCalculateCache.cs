@@ -123,7 +123,7 @@ namespace TorvoTra.Calculate
                         && item.Sign == sign
                         && item.SfType == sfType
                         && item.Snip == snip
-                        && (item.MaxAtsInColumn >= sxema.MaxAtsInColonn || item.MaxAtsInColumn == -1)
+                        && (item.MaxAtsInColumn == -1 || (sxema.MaxAtsInColonn != -1 && item.MaxAtsInColumn >= sxema.MaxAtsInColonn))
                         && item.Nagr.Equals(nagruzka)
                         && (item.UseSafetyLine == sxema.UseSafetyLine || item.UseSafetyLine == true)
                     ).ToArray();
@@ -133,21 +133,24 @@ namespace TorvoTra.Calculate
 
             ais7PcColumns resCol;
 
-            res.FirstOrDefault().SortColumns();
+            lock (pcColumnsCache)
+            {
+                res.FirstOrDefault().SortColumns();
 
-            resCol = new ais7PcColumns(res.FirstOrDefault().Data)
-            {
-                Nagruzka = res.FirstOrDefault().Nagr,
-                Sxema = sxema
-            };
-            if (sxema.MaxAtsInColonn > 0)
-            {
-                foreach (var item in resCol)
+                resCol = new ais7PcColumns(res.FirstOrDefault().Data)
                 {
-                    if (item.AtsList.Count - sxema.MaxAtsInColonn > 0)
+                    Nagruzka = res.FirstOrDefault().Nagr,
+                    Sxema = sxema
+                };
+                if (sxema.MaxAtsInColonn > 0)
+                {
+                    foreach (var item in resCol)
                     {
-                        item.CStrain -= item.AtsList.GetRange((int)sxema.MaxAtsInColonn, item.AtsList.Count - (int)sxema.MaxAtsInColonn).Sum(i => i.Weight);
-                        item.AtsList.RemoveRange((int)sxema.MaxAtsInColonn, item.AtsList.Count - (int)sxema.MaxAtsInColonn);
+                        if (item.AtsList.Count - sxema.MaxAtsInColonn > 0)
+                        {
+                            item.CStrain -= item.AtsList.GetRange((int)sxema.MaxAtsInColonn, item.AtsList.Count - (int)sxema.MaxAtsInColonn).Sum(i => i.Weight);
+                            item.AtsList.RemoveRange((int)sxema.MaxAtsInColonn, item.AtsList.Count - (int)sxema.MaxAtsInColonn);
+                        }
                     }
                 }
             }
