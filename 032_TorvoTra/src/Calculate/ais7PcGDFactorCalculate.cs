@@ -248,7 +248,9 @@ namespace TorvoTra.Calculate
 
 			if(typNk == ais7EnumS_TYPNK.KT_10)
 			{
-				System.Data.DataRow rowDir = db.ExecSQLReader( String.Format( "select * from i_ps where c_isso = {0} and n_ps={1}", c_isso, n ) ).Rows[0];
+				System.Data.DataRow rowDir = db.ExecSQLReader( String.Format( "select * from i_ps where c_isso = {0} and n_ps={1}", c_isso, n ) ).Select().FirstOrDefault();
+				if(rowDir == null)
+					return new GDFormula( nType, snip, mn, (short)5 );
 
 				short profTypeMN = rowDir["c_mpsbm"] != DBNull.Value ? (short)rowDir["c_mpsbm"] : (short)0;
 				short profTypeM_P = rowDir["c_sistps"] != DBNull.Value ? (short)rowDir["c_sistps"] : (short)0;
