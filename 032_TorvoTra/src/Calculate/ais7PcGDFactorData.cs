@@ -23,8 +23,11 @@ namespace TorvoTra.Calculate
 			public ais7PcGDFactorCalculate.GDFormula mFormula { get; set; }
 			[DataMember]
 			public ais7PcGDFactorCalculate.GDFormula gFormula { get; set; }
+			[DataMember]
+			public bool Mn { get; set; }
 		}
 
+		[DataMember]
 		bool useKg1 = false;
 		[DataMember]
 		protected List<MGformula> fList = new List<MGformula>();
@@ -39,7 +42,7 @@ namespace TorvoTra.Calculate
 
 		public MGformula GetFormula(ais7CheckPoint cp, ais7PcSnip snip, ais7PcNType nType, bool mn)
 		{
-			var forumla = fList.Any(i => i.nType == nType && i.Snip == snip);
+			var forumla = fList.Any(i => i.nType == nType && i.Snip == snip && i.Mn == mn);
 			if (!forumla)
 			{
 				var c = cp.GDgetObjectType != null ? (ais7PcGDFactorCalculate)Activator.CreateInstance(cp.GDgetObjectType) : aisAppCoordinator.Instance.GetModule<ais7PcGDFactorCalculate>();
@@ -51,11 +54,12 @@ namespace TorvoTra.Calculate
 					nType = nType,
 					mFormula = m,
 					gFormula = g,
+					Mn = mn,
 				};
 				fList.Add(mgF);
 				return mgF;
 			}
-			return fList.FirstOrDefault(i => i.nType == nType && i.Snip == snip);
+			return fList.FirstOrDefault(i => i.nType == nType && i.Snip == snip && i.Mn == mn);
 		}
 		[DataMember]
 		public ais7EnumS_TYPNK TypeNk { get; protected set; }
