@@ -65,7 +65,7 @@ namespace TorvoTra.CheckPoint.OporaCrossSection
         /// <summary>
         /// Ssaa over As. Is uses it to shift Isaa to the reinforcement centroid as Isaa − Zs·Ssaa.
         /// </summary>
-        public double Zs { get { return Ssaa / As; } }
+        public double Zs { get { return Items.Count == 0 ? 0 : Ssaa / As; } }
         /// <summary>
         /// Момент инерции сечения арматуры относительно границ сечения
         /// </summary>
