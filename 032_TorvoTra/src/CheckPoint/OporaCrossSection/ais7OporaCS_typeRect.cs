@@ -50,7 +50,7 @@ namespace TorvoTra.CheckPoint.OporaCrossSection
         {
             get
             {
-                return new aisPolygon<aisPoint>(new aisPoint[] { newPoint(0, 0), newPoint(0, h / 2), newPoint(b, h / 2), newPoint(b, -h / 2) });
+                return new aisPolygon<aisPoint>(new aisPoint[] { newPoint(0, 0), newPoint(0, h / 2), newPoint(b, h / 2), newPoint(b, -h / 2), newPoint(0, -h / 2) });
             }
         }
 	}
