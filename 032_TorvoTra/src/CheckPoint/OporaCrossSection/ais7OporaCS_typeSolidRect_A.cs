@@ -189,7 +189,7 @@ namespace TorvoTra.CheckPoint.OporaCrossSection
             double φ, φl;
             double As = Carcass.Items.Where(item => item.x == Carcass.Items.Min(ii => ii.x)).First().As;
             double Aa = (Carcass.As - As * 2) / 2;
-            double i = 2 * (Ib + (Owner.ns - 1) * Carcass.Is) / (Ab - 2 * (Owner.ns - 1) * (As + Aa)) / h;
+            double i = 2 * (Ib + (Owner.ns - 1) * Carcass.Is) / (Ab + 2 * (Owner.ns - 1) * (As + Aa)) / h;
             double λ = Owner.l0 / b;
             double δ = ec / i;
             φt.Calculate(λ, δ, out φ, out φl);
