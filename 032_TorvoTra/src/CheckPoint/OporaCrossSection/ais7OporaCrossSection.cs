@@ -177,9 +177,16 @@ namespace TorvoTra.CheckPoint.OporaCrossSection
                     if (src != null) dest.SetValue(this, src.GetValue(source, null), null);
                 }
 
-            // Takes the source's carcass object itself by reference, and its Owner is left as it
-            // was.
-            Carcass = source.Carcass;
+            // Takes a copy of the source's carcass made through a DataContract round trip, and
+            // points the copy and its bands back at this section.
+            var copy = new MemoryStream();
+            var carcassSerializer = new DataContractSerializer(typeof(ais7OporaCSCarcass));
+            carcassSerializer.WriteObject(copy, source.Carcass);
+            copy.Seek(0, SeekOrigin.Begin);
+            Carcass = (ais7OporaCSCarcass)carcassSerializer.ReadObject(copy);
+            Carcass.Owner = this;
+            foreach (var item in Carcass.Items)
+                item.Owner = Carcass;
         }
 
         /// <summary>
@@ -264,10 +271,10 @@ namespace TorvoTra.CheckPoint.OporaCrossSection
                 φe = 1.05;
             if (ec * ecl >= 0)
                 φe = Math.Max(1, 1 + Math.Abs(Nl * (Math.Abs(ecl) + Height / 2 - Carcass.as_)) / Math.Abs(N * (Math.Abs(ec) + Height / 2 - Carcass.as_)));
-            // Takes the larger of the signed ec/Height and a floor. For example, l0 = 4, Height =
+            // Takes the larger of |ec|/Height and a floor. For example, l0 = 4, Height =
             // 0.4 and Rb = 10 give a floor of 0.5 − 0.1 − 0.1 = 0.3, and with ec = 0.2 the result
             // is φ = 0.5.
-            var φ = Math.Max(ec / Height, 0.5 - 0.01 * Owner.l0 / Height - 0.01 * Owner.Rb);
+            var φ = Math.Max(Math.Abs(ec) / Height, 0.5 - 0.01 * Owner.l0 / Height - 0.01 * Owner.Rb);
             // Concrete stiffness Ib, reduced through φe and φ, plus reinforcement stiffness ns·Is
             // from the carcass, all scaled by 6.4·Eb/l0².
             var NE = 6.4 * Owner.Eb / Math.Pow(Owner.l0, 2) * ((Ib / φe) * (0.11 / (0.1 + φ) + 0.1) + Owner.ns * Carcass.Is);
