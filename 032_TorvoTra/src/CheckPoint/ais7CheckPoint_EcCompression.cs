@@ -403,25 +403,25 @@ namespace TorvoTra.CheckPoint
             getValuesData dataCase1 = getValues(Compression, ais7PcColumns.CalculateCase.EcC_case1, restriction);
 
 
-            double Ksk1 = ControlValue(dataCase1.Values, restriction).Value;
+            double Ksk1 = ControlValue(dataCase1 != null ? dataCase1.Values : null, restriction).Value;
             #endregion
             #region Случай 2        Nmax    Mmax
             Console.Write("Case 2. Nmax -> M\t");
             List<ais7PcColumns> Tension = CalculateSurface(ais7SfUse.Strength, nagr, snip, direction, (short)+1);
             getValuesData dataCase2 = getValues(Tension, ais7PcColumns.CalculateCase.EcC_case2, restriction);
-            double Ksk2 = ControlValue(dataCase2.Values, restriction).Value;
+            double Ksk2 = ControlValue(dataCase2 != null ? dataCase2.Values : null, restriction).Value;
             #endregion
             #region Случай 3_1      Mmax    Nmax
             Console.Write("Case 3.1. Mmax -> N\t");
             List<ais7PcColumns> MomentPlus = CalculateSurface(ais7SfUse.Moment, nagr, snip, direction, (short)+1);
             getValuesData dataCase3_1 = getValues(MomentPlus, ais7PcColumns.CalculateCase.EcC_case31, restriction);
-            double Ksk3_1 = ControlValue(dataCase3_1.Values, restriction).Value;
+            double Ksk3_1 = ControlValue(dataCase3_1 != null ? dataCase3_1.Values : null, restriction).Value;
             #endregion
             #region Случай 3_2      Mmin    Nmin
             Console.Write("Case 3.2. Mmin -> N\t");
             List<ais7PcColumns> MomentMinus = CalculateSurface(ais7SfUse.Moment, nagr, snip, direction, (short)-1);
             getValuesData dataCase3_2 = getValues(MomentMinus, ais7PcColumns.CalculateCase.EcC_case32, restriction);
-            double Ksk3_2 = ControlValue(dataCase3_2.Values, restriction).Value;
+            double Ksk3_2 = ControlValue(dataCase3_2 != null ? dataCase3_2.Values : null, restriction).Value;
             #endregion
             #region Обьединение
             double Ksk = Math.Min(Ksk1, Math.Min(Ksk2, Math.Min(Ksk3_1, Ksk3_2)));
