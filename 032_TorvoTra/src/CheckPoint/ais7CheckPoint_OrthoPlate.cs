@@ -947,7 +947,7 @@ namespace TorvoTra.CheckPoint
         {
             if (ribShape == ais7OrthoLongRibShape.UShape)
             {
-                var b = 0.5 * a1 * bf_r;
+                var b = 0.5 * (a1 + bf_r) * hw_r;
                 return 4 * Math.Pow(b, 2) / (a_r / t_deck + 2 * Get_lw_r() / tw_r + tf_r / bf_r);
             }
             return 0.36 * (Math.Pow(t_deck, 3) * a_r + Math.Pow(tw_r, 3) * hw_r + Math.Pow(tf_r, 3) * bf_r); ;
