@@ -330,8 +330,8 @@ namespace TorvoTra.CheckPoint
         double ePress = Wy + 2*coverHeight ;//ширина загрузки
         ais7Nagruzka.Sxema nType = nagr.LSxema();
         var Ys = nagr.Axles.ConvertAll(i => i.Y).ToList();
-        Ys.RemoveAt(0);
-        var Ymin = Ys.Min();
+        if (Ys.Count > 0) Ys.RemoveAt(0);
+        var Ymin = Ys.Count == 0 ? double.MaxValue : Ys.Min();
 
         double pLineDX = ePress;//DX линии прикладывания нагрузки
         var surf = new List<aisVector3D>();
@@ -524,7 +524,7 @@ namespace TorvoTra.CheckPoint
         var strain = col.FullStrain(ais7PassTypeEnum.NoLimit);
         data[i] = strain;
       }
-      max = Math.Max(max, data.Max());
+      max = data.Length == 0 ? max : Math.Max(max, data.Max());
       return max;
     }
 
