@@ -170,7 +170,7 @@ namespace TorvoTra.CheckPoint
                     break;
 
                 case CpSubType.st790:
-                    retVal = ((10/11.0)* Sigmaxc) / (ω1 * σxcr) + (11/10.0)*Sigmayp / σycr + Math.Pow((Tauxyc / τxycr), 2);
+                    retVal = 1 / (((10/11.0)* Sigmaxc) / (ω1 * σxcr) + (11/10.0)*Sigmayp / σycr + Math.Pow((Tauxyc / τxycr), 2));
                     break;
 
                 default:
