@@ -95,7 +95,7 @@ namespace TorvoTra
         /// <returns></returns>
         public override string ToString()
         {
-            return string.Format("{0}: {1:F3};{2:f3};{3:f3}", 0, k1, k2, k3);
+            return string.Format("{0}: {1:F3};{2:f3};{3:f3}", cp.N, k1, k2, k3);
         }
     }
 
@@ -176,11 +176,11 @@ namespace TorvoTra
             switch(ki)
             {
                 case Ki.K1:
-                    return sarr.Min(i => i.k1);
+                    return sarr.Min(i => double.IsNaN(i.k1) ? double.MaxValue : i.k1);
                 case Ki.K2:
-                    return sarr.Min(i => i.k2);
+                    return sarr.Min(i => double.IsNaN(i.k2) ? double.MaxValue : i.k2);
                 case Ki.K3:
-                    return sarr.Min(i => i.k3);
+                    return sarr.Min(i => double.IsNaN(i.k3) ? double.MaxValue : i.k3);
             }
             return double.MaxValue;
         }
@@ -199,15 +199,15 @@ namespace TorvoTra
         /// <summary>
         /// mn
         /// </summary>
-        public bool mn { get { return !double.IsNaN(K3) && this.Where(i => Math.Abs(i.k3 - K3) < 0.001).Min(i => i.mn); } }
+        public bool mn { get { return !double.IsNaN(K3) && this.Where(i => Math.Abs(i.k3 - K3) < 0.001).Select(i => i.mn).DefaultIfEmpty(false).Min(); } }
         /// <summary>
         /// ac
         /// </summary>
-        public short ac { get { return double.IsNaN(K3) ? (short)0 : this.Where(i => Math.Abs(i.k3 - K3) < 0.001).Min(i => i.ac); } }
+        public short ac { get { return double.IsNaN(K3) ? (short)0 : this.Where(i => Math.Abs(i.k3 - K3) < 0.001).Select(i => i.ac).DefaultIfEmpty((short)0).Min(); } }
         /// <summary>
         /// kg
         /// </summary>
-        public double kg { get { return double.IsNaN(K3) ? 1 : this.Where(i => Math.Abs(i.k3 - K3) < 0.001).Min(i => i.kg); } }
+        public double kg { get { return double.IsNaN(K3) ? 1 : this.Where(i => Math.Abs(i.k3 - K3) < 0.001).Select(i => i.kg).DefaultIfEmpty(1).Min(); } }
 
         /// <summary>
         /// Получение параметра учета запаса по контрольной нагрузке (учитывает подтипы)
