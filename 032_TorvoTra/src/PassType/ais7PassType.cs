@@ -148,7 +148,7 @@ namespace TorvoTra.PassType
                         else intList.And((item as ais7PassTypeInt).IntervalList);
 
                 ais7PassType rvv;
-                if (intList.Count != 0)
+                if (intList != null && intList.Count != 0)
                 {
                     rvv = new ais7PassTypeInt(null, nagruzka, snip, dir, intList);
                     rvv.notAllClc = list.Any(i => i.PassType == ais7PassTypeEnum.Unknown);
