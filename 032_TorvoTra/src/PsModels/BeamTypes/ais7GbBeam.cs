@@ -377,7 +377,7 @@ namespace TorvoTra.PsModels.BeamTypes
         /// <summary>
         /// Возвращает ширину балки по максимальной точке профиля
         /// </summary>
-        public override double FullWidth { get { return Profile.Max(item => item.Y) - Profile.Min(item => item.Y); } }
+        public override double FullWidth { get { return Profile.Max(item => item.X) - Profile.Min(item => item.X); } }
         /// <summary>
         /// Возвращает список параметров <seealso cref="PsModels.BeamTypes.ais7GbBeam"/>
         /// в порядке их отображения в окне дебаг
