@@ -66,11 +66,11 @@ namespace TorvoTra.PsModels.SteelSection
         {
             get
             {
-                // Sums the value for an h by d web rectangle and the value for one b by t
-                // rectangle.
+                // Sums the value for an h by d web rectangle and twice the value for one b by t
+                // flange rectangle.
                 double It1 = aisMathUtils.GetRectangleIkr(h, d);
                 double It2 = aisMathUtils.GetRectangleIkr(b, t);
-                return It1 + It2;
+                return It1 + 2 * It2;
             }
         }
     }
