@@ -194,7 +194,7 @@ namespace TorvoTra.PsModels
         {
             get
             {
-                var res = Балки.ToList().ConvertAll(item => item.C).ToList();
+                var res = Балки == null ? new List<double>() : Балки.ToList().ConvertAll(item => item.C).ToList();
 
                 if (res.Count > 0)
                     res.RemoveAt(res.Count - 1);
@@ -476,7 +476,7 @@ namespace TorvoTra.PsModels
 
         public ais7GbPlateCalcType GetGbPlateCalcType()
         {
-            var a = this.C.Max();
+            var a = this.C.DefaultIfEmpty().Max();
             var b = 10000d;
             if (this.CrossUnion == ais7CrossUnionType.cuDiaphragm || this.CrossUnion == ais7CrossUnionType.cuNone)
             {
