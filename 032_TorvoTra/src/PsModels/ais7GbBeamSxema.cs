@@ -149,7 +149,7 @@ namespace TorvoTra.PsModels
             tmp.Диафрагмы = new double[dt.Rows[0]["K_POP"] == DBNull.Value ? 0 : (short)dt.Rows[0]["K_POP"]];
             for (int i = 0; i < tmp.Диафрагмы.Count(); i++)
             {
-                tmp.Диафрагмы[i] = i * ((double)dt.Rows[0]["L_RPS"]) / (tmp.Диафрагмы.Count() - 1);
+                tmp.Диафрагмы[i] = i * ((double)dt.Rows[0]["L_RPS"]) / Math.Max(1, tmp.Диафрагмы.Count() - 1);
             }
 
             ais7EnumS_TYPPS beamType = (ais7EnumS_TYPPS)0;
@@ -611,7 +611,7 @@ namespace TorvoTra.PsModels
                 throw new Exception("В проекте только один тип балок. Удаление единственного типа не разрешено");
             var idDelete = GetTypeId(beamTypeToDelete);
             //заменяем нумерацию для остальных типов балок и переставляем указатели
-            short secondTypeId =  idDelete == 0 ? (short)1 : (short)0;
+            short secondTypeId = 0;
             foreach (var beamInfo in Балки)
                 beamInfo.Код = beamInfo.Код > idDelete ? (short)(beamInfo.Код - 1) :
                                 beamInfo.Код == idDelete ? secondTypeId : beamInfo.Код;
