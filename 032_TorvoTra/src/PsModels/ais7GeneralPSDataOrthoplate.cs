@@ -46,7 +46,7 @@ namespace TorvoTra.PsModels
 
 		public void AddOrthoplate()
 		{
-			plates.Add(new ais7OrthoPlate { Ry = 350, Ryn = 390, Rs = 201, mVal = ais7Ortho_mValue.m100, ribShape = ais7OrthoLongRibShape.IShape, E = 2.06E+06 });
+			plates.Add(new ais7OrthoPlate { Ry = 350, Ryn = 390, Rs = 201, mVal = ais7Ortho_mValue.m100, ribShape = ais7OrthoLongRibShape.IShape, E = 206000 });
 		}
 
 		public void RemoveOrthoplate(ais7OrthoPlate ais7OrthoPlate)
