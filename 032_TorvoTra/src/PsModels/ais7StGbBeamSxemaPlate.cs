@@ -319,6 +319,8 @@ namespace TorvoTra.PsModels
 
         public double[] GetCrossUnionPositions()
         {
+            if (CrossUnionStep < 0.01) return new double[0];
+
             int tr = Convert.ToInt32(Math.Round(Lrps / CrossUnionStep)) + 1;
             var list = new double[tr];
 
@@ -351,7 +353,7 @@ namespace TorvoTra.PsModels
             double height = 0.4;
             section.Add(new ais7Rectangle((aisPoint)new aisVector2D(-Bf_CrossBeam / 2, -tf), 0, Bf_CrossBeam, tf));
             section.Add(new ais7Rectangle((aisPoint)new aisVector2D(-Bf_CrossBeam / 2, -height), 0, Bf_CrossBeam, tf));
-            section.Add(new ais7Rectangle((aisPoint)new aisVector2D(-height / 2, -height + tf), 0, tf, height - tf - tf));
+            section.Add(new ais7Rectangle((aisPoint)new aisVector2D(-tf / 2, -height + tf), 0, tf, height - tf - tf));
             A = section.A;
             Ixx = section.It;
             Iyy = section.Ix;
