@@ -271,6 +271,8 @@ namespace TorvoTra.SfData
         {
             this.PointsList.Clear();
             this.TriangList.Clear();
+            this.ge = null;
+            lock (this.profileCache) this.profileCache.Clear();
 
             // поля
 
@@ -569,7 +571,7 @@ namespace TorvoTra.SfData
         {
             get
             {
-                return this.PointsList.ConvertAll(i => i.X).Distinct().ToArray();
+                return this.PointsList.ConvertAll(i => i.X).Distinct().OrderBy(i => i).ToArray();
             }
         }
 
@@ -1133,6 +1135,8 @@ namespace TorvoTra.SfData
                 throw new Exception("Для выполнения триангуляции поверхность должна содержать не менее 3-х точек.");
 
             this.TriangList.Clear();
+            this.ge = null;
+            lock (this.profileCache) this.profileCache.Clear();
 
             var minx = this.PointsList.MinX;
             var maxx = this.PointsList.MaxX;
