@@ -150,7 +150,9 @@ namespace TorvoTra
         /// </summary>
         public override bool Equals(object obj)
         {
-            var y = (ais7NagruzkaAxle)obj;
+            var y = obj as ais7NagruzkaAxle;
+            if (y == null)
+                return false;
             bool ret = Math.Abs(Weight - y.Weight) < 0.01 &&
                        WheelsDistance.Count == y.WheelsDistance.Count &&
                        Math.Abs(Wx - y.Wx) < 0.01 &&
@@ -163,7 +165,8 @@ namespace TorvoTra
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Equals compares values within tolerances, so only the exactly compared offset count is hashed.
+            return WheelsDistance.Count;
         }
 
         public override string ToString()
