@@ -158,10 +158,11 @@ namespace AisPcUI.CheckPointControls
                     else
                         MessageBox.Show("Типовой проект конструкции сооружения не указан", source.Description, MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
-                catch
+                catch (Exception ex)
                 {
-                    // Any failure in the queries, the catalog or the conversion is caught here and
-                    // yields null without a message.
+                    // Any failure in the queries, the catalog or the conversion is caught here,
+                    // shown to the user and yields null.
+                    MessageBox.Show(ex.Message, source.Description, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return null;
                 }
             }
