@@ -234,6 +234,7 @@ namespace AisPcUI.CheckPointControls
                 // below the clicked button: the link's top-left is offset down by the item height
                 // and converted to screen coordinates.
                 ContextMenuStrip builder = new ContextMenuStrip();
+                builder.Closed += (cs, ce) => builder.BeginInvoke(new MethodInvoker(builder.Dispose));
                 foreach (string s in sourceStGb.CS.Messages)
                 {
                     builder.Items.Add(s);
@@ -274,12 +275,14 @@ namespace AisPcUI.CheckPointControls
                     }
                     else
                     {
-                        // A base item is removed from CS.Items, and only the focused node is
+                        // A base item is removed from CS.Items, and only the focused item's node is
                         // detached from its parent inside BeginUpdate/EndUpdate, without a full
                         // RefreshInTree.
                         sourceStGb.CS.Items.Remove(focusedObject);
+                        TreeListNode itemNode = treeEditor.FocusedNode.Level == 2 ? treeEditor.FocusedNode.ParentNode : treeEditor.FocusedNode;
+                        focusedObject = null;
                         treeEditor.BeginUpdate();
-                        treeEditor.FocusedNode.ParentNode.Nodes.Remove(treeEditor.FocusedNode);
+                        itemNode.ParentNode.Nodes.Remove(itemNode);
                         treeEditor.EndUpdate();
                     }
 
@@ -293,6 +296,8 @@ namespace AisPcUI.CheckPointControls
                 // Up moves the item to a higher list index. With Items [A,B,C] and B focused
                 // (index 1), removing B gives [A,C], and inserting at 2 gives [A,C,B].
                 int index = sourceStGb.CS.Items.IndexOf(focusedObject);
+                if (index == sourceStGb.CS.Items.Count - 1)
+                    return;
                 sourceStGb.CS.Items.Remove(focusedObject);
                 sourceStGb.CS.Items.Insert(index + 1, focusedObject);
                 gl2Dpanel.FitToScreen();
@@ -304,6 +309,8 @@ namespace AisPcUI.CheckPointControls
                 // Down moves the item to a lower list index. With Items [A,B,C] and B focused,
                 // removing B gives [A,C], and inserting at 0 gives [B,A,C].
                 int index = sourceStGb.CS.Items.IndexOf(focusedObject);
+                if (index <= 0)
+                    return;
                 sourceStGb.CS.Items.Remove(focusedObject);
                 sourceStGb.CS.Items.Insert(index - 1, focusedObject);
                 gl2Dpanel.FitToScreen();
@@ -316,6 +323,7 @@ namespace AisPcUI.CheckPointControls
                 // that moment. A vertical plate or a plate can be added only when none exists. The
                 // upper and lower horizontal plates need a vertical plate.
                 System.Windows.Forms.ContextMenuStrip builder = new ContextMenuStrip();
+                builder.Closed += (cs, ce) => builder.BeginInvoke(new MethodInvoker(builder.Dispose));
                 ToolStripItem item;
                 item = builder.Items.Add("Добавить вертикальный лист");
                 item.Enabled = sourceStGb.CS.VerticalItem == null;
