@@ -48,6 +48,8 @@ namespace AisPcUI.PSModels
             {
                 // The checks run in order, so a name containing m counts as deck even if it also
                 // contains p or t.
+                if (Name == null)
+                    return aisGeoPointType.Unknown;
                 if (Name.Contains("m"))
                     return aisGeoPointType.BridgeDeck;
                 if (Name.Contains("p"))
@@ -104,7 +106,7 @@ namespace AisPcUI.PSModels
             if (GeoPointType != aisGeoPointType.Superstructure)
                 return 0;
             int bpos = Name.IndexOf('b');
-            if (Char.IsDigit(Name[bpos + 1]) && Char.IsDigit(Name[bpos + 2]))
+            if (bpos > -1 && bpos + 2 < Name.Length && Char.IsDigit(Name[bpos + 1]) && Char.IsDigit(Name[bpos + 2]))
                 return Convert.ToInt32($"{Name[bpos + 1]}{Name[bpos + 2]}");
             return 0;
         }
@@ -145,7 +147,7 @@ namespace AisPcUI.PSModels
         void NormalizeGeoPoint(List<aisGeoPoint>_source)
         {
             var psgps = _source.Where(pt => pt.GeoPointType == aisGeoPointType.Superstructure).OrderBy(pt => pt.GetBeamNumber());
-            var maxBeamNumb = psgps.Max(pt => pt.GetBeamNumber());
+            var maxBeamNumb = psgps.Select(pt => pt.GetBeamNumber()).DefaultIfEmpty().Max();
         }
 
         List<aisGeoPoint>GetGeoPointsByType(aisGeoPointType _type)
