@@ -80,7 +80,7 @@ namespace AisPcUI.PSModels
 
 						startP.Y += startP.X * k;
 
-						beams[i].Draw3D(startP, settings);
+						if (beams[i] != null) beams[i].Draw3D(startP, settings);
 						
 					}
 
@@ -175,8 +175,12 @@ namespace AisPcUI.PSModels
 
 					// Diaphragms are drawn only when at least one position is listed and the
 					// obliquity is not positive.
-					if (beamSchema.Диафрагмы.Count() < 1) return;
-					if (beamSchema.Obliquity > 0) return;
+					if (beamSchema.Диафрагмы.Count() < 1 || beamSchema.Obliquity > 0)
+					{
+						Gl.glDisable(Gl.GL_TEXTURE_2D);
+						Gl.glDisable(Gl.GL_BLEND);
+						return;
+					}
 					//Рисуем промежуточные диафрагмы жесткости
 					int leftStart = 0;
 					int leftEnd = 0;
@@ -258,6 +262,7 @@ namespace AisPcUI.PSModels
 						startP.X += beamSchema.C[j];
 
 					startP.Y += startP.X * k;
+					if (beams[i] == null) continue;
 					aisBox itemSize = beams[i].GetObjectSize(settings);
 					itemSize = new aisBox(itemSize.minX + startP.X, itemSize.maxX + startP.X, itemSize.minZ + startP.Y, itemSize.maxZ + startP.Y + Lps, itemSize.minY, itemSize.maxY);
 					size = size.Merge(itemSize);
