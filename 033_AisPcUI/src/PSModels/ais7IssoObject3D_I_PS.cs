@@ -72,7 +72,7 @@ namespace AisPcUI.PSModels
             if (type == ais7SubObjectType.Object3D)
                 foreach (var hr in HRails)
                     a.Add(hr);
-            if (type == ais7SubObjectType.Object3D)
+            if (type == ais7SubObjectType.Object3D && Beams != null)
                 a.Add(Beams);
             return a.ToArray();
         }
@@ -225,8 +225,10 @@ namespace AisPcUI.PSModels
             double b = Math.Tan(Shema.Obliquity * Math.PI / 180);
             // The asphalt texture brush fills four corners in this order: left start, right start,
             // right end, left end.
+            using (System.Drawing.Bitmap asfalt = Properties.Resources.tx_asfalt4)
+            using (System.Drawing.TextureBrush asfaltBrush = new System.Drawing.TextureBrush(asfalt))
             s.PaintGraphics.FillPolygon(
-                new System.Drawing.TextureBrush(Properties.Resources.tx_asfalt4),
+                asfaltBrush,
                 new System.Drawing.Point[]{
                     new System.Drawing.Point(Convert.ToInt32(Shema.MinX*s.k)+location.Xi, location.Yi-Convert.ToInt32(b*Shema.MinX*s.k)),
                     new System.Drawing.Point(Convert.ToInt32((Shema.MinX+Shema.FullWidth)*s.k)+location.Xi, location.Yi-Convert.ToInt32(b*(Shema.MinX+Shema.FullWidth)*s.k)),
@@ -275,7 +277,7 @@ namespace AisPcUI.PSModels
             // The slab is widened to cover the beams: xMin is the smaller of MinX and -dX, and
             // xMax is the larger of MaxX and FullBeamWidth - dX.
             double xMin = Math.Min(Shema.MinX, -dx) + location.X;
-            double xMax = Math.Max(Shema.MaxX, (beamSchema != null ? beamSchema.FullBeamWidth - beamSchema.dX : 0));
+            double xMax = Math.Max(Shema.MaxX, (beamSchema != null ? beamSchema.FullBeamWidth - beamSchema.dX : 0)) + location.X;
             // Texture coordinates are distance / 0.5, so the asphalt tile repeats every 0.5 units.
             // For example, a 12-unit span gives 24 repeats along it.
             double texX = (xMax - xMin);
