@@ -220,12 +220,14 @@ namespace AisPcUI.Sf3DControls
             if (sfGrid.IsVisible()) sfGrid.Draw3D(location, settings, dy, owner.kZ);
         }
 
+        private Font textFont;
         private Font TextFont
         {
             get
             {                
-                // Each access builds a new Font object.
-                return new System.Drawing.Font("Courrier New", 8.0f, FontStyle.Regular);
+                // The Font object is built on first access and reused afterwards.
+                if (textFont == null) textFont = new System.Drawing.Font("Courrier New", 8.0f, FontStyle.Regular);
+                return textFont;
             }
         }
         /// <summary>
@@ -249,9 +251,10 @@ namespace AisPcUI.Sf3DControls
             foreach(ais7Triang3D t in owner.TriangToDraw)
                 t.Draw2D(new aisVector2D(location.X - owner.LeftObLocation * settings.k, location.Y - dy), settings);
 
-            // Reads the schematic from the first drawing object, whose X range widens the label
-            // positions below.
-            ais7PsShema schema = (settings.DrawingObjects[0] as ais7IssoObject3D_I_PS).Shema;
+            // Reads the schematic from the drawn ais7IssoObject3D_I_PS object, if any, whose X
+            // range widens the label positions below.
+            ais7IssoObject3D_I_PS psObj = settings.DrawingObjects.IsObjectExists(typeof(ais7IssoObject3D_I_PS)) ? (ais7IssoObject3D_I_PS)settings.DrawingObjects[typeof(ais7IssoObject3D_I_PS)] : null;
+            ais7PsShema schema = psObj != null ? psObj.Shema : null;
 
             aisBox box = settings.DrawingObjects.GetObjectSize(settings);
 
@@ -273,16 +276,16 @@ namespace AisPcUI.Sf3DControls
                 lt.X = location.X - owner.LeftObLocation * settings.k;
                 lt.Y = Math.Max(location.Y - dy, location.Y);
                 SizeF szMinY = settings.PaintGraphics.MeasureString(string.Format("{0:F2}", owner.MinY), TextFont);
-                lb.X = location.X + Math.Min(schema.MinX, owner.MinX) * settings.k - szMinY.Width;
+                lb.X = location.X + Math.Min(schema != null ? schema.MinX : owner.MinX, owner.MinX) * settings.k - szMinY.Width;
                 lb.Y = location.Y - dy - szMinY.Height;
              
                 SizeF szMaxY = settings.PaintGraphics.MeasureString(string.Format("{0:F2}", owner.MaxY), TextFont);
-                rb.X = location.X + Math.Min(schema.MinX, owner.MinX) * settings.k - szMaxY.Width;
+                rb.X = location.X + Math.Min(schema != null ? schema.MinX : owner.MinX, owner.MinX) * settings.k - szMaxY.Width;
                 aisPoints2D profMinX = owner.GetProfileY(owner.MinX);
                 // An empty profile puts this label at Y = -1.
                 rb.Y = (profMinX.Count == 0) ? -1 : location.Y - dy - profMinX.LastOrDefault().Xf * settings.k;
 
-                rt.X = location.X + Math.Max(schema.MaxX, owner.MaxX) * settings.k;
+                rt.X = location.X + Math.Max(schema != null ? schema.MaxX : owner.MaxX, owner.MaxX) * settings.k;
                 aisPoints2D profMaxX = owner.GetProfileY(owner.MaxX);
                 rt.Y = (profMaxX.Count == 0) ? -1 : location.Y - dy - profMaxX.FirstOrDefault().Xf * settings.k;
 
@@ -293,7 +296,7 @@ namespace AisPcUI.Sf3DControls
                     yTop = (location.Y - dy - (location.Y - dy - owner.GetProfileY(owner.MaxX)[0].Xf * settings.k)) / settings.k;
 
                     SizeF szTop = settings.PaintGraphics.MeasureString(string.Format("{0:F2}", yTop), TextFont);
-                    tp.X = location.X + Math.Max(schema.MaxX, owner.MaxX) * settings.k;
+                    tp.X = location.X + Math.Max(schema != null ? schema.MaxX : owner.MaxX, owner.MaxX) * settings.k;
                     tp.Y = location.Y - dy - owner.GetProfileY(owner.MaxX)[0].Xf * settings.k - szTop.Height*2;
                 }
             }
@@ -305,15 +308,15 @@ namespace AisPcUI.Sf3DControls
                 // position on screen.
                 lt.Y = Math.Max(location.Y - dy - owner.GetProfileY(owner.MinX)[0].Xf * settings.k + szMinX.Height, location.Y);
 
-                rt.X = location.X + Math.Max(schema.MaxX, owner.MaxX) * settings.k;
+                rt.X = location.X + Math.Max(schema != null ? schema.MaxX : owner.MaxX, owner.MaxX) * settings.k;
                 rt.Y = location.Y - dy;
 
                 SizeF szMinY = settings.PaintGraphics.MeasureString(string.Format("{0:F2}", owner.MinY), TextFont);
-                lb.X = location.X + Math.Min(schema.MinX, owner.MinX) * settings.k - szMinY.Width;
+                lb.X = location.X + Math.Min(schema != null ? schema.MinX : owner.MinX, owner.MinX) * settings.k - szMinY.Width;
                 lb.Y = location.Y - dy - owner.GetProfileY(owner.MinX)[0].Xf * settings.k - szMinY.Height;
 
                 SizeF szMaxY = settings.PaintGraphics.MeasureString(string.Format("{0:F2}", owner.MaxY), TextFont);
-                rb.X = location.X + Math.Min(schema.MinX, owner.MinX) * settings.k - szMaxY.Width;
+                rb.X = location.X + Math.Min(schema != null ? schema.MinX : owner.MinX, owner.MinX) * settings.k - szMaxY.Width;
                 // The right-hand label is moved down by the first profile point at MinX plus the
                 // last profile point at MaxX.
                 rb.Y = location.Y - dy - (owner.GetProfileY(owner.MinX)[0].Xf + owner.GetProfileY(owner.MaxX)[owner.GetProfileY(owner.MaxX).Count - 1].Xf) * settings.k;
@@ -323,7 +326,7 @@ namespace AisPcUI.Sf3DControls
 
                 SizeF szTop = settings.PaintGraphics.MeasureString(string.Format("{0:F2}", yTop), TextFont);
 
-                tp.X = location.X + Math.Max(schema.MaxX, owner.MaxX) * settings.k;
+                tp.X = location.X + Math.Max(schema != null ? schema.MaxX : owner.MaxX, owner.MaxX) * settings.k;
                 tp.Y = location.Y - dy - szTop.Height*2;
             }
 
