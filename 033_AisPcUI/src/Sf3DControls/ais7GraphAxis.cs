@@ -35,10 +35,11 @@ namespace AisPcUI.Sf3DControls
 
         public aisBox GetObjectSize(ais7PlaneViewSettings settings)
         {
-            // The margin comes from the unscaled Y span but is added to the scaled ends. For Y
-            // -2..8 with scaleY 0.5, dy is 10 and the box runs from -1.5 to 4.5.
+            // The Y margin is 5% of the Y span, scaled together with the ends, and X gets 5% of its
+            // span on each side. For Y -2..8 with scaleY 0.5, dy is 10 and the box runs from -1.25 to 4.25.
             double dy = (range.maxY - range.minY);
-            return new aisBox(range.minX,range.maxX,range.minY*scaleY-dy*0.05,range.maxY*scaleY+dy*0.05, 0, 0);
+            double dx = (range.maxX - range.minX) * 0.05;
+            return new aisBox(range.minX-dx,range.maxX+dx,(range.minY-dy*0.05)*scaleY,(range.maxY+dy*0.05)*scaleY, 0, 0);
         }
 
         public bool IsVisible()
@@ -63,7 +64,9 @@ namespace AisPcUI.Sf3DControls
             // When settings hides the axes, nothing is drawn, including the critical points.
             if (!settings.IsVisible(this)) return;
 
-            Pen p = new Pen(new SolidBrush(Color.FromArgb(200, Color.FromArgb(0, 0, 0))));
+            SolidBrush b = new SolidBrush(Color.FromArgb(200, Color.FromArgb(0, 0, 0)));
+            Font f = new Font("Courrier New", 8);
+            Pen p = new Pen(b);
             // For an X range of 0..10, dX is 0.5, so the axis runs from -0.5 to 10.5 in model
             // units.
             double dX = (range.maxX - range.minX) * 0.05;
@@ -75,32 +78,32 @@ namespace AisPcUI.Sf3DControls
                 Convert.ToInt32(location.Y)
                 );
 
-            // A 4-pixel vertical tick at minX. Its height uses -range.minY*k without scaleY, and
+            // A 4-pixel vertical tick at minX. Its height uses -range.minY*k with scaleY, and
             // its label starts 5 pixels lower.
             settings.PaintGraphics.DrawLine(p,
                 Convert.ToInt32(range.minX * settings.k + location.X),
-                Convert.ToInt32(-range.minY * settings.k - 2 + location.Y),
+                Convert.ToInt32(-range.minY * settings.k * scaleY - 2 + location.Y),
                 Convert.ToInt32(range.minX * settings.k + location.X),
-                Convert.ToInt32(-range.minY * settings.k + 2 + location.Y)
+                Convert.ToInt32(-range.minY * settings.k * scaleY + 2 + location.Y)
                 );
-            settings.PaintGraphics.DrawString(range.minX.ToString("0.00"), new Font("Courrier New", 8),
-                new SolidBrush(Color.FromArgb(200, Color.FromArgb(0, 0, 0))),
+            settings.PaintGraphics.DrawString(range.minX.ToString("0.00"), f,
+                b,
                 new PointF(
                 Convert.ToInt32(range.minX * settings.k + location.X),
-                Convert.ToInt32(-range.minY * settings.k + 5 + location.Y)));
+                Convert.ToInt32(-range.minY * settings.k * scaleY + 5 + location.Y)));
 
             // The same tick and label at maxX, at the same height as the minX tick.
             settings.PaintGraphics.DrawLine(p,
                 Convert.ToInt32(range.maxX * settings.k + location.X),
-                Convert.ToInt32(-range.minY * settings.k - 2 + location.Y),
+                Convert.ToInt32(-range.minY * settings.k * scaleY - 2 + location.Y),
                 Convert.ToInt32(range.maxX * settings.k + location.X),
-                Convert.ToInt32(-range.minY * settings.k + 2 + location.Y)
+                Convert.ToInt32(-range.minY * settings.k * scaleY + 2 + location.Y)
                 );
-            settings.PaintGraphics.DrawString(range.maxX.ToString("0.00"), new Font("Courrier New", 8),
-                new SolidBrush(Color.FromArgb(200, Color.FromArgb(0, 0, 0))),
+            settings.PaintGraphics.DrawString(range.maxX.ToString("0.00"), f,
+                b,
                 new PointF(
                 Convert.ToInt32(range.maxX * settings.k + location.X),
-                Convert.ToInt32(-range.minY * settings.k + 5 + location.Y)));
+                Convert.ToInt32(-range.minY * settings.k * scaleY + 5 + location.Y)));
 
             // As with X, 5% of the unscaled Y span; it is scaled by scaleY together with the ends.
             double dY = (range.maxY - range.minY) * 0.05;
@@ -122,8 +125,8 @@ namespace AisPcUI.Sf3DControls
                 Convert.ToInt32(range.minX * settings.k + 2 + location.X),
                 Convert.ToInt32(-range.minY * settings.k * scaleY + location.Y)
                 );
-            settings.PaintGraphics.DrawString(range.minY.ToString("0.00"), new Font("Courrier New", 8),
-                new SolidBrush(Color.FromArgb(200, Color.FromArgb(0, 0, 0))),
+            settings.PaintGraphics.DrawString(range.minY.ToString("0.00"), f,
+                b,
                 new PointF(
                 Convert.ToInt32(range.minX * settings.k - 30 + location.X),
                 Convert.ToInt32(-range.minY * settings.k * scaleY + location.Y)));
@@ -135,11 +138,15 @@ namespace AisPcUI.Sf3DControls
                 Convert.ToInt32(range.minX * settings.k + 2 + location.X),
                 Convert.ToInt32(-range.maxY * settings.k * scaleY + location.Y)
                 );
-            settings.PaintGraphics.DrawString(range.maxY.ToString("0.00"), new Font("Courrier New", 8),
-                new SolidBrush(Color.FromArgb(200, Color.FromArgb(0, 0, 0))),
+            settings.PaintGraphics.DrawString(range.maxY.ToString("0.00"), f,
+                b,
                 new PointF(
                 Convert.ToInt32(range.minX * settings.k - 30 + location.X),
                 Convert.ToInt32(-range.maxY * settings.k * scaleY + location.Y)));
+
+            p.Dispose();
+            b.Dispose();
+            f.Dispose();
 
             // Drawn after the axes so their marks land on top; each set checks its own visibility.
             min.Draw2D(location, settings);
