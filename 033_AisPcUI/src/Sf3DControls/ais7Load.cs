@@ -180,10 +180,9 @@ namespace AisPcUI.Sf3DControls
                         s.PaintArrow(l.X - wd / 2, l.Y + ax.AbsoluteY, l.Z, color, ax.Weight / maxWeight * Qmax, 1);
                         s.PaintArrow(l.X + wd / 2, l.Y + ax.AbsoluteY, l.Z, color, ax.Weight / maxWeight * Qmax, 1);
 
-                        // The half patch width comes from the first axle for every axle, while the
-                        // patch length Wy comes from the current axle. Patch corners sit 0.05
-                        // above Z, below the footprint outline.
-                        double wx = this.Axles[0].Wx / 2;
+                        // The half patch width and the patch length Wy both come from the current
+                        // axle. Patch corners sit 0.05 above Z, below the footprint outline.
+                        double wx = ax.Wx / 2;
                         ll = new TallaRel.aisVector3D(l.X - wd / 2 - wx, l.Y + ax.AbsoluteY - ax.Wy / 2, l.Z + 0.05);
                         rl = new TallaRel.aisVector3D(l.X - wd / 2 - wx, l.Y + ax.AbsoluteY + ax.Wy / 2, l.Z + 0.05);
                         rr = new TallaRel.aisVector3D(l.X - wd / 2 + wx, l.Y + ax.AbsoluteY + ax.Wy / 2, l.Z + 0.05);
