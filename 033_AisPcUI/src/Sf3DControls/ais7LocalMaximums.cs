@@ -38,7 +38,9 @@ namespace AisPcUI.Sf3DControls
             // When hidden, none of the ticks are drawn.
             if (!settings.IsVisible(this)) return;
 
-            Pen p = new Pen(new SolidBrush(Color.FromArgb(200, Color.FromArgb(0, 0, 0))));
+            using (SolidBrush b = new SolidBrush(Color.FromArgb(200, Color.FromArgb(0, 0, 0))))
+            using (Pen p = new Pen(b))
+            using (Font f = new Font("Courier New", 8))
             for (int i = 0; i < values.Count(); i++)
             {
                 // The 0*k terms keep the tick on model Y=0, that is at location.Y, spanning 2
@@ -50,8 +52,8 @@ namespace AisPcUI.Sf3DControls
                 Convert.ToInt32(0 * settings.k + 2 + location.Y)
                 );
                 // The label starts at the tick's X, 5 pixels below the axis.
-                settings.PaintGraphics.DrawString(values[i].X.ToString("0.00"), new Font("Courrier New", 8),
-                    new SolidBrush(Color.FromArgb(200, Color.FromArgb(0, 0, 0))),
+                settings.PaintGraphics.DrawString(values[i].X.ToString("0.00"), f,
+                    b,
                     new PointF(
                     Convert.ToInt32(values[i].X * settings.k + location.X),
                     Convert.ToInt32(0 * settings.k + 5 + location.Y)));
