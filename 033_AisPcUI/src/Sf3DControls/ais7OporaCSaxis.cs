@@ -33,20 +33,25 @@ namespace AisPcUI.Sf3DControls
         {
             // Absolute pixel coordinates: two 30-pixel lines from the corner point (10,10), one
             // down and one to the right.
-            settings.PaintGraphics.DrawLine(new Pen(Color.Orange),
-                new Point(10, 10),
-                new Point(10, 40));
-            settings.PaintGraphics.DrawLine(new Pen(Color.Orange),
-                new Point(10, 10),
-                new Point(40, 10));
+            using (Pen pen = new Pen(Color.Orange))
+            using (Font font = new Font("Courier New", 8, FontStyle.Regular))
+            using (SolidBrush brush = new SolidBrush(Color.Orange))
+            {
+                settings.PaintGraphics.DrawLine(pen,
+                    new Point(10, 10),
+                    new Point(10, 40));
+                settings.PaintGraphics.DrawLine(pen,
+                    new Point(10, 10),
+                    new Point(40, 10));
 
-            // Each letter sits near the far end of its line: y at (12,36) and x at (35,10).
-            settings.PaintGraphics.DrawString("y", new Font("Courier New", 8, FontStyle.Regular),
-                new SolidBrush(Color.Orange),
-                new Point(12, 36));
-            settings.PaintGraphics.DrawString("x", new Font("Courier New", 8, FontStyle.Regular),
-                new SolidBrush(Color.Orange),
-                new Point(35, 10));
+                // Each letter sits near the far end of its line: y at (12,36) and x at (35,10).
+                settings.PaintGraphics.DrawString("y", font,
+                    brush,
+                    new Point(12, 36));
+                settings.PaintGraphics.DrawString("x", font,
+                    brush,
+                    new Point(35, 10));
+            }
 
         }
 
