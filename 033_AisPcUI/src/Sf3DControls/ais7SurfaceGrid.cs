@@ -52,8 +52,8 @@ namespace AisPcUI.Sf3DControls
                 // add up across the loop.
                 Gl.glPushMatrix();
 
-                Gl.glMaterialfv(Gl.GL_FRONT, Gl.GL_AMBIENT, new float[] { (float)GridColor.R / 255, (float)GridColor.G / 255, (float)GridColor.B / 255 });
-                Gl.glMaterialfv(Gl.GL_FRONT_AND_BACK, Gl.GL_DIFFUSE, new float[] { (float)GridColor.R / 255, (float)GridColor.G / 255, (float)GridColor.B / 255 });
+                Gl.glMaterialfv(Gl.GL_FRONT, Gl.GL_AMBIENT, new float[] { (float)GridColor.R / 255, (float)GridColor.G / 255, (float)GridColor.B / 255, 1f });
+                Gl.glMaterialfv(Gl.GL_FRONT_AND_BACK, Gl.GL_DIFFUSE, new float[] { (float)GridColor.R / 255, (float)GridColor.G / 255, (float)GridColor.B / 255, 1f });
                 Gl.glMaterialfv(Gl.GL_FRONT_AND_BACK, Gl.GL_SPECULAR, new float[] { 0, 0, 0, s.Blend });
                 // X is taken relative to LeftObLocation here, while Draw2D uses X as it is.
                 Gl.glTranslated(point.X - sourceSf.owner.LeftObLocation, point.Y + dy, point.Z * kZ);
@@ -86,9 +86,10 @@ namespace AisPcUI.Sf3DControls
             // Markers are 0.1 surface units across, scaled by settings.k, and Y is negated because
             // screen Y grows downward. Example: a k of 50 gives 5-pixel dots.
             double s = 0.1;
+            using (SolidBrush brush = new SolidBrush(Color.FromArgb(GridColor.R, GridColor.G, GridColor.B)))
             foreach (aisVector3D point in sourceSf.owner.PointsToDraw)
             {
-                settings.PaintGraphics.FillEllipse(new SolidBrush(Color.FromArgb(GridColor.R, GridColor.G, GridColor.B)),
+                settings.PaintGraphics.FillEllipse(brush,
                         (float)((point.X - s / 2) * settings.k + location.X), (float)((-point.Y - s / 2) * settings.k + location.Y), (float)(s * settings.k), (float)(s * settings.k));
             }
         }
