@@ -58,7 +58,8 @@ namespace AisPcUI.Sf3DControls
             // F2 follows the current culture, so a comma decimal separator is replaced with a dot.
             // Example: 3.14159 becomes "3.14" in every locale.
             string text = string.Format("{0:F2}", SizeValue).Replace(',', '.');
-            settings.PaintGraphics.DrawString(text, Font, new SolidBrush(Color.FromArgb(200, 0, 0, 0)), Center.Xf, Center.Yf);
+            using (var brush = new SolidBrush(Color.FromArgb(200, 0, 0, 0)))
+                settings.PaintGraphics.DrawString(text, Font, brush, Center.Xf, Center.Yf);
         }
 
         public void AllocateResources()
