@@ -35,6 +35,7 @@ namespace Tao.OpenGl
     [DllImport(L)] public static extern void glPopMatrix();
     [DllImport(L)] public static extern void glTranslated(double x, double y, double z);
     [DllImport(L)] public static extern void glRotated(double angle, double x, double y, double z);
+    [DllImport(L)] public static extern void glColor3ub(byte r, byte g, byte b);
     [DllImport(L)] public static extern void glColor4f(float r, float g, float b, float a);
     [DllImport(L)] public static extern void glColor4d(double r, double g, double b, double a);
     [DllImport(L)] public static extern void glNormal3f(float x, float y, float z);

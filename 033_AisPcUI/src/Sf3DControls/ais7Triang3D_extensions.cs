@@ -18,7 +18,7 @@ namespace AisPcUI.Sf3DControls
     {
         public static void Draw2D(this ais7Triang3D triang, aisVector2D location, ais7PlaneViewSettings settings)
         {
-            Pen p = new Pen(new SolidBrush(Color.FromArgb(200, Color.FromArgb(255, 167, 79))));
+            Pen p = new Pen(Color.FromArgb(200, Color.FromArgb(255, 167, 79)));
             // Each point maps to X*k+location.X and -Y*k+location.Y; for example k=2, location
             // (100,50) and point (3,4) give pixel (106,42). Convert.ToInt32 rounds to the nearest
             // integer, with halves going to the even value.
@@ -43,6 +43,7 @@ namespace AisPcUI.Sf3DControls
                 Convert.ToInt32(triang.point1.X * settings.k + location.X),
                 Convert.ToInt32(-triang.point1.Y * settings.k + location.Y)
                 );
+            p.Dispose();
         }
         public static void Draw3D(this ais7Triang3D triang, aisVector3D location, ais7OpenGlViewSettings settings) {
             Draw3D(triang, location, settings, 1, Color.FromArgb(255, 167, 79));
@@ -57,7 +58,10 @@ namespace AisPcUI.Sf3DControls
 
             
             // GL_LINE_LOOP joins the last vertex back to the first, so three vertices give all
-            // three edges. The caller must not already be inside a glBegin/glEnd pair.
+            // three edges. The caller must not already be inside a glBegin/glEnd pair. Lighting is
+            // switched off so the line keeps the given colour, and switched on again after it.
+            Gl.glDisable(Gl.GL_LIGHTING);
+            Gl.glColor3ub(color.R, color.G, color.B);
             Gl.glBegin(Gl.GL_LINE_LOOP);
 
             Gl.glVertex3d(pt1.X, pt1.Y, pt1.Z);
@@ -65,6 +69,7 @@ namespace AisPcUI.Sf3DControls
             Gl.glVertex3d(pt3.X, pt3.Y, pt3.Z);
 
             Gl.glEnd();
+            Gl.glEnable(Gl.GL_LIGHTING);
         }
 
         /// <summary>
