@@ -132,6 +132,15 @@ namespace AisPcUI.Sf3DControls
                 }
             }
 
+            FontForBigIndex.Dispose();
+            BlackPen.Dispose();
+            CyanPen.Dispose();
+            RedBrush.Dispose();
+            YellowBrush.Dispose();
+            BrownBrush.Dispose();
+            SupportPen.Dispose();
+            GreenPen.Dispose();
+            WhiteBrush.Dispose();
         }
 
         public void Draw3D(aisVector3D location, ais7OpenGlViewSettings settings)
