@@ -61,16 +61,19 @@ namespace AisPcUI
         if (o is ais7GbBeamSxema)
           sxema = (ais7GbBeamSxema)o;
 
-      Pen p = new Pen(new SolidBrush(selected ? Color.OrangeRed : Color.Black));
+      Pen p = new Pen(selected ? Color.OrangeRed : Color.Black);
 
       var profile = beam.Profile;
       var graficsProfile = getGraphicsProfile(profile, location, settings, (sxema != null) ? sxema.MaxBeamHeight : Height(profile));
 
-      settings.PaintGraphics.FillPolygon(new TextureBrush(Resources.ResourceManager.GetObject("concrete_" + (tex ? "1" : "2")) as Image), graficsProfile);
+      using (Image img = Resources.ResourceManager.GetObject("concrete_" + (tex ? "1" : "2")) as Image)
+      using (TextureBrush tb = new TextureBrush(img))
+        settings.PaintGraphics.FillPolygon(tb, graficsProfile);
 
       // The modulo index joins the last vertex back to the first, which closes the outline.
       for (int i = 0; i < graficsProfile.Length; i++)
         settings.PaintGraphics.DrawLine(p, graficsProfile[i], graficsProfile[(i + 1) % graficsProfile.Length]);
+      p.Dispose();
     }
 
     public virtual void Draw2D(aisVector2D location, ais7PlaneViewSettings settings)
