@@ -42,20 +42,22 @@ namespace AisPcUI
 
             foreach (TorvoTra.PsModels.ais7BeamInfo b in sxema.Балки)
             {
+                // A box made from a rectangle takes its top as minY and its bottom as maxY.
                 aisBox box = new aisBox(sxema.Типы[b.Код].GetObjectSize());
                 minX = System.Math.Min(minX, box.minX + dx);
-                minY = System.Math.Min(minY, box.minY);
+                minY = System.Math.Min(minY, box.maxY);
                 maxX = System.Math.Max(maxX, box.maxX + dx);
-                maxY = System.Math.Max(maxY, box.maxY);
+                maxY = System.Math.Max(maxY, box.minY);
 
                 // Offsets here are in model units, while Draw2D scales the same sums by
                 // settings.k; with C values 1.5 and 1.5 the beams sit at 0, 1.5 and 3.0.
                 dx += b.C;
             }
 
-            // Vertically only minY is taken from the beams; the remaining coordinates of the
-            // result are zero.
-            return new aisBox(minX, maxX, minY, 0, 0, 0);
+            // Draw2D hangs the beams below the overlay and driveway, downward from location, so
+            // vertically the box runs from the lowest beam bottom up to 0 or a higher beam top.
+            double top = (sxema.HasOverplate ? sxema.OverplateWidth : 0) + sxema.psSxema.DriveWayHeight;
+            return new aisBox(minX, maxX, minY - top, System.Math.Max(0, maxY - top), 0, 0);
         }
 
         public void Draw3D(aisVector3D location, ais7OpenGlViewSettings settings)
