@@ -42,23 +42,23 @@ namespace AisPcUI
             System.Drawing.Drawing2D.Matrix oldMatrix = g.Transform.Clone();
             float k = (float)settings.k;
             g.TranslateTransform(location.Xf, location.Yf);
-            g.DrawRectangle(new Pen(new SolidBrush(Color.Black), 1), 0, 0, ((float)sxema.B) * k, 0.15f * k);
+            g.DrawRectangle(Pens.Black, 0, 0, ((float)sxema.B) * k, 0.15f * k);
             // baseMatrix marks the slab's top-left corner; each beam translates from it rather
             // than from the previous beam, so positions do not accumulate.
             System.Drawing.Drawing2D.Matrix baseMatrix = g.Transform.Clone();
             // The first beam is always drawn, even when BeamCount is 0 or 1: a web tb wide and hb
             // tall centred on the axis at K1, with a tf1-deep piece of width hf1 below it.
             g.TranslateTransform(((float)sxema.K1) * k, (0.15f * k));
-            g.DrawRectangle(new Pen(new SolidBrush(Color.Black), 1), -((float)sxema.tb) / 2 * k, 0, ((float)sxema.tb) * k, ((float)sxema.hb * k));
-            g.DrawRectangle(new Pen(new SolidBrush(Color.Black), 1), -((float)sxema.hf1) / 2 * k, ((float)sxema.hb * k), ((float)sxema.hf1) * k, ((float)sxema.tf1) * k);
+            g.DrawRectangle(Pens.Black, -((float)sxema.tb) / 2 * k, 0, ((float)sxema.tb) * k, ((float)sxema.hb * k));
+            g.DrawRectangle(Pens.Black, -((float)sxema.hf1) / 2 * k, ((float)sxema.hb * k), ((float)sxema.hf1) * k, ((float)sxema.tf1) * k);
             // The remaining beams sit at K1 + b·i; with K1 = 0.8, b = 2.0 and BeamCount = 3 the
             // axes fall at 0.8, 2.8 and 4.8.
             for (int i = 1; i < sxema.BeamCount; i++)
             {
                 g.Transform = baseMatrix.Clone();
                 g.TranslateTransform(((float)(sxema.K1 + sxema.b * i)) * k, (0.15f * k));
-                g.DrawRectangle(new Pen(new SolidBrush(Color.Black), 1), -((float)sxema.tb) / 2 * k, 0, ((float)sxema.tb) * k, ((float)sxema.hb * k));
-                g.DrawRectangle(new Pen(new SolidBrush(Color.Black), 1), -((float)sxema.hf1) / 2 * k, ((float)sxema.hb * k), ((float)sxema.hf1) * k, ((float)sxema.tf1) * k);
+                g.DrawRectangle(Pens.Black, -((float)sxema.tb) / 2 * k, 0, ((float)sxema.tb) * k, ((float)sxema.hb * k));
+                g.DrawRectangle(Pens.Black, -((float)sxema.hf1) / 2 * k, ((float)sxema.hb * k), ((float)sxema.hf1) * k, ((float)sxema.tf1) * k);
             }
 
             // Restored so the overlay rectangles below are placed in plain pixel coordinates.
@@ -86,8 +86,8 @@ namespace AisPcUI
                     // Item types other than Overplate and Sidewalk leave r empty and draw nothing.
                     if (!r.IsEmpty)
                     {
-                        settings.PaintGraphics.FillRectangle(new SolidBrush(Color.Silver), r);
-                        settings.PaintGraphics.DrawRectangle(new Pen(new SolidBrush(Color.Black)), r);
+                        settings.PaintGraphics.FillRectangle(Brushes.Silver, r);
+                        settings.PaintGraphics.DrawRectangle(Pens.Black, r);
                     }
                 }
 
@@ -105,7 +105,7 @@ namespace AisPcUI
         {
             // X bounds run from -0.5 to the wider of B and FullWidth in model units, while the Y
             // upper bound is multiplied by settings.k.
-            return new aisBox(-0.5, Math.Max(sxema.B, sxema.psSxema.FullWidth), 0, (sxema.hb + 0.15 + sxema.hf1) * settings.k, 0, 0);
+            return new aisBox(-0.5, Math.Max(sxema.B, sxema.psSxema.FullWidth), 0, (sxema.hb + 0.15 + sxema.tf1) * settings.k, 0, 0);
         }
 
         public bool IsVisible()
