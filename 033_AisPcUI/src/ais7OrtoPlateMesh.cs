@@ -50,22 +50,22 @@ namespace AisPcUI
       // The detail view's origin lies (l_p + 1.5)·k left of the location. Its deck runs from -0.5
       // to l_p + 0.5 and is t_deck thick.
       g.TranslateTransform(location.Xf - (float)(orthoPlate.l_p + 1.5) * k, location.Yf);
-      g.DrawRectangle(new Pen(new SolidBrush(Color.Black),1f), -0.5f * k, 0f, (float)(orthoPlate.l_p + 1f) * k, (float)(orthoPlate.t_deck) * k);
+      g.DrawRectangle(Pens.Black, -0.5f * k, 0f, (float)(orthoPlate.l_p + 1f) * k, (float)(orthoPlate.t_deck) * k);
 
-      g.DrawLine(new Pen(Color.Black), -0.5f * k, (float)(orthoPlate.hw_r) * k, (float)(orthoPlate.l_p + 0.5) * k, (float)(orthoPlate.hw_r) * k);
+      g.DrawLine(Pens.Black, -0.5f * k, (float)(orthoPlate.hw_r) * k, (float)(orthoPlate.l_p + 0.5) * k, (float)(orthoPlate.hw_r) * k);
 
       
       // Webs hw_p tall hang under the deck at both ends of l_p. Each flange below starts (tw_p -
       // bf_p)/2 from its web's left side, so it is centred on that web.
-      g.DrawRectangle(new Pen(Color.Black), 0f,  (float)(orthoPlate.t_deck) * k, (float)(orthoPlate.tw_p) * k, (float)(orthoPlate.hw_p) * k);
-      g.DrawRectangle(new Pen(Color.Black), (float)(orthoPlate.l_p - orthoPlate.tw_p) * k, (float)(orthoPlate.t_deck) * k, (float)(orthoPlate.tw_p) * k, (float)(orthoPlate.hw_p) * k);
+      g.DrawRectangle(Pens.Black, 0f,  (float)(orthoPlate.t_deck) * k, (float)(orthoPlate.tw_p) * k, (float)(orthoPlate.hw_p) * k);
+      g.DrawRectangle(Pens.Black, (float)(orthoPlate.l_p - orthoPlate.tw_p) * k, (float)(orthoPlate.t_deck) * k, (float)(orthoPlate.tw_p) * k, (float)(orthoPlate.hw_p) * k);
 
-      g.DrawRectangle(new Pen(Color.Black), (float)(orthoPlate.tw_p - orthoPlate.bf_p) / 2f * k, (float)(orthoPlate.hw_p + orthoPlate.t_deck) * k, (float)orthoPlate.bf_p * k, (float)orthoPlate.tf_p * k);
-      g.DrawRectangle(new Pen(Color.Black), (float)(orthoPlate.l_p - (orthoPlate.tw_p + orthoPlate.bf_p) / 2.0) * k, (float)(orthoPlate.hw_p + orthoPlate.t_deck) * k, (float)orthoPlate.bf_p * k, (float)orthoPlate.tf_p * k);
+      g.DrawRectangle(Pens.Black, (float)(orthoPlate.tw_p - orthoPlate.bf_p) / 2f * k, (float)(orthoPlate.hw_p + orthoPlate.t_deck) * k, (float)orthoPlate.bf_p * k, (float)orthoPlate.tf_p * k);
+      g.DrawRectangle(Pens.Black, (float)(orthoPlate.l_p - (orthoPlate.tw_p + orthoPlate.bf_p) / 2.0) * k, (float)(orthoPlate.hw_p + orthoPlate.t_deck) * k, (float)orthoPlate.bf_p * k, (float)orthoPlate.tf_p * k);
 
       // A bottom plate tf1 thick sits at depth hb + t_deck. The dash-dot lines mark the detail's
       // side edges, from just above the deck to just below hb.
-      g.DrawRectangle(new Pen(Color.Black), -0.5f * k, (float)(psData.hb+ orthoPlate.t_deck) * k, (float)(orthoPlate.l_p + 1.0) * k, (float)psData.tf1 * k);
+      g.DrawRectangle(Pens.Black, -0.5f * k, (float)(psData.hb+ orthoPlate.t_deck) * k, (float)(orthoPlate.l_p + 1.0) * k, (float)psData.tf1 * k);
       Pen dashedLine = new Pen(Color.Black);
       dashedLine.DashStyle = DashStyle.DashDot;
       g.DrawLine(dashedLine, -0.5f * k, -0.05f * k, -0.5f * k, (float)(psData.hb + 0.05) * k);
@@ -78,19 +78,19 @@ namespace AisPcUI
 
       // In the main view the deck runs from -0.15 to L_MB + 0.15. The bottom flange leaves tb free
       // at each side, and 0.15-wide end pieces sit just outside 0 and L_MB.
-      g.DrawRectangle(new Pen(new SolidBrush(Color.Black),1f), -0.15f * k, 0f, (float)(orthoPlate.L_MB + 0.3f) * k, (float)(orthoPlate.t_deck) * k);
-      g.DrawRectangle(new Pen(new SolidBrush(Color.Black), 1f), (float)(psData.tb) * k, (float)(orthoPlate.hw_p + orthoPlate.t_deck) * k, (float)(orthoPlate.L_MB - 2 * psData.tb) * k, (float)(orthoPlate.tf_p) * k);
-      g.DrawRectangle(new Pen(new SolidBrush(Color.Black), 1f), -0.15f * k, (float)(orthoPlate.hw_p + orthoPlate.t_deck) * k, (float)(0.15) * k, (float)(orthoPlate.tf_p) * k);
-      g.DrawRectangle(new Pen(new SolidBrush(Color.Black), 1f), (float)(orthoPlate.L_MB) * k, (float)(orthoPlate.hw_p + orthoPlate.t_deck) * k, (float)(0.15) * k, (float)(orthoPlate.tf_p) * k);
+      g.DrawRectangle(Pens.Black, -0.15f * k, 0f, (float)(orthoPlate.L_MB + 0.3f) * k, (float)(orthoPlate.t_deck) * k);
+      g.DrawRectangle(Pens.Black, (float)(psData.tb) * k, (float)(orthoPlate.hw_p + orthoPlate.t_deck) * k, (float)(orthoPlate.L_MB - 2 * psData.tb) * k, (float)(orthoPlate.tf_p) * k);
+      g.DrawRectangle(Pens.Black, -0.15f * k, (float)(orthoPlate.hw_p + orthoPlate.t_deck) * k, (float)(0.15) * k, (float)(orthoPlate.tf_p) * k);
+      g.DrawRectangle(Pens.Black, (float)(orthoPlate.L_MB) * k, (float)(orthoPlate.hw_p + orthoPlate.t_deck) * k, (float)(0.15) * k, (float)(orthoPlate.tf_p) * k);
       g.DrawLine(dashedLine, -0.15f * k, -0.05f * k, -0.15f * k, (float)(orthoPlate.hw_p + 0.05) * k);
       g.DrawLine(dashedLine, (float)(orthoPlate.L_MB + 0.15) * k, -0.05f * k, (float)(orthoPlate.L_MB + 0.15) * k, (float)(orthoPlate.hw_p + 0.05) * k);
 
       // Beam webs tb wide and hb tall stand at both ends of L_MB, each with an hf1-wide flange
       // centred on it.
-      g.DrawRectangle(new Pen(new SolidBrush(Color.Black), 1f), (float)(0f) * k, (float)(orthoPlate.t_deck) * k, (float)(psData.tb) * k, (float)(psData.hb) * k);
-      g.DrawRectangle(new Pen(new SolidBrush(Color.Black), 1f), (float)(orthoPlate.L_MB - psData.tb) * k, (float)(orthoPlate.t_deck) * k, (float)(psData.tb) * k, (float)(psData.hb) * k);
-      g.DrawRectangle(new Pen(new SolidBrush(Color.Black), 1f), (float)((psData.tb - psData.hf1) / 2f) * k, (float)(psData.hb + orthoPlate.t_deck) * k, (float)(psData.hf1) * k, (float)(psData.tf1) * k);
-      g.DrawRectangle(new Pen(new SolidBrush(Color.Black), 1f), (float)(orthoPlate.L_MB - (psData.hf1 + psData.tb) / 2.0) * k, (float)(psData.hb + orthoPlate.t_deck) * k, (float)(psData.hf1) * k, (float)(psData.tf1) * k);
+      g.DrawRectangle(Pens.Black, (float)(0f) * k, (float)(orthoPlate.t_deck) * k, (float)(psData.tb) * k, (float)(psData.hb) * k);
+      g.DrawRectangle(Pens.Black, (float)(orthoPlate.L_MB - psData.tb) * k, (float)(orthoPlate.t_deck) * k, (float)(psData.tb) * k, (float)(psData.hb) * k);
+      g.DrawRectangle(Pens.Black, (float)((psData.tb - psData.hf1) / 2f) * k, (float)(psData.hb + orthoPlate.t_deck) * k, (float)(psData.hf1) * k, (float)(psData.tf1) * k);
+      g.DrawRectangle(Pens.Black, (float)(orthoPlate.L_MB - (psData.hf1 + psData.tb) / 2.0) * k, (float)(psData.hb + orthoPlate.t_deck) * k, (float)(psData.hf1) * k, (float)(psData.tf1) * k);
 
       // Each rib is translated from this snapshot rather than from the previous rib, so offsets do
       // not accumulate.
@@ -114,23 +114,23 @@ namespace AisPcUI
               break;
 
             case ais7OrthoLongRibShape.obsLeft:
-              g.DrawRectangle(new Pen(new SolidBrush(Color.Black), 1f), (float)(orthoPlate.tw_r - orthoPlate.bf_r) / 2f * k, (float)(orthoPlate.hw_r) * k, (float)(orthoPlate.bf_r) * k, (float)(orthoPlate.tf_r) * k);
+              g.DrawRectangle(Pens.Black, (float)(orthoPlate.tw_r - orthoPlate.bf_r) / 2f * k, (float)(orthoPlate.hw_r) * k, (float)(orthoPlate.bf_r) * k, (float)(orthoPlate.tf_r) * k);
               break;
 
             case ais7OrthoLongRibShape.obsRight:
-              g.DrawRectangle(new Pen(new SolidBrush(Color.Black), 1f), 0f, (float)(orthoPlate.hw_r) * k, (float)(orthoPlate.bf_r) * k, (float)(orthoPlate.tf_r) * k);
+              g.DrawRectangle(Pens.Black, 0f, (float)(orthoPlate.hw_r) * k, (float)(orthoPlate.bf_r) * k, (float)(orthoPlate.tf_r) * k);
               break;
 
             case ais7OrthoLongRibShape.obsBoth:
               // A flange centred on the rib, plus two sloped walls running from a1 apart at the
               // deck down to the flange ends, gives a trapezoid-shaped rib with no vertical web.
-              g.DrawRectangle(new Pen(new SolidBrush(Color.Black), 1f), -(float)(orthoPlate.bf_r) / 2f * k, (float)(orthoPlate.hw_r) * k, (float)(orthoPlate.bf_r) * k, (float)(orthoPlate.tf_r) * k);
-              g.DrawPolygon(new Pen(new SolidBrush(Color.Black), 1f), new PointF[] {
+              g.DrawRectangle(Pens.Black, -(float)(orthoPlate.bf_r) / 2f * k, (float)(orthoPlate.hw_r) * k, (float)(orthoPlate.bf_r) * k, (float)(orthoPlate.tf_r) * k);
+              g.DrawPolygon(Pens.Black, new PointF[] {
                            new PointF(-(float)(orthoPlate.a1 + orthoPlate.tw_r) / 2f * k, 0f),
                            new PointF(-(float)(orthoPlate.a1 - orthoPlate.tw_r) / 2f * k, 0f),
                            new PointF(-(float)(orthoPlate.bf_r / 2.0 - orthoPlate.tw_r) * k, (float)(orthoPlate.hw_r) * k),
                            new PointF(-(float)(orthoPlate.bf_r / 2.0) * k, (float)(orthoPlate.hw_r) * k)});
-              g.DrawPolygon(new Pen(new SolidBrush(Color.Black), 1f), new PointF[] { 
+              g.DrawPolygon(Pens.Black, new PointF[] { 
                            new PointF((float)(orthoPlate.a1 + orthoPlate.tw_r) / 2f * k, 0f),
                            new PointF((float)(orthoPlate.a1 - orthoPlate.tw_r) / 2f * k, 0f),
                            new PointF((float)(orthoPlate.bf_r / 2.0 - orthoPlate.tw_r) * k, (float)(orthoPlate.hw_r) * k),
@@ -140,9 +140,10 @@ namespace AisPcUI
               continue;
           }
           // The vertical rib web, tw_r by hw_r, is drawn at the rib's origin just under the deck.
-          g.DrawRectangle(new Pen(new SolidBrush(Color.Black), 1f), 0f, 0f, (float)orthoPlate.tw_r * k, (float)orthoPlate.hw_r * k);
+          g.DrawRectangle(Pens.Black, 0f, 0f, (float)orthoPlate.tw_r * k, (float)orthoPlate.hw_r * k);
         }
       }
+      dashedLine.Dispose();
       g.Transform = m.Clone();
     }
 
@@ -152,15 +153,16 @@ namespace AisPcUI
 
     /// <summary>
     /// The left bound, -(l_p + 2.5), lies past the detail view's leftmost edge at -(l_p + 1.5) -
-    /// 0.5. The right bound is L_MB + 0.5.
+    /// 0.5. The right bound is L_MB + 0.5. The plate is drawn downward from location, so Y runs
+    /// from -(t_deck + hb) up to 0.
     /// </summary>
     public aisBox GetObjectSize(ais7PlaneViewSettings settings)
     {
       return new aisBox(
         -orthoPlate.l_p - 1.0 - 1.5,
         orthoPlate.L_MB + 0.5,
+        -(orthoPlate.t_deck + psData.hb),
             0.0,
-        (orthoPlate.t_deck + psData.hb) * settings.k,
             0.0,
             0.0);
     }
