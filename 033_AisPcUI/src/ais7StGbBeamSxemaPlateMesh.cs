@@ -41,7 +41,8 @@ namespace AisPcUI
             System.Drawing.Drawing2D.Matrix oldMatrix = g.Transform.Clone();
             float k = (float)settings.k;
             // One pen is shared by every shape drawn in this call.
-            Pen pen = new Pen(new SolidBrush(Color.Black), 1);
+            SolidBrush penBrush = new SolidBrush(Color.Black);
+            Pen pen = new Pen(penBrush, 1);
             g.TranslateTransform(location.Xf, location.Yf);
             float overlay = 0;
             if (sxema.HasOverplate) overlay = (float)sxema.OverplateWidth;
@@ -149,6 +150,8 @@ namespace AisPcUI
             // The caller's transform is restored before the provider draws the overplate, MP and
             // markers from location.
             g.Transform = oldMatrix.Clone();
+            pen.Dispose();
+            penBrush.Dispose();
 
 
 
