@@ -127,6 +127,15 @@ namespace AisPcUI
                         // SortInfo is set bold through MakeChecked, and only an exact two-column
                         // ascending match counts, so a sort made by clicking headers can leave no
                         // item bold.
+                        menu.Closed += (_, __) => grid.BeginInvoke((Action)(() =>
+                        {
+                            var fonts = new List<Font>();
+                            foreach (ToolStripItem item in menu.Items)
+                                fonts.Add(item.Font);
+                            menu.Dispose();
+                            foreach (var f in fonts)
+                                f.Dispose();
+                        }));
                         menu.Show(grid.PointToScreen(e.Location));
                     }
                 }
