@@ -230,7 +230,7 @@ namespace AisQueryCore
                 // Orders the two values first, so input 10;3 becomes between 3 and 10. Values must
                 // hold two entries, as IsValueValid requires.
                 case ais7QueryColumnWhereType.WhereBetween:
-                    object v1 = Min(Values[0].GetValue(), Values[1].GetValue());
+                    object v1 = Min(Values[0].GetValue(), Values[1].GetValue()) ?? Values[0].GetValue();
                     object v2 = Max(Values[0].GetValue(), Values[1].GetValue());
                     clCaluse = clCaluse + " between " +
                                                 aisDbDataTypeEnumerator.ValueToSQLString(dataType, v1) +
@@ -250,7 +250,8 @@ namespace AisQueryCore
 
         /// <summary>
         /// Returns the smaller of two values of the same numeric or DateTime type; v2 is cast to
-        /// v1's type. Any other type gives null.
+        /// v1's type. Other values of one comparable type are compared with CompareTo; anything
+        /// else gives null.
         /// </summary>
         public static object Min(object v1, object v2)
         {
@@ -261,6 +262,8 @@ namespace AisQueryCore
             if (v1 is double) return System.Math.Min((double)v1, (double)v2);
             if (v1 is DateTime)
                 if ((DateTime)v1 > (DateTime)v2) return v2; else return v1;
+            if (v1 is IComparable && v2 != null && v1.GetType() == v2.GetType())
+                return ((IComparable)v1).CompareTo(v2) > 0 ? v2 : v1;
             return null;
         }
 
@@ -272,6 +275,7 @@ namespace AisQueryCore
         public static object Max(object v1, object v2)
         {
             object min = Min(v1, v2);
+            if (min == null) return v2;
             if (v1.ToString() == min.ToString()) return v2;
             return v1;
         }
