@@ -286,8 +286,9 @@ namespace AisQueryCore
         public void FromFile(string fileName)
         {
             XmlSerializer mySerializer = new XmlSerializer(typeof(Saver));
-            StreamReader sr = new StreamReader(fileName);
-            var srTxt = sr.ReadToEnd();
+            string srTxt;
+            using (StreamReader sr = new StreamReader(fileName))
+                srTxt = sr.ReadToEnd();
             srTxt = srTxt.Replace("ais7Query", "aisQuery");
             Saver si;
             using (TextReader textReader = new StringReader(srTxt))
