@@ -92,10 +92,9 @@ namespace AisServerService.ServerModules {
                 dbInfo input = new dbInfo() {keyId = ais7SenseLockGetKeyIDEx.KeyID, items = dbInfo};
                 IEnumerable<dbRInfo> result = new aisCheckDatabases().checkDatabases(input);
                 // Only licensed ids with no rows in i_isso are inserted; an id already in
-                // sys_database but without records would be inserted again, and the failure ends
-                // the loop through the catch below.
+                // sys_database but without records is left as it is by the conflict clause.
                 foreach (dbRInfo i in result.Where(i => dbInfo.All(j => j.c_database != i.id)))
-                    db.ExecSQL($"insert into sys_database values ({i.id}, '{i.name?.Replace("'", "''")}', null)");
+                    db.ExecSQL($"insert into sys_database values ({i.id}, '{i.name?.Replace("'", "''")}', null) on conflict do nothing");
                 
             } catch (Exception) {
                 //Nothing to do. We can work with local bd. Maybe license server is unavailable...
