@@ -317,7 +317,7 @@ namespace AisShortIssoView
             }
             catch(Exception)
             {
-                return null;
+                throw;
             }
         }
 
@@ -423,7 +423,7 @@ namespace AisShortIssoView
                         for (int cz = 0; cz < item.Length; cz++)
                         {
                             aisDbColumn c = info[cz];
-                            if (c.VisibleInGrid)
+                            if (c.VisibleInGrid && c.Name.ToLower() != "c_isso")
                                 data += "<td>" + WebUtility.HtmlEncode(ConvertValue(c, item[cz])) + "</td>";
                         }
 
@@ -447,9 +447,10 @@ namespace AisShortIssoView
                 string html = "<div class='tableItem'><h3 class='m-0'>" + header + "</h5>" +
                     "<div class='overflow'>{0}</div></div>";
                 string table = "<table class='table_shortView view'><tbody>{0}</tbody></table>";
+                var row = objectData?.FirstOrDefault();
                 string data = String.Join("", tableColumns.Select((column, i) =>
                      "<tr><th>" + column.Caption + "</th><td>" +
-                     WebUtility.HtmlEncode(ConvertValue(column, objectData.First()[i])) + "</td></tr>"));
+                     (row == null ? "" : WebUtility.HtmlEncode(ConvertValue(column, row[i]))) + "</td></tr>"));
 
                 return String.Format(html, String.Format(table, data));
             }
