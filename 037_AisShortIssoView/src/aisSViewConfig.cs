@@ -58,9 +58,11 @@ namespace AisShortIssoView
         public static aisSViewConfig FromFile(string file)
         {
             var ser = new XmlSerializer(typeof(Saver));
-            TextReader reader = new StreamReader(file);
-            var save = (Saver)ser.Deserialize(reader);
-            reader.Close();
+            Saver save;
+            using (TextReader reader = new StreamReader(file))
+            {
+                save = (Saver)ser.Deserialize(reader);
+            }
             return fromSaver(save);
         }
 
