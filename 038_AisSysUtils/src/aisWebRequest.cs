@@ -53,8 +53,10 @@ namespace AisSysUtils
                         }
                     }
                 case HttpStatusCode.Forbidden:
+                    httpResponse.Close();
                     throw new Exception("Доступ запрещен");
                 default:
+                    httpResponse.Close();
                     throw new Exception("Ошибка запроса");
             }
 
