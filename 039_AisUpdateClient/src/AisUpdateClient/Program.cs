@@ -316,7 +316,7 @@ namespace AisUpdateClient
                     log("Не удалось выполнить скрипты: " + ex.Message + ", " + ex.StackTrace, aisLogItemType.Error);
                     scriptSuccess = false;
                 }
-                InstallOtherModules(newModuleInfo, false);
+                bool installSuccess = InstallOtherModules(newModuleInfo, false);
                 if (scriptSuccess && newModuleInfo.Count(i => i.Main) > 0)
                 {
                     
@@ -339,10 +339,19 @@ namespace AisUpdateClient
                         fail = true;
                         log("Ошибка копирования файлов сервера в целевую директорию: " + e.Message, aisLogItemType.Error);
                     }
+                    if (fail)
+                        installSuccess = false;
                     if (fail && backupArchive != null)
                     {
-                        RestoreFromBackup(backupArchive);
-                        log("Сервер восстановлен из резервной копии", aisLogItemType.SysMessage);
+                        try
+                        {
+                            RestoreFromBackup(backupArchive);
+                            log("Сервер восстановлен из резервной копии", aisLogItemType.SysMessage);
+                        }
+                        catch (Exception ex)
+                        {
+                            log(String.Format("Не удалось восстановить резервную копию : {0}", ex.Message), aisLogItemType.Error);
+                        }
                     }
                     try
                     {
@@ -392,7 +401,7 @@ namespace AisUpdateClient
                         return UpdateResult.Error;
                     }
                 }
-                if (scriptSuccess)
+                if (scriptSuccess && installSuccess)
                 {
                     log("Обновление успешно завершено", aisLogItemType.SysMessage);
                     inter.CommitUpdateEx();
@@ -483,6 +492,7 @@ namespace AisUpdateClient
             catch (Exception ex)
             {
                 aisLogger.Write(ex);
+                throw;
             }
         }
         private static IEnumerable<aisUpdateAssembly> DownloadModules(List<aisUpdateAssembly> newModuleInfo, aisUpdateApiClient inter)
@@ -495,7 +505,8 @@ namespace AisUpdateClient
             {
                 try
                 {
-                    using (var filestream = new MemoryStream(inter.LoadModuleEx(module.Name)))
+                    var moduleData = inter.LoadModuleEx(module.Name);
+                    using (var filestream = moduleData == null ? null : new MemoryStream(moduleData))
                     {
                         if (filestream == null)
                         {
@@ -595,7 +606,7 @@ namespace AisUpdateClient
                 }
             }
             mToInstall.RemoveAll(i => installed.Contains(i));
-            return mToInstall.Count() == 0;
+            return !mToInstall.Any(m => m.Another);
         }
         private static Version RunScripts(Version startV, string connectString, long keyID, IEnumerable<ais7ScriptInfo> scripts)
         {
