@@ -143,7 +143,8 @@ namespace IAis7WCFUpdateConnect
             List<string> aName = new List<string>();
 
             foreach (ais7Assembly item in ClientData.AList)
-                if (source.ClientData[item.name] != null) 
+                if ((source.ClientData[item.name] != null) &&
+                    (source.ClientData[item.name].version < item.version))
                     AddList(aName, item);
 
             res.ClientData.AList.RemoveAll(item => aName.IndexOf(item.name)==-1);
