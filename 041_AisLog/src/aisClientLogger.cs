@@ -66,7 +66,7 @@ namespace AisLog
                         color = ConsoleColor.Yellow;
                         break;
                 }
-                string st = string.Format("{0} {1} {2} {3}", DateTime.Now.ToShortDateString(), DateTime.Now.ToLongTimeString(), ss, item.message);
+                string st = string.Format("{0} {1} {2} {3}", item.itemTime.ToShortDateString(), item.itemTime.ToLongTimeString(), ss, item.message);
                 ConsoleWrite(st, color);
             }
         }
