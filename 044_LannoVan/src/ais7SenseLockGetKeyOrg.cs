@@ -11,7 +11,11 @@ namespace LannoVan
 
         public int GetKeyOrgEx(long keyID)
         {
-            int orgId = cache.ContainsKey(keyID) ? cache[keyID] : 0;
+            int orgId;
+            lock (cacheLock)
+            {
+                orgId = cache.ContainsKey(keyID) ? cache[keyID] : 0;
+            }
             if (orgId == 0 || orgId == -1)
             {
                 try
