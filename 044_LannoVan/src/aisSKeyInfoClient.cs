@@ -38,16 +38,22 @@ namespace LannoVan
         /// </summary>
         public int GetKeyOrg(long keyId)
         {
-            if (!keys.ContainsKey(keyId))
+            int cached;
+            bool found;
+            lock (keys)
+            {
+                found = keys.TryGetValue(keyId, out cached);
+            }
+            if (!found)
             {
                 var org = Get<Int32>("GetKeyOrg", new { keyId });
                 if (org!=0)
                 {
-                    // The lookup before this lock is not inside it, so two threads asking for the
-                    // same new key can both reach Add, which throws on a duplicate key.
+                    // The lookup and this store each take the lock; two threads asking for the
+                    // same new key may both ask the server, and the later store overwrites.
                     lock (keys)
                     {
-                        keys.Add(keyId, org);
+                        keys[keyId] = org;
                     }
 
                     return org;
@@ -57,7 +63,7 @@ namespace LannoVan
                 {
                     return -1;
                 }
-            }else return keys[keyId];
+            }else return cached;
         }
 
         public aisKeyInfoData GetKeyInfoEx(long keyId)
