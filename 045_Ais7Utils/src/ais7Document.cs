@@ -55,7 +55,7 @@ namespace Ais7Utils
                     File.WriteAllBytes(FileName, data);
                     ok = true;
                 }
-                catch { }
+                catch { throw; }
 
                 if (!ok)
                     FileName = fileName;
@@ -131,12 +131,12 @@ namespace Ais7Utils
                 Process process = Process.Start(FileName);
                 // Process.Start can return null when no new process is started. The watcher
                 // accepts null and then skips both the idle wait and WaitForExit.
-                if (withTrace) new System.Threading.Thread(new System.Threading.ParameterizedThreadStart(DoCheckWhenItClosed)).Start(process);
+                if (withTrace) new System.Threading.Thread(new System.Threading.ParameterizedThreadStart(DoCheckWhenItClosed)) { IsBackground = true }.Start(process);
             }
             catch (Win32Exception)
             {
                 MessageBox.Show(
-                    string.Format("Загруженному файлу не сопоставлено ни одно " +
+                    string.Format("Загруженному файлу ({0}) не сопоставлено ни одно " +
                      "приложение в системе. Открыть файл невозможно", Path.GetExtension(FileName)),
                     "Документ раздела сведений \"" + Group + "\"",
                     MessageBoxButtons.OK,
