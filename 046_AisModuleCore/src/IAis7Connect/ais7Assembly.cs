@@ -98,13 +98,16 @@ namespace IAis7Connect
 
         public string[] getExportTypes(Type type, string[] classNames = null)
         {
+            string[] cached;
+            bool found;
             lock (exportedTypesLock)
             {
                 if (exportedTypes == null)
                     exportedTypes = new Dictionary<Type, string[]>();
+                found = exportedTypes.TryGetValue(type, out cached);
             }
-            if (exportedTypes.ContainsKey(type))
-                return exportedTypes[type];
+            if (found)
+                return cached;
             else
             {
                 var domain = AppDomain.CreateDomain("getTypesFrom_" + Path.GetFileNameWithoutExtension(name));
@@ -119,7 +122,7 @@ namespace IAis7Connect
                     {
                         throw (Exception)domain.GetData(getTypesException);
                     }
-                    output = (string[])domain.GetData(getTypesOutput);
+                    output = (string[])domain.GetData(getTypesOutput) ?? output;
                     lock (exportedTypesLock)
                     {
                         if (!exportedTypes.ContainsKey(type))
@@ -229,7 +232,7 @@ namespace IAis7Connect
         {
             get
             {
-                var dateMax = Directory.GetFiles(aisAppCoordinator.AppDir + "\\ClnModules", "*.dll").ToList().ConvertAll(item => File.GetLastWriteTime(item)).Max();
+                var dateMax = Directory.GetFiles(aisAppCoordinator.AppDir + "\\ClnModules", "*.dll").ToList().ConvertAll(item => File.GetLastWriteTime(item)).DefaultIfEmpty(DateTime.MinValue).Max();
                 if (atc == null || dateMax > ais7Assembly.assemblyListCacheDate)
                 {
                     atc = ais7AssemblyList.ScanDirectory(aisAppCoordinator.AppDir + "\\ClnModules");
@@ -395,7 +398,7 @@ namespace IAis7Connect
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (name ?? "").Trim().ToLower().GetHashCode();
         }
     }
 
