@@ -38,7 +38,7 @@ namespace IAis7Connect
                 ais7Assembly outAssembly = new ais7Assembly(Path.GetDirectoryName(assemblyName), Path.GetFileName(assemblyName), _assembly.GetName().Version);
                 foreach (var rasm in _assembly.GetReferencedAssemblies())
                     foreach (var pref in ais7Assembly.PrefList)
-                        if (rasm.Name.Substring(0, pref.Length).ToLower() == pref)
+                        if (rasm.Name.Length >= pref.Length && rasm.Name.Substring(0, pref.Length).ToLower() == pref)
                         {
                             outAssembly.DependsOn.AddItem(new ais7Assembly(Path.GetDirectoryName(assemblyName), rasm.Name + ".dll", rasm.Version));
                         }
@@ -72,7 +72,10 @@ namespace IAis7Connect
             {
                 if (new[] { ".dll", ".exe" }.Contains(Path.GetExtension(assemblyName).ToLower()))
                 {
-                    var ver = new Version((FileVersionInfo.GetVersionInfo(assemblyName).FileVersion != null) ? FileVersionInfo.GetVersionInfo(assemblyName).FileVersion.Replace(',', '.') : "0.0.0.0");
+                    var fvi = FileVersionInfo.GetVersionInfo(assemblyName);
+                    Version ver;
+                    if (fvi.FileVersion == null || !Version.TryParse(fvi.FileVersion.Replace(',', '.'), out ver))
+                        ver = new Version(fvi.FileMajorPart, fvi.FileMinorPart, fvi.FileBuildPart, fvi.FilePrivatePart);
                     loadInfo = new ais7Assembly(Path.GetDirectoryName(assemblyName), Path.GetFileName(assemblyName), ver);
                     
                 }
