@@ -100,7 +100,13 @@ namespace Ais7Admin.ClientModules
 				}
 
                 var module = aisAppCoordinator.Instance.GetModule<Ais7Admin.WCF.Iais7Admin>();
-				uprID = module.GetOrgByKeyID(module.GetKeyID());
+				if (module != null)
+					uprID = module.GetOrgByKeyID(module.GetKeyID());
+				else
+				{
+					var client = aisAppCoordinator.Instance.GetModule<Ais7Admin.WCF.ais7AdminClient>();
+					uprID = client.GetOrgByKeyID(client.GetKeyID());
+				}
 				return uprID;
 			}
 		}
