@@ -199,7 +199,8 @@ namespace Ais7Admin.ServerModules
 					var winPrincipal = new WindowsPrincipal(OperationContext.Current.ServiceSecurityContext.WindowsIdentity);
 					var winIdentity = winPrincipal.Identity as WindowsIdentity;
 					var sid = winIdentity.User.ToString().ToUpper();
-					var cash = virtualKeys.FirstOrDefault(item => item.userSid == sid);
+					virtualKeyCash cash;
+					lock (virtualKeys) cash = virtualKeys.FirstOrDefault(item => item.userSid == sid);
 
 					if (cash == null || !cash.IsActual)
 					{
