@@ -42,7 +42,8 @@ namespace Ais7Admin.ServerModules
 
 		public bool Start(aisModuleParams mParams)
 		{
-			if (!bool.Parse(aisConfig.keyValue("skipUpdate")))
+			bool skipUpdate;
+			if (!bool.TryParse(aisConfig.keyValue("skipUpdate"), out skipUpdate) || !skipUpdate)
 			{
 				Register(new aisPlannerUpdate());
 			}
