@@ -130,7 +130,7 @@ namespace Ais7Admin.WCF
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return moduleId.GetHashCode();
 		}
 
 		public override string ToString()
