@@ -79,7 +79,7 @@ namespace Ais7Database.Drivers
 
 
             if (!data1.SequenceEqual(data2))
-                list.Add(new ais7BinaryDataDifference(ColumnName, "Расширенные сведения", data1, data2));
+                list.Add(new ais7BinaryDataDifference("Расширенные сведения", ColumnName, data1, data2));
 
             return list.ToArray();
         }
