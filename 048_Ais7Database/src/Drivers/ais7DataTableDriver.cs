@@ -655,12 +655,17 @@ namespace Ais7Database.Drivers
 
         public override object Convert(object source)
         {
-            if (cache.ContainsKey(source))
-                return cache[source];
+            if (source == null)
+                return convert(source);
+            lock(cache)
+            {
+                if (cache.ContainsKey(source))
+                    return cache[source];
+            }
             object res=convert(source);
             lock(cache)
             {
-                cache.Add(source, res);
+                cache[source] = res;
             }
             return res;
         }
