@@ -77,19 +77,24 @@ namespace Ais7Database.WCF
 
         public string GetReferenceTableValue(String tableName, int id, int columnN)
         {
-            DataTable sourceTable = cachedRefTables.Tables[tableName];
-            if (sourceTable == null)
+            DataTable sourceTable;
+            DataRow[] rows;
+            lock (cachedRefTables)
             {
-                using (MemoryStream ms = proxy.GetTable(UserSettings, tableName, ""))
+                sourceTable = cachedRefTables.Tables[tableName];
+                if (sourceTable == null)
                 {
-                    aisBinaryIStream stream = new aisBinaryIStream(ms);
-                    sourceTable = stream.ReadDataTable();
+                    using (MemoryStream ms = proxy.GetTable(UserSettings, tableName, ""))
+                    {
+                        aisBinaryIStream stream = new aisBinaryIStream(ms);
+                        sourceTable = stream.ReadDataTable();
+                    }
+                    sourceTable.TableName = tableName;
+                    cachedRefTables.Tables.Add(sourceTable);
                 }
-                sourceTable.TableName = tableName;
-                cachedRefTables.Tables.Add(sourceTable);
-            }
 
-            DataRow[] rows = sourceTable.Select(sourceTable.Columns[0].ColumnName + "=" + id.ToString());
+                rows = sourceTable.Select(sourceTable.Columns[0].ColumnName + "=" + id.ToString());
+            }
             
             if (rows.Length == 1)
                 return rows[0][columnN].ToString();
@@ -195,8 +200,16 @@ namespace Ais7Database.WCF
         public int ExecSQL(String sqlText, int contractId)
         {
             var sets = UserSettings;
+            var oldContractId = sets.ContractId;
             sets.ContractId = contractId;
-            return ExecSQL( sets, sqlText);
+            try
+            {
+                return ExecSQL( sets, sqlText);
+            }
+            finally
+            {
+                sets.ContractId = oldContractId;
+            }
         }
 
         public int ExecSQL(aisDbSettings settings, string sqlText)
@@ -223,8 +236,16 @@ namespace Ais7Database.WCF
         public int UpdateData(DataTable data, int contractId)
         {
             var sets = UserSettings;
+            var oldContractId = sets.ContractId;
             sets.ContractId = contractId;
-            return UpdateData( sets, data);
+            try
+            {
+                return UpdateData( sets, data);
+            }
+            finally
+            {
+                sets.ContractId = oldContractId;
+            }
         }
 
 
