@@ -83,7 +83,7 @@ namespace Ais7Database
         {
             get
             {
-                Regex r = new Regex(@"Database=[^;]+;");
+                Regex r = new Regex(@"Database=[^;]+;?");
                 string sDb = (r.Match(string.IsNullOrEmpty(connectString) ? "" : connectString).Value.Split('=')).Last().Trim(new char[] { ' ', ';' });
                 return sDb;
             }
@@ -176,7 +176,7 @@ namespace Ais7Database
                     if (refs.Count > 0)
                     {
                         List<int> depsIndex = refs.Select(ii => result.FindIndex(I => I.Name.Equals(ii, StringComparison.InvariantCultureIgnoreCase))).ToList();
-                        if (depsIndex.Max() > i)
+                        if (depsIndex.Max() > i && !dependsOnTable(result[depsIndex.Max()], obj, result, new HashSet<ais7DbTable>()))
                         {
                             result.Remove(obj);
                             result.Insert(depsIndex.Max(), obj);
@@ -188,6 +188,17 @@ namespace Ais7Database
                 }
                 return result;
             }
+        }
+
+        private static bool dependsOnTable(ais7DbTable from, ais7DbTable target, List<ais7DbTable> all, HashSet<ais7DbTable> seen)
+        {
+            if (!seen.Add(from)) return false;
+            foreach (string dep in from.Depends)
+            {
+                ais7DbTable t = all.Find(I => I.Name.Equals(dep, StringComparison.InvariantCultureIgnoreCase));
+                if (t != null && (t == target || dependsOnTable(t, target, all, seen))) return true;
+            }
+            return false;
         }
 
         /// <summary>
@@ -283,6 +294,7 @@ namespace Ais7Database
 		        {
 		            string safeConnectString = Regex.Replace(connectString ?? "", @"(?i)password\s*=[^;]*", "Password=***");
 		            aisLogger.Write(string.Format(@"Попытка подключения {0} неудачна: {1}. ConnectStr: {2}. Stack: {3}. Ожидание 1мин.", ++i, ex.Message, safeConnectString, ex.StackTrace), aisLogItemType.Error);
+		            if (i >= 10) throw;
 		            Thread.Sleep(60000);
 		            continue;
 		        }
@@ -299,7 +311,15 @@ namespace Ais7Database
                                     value character varying(100)
                                 ); 
                                 insert into session values " + insertString + ";";
-				cmd.ExecuteNonQuery();
+				try
+				{
+					cmd.ExecuteNonQuery();
+				}
+				catch
+				{
+					connect.Close();
+					throw;
+				}
             }
 			return connect;
 		}
@@ -639,6 +659,7 @@ namespace Ais7Database
 			catch (Exception ex)
 			{
 				aisLogger.Write("Ошибка prepareSQL: " + ex.ToString() + Environment.NewLine + ex.StackTrace, aisLogItemType.Error);
+				throw;
 			}
 			NpgsqlConnection conn = connection(settings);
 			object res = null;
@@ -879,6 +900,7 @@ namespace Ais7Database
 			catch (Exception ex)
 			{
 				aisLogger.Write("Ошибка prepareSQL: " + ex.ToString() + Environment.NewLine + ex.StackTrace, aisLogItemType.Error);
+				throw;
 			}
 			#endregion
 			NpgsqlConnection conn = connection(settings);
@@ -921,8 +943,12 @@ namespace Ais7Database
 			if (settings.UserID != null)
 			{
 				//проверяем userId кэше
-				if (roleCache.ContainsKey(settings.UserID))
-					SV_ISSO_Clause = roleCache[settings.UserID];
+				string cachedClause;
+				bool cached;
+				lock (roleCacheLock)
+					cached = roleCache.TryGetValue(settings.UserID, out cachedClause);
+				if (cached)
+					SV_ISSO_Clause = cachedClause;
 				else
 				{
 					//выборка всех ролей
@@ -1002,7 +1028,7 @@ namespace Ais7Database
 		/// </summary>
 		public void ClearDB()
 		{
-			new Thread(clearDbTh).Start();
+			new Thread(() => { try { clearDbTh(); } catch (Exception) { } }).Start();
 		}
 		private void clearDbTh()
 		{
@@ -1133,6 +1159,8 @@ namespace Ais7Database
 			aisLogger.Write(logFile, "Откат истории изменнений" + strFrom, aisLogItemType.Warning);
 			DataTable acts;
 			var conn = aisAppCoordinator.Instance.GetModule<ais7Database>().GetConnection(new aisDbSettings { KeyID = -1, SkipTriggers = 1 });
+			try
+			{
 			foreach (DataRow row in history.Rows)
 			{
 				try
@@ -1180,7 +1208,11 @@ namespace Ais7Database
 				}
 			}
 			aisLogger.Write("Откат истории завершен", aisLogItemType.Info);
-			conn.Close();
+			}
+			finally
+			{
+				conn.Close();
+			}
 		}
 
 		private DateTime parseExact(string value)
