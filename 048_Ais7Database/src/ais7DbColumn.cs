@@ -299,7 +299,7 @@ namespace Ais7Database
 
         public override bool Equals(object obj)
         {
-            return this.Name.ToLower() == (obj as ais7DbColumn).Name.ToLower()
+            return (obj is ais7DbColumn) && this.Name.ToLower() == (obj as ais7DbColumn).Name.ToLower()
                 && this.DataType == (obj as ais7DbColumn).DataType && this.Size == (obj as ais7DbColumn).Size;
         }
 
