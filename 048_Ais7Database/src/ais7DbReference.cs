@@ -101,8 +101,8 @@ namespace Ais7Database
 
         public override bool Equals(object obj)
         {
-            ais7DbReference r = (ais7DbReference)obj;
-            if ((r.RefTableName != this.RefTableName) || (r.ColumnNames.Length != this.ColumnNames.Length))
+            ais7DbReference r = obj as ais7DbReference;
+            if ((r == null) || (r.RefTableName != this.RefTableName) || (r.ColumnNames.Length != this.ColumnNames.Length))
                 return false;
             else
             {
