@@ -32,9 +32,15 @@ namespace Ais7Database
         {
             get
             {
-                ais7DbTable tb = Depends.Select(i => locateTable(i)).FirstOrDefault(i => i != null);
-                return tb != null && tb.Name != "i_isso" ? tb.FullCaption + ". " + Caption : Caption;
+                return fullCaption(new HashSet<string>());
             }
+        }
+
+        private string fullCaption(HashSet<string> visited)
+        {
+            visited.Add(Name);
+            ais7DbTable tb = Depends.Where(i => !visited.Contains(i)).Select(i => locateTable(i)).FirstOrDefault(i => i != null);
+            return tb != null && tb.Name != "i_isso" ? tb.fullCaption(visited) + ". " + Caption : Caption;
         }
 
         [DataMember]
@@ -440,7 +446,7 @@ namespace Ais7Database
                 && row[(item as ais7DbColumn).KeyIndex] != DBNull.Value).ToList();
             res = string.Join(" and ", cols.ConvertAll(item =>
                     string.Format("{0}={1}", item.Name, aisDbDataTypeEnumerator.ValueToSQLString(
-                    (item as ais7DbColumn).DataType, row[Columns.IndexOf(item)], vlString))).ToArray());
+                    (item as ais7DbColumn).DataType, row[(item as ais7DbColumn).KeyIndex], vlString))).ToArray());
             return res;
         }
 
@@ -702,8 +708,8 @@ namespace Ais7Database
             ais7DbObject[] keyColumns = Columns.Where(item => (item as ais7DbColumn).PrimaryKey).ToArray();
 
             NpgsqlCommand cmd = con.CreateCommand();
-            if (settings != null && settings.ExecuteTimeout > 0) cmd.CommandTimeout = settings.ExecuteTimeout;
             cmd.CommandTimeout = 600;
+            if (settings != null && settings.ExecuteTimeout > 0) cmd.CommandTimeout = settings.ExecuteTimeout;
 
             try
             {
@@ -758,7 +764,8 @@ namespace Ais7Database
                     }
                 }
 
-                if (table.Select().Count(rr => rr.RowState == DataRowState.Modified) > 0)
+                if (table.Select().Count(rr => rr.RowState == DataRowState.Modified) > 0
+                    && Columns.Any(item => !(item as ais7DbColumn).PrimaryKey && table.Columns.Contains(item.Name)))
                 {
                     cmd.Parameters.Clear();
                     List<ais7DbObject> avcs = Columns.Where(item => !(item as ais7DbColumn).PrimaryKey && table.Columns.Contains(item.Name)).ToList();
