@@ -385,6 +385,7 @@ $$ LANGUAGE 'plpgsql' SECURITY DEFINER;
                 END;
                 $$ LANGUAGE plpgsql SECURITY DEFINER;");
 			database.ExecSQL("select strip_all_triggers()");
+			database.ExecSQL("drop function if exists strip_all_triggers()");
 		}
 
 		private static void createMainTable(ais7Database db)
