@@ -103,7 +103,7 @@ namespace Ais7Database
         {
             get 
 			{
-				return ((Calculated || sourceColumns == null || sourceColumns.Count == 0) || sourceColumns.Any(i => !i.tableName.GetName().ToLower().Contains(MainViewTableName)));
+				return ((Calculated || sourceColumns == null || sourceColumns.Count == 0 || MainViewTableName == null) || sourceColumns.Any(i => !i.tableName.GetName().ToLower().Contains(MainViewTableName)));
 			}
         }
 
