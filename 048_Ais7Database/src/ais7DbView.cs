@@ -143,7 +143,7 @@ namespace Ais7Database
 
                     // добавление колонки таблицы
                     this.Columns.Add(new ais7DbVColumn( this, name, cap, columnType, size, isPrimaryKey, !(cInfo["IS_NULLABLE"].Equals("YES")), pColumns.ToArray(), mainSourceTable, calc));
-                    if (tableName != "" && columnName != "")
+                    if (tableName != "" && columnName != "" && db[tableName] != null)
                     {
                         ais7DbColumn rColumn = (ais7DbColumn)db[tableName].Columns[columnName];
                         if (rColumn != null && rColumn.ColumnReference != null)
@@ -208,7 +208,9 @@ namespace Ais7Database
 
             var cnn = ((ais7Database)Owner).GetConnection(settings, false);
 
-            foreach (string sourceTableName in sourceTables.Where(item => item.Length > 0))
+            try
+            {
+            foreach (string sourceTableName in sourceTables.Where(item => !string.IsNullOrEmpty(item)))
             {
                 NpgsqlDataAdapter adapter = new NpgsqlDataAdapter();
                 adapter.SelectCommand = new NpgsqlCommand("select * from " + sourceTableName, cnn);
@@ -270,8 +272,19 @@ namespace Ais7Database
                 {
                     ais7Console.WriteLine(aisLogger.Write(ex), ConsoleColor.Yellow);
                 }
+                finally
+                {
+                    adapter.SelectCommand.Dispose();
+                    adapter.Dispose();
+                    insertCommand.Dispose();
+                    updateCommand.Dispose();
+                }
             }
-            cnn.Close();
+            }
+            finally
+            {
+                cnn.Close();
+            }
             return 0;
         }
 
@@ -299,9 +312,9 @@ namespace Ais7Database
             System.Text.RegularExpressions.Regex rx = new System.Text.RegularExpressions.Regex("[ ]{2,}", System.Text.RegularExpressions.RegexOptions.None);
 
             String nvr = rx.Replace(CreateText, " ").ToLower();
-            nvr = nvr.Replace('\n', ' ');
-            rx = new System.Text.RegularExpressions.Regex(iName + "[^.]");
-            nvr = rx.Replace(nvr, "(select * from " + iName + " where %s) " + iName + " ");
+            nvr = nvr.Replace('\n', ' ').Replace("'", "''").Replace("%", "%%");
+            rx = new System.Text.RegularExpressions.Regex("\\b" + System.Text.RegularExpressions.Regex.Escape(iName) + "\\b(?!\\.)");
+            nvr = rx.Replace(nvr, "(select * from " + iName + " where %s) " + iName);
             String columnsText = string.Join(", ", Columns.Select(column => column.Name + " " + aisDbDataTypeEnumerator.ToSqlDbText(default(ais7DbObject.ais7DbType), (column as ais7DbColumn).DataType, (column as ais7DbColumn).Size)));
             String QueryText = @"
                 CREATE OR REPLACE FUNCTION public." + funcName + @"(
