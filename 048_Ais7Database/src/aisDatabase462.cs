@@ -78,6 +78,7 @@ namespace Ais7Database
 					"Ошибка prepareSQL: " + ex.ToString() + Environment.NewLine +
 					ex.StackTrace);
 				;
+				throw;
 			}
 
 			using (NpgsqlConnection connect = connection(settings)) {
@@ -128,6 +129,7 @@ namespace Ais7Database
 					"Ошибка prepareSQL: " + ex.ToString() + Environment.NewLine +
 					ex.StackTrace);
 				;
+				throw;
 			}
 
 			using (NpgsqlConnection connect = connection(settings)) {
@@ -276,6 +278,11 @@ namespace Ais7Database
 						string.Format(
 							"Попытка подключения {0} неудачна: {1}. ConnectStr: {2}. Stack: {3}. Ожидание 1мин.",
 							connectingCount += 1, ex.Message, logConnectString.ToString(), ex.StackTrace));
+					if (connectingCount >= 10)
+					{
+						connection.Dispose();
+						throw;
+					}
 					Thread.Sleep(1000 * 60);
 					continue;
 				}
@@ -294,7 +301,15 @@ namespace Ais7Database
 			{
 				NpgsqlCommand ncom = connection.CreateCommand();
 				ncom.CommandText = setSqlText;
-				ncom.ExecuteNonQuery();
+				try
+				{
+					ncom.ExecuteNonQuery();
+				}
+				catch
+				{
+					connection.Dispose();
+					throw;
+				}
 			}
 
 
