@@ -22,11 +22,20 @@ namespace Ais7Database
             while (!aisAppCoordinator.Instance.IsModuleStarted<ais7Database>(new aisModuleParams(), false)) Thread.Sleep(100);
             ais7Database db = aisAppCoordinator.Instance.GetModule<ais7Database>();
             while (!db.InitComplete) Thread.Sleep(100);
-            while (((doTerminate == false) || thQueue.Count > 0))
+            while (true)
             {
-                if (thQueue.Count > 0)
+                thData data = null;
+                lock (thQueue)
                 {
-                    thData data = thQueue.Dequeue();
+                    if (thQueue.Count > 0) data = thQueue.Dequeue();
+                    else if (doTerminate)
+                    {
+                        if (internalThread == Thread.CurrentThread) internalThread = null;
+                        return;
+                    }
+                }
+                if (data != null)
+                {
                     if (data.tread != null)
                     {
                         aisLogger.Write(String.Format("Модуль для последовательного выполнения операций: запуск задачи \"{0}\"", data.descr));
@@ -39,13 +48,16 @@ namespace Ais7Database
         }
         public void AddThread(Thread th, String descr)
         {
-            thQueue.Enqueue(new thData() { tread = th, descr = descr });
-            aisLogger.Write(String.Format("Модуль для последовательного выполнения операций: добавлена задача \"{0}\"", descr));
-            doTerminate = true;
-            if ((internalThread == null) || !internalThread.IsAlive)
+            lock (thQueue)
             {
-                internalThread = new Thread(internalProcedure);
-                internalThread.Start();
+                thQueue.Enqueue(new thData() { tread = th, descr = descr });
+                aisLogger.Write(String.Format("Модуль для последовательного выполнения операций: добавлена задача \"{0}\"", descr));
+                doTerminate = true;
+                if ((internalThread == null) || !internalThread.IsAlive)
+                {
+                    internalThread = new Thread(internalProcedure);
+                    internalThread.Start();
+                }
             }
         }
         public bool Equals(aisModuleParams mParams)
