@@ -26,7 +26,7 @@ namespace Ais7Database
         {
             if (String.IsNullOrEmpty(select) || String.IsNullOrEmpty(from))
                 throw new Exception("Запрос не действительный");
-            return ("select " + select + " from " + from + "  " + (String.IsNullOrEmpty(where) ? "" : " where " + where) + " " + (String.IsNullOrEmpty(order) ? "" : " order by " + order)).ToLower();
+            return ("select " + select + " from " + from + "  ").ToLower() + (String.IsNullOrEmpty(where) ? "" : " where " + where) + (" " + (String.IsNullOrEmpty(order) ? "" : " order by " + order)).ToLower();
         }
     }
 }
