@@ -143,7 +143,7 @@ namespace AisUICore
 
 		public void Clear()
 		{
-
+			ClearSelection();
 			Items.Clear();
 		}
 
