@@ -74,6 +74,7 @@ namespace Ais7UI.ClientInterface
             {
                 ValuesSeparator = source.ValuesSeparator;
                 MaxElements = source.MaxElements;
+                MinElements = source.MinElements;
                 editMask = source.editMask;
             }
             EndUpdate();
@@ -105,7 +106,7 @@ namespace Ais7UI.ClientInterface
             if (maxElements > 0)
             {
                 Mask.ShowPlaceHolders = true;
-                Mask.EditMask = String.Format("-?\\d+(\\R.\\d+)?([{0}]-?\\d+(\\R.\\d+)?){{{1},{2}}}", valuesSeparator, minElements, maxElements);
+                Mask.EditMask = String.Format("-?\\d+(\\R.\\d+)?([{0}]-?\\d+(\\R.\\d+)?){{{1},{2}}}", valuesSeparator, Math.Max(minElements - 1, 0), maxElements - 1);
             }
 
         }
@@ -176,7 +177,7 @@ namespace Ais7UI.ClientInterface
             {
                 value = value.Replace(" ", "");
             }
-            string[] buf = value.Split(new char[] { ValuesSeparator });
+            string[] buf = value.Split(new char[] { ValuesSeparator }, StringSplitOptions.RemoveEmptyEntries);
             double[] result = new double[buf.Length];
             double buf_d;
 
