@@ -45,7 +45,7 @@ namespace Ais7UI.ClientInterface
             {
                 return this.Mask.EditMask != "" ?
                     (this.Mask.EditMask == "D" ? "F0" : this.Mask.EditMask) :
-                    (this.IsFloatValue ? "F2" : "D");
+                    (this.IsFloatValue ? "F2" : "F0");
             } }
 
         public string BaseValueS
@@ -121,6 +121,8 @@ namespace Ais7UI.ClientInterface
                 var source = item as RepositoryItemDoubleSpinEdit;
                 if (source == null) return;
                 this.useDefaultMode = source.UseDefaultMode;
+                this.BaseValue = source.BaseValue;
+                this.controlGr = source.controlGr;
             }
             finally
             {
