@@ -116,7 +116,8 @@ namespace Ais7UI.ClientInterface
         protected override void ParseEditorValue()
         {
             base.ParseEditorValue();
-            EditValue = RepositoryItemGeo.GetValue((EditValue).ToString());
+            if (EditValue != null)
+                EditValue = RepositoryItemGeo.GetValue((EditValue).ToString());
         }
 
         public override string Text
