@@ -89,7 +89,7 @@ namespace Ais7UI.ClientInterface
             }
 
             info.Graphics.DrawString(masked, info.ViewInfo.Appearance.Font,
-                    new SolidBrush(SystemColors.WindowText),
+                    SystemBrushes.WindowText,
                     new RectangleF(info.Bounds.Location.X + 2,
                     info.Bounds.Location.Y + 2,
                     info.Bounds.Width - 2, info.Bounds.Height - 2));
