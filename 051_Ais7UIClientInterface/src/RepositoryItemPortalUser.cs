@@ -61,7 +61,7 @@ namespace Ais7UI.ClientInterface
 
         private void RepositoryItemPortalUser_OpenLink(object sender, DevExpress.XtraEditors.Controls.OpenLinkEventArgs e)
         {
-            if (e.EditValue.ToString().Contains("PortalUser:"))
+            if (e.EditValue != null && e.EditValue.ToString().Contains("PortalUser:"))
             {
                 try
                 {
