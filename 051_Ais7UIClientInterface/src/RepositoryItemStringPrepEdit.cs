@@ -103,7 +103,7 @@ namespace Ais7UI.ClientInterface
                             default:
                                 break;
                         }
-                        validatedValue = newStr;
+                        validatedValue = this.EditValue?.ToString();
                     }
                 }
             }
