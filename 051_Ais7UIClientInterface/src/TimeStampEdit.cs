@@ -26,7 +26,8 @@ public class TimeStampEdit : TextEdit
 	protected override void ParseEditorValue()
 	{
 		base.ParseEditorValue();
-		EditValue = RepositoryItemTimeStampEdit.GetValue(EditValue.ToString());
+		if (EditValue != null)
+			EditValue = RepositoryItemTimeStampEdit.GetValue(EditValue.ToString());
 	}
 
 	public override string Text
