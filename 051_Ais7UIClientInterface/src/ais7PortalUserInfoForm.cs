@@ -72,8 +72,11 @@ namespace Ais7UI.ClientInterface
 
         protected override void LoadConfig()
         {
-            Width = aisWindowsUI.ConvertWithScale(300, CreateGraphics());
-            Height = aisWindowsUI.ConvertWithScale(150, CreateGraphics());
+            using (Graphics g = CreateGraphics())
+            {
+                Width = aisWindowsUI.ConvertWithScale(300, g);
+                Height = aisWindowsUI.ConvertWithScale(150, g);
+            }
         }
     }
 }
