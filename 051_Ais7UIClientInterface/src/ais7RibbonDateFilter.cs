@@ -29,7 +29,7 @@ namespace Ais7UI.ClientInterface
 
     public DateTime Value
     {
-      get { return (DateTime)valueText.EditValue; }
+      get { return Convert.ToDateTime(valueText.EditValue); }
       set
       {
         SetValue(value);
@@ -39,8 +39,9 @@ namespace Ais7UI.ClientInterface
     public void AddToGroup(RibbonPageGroup group)
     {
       group.Ribbon.Items.Add(valueText);
-      valueText.Width = Convert.ToInt32(Graphics.FromHwnd(group.Ribbon.Handle).MeasureString(DateTime.Now.ToShortDateString(),
-        group.Ribbon.Font).Width + 30);
+      using (Graphics graphics = Graphics.FromHwnd(group.Ribbon.Handle))
+        valueText.Width = Convert.ToInt32(graphics.MeasureString(DateTime.Now.ToShortDateString(),
+          group.Ribbon.Font).Width + 30);
       group.ItemLinks.Add(valueText);
     }
 
