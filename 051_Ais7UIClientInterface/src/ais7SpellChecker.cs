@@ -29,6 +29,7 @@ using System.Xml;
 using System.Globalization;
 using System.Linq;
 using System.IO;
+using System.Text.RegularExpressions;
 
 namespace Ais7UI.ClientInterface
 {
@@ -55,6 +56,7 @@ namespace Ais7UI.ClientInterface
 		/// to deleteIgnoreList, and any other success moves it to notWebError.
 		/// </summary>
 		protected yandexError yE = yandexError.notWebError;
+		private bool lastCheckFailed;
 
 		protected enum yandexError
 		{
@@ -76,7 +78,7 @@ namespace Ais7UI.ClientInterface
 		]
 		public CheckAsYouTypeOptions CheckAsYouTypeOptions
 		{
-			get { return new CheckAsYouTypeOptions(); }
+			get { return base.CheckAsYouTypeOptions; }
 		}
 
 		[
@@ -256,17 +258,17 @@ namespace Ais7UI.ClientInterface
 						if (!ignore)
 						{
 							// A null result means the service found no error, the check is
-							// switched off, or the request failed, and in each case the word is
-							// ignored. With the service disabled, every word ends up ignored.
+							// switched off, or the request failed; the word is ignored unless the
+							// request failed. With the service disabled, every word ends up ignored.
 							temp = CheckTextTwo(thisWord);
-							if (temp == null)
+							if (temp == null && !lastCheckFailed)
 							{
 								lock (ignoreList)
 								{
 									ignoreList.Add(thisWord);
 								}
 							}
-							else
+							else if (temp != null)
 								misList.Add(temp);
 						}
 						else
@@ -381,12 +383,12 @@ namespace Ais7UI.ClientInterface
 			{
 				if (sugCol != null)
 				{
-					// With no wrong word under the cursor, plain menu items are removed from the
-					// positions the last suggestions occupied, walking backwards so that removals
-					// do not shift the indices still to visit.
-					for (int i = sugCol.Count - 1; i >= 0; i--)
+					// With no wrong word under the cursor, plain menu items that still show the
+					// last suggestions are removed from the positions those occupied, walking
+					// backwards so that removals do not shift the indices still to visit.
+					for (int i = Math.Min(sugCol.Count, e.Menu.Items.Count) - 1; i >= 0; i--)
 					{
-						if (e.Menu.Items[i].GetType() == typeof(DXMenuItem))
+						if (e.Menu.Items[i].GetType() == typeof(DXMenuItem) && e.Menu.Items[i].Caption == sugCol[i].Suggestion)
 							e.Menu.Items.RemoveAt(i);
 					}
 				}
@@ -409,7 +411,7 @@ namespace Ais7UI.ClientInterface
 				{
 					if (e.Menu.Items[0].GetType() == typeof(DXMenuItem))
 					{
-						for (int i = 0; i < SuggestionCount; i++)
+						for (int i = Math.Min(SuggestionCount, e.Menu.Items.Count) - 1; i >= 0; i--)
 						{
 							if (e.Menu.Items[i].GetType() == typeof(DXMenuItem))
 								e.Menu.Items.RemoveAt(i);
@@ -439,15 +441,15 @@ namespace Ais7UI.ClientInterface
 
 		private void ais7SpellChecker_Click(object sender, EventArgs e)
 		{
-			// Picks the control whose text will change. EditControl is kept when eventControl is
-			// also set, is taken from eventControl when only that is set, and is replaced by
-			// ParentContainer whenever eventControl is null.
+			// Picks the control whose text will change. EditControl is kept when it is set, is
+			// taken from eventControl when only that is set, and is replaced by
+			// ParentContainer when both are null.
 			if (EditControl != null)
 			{
 				if (eventControl != null)
 					eventControl = EditControl;
 				else
-					EditControl = ParentContainer;
+					eventControl = EditControl;
 			}
 			else
 			{
@@ -457,8 +459,8 @@ namespace Ais7UI.ClientInterface
 					EditControl = ParentContainer;
 			}
 			// The caption tells the two actions apart: the ignore item adds the word to ignoreList
-			// and drops it from misList. Any other caption is a suggestion, and String.Replace
-			// substitutes it for every occurrence of the word in the control's text.
+			// and drops it from misList. Any other caption is a suggestion, and Regex.Replace
+			// substitutes it for every whole-word occurrence of the word in the control's text.
 			if ((sender as DXMenuItem).Caption == "Пропустить")
 			{
 				lock (ignoreList)
@@ -468,7 +470,7 @@ namespace Ais7UI.ClientInterface
 				misList.RemoveAll(t => t == wrongWordPoint);
 			}
 			else
-				EditControl.Text = EditControl.Text.Replace(wrongWordPoint, (sender as DXMenuItem).Caption);
+				EditControl.Text = Regex.Replace(EditControl.Text, @"(?<!\w)" + Regex.Escape(wrongWordPoint) + @"(?!\w)", m => (sender as DXMenuItem).Caption);
 		}
 
 		/// <summary>
@@ -479,6 +481,7 @@ namespace Ais7UI.ClientInterface
 		public string CheckTextTwo(string text)
 		{
 			string miss = null;
+			lastCheckFailed = false;
 			// Spaces become plus signs to form the query string; the positions the service reports
 			// are then read against this encoded text.
 			text = text.Replace(' ', '+');
@@ -506,8 +509,9 @@ namespace Ais7UI.ClientInterface
 				catch (Exception ex)
 				{
 					// A failure whose message names the speller host marks a network error. Any
-					// failure is logged and reported as no error, which makes GetIgnoreListCore
-					// ignore the word.
+					// failure is logged and flagged in lastCheckFailed, so GetIgnoreListCore
+					// leaves the word out of the ignore list and checks it again later.
+					lastCheckFailed = true;
 					if (ex.Message.Contains("speller.yandex.net"))
 						yE = yandexError.webError;
 					AisLog.aisLogger.Write("При выполнении запроса к YandexSpeller произошла ошибка " + ex.Message, aisLogItemType.ERROR, aisLogVerbosity.LOW);

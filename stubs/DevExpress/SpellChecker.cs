@@ -82,6 +82,7 @@ namespace DevExpress.XtraSpellChecker
     public virtual UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
     public SpellCheckMode SpellCheckMode { get; set; }
     public virtual OptionsSpelling OptionsSpelling { get; } = new OptionsSpelling();
+    public CheckAsYouTypeOptions CheckAsYouTypeOptions { get; } = new CheckAsYouTypeOptions();
     public Control CheckedControl { get; protected set; }
     public Control EditControl { get; set; }
     public Control ParentContainer { get; set; }
