@@ -153,6 +153,7 @@ namespace Ais7UI.ClientInterface
                         le.EditValue = SelectedItems.First().Id;
 
                 }
+                f.Dispose();
             }
         }
 
