@@ -93,7 +93,9 @@ namespace Ais7PortalIntegration
 
         public bool Authorize(int UserId, string UserPass)
         {
-            string login = usersCache.FirstOrDefault(i => i.UserId == UserId).Email;
+            string login;
+            lock (usersCache)
+                login = usersCache.FirstOrDefault(i => i.UserId == UserId)?.Email;
             short ret = Post<userRequest, short>("Authorize", new userRequest() {
                 username = login,
                 password = UserPass,
@@ -113,11 +115,12 @@ namespace Ais7PortalIntegration
 
         protected void addToCache(ais7PortalUserInfo user)
         {
-            if (user != null && usersCache.All(i => !i.Equals(user)))
+            if (user != null)
             {
                 lock (usersCache)
                 {
-                    usersCache.Add(user);
+                    if (usersCache.All(i => !i.Equals(user)))
+                        usersCache.Add(user);
                 }
             }
         }
@@ -134,13 +137,18 @@ namespace Ais7PortalIntegration
             var module = aisAppCoordinator.Instance.GetModule(aisModuleEnum.aisKeyServer);
             var mi = module.GetType().GetMethod("GetOrgByKeyID");
             int org = (int)mi.Invoke(module, new object[] { keyId });
-            return usersCache.Where(i => i.Kor == org);
+            lock (usersCache)
+            {
+                return usersCache.Where(i => i.Kor == org).ToList();
+            }
         }
 
         public ais7PortalUserInfo PortalUserInfo(int id, UserSource source)
         {
             var srcs = new UserSource[] { UserSource.AisIsso, UserSource.ABDM, UserSource.None }.Contains(source) ? new UserSource[] { UserSource.AisIsso, UserSource.ABDM } : new UserSource[] { source };
-            var ret = usersCache.FirstOrDefault(i => i.UserId == id && srcs.Contains(i.Source));
+            ais7PortalUserInfo ret;
+            lock (usersCache)
+                ret = usersCache.FirstOrDefault(i => i.UserId == id && srcs.Contains(i.Source));
             if (ret != null && ret.NeedRequest)
             {
                 lock (usersCache)
@@ -171,7 +179,9 @@ namespace Ais7PortalIntegration
 
         public ais7PortalUserInfo PortalUserInfoByGuid(Guid id)
         {
-            var ret = usersCache.FirstOrDefault(i => i.GuidId == id);
+            ais7PortalUserInfo ret;
+            lock (usersCache)
+                ret = usersCache.FirstOrDefault(i => i.GuidId == id);
             if (ret != null && ret.NeedRequest)
             {
                 lock (usersCache)
