@@ -17,6 +17,8 @@ namespace Ais7PortalIntegration
 
         private static string aisissoAddr = "https://portal.example";
 
+        private static readonly HttpClient portalHttpClient = new HttpClient();
+
         [DataContract]
         internal class response1
         {
@@ -84,7 +86,7 @@ namespace Ais7PortalIntegration
             {
                 // соединение с AIS ISSO
                 var message = JSONSerializer<request>.Serialize(new request() { id = keyId });
-                var client = new HttpClient();
+                var client = portalHttpClient;
                 var content = new StringContent(message, System.Text.Encoding.UTF8, "application/json");
                 var response = client.PostAsync(aisissoAddr +"/users/GetPortalUsers", content).Result;
                 if (response.IsSuccessStatusCode)
@@ -116,7 +118,7 @@ namespace Ais7PortalIntegration
                         var method = proxy.GetType().GetMethod(mName);
                         ret = (ais7PortalUserInfo)method.Invoke(proxy, Params);
                     }
-                    catch (System.TimeoutException)
+                    catch (TargetInvocationException tie) when (tie.InnerException is System.TimeoutException)
                     {
                         AisLog.aisLogger.Write($"Не получена информация о пользователе портала id={id}. Операция прервана по timeout");
                         ret = ais7PortalUserInfo.GetNullRecord(id);
@@ -149,7 +151,7 @@ namespace Ais7PortalIntegration
             {
                 // соединение с AIS ISSO
                 var message = JSONSerializer<request>.Serialize(new request() { id=Math.Abs(id), pass="" });
-                var client = new HttpClient();
+                var client = portalHttpClient;
                 var content = new StringContent(message, System.Text.Encoding.UTF8, "application/json");
                 var response = client.PostAsync(aisissoAddr+"/users/GetPortalUserInfo", content).Result;
                 if (response.IsSuccessStatusCode)
@@ -157,7 +159,7 @@ namespace Ais7PortalIntegration
                     string resp = response.Content.ReadAsStringAsync().Result;
                     ret = JSONSerializer<ais7PortalUserInfo>.DeSerialize(resp);
 
-                    if (ret != null)
+                    if (ret != null) lock (pUsersLock)
                     {
                         pUsers["PortalUserInfo"].RemoveAll(i => i.UserId == id);
                         pUsers["PortalUserInfo"].Add(ret);
@@ -184,7 +186,7 @@ namespace Ais7PortalIntegration
                         var method = proxy.GetType().GetMethod(mName);
                         ret = (ais7PortalUserInfo)method.Invoke(proxy, Params);
                     }
-                    catch (System.TimeoutException)
+                    catch (TargetInvocationException tie) when (tie.InnerException is System.TimeoutException)
                     {
                         AisLog.aisLogger.Write("Не получена информация о пользователе портала id=" + login + ". Операция прервана по timeout");
                         ret = ais7PortalUserInfo.GetNullRecord(login);
@@ -233,7 +235,7 @@ namespace Ais7PortalIntegration
             else
             {
                 var message = JSONSerializer<request>.Serialize(new request() { id = Math.Abs(UserId), pass = UserPass });
-                var client = new HttpClient();
+                var client = portalHttpClient;
                 var content = new StringContent(message, System.Text.Encoding.UTF8, "application/json");
                 var response = client.PostAsync(aisissoAddr+"/users/CheckUserPassword", content).Result;
                 if (response.IsSuccessStatusCode)
@@ -260,13 +262,13 @@ namespace Ais7PortalIntegration
             using (var stream = new System.IO.MemoryStream())
             {
                 serializer.WriteObject(stream, instance);
-                return System.Text.Encoding.Default.GetString(stream.ToArray());
+                return System.Text.Encoding.UTF8.GetString(stream.ToArray());
             }
         }
 
         public static TType DeSerialize(string json)
         {
-            using (var stream = new System.IO.MemoryStream(System.Text.Encoding.Default.GetBytes(json)))
+            using (var stream = new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(json)))
             {
                 var serializer = new System.Runtime.Serialization.Json.DataContractJsonSerializer(typeof(TType));
                 return serializer.ReadObject(stream) as TType;
