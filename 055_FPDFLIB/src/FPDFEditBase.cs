@@ -7,7 +7,7 @@ namespace FPDFLIB
     {
         [DllImport("fpdfsdk.dll")]
         public static extern bool FPDF_VIEWERREF_SetUIA(IntPtr doc, string tag, bool value);
-        [DllImport("fpdfsdk.dll")]
+        [DllImport("fpdfsdk.dll", CharSet = CharSet.Unicode)]
         public static extern bool FPDF_VIEWERREF_SetUIW(IntPtr doc, string tag, bool value);
         [DllImport("fpdfsdk.dll")]
         public static extern bool FPDF_VIEWERREF_SetPrintPageRange(IntPtr doc, int vform, int vto);
@@ -19,7 +19,7 @@ namespace FPDFLIB
         public static extern bool FPDF_VIEWERREF_ViewArea(IntPtr doc, int nRectType);
         [DllImport("fpdfsdk.dll")]
         public static extern bool FPDF_VIEWERREF_PrintScalingA(IntPtr doc, string value);
-        [DllImport("fpdfsdk.dll")]
+        [DllImport("fpdfsdk.dll", CharSet = CharSet.Unicode)]
         public static extern bool FPDF_VIEWERREF_PrintScalingW(IntPtr doc, string value);
         [DllImport("fpdfsdk.dll")]
         public static extern bool FPDF_VIEWERREF_SetPrintArea(IntPtr doc, int nRectType);
@@ -28,7 +28,7 @@ namespace FPDFLIB
         /// <summary>
         /// 新增书签
         /// </summary>
-        [DllImport("fpdfsdk.dll")]
+        [DllImport("fpdfsdk.dll", CharSet = CharSet.Unicode)]
         public static extern IntPtr FPDFBookmark_AddBookmarkW(IntPtr document, IntPtr parent, IntPtr InsterAfter, string titlename);
 
         /// <summary>
@@ -273,9 +273,16 @@ namespace FPDFLIB
         /// <param name="OwnerPwd">Administrator can open the PDF Password.</param>
         /// <param name="nOwnerPwdLen">Length of OwnerPwd in bytes, including the null wide char (2 bytes).</param>
         /// <returns></returns>
-        [DllImport("fpdfsdk.dll")]
-        public static extern bool FPDF_SaveAsFile(IntPtr document, string file_name,
-            IntPtr permissions, IntPtr UserPwd, Int64 nUserPwdLen, IntPtr OwnerPwd, Int64 nOwnerPwdLen);
+        public static bool FPDF_SaveAsFile(IntPtr document, string file_name,
+            IntPtr permissions, IntPtr UserPwd, Int64 nUserPwdLen, IntPtr OwnerPwd, Int64 nOwnerPwdLen)
+        {
+            return FPDF_SaveAsFileNative(document, file_name, permissions, UserPwd,
+                (Int32)nUserPwdLen, OwnerPwd, (Int32)nOwnerPwdLen);
+        }
+
+        [DllImport("fpdfsdk.dll", EntryPoint = "FPDF_SaveAsFile")]
+        private static extern bool FPDF_SaveAsFileNative(IntPtr document, string file_name,
+            IntPtr permissions, IntPtr UserPwd, Int32 nUserPwdLen, IntPtr OwnerPwd, Int32 nOwnerPwdLen);
 
         /// <summary>
         /// Create a new page.
@@ -1241,8 +1248,13 @@ namespace FPDFLIB
         /// </summary>
         /// <param name="font">Handle to the font.</param>
         /// <returns>A string witch font name.</returns>
-        [DllImport("fpdfsdk.dll")]
-        public static extern string FPDFFont_GetFontName(IntPtr font);
+        public static string FPDFFont_GetFontName(IntPtr font)
+        {
+            return Marshal.PtrToStringAnsi(FPDFFont_GetFontNameNative(font));
+        }
+
+        [DllImport("fpdfsdk.dll", EntryPoint = "FPDFFont_GetFontName")]
+        private static extern IntPtr FPDFFont_GetFontNameNative(IntPtr font);
 
         /// <summary>
         /// Get font flags.
