@@ -39,7 +39,7 @@ namespace FPDFLIB
         public delegate void FinishHandler(IntPtr handler);
 
         [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-        public delegate int GetCryptInfo(IntPtr handler, ref int cipher, string buffer, ref int keylen);
+        public delegate int GetCryptInfo(IntPtr handler, ref int cipher, IntPtr buffer, ref int keylen);
 
         [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
         public delegate uint EncryptGetSize(
