@@ -108,7 +108,7 @@ namespace TallaRel
                     {
                         var x0 = x1 - (x2 - x1) / (y2 - y1) * y1;
                         if (x0 > x1 && x0 < x2) //если точка пересечения лежит между x1 и x2
-                            if (x1 > 0)
+                            if (y1 > 0)
                             {
                                 x2 = x0;
                                 y2 = 0;
@@ -204,7 +204,7 @@ namespace TallaRel
             for (var i = 0; i < n / 2; i++)
             {
                 points.Insert(i, new aisVector2D(this[i].X, this[i].Y));
-                points.Add(new aisVector2D(this[Count - 1 - i].X, this[Count - 1 - i].Y));
+                points.Insert(points.Count - i, new aisVector2D(this[Count - 1 - i].X, this[Count - 1 - i].Y));
             }
             return points;
         }
@@ -231,7 +231,7 @@ namespace TallaRel
             for (var i = 0; i < n / 2; i++)
             {
                 points.Insert(i, new aisVector2D(this[i].X, this[i].Y));
-                points.Add(new aisVector2D(this[Count - 1 - i].X, this[Count - 1 - i].Y));
+                points.Insert(points.Count - i, new aisVector2D(this[Count - 1 - i].X, this[Count - 1 - i].Y));
             }
             return points;
         }
@@ -309,7 +309,7 @@ namespace TallaRel
             if (Count < 2)
                 return new aisExtreme[0];
             var exList = new List<aisExtreme>();
-            for (int i = 1; i < Count - 1; i++)
+            for (int i = 1; i < Count; i++)
             {
                 var v1 = this[i];
                 var v0 = this[i - 1];
@@ -404,8 +404,8 @@ namespace TallaRel
             {
                 if (Math.Abs(pts[i].X - pts[i + 1].X) < epsilon)
                 {
-                    pts[i].X -= deltaLeft;
-                    pts[i + 1].X += deltaRight;
+                    pts[i] = new aisVector2D(pts[i].X - deltaLeft, pts[i].Y) { PointingError = pts[i].PointingError };
+                    pts[i + 1] = new aisVector2D(pts[i + 1].X + deltaRight, pts[i + 1].Y) { PointingError = pts[i + 1].PointingError };
                 }
             }
             return pts;
