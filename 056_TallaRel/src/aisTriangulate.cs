@@ -133,6 +133,16 @@ namespace TallaRel
                     Result.Add(new ais7Triang3D(item.point1, item.point2, pt) { JustRealPoints = false});
                 }
             }
+            // Triangles that touch a vertex of the enclosing triangle are dropped from the result.
+            for (int i = 0; i < Result.Count;)
+            {
+                var tri = Result[i];
+                if (new[] { tri.line1, tri.line2, tri.line3 }.Any(l =>
+                    (l.point1 != null && (l.point1.Equals(s1) || l.point1.Equals(s2) || l.point1.Equals(s3))) ||
+                    (l.point2 != null && (l.point2.Equals(s1) || l.point2.Equals(s2) || l.point2.Equals(s3)))))
+                    Result.Remove(tri);
+                else i++;
+            }
         } 
     }
 }
