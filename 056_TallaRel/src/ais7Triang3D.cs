@@ -147,7 +147,11 @@ namespace TallaRel
         }
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return PointHash(point1) ^ PointHash(point2) ^ PointHash(point3);
+        }
+        private static int PointHash(object p)
+        {
+            return p == null ? 0 : p.GetHashCode();
         }
     }
 }
