@@ -29,7 +29,7 @@ namespace TallaRel
 
             public int GetHashCode(aisExtreme obj)
             {
-                return obj.X.GetHashCode();
+                return 0;
             }
         }
         public aisExtreme(double x, aisPoints2D profile)
@@ -57,7 +57,7 @@ namespace TallaRel
         }
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return 0;
         }
     }
     public static class ais7ExtremeStatic
