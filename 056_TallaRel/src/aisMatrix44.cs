@@ -44,11 +44,11 @@ namespace TallaRel
             m[8] = 0f;
             m[9] = 0f;
             m[10] = -2f / (zfar - znear);
-            m[11] = -znear / (zfar - znear);
+            m[11] = 0f;
 
             m[12] = 0f;
             m[13] = 0f;
-            m[14] = 0f;
+            m[14] = -znear / (zfar - znear);
             m[15] = 1f;
             return this;
         }
