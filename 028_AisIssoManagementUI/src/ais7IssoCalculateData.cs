@@ -139,6 +139,7 @@ namespace AisIssoManagementUI
             TreeListColumn expCol = Columns.Add();
             expCol.Caption = "Значения, полученные по экспертным величинам";
             expCol.MinWidth = aisWindowsUI.ConvertWithScale(60, wrkGraf);
+            wrkGraf.Dispose();
             expCol.AppearanceCell.TextOptions.HAlignment = DevExpress.Utils.HorzAlignment.Center;
 
             nameCol.OptionsColumn.AllowMove = false;
@@ -163,6 +164,7 @@ namespace AisIssoManagementUI
             OptionsBehavior.Editable = false;
 
             System.Drawing.Font boldFont = null;
+            Disposed += (sender, e) => { if (boldFont != null) boldFont.Dispose(); };
             CustomDrawNodeCell += (object sender, CustomDrawNodeCellEventArgs e) =>
             {
                 byte[] visiblyty = e.Node.GetValue(0) is NodeItem ? (e.Node.GetValue(0) as NodeItem).Visibility : null;
