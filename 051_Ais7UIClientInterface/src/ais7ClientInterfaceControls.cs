@@ -255,9 +255,11 @@ namespace Ais7UI.ClientInterface
             if (grid.DataSource is DataTable)
                 table = (DataTable)grid.DataSource;
 
-            if (grid.DataSource is BindingSource)
+            if (grid.DataSource is BindingSource && ((BindingSource)grid.DataSource).DataSource is DataSet)
                 table = (((BindingSource)grid.DataSource).DataSource as DataSet).
                     Tables[((BindingSource)grid.DataSource).DataMember];
+            else if (grid.DataSource is BindingSource && ((BindingSource)grid.DataSource).DataSource is DataTable)
+                table = (DataTable)((BindingSource)grid.DataSource).DataSource;
 
             if (table != null)
             {
@@ -295,6 +297,8 @@ namespace Ais7UI.ClientInterface
                     column.Width = Math.Max(kw, 60);
                 }
             }
+
+            gc.Dispose();
         }
 
         /// <summary>
