@@ -80,6 +80,18 @@ namespace AisTests
         Assert.Equal(1, client.UpdateData(table));
         Assert.Equal("измененное", client.ExecSQLScalar("select name_isso from i_isso where c_isso = 900"));
         Assert.Equal(7 * 65536 + 250, client.ExecSQLScalar<int>("select w_isso from i_isso where c_isso = 900"));
+
+        // запись по договору (как сохраняет карточка) при настройках пользователя: договор не остается в следующих запросах
+        client.UseDbSettings(new aisDbSettings(0));
+        try
+        {
+          Assert.Equal(1, client.ExecSQL("update i_isso set name_isso = 'по договору' where c_isso = 900", 5));
+          Assert.Equal("0", client.ExecSQLScalar("select value from session where id = 21"));
+        }
+        finally
+        {
+          client.UseDbSettings(null);
+        }
       }
       finally
       {

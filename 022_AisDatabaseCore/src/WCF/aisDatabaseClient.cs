@@ -185,8 +185,16 @@ namespace AisDatabaseCore.WCF
         public int ExecSQL(string sqlText, int contractId)
         {
             aisDbSettings ds = UserSettings;
+            int oldContractId = ds.ContractId;
             ds.ContractId = contractId;
-            return ExecSQL(ds, sqlText);
+            try
+            {
+                return ExecSQL(ds, sqlText);
+            }
+            finally
+            {
+                ds.ContractId = oldContractId;
+            }
         }
 
         public int ExecSQL(aisDbSettings settings, string sqlText)
@@ -212,8 +220,16 @@ namespace AisDatabaseCore.WCF
         public int UpdateData(DataTable data, int contractId)
         {
             aisDbSettings ds = UserSettings;
+            int oldContractId = ds.ContractId;
             ds.ContractId = contractId;
-            return UpdateData(ds, data);
+            try
+            {
+                return UpdateData(ds, data);
+            }
+            finally
+            {
+                ds.ContractId = oldContractId;
+            }
         }
 
         public int UpdateData(aisDbSettings settings, DataTable data)
