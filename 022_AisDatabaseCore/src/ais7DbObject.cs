@@ -38,7 +38,7 @@ namespace AisDatabaseCore
 		}
 		public override string ToString()
 		{
-			if (Caption != "")
+			if (!string.IsNullOrEmpty(Caption))
 				return Caption;
 			else
 				return Name;

@@ -16,15 +16,17 @@ namespace AisDatabaseCore.Drivers
         {
             if (source is long)
             {
-                if (cache.ContainsKey((long)source))
-                    return cache[(long)source];
+                lock (cache)
+                    if (cache.ContainsKey((long)source))
+                        return cache[(long)source];
 
                 int c_sorg = new aisKeyInfoClient().GetKeyOrg((long)source);
                 string value = c_sorg == -1 ? "[не определена]" :
                     aisAppCoordinator.Instance.GetModule<IaisDatabase>().
                         GetReferenceTableValue("S_SORG", c_sorg, (int)aisDataTableDriver.Create("S_SORG").valueColumn);
 
-                cache.Add((long)source, value);
+                lock (cache)
+                    cache[(long)source] = value;
                 return value;
             }
 

@@ -20,8 +20,9 @@ namespace AisDatabaseCore.Drivers
                 if (result == -1 && source is int)
                     result = (int)source;
 
-                if (cache.ContainsKey(result))
-                    return cache[result];
+                lock (cache)
+                    if (cache.ContainsKey(result))
+                        return cache[result];
 
                 string value = "[не определен]";
                 var module = aisAppCoordinator.Instance.GetModule<Ais7PortalIntegration.IaisPortalIntegration>();
@@ -39,7 +40,8 @@ namespace AisDatabaseCore.Drivers
                     }
                 }
 
-                cache.Add(result, value);
+                lock (cache)
+                    cache[result] = value;
                 return value;
             }
 

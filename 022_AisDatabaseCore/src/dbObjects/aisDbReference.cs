@@ -91,8 +91,8 @@ namespace AisDatabaseCore.dbObjects
 
         public override bool Equals(object obj)
         {
-            var source = (aisDbReference)obj;
-            if (source.RefTableName != RefTableName)
+            var source = obj as aisDbReference;
+            if (source == null || source.RefTableName != RefTableName)
                 return false; else
             {
                 if (source.ColumnNames.Length != ColumnNames.Length) 

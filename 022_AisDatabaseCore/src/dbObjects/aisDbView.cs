@@ -279,8 +279,8 @@ namespace AisDatabaseCore.dbObjects
             createSql = createSql.Replace('\n', ' ');
             createSql = createSql.Replace("'", "''").Replace("%", "%%");
 
-            repl = new Regex($"{targetTable}[^.]");
-            var qr = repl.Replace(createSql, $"(select * from {targetTable} where %s) {targetTable} ");
+            repl = new Regex($@"\b{Regex.Escape(targetTable)}\b(?!\.)");
+            var qr = repl.Replace(createSql, $"(select * from {targetTable} where %s) {targetTable}");
 
             var columns = string.Join(", ",
                 Columns.Select(column =>
