@@ -148,7 +148,8 @@ namespace AisTests
       }
       finally
       {
-        f.Db.ExecSQL("select strip_all_triggers()"); // сеансы с ключом 0 (другие тесты) триггеры не пропускают
+        f.Db.ExecSQL(@"do $$ declare t record; begin for t in select distinct trigger_name, event_object_table from information_schema.triggers
+          where trigger_schema = 'public' loop execute 'drop trigger ' || t.trigger_name || ' on ' || t.event_object_table; end loop; end $$"); // сеансы с ключом 0 (другие тесты) триггеры не пропускают
       }
     }
 
