@@ -555,8 +555,8 @@ namespace Ais7Database
 					aisLogger.Write("Обновление триггеров запущено", aisLogItemType.Message);
 					ais7DbTrigger.CreateTriggers(this, true);
 					aisLogger.Write("Триггеры успешно обновлены", aisLogItemType.Message);
-					triggersInitComplete = true;
 				}
+				triggersInitComplete = true;
 			}
 			catch (Exception ex)
 			{

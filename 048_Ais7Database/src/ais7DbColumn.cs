@@ -305,7 +305,7 @@ namespace Ais7Database
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (Name?.ToLower().GetHashCode() ?? 0) ^ DataType.GetHashCode() ^ Size.GetHashCode();
         }
     }
 }

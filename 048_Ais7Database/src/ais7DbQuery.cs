@@ -44,12 +44,12 @@ namespace Ais7Database
             {
                 if (!IsColumnInQuery(tableName, columnName))
                     Columns.Add(new ais7DbQueryColumn(tableName, columnName));
-                else if (Columns.Count == 0) Columns.Add(new ais7DbQueryColumn(tableName, columnName));
-                else
-                {
-                    AddQueryTable(tableName, false);
-                    Columns.Add(new ais7DbQueryColumn(tableName, columnName));
-                }
+            }
+            else if (Columns.Count == 0) Columns.Add(new ais7DbQueryColumn(tableName, columnName));
+            else
+            {
+                AddQueryTable(tableName, false);
+                Columns.Add(new ais7DbQueryColumn(tableName, columnName));
             }
         }
 

@@ -330,7 +330,10 @@ namespace Ais7Database
                 if (((t.TableType == ais7DbObjectType.Table) & onlyInformation) || !onlyInformation)
                     foreach (ais7DbReference r in t.References)
                         if (r.RefTableName.ToLower() == this.Name.ToLower())
+                        {
                             result.Add(t);
+                            break;
+                        }
             return result;
         }
 

@@ -307,8 +307,8 @@ namespace Ais7Database
 
         public string FunctionCreateQuery()
         {
-            String funcName = Name.ToLower().Replace("v_", "fn_");
-            String iName = Name.ToLower().Replace("v_", "i_");
+            String funcName = System.Text.RegularExpressions.Regex.Replace(Name.ToLower(), "^v_", "fn_");
+            String iName = System.Text.RegularExpressions.Regex.Replace(Name.ToLower(), "^v_", "i_");
             System.Text.RegularExpressions.Regex rx = new System.Text.RegularExpressions.Regex("[ ]{2,}", System.Text.RegularExpressions.RegexOptions.None);
 
             String nvr = rx.Replace(CreateText, " ").ToLower();

@@ -232,7 +232,7 @@ namespace Ais7Database.Drivers
 
         public DataTable GetDataForDetail(string filter)
         {
-            string gt = string.Format("select * from {0} {1}", TableName, filter.Equals("") ? "" : string.Format("where {0}",filter) );
+            string gt = string.Format("select * from {0} {1}", TableName, string.IsNullOrEmpty(filter) ? "" : string.Format("where {0}",filter) );
             DataTable ndt = aisAppCoordinator.Instance.GetModule<Iais7Database>().ExecSQLReader(gt);
             ndt.TableName = TableName;
             return ndt;
