@@ -24,7 +24,7 @@ namespace Ais7Database.Drivers
       var cp2 = ais7CheckPoint.Create(row2);
       if (cp1.GetType() != cp2.GetType())
       {
-        retList.Add(new ais7BinaryDataDifference(ColumnName, @"Тип расширенных сведений", cp1.CpType, cp2.CpType));
+        retList.Add(new ais7BinaryDataDifference(@"Тип расширенных сведений", ColumnName, cp1.CpType, cp2.CpType));
       }
       else
       {
@@ -32,11 +32,11 @@ namespace Ais7Database.Drivers
         {
           var d1 = (ais7CheckPoint_BendMoment) cp1;
           var d2 = (ais7CheckPoint_BendMoment) cp2;
-          if( d1.cpVid!=d2.cpVid  ) retList.Add(new ais7BinaryDataDifference("cpVid", @"Вид проверки", d1.cpVid.GetEnumDescription(), d2.cpVid.GetEnumDescription()));
-          if (Abs(d1.myStrength - d2.myStrength) > 0.001) retList.Add(new ais7BinaryDataDifference(@"myStrength", @"Предельное значение", d1.myStrength, d2.myStrength));
-          if (Abs(d1.constLoad - d2.constLoad) > 0.001) retList.Add(new ais7BinaryDataDifference(@"constLoad", @"Расчетное воздействие от постоянной нагрузки", d1.constLoad, d2.constLoad));
-          if (Abs(d1.constPesh - d2.constPesh) > 0.001) retList.Add(new ais7BinaryDataDifference(@"constPesh", @"Расчетное воздействие от пешеходной нагрузки", d1.constPesh, d2.constPesh));
-          if (Abs(d1.constOther - d2.constOther) > 0.001) retList.Add(new ais7BinaryDataDifference(@"constOther", @"Расчетное воздействие от прочих нагрузок", d1.constOther, d2.constOther));
+          if( d1.cpVid!=d2.cpVid  ) retList.Add(new ais7BinaryDataDifference(@"Вид проверки", "cpVid", d1.cpVid.GetEnumDescription(), d2.cpVid.GetEnumDescription()));
+          if (Abs(d1.myStrength - d2.myStrength) > 0.001) retList.Add(new ais7BinaryDataDifference(@"Предельное значение", @"myStrength", d1.myStrength, d2.myStrength));
+          if (Abs(d1.constLoad - d2.constLoad) > 0.001) retList.Add(new ais7BinaryDataDifference(@"Расчетное воздействие от постоянной нагрузки", @"constLoad", d1.constLoad, d2.constLoad));
+          if (Abs(d1.constPesh - d2.constPesh) > 0.001) retList.Add(new ais7BinaryDataDifference(@"Расчетное воздействие от пешеходной нагрузки", @"constPesh", d1.constPesh, d2.constPesh));
+          if (Abs(d1.constOther - d2.constOther) > 0.001) retList.Add(new ais7BinaryDataDifference(@"Расчетное воздействие от прочих нагрузок", @"constOther", d1.constOther, d2.constOther));
         }
       }
 
