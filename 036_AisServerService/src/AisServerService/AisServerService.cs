@@ -146,9 +146,11 @@ namespace AisServerService
             if (aisAppCoordinator.Instance.GetModule<IaisSystemId>().GetKey() == 0)
                 aisLogger.Write("Возможны проблемы в работе подсистемы обновления в связи с отсутствием ключа системы", aisLogItemType.Warning, aisLogVerbosity.Normal);
 
+            bool skipUpdate;
+            Boolean.TryParse(aisConfig.keyValue("skipUpdate"), out skipUpdate);
             // Если подключено 0 пользователей и написано обновлять, то
             if ((sender as ais7ConnectedUsersData).ConnectedUsersCount == 0 
-                && !Boolean.Parse(aisConfig.keyValue("skipUpdate"))
+                && !skipUpdate
                 && File.Exists(Path.Combine(aisAppCoordinator.AppDir, "UpdateClient", "AisUpdateClient.exe"))
                 && (DateTime.Now - lastCheckUpdateTime > new TimeSpan(0, tm, 0))
                 && Process.GetProcesses().Where(isUpdateClient).Count() == 0)
@@ -159,7 +161,7 @@ namespace AisServerService
                 if (!aisAppCoordinator.Instance.GetModule<aisServerModulePlanner>().runPlanner("update"))
                     aisLogger.Write ("Не удалось запустить автоматическое обновление: задача не зарегистрирована", aisLogItemType.Warning, aisLogVerbosity.Normal);
             }
-            else if (Boolean.Parse(aisConfig.keyValue("skipUpdate")))
+            else if (skipUpdate)
                 aisLogger.Write("Подсистема автоматического обновления отключена параметром skipUpdate");
         }
 

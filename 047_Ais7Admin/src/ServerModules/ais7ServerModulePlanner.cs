@@ -49,7 +49,8 @@ namespace Ais7Admin.ServerModules
     /// <returns>Признак успешного запуска модуля</returns>
     public bool Start(aisModuleParams mParams)
     {        
-      if(!bool.Parse(aisConfig.aisConfig.keyValue("skipUpdate")))
+      bool skipUpdate;
+      if(!bool.TryParse(aisConfig.aisConfig.keyValue("skipUpdate"), out skipUpdate) || !skipUpdate)
         Register("Автоматическое обновление", "update", () => doUpdate(),1);
       aisAppCoordinator.Instance.GetModule<ais7CommandManager>().Register("Start", new ais7CCMD()
       {
