@@ -126,8 +126,8 @@ namespace AisPcUI
         ais7DrawHelper.SetDraw2DSettings(location, settings);
         Graphics g = settings.PaintGraphics;
 
-        Pen lpen = new Pen(new SolidBrush(Color.Gray), 2f);
-        Pen spen = new Pen(new SolidBrush(Color.Red), 2f);
+        Pen lpen = new Pen(Color.Gray, 2f);
+        Pen spen = new Pen(Color.Red, 2f);
 
         Font lf = new Font("Arial", 12, FontStyle.Regular);
         Font sf = new Font("Arial", 12, FontStyle.Bold);
@@ -166,6 +166,12 @@ namespace AisPcUI
           g.DrawString(Convert.ToString(i + 1), f, b, pt);
           g.DrawString(Convert.ToString(i + 1), f, b, p2);
         }
+        lpen.Dispose();
+        spen.Dispose();
+        lf.Dispose();
+        sf.Dispose();
+        lb.Dispose();
+        sb.Dispose();
       }
     }
 
@@ -179,8 +185,10 @@ namespace AisPcUI
         location.Yf + (float)((mpHeight) * settings.k),
         (float)(sxema.FullBeamWidth * settings.k),
         (float)(overplateHeight * settings.k));
-      settings.PaintGraphics.FillRectangle(new TextureBrush(Resources.ResourceManager.GetObject("concrete_1") as Image), rect);
-      settings.PaintGraphics.DrawRectangle(new Pen(new SolidBrush(Color.Black)), rect.X, rect.Y, rect.Width, rect.Height);
+      using (Image img = Resources.ResourceManager.GetObject("concrete_1") as Image)
+      using (TextureBrush tb = new TextureBrush(img))
+        settings.PaintGraphics.FillRectangle(tb, rect);
+      settings.PaintGraphics.DrawRectangle(Pens.Black, rect.X, rect.Y, rect.Width, rect.Height);
     }
 
     internal static void DrawMP(aisVector2D location, ais7PlaneViewSettings settings, ais7BeamSxema sxema, double mpHeight)
@@ -193,8 +201,9 @@ namespace AisPcUI
       double mpLMB = sxema.LeftArm - sxema.psSxema.MinX;
 
       RectangleF rect1 = new RectangleF(location.Xf + (float)(xMin * settings.k), location.Yf, (float)(mpW * settings.k), (float)(mpHeight * settings.k));
-      settings.PaintGraphics.FillRectangle(new HatchBrush(HatchStyle.DottedDiamond, Color.Black, Color.DarkGray), rect1);
-      settings.PaintGraphics.DrawRectangle(new Pen(new SolidBrush(Color.Black)), rect1.X, rect1.Y, rect1.Width, rect1.Height);
+      using (HatchBrush hb = new HatchBrush(HatchStyle.DottedDiamond, Color.Black, Color.DarkGray))
+        settings.PaintGraphics.FillRectangle(hb, rect1);
+      settings.PaintGraphics.DrawRectangle(Pens.Black, rect1.X, rect1.Y, rect1.Width, rect1.Height);
 
       foreach (var item in sxema.psSxema.SxemaItems)
       {
@@ -216,23 +225,25 @@ namespace AisPcUI
 
             Rectangle lineRect = new Rectangle(Convert.ToInt32((item.AbsLocation + sxema.dX - sxema.LeftArm) * settings.k + location.X),
              location.Yi - hF, Convert.ToInt32(0.07 * settings.k), hF);
-            settings.PaintGraphics.FillRectangle(new LinearGradientBrush(lineRect, Color.LightGray, Color.LightBlue, LinearGradientMode.BackwardDiagonal), lineRect);
-            settings.PaintGraphics.DrawRectangle(new Pen(new SolidBrush(Color.Black)), lineRect);
+            using (LinearGradientBrush lgb = new LinearGradientBrush(lineRect, Color.LightGray, Color.LightBlue, LinearGradientMode.BackwardDiagonal))
+              settings.PaintGraphics.FillRectangle(lgb, lineRect);
+            settings.PaintGraphics.DrawRectangle(Pens.Black, lineRect);
             break;
           case ais7PsShemaItemType.sytLineMO2:
             // This line type sits at the right edge of its item, at AbsLocation + ItemWidth.
             Rectangle rect2 = new Rectangle(Convert.ToInt32((item.AbsLocation + sxema.dX - sxema.LeftArm + item.ItemWidth) * settings.k + location.X),
             location.Yi - hF, Convert.ToInt32(0.07 * settings.k), hF);
-            settings.PaintGraphics.FillRectangle(new LinearGradientBrush(rect2, Color.LightGray, Color.LightBlue, LinearGradientMode.BackwardDiagonal), rect2);
-            settings.PaintGraphics.DrawRectangle(new Pen(new SolidBrush(Color.Black)), rect2);
+            using (LinearGradientBrush lgb = new LinearGradientBrush(rect2, Color.LightGray, Color.LightBlue, LinearGradientMode.BackwardDiagonal))
+              settings.PaintGraphics.FillRectangle(lgb, rect2);
+            settings.PaintGraphics.DrawRectangle(Pens.Black, rect2);
             break;
         }
 
         // Only the parapet cases set rect; the line cases drew their own bars and leave it empty.
         if (!rect.IsEmpty)
         {
-          settings.PaintGraphics.FillRectangle(new SolidBrush(Color.Silver), rect);
-          settings.PaintGraphics.DrawRectangle(new Pen(new SolidBrush(Color.Black)), rect);
+          settings.PaintGraphics.FillRectangle(Brushes.Silver, rect);
+          settings.PaintGraphics.DrawRectangle(Pens.Black, rect);
         }
       }
     }

@@ -103,9 +103,9 @@ namespace AisPcUI
 
         public aisBox GetObjectSize(ais7PlaneViewSettings settings)
         {
-            // X bounds run from -0.5 to the wider of B and FullWidth in model units, while the Y
-            // upper bound is multiplied by settings.k.
-            return new aisBox(-0.5, Math.Max(sxema.B, sxema.psSxema.FullWidth), 0, (sxema.hb + 0.15 + sxema.tf1) * settings.k, 0, 0);
+            // X bounds run from -0.5 to the wider of B and FullWidth in model units. The section is
+            // drawn downward from location, so Y runs from minus its depth up to 0.
+            return new aisBox(-0.5, Math.Max(sxema.B, sxema.psSxema.FullWidth), -(sxema.hb + 0.15 + sxema.tf1), 0, 0, 0);
         }
 
         public bool IsVisible()

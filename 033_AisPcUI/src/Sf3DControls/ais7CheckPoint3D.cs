@@ -226,7 +226,7 @@ namespace AisPcUI.Sf3DControls
             get
             {                
                 // The Font object is built on first access and reused afterwards.
-                if (textFont == null) textFont = new System.Drawing.Font("Courrier New", 8.0f, FontStyle.Regular);
+                if (textFont == null) textFont = new System.Drawing.Font("Courier New", 8.0f, FontStyle.Regular);
                 return textFont;
             }
         }

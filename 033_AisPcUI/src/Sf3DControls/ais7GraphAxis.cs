@@ -65,7 +65,7 @@ namespace AisPcUI.Sf3DControls
             if (!settings.IsVisible(this)) return;
 
             SolidBrush b = new SolidBrush(Color.FromArgb(200, Color.FromArgb(0, 0, 0)));
-            Font f = new Font("Courrier New", 8);
+            Font f = new Font("Courier New", 8);
             Pen p = new Pen(b);
             // For an X range of 0..10, dX is 0.5, so the axis runs from -0.5 to 10.5 in model
             // units.

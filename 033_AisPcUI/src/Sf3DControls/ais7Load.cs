@@ -77,14 +77,18 @@ namespace AisPcUI.Sf3DControls
                 int top = (int)Math.Round(s.ClipRectangle.Height / 2 - Length * arrowsK / 2, 0);
 
                 Rectangle rect = new Rectangle((int)Math.Round(s.ClipRectangle.Width / 2 - Width * arrowsK / 2, 0), top, (int)Math.Round(Width * arrowsK, 0), (int)Math.Round(Length * arrowsK, 0));
-                s.PaintGraphics.FillRectangle(new SolidBrush(Color.White), rect);
-                s.PaintGraphics.DrawRectangle(new Pen(new SolidBrush(Color.Black)), rect);
+                s.PaintGraphics.FillRectangle(Brushes.White, rect);
+                s.PaintGraphics.DrawRectangle(Pens.Black, rect);
                 foreach (TorvoTra.ais7NagruzkaAxle ax in Axles)
                 {
                     // An exact double comparison picks the highlighted axle; red and tomato mark
                     // it, and black and light grey mark the rest.
                     Color color = ax.AbsoluteY == SelectedAxle ? Color.Red : Color.Black;
                     Color subcolor = ax.AbsoluteY == SelectedAxle ? Color.Tomato : Color.LightGray;
+                    using (Pen axlePen = new Pen(color, 3))
+                    using (Pen pen = new Pen(color))
+                    using (SolidBrush subBrush = new SolidBrush(subcolor))
+                    using (var hatch = new System.Drawing.Drawing2D.HatchBrush(System.Drawing.Drawing2D.HatchStyle.DiagonalCross, Color.DarkGray))
                     // Each entry of WheelsDistance is a full track width, so one axle can carry
                     // several wheel pairs, each drawn symmetrically about the vertical centre
                     // line.
@@ -96,7 +100,7 @@ namespace AisPcUI.Sf3DControls
                         // centre drops half a pixel.
                         Point p = new Point((int)Math.Round(s.ClipRectangle.Width / 2 - w / 2 * arrowsK, 0), (int)Math.Round(top + ax.GetAY(source) * arrowsK, 0));
                         Point p2 = new Point((int)Math.Round(s.ClipRectangle.Width / 2 + w / 2 * arrowsK, 0), (int)Math.Round(top + ax.GetAY(source) * arrowsK, 0));
-                        s.PaintGraphics.DrawLine(new Pen(new SolidBrush(color), 3), p, p2);
+                        s.PaintGraphics.DrawLine(axlePen, p, p2);
 
                         // The wheel box is the contact patch enlarged by 0.5 in Y and 0.05 in X,
                         // in load units, before scaling. Example: Wx 0.55, Wy 0.2 and 50 pixels
@@ -105,21 +109,21 @@ namespace AisPcUI.Sf3DControls
                         int wx = (int)Math.Round((ax.Wx + 0.05) * arrowsK, 0);
                         // Both boxes are centred on p and p2 by offsetting them by half their
                         // size.
-                        s.PaintGraphics.FillRectangle(new SolidBrush(subcolor), new Rectangle(new Point(p.X - wx / 2, p.Y - wy / 2), new Size(wx, wy)));
-                        s.PaintGraphics.DrawRectangle(new Pen(new SolidBrush(color)), new Rectangle(new Point(p.X - wx / 2, p.Y - wy / 2), new Size(wx, wy)));
+                        s.PaintGraphics.FillRectangle(subBrush, new Rectangle(new Point(p.X - wx / 2, p.Y - wy / 2), new Size(wx, wy)));
+                        s.PaintGraphics.DrawRectangle(pen, new Rectangle(new Point(p.X - wx / 2, p.Y - wy / 2), new Size(wx, wy)));
 
-                        s.PaintGraphics.FillRectangle(new SolidBrush(subcolor), new Rectangle(new Point(p2.X - wx / 2, p2.Y - wy / 2), new Size(wx, wy)));
-                        s.PaintGraphics.DrawRectangle(new Pen(new SolidBrush(color)), new Rectangle(new Point(p2.X - wx / 2, p2.Y - wy / 2), new Size(wx, wy)));
+                        s.PaintGraphics.FillRectangle(subBrush, new Rectangle(new Point(p2.X - wx / 2, p2.Y - wy / 2), new Size(wx, wy)));
+                        s.PaintGraphics.DrawRectangle(pen, new Rectangle(new Point(p2.X - wx / 2, p2.Y - wy / 2), new Size(wx, wy)));
                         
                         // контур пятна
                         wy = (int)Math.Round(ax.Wy * arrowsK, 0);
                         wx = (int)Math.Round(ax.Wx * arrowsK, 0);
                         // The patch is drawn at its true Wx by Wy size and hatched over the wheel
                         // box, so it stays visible inside it.
-                        s.PaintGraphics.FillRectangle(new System.Drawing.Drawing2D.HatchBrush(System.Drawing.Drawing2D.HatchStyle.DiagonalCross, Color.DarkGray), new Rectangle(new Point(p.X - wx / 2, p.Y - wy / 2), new Size(wx, wy)));
-                        s.PaintGraphics.DrawRectangle(new Pen(new SolidBrush(color)), p.X - wx/2, p.Y - wy/2, wx, wy);
-                        s.PaintGraphics.FillRectangle(new System.Drawing.Drawing2D.HatchBrush(System.Drawing.Drawing2D.HatchStyle.DiagonalCross, Color.DarkGray), new Rectangle(new Point(p2.X - wx / 2, p2.Y - wy / 2), new Size(wx, wy)));
-                        s.PaintGraphics.DrawRectangle(new Pen(new SolidBrush(color)), p2.X - wx/2, p2.Y - wy/2, wx, wy);
+                        s.PaintGraphics.FillRectangle(hatch, new Rectangle(new Point(p.X - wx / 2, p.Y - wy / 2), new Size(wx, wy)));
+                        s.PaintGraphics.DrawRectangle(pen, p.X - wx/2, p.Y - wy/2, wx, wy);
+                        s.PaintGraphics.FillRectangle(hatch, new Rectangle(new Point(p2.X - wx / 2, p2.Y - wy / 2), new Size(wx, wy)));
+                        s.PaintGraphics.DrawRectangle(pen, p2.X - wx/2, p2.Y - wy/2, wx, wy);
                     }
                 }
             }

@@ -44,8 +44,9 @@ namespace AisPcUI.Sf3DControls
             var f = cs.FocusedObject;
             if (f == null) return;
             // выбранный элемент: контур его прямоугольников
+            using (var pen = new Pen(Color.Red, 2))
             foreach (var r in cs.RectsOf(f))
-                g.DrawRectangle(new Pen(Color.Red, 2), (float)(location.X + r[0] * settings.k), (float)(location.Y - (r[1] + r[3]) * settings.k), (float)(r[2] * settings.k), (float)(r[3] * settings.k));
+                g.DrawRectangle(pen, (float)(location.X + r[0] * settings.k), (float)(location.Y - (r[1] + r[3]) * settings.k), (float)(r[2] * settings.k), (float)(r[3] * settings.k));
         }
 
         public void Draw3D(aisVector3D location, ais7OpenGlViewSettings settings) { }

@@ -47,7 +47,8 @@ namespace AisPcUI.Sf3DControls
             Func<double, double, PointF> pt = (x, y) => new PointF((float)(location.X + x * settings.k), (float)(location.Y - y * k * settings.k));
             var g = settings.PaintGraphics;
             g.DrawLine(Pens.Gray, pt(plot.PointsList.MinX, 0), pt(plot.PointsList.MaxX, 0));
-            g.DrawLines(new Pen(Color.FromArgb(255, 167, 79), 2), plot.PointsList.Select(p => pt(p.X, p.Y)).ToArray());
+            using (var pen = new Pen(Color.FromArgb(255, 167, 79), 2))
+                g.DrawLines(pen, plot.PointsList.Select(p => pt(p.X, p.Y)).ToArray());
             foreach (var p in plot.PointsList)
                 g.DrawString(string.Format("{0:F3}", p.Y).Replace(',', '.'), font, Brushes.Black, pt(p.X, p.Y));
         }
