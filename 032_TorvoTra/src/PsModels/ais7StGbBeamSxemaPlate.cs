@@ -381,6 +381,7 @@ namespace TorvoTra.PsModels
         {
             get
             {
+                if (Балки == null) return new double[0];
                 var list = new List<double>(Балки.ToList().ConvertAll(item => item.C));
                 if (list.Count > 0) list.RemoveAt(list.Count - 1);
 
