@@ -132,8 +132,13 @@ public class FPDFText
   /// </summary>
   /// <param name="font"> pointer to font returned by FPDFText_GetFont</param>
   /// <returns>font name, null for error</returns>
-  [DllImport("fpdfsdk.dll")]
-  public static extern string FPDFFont_GetName(IntPtr font);
+  public static string FPDFFont_GetName(IntPtr font)
+  {
+    return Marshal.PtrToStringAnsi(FPDFFont_GetNameNative(font));
+  }
+
+  [DllImport("fpdfsdk.dll", EntryPoint = "FPDFFont_GetName")]
+  private static extern IntPtr FPDFFont_GetNameNative(IntPtr font);
 
   /// <summary>
   /// Get character index in text page internal character list.
