@@ -29,6 +29,20 @@ using Xunit;
 
 namespace AisTests
 {
+  public class QueryWhereTests
+  {
+    [Fact]
+    public void BetweenOnNumericColumnOrdersValues()
+    {
+      // столбец numeric дает значения decimal; введено 10;3
+      var where = new aisQueryItemWhereItem(null, ais7QueryColumnWhereType.WhereBetween);
+      where.AddValue(10m);
+      where.AddValue(3m);
+      Func<decimal, string> sqlText = v => aisDbDataTypeEnumerator.ValueToSQLString(aisDbDataType.db_numeric, v);
+      Assert.Equal("l_ps between " + sqlText(3m) + " and " + sqlText(10m), where.WhereClause("l_ps", aisDbDataType.db_numeric));
+    }
+  }
+
   /// <summary>
   /// Запросная подсистема (005 на 034) в главном окне клиента: запрос строится из дерева таблиц, как двойным щелчком по полю,
   /// кнопки ленты нажимаются; выбор файла в диалоге заменяет то, что делается с выбранным файлом
