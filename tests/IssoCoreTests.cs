@@ -1,6 +1,8 @@
 using System;
 using System.Data;
 using AisIssoCore.ColumnsRule;
+using AisIssoCore.IssoOb;
+using AisIssoEnum;
 using TorvoTra.CheckPoint;
 using Xunit;
 
@@ -35,6 +37,16 @@ namespace AisTests
       Assert.True(new aisColumnsRule_I_OPORA().IsNeedClear(row, "c_typogop", DBNull.Value));
       Assert.False(new aisColumnsRule_I_OP_CH().IsNeedClear(row, "c_typopch", (short)40));
       Assert.True(new aisColumnsRule_I_OP_CH().IsNeedClear(row, "c_typopch", (short)10));
+    }
+
+    /// <summary>
+    /// Высота ограждения (027 ais7IssoOb): тротуар уже 0.75 м - не служебный проход, требуется высота как без тротуара
+    /// </summary>
+    [Fact]
+    public void BarrierHeightWithNarrowSidewalkIsAsWithoutSidewalk()
+    {
+      Assert.Equal(1.1, ais7IssoOb.GetObHeight(ais7UsLevel.У4, ais7EnumWheOb.DOUBLE_WIDE_WHEEL, 0.6), 6);
+      Assert.Equal(0.9, ais7IssoOb.GetObHeight(ais7UsLevel.У4, ais7EnumWheOb.DOUBLE_WIDE_WHEEL, 0.8), 6);
     }
   }
 }
