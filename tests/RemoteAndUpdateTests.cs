@@ -258,6 +258,26 @@ namespace AisTests
       }
     }
 
+    // модуль, которого у сервера обновлений нет (ответ без содержимого), пропускается, а не идет в незагруженные
+    [Fact]
+    public void ModuleWithoutContentIsSkipped()
+    {
+      var service = new webServer(folder);
+      service.Start(int.Parse(ConfigurationManager.AppSettings["Portal"].Split(':')[1]));
+      try
+      {
+        object inter = Activator.CreateInstance(client.GetType("AisUpdateClient.aisUpdateApiClient"), 0L);
+        var fails = client.GetType("AisUpdateClient.Program").GetMethod("DownloadModules", BindingFlags.NonPublic | BindingFlags.Static)
+          .Invoke(null, new object[] { new List<aisUpdateAssembly> { new aisUpdateAssembly { Name = "AisUpdateProbe.dll", VersionStr = "1.0.1.0" } }, inter });
+        Assert.Empty((IEnumerable<aisUpdateAssembly>)fails);
+      }
+      finally
+      {
+        service.Stop();
+        Directory.Delete(Path.Combine(aisAppCoordinator.AppDir, "update"), true);
+      }
+    }
+
     [Fact]
     public void WithoutKeyUpdateIsNotRun()
     {
