@@ -35,5 +35,13 @@ namespace AisTests
       Assert.Equal(4 + 13 - 1, sq.Count);
       Assert.Throws<Exception>(() => sq.Conjugation(new aisVector2D(5, 5), 1));
     }
+
+    [Fact]
+    public void SurfaceCountsOnlyThePositivePart()
+    {
+      // from −1 at x = 1 up to 1 at x = 3: the line crosses zero at x = 2, above it a triangle of 0.5
+      var line = new aisPoints2D(new[] { new aisVector2D(1, -1), new aisVector2D(3, 1) });
+      Assert.Equal(0.5, line.Surface, 6);
+    }
   }
 }
