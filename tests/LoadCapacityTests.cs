@@ -48,6 +48,10 @@ namespace AisTests
       col.AddAts(new ais7PcColumn.AtsInfo(1, 10, true, new double[0]));
       var cols = new ais7PcColumns(new[] { col });
       Assert.Equal(12, new ais7Lambda(0, sf, cols, n, 1).L2, 3);
+      // a column just past the slab's edge takes the profile half a wheel track inside; the other sign loads its negative part, none here
+      var edge = new ais7PcColumn(6.5, 0);
+      edge.AddAts(new ais7PcColumn.AtsInfo(1, 10, true, new double[0]));
+      Assert.Equal(0, new ais7Lambda(0, sf, new ais7PcColumns(new[] { edge }), n, -1).L2, 3);
 
       // an influence line whose positive part is 0..8 m: the axles stand there, so the loaded length is 8 m
       var line = new ais7PlotData();
@@ -138,6 +142,19 @@ namespace AisTests
       cp2.FromStream(new System.IO.MemoryStream(ms.ToArray()));
       Assert.Equal(cp.Strength, cp2.Strength, 6);
       Assert.Equal(3, cp2.CS.Items.Count);
+    }
+
+    // устойчивость стенки (st790): коэффициент - обратная величина суммы отношений напряжений к критическим, как у прочих подтипов
+    [Fact]
+    public void WallStabilityGivesReserveCoefficient()
+    {
+      var cp = Assert.IsType<aisCheckPoint_WallStability>(ais7CheckPoint.Create(CpSubType.st790));
+      cp.σxcr = 100; cp.σycr = 100; cp.τxycr = 100;
+      cp.σxc_g = 11; cp.σyp_g = 10;
+      var k = (double)typeof(aisCheckPoint_WallStability).GetMethod("CalculateCaseCValue", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+        .Invoke(cp, new object[] { new Dictionary<ais7SfUse, double>(), true });
+      // 10/11·11/100 + 11/10·10/100 = 0.21: напряжения ниже критических дают запас больше единицы
+      Assert.Equal(1 / 0.21, k, 6);
     }
   }
 
