@@ -77,22 +77,10 @@ namespace Ais7Database.WCF
 
         public string GetReferenceTableValue(String tableName, int id, int columnN)
         {
-            DataTable sourceTable;
             DataRow[] rows;
             lock (cachedRefTables)
             {
-                sourceTable = cachedRefTables.Tables[tableName];
-                if (sourceTable == null)
-                {
-                    using (MemoryStream ms = proxy.GetTable(UserSettings, tableName, ""))
-                    {
-                        aisBinaryIStream stream = new aisBinaryIStream(ms);
-                        sourceTable = stream.ReadDataTable();
-                    }
-                    sourceTable.TableName = tableName;
-                    cachedRefTables.Tables.Add(sourceTable);
-                }
-
+                DataTable sourceTable = CachedTable(tableName);
                 rows = sourceTable.Select(sourceTable.Columns[0].ColumnName + "=" + id.ToString());
             }
             
@@ -138,6 +126,11 @@ namespace Ais7Database.WCF
 
         public DataTable GetTable(string tableName)
         {
+            return CachedTable(tableName).Copy();
+        }
+
+        private DataTable CachedTable(string tableName)
+        {
           DataTable sourceTable;
           lock( cachedRefTables)
           {
@@ -154,7 +147,7 @@ namespace Ais7Database.WCF
               }
           }
 
-            return sourceTable.Copy();
+            return sourceTable;
         }
 
         public aisDbSettings UserSettings
