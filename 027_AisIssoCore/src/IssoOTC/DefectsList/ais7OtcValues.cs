@@ -78,9 +78,9 @@ namespace AisIssoCore.IssoOTC.DefectsList
             {
                 // Element number is ignored here: with (group 3, n 1, 5.0) and (3, 2, 7.0),
                 // this[3] gives 5.0.
-                foreach (ais7OtcValue ddffv in items)
-                    if (ddffv.CGrconst.CGrConstr == cGrConstr)
-                        return ddffv.value;
+                foreach (ais7OtcValue otcValue in items)
+                    if (otcValue.CGrconst.CGrConstr == cGrConstr)
+                        return otcValue.value;
                 // Callers must test the result with double.IsNaN, because NaN == NaN is false.
                 return double.NaN;
             }
@@ -94,9 +94,9 @@ namespace AisIssoCore.IssoOTC.DefectsList
         {
             get
             {
-                foreach (ais7OtcValue ddffv in items)
-                    if (ddffv.CGrconst.CGrConstr == cGrConstr && ddffv.nConstr == nConstr)
-                        return ddffv.value;
+                foreach (ais7OtcValue otcValue in items)
+                    if (otcValue.CGrconst.CGrConstr == cGrConstr && otcValue.nConstr == nConstr)
+                        return otcValue.value;
                 return double.NaN;
             }
         }
