@@ -86,7 +86,7 @@ namespace AisDatabaseCore.WCF
             DataTable table;
             lock (cachedRefTables)
             {
-                table = (DataTable)cachedRefTables.Tables[tableName];
+                table = cachedRefTables.Tables[tableName];
                 if (table == null)
                 {
                     using (MemoryStream ms = new MemoryStream(proxy.GetTable(UserSettings, tableName, "")))
