@@ -205,7 +205,7 @@ namespace AisDatabaseCore.dbObjects
                                 sourceTable);
                     }
 
-                    Columns.Add(new aisDbVColumn(this, colName, colCaption, dataType, (long)size, primaryKey,
+                    Columns.Add(new aisDbVColumn(this, colName, colCaption, dataType, size, primaryKey,
                         notNull || !row["IS_NULLABLE"].Equals("YES"), sC.ToArray(), mainSourceTable, calculated));
 
                     if (sourceTable != "" && sourceColumn != "")
