@@ -121,7 +121,7 @@ namespace AisIssoManagementUI.IssoDocs
 
     public string SaveTitle(int cisso, byte[] data, string fileType)
     {
-        string ww = Document.GetFileName( String.Format("{0}_title.{1}", cisso, fileType ) );
+        string fileName = Document.GetFileName( String.Format("{0}_title.{1}", cisso, fileType ) );
       return null;
     }
     public Guid OpenKniga(int cisso, int n, byte[] data, aisSaveDocDelegate saveDlg)
