@@ -22,8 +22,8 @@ namespace AisIssoManagementUI.IssoCheck
         var args = m.GetParameters();
         if (args.Count() > 1)
           continue;
-        var ff = args.First();
-        if (ff.ParameterType == item.GetType())
+        var first = args.First();
+        if (first.ParameterType == item.GetType())
           return (bool)m.Invoke(null, new object[] { item });
       }
       throw new NotImplementedException(String.Format("Для типа {0} не реализована операция исправления", item.GetType()));
