@@ -27,14 +27,14 @@ namespace AisIssoManagementUI.Report
 
         public override DevExpress.XtraReports.UI.XtraReport Execute(ais7ReportParams rParams)
         {
-            AisDatabaseCore.IaisDatabase dis = AisModuleCore.aisAppCoordinator.Instance.GetModule<AisDatabaseCore.IaisDatabase>();
+            AisDatabaseCore.IaisDatabase db = AisModuleCore.aisAppCoordinator.Instance.GetModule<AisDatabaseCore.IaisDatabase>();
             string sql = @"select V_ISSO.C_ISSO, UPR, N_DOR, W_ISSO, NAMEPREP, snam, N_TYPISSO, ord, count(i_otc.c_isso) as cnt from V_ISSO 
                 left outer join S_DOR on (S_DOR.C_DOR = V_ISSO.C_DOR)
                 left outer join S_SORG on (S_SORG.KOR = V_ISSO.UPR) 
                 left outer join S_TYPISSO on (S_TYPISSO.C_TYPISSO = V_ISSO.C_TYPISSO)
                 left outer join i_otc on (i_otc.c_isso = V_ISSO.c_isso)
                 where V_ISSO.C_TYPISSO in (select C_TYPISSO from S_TYPISSO where C_GR_CONSTR = 70) and c_database =" + AisModuleCore.aisAppCoordinator.Instance.DatabaseId + " group by V_ISSO.C_ISSO, UPR, N_DOR, W_ISSO, NAMEPREP, snam, N_TYPISSO, ord order by ord, n_dor, w_isso "; ;
-            DataTable dt = dis.ExecSQLReader(sql);
+            DataTable dt = db.ExecSQLReader(sql);
 
             ais7DataSetOtc ds = new ais7DataSetOtc();
 
