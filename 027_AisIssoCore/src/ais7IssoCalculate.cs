@@ -538,8 +538,7 @@ namespace AisIssoCore
         public virtual void MakeReport(DataTable dataTable, string prefix, ais7ICDefValueType[] defTypes)
         {
             short id = 0;
-            var kk = PropsToShow;
-            foreach (string par in kk)
+            foreach (string par in PropsToShow)
             {
                 PropertyInfo pInfo = GetType().GetProperty(par);
                 var dr = dataTable.NewRow();
