@@ -52,7 +52,7 @@ namespace AisIssoManagementUI.IssoDocs
       treeListDoc.Nodes.Clear();
       foreach(var doc in docList)
       {
-        var NW = treeListDoc.AppendNode(new object[] { doc }, LocateNode(doc.Group));
+        treeListDoc.AppendNode(new object[] { doc }, LocateNode(doc.Group));
       }
       foreach (TreeListNode n in treeListDoc.Nodes)
       {
