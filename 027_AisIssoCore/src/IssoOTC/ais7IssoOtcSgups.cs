@@ -72,7 +72,7 @@ namespace AisIssoCore.IssoOTC
             if (cGrConstrMain == 70) //вантовые тоннели - особенная интерпретация грузоподъемности состояния
             {
                 DataRow rSeq = dbClient.ExecSQLReader("select c_rnnm, k_ak, k_nk, k_n3, k from i_adp where c_isso = " + this.CIsso).Rows[0];
-                ais7EnumSRnnm rnnm = rSeq["c_rnnm"] == DBNull.Value ? 0 : (ais7EnumSRnnm)(aisDataTableDriver.Create("S_RNNM") as aisDataTableDriver_S).GetEnumValue(Convert.ToInt16(rSeq["c_rnnm"]));
+                ais7EnumSRnnm rnnm = rSeq["c_rnnm"] == DBNull.Value ? ais7EnumSRnnm.ssNone : (ais7EnumSRnnm)(aisDataTableDriver.Create("S_RNNM") as aisDataTableDriver_S).GetEnumValue(Convert.ToInt16(rSeq["c_rnnm"]));
                 if (rSeq["k_ak"] != DBNull.Value)
                     Kak[ais7ICValueType.Expert, defType] = (double)rSeq["k_ak"];
                 if(rSeq["k_nk"] != DBNull.Value)
@@ -80,7 +80,7 @@ namespace AisIssoCore.IssoOTC
 
                 if(!Kak.IsValueExist(ais7ICValueType.Expert, defType)
                     && !Knk.IsValueExist(ais7ICValueType.Expert, defType)
-                    && rnnm != 0)
+                    && rnnm != ais7EnumSRnnm.ssNone)
                 {
                     switch(rnnm)
                     {
@@ -120,10 +120,10 @@ namespace AisIssoCore.IssoOTC
             if (cGrConstrMain == 100) //ПЕР через препятствие - тоже особенность в Kg
             {
                 DataRow rMet = dbClient.ExecSQLReader("select c_rnnm, c_pg from i_pe_m where c_isso = " + this.CIsso).Rows[0];
-                ais7EnumSRnnm rnnm = rMet["c_rnnm"] == DBNull.Value ? 0 : (ais7EnumSRnnm)(aisDataTableDriver.Create("S_RNNM") as aisDataTableDriver_S).GetEnumValue(Convert.ToInt16(rMet["c_rnnm"]));
+                ais7EnumSRnnm rnnm = rMet["c_rnnm"] == DBNull.Value ? ais7EnumSRnnm.ssNone : (ais7EnumSRnnm)(aisDataTableDriver.Create("S_RNNM") as aisDataTableDriver_S).GetEnumValue(Convert.ToInt16(rMet["c_rnnm"]));
                 short pg = rMet["c_pg"] != DBNull.Value ? (short)rMet["c_pg"] : (short)-1;
 
-                if (rnnm != 0 && pg == -1)
+                if (rnnm != ais7EnumSRnnm.ssNone && pg == -1)
                     Kg[ais7ICValueType.Expert, defType] = rnnm == ais7EnumSRnnm.PE_M_OP ? (byte)5 : (byte)4;
 
                  if (pg != -1)
@@ -156,7 +156,7 @@ namespace AisIssoCore.IssoOTC
                 }
 
                 DataRow rMet = dbClient.ExecSQLReader(string.Format("select c_rnnm, c_pg from {1} where c_isso = {0}",CIsso, tableName)).Rows[0];
-                ais7EnumSRnnm rnnm = rMet["c_rnnm"] == DBNull.Value ? 0 : (ais7EnumSRnnm)(aisDataTableDriver.Create("S_RNNM") as aisDataTableDriver_S).GetEnumValue(Convert.ToInt16(rMet["c_rnnm"]));
+                ais7EnumSRnnm rnnm = rMet["c_rnnm"] == DBNull.Value ? ais7EnumSRnnm.ssNone : (ais7EnumSRnnm)(aisDataTableDriver.Create("S_RNNM") as aisDataTableDriver_S).GetEnumValue(Convert.ToInt16(rMet["c_rnnm"]));
                 short pg = rMet["c_pg"] != DBNull.Value ? (short)rMet["c_pg"] : (short)-1;
 
                 if (pg != -1)
@@ -171,7 +171,7 @@ namespace AisIssoCore.IssoOTC
                         case 60: Kg[ais7ICValueType.Expert, defType] = 0; break;
                     }
                 }
-                else if (rnnm != 0)
+                else if (rnnm != ais7EnumSRnnm.ssNone)
                 {
                     switch (rnnm)
                     {
@@ -208,7 +208,7 @@ namespace AisIssoCore.IssoOTC
             {
 
                 DataRow rMet = dbClient.ExecSQLReader("select c_rnnm, NAGR_O from i_lotok where c_isso = " + this.CIsso).Rows[0];
-                ais7EnumSRnnm rnnm = rMet["c_rnnm"] == DBNull.Value ? 0 : (ais7EnumSRnnm)(aisDataTableDriver.Create("S_RNNM") as aisDataTableDriver_S).GetEnumValue(Convert.ToInt16(rMet["c_rnnm"]));
+                ais7EnumSRnnm rnnm = rMet["c_rnnm"] == DBNull.Value ? ais7EnumSRnnm.ssNone : (ais7EnumSRnnm)(aisDataTableDriver.Create("S_RNNM") as aisDataTableDriver_S).GetEnumValue(Convert.ToInt16(rMet["c_rnnm"]));
                 double nagrO = rMet["NAGR_O"] != DBNull.Value ? Convert.ToDouble(rMet["NAGR_O"]) : double.NaN; //временная нагрузка [кН]
 
                 if (!double.IsNaN(nagrO))
@@ -220,7 +220,7 @@ namespace AisIssoCore.IssoOTC
                     else if (nagrO >= 7.2) Kg[ais7ICValueType.Expert, defType] = 1;
                     else Kg[ais7ICValueType.Expert, defType] = 0;
                 }
-                else if (rnnm != 0)
+                else if (rnnm != ais7EnumSRnnm.ssNone)
                 {
                     switch (rnnm)
                     {
