@@ -412,7 +412,7 @@ namespace AisDatabaseCore.dbObjects
                     Database.ExecSQL($"update s_gr_constr set text = '{(Caption ?? "").Replace("'", "''")}' where c_gr_constr = {C_gr_constr}");
                 }
             }
-            return result && ((int)TableType != 0);
+            return result && (TableType != aisDbObjectType.None);
         }
 
         protected virtual void AddReference(aisDbReference reference)
