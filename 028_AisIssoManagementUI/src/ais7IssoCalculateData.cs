@@ -52,7 +52,7 @@ namespace AisIssoManagementUI
             cMenu = new ContextMenuStrip();
             foreach (ais7ICDefValueType type in Enum.GetValues(typeof(ais7ICDefValueType)).Cast<ais7ICDefValueType>().Distinct())
             {
-                if ((int)type == 0) continue;
+                if (type == ais7ICDefValueType.All) continue;
                 ToolStripItem ts = cMenu.Items.Add(aisEnum.GetEnumDescription(type));
                 ts.Tag = type;
                 ts.Click += (s, e) =>
