@@ -77,8 +77,7 @@ namespace AisIssoManagementUI.IssoTree
             {
                 throw new InvalidOperationException("Таблица " + tableName + " в дереве не обнаружена");
             }
-            var res = n;
-            return res;
+            return n;
         }
 
         /// <summary>
