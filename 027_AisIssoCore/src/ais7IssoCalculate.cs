@@ -273,8 +273,7 @@ namespace AisIssoCore
                 }
             }
 
-            var retSql = String.Join("; ", sqls.ToArray());
-            return retSql;
+            return String.Join("; ", sqls.ToArray());
         }
 
 
