@@ -46,8 +46,7 @@ namespace AisIssoCore.IssoOTC.DefectsList
         /// <returns></returns>
         public override ais7OtcDefectsList[] Divide()
         {
-            var res = sItems.ToArray();
-            return res;
+            return sItems.ToArray();
         }
         /// <summary>
         /// Установка общего значения
