@@ -11,8 +11,7 @@ namespace AisDatabaseCore
             {
                 lock (this)
                 {
-                    var result = this.FirstOrDefault(item => item != null && item.Name.Equals(name, System.StringComparison.InvariantCultureIgnoreCase));
-                    return result;
+                    return this.FirstOrDefault(item => item != null && item.Name.Equals(name, System.StringComparison.InvariantCultureIgnoreCase));
                 }
             }
         }
