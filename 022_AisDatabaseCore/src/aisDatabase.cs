@@ -129,8 +129,7 @@ namespace AisDatabaseCore
             get
             {
                 Regex r = new Regex("Database=[^;]+;?");
-                string result = r.Match(string.IsNullOrEmpty(connectString)? "" : connectString).Value.Split('=').Last().Trim(new char[] { ' ', ';' });
-                return result;
+                return r.Match(string.IsNullOrEmpty(connectString)? "" : connectString).Value.Split('=').Last().Trim(new char[] { ' ', ';' });
             }
         }
         public string DbHost
@@ -138,8 +137,7 @@ namespace AisDatabaseCore
             get
             {
                 Regex r = new Regex("Host=[^;]+;");
-                string result = r.Match(string.IsNullOrEmpty(connectString) ? "" : connectString).Value.Split('=').Last().Trim(new char[] { ' ', ';' });
-                return result;
+                return r.Match(string.IsNullOrEmpty(connectString) ? "" : connectString).Value.Split('=').Last().Trim(new char[] { ' ', ';' });
             }
         }
         public abstract int ExecSQL(aisDbSettings settings, string sqlText);
