@@ -56,8 +56,8 @@ namespace AisClientModuleIssoView
             rootGrid.CustomRecordCellEdit += new ais7CustomCellEditHandler(rootGrid_CustomRecordCellEdit);
 
             ais7VGridColumn column = (rootGrid as ais7VGridControl).GridColumns["nameprep"];
-            column.VGridRow.Properties.RowEdit = new RepositoryItemNamePrepEdit(aisFieldName.vv);
-            column.HGridColumn.ColumnEdit = new RepositoryItemNamePrepEdit(aisFieldName.vv);
+            column.VGridRow.Properties.RowEdit = new RepositoryItemNamePrepEdit(aisFieldName.Nameprep);
+            column.HGridColumn.ColumnEdit = new RepositoryItemNamePrepEdit(aisFieldName.Nameprep);
             rootGrid.AfterSave += new EventHandler(rootGrid_AfterSave);
 
             GridList[1].CanAddNewRow += new ais7CanAddOrDeleteHandler(ais7IssoPartObject_V_PREP_CanAddNewRow);

@@ -27,8 +27,6 @@ public enum aisFieldName
 {
 	[Description("Наименование препятствия")]
 	Nameprep,
-	[Description("Наименование препятствия")]
-	vv = Nameprep,
 	[Description("Дополнительный идентификатор")]
 	IssoName
 }
