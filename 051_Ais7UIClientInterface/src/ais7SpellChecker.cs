@@ -4,7 +4,7 @@
  * OnBeforeCheckWord, which stores it in thisWord, and then calls GetIgnoreListCore. That method
  * asks the service about each unseen word and puts correct words in the ignore list, so only
  * misspellings stay marked. A static cache shares ignored words between all instances. When a menu
- * opens, CalcError has already recorded the word under the cursor, and СheckInContainer swaps
+ * opens, CalcError has already recorded the word under the cursor, and CheckInContainer swaps
  * stale suggestions for fresh ones whose handlers either ignore the word or replace it in the
  * edited text.
  */
@@ -296,7 +296,7 @@ namespace Ais7UI.ClientInterface
 		/// Функция расшивающая контейнер. Так как не всегда почикму-то подтягивается контейнерный селлчекер
 		/// </summary>
 		/// <param name="e"></param>
-		public void СheckInContainer(PopupMenuShowingEventArgs e)
+		public void CheckInContainer(PopupMenuShowingEventArgs e)
 		{
 			// The ignore item sits right after the suggestions, so only the first SuggestionCount
 			// + 1 items are searched, and either caption matches.
@@ -406,7 +406,7 @@ namespace Ais7UI.ClientInterface
 			if (CheckedControl != null)
 			{
 				if (CheckedControl.ContainsFocus)
-					СheckInContainer(e);
+					CheckInContainer(e);
 				else
 				{
 					if (e.Menu.Items[0].GetType() == typeof(DXMenuItem))
@@ -420,7 +420,7 @@ namespace Ais7UI.ClientInterface
 				}
 			}
 			else
-				СheckInContainer(e);
+				CheckInContainer(e);
 			// The base call runs after the menu is rewritten, so the event is raised with the
 			// edited menu.
 			base.RaisePopupMenuShowing(e);
