@@ -602,8 +602,7 @@ namespace Ais7UI.ClientInterface
 			// Records the current EditControl and hands the base class a new empty list; the list
 			// consulted during checks is ignoreList, returned by GetIgnoreListCore.
 			eventControl = EditControl;
-			IgnoreList ignoreListTwo = new DevExpress.XtraSpellChecker.IgnoreList();
-			return ignoreListTwo;
+			return new DevExpress.XtraSpellChecker.IgnoreList();
 		}
 
 		protected override IIgnoreList GetIgnoreListCore(object control)
