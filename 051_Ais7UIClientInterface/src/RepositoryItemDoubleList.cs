@@ -231,7 +231,7 @@ namespace Ais7UI.ClientInterface
         protected override void ParseEditorValue()
         {
             base.ParseEditorValue();
-            EditValue = (Properties as RepositoryItemDoubleList).GetValue((EditValue)?.ToString());
+            EditValue = Properties.GetValue((EditValue)?.ToString());
         }
 
         public override string Text
@@ -239,13 +239,13 @@ namespace Ais7UI.ClientInterface
             get
             {
                 return EditValue != null && EditValue is IEnumerable<double> ?
-                    (Properties as RepositoryItemDoubleList).GetText(EditValue as IEnumerable<double>, @"F3") :
+                    Properties.GetText(EditValue as IEnumerable<double>, @"F3") :
                     base.Text;
             }
             set
             {
                 base.Text = value;
-                EditValue = (Properties as RepositoryItemDoubleList).GetValue(value);
+                EditValue = Properties.GetValue(value);
             }
         }
     }
