@@ -90,7 +90,7 @@ namespace Ais7UI.ClientInterface
 			// Creation is left to ais7ClientInterfaceControls.CreateButton; this method only
 			// registers the result and places it on a bar.
 			BarButtonItem barItem = ais7ClientInterfaceControls.CreateButton(caption, hint, glyph, largeGlyph, null);
-			LinkPersistInfo link = AddItem(barItem, item, beginGroup);
+			AddItem(barItem, item, beginGroup);
 			return barItem;
 		}
 
@@ -111,7 +111,7 @@ namespace Ais7UI.ClientInterface
 			// the new one gets Id 3.
 			barItem.Id = barManagerStatus.Items.Count;
 			barManagerStatus.MaxItemId = 100;
-			LinkPersistInfo link = AddItem(barItem, item, beginGroup);
+			AddItem(barItem, item, beginGroup);
 			return barItem;
 		}
 
@@ -138,7 +138,7 @@ namespace Ais7UI.ClientInterface
 		public BarCheckItem AddCheckButtonItem(string caption, string hint, Image glyph, Image largeGlyph, ais7BarManagerItem item, bool beginGroup)
 		{
 			BarCheckItem barItem = ais7ClientInterfaceControls.CreateCheckButton(caption, hint, glyph, largeGlyph);
-			LinkPersistInfo link = AddItem(barItem, item, beginGroup);
+			AddItem(barItem, item, beginGroup);
 			return barItem;
 		}
 
