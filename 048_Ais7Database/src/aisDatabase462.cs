@@ -29,8 +29,7 @@ namespace Ais7Database
 						param.PValue);
 				}
 
-				var res = cmd.ExecuteNonQuery();
-				return res;
+				return cmd.ExecuteNonQuery();
 			}
 		}
 
@@ -248,9 +247,7 @@ namespace Ais7Database
 
 		public static aisDatabase462 FromConnectionString(string cStr)
 		{
-			var res = new aisDatabase462() { connectString = cStr };
-
-			return res;
+			return new aisDatabase462() { connectString = cStr };
 		}
 		#region Соединение
 		/// <summary>
