@@ -23,11 +23,10 @@ namespace Ais7PortalIntegration
                     b.ReceiveTimeout = TimeSpan.FromSeconds(8);
                     b.SendTimeout = TimeSpan.FromSeconds(8);
                 }
-                IaisPortalIntegration proxy = aisBinding.Connect<IaisPortalIntegration>(b, 
+                return aisBinding.Connect<IaisPortalIntegration>(b, 
                     aisAppCoordinator.Instance.ServerHost, 
                     aisAppCoordinator.Instance.Port
                 );
-                return proxy;
             }
         }
 
