@@ -104,8 +104,7 @@ namespace Ais7Sequrity
 
             lst.AddRange(files);
 
-            List<String> res = lst.Distinct().ToList();            
-            return res;
+            return lst.Distinct().ToList();
         }
     }
 }
