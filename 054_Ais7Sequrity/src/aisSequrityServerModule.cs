@@ -296,8 +296,7 @@ namespace Ais7Sequrity
             var user = aisAppCoordinator.Instance.GetModule<ais7ConnectedUsersData>().GetUserInfo(aisAppCoordinator.Instance.UserSid, aisAppCoordinator.Instance.UserIpAddress);
             WindowsPrincipal principal = new WindowsPrincipal(callerIdentity);
 
-            aisAccess acc = GetModuleAcces(moduleName, user.roleList, principal.IsInRole(WindowsBuiltInRole.Administrator));
-            return acc;
+            return GetModuleAcces(moduleName, user.roleList, principal.IsInRole(WindowsBuiltInRole.Administrator));
         }
 
         // Mono: без защиты транспорта контекста безопасности вызова нет - пользователь процесса сервера
