@@ -376,7 +376,7 @@ namespace Ais7Sequrity
       }
       else
       {
-        DoMessage(guidList, new IAis7Connect.aisMessage4User(2, ""));
+        DoMessage(guidList, new IAis7Connect.aisMessage4User((int)Ais7Utils.ais7ModuleMessageId.ClosingClientMessage, ""));
         if (users.Contains("FORCE"))
         {
           ais7Console.WriteLine("Очистка сессий пользователей на сервере");
@@ -404,7 +404,7 @@ namespace Ais7Sequrity
         ais7Console.WriteLine("Не указаны адресаты сообщения", ConsoleColor.Yellow);
         return;
       }
-      DoMessage(guidList, new IAis7Connect.aisMessage4User(0, msgTxt));
+      DoMessage(guidList, new IAis7Connect.aisMessage4User((int)Ais7Utils.ais7ModuleMessageId.Information, msgTxt));
     }
     #endregion
 
