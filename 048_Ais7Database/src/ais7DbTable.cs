@@ -53,10 +53,10 @@ namespace Ais7Database
             References = new List<ais7DbReference>();
             TableType = ais7DbObjectType.none;
 
-            int dbgInd = name.IndexOf('_');
-            if (dbgInd != -1)
+            int _pos = name.IndexOf('_');
+            if (_pos != -1)
             {
-                string sc = name.Substring(0, dbgInd).ToUpper();
+                string sc = name.Substring(0, _pos).ToUpper();
                 if (sc == "S")
                     TableType = ais7DbObjectType.Reference;
                 if (sc == "I")
