@@ -165,17 +165,17 @@ namespace AisKniga
             {
                 // Re-reads this point's row with the getDataRow query for c_isso and n.
                 // FirstOrDefault yields null if the row no longer exists.
-                var judgemet = AisModuleCore.aisAppCoordinator.Instance.GetModule<AisDatabaseCore.IaisDatabase>().ExecSQLReader(getDataRow).Select().FirstOrDefault();
+                var row = AisModuleCore.aisAppCoordinator.Instance.GetModule<AisDatabaseCore.IaisDatabase>().ExecSQLReader(getDataRow).Select().FirstOrDefault();
                 // The extracted document bytes are stored in the inherited docData field and also
                 // passed to the invocation below.
-                docData = GetDocData(judgemet);
+                docData = GetDocData(row);
                 // Table metadata for i_checkpoint becomes the first argument of OpenDocument.
                 var dbTable = AisModuleCore.aisAppCoordinator.Instance.GetModule<Ais7Sequrity.IaisSequrity>().DbTableInfo("i_checkpoint");
                 // The reflected method must match these six parameter types exactly. Otherwise
                 // GetMethod returns null and the Invoke call fails. The column name "pz" matches
                 // documentColName, and the returned object is cast to Guid.
                 return (Guid)mod.GetType().GetMethod("OpenDocument", new Type[] { typeof(AisDatabaseCore.dbObjects.aisDbTable), typeof(DataRow), typeof(string), typeof(string), typeof(aisSaveDocDelegate), typeof(byte[]) })
-                    .Invoke(mod, new object[] { dbTable, judgemet, "pz", filetype, dlg, docData });
+                    .Invoke(mod, new object[] { dbTable, row, "pz", filetype, dlg, docData });
             }
             else
                 throw new Exception("Модуль работы с документами не найден");
