@@ -152,7 +152,7 @@ namespace AisPcUI.CheckPointControls
                                 MessageBox.Show("В каталоге типовых проектов отсутствуют запрашиваемые значения расширенных параметров",
                                     source.Description, MessageBoxButtons.OK, MessageBoxIcon.Information);
                             else
-                                return myStr;   // IMI-3418
+                                return myStr;
                         }
                     }
                     else
@@ -179,7 +179,7 @@ namespace AisPcUI.CheckPointControls
         public override XtraTabControl ExtendedControl(ais7OpenGlPanel glPanel, ais72DViewPanel gl2Dpanel, ais72DViewPanel graphPanel)
         {
             // раздублирование, если задача MM+, то панель с СФ удалена, раздублирование панели с графиком НБ   
-            // (IMI-125) для проверки СУСС, панелей 2D нет   
+            // для проверки СУСС, панелей 2D нет   
             if (glPanel.Parent != null)
             {
                 (glPanel.Parent as XtraTabPage).PageVisible = true;
@@ -213,7 +213,7 @@ namespace AisPcUI.CheckPointControls
             // vector with the surface kZ; any other tab hides it.
             gridTab.Controls.Add(sfGrid);
 
-            // IMI-3194 - событие переключения вкладок   
+            // событие переключения вкладок   
             tabControl.SelectedPageChanged += (sender, e) =>
             {
                 // если активна вторая вкладка и есть выделенная строка в таблице, рисуем маркер   
