@@ -114,13 +114,13 @@ namespace AisPcUI.CheckPointControls
       this.glPanel = glPanel;
       // The base control is docked to fill, has its tab headers on the right and has no pages of
       // its own.
-      var xee = new XtraTabControl
+      var tabControl = new XtraTabControl
       {
         Dock = DockStyle.Fill,
         HeaderLocation = TabHeaderLocation.Right,
         Width = 400,
       };
-      return xee;
+      return tabControl;
     }
 
     /// <summary>
