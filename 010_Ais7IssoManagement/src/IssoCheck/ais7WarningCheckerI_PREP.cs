@@ -22,9 +22,9 @@ namespace Ais7IssoManagement.IssoCheck
         {
             List<ais7WarningItem> list = new List<ais7WarningItem>();
             IaisDatabase db = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
-            int tWhe = Convert.ToInt32(db.ExecSQLScalar("select C_TYPISSO from I_ISSO where c_isso=" + cIsso.ToString()));
+            int cTypIsso = Convert.ToInt32(db.ExecSQLScalar("select C_TYPISSO from I_ISSO where c_isso=" + cIsso.ToString()));
 
-            if (new[] { (int)ais7EnumC_TYPISSO.Cuv_Cooling_cooling_container, (int)ais7EnumC_TYPISSO.Ndv_Накопительный_пруд }.Contains(tWhe))
+            if (new[] { (int)ais7EnumC_TYPISSO.Cuv_Cooling_cooling_container, (int)ais7EnumC_TYPISSO.Ndv_Накопительный_пруд }.Contains(cTypIsso))
                 return list;
             
             int count = Convert.ToInt32(db.ExecSQLScalar("select count(*) from i_prep where stat_prep=true and c_isso=" + cIsso.ToString()));
