@@ -679,7 +679,7 @@ namespace Ais7IssoManagement.IssoCheck
             public void NewDefect(System.DateTime DateDef, short NConstr, string LDef, string WDef, int CRem, double CRemVol)
             {
                 short d = 0;
-                short r = (short)2;
+                short r = 2;
                 bool g = false;
                 if (LDef.Length > 0) LDef = LDef.ToUpper()[0].ToString() + LDef.Substring(1, LDef.Length - 1);
                 var db = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
