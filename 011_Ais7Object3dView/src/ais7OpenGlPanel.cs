@@ -447,9 +447,9 @@ namespace Ais7Object3dView
             Gl.glMaterialfv(Gl.GL_FRONT_AND_BACK, Gl.GL_DIFFUSE, new float[] { color.R / 255.0f, color.G / 255.0f, color.B / 255.0f, 1.0f });
             Gl.glMaterialfv(Gl.GL_FRONT_AND_BACK, Gl.GL_AMBIENT, new float[] { 0.0f, 0.0f, 0.0f, s.Blend });
             Gl.glTranslated(x, y, z + e*(float)kZglobal);
-            Glut.glutSolidCylinder(kk / 5f * kLim/*линия*/, 0.5 /*Длина линии*/ * kL*(float)kZglobal*kLim, (int)10, (int)2);
+            Glut.glutSolidCylinder(kk / 5f * kLim/*линия*/, 0.5 /*Длина линии*/ * kL*(float)kZglobal*kLim, 10, 2);
             Gl.glRotated(180, 1, 1, 0);
-            Glut.glutSolidCone(kk * kLim, e*(float)kZglobal*kLim, (int)10, (int)2);
+            Glut.glutSolidCone(kk * kLim, e*(float)kZglobal*kLim, 10, 2);
             Gl.glPopMatrix();
 
             Gl.glDisable(Gl.GL_LIGHTING);
