@@ -87,7 +87,7 @@ namespace AisPcUI
 
       // Beam webs tb wide and hb tall stand at both ends of L_MB, each with an hf1-wide flange
       // centred on it.
-      g.DrawRectangle(Pens.Black, (float)(0f) * k, (float)(orthoPlate.t_deck) * k, (float)(psData.tb) * k, (float)(psData.hb) * k);
+      g.DrawRectangle(Pens.Black, 0f * k, (float)(orthoPlate.t_deck) * k, (float)(psData.tb) * k, (float)(psData.hb) * k);
       g.DrawRectangle(Pens.Black, (float)(orthoPlate.L_MB - psData.tb) * k, (float)(orthoPlate.t_deck) * k, (float)(psData.tb) * k, (float)(psData.hb) * k);
       g.DrawRectangle(Pens.Black, (float)((psData.tb - psData.hf1) / 2f) * k, (float)(psData.hb + orthoPlate.t_deck) * k, (float)(psData.hf1) * k, (float)(psData.tf1) * k);
       g.DrawRectangle(Pens.Black, (float)(orthoPlate.L_MB - (psData.hf1 + psData.tb) / 2.0) * k, (float)(psData.hb + orthoPlate.t_deck) * k, (float)(psData.hf1) * k, (float)(psData.tf1) * k);
