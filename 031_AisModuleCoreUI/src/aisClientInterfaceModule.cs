@@ -101,7 +101,7 @@ namespace AisModuleCoreUI
             this.ModuleForm = moduleForm;
             this.ModuleForm.MdiParent = aisUICoordinator.Instance.ApplicationForm;
             this.ModuleForm.StartPosition = FormStartPosition.WindowsDefaultBounds;
-            ((Form)this.ModuleForm).Text = ModuleName;
+            this.ModuleForm.Text = ModuleName;
 
             this.ModuleForm.FormClosed += (object sender, FormClosedEventArgs e) =>
             {
