@@ -89,7 +89,7 @@ namespace AisModuleCoreUI
             // 
             // buttonCancel
             // 
-            this.buttonCancel.Anchor = ((AnchorStyles)((AnchorStyles.Top | AnchorStyles.Right)));
+            this.buttonCancel.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             this.buttonCancel.Location = new Point(424, 93);
             this.buttonCancel.Margin = new Padding(3, 10, 3, 3);
             this.buttonCancel.Name = "buttonCancel";
