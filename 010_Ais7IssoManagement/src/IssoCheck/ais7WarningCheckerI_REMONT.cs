@@ -29,11 +29,11 @@ namespace Ais7IssoManagement.IssoCheck
         {
             List<ais7WarningItem> list = new List<ais7WarningItem>();
             IaisDatabase db = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
-            int w;
+            int w1;
             DataTable table;
-            w = (int)(db.ExecSQLScalar("SELECT COUNT(*) FROM I_DEFECT LEFT OUTER JOIN I_DEF_REM ON (I_DEF_REM.C_ISSO=I_DEFECT.C_ISSO AND" +
+            w1 = (int)(db.ExecSQLScalar("SELECT COUNT(*) FROM I_DEFECT LEFT OUTER JOIN I_DEF_REM ON (I_DEF_REM.C_ISSO=I_DEFECT.C_ISSO AND" +
                                                 " I_DEF_REM.N_DEF=I_DEFECT.N_DEF) WHERE I_DEF_REM.N_REM IS NULL AND I_DEFECT.DATEF IS NULL AND I_DEFECT.C_ISSO=" + cIsso.ToString()));
-            int w1 = (int)(db.ExecSQLScalar("SELECT COUNT(*) FROM I_REMONT LEFT OUTER JOIN I_DEF_REM ON (I_DEF_REM.C_ISSO=I_REMONT.C_ISSO AND" +
+            int w2 = (int)(db.ExecSQLScalar("SELECT COUNT(*) FROM I_REMONT LEFT OUTER JOIN I_DEF_REM ON (I_DEF_REM.C_ISSO=I_REMONT.C_ISSO AND" +
                                                 " I_DEF_REM.N_REM=I_REMONT.N_REM) WHERE I_DEF_REM.N_DEF IS NULL AND I_REMONT.DATEF IS NULL AND I_REMONT.C_ISSO=" + cIsso.ToString()));
             int w3 = (int)(db.ExecSQLScalar("SELECT COUNT(*) FROM I_REMONT WHERE (I_REMONT.VOL IS NULL OR I_REMONT.VOL=0) AND I_REMONT.DATEF IS NULL AND I_REMONT.C_ISSO=" + cIsso.ToString()));
             int w4 = (int)(db.ExecSQLScalar("SELECT COUNT(R.N_REM) FROM I_REMONT R, I_DEF_REM DR, I_DEFECT D WHERE D.C_ISSO=R.C_ISSO AND R.C_ISSO=DR.C_ISSO AND R.N_REM=DR.N_REM AND D.N_DEF=DR.N_DEF AND" +
@@ -49,8 +49,8 @@ namespace Ais7IssoManagement.IssoCheck
                     " GROUP BY I_DEF_REM.N_DEF" +
                     " HAVING COUNT(R2.N_REM)=COUNT(R1.N_REM))");
             int w5 = table.Rows.Count;
-            if (w != 0) list.Add(new ais7WarningItem(aisLogItemType.i, cIsso, issoGrKod, issoGrName, string.Format(ais7WarningCheckerI_REMONT.w1, w)));
-            if (w1 != 0) list.Add(new ais7WarningItem(aisLogItemType.i, cIsso, issoGrKod, issoGrName, string.Format(ais7WarningCheckerI_REMONT.w2, w1)));
+            if (w1 != 0) list.Add(new ais7WarningItem(aisLogItemType.i, cIsso, issoGrKod, issoGrName, string.Format(ais7WarningCheckerI_REMONT.w1, w1)));
+            if (w2 != 0) list.Add(new ais7WarningItem(aisLogItemType.i, cIsso, issoGrKod, issoGrName, string.Format(ais7WarningCheckerI_REMONT.w2, w2)));
             if (w3 != 0) list.Add(new ais7WarningItem(aisLogItemType.i, cIsso, issoGrKod, issoGrName, string.Format(ais7WarningCheckerI_REMONT.w3, w3)));
             if (w4 != 0) list.Add(new ais7WarningItem(aisLogItemType.i, cIsso, issoGrKod, issoGrName, string.Format(ais7WarningCheckerI_REMONT.w4, w4)));
             if (w5 != 0) list.Add(new ais7WarningItem(aisLogItemType.i, cIsso, issoGrKod, issoGrName, string.Format(ais7WarningCheckerI_REMONT.w5, w5)));
