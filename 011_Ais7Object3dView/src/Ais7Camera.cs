@@ -144,8 +144,7 @@ namespace Ais7Object3dView
         /// <param name="bbox"></param>
         public virtual void SetView(aisBox bbox)
         {
-            float ireFov = fov;
-            double alfa = Math.Sin(ireFov * 0.5 * Math.PI / 180) ;
+            double alfa = Math.Sin(fov * 0.5 * Math.PI / 180) ;
             double d = bbox.Radius / alfa;
             position = bbox.Center - look * (d);
         }
