@@ -987,8 +987,7 @@ namespace Ais7IssoManagement.IssoCheck
 
             public bool Check(double w)
             {
-                var retVal = ((w >= W[0]) && (w <= W[1]));
-                return retVal;
+                return ((w >= W[0]) && (w <= W[1]));
             }
             public bool CheckOr(double wl, double wr)
             {
