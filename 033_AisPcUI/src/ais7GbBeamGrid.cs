@@ -87,8 +87,7 @@ namespace AisPcUI
     /// </summary>
     Point[] getGraphicsProfile(aisPoint[] profile, aisVector2D location, ais7PlaneViewSettings settings, double h)
     {
-      var res = profile.ToList().ConvertAll(item => new Point((int)(item.X * settings.k + location.Xi), (int)(-item.Y * settings.k + location.Yi))).ToArray();
-      return res;
+      return profile.ToList().ConvertAll(item => new Point((int)(item.X * settings.k + location.Xi), (int)(-item.Y * settings.k + location.Yi))).ToArray();
     }
 
     public double Height()
