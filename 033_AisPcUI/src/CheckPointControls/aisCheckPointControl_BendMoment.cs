@@ -37,7 +37,7 @@ using System.Reflection;
 using System.Windows.Forms;
 
 using aisEnum = AisSysUtils.aisEnum;
-using aisVvector3D = TallaRel.aisVector3D;
+using aisVector3D = TallaRel.aisVector3D;
 using IaisDatabase = AisDatabaseCore.IaisDatabase;
 
 namespace AisPcUI.CheckPointControls
@@ -218,7 +218,7 @@ namespace AisPcUI.CheckPointControls
             {
                 // если активна вторая вкладка и есть выделенная строка в таблице, рисуем маркер   
                 if (tabControl.SelectedTabPageIndex == 1 && (sfGrid.ViewCollection[0] as GridView).FocusedRowHandle >= 0)
-                    DrawMarker3D(glPanel, (aisVvector3D)(sfGrid.ViewCollection[0] as GridView).GetFocusedRow(),
+                    DrawMarker3D(glPanel, (aisVector3D)(sfGrid.ViewCollection[0] as GridView).GetFocusedRow(),
                         (sourceBM.CSurface as ais7Surface).kZ);
                 else
                     DrawMarker3D(false);
@@ -228,7 +228,7 @@ namespace AisPcUI.CheckPointControls
             (sfGrid.ViewCollection[0] as GridView).FocusedRowChanged += (sender, e) =>
             {
                 // This handler moves the marker on every focus change, whichever tab is selected.
-                DrawMarker3D(glPanel, (aisVvector3D)(sfGrid.ViewCollection[0] as GridView).GetFocusedRow(),
+                DrawMarker3D(glPanel, (aisVector3D)(sfGrid.ViewCollection[0] as GridView).GetFocusedRow(),
                     (sourceBM.CSurface as ais7Surface).kZ);
             };
 
