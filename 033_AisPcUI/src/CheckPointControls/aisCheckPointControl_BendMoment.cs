@@ -37,7 +37,7 @@ using System.Reflection;
 using System.Windows.Forms;
 
 using aisEnum = AisSysUtils.aisEnum;
-using aisVvector3D = TallaRel.aisVector3D;
+using aisVector3D = TallaRel.aisVector3D;
 using IaisDatabase = AisDatabaseCore.IaisDatabase;
 
 namespace AisPcUI.CheckPointControls
@@ -152,7 +152,7 @@ namespace AisPcUI.CheckPointControls
                                 MessageBox.Show("В каталоге типовых проектов отсутствуют запрашиваемые значения расширенных параметров",
                                     source.Description, MessageBoxButtons.OK, MessageBoxIcon.Information);
                             else
-                                return myStr;   // IMI-3418
+                                return myStr;
                         }
                     }
                     else
@@ -179,7 +179,7 @@ namespace AisPcUI.CheckPointControls
         public override XtraTabControl ExtendedControl(ais7OpenGlPanel glPanel, ais72DViewPanel gl2Dpanel, ais72DViewPanel graphPanel)
         {
             // раздублирование, если задача MM+, то панель с СФ удалена, раздублирование панели с графиком НБ   
-            // (IMI-125) для проверки СУСС, панелей 2D нет   
+            // для проверки СУСС, панелей 2D нет   
             if (glPanel.Parent != null)
             {
                 (glPanel.Parent as XtraTabPage).PageVisible = true;
@@ -213,12 +213,12 @@ namespace AisPcUI.CheckPointControls
             // vector with the surface kZ; any other tab hides it.
             gridTab.Controls.Add(sfGrid);
 
-            // IMI-3194 - событие переключения вкладок   
+            // событие переключения вкладок   
             tabControl.SelectedPageChanged += (sender, e) =>
             {
                 // если активна вторая вкладка и есть выделенная строка в таблице, рисуем маркер   
                 if (tabControl.SelectedTabPageIndex == 1 && (sfGrid.ViewCollection[0] as GridView).FocusedRowHandle >= 0)
-                    DrawMarker3D(glPanel, (aisVvector3D)(sfGrid.ViewCollection[0] as GridView).GetFocusedRow(),
+                    DrawMarker3D(glPanel, (aisVector3D)(sfGrid.ViewCollection[0] as GridView).GetFocusedRow(),
                         (sourceBM.CSurface as ais7Surface).kZ);
                 else
                     DrawMarker3D(false);
@@ -228,7 +228,7 @@ namespace AisPcUI.CheckPointControls
             (sfGrid.ViewCollection[0] as GridView).FocusedRowChanged += (sender, e) =>
             {
                 // This handler moves the marker on every focus change, whichever tab is selected.
-                DrawMarker3D(glPanel, (aisVvector3D)(sfGrid.ViewCollection[0] as GridView).GetFocusedRow(),
+                DrawMarker3D(glPanel, (aisVector3D)(sfGrid.ViewCollection[0] as GridView).GetFocusedRow(),
                     (sourceBM.CSurface as ais7Surface).kZ);
             };
 
