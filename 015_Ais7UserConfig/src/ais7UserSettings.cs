@@ -420,7 +420,7 @@ namespace Ais7UserConfig
         {
             get
             {
-                return (IssoListType)(this[Param.IssoListType] != null ? (IssoListType)this[Param.IssoListType] : Ais7Utils.DefaultConfigValue.ListType);
+                return this[Param.IssoListType] != null ? (IssoListType)this[Param.IssoListType] : Ais7Utils.DefaultConfigValue.ListType;
             }
         }
 
@@ -431,7 +431,7 @@ namespace Ais7UserConfig
         {
             get
             {
-                return (IssoViewType)(this[Param.IssoViewType] != null ? (IssoViewType)this[Param.IssoViewType] : IssoViewType.Standard);
+                return this[Param.IssoViewType] != null ? (IssoViewType)this[Param.IssoViewType] : IssoViewType.Standard;
             }
         }
 
@@ -442,7 +442,7 @@ namespace Ais7UserConfig
         {
             get
             {
-                return (ColumnFilterType)(this[Param.ColumnFilterType] != null ? (ColumnFilterType)this[Param.ColumnFilterType] : ColumnFilterType.Checkboxes);
+                return this[Param.ColumnFilterType] != null ? (ColumnFilterType)this[Param.ColumnFilterType] : ColumnFilterType.Checkboxes;
             }
         }
 
@@ -520,7 +520,7 @@ namespace Ais7UserConfig
         public void Load()
         {
             ais7UserSettingsConfig aiscnf = null;
-            aiscnf = (ais7UserSettingsConfig)(object)AisConfig.aisConfig.GetUserSection("mainApp");
+            aiscnf = (ais7UserSettingsConfig)AisConfig.aisConfig.GetUserSection("mainApp");
             if (aiscnf == null)
                 aiscnf = new ais7UserSettingsConfig();
 
