@@ -24,11 +24,11 @@ namespace Ais7ClientModuleReportCommon.Passport.subReports
         {
             IaisDatabase IPR;
             IPR = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
-            DataTable xc39 = IPR.ExecSQLReader(@"select I_VODOTV_39.N as I_VODOTV_39_N,I_VODOTV_C_VODOTV_S_VODOTV.N_VODOTV as I_VODOTV_C_VODOTV_S_VODOTV_N_VODOTV,I_VODOTV_39.VODOOTV as I_VODOTV_39_VODOOTV, I_VODOTV_39.C_ISSO as I_VODOTV_39_C_ISSO from I_VODOTV I_VODOTV_39 left outer join S_VODOTV I_VODOTV_C_VODOTV_S_VODOTV on (I_VODOTV_C_VODOTV_S_VODOTV.C_VODOTV = I_VODOTV_39.C_VODOTV)where I_VODOTV_39.C_ISSO = " + Convert.ToString(rParams.SingleIsso) + @" order by 1 ");
+            DataTable tabFlush = IPR.ExecSQLReader(@"select I_VODOTV_39.N as I_VODOTV_39_N,I_VODOTV_C_VODOTV_S_VODOTV.N_VODOTV as I_VODOTV_C_VODOTV_S_VODOTV_N_VODOTV,I_VODOTV_39.VODOOTV as I_VODOTV_39_VODOOTV, I_VODOTV_39.C_ISSO as I_VODOTV_39_C_ISSO from I_VODOTV I_VODOTV_39 left outer join S_VODOTV I_VODOTV_C_VODOTV_S_VODOTV on (I_VODOTV_C_VODOTV_S_VODOTV.C_VODOTV = I_VODOTV_39.C_VODOTV)where I_VODOTV_39.C_ISSO = " + Convert.ToString(rParams.SingleIsso) + @" order by 1 ");
             ais7ReportDataSetPasport dsReports = new ais7ReportDataSetPasport();
 
             short i = 0;
-            foreach (DataRow cw in xc39.Rows)
+            foreach (DataRow cw in tabFlush.Rows)
             {
                 ais7ReportDataSetPasport.FlushRow nd = dsReports.Flush.NewFlushRow();
                 nd.N = (++i).ToString() + ".";
