@@ -24,11 +24,11 @@ namespace Ais7ClientModuleReportCommon.Passport.subReports
         {
             IaisDatabase IPR;
             IPR = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
-            DataTable xc8 = IPR.ExecSQLReader(@"select I_TON_TROT_36.N as I_TON_TROT_36_N,I_TON_TROT_W_TROT_S_WHE.N_WHE as I_TON_TROT_W_TROT_S_WHE_N_WHE,I_TON_TROT_36.L_TROT as I_TON_TROT_36_L_TROT,I_TON_TROT_36.B_TR as I_TON_TROT_36_B_TR,I_TON_TROT_C_MATTR_S_MATIZD.N_MATIZD as I_TON_TROT_C_MATTR_S_MATIZD_N_MATIZD,I_TON_TROT_36.PRIM as I_TON_TROT_36_PRIM,I_TON_TROT_36.C_ISSO as I_TON_TROT_36_C_ISSO from I_TON_TROT I_TON_TROT_36 left outer join S_WHE I_TON_TROT_W_TROT_S_WHE on (I_TON_TROT_W_TROT_S_WHE.C_WHE = I_TON_TROT_36.W_TROT)left outer join S_MATIZD I_TON_TROT_C_MATTR_S_MATIZD on (I_TON_TROT_C_MATTR_S_MATIZD.C_MATIZD = I_TON_TROT_36.C_MATTR)where I_TON_TROT_36.C_ISSO = " + Convert.ToString(rParams.SingleIsso) + @" order by 1 ");
+            DataTable tabPedestrian = IPR.ExecSQLReader(@"select I_TON_TROT_36.N as I_TON_TROT_36_N,I_TON_TROT_W_TROT_S_WHE.N_WHE as I_TON_TROT_W_TROT_S_WHE_N_WHE,I_TON_TROT_36.L_TROT as I_TON_TROT_36_L_TROT,I_TON_TROT_36.B_TR as I_TON_TROT_36_B_TR,I_TON_TROT_C_MATTR_S_MATIZD.N_MATIZD as I_TON_TROT_C_MATTR_S_MATIZD_N_MATIZD,I_TON_TROT_36.PRIM as I_TON_TROT_36_PRIM,I_TON_TROT_36.C_ISSO as I_TON_TROT_36_C_ISSO from I_TON_TROT I_TON_TROT_36 left outer join S_WHE I_TON_TROT_W_TROT_S_WHE on (I_TON_TROT_W_TROT_S_WHE.C_WHE = I_TON_TROT_36.W_TROT)left outer join S_MATIZD I_TON_TROT_C_MATTR_S_MATIZD on (I_TON_TROT_C_MATTR_S_MATIZD.C_MATIZD = I_TON_TROT_36.C_MATTR)where I_TON_TROT_36.C_ISSO = " + Convert.ToString(rParams.SingleIsso) + @" order by 1 ");
             ais7ReportDataSetPasport dsReports = new ais7ReportDataSetPasport();
 
 
-            foreach (DataRow cw in xc8.Rows)
+            foreach (DataRow cw in tabPedestrian.Rows)
             {
                 ais7ReportDataSetPasport.PedestrianRow nd = dsReports.Pedestrian.NewPedestrianRow();
                 nd.P01N = Convert.ToInt16(cw["I_TON_TROT_36_N"]);
