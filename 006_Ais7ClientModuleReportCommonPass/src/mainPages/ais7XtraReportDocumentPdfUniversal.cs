@@ -178,9 +178,9 @@ namespace Ais7ClientModuleReportCommon.Passport.mainPages
             {
                 case AisImageCore.aisImageType.pdf:
                     System.Drawing.PointF pxy = new PointF(0, 0);
-                    float haff = ((ais7ImagePdf)img).AbsPageSize(page).Yf / ((ais7ImagePdf)img).AbsPageSize(page).Xf;
-                    float min = Math.Min(size.Width, size.Height / haff);
-                    System.Drawing.PointF wh = new PointF(min, min * haff);
+                    float heightToWidth = ((ais7ImagePdf)img).AbsPageSize(page).Yf / ((ais7ImagePdf)img).AbsPageSize(page).Xf;
+                    float min = Math.Min(size.Width, size.Height / heightToWidth);
+                    System.Drawing.PointF wh = new PointF(min, min * heightToWidth);
                     System.Drawing.PointF[] pxyA = new PointF[] { pxy, wh }; gr.Transform.TransformPoints(pxyA);
                     pxy = pxyA[0]; wh = pxyA[1];
                     System.Drawing.RectangleF rfrm = new System.Drawing.RectangleF(pxy, new System.Drawing.SizeF(wh.X, wh.Y));
