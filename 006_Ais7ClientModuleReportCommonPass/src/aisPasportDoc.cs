@@ -51,14 +51,14 @@ namespace Ais7ClientModuleReportCommon.Passport
                         using (var s = new RichEditDocumentServer())
                         {
                             s.LoadDocument(m);
-                            var pipo = new PdfExportOptions();
-                            pipo.Compressed = false;
-                            pipo.ImageQuality = PdfJpegImageQuality.Highest;
-                            pipo.RasterizationResolution = 900;
+                            var pdfOptions = new PdfExportOptions();
+                            pdfOptions.Compressed = false;
+                            pdfOptions.ImageQuality = PdfJpegImageQuality.Highest;
+                            pdfOptions.RasterizationResolution = 900;
 
                             using (var f = new MemoryStream())
                             {
-                                s.ExportToPdf(f, pipo);
+                                s.ExportToPdf(f, pdfOptions);
                                 return new ais7ImagePdf(f.ToArray(), ais7ImageType.PDF, null, true);
                             }
                         }
@@ -81,14 +81,14 @@ namespace Ais7ClientModuleReportCommon.Passport
                     foreach (KeyValuePair<string, string> kvp in this.replacements)
                         s.Document.ReplaceAll(kvp.Key, kvp.Value, SearchOptions.None);
 
-                    var pipo = new PdfExportOptions();
-                    pipo.Compressed = false;
-                    pipo.ImageQuality = PdfJpegImageQuality.Highest;
-                    pipo.RasterizationResolution = 900;
+                    var pdfOptions = new PdfExportOptions();
+                    pdfOptions.Compressed = false;
+                    pdfOptions.ImageQuality = PdfJpegImageQuality.Highest;
+                    pdfOptions.RasterizationResolution = 900;
 
                     using (var m = new MemoryStream())
                     {
-                        s.ExportToPdf(m, pipo);
+                        s.ExportToPdf(m, pdfOptions);
                         return new ais7ImagePdf(m.ToArray(), ais7ImageType.PDF, null, false);
                     }
                 }
