@@ -18,7 +18,7 @@ namespace Ais7ClientModuleReportCommon.Passport.mainPages
 		{
 			var db = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
 			int grConstr = new aisIssoManagement().GetCGrConstr(rParams.SingleIsso);
-			bool isTrueSmth = grConstr != 77;
+			bool withHrt = grConstr != 77;
 			var dr = db.ExecSQLReader($@"select
                 I_TRUBA_13.C_ISSO as I_TRUBA_13_C_ISSO,
                 I_TRUBA_C_TYPCROSS_S_TYPCROSS.N_TYPCROSS as I_TRUBA_C_TYPCROSS_S_TYPCROSS_N_TYPCROSS,
@@ -27,7 +27,7 @@ namespace Ais7ClientModuleReportCommon.Passport.mainPages
                 I_TRUBA_13.H_NAS as I_TRUBA_13_H_NAS,
                 I_TRUBA_13.H_ZAS as I_TRUBA_13_H_ZAS,
                 I_TRUBA_13.Y_TR as I_TRUBA_13_Y_TR,
-                {(isTrueSmth ? "" : "--")} I_TRUBA_C_HRT_S_HRT.N_HRT as I_TRUBA_C_HRT_S_HRT_N_HRT,
+                {(withHrt ? "" : "--")} I_TRUBA_C_HRT_S_HRT.N_HRT as I_TRUBA_C_HRT_S_HRT_N_HRT,
                 I_TRUBA_C_RNNM_S_RNNM.N_RNNM as I_TRUBA_C_RNNM_S_RNNM_N_RNNM,
                 I_TRUBA_C_PG_S_PG.N_PG as I_TRUBA_C_PG_S_PG_N_PG,
                 I_TRUBA_C_TYPOGN_S_TYPO.N_TYPO as I_TRUBA_C_TYPOGN_S_TYPO_N_TYPO,
@@ -48,7 +48,7 @@ namespace Ais7ClientModuleReportCommon.Passport.mainPages
                 I_TRUBA_13.N_DOCUM as I_TRUBA_13_N_DOCUM,
                 I_TRUBA_13.PRIM as I_TRUBA_13_PRIM from {(grConstr == 80 ? "V_TRUBA" : "V_PTT")} I_TRUBA_13 left outer join i_isso on i_isso.c_isso = I_TRUBA_13.c_isso 
                 left outer join S_TYPCROSS I_TRUBA_C_TYPCROSS_S_TYPCROSS on (I_TRUBA_C_TYPCROSS_S_TYPCROSS.C_TYPCROSS = i_isso.C_TYPCROSS)
-                {(isTrueSmth ? "" : "--")} left outer join S_HRT I_TRUBA_C_HRT_S_HRT on (I_TRUBA_C_HRT_S_HRT.C_HRT = I_TRUBA_13.C_HRT)
+                {(withHrt ? "" : "--")} left outer join S_HRT I_TRUBA_C_HRT_S_HRT on (I_TRUBA_C_HRT_S_HRT.C_HRT = I_TRUBA_13.C_HRT)
                 left outer join S_RNNM I_TRUBA_C_RNNM_S_RNNM on (I_TRUBA_C_RNNM_S_RNNM.C_RNNM = I_TRUBA_13.C_RNNM)
                 left outer join S_PG I_TRUBA_C_PG_S_PG on (I_TRUBA_C_PG_S_PG.C_PG = I_TRUBA_13.C_PG)
                 left outer join S_TYPO I_TRUBA_C_TYPOGN_S_TYPO on (I_TRUBA_C_TYPOGN_S_TYPO.C_TYPO = I_TRUBA_13.C_TYPOGN)
