@@ -178,7 +178,7 @@ namespace Ais7Price
 	                            inner join s_region on s_region.c_obl = s_ra.c_obl
                             where c_database = {Db} and (upr = {Upr} or {Upr} = -1)");
 
-                        var issoData = issoExt.Select().ToList().ConvertAll<issoInfo>(i => issoInfo.Parse((DataRow)i, rootT)).ToArray();
+                        var issoData = issoExt.Select().ToList().ConvertAll<issoInfo>(i => issoInfo.Parse(i, rootT)).ToArray();
 
                         this.Root = new aisPriceTreeItem(this, 0, "Россия", 0);
                         Root.makeTree(this, 0, issoData);
