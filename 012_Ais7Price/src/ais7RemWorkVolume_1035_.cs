@@ -19,16 +19,16 @@ namespace Ais7Price
             foreach (AisIssoCore.IssoShema.ais7PsShemaItem item in shema.GetItems(AisIssoCore.IssoShema.ais7PsShemaItemType.V1))
             {
                 if (Convert.ToBoolean(item[AisIssoCore.IssoShema.ais7PsShemaItemValue.fType_end]))
-                    wWidth += (double)item.ItemWidth / 2;
+                    wWidth += item.ItemWidth / 2;
                 else
-                    wWidth += (double)item.ItemWidth;
+                    wWidth += item.ItemWidth;
             }
             foreach (AisIssoCore.IssoShema.ais7PsShemaItem item in shema.GetItems(AisIssoCore.IssoShema.ais7PsShemaItemType.V2))
             {
                 if (Convert.ToBoolean(item[AisIssoCore.IssoShema.ais7PsShemaItemValue.fType_end]))
-                    wWidth += (double)item.ItemWidth / 2;
+                    wWidth += item.ItemWidth / 2;
                 else
-                    wWidth += (double)item.ItemWidth;
+                    wWidth += item.ItemWidth;
             }
             switch (new AisIssoCore.aisIssoManagement().GetCGrConstr(cIsso))
             {
