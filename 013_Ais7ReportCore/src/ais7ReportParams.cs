@@ -71,8 +71,8 @@ namespace Ais7ReportCore
         public ais7ReportParams(Int32 isso)
         {
             ExParams = new Dictionary<ais7ReportExParam, object>();
-            ExParams.Add(ais7ReportExParam.PrintPageNumbers, (bool)true);
-            ExParams.Add(ais7ReportExParam.PageNumberStartFrom, (int)1);
+            ExParams.Add(ais7ReportExParam.PrintPageNumbers, true);
+            ExParams.Add(ais7ReportExParam.PageNumberStartFrom, 1);
             IssoList = new Int32[] { isso };
         }
 
@@ -83,8 +83,8 @@ namespace Ais7ReportCore
         public ais7ReportParams(Int32[] issoList)
         {
             ExParams = new Dictionary<ais7ReportExParam, object>();
-            ExParams.Add(ais7ReportExParam.PrintPageNumbers, (bool)true);
-            ExParams.Add(ais7ReportExParam.PageNumberStartFrom, (int)1);
+            ExParams.Add(ais7ReportExParam.PrintPageNumbers, true);
+            ExParams.Add(ais7ReportExParam.PageNumberStartFrom, 1);
             IssoList = issoList;
         }
 
@@ -95,8 +95,8 @@ namespace Ais7ReportCore
         public ais7ReportParams(DataSet dataSet)
         {
             ExParams = new Dictionary<ais7ReportExParam, object>();
-            ExParams.Add(ais7ReportExParam.PrintPageNumbers, (bool)true);
-            ExParams.Add(ais7ReportExParam.PageNumberStartFrom, (int)1);
+            ExParams.Add(ais7ReportExParam.PrintPageNumbers, true);
+            ExParams.Add(ais7ReportExParam.PageNumberStartFrom, 1);
             DataSet = dataSet;
         }
 
