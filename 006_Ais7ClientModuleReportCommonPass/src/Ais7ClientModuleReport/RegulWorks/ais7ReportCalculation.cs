@@ -299,9 +299,9 @@ namespace Ais7ClientModuleReport.RegulWorks
                 DataTable rem = db.ExecSQLReader(string.Format("select c_rem, p10 from i_rem_plan where enabled = true and c_isso = " + iss["c_isso"].ToString()));
                 foreach (DataRow rw in rem.Rows)
                 {
-                    aisIssoCycle fffcycle = issoPrice.GetCycle((int)rw["c_rem"]);
+                    aisIssoCycle cycle = issoPrice.GetCycle((int)rw["c_rem"]);
                     for(int i = 0; i < 12; i++)
-                        cycles[i] += fffcycle[i];
+                        cycles[i] += cycle[i];
                     TotalPayment += rw["p10"] == DBNull.Value ? 0.0 : Convert.ToDouble(rw["p10"]);
                 }
                 ais7DataSetReportNormWorks.SpendingRow row = report.Spending.NewSpendingRow();
