@@ -85,7 +85,7 @@ namespace Ais7ReportCore
             get
             {
                 var attrib = Attribute.GetCustomAttributes(GetType(), typeof(aisReportAttribute)).FirstOrDefault();
-                return attrib != null ? (ais7ReportGroup)(attrib as aisReportAttribute).ReportGroup : ais7ReportGroup.MultipleIsso;
+                return attrib != null ? (attrib as aisReportAttribute).ReportGroup : ais7ReportGroup.MultipleIsso;
             }
         }
 
