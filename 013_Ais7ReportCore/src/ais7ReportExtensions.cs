@@ -31,7 +31,7 @@ namespace Ais7ReportCore
                 result.Add(item);
 
             foreach (var ctrl in control.Controls.OfType<XRControl>())
-                result.AddRange(GetXRControls<T>(ctrl as XRControl));
+                result.AddRange(GetXRControls<T>(ctrl));
             return result;
         }
     }
