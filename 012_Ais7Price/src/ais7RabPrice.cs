@@ -39,8 +39,7 @@ namespace Ais7Price
         }
         internal static aisRemWorkPrice Zero(int cIsso, int cRemRab, double volume)
         {
-            aisRemWorkPrice answer = new aisRemWorkPrice(cIsso, cRemRab, volume, new aisResourcePriceZero());
-            return answer;
+            return new aisRemWorkPrice(cIsso, cRemRab, volume, new aisResourcePriceZero());
         }
         protected aisResourcePrice rPriceData = aisAppCoordinator.Instance.GetModule<aisResourcePrice>();
 
