@@ -377,8 +377,7 @@ namespace Ais7UserConfig
 			if (editorProvider == null)
 				return null;
 
-			var provider = (EditorProvider)Activator.CreateInstance(editorProvider);
-			return provider;
+			return (EditorProvider)Activator.CreateInstance(editorProvider);
 		}
 	}
 	#endregion
