@@ -101,8 +101,7 @@ namespace AisCatalogCore
                 .Select(i => i.First())
                 .ToArray();
             var selectOptions = String.Join("", items.Select(i => "<option value=\"" + WebUtility.HtmlEncode(i.id.ToString().Replace(',','.')) + "\">" + WebUtility.HtmlEncode(i.name) + "</option>"));
-            string selector = "<select class=\"form-control selectpicker\" data-live-search=\"true\" data-val=\"true\" id=\"filter_" + SourceTable + "." + SourceColumn + "\" name=\"filter_" + SourceTable + "." + SourceColumn + "\"><option value=\"0\">[значение не выбрано]</option>" + selectOptions + "</select>";
-            return selector;
+            return "<select class=\"form-control selectpicker\" data-live-search=\"true\" data-val=\"true\" id=\"filter_" + SourceTable + "." + SourceColumn + "\" name=\"filter_" + SourceTable + "." + SourceColumn + "\"><option value=\"0\">[значение не выбрано]</option>" + selectOptions + "</select>";
 
         }
     }
