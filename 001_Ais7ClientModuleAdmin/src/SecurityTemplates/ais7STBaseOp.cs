@@ -71,7 +71,7 @@ namespace Ais7ClientModuleAdmin.SecurityTemplates
 
 			aisAppCoordinator.Instance.GetModule<AisDatabaseCore.IaisDatabase>().ExecSQL(query);
 
-            if(aId!=1)
+            if(aId!=(short)aisAccess.DEFAULT)
 			{
 				query =string.Format("insert into sys_roleaccess (c_role, c_gr_constr, n_field, c_access) values ({0}, '{1}', '{2}', {3})",
                     role.Id, table.C_gr_constr, columnName, aId);
@@ -113,7 +113,7 @@ namespace Ais7ClientModuleAdmin.SecurityTemplates
             aisAppCoordinator.Instance.GetModule<AisDatabaseCore.IaisDatabase>().ExecSQL(string.Format("delete from sys_roleaccess where c_role={0} and c_gr_constr={1} and n_field =''",
                     role.Id, t.NodeTable.C_gr_constr));
 
-            if (accessId != 1)
+            if (accessId != (short)aisAccess.DEFAULT)
                 aisAppCoordinator.Instance.GetModule<AisDatabaseCore.IaisDatabase>().ExecSQL(string.Format("insert into sys_roleaccess (c_role, c_gr_constr, n_field, c_access) values ({0}, {1}, '', {2})", 
                     role.Id, t.NodeTable.C_gr_constr, accessId));
 
