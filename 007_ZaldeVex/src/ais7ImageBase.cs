@@ -425,8 +425,8 @@ namespace ZaldeVex
             float zoomW = 1.0f;
             float zoomH = 1.0f;
 
-            zoomW = (float)(wIzo / (float)ImageRect.Width);
-            zoomH = (float)(hIzo / (float)ImageRect.Height);
+            zoomW = wIzo / ImageRect.Width;
+            zoomH = hIzo / ImageRect.Height;
 
             float kf = 1;
 
@@ -437,10 +437,10 @@ namespace ZaldeVex
 
             if (ClipRect.Width == 0)
             {
-                rz = wIzo / (float)(e.MarginBounds.Right * dpiCoefX);
+                rz = wIzo / (e.MarginBounds.Right * dpiCoefX);
                 if (rz > 1)
                     rz = 1 / rz;
-                rz2 = hIzo / (float)(e.MarginBounds.Bottom * dpiCoefY);
+                rz2 = hIzo / (e.MarginBounds.Bottom * dpiCoefY);
                 if (rz2 > 1)
                     rz2 = 1 / rz2;
 
@@ -510,8 +510,8 @@ namespace ZaldeVex
             }
             else
             {
-                float multW = (float)(ImageRect.Width / (float)(clipRectWidth));
-                float multH = (float)(ImageRect.Height / (float)(clipRectHeight));
+                float multW = ImageRect.Width / clipRectWidth;
+                float multH = ImageRect.Height / clipRectHeight;
                 if (RasterImage)
                 {
                     if ((sender as System.Drawing.Printing.PrintDocument).DefaultPageSettings.Landscape)
@@ -537,7 +537,7 @@ namespace ZaldeVex
                 }
                 else
                 {
-                    float maxZoom = (float)(Math.Min(multW, multH));
+                    float maxZoom = Math.Min(multW, multH);
                     float imageZoom = 1;
                     float printZoom = 1;
 
@@ -547,13 +547,13 @@ namespace ZaldeVex
 
                         imageZoom = zoomW;
 
-                        wo = (float)(clipRectWidth * maxZoom * zoomW);
+                        wo = clipRectWidth * maxZoom * zoomW;
                         ho = wo / wph;
 
-                        rz = (float)wIzo / (float)(e.MarginBounds.Right * dpiCoefX);
+                        rz = (float)wIzo / (e.MarginBounds.Right * dpiCoefX);
                         if (rz > 1)
                             rz = 1 / rz;
-                        rz2 = (float)hIzo / (float)(e.MarginBounds.Bottom * dpiCoefY + hScr);
+                        rz2 = (float)hIzo / (e.MarginBounds.Bottom * dpiCoefY + hScr);
                         if (rz2 > 1)
                             rz2 = 1 / rz2;
 
@@ -569,10 +569,10 @@ namespace ZaldeVex
                                 hIzo -= (int)e.PageSettings.HardMarginX;
                             wIzo = (int)(hIzo * AbsSizeRatio);
                             imageZoom = zoomH;
-                            ho = (float)(clipRectHeight * maxZoom * zoomH);
-                            wo = (float)(ho * wph);
+                            ho = clipRectHeight * maxZoom * zoomH;
+                            wo = ho * wph;
                         }
-                        printZoom = Math.Min((float)((float)(physicalPageWidth - rightMarginSizePx) / (float)wo), (float)((float)(physicalPageHeight - bottomMarginSizePx) / (float)ho));
+                        printZoom = Math.Min((float)(physicalPageWidth - rightMarginSizePx) / wo, (float)(physicalPageHeight - bottomMarginSizePx) / ho);
                     }
                     else
                     {
@@ -581,12 +581,12 @@ namespace ZaldeVex
                         //Just for fit
                         imageZoom = zoomW;
 
-                        wo = (float)(clipRectWidth * maxZoom * zoomW);
-                        ho = (float)wo / wph;
+                        wo = clipRectWidth * maxZoom * zoomW;
+                        ho = wo / wph;
 
                         hIzo = (int)(wIzo / AbsSizeRatio);
 
-                        printZoom = Math.Min((float)((float)(physicalPageWidth - rightMarginSizePx) / (float)wo), (float)((float)(physicalPageHeight - bottomMarginSizePx) / (float)ho));
+                        printZoom = Math.Min((float)(physicalPageWidth - rightMarginSizePx) / wo, (float)(physicalPageHeight - bottomMarginSizePx) / ho);
                     }
                     e.Graphics.SetClip(new Rectangle(UL_x, UL_y, (int)(wo * printZoom), (int)(ho * printZoom)));
                     Draw(e.Graphics, new RectangleF(-clipRectX * imageZoom * maxZoom * printZoom + UL_x, -clipRectY * imageZoom * maxZoom * printZoom + UL_y, wIzo * maxZoom * printZoom, hIzo * maxZoom * printZoom));
