@@ -81,7 +81,7 @@ namespace Ais7ClientModuleImportExport.Forms
                     byte[] chunk = export.GetFile(request.Id, offset);
                     using (FileStream stream = new FileStream(fileName, FileMode.Append))
                     {
-                        stream.Write(chunk, 2, (int)chunk.Count() - 2);
+                        stream.Write(chunk, 2, chunk.Count() - 2);
                     }
                     offset += (long)(chunk.Count() - 2);
                     if (panel != null)
