@@ -62,7 +62,7 @@ namespace ZaldeVex
         {
 
             fotoDataRow = row;
-            if (((DataTable)fotoDataRow.Table).Columns.Contains(this.imageColumnPreview) && !(this.fotoDataRow[this.imageColumnPreview] == DBNull.Value))
+            if (fotoDataRow.Table.Columns.Contains(this.imageColumnPreview) && !(this.fotoDataRow[this.imageColumnPreview] == DBNull.Value))
                 this.imageColumn = this.imageColumnPreview;
             else
                 this.imageColumn = imageColumn;
@@ -77,7 +77,7 @@ namespace ZaldeVex
         {
             try
             {
-                if ((fotoDataRow != null) && ((DataTable)fotoDataRow.Table).Columns.Contains(imageColumn) && (fotoDataRow[imageColumn] != DBNull.Value))
+                if ((fotoDataRow != null) && fotoDataRow.Table.Columns.Contains(imageColumn) && (fotoDataRow[imageColumn] != DBNull.Value))
                 {
                     myImageViewer.Image = ais7ImageBase.ConvertImage((byte[])fotoDataRow[imageColumn], myImageViewer.Width);
                 }
