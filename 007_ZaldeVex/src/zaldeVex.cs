@@ -422,7 +422,7 @@ namespace ZaldeVex
         {
             get
             {
-                return image != null && image.AbsSize.X > 0 && image.AbsSize.Y > 0 ? Math.Min((float)Width / (float)image.AbsSize.X, (float)Height / (float)image.AbsSize.Y) : 1;
+                return image != null && image.AbsSize.X > 0 && image.AbsSize.Y > 0 ? Math.Min((float)Width / image.AbsSize.X, (float)Height / image.AbsSize.Y) : 1;
             }
         }
 
