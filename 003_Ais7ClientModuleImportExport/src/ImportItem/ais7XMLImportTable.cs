@@ -138,7 +138,7 @@ namespace Ais7ClientModuleImportExport.ImportItem
         {
             List<byte> tooFlush = new List<byte>();
 
-            bool outter = false;
+            bool inTag = false;
 
             List<byte> tmp = new List<byte>();
             while (!reader.EOF())
@@ -148,15 +148,15 @@ namespace Ais7ClientModuleImportExport.ImportItem
                 if (c == '<')
                 {
                     tooFlush.Clear();
-                    outter = true;
+                    inTag = true;
                 }
 
-                if (outter)
+                if (inTag)
                     tooFlush.Add((byte)c);
 
                 if (c == '>')
                 {
-                    outter = false;
+                    inTag = false;
                     StreamReader flushReader = new StreamReader(new MemoryStream(tooFlush.ToArray()));
                     var flush = flushReader.ReadToEnd();
                     flushReader.Close();
