@@ -150,15 +150,15 @@ namespace Ais7ImportExportCore
             List<Type> classes = IAis7Connect.ais7Assembly.GetTypes<ais7IEOperationBase, ImportExportAttribute>(a => a.Length > 0, null, "ImportExport").ToList();
 
             // Найдем класс, реализующий операцию заданного типа
-            Type operationCl10 =
+            Type operationClass =
                 classes.Find(delegate (Type item) {
-                    ImportExportAttribute att10 = (ImportExportAttribute)item.GetCustomAttributes(typeof(ImportExportAttribute), false).First();
-                    return att10.OpType == type;
+                    ImportExportAttribute opAttribute = (ImportExportAttribute)item.GetCustomAttributes(typeof(ImportExportAttribute), false).First();
+                    return opAttribute.OpType == type;
                 });
 
 
 
-			foreach (object att in operationCl10.GetCustomAttributes(typeof(ImportExportBeforeOperationAttribute), false))
+			foreach (object att in operationClass.GetCustomAttributes(typeof(ImportExportBeforeOperationAttribute), false))
             {
                 ImportExportBeforeOperationAttribute attributesBO = att as ImportExportBeforeOperationAttribute;
 
@@ -188,7 +188,7 @@ namespace Ais7ImportExportCore
                     {
                         dbTable.InitChildren();
 
-                        result.Add((ais7IEOperationBase)Activator.CreateInstance(operationCl10,
+                        result.Add((ais7IEOperationBase)Activator.CreateInstance(operationClass,
                                                                                  new object[] {logger, isSkipped, dbTable}));
                     }
 
@@ -207,12 +207,12 @@ namespace Ais7ImportExportCore
                     if (dbTable is aisDbTable)
                         result.Add(
                             (ais7IEOperationBase)
-                            Activator.CreateInstance(operationCl10,
+                            Activator.CreateInstance(operationClass,
                                                      new object[] {logger, isSkipped, dbTable}));
                 }
             }
             {
-                foreach (object att in operationCl10.GetCustomAttributes(typeof(ImportExportAdditionalOperationAttribute), false))
+                foreach (object att in operationClass.GetCustomAttributes(typeof(ImportExportAdditionalOperationAttribute), false))
                 {
                     ImportExportAdditionalOperationAttribute attributesBO = att as ImportExportAdditionalOperationAttribute;
 
