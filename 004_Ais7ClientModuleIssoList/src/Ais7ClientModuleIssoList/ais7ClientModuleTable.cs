@@ -959,15 +959,15 @@ namespace Ais7ClientModuleIssoList
             for (int w = 0; w < wcount; w++)
             {
                 string issoCodes = "";
-                int qq = w * 20;
+                int i = w * 20;
                 // Collects codes from index w*20 up to the batch end or the array end, with a
                 // trailing comma that is cut off below.
-                for (; qq < iArray.Length; qq++)
+                for (; i < iArray.Length; i++)
                 {
-                    if (qq >= w * 20 + 20)
+                    if (i >= w * 20 + 20)
                         break;
 
-                    issoCodes += iArray[qq].ToString() + ",";
+                    issoCodes += iArray[i].ToString() + ",";
                 }
                 issoCodes = issoCodes.Substring(0, issoCodes.Length - 1);
 
