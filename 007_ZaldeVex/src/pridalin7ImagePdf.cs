@@ -241,8 +241,8 @@ namespace ZaldeVex
 				}
 			}
 
-			rw = (float)ImageRect.Width / cw;
-			rh = (float)ImageRect.Height / ch;
+			rw = ImageRect.Width / cw;
+			rh = ImageRect.Height / ch;
 			sw = w / ImageRect.Width;
 			sh = h / ImageRect.Height;
 			float wholePageW = 0;
