@@ -122,7 +122,7 @@ namespace Ais7ClientModuleQuery
         /// Second Save entry placed in the Save drop-down next to Save As; it shares
         /// bSave_ItemClick with the main button.
         /// </summary>
-        private BarButtonItem bSave1;
+        private BarButtonItem bSaveMenuItem;
         private BarButtonItem bSaveAs;                                    // кнопка сохранения запроса под новым именем
         private BarButtonItem bOpen;                                      // кнопка открытия существующего запроса
         private BarCheckItem bDistinct;                                   // использовать ли уникальные значения
@@ -396,7 +396,7 @@ namespace Ais7ClientModuleQuery
             bSQL.ButtonStyle = BarButtonStyle.Check;
             bSave = Ais7UI.ClientInterface.ais7ClientInterfaceControls.CreateButton("Сохранить запрос в файл", "Сохранить параметры запроса в файл на диске",
                 Ais7ClientModuleQuery.Properties.Resources.save);
-            bSave1 = Ais7UI.ClientInterface.ais7ClientInterfaceControls.CreateButton("Сохранить запрос в файл", "Сохранить параметры запроса в файл на диске",
+            bSaveMenuItem = Ais7UI.ClientInterface.ais7ClientInterfaceControls.CreateButton("Сохранить запрос в файл", "Сохранить параметры запроса в файл на диске",
                 Ais7ClientModuleQuery.Properties.Resources.save);
             bSaveAs = Ais7UI.ClientInterface.ais7ClientInterfaceControls.CreateButton("Сохранить запрос в файл как..", "Сохранить параметры запроса в файл на диске под новым именем",
                 Ais7ClientModuleQuery.Properties.Resources.save);
@@ -765,14 +765,14 @@ namespace Ais7ClientModuleQuery
             PopupMenu pmFileName = new PopupMenu();
             pmFileName.BeginInit();
             bSave.DropDownControl = pmFileName;
-            pmFileName.ItemLinks.Add(bSave1);
+            pmFileName.ItemLinks.Add(bSaveMenuItem);
             pmFileName.ItemLinks.Add(bSaveAs);
-            AddBarItem(bSave1);
+            AddBarItem(bSaveMenuItem);
             AddBarItem(bSaveAs);
             pmFileName.EndInit();
 
             bSave.ItemClick += bSave_ItemClick;
-            bSave1.ItemClick += bSave_ItemClick;
+            bSaveMenuItem.ItemClick += bSave_ItemClick;
             bSaveAs.ItemClick += bSaveAs_ItemClick;
             bOpen.ItemClick += bOpen_ItemClick;
             bChart.ItemClick += BChart_ItemClick;
