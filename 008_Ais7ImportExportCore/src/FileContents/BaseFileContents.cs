@@ -31,8 +31,7 @@ namespace Ais7ImportExportCore.FileContents
         protected Dictionary<int, string> getIssoNames(IEnumerable<int> iList)
         {
             var sqlResult = aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQLReader("select c_isso, IssoDescr(c_isso) from i_isso where c_isso in (" + iList.ToListStr() + ")");
-            var names = sqlResult.Select().ToDictionary(row => (int)row[0], row => row[1].ToString());
-            return names;
+            return sqlResult.Select().ToDictionary(row => (int)row[0], row => row[1].ToString());
         }
 
         public BaseFileContents(string filename)
