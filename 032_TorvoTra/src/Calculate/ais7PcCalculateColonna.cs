@@ -119,12 +119,12 @@ namespace TorvoTra.Calculate
                         break;
                     case calcAlgorithm.Simple:
                         xList = new List<double>();
-                        int jTiI = 0;
+                        int intervalIndex = 0;
                         foreach (var item in Intervals)
                         {
-                            for (double x = item[0] + nagr.Width / 2; x <= Math.Round(item[1] - nagr.Width / 2, 2) + 0.01; x += dInter[jTiI])
+                            for (double x = item[0] + nagr.Width / 2; x <= Math.Round(item[1] - nagr.Width / 2, 2) + 0.01; x += dInter[intervalIndex])
                                 xList.Add(Math.Round(x, 4));
-                            jTiI++;
+                            intervalIndex++;
                         }
                         break;
                 }
