@@ -131,7 +131,7 @@ namespace TorvoTra.Calculate
                 #endregion
 
                 xList = xList.Select(i => Math.Round(i, 3)).Distinct().ToList();
-                int ThreadCount = Math.Max(1, nThreads > (int)xList.Count ? (int)xList.Count : nThreads);
+                int ThreadCount = Math.Max(1, nThreads > xList.Count ? xList.Count : nThreads);
                 int ThreadInterval = xList.Count / ThreadCount;
                 List<Thread> Threads = new List<Thread>();
                 for (int i = 0; i < ThreadCount; i++)
