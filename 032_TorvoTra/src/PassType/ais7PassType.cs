@@ -147,19 +147,19 @@ namespace TorvoTra.PassType
                         if (intList == null) intList = new aisIntervals((item as ais7PassTypeInt).IntervalList);
                         else intList.And((item as ais7PassTypeInt).IntervalList);
 
-                ais7PassType rvv;
+                ais7PassType result;
                 if (intList != null && intList.Count != 0)
                 {
-                    rvv = new ais7PassTypeInt(null, nagruzka, snip, dir, intList);
-                    rvv.notAllClc = list.Any(i => i.PassType == ais7PassTypeEnum.Unknown);
+                    result = new ais7PassTypeInt(null, nagruzka, snip, dir, intList);
+                    result.notAllClc = list.Any(i => i.PassType == ais7PassTypeEnum.Unknown);
                 }
                 else
                 {
-                    rvv = new ais7PassType(null, nagruzka, snip, dir, ais7PassTypeEnum.Denied);
-                    rvv.notAllClc = list.Any(i => i.PassType == ais7PassTypeEnum.Unknown);
+                    result = new ais7PassType(null, nagruzka, snip, dir, ais7PassTypeEnum.Denied);
+                    result.notAllClc = list.Any(i => i.PassType == ais7PassTypeEnum.Unknown);
                 }
 
-                return rvv;
+                return result;
             }
 
             return new ais7PassType(null, nagruzka, snip, dir, rv)
