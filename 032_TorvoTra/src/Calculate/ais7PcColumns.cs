@@ -124,14 +124,14 @@ namespace TorvoTra.Calculate
         }
 
         /// <summary>
-        /// Пересчет под другую нагрузку: kkk - отношение полных весов.
+        /// Пересчет под другую нагрузку: weightRatio - отношение полных весов.
         /// </summary>
-        internal void Recalculate(double[] axleWeights, double kkk)
+        internal void Recalculate(double[] axleWeights, double weightRatio)
         {
             foreach (var a in AtsList)
             {
-                a.Strains = a.Strains.Select(s => s * kkk).ToArray();
-                a.Weight *= kkk;
+                a.Strains = a.Strains.Select(s => s * weightRatio).ToArray();
+                a.Weight *= weightRatio;
             }
             CStrain = AtsList.Sum(i => i.Weight);
         }

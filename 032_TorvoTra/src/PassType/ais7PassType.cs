@@ -267,11 +267,11 @@ namespace TorvoTra.PassType
             double[] FF = oldNagruzka.Axles.ConvertAll(item =>
                 Nagruzka.FullWeight * nDensity.GetOrdinat(item.AbsoluteY) * (2.0 - NEquals)).ToArray();
 
-            double kkk = Nagruzka.FullWeight / oldNagruzka.FullWeight;
+            double weightRatio = Nagruzka.FullWeight / oldNagruzka.FullWeight;
 
             ais7PcColumns columns = Columns;
             foreach (var item in columns)
-                ((ais7PcColumn)item).Recalculate(FF, kkk);
+                ((ais7PcColumn)item).Recalculate(FF, weightRatio);
 
             Columns = columns;
 
