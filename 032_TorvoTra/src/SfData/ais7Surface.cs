@@ -1209,9 +1209,9 @@ namespace TorvoTra.SfData
             if (this.gridRegular || this.GridSquare)
                 return;
 
-            var dyy = this.Edges;
+            var edges = this.Edges;
 
-            if (dyy == null)
+            if (edges == null)
                 return;
 
             var triangsToRemove = new List<ais7Triang3D>();
@@ -1222,8 +1222,8 @@ namespace TorvoTra.SfData
 
                 foreach (var lnPt in tr.LinesCenterPoints)
                 {
-                    var yc1 = Math.Round(dyy[0].GetOrdinat(lnPt.X), 4);
-                    var yc2 = Math.Round(dyy[1].GetOrdinat(lnPt.X), 4);
+                    var yc1 = Math.Round(edges[0].GetOrdinat(lnPt.X), 4);
+                    var yc2 = Math.Round(edges[1].GetOrdinat(lnPt.X), 4);
 
                     inbounds &= Math.Round(lnPt.Y, 4) - yc1 + 0.02 >= 0 &&
                         Math.Round(lnPt.Y, 4) - yc2 - 0.02 <= 0;
