@@ -124,14 +124,12 @@ namespace TorvoTra.SfData
             {
                 if (this.PointsList.Length == 0) return 0;
 
-                var gh = Math.Round(this.PointsList
+                return Math.Round(this.PointsList
                     .ConvertAll(ii => ii.X)
                     .Distinct()
                     .ToList()
                     .ConvertAll(x => this.GetProfileY(x - this.LeftObLocation).Length)
                     .Average(), 3);
-
-                return gh;
             }
         }
 
@@ -649,8 +647,7 @@ namespace TorvoTra.SfData
                 }
             }
 
-            var xy = cached.Filter(yStart, yEnd);
-            return xy;
+            return cached.Filter(yStart, yEnd);
         }
 
         public double GetPositiveProfileS(double X, short sign, double wx)
@@ -974,8 +971,7 @@ namespace TorvoTra.SfData
 
         public double GetVolume(aisVector2D point, aisSize wheelSize)
         {
-            var v = this.getVolume2(point, wheelSize, ais7Surface.volStep);
-            return v;
+            return this.getVolume2(point, wheelSize, ais7Surface.volStep);
         }
         /// <summary>
         /// Положительный или отрицательный объём в круге
