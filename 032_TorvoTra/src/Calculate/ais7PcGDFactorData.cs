@@ -42,8 +42,8 @@ namespace TorvoTra.Calculate
 
 		public MGformula GetFormula(ais7CheckPoint cp, ais7PcSnip snip, ais7PcNType nType, bool mn)
 		{
-			var forumla = fList.Any(i => i.nType == nType && i.Snip == snip && i.Mn == mn);
-			if (!forumla)
+			var formulaExists = fList.Any(i => i.nType == nType && i.Snip == snip && i.Mn == mn);
+			if (!formulaExists)
 			{
 				var c = cp.GDgetObjectType != null ? (ais7PcGDFactorCalculate)Activator.CreateInstance(cp.GDgetObjectType) : aisAppCoordinator.Instance.GetModule<ais7PcGDFactorCalculate>();
 				var m = c.getM(CIsso, TypeNk, N, nType, snip, mn);
