@@ -231,12 +231,12 @@ namespace TorvoTra.Calculate
         // ExpandOnLeft = true - интервал для расчета был расширен влево
         // ExpandOnRight = true - интервал для расчета был расширен вправо
         //
-        internal void Calculate(bool ExpandOnLeft, bool ExpandOnRight, aisInterval crocodileInterval)
+        internal void Calculate(bool ExpandOnLeft, bool ExpandOnRight, aisInterval positiveInterval)
         {
-            Calculate(ExpandOnLeft, ExpandOnRight, crocodileInterval, null);
+            Calculate(ExpandOnLeft, ExpandOnRight, positiveInterval, null);
         }
 
-        internal void Calculate(bool ExpandOnLeft, bool ExpandOnRight, aisInterval crocodileInterval, GetPCharacter pch)
+        internal void Calculate(bool ExpandOnLeft, bool ExpandOnRight, aisInterval positiveInterval, GetPCharacter pch)
         {
 
             var iiList = Profile.PositiveIntervals;
@@ -246,7 +246,7 @@ namespace TorvoTra.Calculate
                 ExData = ExData.ToList().Where(i => iiList.Any(ii => ii.Contains(i))).ToArray();
             }
 
-            if (crocodileInterval != null) ExData = crocodileInterval.Filter(ExData, Profile);
+            if (positiveInterval != null) ExData = positiveInterval.Filter(ExData, Profile);
             else
             {
                 var exData = new aisPoints2D(Profile.Invert()).GetExtremeWoFiltering(0, Profile.Count - 1, true);
@@ -258,7 +258,7 @@ namespace TorvoTra.Calculate
             bool mainProfileR = correlL < 0.7 || correlR < 0.7;
 
      
-            if (crocodileInterval == null && iiList.Count > 1)
+            if (positiveInterval == null && iiList.Count > 1)
             {
                 var _pcLst = new List<ais7PcCalculatePosition>();
      
