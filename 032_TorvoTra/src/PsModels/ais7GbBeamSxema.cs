@@ -506,8 +506,7 @@ namespace TorvoTra.PsModels
         public override MemoryStream ToMemoryStream()
         {
             string res = ToXML();
-            var ms = new MemoryStream(Encoding.Unicode.GetBytes(res));
-            return ms;
+            return new MemoryStream(Encoding.Unicode.GetBytes(res));
         }
 
 
