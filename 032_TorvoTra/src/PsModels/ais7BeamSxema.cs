@@ -370,8 +370,7 @@ namespace TorvoTra.PsModels
                     item.SetmySxema(this);
                 }
 
-                var resNew = res.ConvertAll(itm => itm);
-                return resNew;
+                return res.ConvertAll(itm => itm);
             }
         }
 
