@@ -530,8 +530,7 @@ namespace TorvoTra.PsModels.BeamTypes
             var all_length = b_1 + b_3 + b_5;
             if (all_length < 0.00000000000000000001) //деление бы на ноль
                 return Math.Max(b_0, Math.Max(b_2, b_4));
-            var res = b_0 * b_1 / all_length + b_2 * b_3 / all_length + b_4 * b_5 / all_length;
-            return res;
+            return b_0 * b_1 / all_length + b_2 * b_3 / all_length + b_4 * b_5 / all_length;
         }
     }
 }
