@@ -438,8 +438,7 @@ namespace TorvoTra.CheckPoint
 
         public override cpClassData Class(ais7Nagruzka nagr, ais7PcSnip snip)
         {
-            cpClassData data = new cpClassData() { Class = 0 };
-            return data;
+            return new cpClassData() { Class = 0 };
         }
     }
 }
