@@ -351,8 +351,7 @@ namespace TallaRel
                 if (!double.IsNaN(maxExtreme))
                     newExtreme.Add(new aisExtreme(maxExtreme, this));
             }
-            var exArr = newExtreme.ToArray();
-            return exArr;
+            return newExtreme.ToArray();
         }
 
         #endregion
@@ -434,8 +433,7 @@ namespace TallaRel
                 listPoints.Add(new aisVector2D(x, listPoint1.LastOrDefault().Y + listPoint2.LastOrDefault().Y));
             }
 
-            aisPoints2D pts = new aisPoints2D(listPoints.Distinct().ToArray());
-            return pts;
+            return new aisPoints2D(listPoints.Distinct().ToArray());
         }
         #endregion
 
