@@ -10,8 +10,8 @@ using System.Collections.Generic;
 namespace AisGenCore
 {
     /// <summary>
-    /// Информация о создании расчетной точки (параметры, которые AisPcGenerator'у будут переда<wbr>ны для генерации и
-    /// в которой сох<wbr>ранится результат работы - расчетная точка)
+    /// Информация о создании расчетной точки (параметры, которые AisPcGenerator'у будут переданы для генерации и
+    /// в которой сохранится результат работы - расчетная точка)
     /// </summary>
     [Serializable()]
     public class ais7CheckPointGen
@@ -98,8 +98,8 @@ namespace AisGenCore
     // Вспомогательные переходные классы, для формирования структуры CheckPoint'a
     public class ais7PassConditionData
     {
-        // Параметры, которые AisPcGenerator'у будут переда<wbr>ны для генерации и
-        // в которой сох<wbr>ранится результат работы (c минимальной инфо, табл. расчетных точек)
+        // Параметры, которые AisPcGenerator'у будут переданы для генерации и
+        // в которой сохранится результат работы (c минимальной инфо, табл. расчетных точек)
         public int PositionIndex { get; set; }
 
         // Исходные данные для генерации
@@ -108,7 +108,7 @@ namespace AisGenCore
         public bool Symmetric { get; set; }
         public double lambda { get; set; } = 0;
 
-        // Внутр.<wbr>усилия
+        // Внутр. усилия
         public aisVector3D[] surfaceData;
 
         // Конструктор для условия сопротивления
