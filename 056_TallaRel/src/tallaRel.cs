@@ -8,9 +8,9 @@ namespace TallaRel
         {
             return source >= Math.Min(v1, v2) && source <= Math.Max(v1, v2);
         }
-        public static bool Eq(this double x, double y, double exp)
+        public static bool Eq(this double x, double y, double eps)
         {
-            return Math.Abs(x - y) < exp;
+            return Math.Abs(x - y) < eps;
         }
         public static bool Eq(this double x, double y)
         {
