@@ -437,7 +437,7 @@ namespace TallaRel
             aisRegion UpperPart = new aisRegion();
             // This long horizontal segment at height y cuts the edges; an edge crossing y outside
             // x = ±10000 gets no cut point.
-            var startNaknolpoint = new aisVector2D(-10000, y);
+            var startNaklonpoint = new aisVector2D(-10000, y);
             var endNaklonpoint = new aisVector2D(10000, y);
             for (int i = 0; i <= this.Count - 1; i++)
             {
@@ -449,13 +449,13 @@ namespace TallaRel
                 // was already kept above, and it must not be added twice.
                 if ((this[i].Y < y && this[j].Y > y) || (this[i].Y > y && this[j].Y < y))
                 {
-                    var interrsection = aisVector2D.SegmentIntersectionPoint(this[i], this[j], startNaknolpoint, endNaklonpoint);
+                    var intersection = aisVector2D.SegmentIntersectionPoint(this[i], this[j], startNaklonpoint, endNaklonpoint);
 
-                    if (interrsection != null)
+                    if (intersection != null)
                     {
                         // The cut point is placed exactly at y, which drops any rounding in the
                         // intersection's Y.
-                        UpperPart.Add(new aisVector2D(interrsection.X, y));
+                        UpperPart.Add(new aisVector2D(intersection.X, y));
                     }
                 }
 
