@@ -193,7 +193,7 @@ namespace TorvoTra.PsModels
             double H_gb = (double)psRow["H_GB1"];
             double b_reb = (double)psRow["B_REB"];
             double h_plit = (double)psRow["H_PLIT"];
-            double leftCosole = -1;
+            double leftConsole = -1;
             //Расстояния между корневыми частями балок
             if (beamType == ais7EnumS_TYPPS.Балки_с_переменным_шагом || beamType == ais7EnumS_TYPPS.Балки_с_переменной_высотой_сечения_по_длине)
             {
@@ -209,8 +209,8 @@ namespace TorvoTra.PsModels
             {
                 double curInter = (i != Intervals.Count) ? Intervals[i] : (double.IsNaN(rightArm) ? 0 : rightArm); //Конец интервала
                 ais7GbBeam newBeam = null;
-                double beamArmA = leftCosole == -1 ? curInter / 2 : leftCosole / 2;
-                double beamArmB = (i < Intervals.Count()) ? curInter / 2 : (double.IsNaN(rightArm) ? leftCosole / 2 : rightArm);
+                double beamArmA = leftConsole == -1 ? curInter / 2 : leftConsole / 2;
+                double beamArmB = (i < Intervals.Count()) ? curInter / 2 : (double.IsNaN(rightArm) ? leftConsole / 2 : rightArm);
                 if (i == 0 && !double.IsNaN(leftArm))
                     beamArmA = leftArm;
                 switch (beamType)
@@ -253,7 +253,7 @@ namespace TorvoTra.PsModels
                         break;
                     }
                 }
-                leftCosole = curInter;
+                leftConsole = curInter;
                 short beamTypeId = -1;
                 for (short j = 0; j < lBeamTypes.Count; j++)
                     if (lBeamTypes[j].Equals(newBeam, true))
