@@ -125,8 +125,7 @@ namespace TorvoTra.PsModels.BeamTypes
         /// </summary>
         public override bool Equals(object obj, Boolean noFlip)
         {
-            bool baseMethodBool = base.Equals(obj, noFlip);
-            return (baseMethodBool);
+            return base.Equals(obj, noFlip);
         }
         /// <summary>
         /// Получения профиля балки
