@@ -2255,11 +2255,11 @@ namespace CyvoNex
                         }
                         
                         double koefD = (Xsec - lstClen.FirstOrDefault().Node1.X) / lstClen.FirstOrDefault().Length;
-                        string neza = chk.RelativePositionCross < 0 ? ", середина пролета плиты, слева от балки" : ", середина пролета плиты, справа от балки";
+                        string platePosition = chk.RelativePositionCross < 0 ? ", середина пролета плиты, слева от балки" : ", середина пролета плиты, справа от балки";
 
                         if (Math.Abs(chk.RelativePositionCross) < 0.4)
                         {
-                            neza = chk.RelativePositionCross < 0
+                            platePosition = chk.RelativePositionCross < 0
                                 ? ", сечение у ребра слева" 
                                 : ", сечение у ребра справа";
                         }
@@ -2268,7 +2268,7 @@ namespace CyvoNex
                         {
                             if (Math.Abs(chk.RelativePositionCross) > 0.6 && StGbPS.IsMiddleBeamExist == ais7NoYes.yes)
                             {
-                                neza = chk.RelativePositionCross > 0
+                                platePosition = chk.RelativePositionCross > 0
                                     ? ", сечение слева у среднего прогона"
                                     : ", сечение справа у среднего прогона";
                             }
@@ -2276,12 +2276,12 @@ namespace CyvoNex
 
                         if (PS.GetGbPlateCalcType() == ais7GbPlateCalcType.halfTypical)
                         {                            
-                            neza = string.Format(", x = {0} м, середина пролета плиты между Б{1} и ", Y1b, chk.BeamNumber);
+                            platePosition = string.Format(", x = {0} м, середина пролета плиты между Б{1} и ", Y1b, chk.BeamNumber);
                             string bn = StGbPS.IsMiddleBeamExist == ais7NoYes.yes ? "средним прогоном" : string.Format("Б{0}", chk.BeamNumber + 1);
-                            neza += bn;
+                            platePosition += bn;
                         }
 
-                        var bres = new BeamResult(chk.Type, chk.BeamNumber, null, koefD) { YPosition = Y1b, PlatePosition = neza };
+                        var bres = new BeamResult(chk.Type, chk.BeamNumber, null, koefD) { YPosition = Y1b, PlatePosition = platePosition };
                         bres.Beams = lstClen;
                         BeamResults.Add(bres);
                         break; 
