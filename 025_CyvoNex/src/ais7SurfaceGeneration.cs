@@ -2319,7 +2319,7 @@ namespace CyvoNex
             pcdList = new ais7PassConditionDataList();
 
 
-            femNode[] NODDER = Nodes.Where(nd => nd.Z.IsZero()).Select(nd => nd).ToArray();
+            femNode[] planeNodes = Nodes.Where(nd => nd.Z.IsZero()).Select(nd => nd).ToArray();
 
             for (int i = 0; i < BeamResults.Count; i++)
             {
@@ -2340,7 +2340,7 @@ namespace CyvoNex
 
                 if (femOptions.SurfaceCalculateMethod == femInfluenceSurfaceCalculateMethod.Savin){
 
-                    double[] I1 = new double[NODDER.Count()];
+                    double[] I1 = new double[planeNodes.Count()];
 
                     for (int k1 = 0; k1 < br.Beams.Count(); k1++) {
                         femBeam bm = br.Beams[k1];
@@ -2366,17 +2366,17 @@ namespace CyvoNex
                             I1[k2] /= br.Beams.Count();
                         }
                     }
-                    for (int k3 = 0; k3 < NODDER.Count(); k3++)
+                    for (int k3 = 0; k3 < planeNodes.Count(); k3++)
                     {
-                        var nd = NODDER[k3];
+                        var nd = planeNodes[k3];
                         surfPts.Add(new aisVector3D(nd.X, nd.Y, I1[k3]));
                     }
                 }
                 if (femOptions.SurfaceCalculateMethod == femInfluenceSurfaceCalculateMethod.Litvin) { 
 
-                    for (int k2 = 0; k2 < NODDER.Count(); k2++)
+                    for (int k2 = 0; k2 < planeNodes.Count(); k2++)
                     {
-                        femNode nd = NODDER[k2];
+                        femNode nd = planeNodes[k2];
 
                         double val = 0;
                         for (int k1 = 0; k1 < br.Beams.Count(); k1++)
@@ -2447,9 +2447,9 @@ namespace CyvoNex
                 pcd.lambda = Lp;
                 string appPos = TallaRel.Extensions.IsZero(nr.YPosition) ? " в опорном сечении" : string.Format(", y = {0} м", nr.YPosition.ToString("F3"));
                 pcd.ElemName = string.Format("Б{0}{1}", nr.BeamNumber, appPos);
-                for (int j = 0; j < NODDER.Count(); j++)
+                for (int j = 0; j < planeNodes.Count(); j++)
                 {
-                    femNode nd = NODDER[j];
+                    femNode nd = planeNodes[j];
                     femReactionVector drv = DriveWayNodeReactions(nr.Node, nd);
                     surfPts[j] = new aisVector3D(nd.X, nd.Y, drv.RZ);
                 }
