@@ -973,7 +973,7 @@ namespace CyvoNex
                     ais7CheckPoint_SimpleLoad chk = new ais7CheckPoint_SimpleLoad(surface3D);
                     double max1 = chk.GetMaxValue(nagr1, PSData.C_isso, PSData.n_ps, PSData.Lrps);
                     double max2 = chk.GetMaxValue(nagr2, PSData.C_isso, PSData.n_ps, PSData.Lrps);
-                    cp_2.f = (double)Math.Max(Math.Abs(max1), Math.Abs(max2)) / 1000;
+                    cp_2.f = Math.Max(Math.Abs(max1), Math.Abs(max2)) / 1000;
                     cp_2.ϕ0 = cp_2.Getϕ0();  
                 } 
                 if(cp == ais7CheckPointGenOrthoPlateType.GODMvrp || cp == ais7CheckPointGenOrthoPlateType.GODMszrk || cp == ais7CheckPointGenOrthoPlateType.GODMszrm
@@ -2315,7 +2315,7 @@ namespace CyvoNex
         /// </summary>
         ais7PassConditionDataList GetPassConditionDataList(int startProgress = 0, int endProgress = 100)
         {
-            int k = (int)(endProgress - startProgress) / (BeamResults.Count + NodeResults.Count);
+            int k = (endProgress - startProgress) / (BeamResults.Count + NodeResults.Count);
             pcdList = new ais7PassConditionDataList();
 
 
