@@ -674,7 +674,7 @@ namespace TorvoTra.Calculate
 
 		public override aisStartOrder StartOrder()
 		{
-			return (aisStartOrder)1000;
+			return aisStartOrder.Normal;
 		}
     }
 
