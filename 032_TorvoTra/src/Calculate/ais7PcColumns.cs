@@ -226,7 +226,7 @@ namespace TorvoTra.Calculate
         public ais7PcColumns BestColumns(aisIntervals intervals, double width, double distance, int maxCount)
         {
             var rv = new ais7PcColumns() { Nagruzka = Nagruzka, Sxema = Sxema, Snip = Snip };
-            foreach (var c in this.Where(i => i.AtsCount > 0 && intervals.Any(ii => c0(ii, i.X, width)))
+            foreach (var c in this.Where(i => i.AtsCount > 0 && intervals.Any(ii => FitsInInterval(ii, i.X, width)))
                                   .OrderByDescending(i => i.FullStrain(ais7PassTypeEnum.NoLimit)))
             {
                 if (maxCount != -1 && rv.Count >= maxCount) break;
@@ -235,7 +235,7 @@ namespace TorvoTra.Calculate
             return rv;
         }
 
-        static bool c0(aisInterval i, double x, double width) { return x - width / 2 >= i.X1 - 1e-6 && x + width / 2 <= i.X2 + 1e-6; }
+        static bool FitsInInterval(aisInterval i, double x, double width) { return x - width / 2 >= i.X1 - 1e-6 && x + width / 2 <= i.X2 + 1e-6; }
 
         /// <summary>
         /// Воздействие сосредоточенных нагрузок колонн на другую поверхность (линию) влияния.
