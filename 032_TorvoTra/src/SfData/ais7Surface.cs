@@ -82,10 +82,10 @@ namespace TorvoTra.SfData
             {
                 var minx = MinX + LeftObLocation;
                 var maxx = MaxX + LeftObLocation;
-                var maxyL = PointsList.Where(i => i.X.Eq(minx, 3)).Min(i => i.Y);
-                var maxyR = PointsList.Where(i => i.X.Eq(maxx, 3)).Min(i => i.Y);
+                var minyL = PointsList.Where(i => i.X.Eq(minx, 3)).Min(i => i.Y);
+                var minyR = PointsList.Where(i => i.X.Eq(maxx, 3)).Min(i => i.Y);
 
-                return Math.Atan((maxyL - maxyR) / (maxx - minx));
+                return Math.Atan((minyL - minyR) / (maxx - minx));
             }
         }
         public double AngleAtYMax
