@@ -973,7 +973,7 @@ namespace CyvoNex
                     ais7CheckPoint_SimpleLoad chk = new ais7CheckPoint_SimpleLoad(surface3D);
                     double max1 = chk.GetMaxValue(nagr1, PSData.C_isso, PSData.n_ps, PSData.Lrps);
                     double max2 = chk.GetMaxValue(nagr2, PSData.C_isso, PSData.n_ps, PSData.Lrps);
-                    cp_2.f = (double)Math.Max(Math.Abs(max1), Math.Abs(max2)) / 1000;
+                    cp_2.f = Math.Max(Math.Abs(max1), Math.Abs(max2)) / 1000;
                     cp_2.ϕ0 = cp_2.Getϕ0();  
                 } 
                 if(cp == ais7CheckPointGenOrthoPlateType.GODMvrp || cp == ais7CheckPointGenOrthoPlateType.GODMszrk || cp == ais7CheckPointGenOrthoPlateType.GODMszrm
@@ -2255,11 +2255,11 @@ namespace CyvoNex
                         }
                         
                         double koefD = (Xsec - lstClen.FirstOrDefault().Node1.X) / lstClen.FirstOrDefault().Length;
-                        string neza = chk.RelativePositionCross < 0 ? ", середина пролета плиты, слева от балки" : ", середина пролета плиты, справа от балки";
+                        string platePosition = chk.RelativePositionCross < 0 ? ", середина пролета плиты, слева от балки" : ", середина пролета плиты, справа от балки";
 
                         if (Math.Abs(chk.RelativePositionCross) < 0.4)
                         {
-                            neza = chk.RelativePositionCross < 0
+                            platePosition = chk.RelativePositionCross < 0
                                 ? ", сечение у ребра слева" 
                                 : ", сечение у ребра справа";
                         }
@@ -2268,7 +2268,7 @@ namespace CyvoNex
                         {
                             if (Math.Abs(chk.RelativePositionCross) > 0.6 && StGbPS.IsMiddleBeamExist == ais7NoYes.yes)
                             {
-                                neza = chk.RelativePositionCross > 0
+                                platePosition = chk.RelativePositionCross > 0
                                     ? ", сечение слева у среднего прогона"
                                     : ", сечение справа у среднего прогона";
                             }
@@ -2276,12 +2276,12 @@ namespace CyvoNex
 
                         if (PS.GetGbPlateCalcType() == ais7GbPlateCalcType.halfTypical)
                         {                            
-                            neza = string.Format(", x = {0} м, середина пролета плиты между Б{1} и ", Y1b, chk.BeamNumber);
+                            platePosition = string.Format(", x = {0} м, середина пролета плиты между Б{1} и ", Y1b, chk.BeamNumber);
                             string bn = StGbPS.IsMiddleBeamExist == ais7NoYes.yes ? "средним прогоном" : string.Format("Б{0}", chk.BeamNumber + 1);
-                            neza += bn;
+                            platePosition += bn;
                         }
 
-                        var bres = new BeamResult(chk.Type, chk.BeamNumber, null, koefD) { YPosition = Y1b, PlatePosition = neza };
+                        var bres = new BeamResult(chk.Type, chk.BeamNumber, null, koefD) { YPosition = Y1b, PlatePosition = platePosition };
                         bres.Beams = lstClen;
                         BeamResults.Add(bres);
                         break; 
@@ -2315,11 +2315,11 @@ namespace CyvoNex
         /// </summary>
         ais7PassConditionDataList GetPassConditionDataList(int startProgress = 0, int endProgress = 100)
         {
-            int k = (int)(endProgress - startProgress) / (BeamResults.Count + NodeResults.Count);
+            int k = (endProgress - startProgress) / (BeamResults.Count + NodeResults.Count);
             pcdList = new ais7PassConditionDataList();
 
 
-            femNode[] NODDER = Nodes.Where(nd => nd.Z.IsZero()).Select(nd => nd).ToArray();
+            femNode[] planeNodes = Nodes.Where(nd => nd.Z.IsZero()).Select(nd => nd).ToArray();
 
             for (int i = 0; i < BeamResults.Count; i++)
             {
@@ -2340,7 +2340,7 @@ namespace CyvoNex
 
                 if (femOptions.SurfaceCalculateMethod == femInfluenceSurfaceCalculateMethod.Savin){
 
-                    double[] I1 = new double[NODDER.Count()];
+                    double[] I1 = new double[planeNodes.Count()];
 
                     for (int k1 = 0; k1 < br.Beams.Count(); k1++) {
                         femBeam bm = br.Beams[k1];
@@ -2366,17 +2366,17 @@ namespace CyvoNex
                             I1[k2] /= br.Beams.Count();
                         }
                     }
-                    for (int k3 = 0; k3 < NODDER.Count(); k3++)
+                    for (int k3 = 0; k3 < planeNodes.Count(); k3++)
                     {
-                        var nd = NODDER[k3];
+                        var nd = planeNodes[k3];
                         surfPts.Add(new aisVector3D(nd.X, nd.Y, I1[k3]));
                     }
                 }
                 if (femOptions.SurfaceCalculateMethod == femInfluenceSurfaceCalculateMethod.Litvin) { 
 
-                    for (int k2 = 0; k2 < NODDER.Count(); k2++)
+                    for (int k2 = 0; k2 < planeNodes.Count(); k2++)
                     {
-                        femNode nd = NODDER[k2];
+                        femNode nd = planeNodes[k2];
 
                         double val = 0;
                         for (int k1 = 0; k1 < br.Beams.Count(); k1++)
@@ -2447,9 +2447,9 @@ namespace CyvoNex
                 pcd.lambda = Lp;
                 string appPos = TallaRel.Extensions.IsZero(nr.YPosition) ? " в опорном сечении" : string.Format(", y = {0} м", nr.YPosition.ToString("F3"));
                 pcd.ElemName = string.Format("Б{0}{1}", nr.BeamNumber, appPos);
-                for (int j = 0; j < NODDER.Count(); j++)
+                for (int j = 0; j < planeNodes.Count(); j++)
                 {
-                    femNode nd = NODDER[j];
+                    femNode nd = planeNodes[j];
                     femReactionVector drv = DriveWayNodeReactions(nr.Node, nd);
                     surfPts[j] = new aisVector3D(nd.X, nd.Y, drv.RZ);
                 }

@@ -119,19 +119,19 @@ namespace TorvoTra.Calculate
                         break;
                     case calcAlgorithm.Simple:
                         xList = new List<double>();
-                        int jTiI = 0;
+                        int intervalIndex = 0;
                         foreach (var item in Intervals)
                         {
-                            for (double x = item[0] + nagr.Width / 2; x <= Math.Round(item[1] - nagr.Width / 2, 2) + 0.01; x += dInter[jTiI])
+                            for (double x = item[0] + nagr.Width / 2; x <= Math.Round(item[1] - nagr.Width / 2, 2) + 0.01; x += dInter[intervalIndex])
                                 xList.Add(Math.Round(x, 4));
-                            jTiI++;
+                            intervalIndex++;
                         }
                         break;
                 }
                 #endregion
 
                 xList = xList.Select(i => Math.Round(i, 3)).Distinct().ToList();
-                int ThreadCount = Math.Max(1, nThreads > (int)xList.Count ? (int)xList.Count : nThreads);
+                int ThreadCount = Math.Max(1, nThreads > xList.Count ? xList.Count : nThreads);
                 int ThreadInterval = xList.Count / ThreadCount;
                 List<Thread> Threads = new List<Thread>();
                 for (int i = 0; i < ThreadCount; i++)

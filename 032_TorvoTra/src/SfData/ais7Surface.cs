@@ -82,10 +82,10 @@ namespace TorvoTra.SfData
             {
                 var minx = MinX + LeftObLocation;
                 var maxx = MaxX + LeftObLocation;
-                var maxyL = PointsList.Where(i => i.X.Eq(minx, 3)).Min(i => i.Y);
-                var maxyR = PointsList.Where(i => i.X.Eq(maxx, 3)).Min(i => i.Y);
+                var minyL = PointsList.Where(i => i.X.Eq(minx, 3)).Min(i => i.Y);
+                var minyR = PointsList.Where(i => i.X.Eq(maxx, 3)).Min(i => i.Y);
 
-                return Math.Atan((maxyL - maxyR) / (maxx - minx));
+                return Math.Atan((minyL - minyR) / (maxx - minx));
             }
         }
         public double AngleAtYMax
@@ -124,14 +124,12 @@ namespace TorvoTra.SfData
             {
                 if (this.PointsList.Length == 0) return 0;
 
-                var gh = Math.Round(this.PointsList
+                return Math.Round(this.PointsList
                     .ConvertAll(ii => ii.X)
                     .Distinct()
                     .ToList()
                     .ConvertAll(x => this.GetProfileY(x - this.LeftObLocation).Length)
                     .Average(), 3);
-
-                return gh;
             }
         }
 
@@ -649,8 +647,7 @@ namespace TorvoTra.SfData
                 }
             }
 
-            var xy = cached.Filter(yStart, yEnd);
-            return xy;
+            return cached.Filter(yStart, yEnd);
         }
 
         public double GetPositiveProfileS(double X, short sign, double wx)
@@ -974,8 +971,7 @@ namespace TorvoTra.SfData
 
         public double GetVolume(aisVector2D point, aisSize wheelSize)
         {
-            var v = this.getVolume2(point, wheelSize, ais7Surface.volStep);
-            return v;
+            return this.getVolume2(point, wheelSize, ais7Surface.volStep);
         }
         /// <summary>
         /// Положительный или отрицательный объём в круге
@@ -1209,9 +1205,9 @@ namespace TorvoTra.SfData
             if (this.gridRegular || this.GridSquare)
                 return;
 
-            var dyy = this.Edges;
+            var edges = this.Edges;
 
-            if (dyy == null)
+            if (edges == null)
                 return;
 
             var triangsToRemove = new List<ais7Triang3D>();
@@ -1222,8 +1218,8 @@ namespace TorvoTra.SfData
 
                 foreach (var lnPt in tr.LinesCenterPoints)
                 {
-                    var yc1 = Math.Round(dyy[0].GetOrdinat(lnPt.X), 4);
-                    var yc2 = Math.Round(dyy[1].GetOrdinat(lnPt.X), 4);
+                    var yc1 = Math.Round(edges[0].GetOrdinat(lnPt.X), 4);
+                    var yc2 = Math.Round(edges[1].GetOrdinat(lnPt.X), 4);
 
                     inbounds &= Math.Round(lnPt.Y, 4) - yc1 + 0.02 >= 0 &&
                         Math.Round(lnPt.Y, 4) - yc2 - 0.02 <= 0;
