@@ -77,18 +77,18 @@ namespace AisClientModuleIssoView.ais7GridControl
             // Ищем запись во всех записях
             foreach (DataRow row in dataSet.Tables[TableObject.NodeTable.Name].Rows)
             {
-                int miss = 0;
+                int matches = 0;
                 for (int i = 0, j = 0; i < TableObject.NodeTable.Columns.Count; i++)
                 {
                     aisDbColumn column = (aisDbColumn)TableObject.NodeTable.Columns[i];
                     if (column.PrimaryKey && column.Name != "c_isso")
                     {
-                        if (keyValues[j].Equals(row[column.Name])) miss++;
+                        if (keyValues[j].Equals(row[column.Name])) matches++;
                         j++;
                     }
                 }
 
-                if (miss == keyValues.Count) return true;
+                if (matches == keyValues.Count) return true;
             }
 
             return false;
