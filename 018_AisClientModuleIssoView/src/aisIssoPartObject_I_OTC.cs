@@ -364,12 +364,12 @@ namespace AisClientModuleIssoView
         {
             var otcRows = myDataSet.Tables["I_OTC"].Select();
             if (otcRows.Length == 0) return;
-            var cOtcMasx = otcRows.ToList().ConvertAll(row => (DateTime)row["DATA_OTC"]).Max();
+            var lastOtcDate = otcRows.ToList().ConvertAll(row => (DateTime)row["DATA_OTC"]).Max();
             var clcList = ais7IssoCalculate.GetObjects(CIsso, false);
             var equals = true;
             foreach (var clcObject in clcList.Where(i => !i.SkipWhenCheckIsso))
             {
-                clcObject.LoadFromDB(cOtcMasx);
+                clcObject.LoadFromDB(lastOtcDate);
                 var newClcObject = (ais7IssoCalculate)Activator.CreateInstance(clcObject.GetType(), CIsso);
                 newClcObject.Execute(true);
                 equals &= clcObject.Equals(newClcObject);
