@@ -279,8 +279,8 @@ namespace AisClientModuleIssoView
             gColumn.OptionsColumn.AllowSort = DevExpress.Utils.DefaultBoolean.True;
             mainGridView.Columns.Add(gColumn);
             //Колонка конструкции
-            RepositoryItemMemoEdit revadit = new RepositoryItemMemoEdit();
-            revadit.ReadOnly = true;
+            RepositoryItemMemoEdit readOnlyMemoEdit = new RepositoryItemMemoEdit();
+            readOnlyMemoEdit.ReadOnly = true;
             GridColumn gElem = new GridColumn();
             gElem.Caption = "Конструкция";
             gElem.Width = 200.ConvertWithScale(g);
@@ -288,7 +288,7 @@ namespace AisClientModuleIssoView
             gElem.ToolTip = "Конструкция и ее номер (при наличии)";
             gElem.FieldName = "SConstruction";
             gElem.OptionsColumn.AllowSort = DevExpress.Utils.DefaultBoolean.True;
-            gElem.ColumnEdit = revadit;
+            gElem.ColumnEdit = readOnlyMemoEdit;
             mainGridView.Columns.Add(gElem);
             //Колонка элемента
             GridColumn gConstr = new GridColumn();
@@ -298,7 +298,7 @@ namespace AisClientModuleIssoView
             gConstr.ToolTip = gConstr.Caption;
             gConstr.FieldName = "ElemName";
             gConstr.OptionsColumn.AllowSort = DevExpress.Utils.DefaultBoolean.True;
-            gConstr.ColumnEdit = revadit;
+            gConstr.ColumnEdit = readOnlyMemoEdit;
             mainGridView.Columns.Add(gConstr);
             //Колонка названия дефекта
             GridColumn gDefect = new GridColumn();
@@ -308,7 +308,7 @@ namespace AisClientModuleIssoView
             gDefect.ToolTip = gDefect.Caption;
             gDefect.FieldName = "NDefect";
             gDefect.OptionsColumn.AllowSort = DevExpress.Utils.DefaultBoolean.True;
-            gDefect.ColumnEdit = revadit;
+            gDefect.ColumnEdit = readOnlyMemoEdit;
             mainGridView.Columns.Add(gDefect);
 
             // Локализация / доп. инфо
@@ -321,7 +321,7 @@ namespace AisClientModuleIssoView
                 gDefInfo.ToolTip = gDefInfo.Caption;
                 gDefInfo.FieldName = "FullDefInfo";
                 gDefInfo.OptionsColumn.AllowSort = DevExpress.Utils.DefaultBoolean.True;
-                gDefInfo.ColumnEdit = revadit;
+                gDefInfo.ColumnEdit = readOnlyMemoEdit;
                 mainGridView.Columns.Add(gDefInfo);
                 //Колонка ремонтных работ
                 GridColumn gRemont = new GridColumn();
@@ -331,7 +331,7 @@ namespace AisClientModuleIssoView
                 gRemont.ToolTip = gRemont.Caption;
                 gRemont.FieldName = "FullRemont";
                 gRemont.OptionsColumn.AllowSort = DevExpress.Utils.DefaultBoolean.True;
-                gRemont.ColumnEdit = revadit;
+                gRemont.ColumnEdit = readOnlyMemoEdit;
                 mainGridView.Columns.Add(gRemont);
             }
 
@@ -396,7 +396,7 @@ namespace AisClientModuleIssoView
             gDates.ToolTip = "Дата обнаружения/устранения";
             mainGridView.Columns.Add(gDates);
             gDates.FieldName = "Dates";
-            gDates.ColumnEdit = revadit;
+            gDates.ColumnEdit = readOnlyMemoEdit;
             gDates.OptionsColumn.AllowSort = DevExpress.Utils.DefaultBoolean.True;
 
             if (viewDopInfo)
@@ -416,7 +416,7 @@ namespace AisClientModuleIssoView
             mainGridView.Columns.Add(gUser);
             gUser.FieldName = "User";
             gUser.Name = "clUser";
-            gUser.ColumnEdit = revadit;
+            gUser.ColumnEdit = readOnlyMemoEdit;
             gUser.OptionsColumn.AllowSort = DevExpress.Utils.DefaultBoolean.True;
 
             //Настройка вида грида
