@@ -119,7 +119,7 @@ namespace AisClientModuleIssoView
             rootGrid.DoCancel();
 
             rootGrid.AfterEditValueChanged += rootGrid_AfterEditValueChanged;
-            rootGrid.BeforeAddNewRecord += delegate(object senedr, ais7BeforeEventArgs e)
+            rootGrid.BeforeAddNewRecord += delegate(object sender, ais7BeforeEventArgs e)
             {
                 DoAddRemonts();
                 e.Proceed = true;
