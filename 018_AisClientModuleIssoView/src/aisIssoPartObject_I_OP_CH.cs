@@ -33,7 +33,7 @@ namespace AisClientModuleIssoView
 
             // Must run after base.Init, which sets Object. The "as" cast passes null to the hider
             // when rootGrid is not an ais7VGridControl.
-            clHider = new aisColumnsHider(Object.NodeTable.Name, (object)rootGrid as ais7VGridControl);
+            clHider = new aisColumnsHider(Object.NodeTable.Name, rootGrid as ais7VGridControl);
         }
     }
 }
