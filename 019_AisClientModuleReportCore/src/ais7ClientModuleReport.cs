@@ -723,15 +723,15 @@ namespace AisClientModuleReportCore
         {
             // The wizard type is resolved by name and constructed with the report as its only
             // constructor argument; it must be an aisReportWizardForm.
-            Type projAssembly = aisAppCoordinator.GetType(wizardName);
-            var importer = Activator.CreateInstance(projAssembly, report);
+            Type wizardType = aisAppCoordinator.GetType(wizardName);
+            var wizard = Activator.CreateInstance(wizardType, report);
             
             // Any result other than OK is reported as aisReportUserCanceledException, which
             // StartReport and ShowReportsForm treat as a quiet cancel.
-            if ((importer as aisReportWizardForm).ShowDialog() != DialogResult.OK)
+            if ((wizard as aisReportWizardForm).ShowDialog() != DialogResult.OK)
                 throw new aisReportUserCanceledException();
             
-            return (importer as aisReportWizardForm).GetExParams<T>();
+            return (wizard as aisReportWizardForm).GetExParams<T>();
         }
 
         /// <summary>
