@@ -462,10 +462,9 @@ namespace AisClientModuleReportCore
         private static string convertText(string source)
         {
             string result = "";
-            string barCodeState = source;
-            for (int i = 0; i < barCodeState.Length; i++)
+            for (int i = 0; i < source.Length; i++)
             {
-                char c = barCodeState[i];
+                char c = source[i];
                 // Digits are kept as they are; any other character becomes its character code with
                 // a space on each side.
                 if ("0123456789".IndexOf(c) == -1) result += " " + Convert.ToInt32(c).ToString() + " ";
