@@ -50,11 +50,11 @@ namespace AisClientModuleIssoView {
             }
         }
         protected List<Guid> OpenedDocID=new List<Guid>();        
-        protected BarButtonItem dr = ais7ClientInterfaceControls.CreateButton(
+        protected BarButtonItem bSaveChanges = ais7ClientInterfaceControls.CreateButton(
             "Сохранить изменения", "Сохранить внесенные изменения в текущий раздел данных",
             null,Properties.Resources.saveBig, 
             new BarShortcut(Keys.Control|Keys.S));
-        protected BarButtonItem du = ais7ClientInterfaceControls.CreateButton(
+        protected BarButtonItem bUndoChanges = ais7ClientInterfaceControls.CreateButton(
             "Отменить изменения", "Отменить внесенные изменения в текущий раздел данных",
             null, Properties.Resources.undoBig,
             new BarShortcut(Keys.Control | Keys.Z));
@@ -69,7 +69,7 @@ namespace AisClientModuleIssoView {
         protected BarButtonItem bFilter = ais7ClientInterfaceControls.CreateButton(
             "Фильтр отключен", "Фильтр для активного раздела",
             null, AisClientModuleIssoView.Properties.Resources.filterBigOff);
-        protected BarButtonItem dv = ais7ClientInterfaceControls.CreateButton(
+        protected BarButtonItem bCopyWholeRow = ais7ClientInterfaceControls.CreateButton(
             "Скопировать запись целиком", "Скопировать запись вместе с расширенными параметрами");
         private bool skipFilterUpdate = false;
         private ToolStripMenuItem filterDisabled;
@@ -200,7 +200,7 @@ namespace AisClientModuleIssoView {
                 FocusedGrid != null && FocusedGrid.CanAddNew;
         }
         public virtual bool IsMultiCopyMode { get { return Controls.Count > 0 && (Controls[0] is XtraTabControl) && ((Controls[0] as XtraTabControl).SelectedTabPageIndex == 0); } }
-        public virtual BarButtonItem AlternativeCopy() { return dv; }
+        public virtual BarButtonItem AlternativeCopy() { return bCopyWholeRow; }
 
         /// <summary>
         /// Извлекает данные из грида. Предназначена для вставки в буфер обмена
@@ -385,8 +385,8 @@ namespace AisClientModuleIssoView {
                 ribbon.Items.Remove(grid.bNewRow);
                 ribbon.Items.Remove(grid.bDeleteRow);
             }
-            ribbon.Items.Remove(dr);
-            ribbon.Items.Remove(du);
+            ribbon.Items.Remove(bSaveChanges);
+            ribbon.Items.Remove(bUndoChanges);
             ribbon.Items.Remove(bNewRow);
             ribbon.Items.Remove(bDeleteRow);
             aisClientModuleDocManager docManager = aisAppCoordinator.Instance.GetModule<aisClientModuleDocManager>();
@@ -434,7 +434,7 @@ namespace AisClientModuleIssoView {
         }
         public virtual void AlignButtons() {
             myGroup.ItemLinks.Clear();
-            dv.ItemClick += (sender, e) => {
+            bCopyWholeRow.ItemClick += (sender, e) => {
                 aisAppCoordinator.Instance.GetModule<Ais7ClientModuleClipboard.ais7ClientModuleClipboard>().SetData(FocusedDataSet, GetClipboardData(false), CIsso);
             };
             if (GridList.Count == 1) {
@@ -451,12 +451,12 @@ namespace AisClientModuleIssoView {
                     doFlipCurrentGrid();
                 };
                 if (Object.NodeTable.Access == aisAccess.withAccess &&AllowEdit)
-                    myGroup.ItemLinks.AddRange(new BarItem[] { dr, du, bNewRow, bDeleteRow });
+                    myGroup.ItemLinks.AddRange(new BarItem[] { bSaveChanges, bUndoChanges, bNewRow, bDeleteRow });
                 myGroup.ItemLinks.Add(flipGrid);                
-                dr.ItemClick += (sender, e) => {
+                bSaveChanges.ItemClick += (sender, e) => {
                     DoSaveAll();
                 };
-                du.ItemClick += (sender, e) => {
+                bUndoChanges.ItemClick += (sender, e) => {
                     DoCancelAll();
                 };
                 bNewRow.ItemClick += (sender, e) => {
@@ -489,7 +489,7 @@ namespace AisClientModuleIssoView {
                 rootGrid_DataChanged(null, null);
             }
             myGroup.Visible = myGroup.ItemLinks.Count > 0;
-            if (IsMultiCopyMode) aisUICoordinator.Instance.ApplicationRibbon.Items.Add(dv);
+            if (IsMultiCopyMode) aisUICoordinator.Instance.ApplicationRibbon.Items.Add(bCopyWholeRow);
         }
 
         protected void doEnableButtons(XtraTabPage page) {
@@ -498,8 +498,8 @@ namespace AisClientModuleIssoView {
         protected void doEnableButtons(ais7VGridControlBase grid1) {
             bNewRow.Enabled = grid1.bNewRow.Enabled;
             bDeleteRow.Enabled = grid1.bDeleteRow.Enabled;
-            dr.Enabled = GridList.Any(grid => grid.bSave.Enabled);
-            du.Enabled = GridList.Any(grid => grid.bUndo.Enabled);
+            bSaveChanges.Enabled = GridList.Any(grid => grid.bSave.Enabled);
+            bUndoChanges.Enabled = GridList.Any(grid => grid.bUndo.Enabled);
             aisUICoordinator.Instance.ApplicationRibbon.Refresh();
         }
 

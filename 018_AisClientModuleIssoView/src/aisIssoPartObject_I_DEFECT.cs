@@ -187,8 +187,8 @@ namespace AisClientModuleIssoView {
       }
       treeDefModInfo.OptionsBehavior.Editable = false;
       if(bNewRow.Visibility != BarItemVisibility.Always && bNewDefMod.Visibility != BarItemVisibility.Always) {
-        dr.Visibility = BarItemVisibility.Never;
-        du.Visibility = BarItemVisibility.Never;
+        bSaveChanges.Visibility = BarItemVisibility.Never;
+        bUndoChanges.Visibility = BarItemVisibility.Never;
       }
       myGroups = new List<RibbonPageGroup>();
       grpDefect = new RibbonPageGroup(myObject.NodeTable.Caption) { ShowCaptionButton = false };
@@ -375,7 +375,7 @@ namespace AisClientModuleIssoView {
         DataRow defMode = filterTable(IDefMod, CurDefRow.NDef, Convert.ToDateTime(gridDefInfo.Tag))[0];
         if((defMode["V_REM"] == DBNull.Value || Convert.ToDouble(defMode["V_REM"]) != (double)(sender as SpinEdit).Value) && (sender as SpinEdit).Value > 0) {
           defMode["V_REM"] = (sender as DevExpress.XtraEditors.SpinEdit).Text==null || (sender as DevExpress.XtraEditors.SpinEdit).Text=="" ? DBNull.Value : (object)(sender as SpinEdit).Value;
-          dr.Enabled = true; du.Enabled = true;
+          bSaveChanges.Enabled = true; bUndoChanges.Enabled = true;
           aisUICoordinator.Instance.ApplicationRibbon.Refresh();
         }
       };
@@ -391,7 +391,7 @@ namespace AisClientModuleIssoView {
         DataRow row = filterTable(IDefMod, CurDefRow.NDef, Convert.ToDateTime(gridDefInfo.Tag))[0];
         if(row["L_DEF"].ToString() != (sender as DevExpress.XtraEditors.MemoEdit).Text) {
           row["L_DEF"] = (sender as DevExpress.XtraEditors.MemoEdit).Text;
-          dr.Enabled = true; du.Enabled = true;
+          bSaveChanges.Enabled = true; bUndoChanges.Enabled = true;
           aisUICoordinator.Instance.ApplicationRibbon.Refresh();
         }
       };
@@ -399,7 +399,7 @@ namespace AisClientModuleIssoView {
         DataRow row = filterTable(IDefMod, CurDefRow.NDef, Convert.ToDateTime(gridDefInfo.Tag))[0];
         if(row["W_DEF"].ToString() != (sender as DevExpress.XtraEditors.MemoEdit).Text) {
           row["W_DEF"] = (sender as DevExpress.XtraEditors.MemoEdit).Text;
-          dr.Enabled = true; du.Enabled = true;
+          bSaveChanges.Enabled = true; bUndoChanges.Enabled = true;
           aisUICoordinator.Instance.ApplicationRibbon.Refresh();
         }
       };
@@ -529,10 +529,10 @@ namespace AisClientModuleIssoView {
         DeleteDefectMod();
       };
 
-      dr.ItemClick += (sender, e) => {
+      bSaveChanges.ItemClick += (sender, e) => {
         DoSaveAll();
       };
-      du.ItemClick += (sender, e) => {
+      bUndoChanges.ItemClick += (sender, e) => {
         DoCancelAll();
       };
       bFotoDef.ItemClick += (sender,e)=>{
@@ -663,7 +663,7 @@ namespace AisClientModuleIssoView {
             fotoInfo[0]["cnt"] = Convert.ToInt32(fotoInfo[0]["cnt"]) + 1;
           }
           defectFotoControl.ImageData = data;
-          dr.Enabled = true; du.Enabled = true;
+          bSaveChanges.Enabled = true; bUndoChanges.Enabled = true;
           aisUICoordinator.Instance.ApplicationRibbon.Refresh();
           fotoManageButtonsEnabled(bFotoDef.Checked);
         }
@@ -683,7 +683,7 @@ namespace AisClientModuleIssoView {
     void spellChecker_CheckCompleteFormShowing(object sender, DevExpress.XtraSpellChecker.FormShowingEventArgs e) {
       e.Handled = true;
     }
-    public override bool Modified { get { return dr.Enabled; } }
+    public override bool Modified { get { return bSaveChanges.Enabled; } }
     public override string FocusedDataSet { get { return Object.NodeTable.Name; } }
     public override bool IsCanCopyClipboard() { return (mainGrid.DefaultView as GridView).RowCount > 0; }
     public override bool IsCanPasteClipboard(Ais7ClientModuleClipboard.ais7ClientModuleClipboard clpb) { return clpb.DataPage == Object.NodeTable.Name; }
@@ -850,7 +850,7 @@ namespace AisClientModuleIssoView {
         }
       }
       reloadDefectInfo(true);
-      dr.Enabled = true; du.Enabled = true;
+      bSaveChanges.Enabled = true; bUndoChanges.Enabled = true;
       aisUICoordinator.Instance.ApplicationRibbon.Refresh();
     }
     protected void UpdateVolumeRow(RepositoryItemLookUpEdit sender) {
@@ -875,7 +875,7 @@ namespace AisClientModuleIssoView {
           rowRemRabVolume.Properties.Value = null;
           defModRow["V_REM"] = DBNull.Value;
         }
-        dr.Enabled = true; du.Enabled = true;
+        bSaveChanges.Enabled = true; bUndoChanges.Enabled = true;
         aisUICoordinator.Instance.ApplicationRibbon.Refresh();
       }
     }
@@ -968,7 +968,7 @@ namespace AisClientModuleIssoView {
         defectRow4Update["G1"] = G;
       }
       if(wasChanged) {
-        dr.Enabled = true; du.Enabled = true;
+        bSaveChanges.Enabled = true; bUndoChanges.Enabled = true;
         aisUICoordinator.Instance.ApplicationRibbon.Refresh();
       }
     }
@@ -1036,7 +1036,7 @@ namespace AisClientModuleIssoView {
         deleteDefFoto(CurDefRow.NDef, DateTime.MinValue);
         reloadDataFromDB();
         reloadDataInForm(-1);
-        dr.Enabled = false; du.Enabled = false;
+        bSaveChanges.Enabled = false; bUndoChanges.Enabled = false;
         reloadFilterList();
         aisUICoordinator.Instance.ApplicationRibbon.Refresh();
         RefreshClcSummaryControl();
@@ -1078,7 +1078,7 @@ namespace AisClientModuleIssoView {
         if(dbClient.UpdateData(IDefect) == int.MinValue) DoCancelAll();
         reloadDataFromDB();
         reloadDataInForm(nDef);
-        dr.Enabled = false; du.Enabled = false;
+        bSaveChanges.Enabled = false; bUndoChanges.Enabled = false;
         aisUICoordinator.Instance.ApplicationRibbon.Refresh();
         RefreshClcSummaryControl();
       }
@@ -1282,7 +1282,7 @@ namespace AisClientModuleIssoView {
         if(dbClient.UpdateData(IFotoDefect) == int.MinValue) return false;
         IFotoDefect.AcceptChanges();
         refreshFotoInfo();
-        dr.Enabled = false; du.Enabled = false;
+        bSaveChanges.Enabled = false; bUndoChanges.Enabled = false;
         aisUICoordinator.Instance.ApplicationRibbon.Refresh();
         RefreshClcSummaryControl();
         return true;
@@ -1296,7 +1296,7 @@ namespace AisClientModuleIssoView {
       IDefDescr.RejectChanges();
       IFotoDefect.RejectChanges();
       refreshFotoInfo();
-      dr.Enabled = false; du.Enabled = false;
+      bSaveChanges.Enabled = false; bUndoChanges.Enabled = false;
       aisUICoordinator.Instance.ApplicationRibbon.Refresh();
       reloadDataInForm(nDef);
       RefreshClcSummaryControl();
@@ -1322,8 +1322,8 @@ namespace AisClientModuleIssoView {
         if(hgrid >= 0)
           (mainGrid.Views[0] as GridView).FocusedRowHandle = hgrid;
       }
-      dr.Enabled = !(IDefect.GetChanges() == null && IDefMod.GetChanges() == null) || IDefDescr.GetChanges() != null;
-      du.Enabled = dr.Enabled;
+      bSaveChanges.Enabled = !(IDefect.GetChanges() == null && IDefMod.GetChanges() == null) || IDefDescr.GetChanges() != null;
+      bUndoChanges.Enabled = bSaveChanges.Enabled;
       bDeleteRow.Enabled = filteredSource.Count > 0;
       bNewDefMod.Enabled = filteredSource.Count > 0;
       bFotoDef.Enabled = bNewDefMod.Enabled;
@@ -1448,7 +1448,7 @@ namespace AisClientModuleIssoView {
       bDeleteRow.Caption = "Удалить выделенный дефект";
       if(Object.NodeTable.Access == aisAccess.FullAccess && AllowEdit) {
         addRemoveBGroup.ItemLinks.AddRange(new BarItem[] { item2,bDeleteRow, item1, bNewDefMod, bDeleteDefMod});
-        myGroup.ItemLinks.AddRange(new BarItem[] { dr, du, bNewRow });
+        myGroup.ItemLinks.AddRange(new BarItem[] { bSaveChanges, bUndoChanges, bNewRow });
         myGroup.ItemLinks.Add(addRemoveBGroup,false,"","",false);
         myGroups[1].ItemLinks.Add(bLoadFoto);
         myGroups[1].ItemLinks.Add(bClearFoto);

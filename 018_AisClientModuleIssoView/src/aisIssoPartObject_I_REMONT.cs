@@ -123,8 +123,8 @@ namespace AisClientModuleIssoView
             {
                 bDeleteRow.Visibility = BarItemVisibility.Always;
                 bNewRow.Visibility = BarItemVisibility.Always;
-                dr.Visibility = BarItemVisibility.Always;
-                du.Visibility = BarItemVisibility.Always;
+                bSaveChanges.Visibility = BarItemVisibility.Always;
+                bUndoChanges.Visibility = BarItemVisibility.Always;
             }
 
             myGroups = new List<RibbonPageGroup>();
@@ -418,8 +418,8 @@ namespace AisClientModuleIssoView
             volEdit.MaxValue = decimal.MaxValue;
             volEdit.EditValueChanged += (sender, e) =>
                 {
-                    dr.Enabled = true;
-                    du.Enabled = true;
+                    bSaveChanges.Enabled = true;
+                    bUndoChanges.Enabled = true;
                     aisUICoordinator.Instance.ApplicationRibbon.Refresh();
                     gViewRemonts.GetFocusedDataRow()["vol"] = (sender as DevExpress.XtraEditors.SpinEdit).Value;
                     (sender as DevExpress.XtraEditors.SpinEdit).IsModified = false;
@@ -455,8 +455,8 @@ namespace AisClientModuleIssoView
 
             rep.EditValueChanged += (sender, e) =>
                 {
-                    dr.Enabled = true;
-                    du.Enabled = true;
+                    bSaveChanges.Enabled = true;
+                    bUndoChanges.Enabled = true;
                     aisUICoordinator.Instance.ApplicationRibbon.Refresh();
                     gViewRemonts.GetFocusedDataRow()["date"] = (sender as DevExpress.XtraEditors.DateEdit).DateTime.Date;
                     (sender as DevExpress.XtraEditors.DateEdit).IsModified = false;
@@ -498,13 +498,13 @@ namespace AisClientModuleIssoView
             refreshFotoInfo();
             UpdateDefectsInForm(-1);
 
-            dr.Enabled = false;
-            du.Enabled = false;
+            bSaveChanges.Enabled = false;
+            bUndoChanges.Enabled = false;
 
             bDeleteRow.Enabled = myDataSet.Tables["I_REMONT"].Rows.Count > 0;
 
-            dr.ItemClick += (sender, e) => DoSaveAll();
-            du.ItemClick += (sender, e) => DoCancelAll();
+            bSaveChanges.ItemClick += (sender, e) => DoSaveAll();
+            bUndoChanges.ItemClick += (sender, e) => DoCancelAll();
 
             bLinks.ItemClick += (s, e) =>
             {
@@ -769,7 +769,7 @@ namespace AisClientModuleIssoView
             int nAvailableCurrent = drs.Count(item => item["datef"] == DBNull.Value || (DateTime)item["datef"] == DateTime.MinValue);
             int nAvailableExec = drs.Count(item => item["datef"] != DBNull.Value && (DateTime)item["datef"] > DateTime.MinValue);
 
-            bExec.Enabled = !dr.Enabled && drs.Count > 0 && (nAvailableCurrent == 0 || nAvailableExec == 0) && (iDefRemForm == null || !iDefRemForm.Visible);
+            bExec.Enabled = !bSaveChanges.Enabled && drs.Count > 0 && (nAvailableCurrent == 0 || nAvailableExec == 0) && (iDefRemForm == null || !iDefRemForm.Visible);
             bExec.LargeGlyph = nAvailableCurrent == 0 ? Properties.Resources.remont_unexec : Properties.Resources.remont_exec;
             bExec.Caption = bExec.Enabled ? (nAvailableCurrent == 0 ? "Отменить" : "Выполнить") : "Операция недоступна";
 
@@ -1063,8 +1063,8 @@ namespace AisClientModuleIssoView
                         return false;
                     }
             }
-            dr.Enabled = false;
-            du.Enabled = false;
+            bSaveChanges.Enabled = false;
+            bUndoChanges.Enabled = false;
 
             myDataSet.Tables.Remove("I_DEFECT");
             myDataSet.Tables.Add(LoadData("I_DEFECT", CIsso));
@@ -1084,8 +1084,8 @@ namespace AisClientModuleIssoView
 
             myDataSet.Tables["I_REMONT"].RejectChanges();
 
-            dr.Enabled = false;
-            du.Enabled = false;
+            bSaveChanges.Enabled = false;
+            bUndoChanges.Enabled = false;
             aisUICoordinator.Instance.ApplicationRibbon.Refresh();
             gridRemonts.Refresh();
             UpdateAddDeleteButtons();
@@ -1233,7 +1233,7 @@ namespace AisClientModuleIssoView
             myGroups[1].ItemLinks.Clear();
 
             if ((Object.NodeTable as aisDbTable).Access == aisAccess.fullControl && AllowEdit)
-                myGroup.ItemLinks.AddRange(new BarItem[] { dr, du, bNewRow, bDeleteRow });
+                myGroup.ItemLinks.AddRange(new BarItem[] { bSaveChanges, bUndoChanges, bNewRow, bDeleteRow });
 
             myGroups[0].ItemLinks.Add(bLinks, true);
             myGroups[0].ItemLinks.Add(bExec);
