@@ -94,7 +94,7 @@ namespace AisClientModuleIssoView
             grConstr = aisAppCoordinator.Instance.GetModule<IaisDatabase>()
                 .ExecSQLScalar<int>(string.Format("select issogrconstr({0})", CIsso));
 
-            if (grConstr == 130) 
+            if (grConstr == (int)ais7IssoSuperType.LOS) 
             {
                 var sgrid = rootGrid as ais7GridControl.ais7VGridControl;
 
@@ -116,7 +116,7 @@ namespace AisClientModuleIssoView
 
             rootGrid.BeforeSave += (s, e) =>
                 {
-                    if (grConstr == 130)
+                    if (grConstr == (int)ais7IssoSuperType.LOS)
                     {
                         var row = myDataSet.Tables[0].Rows[0];
                         row["P2_LATITUDE"] = row["P1_LATITUDE"];
