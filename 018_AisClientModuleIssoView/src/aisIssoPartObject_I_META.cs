@@ -100,7 +100,7 @@ namespace AisClientModuleIssoView
                                    .GetModule<IaisDatabase>()
                                    .ExecSQLScalar<int>($"select issogrconstr({CIsso})");
 
-            if (cGrConstr == 130)
+            if (cGrConstr == (int)AisIssoCore.ais7IssoSuperType.LOS)
             {
                 string[] availableFields = new[] { "nn", "source_w_isso", "descr", "year" };
                 rows.RemoveAll(i => !availableFields.Contains(i.metaColumn));
