@@ -28,7 +28,7 @@ namespace AisClientModuleIssoView
         {
             base.Init(CIsso, myObject, ribbon);
             int cGrConstr = new aisIssoManagement().GetCGrConstr(CIsso);
-            if (cGrConstr != 80) (rootGrid as ais7VGridControl).GridColumns["D_OTVTR"].Visible = false;
+            if (cGrConstr != (int)Ais7IssoManagement.IssoCheck.aisGrConstr.Truba) (rootGrid as ais7VGridControl).GridColumns["D_OTVTR"].Visible = false;
             if (cGrConstr == 120) (rootGrid as ais7VGridControl).GridColumns["WIDTH"].Visible = false;
             if (new int[] { 72, 110, 120, 150 }.Contains(cGrConstr)) (rootGrid as ais7VGridControl).GridColumns["C_RNNM"].Visible = false;
 
