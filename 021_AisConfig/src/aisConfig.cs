@@ -88,8 +88,7 @@ namespace AisConfig
                 var product = assInfo.ProductName;
                 var version = assInfo.ProductVersion;
                 var basePath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-				var dataPath = String.Format(CultureInfo.CurrentCulture, pathFmt, basePath, company, product, version);
-                return dataPath;
+				return String.Format(CultureInfo.CurrentCulture, pathFmt, basePath, company, product, version);
             }
             else
                 return logBasePath;
