@@ -17,7 +17,7 @@ namespace AisClientModules
     {
         private static BarButtonItem CreateButton(string caption, string hint, Image glyph, Image largeGlyph, BarShortcut bShortcut = null)
         {
-            var btn = new BarButtonItem()
+            return new BarButtonItem()
             {
                 Caption = caption,
                 Hint = hint ?? caption,
@@ -25,7 +25,6 @@ namespace AisClientModules
                 LargeGlyph = largeGlyph,
                 ItemShortcut = bShortcut
             };
-            return btn;
         }
         private static RibbonPageGroup GetPageGroup(string pageName, string groupName)
         {
