@@ -27,9 +27,8 @@ namespace AisClientModules
             if (!GeoButtons)
                 return null;
                 
-            BarButtonItem btn = ais7ClientInterfaceControls.CreateButton("Отобразить на карте", "Показать сооружения на карте",
+            return ais7ClientInterfaceControls.CreateButton("Отобразить на карте", "Показать сооружения на карте",
                     null, Resources.Globe, null);
-            return btn;
         }
 
         /// <summary>
