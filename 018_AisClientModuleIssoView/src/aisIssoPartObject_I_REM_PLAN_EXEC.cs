@@ -86,8 +86,7 @@ namespace AisClientModuleIssoView
             public override string ToString()
             {
                 ais7PortalUserInfo p = PortalUsers.FirstOrDefault(i => i.UserId == (int)sourceRow["performer"]);
-                string str = string.Format("{0} от {1}", p == null ? "" : p.ToString(), period.ToString("dd.MM.yyyy"));
-                return str;
+                return string.Format("{0} от {1}", p == null ? "" : p.ToString(), period.ToString("dd.MM.yyyy"));
 
             }
         }
