@@ -1345,8 +1345,7 @@ namespace AisClientModuleIssoView {
       {
         ais7DefectRowInTable row = (ais7DefectRowInTable)(mainGrid.Views[0] as GridView).GetFocusedRow();
         if(row != null) return row; else if(lastRow >= 0 && lastRow < (mainGrid.DataSource as List<ais7DefectRowInTable>).Count) {
-          ais7DefectRowInTable row2 = (mainGrid.DataSource as List<ais7DefectRowInTable>)[lastRow];
-          return row2;
+          return (mainGrid.DataSource as List<ais7DefectRowInTable>)[lastRow];
         } else return null;
       }
     }
