@@ -40,11 +40,11 @@ namespace AisClientModuleIssoView.ColumnsHider
         /// constructor, otherwise the cast or Activator call throws here and the grid gets no
         /// handlers.
         /// </summary>
-        public ais7ColumnsHider(Type switherClass,ais7VGridControl grid)
+        public ais7ColumnsHider(Type switcherClass,ais7VGridControl grid)
         {
             this.grid = grid;
 
-            switcher = (ais7ColumnsHiderSwitcher)Activator.CreateInstance(switherClass);
+            switcher = (ais7ColumnsHiderSwitcher)Activator.CreateInstance(switcherClass);
 
             switcher.Init(grid);
 
@@ -67,12 +67,12 @@ namespace AisClientModuleIssoView.ColumnsHider
         /// Nested variant: unlike the first constructor it also hooks the editing-time editor event
         /// and refreshes instead of only invalidating.
         /// </summary>
-        public ais7ColumnsHider(Type switherClass, ais7VGridControl grid,ais7ColumnsHider parentHider)
+        public ais7ColumnsHider(Type switcherClass, ais7VGridControl grid,ais7ColumnsHider parentHider)
         {
             this.grid = grid;
             this.parentHider = parentHider;
 
-            switcher = (ais7ColumnsHiderSwitcher)Activator.CreateInstance(switherClass);
+            switcher = (ais7ColumnsHiderSwitcher)Activator.CreateInstance(switcherClass);
 
             switcher.Init(grid);
 
