@@ -462,10 +462,9 @@ namespace AisClientModuleReportCore
         private static string convertText(string source)
         {
             string result = "";
-            string barCodeState = source;
-            for (int i = 0; i < barCodeState.Length; i++)
+            for (int i = 0; i < source.Length; i++)
             {
-                char c = barCodeState[i];
+                char c = source[i];
                 // Digits are kept as they are; any other character becomes its character code with
                 // a space on each side.
                 if ("0123456789".IndexOf(c) == -1) result += " " + Convert.ToInt32(c).ToString() + " ";
@@ -723,15 +722,15 @@ namespace AisClientModuleReportCore
         {
             // The wizard type is resolved by name and constructed with the report as its only
             // constructor argument; it must be an aisReportWizardForm.
-            Type projAssembly = aisAppCoordinator.GetType(wizardName);
-            var importer = Activator.CreateInstance(projAssembly, report);
+            Type wizardType = aisAppCoordinator.GetType(wizardName);
+            var wizard = Activator.CreateInstance(wizardType, report);
             
             // Any result other than OK is reported as aisReportUserCanceledException, which
             // StartReport and ShowReportsForm treat as a quiet cancel.
-            if ((importer as aisReportWizardForm).ShowDialog() != DialogResult.OK)
+            if ((wizard as aisReportWizardForm).ShowDialog() != DialogResult.OK)
                 throw new aisReportUserCanceledException();
             
-            return (importer as aisReportWizardForm).GetExParams<T>();
+            return (wizard as aisReportWizardForm).GetExParams<T>();
         }
 
         /// <summary>
