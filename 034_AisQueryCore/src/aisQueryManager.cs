@@ -230,7 +230,7 @@ namespace AisQueryCore
             if ((skipItem != null) && (skipItem.ParentTableName == baseName) && skipItem.CalculateColumn)
                 return baseName;
 
-            bool addWhere = QueryItems.All(i => i.ParentTable.SystemCaption == baseName && !i.CalculateColumn && ((i.Option.Id != 0) || i.WhereItems.Count > 0));
+            bool addWhere = QueryItems.All(i => i.ParentTable.SystemCaption == baseName && !i.CalculateColumn && ((i.Option.Id != aisQueryColumnOptions.OptionHide) || i.WhereItems.Count > 0));
             aisDataTableDriver dt = aisDataTableDriver.Create(baseName);
             Func<int, string> sql = (id) =>
             {
