@@ -221,8 +221,7 @@ namespace AisQueryCore
                     sqlTextList.Add(" order by " + String.Join(", ", orderByList.ToArray()));
             }
 
-            var sqlText = String.Join(Environment.NewLine, sqlTextList);
-            return sqlText;
+            return String.Join(Environment.NewLine, sqlTextList);
         }
 
         private string fromTableName(string baseName, aisQueryItem skipItem)
@@ -234,8 +233,7 @@ namespace AisQueryCore
             aisDataTableDriver dt = aisDataTableDriver.Create(baseName);
             Func<int, string> sql = (id) =>
             {
-                var resTableName = dt.QueryTableName(id, addWhere);
-                return resTableName;
+                return dt.QueryTableName(id, addWhere);
             };
             string resTableName = sql(aisAppCoordinator.Instance.DatabaseId);
             string escapedTableName = resTableName?.Replace("'", "''");
