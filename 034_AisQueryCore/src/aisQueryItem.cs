@@ -225,8 +225,7 @@ namespace AisQueryCore
             {
                 DescriptionExAttribute descr = DescriptionExAttribute.GetDescriptionEx(Option.Value);
                 string preffix = string.IsNullOrEmpty(descr.SQLfunction) ? "" : descr.SQLfunction + "_of";
-                string als = string.Format("{0}_{1}{2}_{3}_{4}", preffix, ParentTable.Aliace, subIndexStr, Column.Column.Name, ItemOrd);
-                return als;
+                return string.Format("{0}_{1}{2}_{3}_{4}", preffix, ParentTable.Aliace, subIndexStr, Column.Column.Name, ItemOrd);
             }
         }
 
