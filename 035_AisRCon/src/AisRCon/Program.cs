@@ -71,36 +71,36 @@ namespace AisRCon
 
 
                 List<Tuple<long, string>> connectedList = serverId == server.AisIsso ? aisRClientApi.GetConnected().OrderBy(x=>x.Item2).ToList() : aisRClientABDM.GetConnected().OrderBy(x => x.Item2).ToList();
-                var connectedList2 = connectedList; 
+                var filteredList = connectedList; 
                 if (names.Length > 1)
-                    connectedList2 = connectedList.Where(i => i.Item2.ToLower().Contains(names[1].ToLower())).ToList();
+                    filteredList = connectedList.Where(i => i.Item2.ToLower().Contains(names[1].ToLower())).ToList();
                 int selectedNo = -1;
-                printList(connectedList2);
-                while(!Enumerable.Range(0, connectedList2.Count).Contains(selectedNo - 1))
+                printList(filteredList);
+                while(!Enumerable.Range(0, filteredList.Count).Contains(selectedNo - 1))
                 {
-                    switch (connectedList2.Count)
+                    switch (filteredList.Count)
                     {
                         case 0:
                             Console.Write("Server not found, enter filter string: ");
                             var text = Console.ReadLine();
-                            connectedList2 = connectedList.Where(i => i.Item2.ToLower().Contains(text.ToLower())).ToList();
-                            printList(connectedList2);
+                            filteredList = connectedList.Where(i => i.Item2.ToLower().Contains(text.ToLower())).ToList();
+                            printList(filteredList);
                             break;
                         case 1:
                             selectedNo = 1;
                             break;
                         default:
-                            Console.Write($"Select server number or enter filter string [1-{connectedList2.Count}]: ");
+                            Console.Write($"Select server number or enter filter string [1-{filteredList.Count}]: ");
                             text = Console.ReadLine();
                             if (!int.TryParse(text, out selectedNo))
                             {
-                                connectedList2 = connectedList.Where(i => i.Item2.ToLower().Contains(text.ToLower())).ToList();
-                                printList(connectedList2);
+                                filteredList = connectedList.Where(i => i.Item2.ToLower().Contains(text.ToLower())).ToList();
+                                printList(filteredList);
                             }
                             break;
                     }
                 }
-                var selectedServerPair = connectedList2[selectedNo - 1];
+                var selectedServerPair = filteredList[selectedNo - 1];
                 Console.Title += " - "+selectedServerPair.Item2;
                 rcon = serverId == server.ABDM ? (aisRClient)new aisRClientABDM(selectedServerPair) : (aisRClient)new aisRClientApi(selectedServerPair);
 
