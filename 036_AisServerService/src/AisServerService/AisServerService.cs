@@ -74,9 +74,9 @@ namespace AisServerService
 
             BasicHttpBinding binding = aisBinding.GetBinding(true);
 
-            ServiceDebugBehavior stp = host.Description.Behaviors.Find<ServiceDebugBehavior>();
-            if (stp != null)
-                stp.IncludeExceptionDetailInFaults = true;
+            ServiceDebugBehavior debugBehavior = host.Description.Behaviors.Find<ServiceDebugBehavior>();
+            if (debugBehavior != null)
+                debugBehavior.IncludeExceptionDetailInFaults = true;
             else
                 host.Description.Behaviors.Add(new ServiceDebugBehavior {IncludeExceptionDetailInFaults = true});
 
