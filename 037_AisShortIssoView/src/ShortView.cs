@@ -253,12 +253,12 @@ namespace AisShortIssoView
                     .Where(i => i.IsSubclassOf(typeof(aisIssoShortViewObject)) && i.ToString().ToLower().Equals(typeName)).FirstOrDefault();
             if (t != null)
                 return (aisIssoShortViewObject)Activator.CreateInstance(t, cIsso, cGrConstr, config);
-            int arg_nd_parent = (cnct != -1) ? cnct : getCnct(cIsso, cGrConstr);
-            switch (arg_nd_parent)
+            int tableCnct = (cnct != -1) ? cnct : getCnct(cIsso, cGrConstr);
+            switch (tableCnct)
             {
                 case 1: return new aisIssoShortViewObjectSingle(cIsso, cGrConstr, config);
                 default:
-                    return new aisIssoShortViewObject(cIsso, cGrConstr, config, arg_nd_parent);
+                    return new aisIssoShortViewObject(cIsso, cGrConstr, config, tableCnct);
             }
 
         }
