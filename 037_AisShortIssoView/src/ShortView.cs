@@ -395,8 +395,7 @@ namespace AisShortIssoView
             aisDbColumn[] info = getColumns();
 
             string q = SQL(cIsso, info.Select(i => i.Name).ToArray());
-            var data = aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQLReader(q);
-            return data;
+            return aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQLReader(q);
         }
 
         public virtual string Html()
