@@ -16,8 +16,7 @@ namespace AisShortIssoView
         public static aisSViewConfigItem Total(int id)
         {
             string tName = aisIssoShortViewObject.sGrConstr.First(i => i.id == id).name;
-            var item = new aisSViewConfigItem(tName);
-            return item;
+            return new aisSViewConfigItem(tName);
         }
 
         public aisSViewConfigItem(string tName, string[] columns = null)
