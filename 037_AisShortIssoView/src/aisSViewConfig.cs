@@ -32,12 +32,11 @@ namespace AisShortIssoView
                 .Select(i => new Tuple<int, string>(Convert.ToInt32(i[0]), i[1].ToString()))
                 .ToArray();
 
-            var total = new aisSViewConfig
+            return new aisSViewConfig
             {
                 name = "Полный набор",
                 items = items.Select(i => aisSViewConfigItem.Total(i.Item1)).ToArray()
             };
-            return total;
         }
 
         private static aisSViewConfig fromSaver(Saver saver)
@@ -70,9 +69,7 @@ namespace AisShortIssoView
         {
             Assembly _assembly = Assembly.GetCallingAssembly();
             var fName = ".asq";
-            string[] resFilenames = _assembly.GetManifestResourceNames();
-            var result = _assembly.GetManifestResourceNames().Where(str => str.EndsWith(fName)).ToArray();
-            return result;
+            return _assembly.GetManifestResourceNames().Where(str => str.EndsWith(fName)).ToArray();
         }
 
         private static string getDefaultFile(string resourceName)
