@@ -16,11 +16,10 @@ namespace AisShortIssoView
 
         public Saver Distinct()
         {
-            var result = new Saver
+            return new Saver
             {
                 Items = Items.Distinct(new ItemsComparer()).ToArray()
             };
-            return result;
         }
     }
 
