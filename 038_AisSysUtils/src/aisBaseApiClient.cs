@@ -126,10 +126,10 @@ namespace AisSysUtils
     /// <summary>
     /// Один аргумент запроса GET
     /// </summary>
-    public class a<T>
+    public class aisGetArg<T>
     {
         public T value { get; }
-        public a(T value) { this.value = value; }
+        public aisGetArg(T value) { this.value = value; }
     }
 
     /// <summary>

@@ -34,13 +34,13 @@ namespace AisRCon
 
       protected override string baseAddress => "http://" + aisConfig.keyValue("Portal") + "/api/";
 
-      public void Connect(long keyId) => Get("Connect", new a<long>(keyId));
+      public void Connect(long keyId) => Get("Connect", new aisGetArg<long>(keyId));
 
-      public void Disconnect(long keyId) => Get("Disconnect", new a<long>(keyId));
+      public void Disconnect(long keyId) => Get("Disconnect", new aisGetArg<long>(keyId));
 
       public void SendCommand(long id, string cmd) => Post("SendCommand", new rconRequest<string>() { keyId = id, value = cmd });
 
-      public byte[] GetOutput(long id) => Get<byte[]>("GetOutput", new a<long>(id));
+      public byte[] GetOutput(long id) => Get<byte[]>("GetOutput", new aisGetArg<long>(id));
 
       public List<long> GetConnected() => Get<List<long>>("GetConnected", null);
 

@@ -26,7 +26,7 @@ namespace Ais7Admin.ServerModules
 		{
 			try
 			{
-				Get("Leave", new a<long>(keyId));
+				Get("Leave", new aisGetArg<long>(keyId));
 			}
 			catch (Exception)
 			{
@@ -36,7 +36,7 @@ namespace Ais7Admin.ServerModules
 
 		public async Task<string> Ping() {
 			try {
-				var cmd = await GetAsync<string>("Ping", new a<long>(keyId));
+				var cmd = await GetAsync<string>("Ping", new aisGetArg<long>(keyId));
 				return cmd;
 			}
 			catch {
@@ -47,7 +47,7 @@ namespace Ais7Admin.ServerModules
 		public void Register() {
 			try
 			{
-				Get("Register", new a<long>(keyId));
+				Get("Register", new aisGetArg<long>(keyId));
 				AisLog.aisLogger.Write("Подключение к мастер-серверу успешно", AisLog.aisLogItemType.good);
 			}
 			catch (Exception)
