@@ -135,10 +135,10 @@ namespace AisSysUtils
     /// <summary>
     /// Два аргумента запроса GET
     /// </summary>
-    public class c<T1, T2>
+    public class aisGetArgs<T1, T2>
     {
         public T1 value1 { get; }
         public T2 value2 { get; }
-        public c(T1 value1, T2 value2) { this.value1 = value1; this.value2 = value2; }
+        public aisGetArgs(T1 value1, T2 value2) { this.value1 = value1; this.value2 = value2; }
     }
 }

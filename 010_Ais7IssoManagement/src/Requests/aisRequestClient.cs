@@ -13,7 +13,7 @@ namespace Ais7IssoManagement.Requests
 
         public IEnumerable<aisIssoChangesData> GetChanges(int cDatabase, int year)
         {
-            return Get<IEnumerable<aisIssoChangesData>>("GetChanges", new c<int, int>(cDatabase, year));
+            return Get<IEnumerable<aisIssoChangesData>>("GetChanges", new aisGetArgs<int, int>(cDatabase, year));
         }
 
         public async Task<WebResponse<int>> IssoModify(ais7IssoModifyRequest request)
