@@ -191,44 +191,44 @@ namespace AisUpdateClient
                 newModuleInfo.RemoveAll(i => ( i.Hash != null && i.Another && (File.Exists(Path.Combine(aisAppCoordinator.AppDir, "..", i.Name)) && fileHash(Path.Combine(aisAppCoordinator.AppDir, "..", i.Name)).SequenceEqual(i.Hash))));
                 log(newModuleInfo.Count() > 0 ? "Список обновлений: " + String.Join(", ", newModuleInfo) : "Список обновлений пуст", aisLogItemType.SysMessage);
             }
-            catch (Exception hm)
+            catch (Exception ex)
             {
                 if (inter == null)
                     aisLogger.Write("Невозможно соединиться с сервером обновлений\n", aisLogItemType.Error, aisLogVerbosity.Alert);
                 else
-                    aisLogger.Write(String.Format("Соединение с сервером не удалось : {0}, {1}{2}", hm.Message, System.Environment.NewLine, hm.StackTrace), aisLogItemType.Error, aisLogVerbosity.Alert);
+                    aisLogger.Write(String.Format("Соединение с сервером не удалось : {0}, {1}{2}", ex.Message, System.Environment.NewLine, ex.StackTrace), aisLogItemType.Error, aisLogVerbosity.Alert);
                 return UpdateResult.Error;
             }
 
-            var badb = aisDatabase462.FromConnectionString(ConnectString);
-            object valvER = badb.ExecSQLScalar(new aisDbSettings(keyID), "select value from sys_param where id = " + 1.ToString());
-            Version starV = (valvER != DBNull.Value && valvER != null) ? new Version(valvER.ToString()) : new Version();
-            log("Текущая версия БД: " + starV.ToString(), aisLogItemType.SysMessage);
-            var scriptInfos = inter.LoadScriptsEx(starV);
+            var db = aisDatabase462.FromConnectionString(ConnectString);
+            object versionValue = db.ExecSQLScalar(new aisDbSettings(keyID), "select value from sys_param where id = " + 1.ToString());
+            Version startVersion = (versionValue != DBNull.Value && versionValue != null) ? new Version(versionValue.ToString()) : new Version();
+            log("Текущая версия БД: " + startVersion.ToString(), aisLogItemType.SysMessage);
+            var scriptInfos = inter.LoadScriptsEx(startVersion);
             if (newModuleInfo.Count() > 0 || scriptInfos.Count() > 0)
             {
 
                 log("Начало обновления модулей", aisLogItemType.SysMessage);
 
-                List<aisUpdateAssembly> modulesOput = new List<aisUpdateAssembly>();
-                modulesOput.AddRange(newModuleInfo.ToArray());
+                List<aisUpdateAssembly> modulesToLoad = new List<aisUpdateAssembly>();
+                modulesToLoad.AddRange(newModuleInfo.ToArray());
                 try
                 {
                     if (newModuleInfo.Count() > 0)
                     {
 
-                        modulesOput = DownloadModules(modulesOput, inter).ToList();
+                        modulesToLoad = DownloadModules(modulesToLoad, inter).ToList();
                         // Повторные попытки загрузить
-                        for (int i = 0; i < 10 && modulesOput.Count > 0; i++)
+                        for (int i = 0; i < 10 && modulesToLoad.Count > 0; i++)
                         {
-                            log(String.Format("Не удалось загрузить {0} модулей. Следующая попытка через 1 мин", modulesOput.Count), aisLogItemType.Error);
+                            log(String.Format("Не удалось загрузить {0} модулей. Следующая попытка через 1 мин", modulesToLoad.Count), aisLogItemType.Error);
                             Thread.Sleep(new TimeSpan(0, 1, 0));
-                            modulesOput = DownloadModules(modulesOput, inter).ToList();
+                            modulesToLoad = DownloadModules(modulesToLoad, inter).ToList();
                         }
-                        if (modulesOput.Count > 0)
+                        if (modulesToLoad.Count > 0)
                         {
-                            log(String.Format("Не удалось загрузить {0} модулей. Прекращаю.", modulesOput.Count), aisLogItemType.Error);
-                            foreach (var i in modulesOput)
+                            log(String.Format("Не удалось загрузить {0} модулей. Прекращаю.", modulesToLoad.Count), aisLogItemType.Error);
+                            foreach (var i in modulesToLoad)
                                 log("Не удалось получить модуль " + i.Name, aisLogItemType.Error);
                             return UpdateResult.Error;
                         }
@@ -240,7 +240,7 @@ namespace AisUpdateClient
                     return UpdateResult.Error;
                 }
 
-                if (modulesOput.Count == 0)
+                if (modulesToLoad.Count == 0)
                     log("Загрузка модулей выполнена", aisLogItemType.SysMessage);
                 if (newModuleInfo.Count() > 0 && newModuleInfo.Count(i => i.Main) == 0)
                     InstallOtherModules(newModuleInfo, true);
@@ -305,7 +305,7 @@ namespace AisUpdateClient
                 {
                     if (scriptInfos.Count() > 0)
                     {
-                        Version recentDbVersion = RunScripts(starV, ConnectString, keyID, scriptInfos);
+                        Version recentDbVersion = RunScripts(startVersion, ConnectString, keyID, scriptInfos);
                         inter.CommitScriptEx(recentDbVersion);
                     }
                     else
@@ -437,10 +437,10 @@ namespace AisUpdateClient
                 return;
             foreach (string pattern in new string[] { "*.dll", "*.exe", "*.log" })
             {
-                foreach (string files in Directory.GetFiles(aisAppCoordinator.AppDir + @"\..\" + path, pattern))
+                foreach (string file in Directory.GetFiles(aisAppCoordinator.AppDir + @"\..\" + path, pattern))
                 {
-                    if (Path.GetExtension(files) != ".log")
-                        zipout.CreateEntryFromFile(files, path + Path.GetFileName(files));
+                    if (Path.GetExtension(file) != ".log")
+                        zipout.CreateEntryFromFile(file, path + Path.GetFileName(file));
                 }
             }
         }
@@ -555,13 +555,13 @@ namespace AisUpdateClient
         static string[] InstallModules(string directory)
         {
             List<string> deleted = new List<string>();
-            List<string> hmMods = inter.FileListEx(directory)?.ToList();
-            if (hmMods == null)
+            List<string> updateFiles = inter.FileListEx(directory)?.ToList();
+            if (updateFiles == null)
             {
                 aisLogger.Write("[InstallModules] С сервера на пришел список файлов.. Пропускаем.", aisLogItemType.Warning, aisLogVerbosity.Alert);
                 return new string[0];
             }
-            foreach (string f in hmMods)
+            foreach (string f in updateFiles)
             {
                 string source = fullPathWithin(aisAppCoordinator.AppDir + @"\update", aisAppCoordinator.AppDir + @"\update\" + f);
                 string target = fullPathWithin(aisAppCoordinator.AppDir + @"\.." + directory, aisAppCoordinator.AppDir + @"\.." + directory + f);
@@ -569,7 +569,7 @@ namespace AisUpdateClient
                     File.Copy(source, target, true);
             }
             foreach (string f in Directory.GetFiles(aisAppCoordinator.AppDir + @"\.." + directory))
-                if (hmMods.IndexOf(Path.GetFileName(f)) == -1 && ais7Assembly.IsAisFile(f) && !skipExtList.ToList().Contains(Path.GetExtension(f).ToLower()))
+                if (updateFiles.IndexOf(Path.GetFileName(f)) == -1 && ais7Assembly.IsAisFile(f) && !skipExtList.ToList().Contains(Path.GetExtension(f).ToLower()))
                 {
                     File.Delete(f);
                     deleted.Add(directory + Path.GetFileName(f));
@@ -614,9 +614,9 @@ namespace AisUpdateClient
             // Подключаемся к базе данных
             var dbp = aisDatabase462.FromConnectionString(connectString);
                                                                          // Выбираем скрипты, 
-            var scrpts2 = scripts.Where(i => i.Version > startV).OrderBy(i => i.Version);
-            var pgSQL = scrpts2.Select(i => i.PgBody).ToList();
-            var maxVersion = scrpts2.Max(i => i.Version);
+            var newScripts = scripts.Where(i => i.Version > startV).OrderBy(i => i.Version);
+            var pgSQL = newScripts.Select(i => i.PgBody).ToList();
+            var maxVersion = newScripts.Max(i => i.Version);
             AisDatabaseCore.aisDbSettings sett = new AisDatabaseCore.aisDbSettings() { KeyID = keyID == 0 ? -1 : keyID, SkipTriggers = Boolean.Parse(aisConfig.keyValue("SkipDbUpdate")) ? 1 : 0 };
             try
             {
@@ -626,11 +626,11 @@ namespace AisUpdateClient
             {
                 throw new Exception("Не удалось закончить транзакцию: " + e.Message);
             }
-            int i2;
+            int updatedRows;
             try
             {
-                i2 = dbp.ExecSQL(sett, String.Format(@"update sys_param set value='{0}' where id = {1}", maxVersion.ToString(), 1));
-                if (i2 == 0)
+                updatedRows = dbp.ExecSQL(sett, String.Format(@"update sys_param set value='{0}' where id = {1}", maxVersion.ToString(), 1));
+                if (updatedRows == 0)
                 {
                     dbp.ExecSQL(sett, String.Format(@"insert into sys_param (id, value) values ({1}, '{0}')", maxVersion.ToString(), 1));
                 }
