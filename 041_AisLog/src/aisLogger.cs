@@ -94,15 +94,15 @@ namespace AisLog
             }
             catch
             {
-                FileVersionInfo info1;
-                string str, str1, str2, data;
-                info1 = FileVersionInfo.GetVersionInfo((Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly()).Location);
-                str = info1.CompanyName;
-                str1 = info1.ProductName;
-                str2 = info1.ProductVersion;
-                data = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-                Console.Write(data);
-                var dataDirectory = Path.Combine(data, str, str1, str2);
+                FileVersionInfo info;
+                string companyName, productName, productVersion, localAppData;
+                info = FileVersionInfo.GetVersionInfo((Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly()).Location);
+                companyName = info.CompanyName;
+                productName = info.ProductName;
+                productVersion = info.ProductVersion;
+                localAppData = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+                Console.Write(localAppData);
+                var dataDirectory = Path.Combine(localAppData, companyName, productName, productVersion);
                 Console.Write(dataDirectory);
                 if (!Directory.Exists(dataDirectory)) Directory.CreateDirectory(dataDirectory);
                 aisLogger.defDirectory = dataDirectory;
