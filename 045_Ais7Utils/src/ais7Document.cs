@@ -31,9 +31,9 @@ namespace Ais7Utils
             string userPath = aisAppCoordinator.UserAppDir + @"\docManager\";
             // The random name keeps its own dot part, so the result looks like "abcd1234.xyz.pdf".
             // The loop draws again until no file with that name exists in the folder.
-            string fileName = Path.GetRandomFileName().ToString() + "." + ext;
+            string fileName = Path.GetRandomFileName() + "." + ext;
             while (File.Exists(userPath + fileName))
-                fileName = Path.GetRandomFileName().ToString() + "." + ext;
+                fileName = Path.GetRandomFileName() + "." + ext;
 
             return SaveDocumentFileName(data, userPath + fileName);
         }
