@@ -421,7 +421,7 @@ namespace AisModuleCore
             {
                 ModuleType = mType;
                 Instance = (IaisModule)Activator.CreateInstance(mType);
-                StartOrder = (mType.GetInterface(typeof(IaisModule).ToString()) != null) ? (aisStartOrder)Instance.StartOrder() : aisStartOrder.Simple;
+                StartOrder = (mType.GetInterface(typeof(IaisModule).ToString()) != null) ? Instance.StartOrder() : aisStartOrder.Simple;
             }
 
             public override string ToString()
