@@ -466,8 +466,7 @@ namespace AisModuleCore
                 throw ex;
             }
             mdlsSet.Sort(new startModuleSorter());
-            startModule[] result = mdlsSet.ToArray();
-            return result;
+            return mdlsSet.ToArray();
         }
 
 
