@@ -187,7 +187,7 @@ namespace IAis7Connect
 		}
 
         private static DateTime assemblyListCacheDate = DateTime.MinValue;
-        private static ais7AssemblyList atc = null;
+        private static ais7AssemblyList assemblyListCache = null;
 
         public static ais7Assembly FromOtherFile(string file, string subDir)
         {
@@ -233,17 +233,17 @@ namespace IAis7Connect
             get
             {
                 var dateMax = Directory.GetFiles(aisAppCoordinator.AppDir + "\\ClnModules", "*.dll").ToList().ConvertAll(item => File.GetLastWriteTime(item)).DefaultIfEmpty(DateTime.MinValue).Max();
-                if (atc == null || dateMax > ais7Assembly.assemblyListCacheDate)
+                if (assemblyListCache == null || dateMax > ais7Assembly.assemblyListCacheDate)
                 {
-                    atc = ais7AssemblyList.ScanDirectory(aisAppCoordinator.AppDir + "\\ClnModules");
-                    var fn = atc.AList.Select(i => ais7Assembly.assemblyCache.Parse(i)).ToArray();
+                    assemblyListCache = ais7AssemblyList.ScanDirectory(aisAppCoordinator.AppDir + "\\ClnModules");
+                    var fn = assemblyListCache.AList.Select(i => ais7Assembly.assemblyCache.Parse(i)).ToArray();
                     var cf = Path.Combine(aisAppCoordinator.AppDir, "assembly.cache");
                     var asca = new XmlSerializer(typeof(ais7Assembly.assemblyCache[]));
                     using (FileStream fs = File.Create(cf))
                         asca.Serialize(fs, fn);
                     assemblyListCacheDate = dateMax;
                 }
-                var t = atc;
+                var t = assemblyListCache;
 
                 return t;
             }
