@@ -236,11 +236,11 @@ namespace IAis7Connect
                 if (assemblyListCache == null || dateMax > ais7Assembly.assemblyListCacheDate)
                 {
                     assemblyListCache = ais7AssemblyList.ScanDirectory(aisAppCoordinator.AppDir + "\\ClnModules");
-                    var fn = assemblyListCache.AList.Select(i => ais7Assembly.assemblyCache.Parse(i)).ToArray();
-                    var cf = Path.Combine(aisAppCoordinator.AppDir, "assembly.cache");
-                    var asca = new XmlSerializer(typeof(ais7Assembly.assemblyCache[]));
-                    using (FileStream fs = File.Create(cf))
-                        asca.Serialize(fs, fn);
+                    var cacheItems = assemblyListCache.AList.Select(i => ais7Assembly.assemblyCache.Parse(i)).ToArray();
+                    var cacheFile = Path.Combine(aisAppCoordinator.AppDir, "assembly.cache");
+                    var serializer = new XmlSerializer(typeof(ais7Assembly.assemblyCache[]));
+                    using (FileStream fs = File.Create(cacheFile))
+                        serializer.Serialize(fs, cacheItems);
                     assemblyListCacheDate = dateMax;
                 }
                 var t = assemblyListCache;
