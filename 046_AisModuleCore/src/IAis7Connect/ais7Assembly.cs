@@ -486,11 +486,11 @@ namespace IAis7Connect
             }
             else
             {
-                ais7Assembly aaa = this[newAssembly.name];
-                if (aaa == null)
+                ais7Assembly entry = this[newAssembly.name];
+                if (entry == null)
                 {
-                    aaa = newAssembly.Clone;
-                    AList.Add(aaa);
+                    entry = newAssembly.Clone;
+                    AList.Add(entry);
                 }
                 else
                 {
@@ -499,15 +499,15 @@ namespace IAis7Connect
                         AList.Add(newAssembly);
                         return newAssembly;
                     }
-                    if (aaa.version < newAssembly.version)
-                        aaa.version = newAssembly.version;
+                    if (entry.version < newAssembly.version)
+                        entry.version = newAssembly.version;
                 }
                 if (newAssembly.DependsOn != null)
                 {
-                    foreach (var aaaa in newAssembly.DependsOn.AList)
-                        aaa.DependsOn.AddItem(Add(aaaa));
+                    foreach (var dependency in newAssembly.DependsOn.AList)
+                        entry.DependsOn.AddItem(Add(dependency));
                 }
-                return aaa;
+                return entry;
             }
         }
 
