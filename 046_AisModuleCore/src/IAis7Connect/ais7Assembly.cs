@@ -193,14 +193,13 @@ namespace IAis7Connect
         {
             using (FileStream fs = File.OpenRead(file))
             {
-                var ret = new ais7Assembly
+                return new ais7Assembly
                 {
                     name = Path.GetFileName(file),
                     version = new Version("0.0.0.0"),
                     subDirectory = subDir,
                     hash = ais7Assembly.GetFileHash(fs)
                 };
-                return ret;
             }
         }
 
@@ -243,9 +242,7 @@ namespace IAis7Connect
                         serializer.Serialize(fs, cacheItems);
                     assemblyListCacheDate = dateMax;
                 }
-                var t = assemblyListCache;
-
-                return t;
+                return assemblyListCache;
             }
         }
 
