@@ -160,8 +160,7 @@ namespace Ais7Admin.ServerModules
 			var identity = OperationContext.Current.IncomingMessageProperties?.Security?.ServiceSecurityContext?.WindowsIdentity;
 			if (identity == null) return false;
 			var winPrincipal = new WindowsPrincipal(identity);
-			var temp = winPrincipal.IsInRole(WindowsBuiltInRole.Administrator);
-			return temp;
+			return winPrincipal.IsInRole(WindowsBuiltInRole.Administrator);
 		}
 
 		public void WriteFile(string fileName, byte[] content) => File.WriteAllBytes(resolveAppDirPath(fileName), content);
