@@ -36,8 +36,7 @@ namespace Ais7Admin.ServerModules
 
 		public async Task<string> Ping() {
 			try {
-				var cmd = await GetAsync<string>("Ping", new aisGetArg<long>(keyId));
-				return cmd;
+				return await GetAsync<string>("Ping", new aisGetArg<long>(keyId));
 			}
 			catch {
 				return null;
