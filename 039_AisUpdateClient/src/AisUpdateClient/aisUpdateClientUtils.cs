@@ -77,8 +77,8 @@ namespace AisUpdateClient
 
             aisLogger.Write(String.Format("Идентификатор процесса сервера ({0}): {1}", serviceName, intpid), aisLogItemType.Information);
 
-            System.Diagnostics.Process gpid = System.Diagnostics.Process.GetProcessById(intpid);
-            gpid.Kill();
+            System.Diagnostics.Process serverProcess = System.Diagnostics.Process.GetProcessById(intpid);
+            serverProcess.Kill();
             Thread.Sleep(500);
         }
 
