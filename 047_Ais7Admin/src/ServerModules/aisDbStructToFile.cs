@@ -156,8 +156,8 @@ namespace Ais7Admin.ServerModules
 
 		public aisModuleInitResult Init()
 		{
-			var mCollection = aisAppCoordinator.Instance.GetModule<ais7CommandManager>();
-			mCollection.Register(
+			var commandManager = aisAppCoordinator.Instance.GetModule<ais7CommandManager>();
+			commandManager.Register(
 				"DBstructToFile",
 				new ais7CCMD() { cmd = run }
 				);
