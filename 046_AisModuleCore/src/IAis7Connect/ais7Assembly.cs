@@ -607,8 +607,8 @@ namespace IAis7Connect
         public static ais7AssemblyList ScanDirectory(string path, string[] extList)
         {
             ais7AssemblyList asList = new ais7AssemblyList();
-            string[] tmpArr = ClnFiles(path, extList);
-            foreach (var i in tmpArr)
+            string[] files = ClnFiles(path, extList);
+            foreach (var i in files)
                 aisAssemblyInfoLoader.LoadAssembly(i, asList);
             return asList;
         }
