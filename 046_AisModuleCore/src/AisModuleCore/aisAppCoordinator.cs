@@ -170,7 +170,7 @@ namespace AisModuleCore
 
         public static string AppDir
         {
-            get => Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location).ToString().Replace(@"file:\", "");
+            get => Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location).Replace(@"file:\", "");
         }
 
         /// <summary>
