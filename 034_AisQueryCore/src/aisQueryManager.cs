@@ -221,8 +221,7 @@ namespace AisQueryCore
                     sqlTextList.Add(" order by " + String.Join(", ", orderByList.ToArray()));
             }
 
-            var sqlText = String.Join(Environment.NewLine, sqlTextList);
-            return sqlText;
+            return String.Join(Environment.NewLine, sqlTextList);
         }
 
         private string fromTableName(string baseName, aisQueryItem skipItem)
@@ -230,12 +229,11 @@ namespace AisQueryCore
             if ((skipItem != null) && (skipItem.ParentTableName == baseName) && skipItem.CalculateColumn)
                 return baseName;
 
-            bool addWhere = QueryItems.All(i => i.ParentTable.SystemCaption == baseName && !i.CalculateColumn && ((i.Option.Id != 0) || i.WhereItems.Count > 0));
+            bool addWhere = QueryItems.All(i => i.ParentTable.SystemCaption == baseName && !i.CalculateColumn && ((i.Option.Id != aisQueryColumnOptions.OptionHide) || i.WhereItems.Count > 0));
             aisDataTableDriver dt = aisDataTableDriver.Create(baseName);
             Func<int, string> sql = (id) =>
             {
-                var resTableName = dt.QueryTableName(id, addWhere);
-                return resTableName;
+                return dt.QueryTableName(id, addWhere);
             };
             string resTableName = sql(aisAppCoordinator.Instance.DatabaseId);
             string escapedTableName = resTableName?.Replace("'", "''");

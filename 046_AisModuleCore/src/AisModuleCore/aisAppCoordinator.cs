@@ -170,7 +170,7 @@ namespace AisModuleCore
 
         public static string AppDir
         {
-            get => Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location).ToString().Replace(@"file:\", "");
+            get => Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location).Replace(@"file:\", "");
         }
 
         /// <summary>
@@ -421,7 +421,7 @@ namespace AisModuleCore
             {
                 ModuleType = mType;
                 Instance = (IaisModule)Activator.CreateInstance(mType);
-                StartOrder = (mType.GetInterface(typeof(IaisModule).ToString()) != null) ? (aisStartOrder)Instance.StartOrder() : aisStartOrder.Simple;
+                StartOrder = (mType.GetInterface(typeof(IaisModule).ToString()) != null) ? Instance.StartOrder() : aisStartOrder.Simple;
             }
 
             public override string ToString()
@@ -466,8 +466,7 @@ namespace AisModuleCore
                 throw ex;
             }
             mdlsSet.Sort(new startModuleSorter());
-            startModule[] result = mdlsSet.ToArray();
-            return result;
+            return mdlsSet.ToArray();
         }
 
 

@@ -187,20 +187,19 @@ namespace IAis7Connect
 		}
 
         private static DateTime assemblyListCacheDate = DateTime.MinValue;
-        private static ais7AssemblyList atc = null;
+        private static ais7AssemblyList assemblyListCache = null;
 
         public static ais7Assembly FromOtherFile(string file, string subDir)
         {
             using (FileStream fs = File.OpenRead(file))
             {
-                var ret = new ais7Assembly
+                return new ais7Assembly
                 {
                     name = Path.GetFileName(file),
                     version = new Version("0.0.0.0"),
                     subDirectory = subDir,
                     hash = ais7Assembly.GetFileHash(fs)
                 };
-                return ret;
             }
         }
 
@@ -233,19 +232,17 @@ namespace IAis7Connect
             get
             {
                 var dateMax = Directory.GetFiles(aisAppCoordinator.AppDir + "\\ClnModules", "*.dll").ToList().ConvertAll(item => File.GetLastWriteTime(item)).DefaultIfEmpty(DateTime.MinValue).Max();
-                if (atc == null || dateMax > ais7Assembly.assemblyListCacheDate)
+                if (assemblyListCache == null || dateMax > ais7Assembly.assemblyListCacheDate)
                 {
-                    atc = ais7AssemblyList.ScanDirectory(aisAppCoordinator.AppDir + "\\ClnModules");
-                    var fn = atc.AList.Select(i => ais7Assembly.assemblyCache.Parse(i)).ToArray();
-                    var cf = Path.Combine(aisAppCoordinator.AppDir, "assembly.cache");
-                    var asca = new XmlSerializer(typeof(ais7Assembly.assemblyCache[]));
-                    using (FileStream fs = File.Create(cf))
-                        asca.Serialize(fs, fn);
+                    assemblyListCache = ais7AssemblyList.ScanDirectory(aisAppCoordinator.AppDir + "\\ClnModules");
+                    var cacheItems = assemblyListCache.AList.Select(i => ais7Assembly.assemblyCache.Parse(i)).ToArray();
+                    var cacheFile = Path.Combine(aisAppCoordinator.AppDir, "assembly.cache");
+                    var serializer = new XmlSerializer(typeof(ais7Assembly.assemblyCache[]));
+                    using (FileStream fs = File.Create(cacheFile))
+                        serializer.Serialize(fs, cacheItems);
                     assemblyListCacheDate = dateMax;
                 }
-                var t = atc;
-
-                return t;
+                return assemblyListCache;
             }
         }
 
@@ -486,11 +483,11 @@ namespace IAis7Connect
             }
             else
             {
-                ais7Assembly aaa = this[newAssembly.name];
-                if (aaa == null)
+                ais7Assembly entry = this[newAssembly.name];
+                if (entry == null)
                 {
-                    aaa = newAssembly.Clone;
-                    AList.Add(aaa);
+                    entry = newAssembly.Clone;
+                    AList.Add(entry);
                 }
                 else
                 {
@@ -499,15 +496,15 @@ namespace IAis7Connect
                         AList.Add(newAssembly);
                         return newAssembly;
                     }
-                    if (aaa.version < newAssembly.version)
-                        aaa.version = newAssembly.version;
+                    if (entry.version < newAssembly.version)
+                        entry.version = newAssembly.version;
                 }
                 if (newAssembly.DependsOn != null)
                 {
-                    foreach (var aaaa in newAssembly.DependsOn.AList)
-                        aaa.DependsOn.AddItem(Add(aaaa));
+                    foreach (var dependency in newAssembly.DependsOn.AList)
+                        entry.DependsOn.AddItem(Add(dependency));
                 }
-                return aaa;
+                return entry;
             }
         }
 
@@ -610,8 +607,8 @@ namespace IAis7Connect
         public static ais7AssemblyList ScanDirectory(string path, string[] extList)
         {
             ais7AssemblyList asList = new ais7AssemblyList();
-            string[] tmpArr = ClnFiles(path, extList);
-            foreach (var i in tmpArr)
+            string[] files = ClnFiles(path, extList);
+            foreach (var i in files)
                 aisAssemblyInfoLoader.LoadAssembly(i, asList);
             return asList;
         }
