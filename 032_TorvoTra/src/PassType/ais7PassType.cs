@@ -271,7 +271,7 @@ namespace TorvoTra.PassType
 
             ais7PcColumns columns = Columns;
             foreach (var item in columns)
-                ((ais7PcColumn)item).Recalculate(FF, weightRatio);
+                item.Recalculate(FF, weightRatio);
 
             Columns = columns;
 
