@@ -490,9 +490,7 @@ namespace TorvoTra.SfData
         public double GetZ(aisVector2D point)
         {
             var profile = this.GetProfileY(point.X);
-            var prevY = profile.GetOrdinat(Math.Round(point.Y, 6));
-
-            return prevY;
+            return profile.GetOrdinat(Math.Round(point.Y, 6));
         }
 
         /// <summary>
@@ -503,9 +501,7 @@ namespace TorvoTra.SfData
             if (this.PointsList.Count == 0)
                 return new aisPoints2D();
 
-            var xx = this.GetProfileX(Y, this.PointsList.MinX - LeftObLocation, this.PointsList.MaxX - LeftObLocation);
-
-            return xx;
+            return this.GetProfileX(Y, this.PointsList.MinX - LeftObLocation, this.PointsList.MaxX - LeftObLocation);
         }
 
         /// <summary>
@@ -690,9 +686,7 @@ namespace TorvoTra.SfData
 
             var ii = this.PointsList.Where(item => item.X >= xStart && item.X <= xEnd);
 
-            var avg = ii.Count() > 0 ? ii.Average(item => item.Z) : 0;
-
-            return avg;
+            return ii.Count() > 0 ? ii.Average(item => item.Z) : 0;
         }
 
         /// <summary>
