@@ -412,10 +412,9 @@ namespace TorvoTra.PsModels.BeamTypes
                 new aisPoint(
                 Convert.ToSingle(prof.Min(item => item.X) - border),
                 Convert.ToSingle(prof.Min(item => item.Y) - border));
-            ais7Rectangle res = new ais7Rectangle(lt,
+            return new ais7Rectangle(lt,
                 new aisSize(Convert.ToSingle(prof.Max(item => item.X) + border) - lt.X,
                     Convert.ToSingle(prof.Max(item => item.Y) + border) - lt.Y));
-            return res;
         }
         public ais7GbBeam Clone(Type newType)
         {
