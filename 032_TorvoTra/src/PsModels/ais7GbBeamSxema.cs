@@ -225,7 +225,7 @@ namespace TorvoTra.PsModels
                             bf = Math.Min(beamArmA, beamArmB) * 2,
                             h = H_gb,
                             hf = h_plit,
-                            Положение = (ais7BeamConsole)(Math.Abs(beamArmA - beamArmB) > 0.001 ? (beamArmA > beamArmB ? 1 : 2) : 0),
+                            Положение = Math.Abs(beamArmA - beamArmB) > 0.001 ? (beamArmA > beamArmB ? ais7BeamConsole.Слева : ais7BeamConsole.Справа) : ais7BeamConsole.Отсутствует,
                             k = Math.Abs(beamArmA - beamArmB) > 0.001 ? Math.Round(Math.Abs(beamArmA - beamArmB), 3) : 0
                         };
                         break;
