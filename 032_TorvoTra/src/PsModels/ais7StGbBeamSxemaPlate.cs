@@ -497,7 +497,7 @@ namespace TorvoTra.PsModels
             Obliquity = 0;
 
 
-            CrossUnion = (ais7CrossUnionType)(testRow["C_POKPS"] == DBNull.Value ? 100 : Convert.ToInt16(testRow["C_POKPS"]));
+            CrossUnion = testRow["C_POKPS"] == DBNull.Value ? ais7CrossUnionType.unknown : (ais7CrossUnionType)Convert.ToInt16(testRow["C_POKPS"]);
 
             HasOverplate = testRow["N_OVER_PLATE"] == DBNull.Value ? false : Convert.ToBoolean(testRow["N_OVER_PLATE"]);
             OverplateWidth = testRow["OVER_PLATE_WIDTH"] == DBNull.Value ? 0 : Convert.ToDouble(testRow["OVER_PLATE_WIDTH"]);
@@ -561,7 +561,7 @@ namespace TorvoTra.PsModels
             psSxema = new ais7PsShema(C_isso, n_ps);
             dX = Math.Round((psSxema.FullWidth - psSxema.Width) / 2 + psSxema.LeftObWidth, 3);
 
-            CrossUnion = (ais7CrossUnionType)(sxemaRow["C_POKPS"] == DBNull.Value ? 100 : Convert.ToInt16(sxemaRow["C_POKPS"]));
+            CrossUnion = sxemaRow["C_POKPS"] == DBNull.Value ? ais7CrossUnionType.unknown : (ais7CrossUnionType)Convert.ToInt16(sxemaRow["C_POKPS"]);
         }
 
         #region Свойства для программного задания
