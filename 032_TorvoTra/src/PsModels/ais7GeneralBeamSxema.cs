@@ -120,7 +120,7 @@ namespace TorvoTra.PsModels
 			if (Double.TryParse(row["LSXEMA_PS"].ToString(), out lsxemLRV))
 				Lrps = lsxemLRV;
 			Lps = Convert.ToDouble(row["L_PS"]);
-			CrossUnion = (ais7CrossUnionType)(row["C_POKPS"] != DBNull.Value ? Convert.ToInt16(row["C_POKPS"]) : (short)100);
+			CrossUnion = row["C_POKPS"] != DBNull.Value ? (ais7CrossUnionType)Convert.ToInt16(row["C_POKPS"]) : ais7CrossUnionType.unknown;
 			Obliquity = Convert.ToDouble(db.ExecSQLScalar($"select coalesce(YGOL, 0.0) from I_ADP where C_ISSO = {C_isso}"));
 			psSxema = new ais7PsShema(C_isso, n_ps);
 			dX = Math.Round((psSxema.FullWidth - psSxema.Width) / 2 + psSxema.LeftObWidth, 3);
