@@ -447,13 +447,13 @@ namespace TorvoTra.CheckPoint
                     ais7PcColumns col = ais7PcCalculateCache.GetPcCalculateCache(this, surfaceType, sfSign, eNagr, snip, eSxema) ?? calc.Columns;
                     col = col.BestColumns(intervals, eNagr.Width, eSxema.Distance, eSxema.MaxColonnCount);
                     eSxema.FilterAstInColumns(col);
-                    ais7Lambda ff = new ais7Lambda(Lambda, sd, col, eNagr, sfSign);
+                    ais7Lambda lambda = new ais7Lambda(Lambda, sd, col, eNagr, sfSign);
                     col.Nagruzka = eNagr;
                     col.Snip = snip;
                     col.Sxema = eSxema;
                     col.SourceDataType = surfaceType;
-                    eSxema.ApplyGDFactor(this, col, GdFactorData, ff, sd.MN);
-                    ais7PcLineFactor.Create(snip).ApplyLineFactor(col, ff, eNagr);
+                    eSxema.ApplyGDFactor(this, col, GdFactorData, lambda, sd.MN);
+                    ais7PcLineFactor.Create(snip).ApplyLineFactor(col, lambda, eNagr);
                     rslt.Add(col);
                 }
             return rslt;

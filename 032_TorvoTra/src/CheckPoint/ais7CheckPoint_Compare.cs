@@ -233,13 +233,13 @@ namespace TorvoTra.CheckPoint
             for (int i = 0; i < Math.Min((eSxema.MaxColonnCount != -1) ? eSxema.MaxColonnCount : Int32.MaxValue, places.Length); i++)
               col.Add(ss.ToColumn(places[i], gd));
             eSxema.FilterAstInColumns(col);
-            ais7Lambda ff = new ais7Lambda(Lambda, SfData[surfaceType], col, eNagr, Sign);
+            ais7Lambda lambda = new ais7Lambda(Lambda, SfData[surfaceType], col, eNagr, Sign);
             col.Nagruzka = eNagr;
             col.Snip = snip;
             col.Sxema = eSxema;
             col.SourceDataType = ais7SfUse.InfluenceLine;
-            eSxema.ApplyGDFactor(this,col, GdFactorData, ff, SfData[surfaceType].MN);
-            ais7PcLineFactor.Create(snip).ApplyLineFactor(col, ff, eNagr);
+            eSxema.ApplyGDFactor(this,col, GdFactorData, lambda, SfData[surfaceType].MN);
+            ais7PcLineFactor.Create(snip).ApplyLineFactor(col, lambda, eNagr);
             rslt.Add(col);
             }
           }
