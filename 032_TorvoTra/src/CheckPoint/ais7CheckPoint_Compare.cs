@@ -227,11 +227,11 @@ namespace TorvoTra.CheckPoint
           if (maxIntervals.Count > 0)
             {
             var gd = eNagr.ItemType == ais7PcNType.AClass ? nagr.GetDStrain(new aisPoints2D(plotData.PointsList)) : 0.0;
-            var ss = newCalc.MaxPosition();
-            var force = ss.Strain;
+            var maxPosition = newCalc.MaxPosition();
+            var force = maxPosition.Strain;
             var places = maxIntervals.ColumnsLocation(eNagr.Width);
             for (int i = 0; i < Math.Min((eSxema.MaxColonnCount != -1) ? eSxema.MaxColonnCount : Int32.MaxValue, places.Length); i++)
-              col.Add(ss.ToColumn(places[i], gd));
+              col.Add(maxPosition.ToColumn(places[i], gd));
             eSxema.FilterAstInColumns(col);
             ais7Lambda lambda = new ais7Lambda(Lambda, SfData[surfaceType], col, eNagr, Sign);
             col.Nagruzka = eNagr;
