@@ -281,12 +281,12 @@ namespace TorvoTra.Calculate
                 //  повторяем расчет для всех интервалов, кроме максимального, со схемой дочерней нагрузки
                 if (!(NagruzkaSxema.Nagruzka.Id == NagruzkaSxema.Child.Nagruzka.Id))   // рассчитывается только для не базовых нагрузок
                 {
-                    int i3Max = -1;
+                    int maxIntervalIndex = -1;
                     for (int i_interval = 0; i_interval < _pcLst.Count; i_interval++)
-                    if (i3Max == -1 || _pcLst[i_interval].Strain * Sign > _pcLst[i3Max].Strain * Sign) i3Max = i_interval;
+                    if (maxIntervalIndex == -1 || _pcLst[i_interval].Strain * Sign > _pcLst[maxIntervalIndex].Strain * Sign) maxIntervalIndex = i_interval;
                     var xSxema = NagruzkaSxema.Child.Nagruzka.LSxema();
                     var newPC = new List<ais7PcCalculatePosition>();
-                    for (int i_interval = 0; i_interval < iiList.Count; i_interval++) if (i_interval != i3Max)
+                    for (int i_interval = 0; i_interval < iiList.Count; i_interval++) if (i_interval != maxIntervalIndex)
                     {
                         var lstr = Profile.SubList(iiList[i_interval].X1 - NagruzkaSxema.Length, iiList[i_interval].X2 + NagruzkaSxema.Length, true);
 
