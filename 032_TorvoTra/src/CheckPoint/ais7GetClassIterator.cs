@@ -44,7 +44,7 @@ namespace TorvoTra.CheckPoint
             {
                 get
                 {
-                    return Count == 0 ? 2147483647 : this.Min(i => i.oValue.Value);
+                    return Count == 0 ? int.MaxValue : this.Min(i => i.oValue.Value);
                 }
             }
 
