@@ -714,7 +714,7 @@ namespace AisIssoCore
             if (GetType() != obj.GetType())
                 return "";
 
-            ais7IssoCalculate bObj = (ais7IssoCalculate)obj;
+            ais7IssoCalculate bObj = obj;
             var ret = new List<string>();
             foreach (string s in PropsToShow)
             {
