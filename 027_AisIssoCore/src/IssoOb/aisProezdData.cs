@@ -188,7 +188,7 @@ namespace AisIssoCore.IssoOb {
         this.Hogr = mpPRow["h_ogr" + sfx] != DBNull.Value ? Convert.ToDouble(mpPRow["h_ogr" + sfx]) : 0;
         this.Mogr = mpPRow["m_ogr" + sfx] != DBNull.Value ? Convert.ToDouble(mpPRow["m_ogr" + sfx]) : 0;
       } else
-        this.CWhe = 0;
+        this.CWhe = ais7EnumWheOb.Undefined;
     }
 
     /// <summary>
