@@ -58,7 +58,7 @@ namespace AisIssoCore.IssoShema {
 				// Работает только для 2 рядных ПС
 				ais7EnumS_WHE pType = (ais7EnumS_WHE)(short)dr["w_proezd"];
 				ais7DriveDirection driveDirection = dr["C_NAPRAV"] != DBNull.Value ? (ais7DriveDirection)(short)dr["C_NAPRAV"] : ais7DriveDirection.ANY;
-				ais7EnumWheOb leftWhe = dr["c_whe_l"] != DBNull.Value ? (ais7EnumWheOb)(short)dr["c_whe_l"] : 0;
+				ais7EnumWheOb leftWhe = dr["c_whe_l"] != DBNull.Value ? (ais7EnumWheOb)(short)dr["c_whe_l"] : ais7EnumWheOb.Undefined;
 				if ((pType == ais7EnumS_WHE.TWO_WAY || pType == ais7EnumS_WHE.SINGLE_WAY || !(leftWhe == ais7EnumWheOb.DOUBLE_WIDE_WHEEL || leftWhe == ais7EnumWheOb.WITHOUT_WHEEL)) && dr["c_typog_l"] != DBNull.Value) {
 					SxemaItems.Add(new ais7PsShemaItem() {
 						ItemType = ais7PsShemaItemType.LeftOb,
