@@ -282,8 +282,7 @@ namespace AisIssoCore.IssoOTC
                     defListR.useAllDefects = Kg[ais7ICValueType.Expert, defType] <= 2; //принудительный перевод в предаварийное/аварийное состояние                    
                     if(!defListR.useAllDefects)
                     {
-                        short delDefKat = (short)tbDefects.Select("D=4", "R desc")[0]["R"];
-                        defListR.delDefKat = delDefKat;
+                        defListR.delDefKat = (short)tbDefects.Select("D=4", "R desc")[0]["R"];
                     }
                 }
                 if ((Kg[ais7ICValueType.Expert, defType] <= 2 || defListExp.Base == 1) && defListRExp.Base >= 3)
@@ -292,8 +291,7 @@ namespace AisIssoCore.IssoOTC
                     defListRExp.useAllDefects = Kg[ais7ICValueType.Expert, defType] <= 2;
                     if (!defListRExp.useAllDefects)
                     {
-                        short delDefKat = (short)tbDefects.Select("D1=4", "R1 desc")[0]["R1"];
-                        defListRExp.delDefKat = delDefKat;
+                        defListRExp.delDefKat = (short)tbDefects.Select("D1=4", "R1 desc")[0]["R1"];
                     }
                 }
             }
