@@ -16,8 +16,7 @@ namespace AisIssoCore.IssoOTC.DefectsList
             double RemCo = 0;
             for (byte i = 1; i <= MaxKat; i++)
             {
-                var kat = Count(i);
-                RemCo += Weights[i] * kat;
+                RemCo += Weights[i] * Count(i);
             }
             return Base - RemCo;
         }
