@@ -84,7 +84,7 @@ namespace AisIssoManagementUI.IssoCheck.FixForms
             simpleButton1.Visible = aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQLScalar<int>(string.Format("select count(*) from i_defect where c_isso = {0} and c_defect={1} and datef is null", ErrorItem.CIsso, ErrorItem.CDefect)) > 0;
 
             ConstrList = new List<short>(eItem.PsList);
-            foreach (short s in ((ais7WarningCheckerI_DEFECT.ais7WarningItemDefect)eItem).FixedConstr)
+            foreach (short s in eItem.FixedConstr)
                 if (ConstrList.Contains(s)) ConstrList.Remove(s);
             List<short> allConstr = new List<short>();
             foreach (DataRow row in aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQLReader("select n_ps from i_ps where c_isso = " + eItem.CIsso).Rows)
@@ -103,11 +103,11 @@ namespace AisIssoManagementUI.IssoCheck.FixForms
             //Не может быть длиной более чем разрешено для ввода этих полей
             repositoryItemMemoEdit.MaxLength = Math.Min((int)aisAppCoordinator.Instance.GetModule<IaisSequrity>().DbTableInfo("I_DEF_MOD")["L_DEF"].Size, (int)aisAppCoordinator.Instance.GetModule<IaisSequrity>().DbTableInfo("I_DEF_MOD")["W_DEF"].Size);
 
-            rowCDefect.Properties.Value = aisAppCoordinator.Instance.GetModule<IaisDatabase>().GetReferenceTableValue("S_DEFECT", ((ais7WarningCheckerI_DEFECT.ais7WarningItemDefect)eItem).CDefect);
-            rowCDefParam.Properties.Value = aisAppCoordinator.Instance.GetModule<IaisDatabase>().GetReferenceTableValue("S_DEFPARAM", ((ais7WarningCheckerI_DEFECT.ais7WarningItemDefect)eItem).CDefParam);
-            rowCat.Properties.Value = ((ais7WarningCheckerI_DEFECT.ais7WarningItemDefect)eItem).Category;
-            rowValue.Properties.Value = (((ais7WarningCheckerI_DEFECT.ais7WarningItemDefect)eItem).PValue != -1) ? (object)((ais7WarningCheckerI_DEFECT.ais7WarningItemDefect)eItem).PValue : null;
-            rowValue.Visible = !(((ais7WarningCheckerI_DEFECT.ais7WarningItemDefect)eItem).PValue == -1);
+            rowCDefect.Properties.Value = aisAppCoordinator.Instance.GetModule<IaisDatabase>().GetReferenceTableValue("S_DEFECT", eItem.CDefect);
+            rowCDefParam.Properties.Value = aisAppCoordinator.Instance.GetModule<IaisDatabase>().GetReferenceTableValue("S_DEFPARAM", eItem.CDefParam);
+            rowCat.Properties.Value = eItem.Category;
+            rowValue.Properties.Value = (eItem.PValue != -1) ? (object)eItem.PValue : null;
+            rowValue.Visible = !(eItem.PValue == -1);
             rowLDef.Properties.Value = eItem.LDef;
 
             ais7ClientInterfaceControls.UpdateGridControlView(vGridControlDefInfo, false);
@@ -157,10 +157,10 @@ namespace AisIssoManagementUI.IssoCheck.FixForms
                 e.ErrorText = "Объем рем. работы должен быть больше нуля";
             };
 
-            if (((ais7WarningCheckerI_DEFECT.ais7WarningItemDefect)eItem).DefaultRemID != -1)
+            if (eItem.DefaultRemID != -1)
             {
                 foreach (DefRemontRab dr in ((rowRem.Properties.RowEdit as RepositoryItemLookUpEdit).DataSource
-                as List<DefRemontRab>)) if (dr.cRem == ((ais7WarningCheckerI_DEFECT.ais7WarningItemDefect)eItem).DefaultRemID) rowRem.Properties.Value = dr.cRem;
+                as List<DefRemontRab>)) if (dr.cRem == eItem.DefaultRemID) rowRem.Properties.Value = dr.cRem;
 
             }
 
@@ -230,7 +230,7 @@ namespace AisIssoManagementUI.IssoCheck.FixForms
             else
             {
                 List<short> tList = ErrorItem.PsList;
-                foreach (short s in ((ais7WarningCheckerI_DEFECT.ais7WarningItemDefect)ErrorItem).FixedConstr)
+                foreach (short s in ErrorItem.FixedConstr)
                     if (tList.Contains(s)) tList.Remove(s);
                 tList.Sort();
                 foreach (short ps in tList)
