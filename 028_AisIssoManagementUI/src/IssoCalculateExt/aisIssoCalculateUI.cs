@@ -94,7 +94,7 @@ namespace AisIssoManagementUI.IssoCalculateExt
             var tabPage = tabControl[0].TabPages.Add(calculate.Description);
             grConstrTree.LoadData(calc);
             tabPage.Controls.Add(grConstrTree);
-            int cOtkMiit = new AisIssoCore.aisIssoManagement().GetCGrConstr(calc.CIsso);
+            new AisIssoCore.aisIssoManagement().GetCGrConstr(calc.CIsso);
             base.AddDetailsToControl(tabControl);
         }
 
@@ -114,7 +114,7 @@ namespace AisIssoManagementUI.IssoCalculateExt
             var tabPage = tabControl[0].TabPages.Add(calc.Description);
             grConstrTree.LoadData(calc);
             tabPage.Controls.Add(grConstrTree);
-            int cOtkCgups = new AisIssoCore.aisIssoManagement().GetCGrConstr(calc.CIsso);
+            new AisIssoCore.aisIssoManagement().GetCGrConstr(calc.CIsso);
             base.AddDetailsToControl(tabControl);
         }
 
