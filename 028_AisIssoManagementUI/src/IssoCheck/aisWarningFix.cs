@@ -34,7 +34,7 @@ namespace AisIssoManagementUI.IssoCheck
       if(MessageBox.Show(String.Format("Сведения о дефекте №{0}, связанном с гарантийным контрактом {1} (номер записи {2}), более отображаться не будут.", item.NDef, item.Info == "" ? "[нет данных]" : "\"" + item.Info + "\"", item.NWarranty), item.GrName, MessageBoxButtons.OKCancel, MessageBoxIcon.Warning) == DialogResult.Cancel)
         return false;
 
-      aisDataTableDriver tbl = aisDataTableDriver.Create("I_WARRANTY_DEF");
+      aisDataTableDriver.Create("I_WARRANTY_DEF");
       aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQL(String.Format("insert into I_WARRANTY_DEF (C_ISSO, N_WARRANTY, N_DEF) values({0}, {1}, {2})", item.CIsso, item.NWarranty, item.NDef));
       return true;
     }
