@@ -66,9 +66,9 @@ namespace AisIssoManagementUI.IssoCheck
       try
       {
         IaisDatabase db = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
-        var u14_count = Convert.ToInt32(db.ExecSQLScalar("select count(*) from i_proezd where c_isso = " + item.CIsso.ToString()));
+        var proezdCount = Convert.ToInt32(db.ExecSQLScalar("select count(*) from i_proezd where c_isso = " + item.CIsso.ToString()));
         var u10_count = Convert.ToInt32(db.ExecSQLScalar(String.Format("select count(*) from i_proezd where w_proezd={0} and c_isso ={1} ", 10, item.CIsso)));
-        if (u14_count == 1 && u10_count == 0)
+        if (proezdCount == 1 && u10_count == 0)
         {
           var dbinfo = aisAppCoordinator.Instance.GetModule<IaisSequrity>().DbTableInfo("I_PROEZD");
           string sql = "insert into i_proezd (";
