@@ -144,7 +144,7 @@ namespace AisIssoManagementUI.IssoDocs
       {
         DataTable tbl = row.Table;
         string fName = "";
-        foreach(object o in (object[])tableInfo.GetKeys(row))
+        foreach(object o in tableInfo.GetKeys(row))
           fName += o.ToString();
 
         string dir = aisAppCoordinator.UserAppDir + "\\docManager";
