@@ -142,7 +142,6 @@ namespace AisIssoManagementUI.IssoDocs
 
       internal static string GetFileName(aisDbTable tableInfo, DataRow row, string fileType, short nn)
       {
-        DataTable tbl = row.Table;
         string fName = "";
         foreach(object o in tableInfo.GetKeys(row))
           fName += o.ToString();
@@ -205,8 +204,6 @@ namespace AisIssoManagementUI.IssoDocs
         var dir = Path.GetDirectoryName(FileName);
         if (!Directory.Exists(dir))
           Directory.CreateDirectory(dir);
-
-        DataTable tbl = row.Table;
 
         FileName = SaveDocumentFileName(data, GetFileName(tableInfo, row, fileType, (short)(new Random()).Next(1000)));
 
