@@ -18,7 +18,7 @@ namespace AisIssoManagementUI.ShortView
 
         public void Fill(int cIsso)
         {
-            aisIssoTree issoTreeModule = aisAppCoordinator.Instance.GetModule<aisIssoTree>();
+            aisAppCoordinator.Instance.GetModule<aisIssoTree>();
             
             IssoTree.aisIssoTreeUI.MakeTree(this, aisIssoTree.MakeTree(cIsso, Settings));
         }
