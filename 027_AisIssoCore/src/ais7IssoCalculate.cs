@@ -303,11 +303,11 @@ namespace AisIssoCore
         {
             Clear();
             IaisDatabase db = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
-            string dateStr = "c_isso =" + CIsso.ToString();
+            string filter = "c_isso =" + CIsso.ToString();
             if (date != DateTime.MinValue)
-                dateStr += " and data_otc =" + date.DateToDbString();
+                filter += " and data_otc =" + date.DateToDbString();
 
-            DataTable dt = db.ExecSQLReader(string.Format("select * from I_ISSO_CLC{1} where {0}", dateStr, GroupTable));
+            DataTable dt = db.ExecSQLReader(string.Format("select * from I_ISSO_CLC{1} where {0}", filter, GroupTable));
 
             if (dt.Rows.Count == 0)
                 return false;
