@@ -34,7 +34,7 @@ namespace AisIssoManagementUI.IssoCheck
       if(MessageBox.Show(String.Format("Сведения о дефекте №{0}, связанном с гарантийным контрактом {1} (номер записи {2}), более отображаться не будут.", item.NDef, item.Info == "" ? "[нет данных]" : "\"" + item.Info + "\"", item.NWarranty), item.GrName, MessageBoxButtons.OKCancel, MessageBoxIcon.Warning) == DialogResult.Cancel)
         return false;
 
-      aisDataTableDriver tbl = aisDataTableDriver.Create("I_WARRANTY_DEF");
+      aisDataTableDriver.Create("I_WARRANTY_DEF");
       aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQL(String.Format("insert into I_WARRANTY_DEF (C_ISSO, N_WARRANTY, N_DEF) values({0}, {1}, {2})", item.CIsso, item.NWarranty, item.NDef));
       return true;
     }
@@ -66,9 +66,9 @@ namespace AisIssoManagementUI.IssoCheck
       try
       {
         IaisDatabase db = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
-        var u14_count = Convert.ToInt32(db.ExecSQLScalar("select count(*) from i_proezd where c_isso = " + item.CIsso.ToString()));
+        var proezdCount = Convert.ToInt32(db.ExecSQLScalar("select count(*) from i_proezd where c_isso = " + item.CIsso.ToString()));
         var u10_count = Convert.ToInt32(db.ExecSQLScalar(String.Format("select count(*) from i_proezd where w_proezd={0} and c_isso ={1} ", 10, item.CIsso)));
-        if (u14_count == 1 && u10_count == 0)
+        if (proezdCount == 1 && u10_count == 0)
         {
           var dbinfo = aisAppCoordinator.Instance.GetModule<IaisSequrity>().DbTableInfo("I_PROEZD");
           string sql = "insert into i_proezd (";

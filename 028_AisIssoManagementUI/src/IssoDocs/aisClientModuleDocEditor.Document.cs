@@ -142,9 +142,8 @@ namespace AisIssoManagementUI.IssoDocs
 
       internal static string GetFileName(aisDbTable tableInfo, DataRow row, string fileType, short nn)
       {
-        DataTable tbl = row.Table;
         string fName = "";
-        foreach(object o in (object[])tableInfo.GetKeys(row))
+        foreach(object o in tableInfo.GetKeys(row))
           fName += o.ToString();
 
         string dir = aisAppCoordinator.UserAppDir + "\\docManager";
@@ -205,8 +204,6 @@ namespace AisIssoManagementUI.IssoDocs
         var dir = Path.GetDirectoryName(FileName);
         if (!Directory.Exists(dir))
           Directory.CreateDirectory(dir);
-
-        DataTable tbl = row.Table;
 
         FileName = SaveDocumentFileName(data, GetFileName(tableInfo, row, fileType, (short)(new Random()).Next(1000)));
 
