@@ -60,8 +60,7 @@ namespace AisDatabaseCore
                 {
                     var txtReader = new StringReader(xmlText);
                     var xml = new XmlSerializer(typeof(ExtendedParametersXML));
-                    var result = xml.Deserialize(txtReader) as ExtendedParametersXML;
-                    return result;
+                    return xml.Deserialize(txtReader) as ExtendedParametersXML;
                 }
                 catch
                 {
