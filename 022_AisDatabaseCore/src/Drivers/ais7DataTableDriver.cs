@@ -71,8 +71,7 @@ namespace AisDatabaseCore.Drivers
             var driverName = string.Format("{0}_{1}_{2}", typeof(ais7DataColumnDriver).ToString(), TableName.ToUpper(), columnName.ToUpper());
             Type type;
             type = Type.GetType(driverName, false, true);
-            var type1 = Type.GetType(driverName);
-            return type1 != null;
+            return Type.GetType(driverName) != null;
         }
 
         protected aisDataTableDriver(string tableName)
@@ -100,9 +99,7 @@ namespace AisDatabaseCore.Drivers
         {
             string sql = "select coalesce(max(" + keyName + ")+1, 1) from " + TableName + (string.IsNullOrEmpty(filter) ? "" : " where " + filter);
 
-            int nextNumber = aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQLScalar<int>(sql);
-
-            return nextNumber;
+            return aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQLScalar<int>(sql);
         }
 
         public virtual aisSQL GetSql() => new aisSQL() { from = TableName, order = "1" };
