@@ -54,11 +54,11 @@ namespace AisDatabaseCore.Drivers
         {
             get
             {
-                string type1 = GetType().ToString();
-                int index = type1.IndexOf('_');
+                string typeName = GetType().ToString();
+                int index = typeName.IndexOf('_');
                 if (index == -1)
                     return tableName;
-                return type1.Substring(index + 1, type1.Length - index - 1);
+                return typeName.Substring(index + 1, typeName.Length - index - 1);
             }
         }
 
