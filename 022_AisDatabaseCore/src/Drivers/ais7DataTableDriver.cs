@@ -199,7 +199,7 @@ namespace AisDatabaseCore.Drivers
             try
             {
                 string column = "kor";
-                string iSsoCol = "kor_id";
+                string korIdColumn = "kor_id";
                 using (DataTable tableOriginal = GetDataForDetail(filter))
                 {
                     if (ais7DataColumnDriver.Create(TableName, column) != null)
@@ -207,7 +207,7 @@ namespace AisDatabaseCore.Drivers
                         using (DataColumn orgColumn = new DataColumn(string.Format("{0}_1", column), typeof(string)))
                         {
                             tableOriginal.Columns.Add(orgColumn);
-                            orgColumn.SetOrdinal(tableOriginal.Columns[tableOriginal.Columns.Contains(column) ? column : iSsoCol].Ordinal);
+                            orgColumn.SetOrdinal(tableOriginal.Columns[tableOriginal.Columns.Contains(column) ? column : korIdColumn].Ordinal);
                             foreach (DataRow row in tableOriginal.Rows)
                             {
                                 if (tableOriginal.Columns.Contains(column))
@@ -217,11 +217,11 @@ namespace AisDatabaseCore.Drivers
                                 }
                                 else
                                 {
-                                    int cOrg = System.Convert.ToInt32(tableOriginal.Rows[tableOriginal.Rows.IndexOf(row)][iSsoCol]);
+                                    int cOrg = System.Convert.ToInt32(tableOriginal.Rows[tableOriginal.Rows.IndexOf(row)][korIdColumn]);
                                     tableOriginal.Rows[tableOriginal.Rows.IndexOf(row)][column + "_1"] = cOrg == -1 ? "[не определена]" : aisAppCoordinator.Instance.GetModule<IaisDatabase>().GetReferenceTableValue("S_SORG", cOrg, aisDataTableDriver.Create("S_SORG").valueColumn);
                                 }
                             }
-                            tableOriginal.Columns.Remove(tableOriginal.Columns.Contains(column) ? column : iSsoCol);
+                            tableOriginal.Columns.Remove(tableOriginal.Columns.Contains(column) ? column : korIdColumn);
                             tableOriginal.Columns[column + "_1"].ColumnName = column;
                         }
                     }
