@@ -304,7 +304,7 @@ namespace AisDatabaseCore.Drivers
             {
                 return (AisIssoEnum.ais7EnumSRnnm)intValue;
             }
-            catch { return (AisIssoEnum.ais7EnumSRnnm)0; }
+            catch { return AisIssoEnum.ais7EnumSRnnm.ssNone; }
         }
 
         /// <inheritdoc />
