@@ -28,7 +28,7 @@ namespace AisDatabaseCore.Drivers
 
         public static ais7DataColumnDriver Create4Boolean()
         {
-            return new ais7DataColumnDriverBoolean() as ais7DataColumnDriver;
+            return new ais7DataColumnDriverBoolean();
         }
 
         public virtual string DistinctValuesQuery => null;
