@@ -144,10 +144,8 @@ namespace AisDatabaseCore.dbObjects
             {
                 if (row == null)
                     return "";
-                string result = "";
                 var cols = Columns.Where(item => (((aisDbColumn)item).PrimaryKey && !skipFields.Contains(item.Name))).ToList();
-                result = string.Join(" and ", cols.Select(item => string.Format("{0}={1}", item.Name, aisDbDataTypeEnumerator.ValueToSQLString(((aisDbColumn)item).DataType, row[cols.IndexOf(item)], vlString))));
-                return result;
+                return string.Join(" and ", cols.Select(item => string.Format("{0}={1}", item.Name, aisDbDataTypeEnumerator.ValueToSQLString(((aisDbColumn)item).DataType, row[cols.IndexOf(item)], vlString))));
             }
             catch (Exception exc)
             {
@@ -158,10 +156,8 @@ namespace AisDatabaseCore.dbObjects
         {
             if (row == null)
                 return "";
-            string result = "";
             var cols = Columns.Where(item => (((aisDbColumn)item).PrimaryKey && !skipFields.Contains(item.Name) && row[((aisDbColumn)item).KeyIndex] != DBNull.Value)).ToList();
-            result = string.Join(" and ", cols.Select(item => string.Format("{0}={1}", item.Name, aisDbDataTypeEnumerator.ValueToSQLString(((aisDbColumn)item).DataType, row[((aisDbColumn)item).KeyIndex], vlString))));
-            return result;
+            return string.Join(" and ", cols.Select(item => string.Format("{0}={1}", item.Name, aisDbDataTypeEnumerator.ValueToSQLString(((aisDbColumn)item).DataType, row[((aisDbColumn)item).KeyIndex], vlString))));
         }
         public string GetKeysText(DataRow row) => GetKeysText(row, new string[] { });
 
@@ -483,8 +479,7 @@ namespace AisDatabaseCore.dbObjects
 
         public List<aisDbTable> Children(bool onlyInformation)
         {
-            List<aisDbTable> result = new List<aisDbTable>();
-            return result;
+            return new List<aisDbTable>();
         }
 
         public DataTable GetData()
