@@ -286,7 +286,7 @@ namespace AisDatabaseCore.dbObjects
                 Columns.Select(column =>
                     column.Name + " " + aisDbDataTypeEnumerator.ToSqlDbText((column as aisDbColumn).DataType, (column as aisDbColumn).Size)));
 
-            var functionSql = $@"
+            return $@"
                 CREATE OR REPLACE FUNCTION public.{functionName}(
                     filterstring character varying)
                     RETURNS TABLE({columns})
@@ -306,7 +306,6 @@ namespace AisDatabaseCore.dbObjects
                 
                 ALTER FUNCTION public.{functionName}(character varying)
                     OWNER TO postgres;";
-            return functionSql;
         }
 
         public static string[] ViewFunctions => new[] {"v_isso"};
