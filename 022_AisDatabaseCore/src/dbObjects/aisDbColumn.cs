@@ -243,10 +243,10 @@ namespace AisDatabaseCore.dbObjects
             MaxV = double.MaxValue;
             if (this.Owner != null)
             {
-                string Type = (Owner as dbObjects.aisDbTable).Name;
+                string tableName = (Owner as dbObjects.aisDbTable).Name;
                 string[] gr_constr = (Owner as dbObjects.aisDbTable).TableType == aisDbObjectType.InformationTable
-                    ? new string[] {Type,Type.StartsWith("I")?"V"+Type.Substring(1):Type} 
-                    : new string[] { Type };
+                    ? new string[] {tableName,tableName.StartsWith("I")?"V"+tableName.Substring(1):tableName} 
+                    : new string[] { tableName };
                 if (dbStart.Advanced != null && dbStart.Advanced.Rows.Count > 0)
                 {
                     DataRow rows = dbStart.Advanced.Select($"column_name = '{Name}' and n_gr_constr in ({String.Join(",", gr_constr.ToList().ConvertAll(i => "'" + i + "'").ToArray())})")
