@@ -30,12 +30,12 @@ namespace Ais7Database.Drivers
 
         public override string GetDataFilter(string dataTableName, int grConstr, string columnName, int cIsso, string filter)
         {
-            string guts = filter;
-            if (guts != "") guts = " where " + guts;
+            string wherePart = filter;
+            if (wherePart != "") wherePart = " where " + wherePart;
 
             if (dataTableName == "I_MP_PROEZD")
                 return string.Format("w_proezd in (select w_proezd from i_proezd where c_isso={0} and w_proezd not in (select w_proezd from i_mp_proezd {1}))",
-                                    cIsso, guts);
+                                    cIsso, wherePart);
 
             return base.GetDataFilter(dataTableName, grConstr, columnName, cIsso, filter);
         }
