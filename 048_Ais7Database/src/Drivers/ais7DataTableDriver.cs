@@ -87,12 +87,12 @@ namespace Ais7Database.Drivers
         {
             get
             {
-                string pt = this.GetType().ToString();
-                int i=pt.IndexOf('_');
+                string typeName = this.GetType().ToString();
+                int i=typeName.IndexOf('_');
                 if (i == -1)
                     return tableName;
                 else
-                    return pt.Substring(i+1,pt.Length-i-1);
+                    return typeName.Substring(i+1,typeName.Length-i-1);
             }
         }
 
