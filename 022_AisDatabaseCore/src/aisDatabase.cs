@@ -167,16 +167,16 @@ namespace AisDatabaseCore
 
         void initDepends()
         {
-            Dictionary<string, List<string>> List = new Dictionary<string, List<string>>();
+            Dictionary<string, List<string>> dependents = new Dictionary<string, List<string>>();
             foreach (aisDbTable t in Tables.Values)
             {
                 var refs = t.References;
                 foreach (aisDbReference r in refs)
                 {
-                    if (!List.ContainsKey(r.RefTableName))
-                        List.Add(r.RefTableName, new List<string>());
+                    if (!dependents.ContainsKey(r.RefTableName))
+                        dependents.Add(r.RefTableName, new List<string>());
 
-                    List[r.RefTableName].Add(t.Name);
+                    dependents[r.RefTableName].Add(t.Name);
                 }
             }
 
@@ -185,11 +185,11 @@ namespace AisDatabaseCore
                 if (t is aisDbView)
                 {
                     var mainTable = (t as aisDbView).mainSourceTable;
-                    if (mainTable != null && List.ContainsKey(mainTable))
-                        t.InitDepends(List[mainTable]);
+                    if (mainTable != null && dependents.ContainsKey(mainTable))
+                        t.InitDepends(dependents[mainTable]);
                 }
-                else if (List.ContainsKey(t.Name))
-                    t.InitDepends(List[t.Name]);
+                else if (dependents.ContainsKey(t.Name))
+                    t.InitDepends(dependents[t.Name]);
             }
         }
 
