@@ -54,11 +54,11 @@ namespace AisDatabaseCore.Drivers
         {
             get
             {
-                string type1 = GetType().ToString();
-                int index = type1.IndexOf('_');
+                string typeName = GetType().ToString();
+                int index = typeName.IndexOf('_');
                 if (index == -1)
                     return tableName;
-                return type1.Substring(index + 1, type1.Length - index - 1);
+                return typeName.Substring(index + 1, typeName.Length - index - 1);
             }
         }
 
@@ -71,8 +71,7 @@ namespace AisDatabaseCore.Drivers
             var driverName = string.Format("{0}_{1}_{2}", typeof(ais7DataColumnDriver).ToString(), TableName.ToUpper(), columnName.ToUpper());
             Type type;
             type = Type.GetType(driverName, false, true);
-            var type1 = Type.GetType(driverName);
-            return type1 != null;
+            return Type.GetType(driverName) != null;
         }
 
         protected aisDataTableDriver(string tableName)
@@ -100,9 +99,7 @@ namespace AisDatabaseCore.Drivers
         {
             string sql = "select coalesce(max(" + keyName + ")+1, 1) from " + TableName + (string.IsNullOrEmpty(filter) ? "" : " where " + filter);
 
-            int nextNumber = aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQLScalar<int>(sql);
-
-            return nextNumber;
+            return aisAppCoordinator.Instance.GetModule<IaisDatabase>().ExecSQLScalar<int>(sql);
         }
 
         public virtual aisSQL GetSql() => new aisSQL() { from = TableName, order = "1" };
@@ -202,7 +199,7 @@ namespace AisDatabaseCore.Drivers
             try
             {
                 string column = "kor";
-                string iSsoCol = "kor_id";
+                string korIdColumn = "kor_id";
                 using (DataTable tableOriginal = GetDataForDetail(filter))
                 {
                     if (ais7DataColumnDriver.Create(TableName, column) != null)
@@ -210,7 +207,7 @@ namespace AisDatabaseCore.Drivers
                         using (DataColumn orgColumn = new DataColumn(string.Format("{0}_1", column), typeof(string)))
                         {
                             tableOriginal.Columns.Add(orgColumn);
-                            orgColumn.SetOrdinal(tableOriginal.Columns[tableOriginal.Columns.Contains(column) ? column : iSsoCol].Ordinal);
+                            orgColumn.SetOrdinal(tableOriginal.Columns[tableOriginal.Columns.Contains(column) ? column : korIdColumn].Ordinal);
                             foreach (DataRow row in tableOriginal.Rows)
                             {
                                 if (tableOriginal.Columns.Contains(column))
@@ -220,11 +217,11 @@ namespace AisDatabaseCore.Drivers
                                 }
                                 else
                                 {
-                                    int cOrg = System.Convert.ToInt32(tableOriginal.Rows[tableOriginal.Rows.IndexOf(row)][iSsoCol]);
+                                    int cOrg = System.Convert.ToInt32(tableOriginal.Rows[tableOriginal.Rows.IndexOf(row)][korIdColumn]);
                                     tableOriginal.Rows[tableOriginal.Rows.IndexOf(row)][column + "_1"] = cOrg == -1 ? "[не определена]" : aisAppCoordinator.Instance.GetModule<IaisDatabase>().GetReferenceTableValue("S_SORG", cOrg, aisDataTableDriver.Create("S_SORG").valueColumn);
                                 }
                             }
-                            tableOriginal.Columns.Remove(tableOriginal.Columns.Contains(column) ? column : iSsoCol);
+                            tableOriginal.Columns.Remove(tableOriginal.Columns.Contains(column) ? column : korIdColumn);
                             tableOriginal.Columns[column + "_1"].ColumnName = column;
                         }
                     }
