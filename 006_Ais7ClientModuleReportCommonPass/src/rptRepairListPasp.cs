@@ -104,7 +104,7 @@ namespace Ais7ClientModuleReportCommon.Passport
       int _c_gr_constr = aisAppCoordinator.Instance.GetModule<AisDatabaseCore.IaisDatabase>().ExecSQLScalar<int>(
         String.Format(@"select C_GR_CONSTR from I_ISSO left outer join S_TYPISSO on S_TYPISSO.C_TYPISSO = I_ISSO.C_TYPISSO where C_ISSO = {0}",
         rParams.SingleIsso));
-      if (_c_gr_constr == 130)
+      if (_c_gr_constr == (int)ais7IssoSuperType.LOS)
         mainrep = SetDataForLos(mainrep);
 
       mainrep.IssoInfo.Format = "Код сооружения: " + rParams.SingleIsso.ToString();
@@ -296,7 +296,7 @@ namespace Ais7ClientModuleReportCommon.Passport
             typeof(ais7ReportPage12)
           });
           break;
-        case 130:
+        case (int)ais7IssoSuperType.LOS:
           _types.AddRange(new Type[]
           {
             typeof(ais7ReportPage1),
