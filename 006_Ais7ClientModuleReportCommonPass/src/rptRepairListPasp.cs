@@ -50,18 +50,18 @@ namespace Ais7ClientModuleReportCommon.Passport
       string[] value = { "I.", "II.", "III.", "IV.", "V.", "VI.", "VII.", "VIII." };
       short i = 0;
 
-      object _data_otс = rParams.ExParams.ContainsKey(Ais7ReportCore.ais7ReportExParam.Дата_обследования) ? rParams.ExParams[Ais7ReportCore.ais7ReportExParam.Дата_обследования] : 
+      object _data_otc = rParams.ExParams.ContainsKey(Ais7ReportCore.ais7ReportExParam.Дата_обследования) ? rParams.ExParams[Ais7ReportCore.ais7ReportExParam.Дата_обследования] : 
         aisAppCoordinator.Instance.GetModule<AisDatabaseCore.IaisDatabase>().ExecSQLScalar(String.Format("select max(data_otc) from i_otc where c_isso={0}", rParams.SingleIsso));
       
       ais7XtraReportIssoOtc mainrep = new ais7XtraReportIssoOtc();
 
-      if ( _data_otс == null || _data_otс == DBNull.Value)
+      if ( _data_otc == null || _data_otc == DBNull.Value)
         return mainrep;
       mainrep.xrLabelTitle.Text = "Раздел \"Оценка технического состояния\"";
 
       foreach (ais7IssoCalculate calc in _calcs)
       {
-        calc.LoadFromDB((DateTime)_data_otс);
+        calc.LoadFromDB((DateTime)_data_otc);
         calc.MakeReport(report.DataTableOtcDetail, value[i++], new ais7ICDefValueType[1]);
       }
 
@@ -78,7 +78,7 @@ namespace Ais7ClientModuleReportCommon.Passport
                         left outer join S_OTC_EXP I_OTC_OTC_EXP_S_OTC_EXP on (I_OTC_OTC_EXP_S_OTC_EXP.C_OTC_EXP = I_OTC_69.OTC_EXP) 
                         left outer join S_TYPOBSL I_OTC_C_TYPOBSL_S_TYPOBSL on (I_OTC_C_TYPOBSL_S_TYPOBSL.C_TYPOBSL = I_OTC_69.C_TYPOBSL) 
                         left outer join S_TYPOBSL I_OTC_C_DOBSL_S_TYPOBSL on (I_OTC_C_DOBSL_S_TYPOBSL.C_TYPOBSL = I_OTC_69.C_DOBSL) 
-                        where I_OTC_69.c_isso = {0} and I_OTC_69.DATA_OTC = {1}", rParams.SingleIsso, ((DateTime)_data_otс).DateToDbString()));
+                        where I_OTC_69.c_isso = {0} and I_OTC_69.DATA_OTC = {1}", rParams.SingleIsso, ((DateTime)_data_otc).DateToDbString()));
       if (dt_main.Rows.Count > 0)
       {
         ais7DataSetOtc.DataTableOtcMainRow rowmain = report.DataTableOtcMain.NewDataTableOtcMainRow();
