@@ -57,10 +57,10 @@ namespace Ais7ClientModuleReportCommon.Passport.mainPages
 
             c.Tunnel.Rows.Add(newRow);
 
-            var aintroduction = new ais7XtraReportGallery();
-            aintroduction.IssoInfo.Format = "Код сооружения: " + rParams.SingleIsso.ToString();
+            var xtraReportGallery = new ais7XtraReportGallery();
+            xtraReportGallery.IssoInfo.Format = "Код сооружения: " + rParams.SingleIsso.ToString();
 
-            rParams[ais7ReportExParam.XtraReportIsso] = aintroduction;
+            rParams[ais7ReportExParam.XtraReportIsso] = xtraReportGallery;
 
             return base.Execute(rParams.Clone(c));
         }
