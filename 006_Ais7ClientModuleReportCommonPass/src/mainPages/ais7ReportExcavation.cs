@@ -57,11 +57,11 @@ namespace Ais7ClientModuleReportCommon.Passport.mainPages
             }
             
 
-            var aintroduction = new ais7XtraReportExcavation();
-            aintroduction.IssoInfo.Format = "Код сооружения: " + rParams.SingleIsso.ToString();
+            var xtraReportExcavation = new ais7XtraReportExcavation();
+            xtraReportExcavation.IssoInfo.Format = "Код сооружения: " + rParams.SingleIsso.ToString();
 
 
-            rParams[ais7ReportExParam.XtraReportIsso] = aintroduction;
+            rParams[ais7ReportExParam.XtraReportIsso] = xtraReportExcavation;
 
             return base.Execute(rParams.Clone(c));
         }
