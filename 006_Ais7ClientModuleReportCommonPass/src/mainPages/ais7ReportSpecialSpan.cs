@@ -60,10 +60,10 @@ namespace Ais7ClientModuleReportCommon.Passport.mainPages
 
         protected override void finish(ais7ReportParams rParams)
         {
-            ais7XtraReportSpecialSpan aintroduction = new ais7XtraReportSpecialSpan();
-            aintroduction.IssoInfo.Format = "Код сооружения: " + rParams.SingleIsso.ToString();
+            ais7XtraReportSpecialSpan xtraReportSpecialSpan = new ais7XtraReportSpecialSpan();
+            xtraReportSpecialSpan.IssoInfo.Format = "Код сооружения: " + rParams.SingleIsso.ToString();
 
-            rParams[ais7ReportExParam.XtraReportIsso] = aintroduction;
+            rParams[ais7ReportExParam.XtraReportIsso] = xtraReportSpecialSpan;
         }
     }
 }
