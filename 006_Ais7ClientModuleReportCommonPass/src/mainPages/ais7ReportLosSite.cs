@@ -20,8 +20,8 @@ namespace Ais7ClientModuleReportCommon.Passport.mainPages
 
         public override XtraReport Execute(ais7ReportParams rParams)
         {
-            var aiSdatabase = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
-            var dataTable = aiSdatabase.ExecSQLReader(
+            var aisDatabase = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
+            var dataTable = aisDatabase.ExecSQLReader(
                 "select I_YCH_LOS_ISSO.C_ISSO as I_YCH_LOS_ISSO_C_ISSO, I_YCH_LOS_ISSO.N as I_YCH_LOS_ISSO_N, I_YCH_LOS_ISSO.GOD as I_YCH_LOS_ISSO_GOD, I_YCH_LOS_ISSO.C_ELEM as I_YCH_LOS_ISSO_C_ELEM, I_YCH_LOS_ISSO.C_MATIZD as I_YCH_LOS_ISSO_C_MATIZD, I_YCH_LOS_ISSO.DOP_INF as I_YCH_LOS_ISSO_DOP_INF from I_YCH_LOS_ISSO where I_YCH_LOS_ISSO.c_isso = " +
                 Convert.ToString(rParams.SingleIsso) + " order by I_YCH_LOS_ISSO_N ");
             var ds_ReportDataSet = new ais7ReportDataSetPasport();
