@@ -232,11 +232,11 @@ namespace Ais7ReportCore
                         {
                             try
                             {
-                                var aa = (aisReportAttribute)Attribute.GetCustomAttributes(t, typeof(aisReportAttribute)).FirstOrDefault();
-                                if (aa != null &&
-                                    ((issoListNotNull || aa.ReportGroup == ais7ReportGroup.Summary) ||
-                                     aa.ReportGroup == ais7ReportGroup.MultipleOrSummary))
-                                    reports.Add(new aisReportInList() {ReportAttrib = aa, ReportTypeAsStr = t.ToString()});
+                                var attrib = (aisReportAttribute)Attribute.GetCustomAttributes(t, typeof(aisReportAttribute)).FirstOrDefault();
+                                if (attrib != null &&
+                                    ((issoListNotNull || attrib.ReportGroup == ais7ReportGroup.Summary) ||
+                                     attrib.ReportGroup == ais7ReportGroup.MultipleOrSummary))
+                                    reports.Add(new aisReportInList() {ReportAttrib = attrib, ReportTypeAsStr = t.ToString()});
                             }
                             catch { }
                         }
