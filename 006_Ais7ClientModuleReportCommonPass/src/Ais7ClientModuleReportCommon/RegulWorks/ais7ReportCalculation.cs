@@ -33,7 +33,7 @@ namespace Ais7ClientModuleReportCommon.RegulWorks
 
             aisPriceTreeIssoItem priceItem = priceManager.GetItem4Isso(issoKod);
 
-            int isLevel2 = new aisIssoManagement().GetCGrConstr(issoKod);
+            int grConstr = new aisIssoManagement().GetCGrConstr(issoKod);
 
             IaisDatabase db = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
 

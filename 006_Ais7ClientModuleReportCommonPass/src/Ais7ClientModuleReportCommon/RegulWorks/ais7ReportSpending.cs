@@ -50,7 +50,7 @@ namespace Ais7ClientModuleReportCommon.RegulWorks
             {
                 aisPriceTreeIssoItem priceItem = priceManager.GetItem4Isso((int)issoR["c_isso"]);
 
-                int isLevel2 = isoManager.GetCGrConstr((int)issoR["c_isso"]);
+                int grConstr = isoManager.GetCGrConstr((int)issoR["c_isso"]);
 
                 DataTable plan = db.ExecSQLReader(string.Format(
                     @"select c_rem, p10 from i_rem_plan where enabled = true and c_isso = " + issoR["c_isso"]?.ToString()
