@@ -36,14 +36,14 @@ namespace Ais7ClientModuleReport.RegulWorks
             // 2. получить данные для отчета
 
             // данные таблицы
-            aisResourcePrice price = (aisResourcePrice)aisAppCoordinator.Instance.GetModule<aisResourcePrice>();
+            aisResourcePrice price = aisAppCoordinator.Instance.GetModule<aisResourcePrice>();
             aisPriceTreeIssoItem issoPrice = price.GetItem4Isso(isso);
 
             //выясняем код габаритной группы
             aisIssoManagement Isso_Management = new aisIssoManagement();
             int t_GrDim = Isso_Management.GetCGrConstr(isso);
 
-            Iais7Database db = (Iais7Database)aisAppCoordinator.Instance.GetModule<Iais7Database>();
+            Iais7Database db = aisAppCoordinator.Instance.GetModule<Iais7Database>();
 
             result.Parameters["nameIsso"].Value = db.ExecSQLScalar("select IssoDescr(" + isso.ToString() + ")");
 
@@ -164,7 +164,7 @@ namespace Ais7ClientModuleReport.RegulWorks
 
         public override DevExpress.XtraReports.UI.XtraReport Execute(Ais7ReportCore.ais7ReportParams rParams)
         {
-            Iais7Database db = (Iais7Database)aisAppCoordinator.Instance.GetModule<Iais7Database>();
+            Iais7Database db = aisAppCoordinator.Instance.GetModule<Iais7Database>();
             ais7XtraReportObligatory report = new ais7XtraReportObligatory();
             report.Parameters["nameIsso"].Value = db.ExecSQLScalar("select IssoDescr(" + rParams.SingleIsso.ToString() + ")");
 
@@ -207,7 +207,7 @@ namespace Ais7ClientModuleReport.RegulWorks
 
         public override DevExpress.XtraReports.UI.XtraReport Execute(Ais7ReportCore.ais7ReportParams rParams)
         {
-            Iais7Database db = (Iais7Database)aisAppCoordinator.Instance.GetModule<Iais7Database>();
+            Iais7Database db = aisAppCoordinator.Instance.GetModule<Iais7Database>();
 
             DataTable data = db.ExecSQLReader(string.Format("select  c_isso, N_REM, SN_UNIT_DIME, enabled, vol, P10, n1, n2, n3, n4, n5, n6, n7, n8, n9, n10, n11, n12 from i_rem_plan left outer join s_rem on i_rem_plan.c_rem = s_rem.c_rem  left outer join s_unit_dimension on s_unit_dimension.c_unit_dimen = s_rem.ind_unit where c_isso =  " + Convert.ToString(rParams.SingleIsso) + " and s_rem.c_typrem = " + Convert.ToString(report.Parameters["PeriodN"].Value)));
             ais7DataSetReportNormWorks dataSet = new global::Ais7ClientModuleReport.DataSets.ais7DataSetReportNormWorks();
@@ -268,7 +268,7 @@ namespace Ais7ClientModuleReport.RegulWorks
         public override DevExpress.XtraReports.UI.XtraReport Execute(Ais7ReportCore.ais7ReportParams rParams)
         {
             ais7XtraReportSpending result = new ais7XtraReportSpending();
-            Iais7Database db = (Iais7Database)aisAppCoordinator.Instance.GetModule<Iais7Database>();
+            Iais7Database db = aisAppCoordinator.Instance.GetModule<Iais7Database>();
             ais7DataSetReportNormWorks report = new ais7DataSetReportNormWorks();
 
             DataTable issos = db.ExecSQLReader(string.Format(@"select I_ISSO.c_isso, N_TYPISSO, N_OBL, N_DOR, W_ISSO, NAMEPREP, NAME, IssoDescr(I_ISSO.C_ISSO) as descr 
@@ -284,7 +284,7 @@ namespace Ais7ClientModuleReport.RegulWorks
                                     where I_ISSO.C_ISSO in ({0}) 
                                     order by n_dor, w_isso", rParams.IssoList.ToListStr()));
 
-            aisResourcePrice price = (aisResourcePrice)aisAppCoordinator.Instance.GetModule<aisResourcePrice>();
+            aisResourcePrice price = aisAppCoordinator.Instance.GetModule<aisResourcePrice>();
             aisIssoManagement Isso_Management = new aisIssoManagement();
 
             foreach (DataRow iss in issos.Rows)
