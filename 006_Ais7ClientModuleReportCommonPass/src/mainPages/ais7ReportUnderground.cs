@@ -43,7 +43,7 @@ namespace Ais7ClientModuleReportCommon.Passport.mainPages {
             xtraReportUnderground.IssoInfo.Format = "Код сооружения: "+rParams.SingleIsso.ToString();
             
             //run report
-            rParams[0] = xtraReportUnderground;
+            rParams[Ais7ReportCore.ais7ReportExParam.XtraReportObject] = xtraReportUnderground;
             Ais7ReportCore.ais7ReportParams newReportParams = rParams.Clone(ds);
             return base.Execute(newReportParams);
         }       
