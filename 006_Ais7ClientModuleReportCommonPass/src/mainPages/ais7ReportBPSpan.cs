@@ -154,7 +154,7 @@ namespace Ais7ClientModuleReportCommon.Passport.mainPages
 		
 		protected virtual void finish(ais7ReportParams rParams) {
 			var rep = new ais7XtraReportBPSpan { IssoInfo = { Format = "Код сооружения: " + rParams.SingleIsso } };
-			rParams[0] = rep;
+			rParams[ais7ReportExParam.XtraReportObject] = rep;
 		}
 		protected virtual void fillExtra(ais7ReportDataSetPasport.BPSpanRow newRow, DataRow Row) {
 			newRow["PS19WalkWidth"] = Row["I_PS_PEM_30_B_XOD"];
