@@ -50,7 +50,7 @@ namespace Ais7ClientModuleReportCommon.Passport.mainPages
 
             report.IssoInfo.Format = "Код сооружения: " + rParams.SingleIsso.ToString();
 
-            rParams[0] = report;
+            rParams[ais7ReportExParam.XtraReportObject] = report;
             return base.Execute(rParams.Clone(ds));
         }
     }
