@@ -38,7 +38,7 @@ namespace Ais7ClientModuleReportCommon.Passport.mainPages {
             ais7XtraReportTubeSector xtraReportTubeSector = new ais7XtraReportTubeSector();
             xtraReportTubeSector.IssoInfo.Format = "Код сооружения: " + System.Convert.ToString(rParams.SingleIsso);
 
-            rParams[0] = xtraReportTubeSector;
+            rParams[Ais7ReportCore.ais7ReportExParam.XtraReportObject] = xtraReportTubeSector;
             Ais7ReportCore.ais7ReportParams newReportParams = rParams.Clone(ds);
 
             return base.Execute(newReportParams);
