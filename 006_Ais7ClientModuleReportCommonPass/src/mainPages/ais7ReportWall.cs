@@ -32,7 +32,7 @@ namespace Ais7ClientModuleReportCommon.Passport.mainPages
 			newRow.W09Extra = dr["I_PST_20_PRIM"].ToString();
 			ds.Wall.Rows.Add(newRow);
 			var rep = new ais7XtraReportWall { IssoInfo = { Format = "Код сооружения: " + rParams.SingleIsso } };
-			rParams[0] = rep;
+			rParams[ais7ReportExParam.XtraReportObject] = rep;
 			return base.Execute(rParams.Clone(ds));
 		}
 	}
