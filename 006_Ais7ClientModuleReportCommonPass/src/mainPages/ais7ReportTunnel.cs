@@ -56,7 +56,7 @@ namespace Ais7ClientModuleReportCommon.Passport.mainPages {
             ais7XtraReportTunnel xtraReportTunnel = new ais7XtraReportTunnel();
             xtraReportTunnel.IssoInfo.Format = "Код сооружения: " + System.Convert.ToString(rParams.SingleIsso);
 
-            rParams[0] = xtraReportTunnel;
+            rParams[Ais7ReportCore.ais7ReportExParam.XtraReportObject] = xtraReportTunnel;
             Ais7ReportCore.ais7ReportParams newReportParams = rParams.Clone(ds);
 
             return base.Execute(newReportParams);
