@@ -97,12 +97,12 @@ namespace Ais7ClientModuleReportCommon.Passport.mainPages
 
             if (grConstr == 80) {
 				var rep = new ais7XtraReportBasicTube { IssoInfo = { Format = "Код сооружения: " + rParams.SingleIsso } };
-				rParams[0] = rep;
+				rParams[ais7ReportExParam.XtraReportObject] = rep;
             }
 
             if (grConstr == 77) {
 				var rep = new ais7XtraReportBasicPTT { IssoInfo = { Format = "Код сооружения: " + rParams.SingleIsso } };
-				rParams[0] = rep;
+				rParams[ais7ReportExParam.XtraReportObject] = rep;
 			}
 			return base.Execute(rParams.Clone(ds));
 		}
