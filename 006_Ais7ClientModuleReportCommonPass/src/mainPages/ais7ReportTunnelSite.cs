@@ -39,7 +39,7 @@ namespace Ais7ClientModuleReportCommon.Passport.mainPages {
             ais7XtraReportTunnelSite xtraReportTunnelSite = new ais7XtraReportTunnelSite();
             xtraReportTunnelSite.IssoInfo.Format = "Код сооружения: " + System.Convert.ToString(rParams.SingleIsso);
             
-            rParams[0] = xtraReportTunnelSite;
+            rParams[Ais7ReportCore.ais7ReportExParam.XtraReportObject] = xtraReportTunnelSite;
             Ais7ReportCore.ais7ReportParams newReportParams = rParams.Clone(ds);
 
             return base.Execute(newReportParams);
