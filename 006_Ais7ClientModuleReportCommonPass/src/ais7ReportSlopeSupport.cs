@@ -194,7 +194,7 @@ namespace Ais7ClientModuleReportCommon.Passport
             }
         ais7XtraReportSupport IssoTitle = new ais7XtraReportSupport("схода");
             IssoTitle.IssoInfo.Format = "Код сооружения: " + rParams.SingleIsso.ToString();
-            rParams[0] = IssoTitle;
+            rParams[ais7ReportExParam.XtraReportObject] = IssoTitle;
             return base.Execute(rParams.Clone(dsPasport));
         }
         #endregion
