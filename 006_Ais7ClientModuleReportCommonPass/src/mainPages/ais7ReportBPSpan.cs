@@ -55,7 +55,7 @@ namespace Ais7ClientModuleReportCommon.Passport.mainPages
 			}
 			for(int i = 0; i < dt.Rows.Count; i++)
 			{
-				List<int> newRow = new List<int>();
+				List<int> sameAs = new List<int>();
 				for(int j = i; j < dt.Rows.Count; j++)
 				{
 					bool equals = true;
@@ -72,11 +72,11 @@ namespace Ais7ClientModuleReportCommon.Passport.mainPages
 					if(!cheked[j] && equals)
 					{
 						cheked[j] = true;
-						newRow.Add(Convert.ToInt32(dt.Rows[j]["I_PS_N_PS"]));
+						sameAs.Add(Convert.ToInt32(dt.Rows[j]["I_PS_N_PS"]));
 					}
 				}
-				if(newRow.Count > 0)
-					rolls.Add(newRow);
+				if(sameAs.Count > 0)
+					rolls.Add(sameAs);
 			}
 			for(int i = 0; i < rolls.Count; i++)
 			{
