@@ -22,9 +22,9 @@ namespace Ais7ClientModuleReportCommon.Passport.subReports
         /// </summary>
         public override XtraReport Execute(ais7ReportParams rParams)
         {
-            IaisDatabase IPR;
-            IPR = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
-            DataTable tabDrivewaySlope = IPR.ExecSQLReader(@"select I_TON_YKL_35.N as I_TON_YKL_35_N,I_TON_YKL_35.L_PRTYPYKL as I_TON_YKL_35_L_PRTYPYKL,I_TON_YKL_35.PRYKL as I_TON_YKL_35_PRYKL,I_TON_YKL_35.PRYKL_MAX as I_TON_YKL_35_PRYKL_MAX,I_TON_YKL_C_POPTYPYKL_S_TYPYKL.N_TYPYKL as I_TON_YKL_C_POPTYPYKL_S_TYPYKL_N_TYPYKL,I_TON_YKL_35.POPYKL as I_TON_YKL_35_POPYKL,I_TON_YKL_35.PRIM as I_TON_YKL_35_PRIM,I_TON_YKL_35.C_ISSO as I_TON_YKL_35_C_ISSO from I_TON_YKL I_TON_YKL_35 left outer join S_TYPYKL I_TON_YKL_C_POPTYPYKL_S_TYPYKL on (I_TON_YKL_C_POPTYPYKL_S_TYPYKL.C_TYPYKL = I_TON_YKL_35.C_POPTYPYKL)where I_TON_YKL_35.C_ISSO = " + Convert.ToString(rParams.SingleIsso) + @" order by 1 ");
+            IaisDatabase db;
+            db = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
+            DataTable tabDrivewaySlope = db.ExecSQLReader(@"select I_TON_YKL_35.N as I_TON_YKL_35_N,I_TON_YKL_35.L_PRTYPYKL as I_TON_YKL_35_L_PRTYPYKL,I_TON_YKL_35.PRYKL as I_TON_YKL_35_PRYKL,I_TON_YKL_35.PRYKL_MAX as I_TON_YKL_35_PRYKL_MAX,I_TON_YKL_C_POPTYPYKL_S_TYPYKL.N_TYPYKL as I_TON_YKL_C_POPTYPYKL_S_TYPYKL_N_TYPYKL,I_TON_YKL_35.POPYKL as I_TON_YKL_35_POPYKL,I_TON_YKL_35.PRIM as I_TON_YKL_35_PRIM,I_TON_YKL_35.C_ISSO as I_TON_YKL_35_C_ISSO from I_TON_YKL I_TON_YKL_35 left outer join S_TYPYKL I_TON_YKL_C_POPTYPYKL_S_TYPYKL on (I_TON_YKL_C_POPTYPYKL_S_TYPYKL.C_TYPYKL = I_TON_YKL_35.C_POPTYPYKL)where I_TON_YKL_35.C_ISSO = " + Convert.ToString(rParams.SingleIsso) + @" order by 1 ");
             ais7ReportDataSetPasport dsReports = new ais7ReportDataSetPasport();
 
 

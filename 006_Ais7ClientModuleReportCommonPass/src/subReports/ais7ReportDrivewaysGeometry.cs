@@ -22,9 +22,9 @@ namespace Ais7ClientModuleReportCommon.Passport.subReports
         /// </summary>
         public override XtraReport Execute(ais7ReportParams rParams)
         {
-            IaisDatabase IPR;
-            IPR = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
-            DataTable tabDrivewaysGeometry = IPR.ExecSQLReader(@"select N_WHE, I_PROEZD_TO_21.N_YCH_PROEZD as I_PROEZD_TO_21_N_YCH_PROEZD,I_PROEZD_TO_21.L_PROEZD as I_PROEZD_TO_21_L_PROEZD,I_PROEZD_TO_21.B_PROEZD as I_PROEZD_TO_21_B_PROEZD,I_PROEZD_TO_21.B_LPB as I_PROEZD_TO_21_B_LPB,I_PROEZD_TO_21.B_RPB as I_PROEZD_TO_21_B_RPB,I_PROEZD_TO_21.Y_TROT as I_PROEZD_TO_21_Y_TROT,I_PROEZD_TO_21.PRIM as I_PROEZD_TO_21_PRIM,I_PROEZD_TO_C_ISSO_I_PROEZD.W_PROEZD as I_PROEZD_TO_C_ISSO_I_PROEZD_W_PROEZD from I_PROEZD_TO I_PROEZD_TO_21 left outer join s_whe on s_whe.c_whe = w_proezd left outer join I_PROEZD I_PROEZD_TO_C_ISSO_I_PROEZD on (I_PROEZD_TO_C_ISSO_I_PROEZD.C_ISSO = I_PROEZD_TO_21.C_ISSO)where I_PROEZD_TO_21.C_ISSO = " + Convert.ToString(rParams.SingleIsso) + @" order by 1,2 ");
+            IaisDatabase db;
+            db = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
+            DataTable tabDrivewaysGeometry = db.ExecSQLReader(@"select N_WHE, I_PROEZD_TO_21.N_YCH_PROEZD as I_PROEZD_TO_21_N_YCH_PROEZD,I_PROEZD_TO_21.L_PROEZD as I_PROEZD_TO_21_L_PROEZD,I_PROEZD_TO_21.B_PROEZD as I_PROEZD_TO_21_B_PROEZD,I_PROEZD_TO_21.B_LPB as I_PROEZD_TO_21_B_LPB,I_PROEZD_TO_21.B_RPB as I_PROEZD_TO_21_B_RPB,I_PROEZD_TO_21.Y_TROT as I_PROEZD_TO_21_Y_TROT,I_PROEZD_TO_21.PRIM as I_PROEZD_TO_21_PRIM,I_PROEZD_TO_C_ISSO_I_PROEZD.W_PROEZD as I_PROEZD_TO_C_ISSO_I_PROEZD_W_PROEZD from I_PROEZD_TO I_PROEZD_TO_21 left outer join s_whe on s_whe.c_whe = w_proezd left outer join I_PROEZD I_PROEZD_TO_C_ISSO_I_PROEZD on (I_PROEZD_TO_C_ISSO_I_PROEZD.C_ISSO = I_PROEZD_TO_21.C_ISSO)where I_PROEZD_TO_21.C_ISSO = " + Convert.ToString(rParams.SingleIsso) + @" order by 1,2 ");
             ais7ReportDataSetPasport dsReports = new ais7ReportDataSetPasport();
 
 

@@ -22,9 +22,9 @@ namespace Ais7ClientModuleReportCommon.Passport.subReports
         /// </summary>
         public override XtraReport Execute(ais7ReportParams rParams)
         {
-            IaisDatabase IPR;
-            IPR = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
-            DataTable tabFire = IPR.ExecSQLReader(@"select I_S_FIRE_50.N as I_S_FIRE_50_N,I_S_FIRE_C_S_FIRE_S_S_FIRE.N_S_FIRE as I_S_FIRE_C_S_FIRE_S_S_FIRE_N_S_FIRE,I_S_FIRE_50.PRIM as I_S_FIRE_50_PRIM,I_S_FIRE_50.C_ISSO as I_S_FIRE_50_C_ISSO from I_S_FIRE I_S_FIRE_50 left outer join S_S_FIRE I_S_FIRE_C_S_FIRE_S_S_FIRE on (I_S_FIRE_C_S_FIRE_S_S_FIRE.C_S_FIRE = I_S_FIRE_50.C_S_FIRE)where I_S_FIRE_50.C_ISSO = " + Convert.ToString(rParams.SingleIsso) + @" order by 1 ");
+            IaisDatabase db;
+            db = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
+            DataTable tabFire = db.ExecSQLReader(@"select I_S_FIRE_50.N as I_S_FIRE_50_N,I_S_FIRE_C_S_FIRE_S_S_FIRE.N_S_FIRE as I_S_FIRE_C_S_FIRE_S_S_FIRE_N_S_FIRE,I_S_FIRE_50.PRIM as I_S_FIRE_50_PRIM,I_S_FIRE_50.C_ISSO as I_S_FIRE_50_C_ISSO from I_S_FIRE I_S_FIRE_50 left outer join S_S_FIRE I_S_FIRE_C_S_FIRE_S_S_FIRE on (I_S_FIRE_C_S_FIRE_S_S_FIRE.C_S_FIRE = I_S_FIRE_50.C_S_FIRE)where I_S_FIRE_50.C_ISSO = " + Convert.ToString(rParams.SingleIsso) + @" order by 1 ");
             ais7ReportDataSetPasport dsReports = new ais7ReportDataSetPasport();
 
             short i = 0;

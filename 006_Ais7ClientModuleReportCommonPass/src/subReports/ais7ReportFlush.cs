@@ -22,9 +22,9 @@ namespace Ais7ClientModuleReportCommon.Passport.subReports
         /// </summary>
         public override XtraReport Execute(ais7ReportParams rParams)
         {
-            IaisDatabase IPR;
-            IPR = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
-            DataTable tabFlush = IPR.ExecSQLReader(@"select I_VODOTV_39.N as I_VODOTV_39_N,I_VODOTV_C_VODOTV_S_VODOTV.N_VODOTV as I_VODOTV_C_VODOTV_S_VODOTV_N_VODOTV,I_VODOTV_39.VODOOTV as I_VODOTV_39_VODOOTV, I_VODOTV_39.C_ISSO as I_VODOTV_39_C_ISSO from I_VODOTV I_VODOTV_39 left outer join S_VODOTV I_VODOTV_C_VODOTV_S_VODOTV on (I_VODOTV_C_VODOTV_S_VODOTV.C_VODOTV = I_VODOTV_39.C_VODOTV)where I_VODOTV_39.C_ISSO = " + Convert.ToString(rParams.SingleIsso) + @" order by 1 ");
+            IaisDatabase db;
+            db = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
+            DataTable tabFlush = db.ExecSQLReader(@"select I_VODOTV_39.N as I_VODOTV_39_N,I_VODOTV_C_VODOTV_S_VODOTV.N_VODOTV as I_VODOTV_C_VODOTV_S_VODOTV_N_VODOTV,I_VODOTV_39.VODOOTV as I_VODOTV_39_VODOOTV, I_VODOTV_39.C_ISSO as I_VODOTV_39_C_ISSO from I_VODOTV I_VODOTV_39 left outer join S_VODOTV I_VODOTV_C_VODOTV_S_VODOTV on (I_VODOTV_C_VODOTV_S_VODOTV.C_VODOTV = I_VODOTV_39.C_VODOTV)where I_VODOTV_39.C_ISSO = " + Convert.ToString(rParams.SingleIsso) + @" order by 1 ");
             ais7ReportDataSetPasport dsReports = new ais7ReportDataSetPasport();
 
             short i = 0;

@@ -23,9 +23,9 @@ namespace Ais7ClientModuleReportCommon.Passport.subReports
         /// </summary>
         public override XtraReport Execute(ais7ReportParams rParams)
         {
-            IaisDatabase IPR;
-            IPR = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
-            DataTable tabGroundStuff = IPR.ExecSQLReader(@"select I_S_UPCON_47.N as I_S_UPCON_47_N,I_S_UPCON_C_S_UPCON_S_S_UPCON.N_S_UPCON as I_S_UPCON_C_S_UPCON_S_S_UPCON_N_S_UPCON,I_S_UPCON_47.PRIM as I_S_UPCON_47_PRIM,I_S_UPCON_47.C_ISSO as I_S_UPCON_47_C_ISSO from I_S_UPCON I_S_UPCON_47 left outer join S_S_UPCON I_S_UPCON_C_S_UPCON_S_S_UPCON on (I_S_UPCON_C_S_UPCON_S_S_UPCON.C_S_UPCON = I_S_UPCON_47.C_S_UPCON)where I_S_UPCON_47.C_ISSO = " + Convert.ToString(rParams.SingleIsso) + @" order by 1 ");
+            IaisDatabase db;
+            db = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
+            DataTable tabGroundStuff = db.ExecSQLReader(@"select I_S_UPCON_47.N as I_S_UPCON_47_N,I_S_UPCON_C_S_UPCON_S_S_UPCON.N_S_UPCON as I_S_UPCON_C_S_UPCON_S_S_UPCON_N_S_UPCON,I_S_UPCON_47.PRIM as I_S_UPCON_47_PRIM,I_S_UPCON_47.C_ISSO as I_S_UPCON_47_C_ISSO from I_S_UPCON I_S_UPCON_47 left outer join S_S_UPCON I_S_UPCON_C_S_UPCON_S_S_UPCON on (I_S_UPCON_C_S_UPCON_S_S_UPCON.C_S_UPCON = I_S_UPCON_47.C_S_UPCON)where I_S_UPCON_47.C_ISSO = " + Convert.ToString(rParams.SingleIsso) + @" order by 1 ");
             ais7ReportDataSetPasport dsReports = new ais7ReportDataSetPasport();
 
             short i = 0;

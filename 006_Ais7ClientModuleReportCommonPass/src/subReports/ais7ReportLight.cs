@@ -23,9 +23,9 @@ namespace Ais7ClientModuleReportCommon.Passport.subReports
         /// </summary>
         public override XtraReport Execute(ais7ReportParams rParams)
         {
-            IaisDatabase IPR;
-            IPR = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
-            DataTable tabLight = IPR.ExecSQLReader(@"select I_S_SVET_48.N as I_S_SVET_48_N,I_S_SVET_C_S_SVET_S_S_SVET.N_S_SVET as I_S_SVET_C_S_SVET_S_S_SVET_N_S_SVET,I_S_SVET_48.PRIM as I_S_SVET_48_PRIM,I_S_SVET_48.C_ISSO as I_S_SVET_48_C_ISSO from I_S_SVET I_S_SVET_48 left outer join S_S_SVET I_S_SVET_C_S_SVET_S_S_SVET on (I_S_SVET_C_S_SVET_S_S_SVET.C_S_SVET = I_S_SVET_48.C_S_SVET)where I_S_SVET_48.C_ISSO = " + Convert.ToString(rParams.SingleIsso) + @" order by 1 ");
+            IaisDatabase db;
+            db = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
+            DataTable tabLight = db.ExecSQLReader(@"select I_S_SVET_48.N as I_S_SVET_48_N,I_S_SVET_C_S_SVET_S_S_SVET.N_S_SVET as I_S_SVET_C_S_SVET_S_S_SVET_N_S_SVET,I_S_SVET_48.PRIM as I_S_SVET_48_PRIM,I_S_SVET_48.C_ISSO as I_S_SVET_48_C_ISSO from I_S_SVET I_S_SVET_48 left outer join S_S_SVET I_S_SVET_C_S_SVET_S_S_SVET on (I_S_SVET_C_S_SVET_S_S_SVET.C_S_SVET = I_S_SVET_48.C_S_SVET)where I_S_SVET_48.C_ISSO = " + Convert.ToString(rParams.SingleIsso) + @" order by 1 ");
             ais7ReportDataSetPasport dsReports = new ais7ReportDataSetPasport();
 
             short i = 0;

@@ -22,9 +22,9 @@ namespace Ais7ClientModuleReportCommon.Passport.subReports
         /// </summary>
         public override XtraReport Execute(ais7ReportParams rParams)
         {
-            IaisDatabase IPR;
-            IPR = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
-            DataTable tabPedestrian = IPR.ExecSQLReader(@"select I_TON_TROT_36.N as I_TON_TROT_36_N,I_TON_TROT_W_TROT_S_WHE.N_WHE as I_TON_TROT_W_TROT_S_WHE_N_WHE,I_TON_TROT_36.L_TROT as I_TON_TROT_36_L_TROT,I_TON_TROT_36.B_TR as I_TON_TROT_36_B_TR,I_TON_TROT_C_MATTR_S_MATIZD.N_MATIZD as I_TON_TROT_C_MATTR_S_MATIZD_N_MATIZD,I_TON_TROT_36.PRIM as I_TON_TROT_36_PRIM,I_TON_TROT_36.C_ISSO as I_TON_TROT_36_C_ISSO from I_TON_TROT I_TON_TROT_36 left outer join S_WHE I_TON_TROT_W_TROT_S_WHE on (I_TON_TROT_W_TROT_S_WHE.C_WHE = I_TON_TROT_36.W_TROT)left outer join S_MATIZD I_TON_TROT_C_MATTR_S_MATIZD on (I_TON_TROT_C_MATTR_S_MATIZD.C_MATIZD = I_TON_TROT_36.C_MATTR)where I_TON_TROT_36.C_ISSO = " + Convert.ToString(rParams.SingleIsso) + @" order by 1 ");
+            IaisDatabase db;
+            db = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
+            DataTable tabPedestrian = db.ExecSQLReader(@"select I_TON_TROT_36.N as I_TON_TROT_36_N,I_TON_TROT_W_TROT_S_WHE.N_WHE as I_TON_TROT_W_TROT_S_WHE_N_WHE,I_TON_TROT_36.L_TROT as I_TON_TROT_36_L_TROT,I_TON_TROT_36.B_TR as I_TON_TROT_36_B_TR,I_TON_TROT_C_MATTR_S_MATIZD.N_MATIZD as I_TON_TROT_C_MATTR_S_MATIZD_N_MATIZD,I_TON_TROT_36.PRIM as I_TON_TROT_36_PRIM,I_TON_TROT_36.C_ISSO as I_TON_TROT_36_C_ISSO from I_TON_TROT I_TON_TROT_36 left outer join S_WHE I_TON_TROT_W_TROT_S_WHE on (I_TON_TROT_W_TROT_S_WHE.C_WHE = I_TON_TROT_36.W_TROT)left outer join S_MATIZD I_TON_TROT_C_MATTR_S_MATIZD on (I_TON_TROT_C_MATTR_S_MATIZD.C_MATIZD = I_TON_TROT_36.C_MATTR)where I_TON_TROT_36.C_ISSO = " + Convert.ToString(rParams.SingleIsso) + @" order by 1 ");
             ais7ReportDataSetPasport dsReports = new ais7ReportDataSetPasport();
 
 
