@@ -28,27 +28,27 @@ namespace Ais7ClientModuleReportCommon.Passport.subReports
             ais7ReportDataSetPasport dsReports = new ais7ReportDataSetPasport();
 
 
-            foreach (DataRow cw in tabDrivewaySafe.Rows)
+            foreach (DataRow dr in tabDrivewaySafe.Rows)
             {
                 ais7ReportDataSetPasport.DrivewaySafeRow nd = dsReports.DrivewaySafe.NewDrivewaySafeRow();
-                nd.DS01Pos = cw["N_WHE"].ToString();
-                nd.DS02N = Convert.ToInt16(cw["I_PROEZD_TO_21_N_YCH_PROEZD"]);
+                nd.DS01Pos = dr["N_WHE"].ToString();
+                nd.DS02N = Convert.ToInt16(dr["I_PROEZD_TO_21_N_YCH_PROEZD"]);
 
-                if (Convert.ToString(cw["I_PROEZD_TO_C_TYPOG_L_S_TYPOG_N_TYPOG"]) == "" && Convert.ToString(cw["I_PROEZD_TO_C_WHE_L_S_WHE_OB_N_WHE_OB"]) == "")
+                if (Convert.ToString(dr["I_PROEZD_TO_C_TYPOG_L_S_TYPOG_N_TYPOG"]) == "" && Convert.ToString(dr["I_PROEZD_TO_C_WHE_L_S_WHE_OB_N_WHE_OB"]) == "")
                     nd.DS03LeftConstr = ""; else
-                    nd.DS03LeftConstr = Convert.ToString(cw["I_PROEZD_TO_C_TYPOG_L_S_TYPOG_N_TYPOG"]) + " / " + Convert.ToString(cw["I_PROEZD_TO_C_WHE_L_S_WHE_OB_N_WHE_OB"]);
+                    nd.DS03LeftConstr = Convert.ToString(dr["I_PROEZD_TO_C_TYPOG_L_S_TYPOG_N_TYPOG"]) + " / " + Convert.ToString(dr["I_PROEZD_TO_C_WHE_L_S_WHE_OB_N_WHE_OB"]);
                 
-                nd["DS04LeftWidth"] = cw["I_PROEZD_TO_21_B_OGR_L"];
-                nd["DS05LeftHeight"] = cw["I_PROEZD_TO_21_H_OGR_L"];
-                nd["DS06LeftEnergy"] = cw["I_PROEZD_TO_21_M_OGR_L"];
+                nd["DS04LeftWidth"] = dr["I_PROEZD_TO_21_B_OGR_L"];
+                nd["DS05LeftHeight"] = dr["I_PROEZD_TO_21_H_OGR_L"];
+                nd["DS06LeftEnergy"] = dr["I_PROEZD_TO_21_M_OGR_L"];
 
-                if (Convert.ToString(cw["I_PROEZD_TO_C_TYPOG_R_S_TYPOG_N_TYPOG"]) == "" && Convert.ToString(cw["I_PROEZD_TO_C_WHE_R_S_WHE_OB_N_WHE_OB"]) == "")
+                if (Convert.ToString(dr["I_PROEZD_TO_C_TYPOG_R_S_TYPOG_N_TYPOG"]) == "" && Convert.ToString(dr["I_PROEZD_TO_C_WHE_R_S_WHE_OB_N_WHE_OB"]) == "")
                     nd.DS07RightConstr = ""; else
-                    nd.DS07RightConstr = Convert.ToString(cw["I_PROEZD_TO_C_TYPOG_R_S_TYPOG_N_TYPOG"]) + " / " + Convert.ToString(cw["I_PROEZD_TO_C_WHE_R_S_WHE_OB_N_WHE_OB"]);
+                    nd.DS07RightConstr = Convert.ToString(dr["I_PROEZD_TO_C_TYPOG_R_S_TYPOG_N_TYPOG"]) + " / " + Convert.ToString(dr["I_PROEZD_TO_C_WHE_R_S_WHE_OB_N_WHE_OB"]);
 
-                nd["DS08RightWidth"] = cw["I_PROEZD_TO_21_B_OGR_R"];
-                nd["DS09RightHeight"] = cw["I_PROEZD_TO_21_H_OGR_R"];
-                nd["DS10RightEnergy"] = cw["I_PROEZD_TO_21_M_OGR_R"];
+                nd["DS08RightWidth"] = dr["I_PROEZD_TO_21_B_OGR_R"];
+                nd["DS09RightHeight"] = dr["I_PROEZD_TO_21_H_OGR_R"];
+                nd["DS10RightEnergy"] = dr["I_PROEZD_TO_21_M_OGR_R"];
                 dsReports.DrivewaySafe.Rows.Add(nd);
             }
             return base.Execute(rParams.Clone(dsReports));

@@ -28,16 +28,16 @@ namespace Ais7ClientModuleReportCommon.Passport.subReports
             ais7ReportDataSetPasport dsReports = new ais7ReportDataSetPasport();
 
 
-            foreach (DataRow cw in tabDrivewaySlope.Rows)
+            foreach (DataRow dr in tabDrivewaySlope.Rows)
             {
                 ais7ReportDataSetPasport.DrivewaySlopeRow nd = dsReports.DrivewaySlope.NewDrivewaySlopeRow();
-                nd.DS01N = Convert.ToInt16(cw["I_TON_YKL_35_N"]);
-                nd["DS02Length"] = cw["I_TON_YKL_35_L_PRTYPYKL"];
-                nd["DS03MainSlope"] = cw["I_TON_YKL_35_PRYKL"];
-                nd["DS04MaxSlope"] = cw["I_TON_YKL_35_PRYKL_MAX"];
-                nd.DS05SlopeType = cw["I_TON_YKL_C_POPTYPYKL_S_TYPYKL_N_TYPYKL"].ToString();
-                nd["DS06CrossSlope"] = cw["I_TON_YKL_35_POPYKL"];
-                nd.DS07Extra = cw["I_TON_YKL_35_PRIM"].ToString();
+                nd.DS01N = Convert.ToInt16(dr["I_TON_YKL_35_N"]);
+                nd["DS02Length"] = dr["I_TON_YKL_35_L_PRTYPYKL"];
+                nd["DS03MainSlope"] = dr["I_TON_YKL_35_PRYKL"];
+                nd["DS04MaxSlope"] = dr["I_TON_YKL_35_PRYKL_MAX"];
+                nd.DS05SlopeType = dr["I_TON_YKL_C_POPTYPYKL_S_TYPYKL_N_TYPYKL"].ToString();
+                nd["DS06CrossSlope"] = dr["I_TON_YKL_35_POPYKL"];
+                nd.DS07Extra = dr["I_TON_YKL_35_PRIM"].ToString();
                 dsReports.DrivewaySlope.Rows.Add(nd);
             }
             return base.Execute(rParams.Clone(dsReports));

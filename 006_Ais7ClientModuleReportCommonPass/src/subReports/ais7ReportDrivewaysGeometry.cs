@@ -28,18 +28,18 @@ namespace Ais7ClientModuleReportCommon.Passport.subReports
             ais7ReportDataSetPasport dsReports = new ais7ReportDataSetPasport();
 
 
-            foreach (DataRow cw in tabDrivewaysGeometry.Rows)
+            foreach (DataRow dr in tabDrivewaysGeometry.Rows)
             {
                 ais7ReportDataSetPasport.DrivewayGeometryRow nd = dsReports.DrivewayGeometry.NewDrivewayGeometryRow();
-                nd.DG01Pos = cw["N_WHE"].ToString();
+                nd.DG01Pos = dr["N_WHE"].ToString();
 
-                nd.DG02N = Convert.ToInt16(cw["I_PROEZD_TO_21_N_YCH_PROEZD"]);
-                nd["DG03Length"] = cw["I_PROEZD_TO_21_L_PROEZD"];
-                nd["DG04Width"] = cw["I_PROEZD_TO_21_B_PROEZD"];
-                nd["DG05LeftWidth"] = cw["I_PROEZD_TO_21_B_LPB"];
-                nd["DG06RightWidth"] = cw["I_PROEZD_TO_21_B_RPB"];
-                nd.DG07HasPedestrian = BooleanValue(cw["I_PROEZD_TO_21_Y_TROT"], "есть");
-                nd.DG08Extra = cw["I_PROEZD_TO_21_PRIM"].ToString();
+                nd.DG02N = Convert.ToInt16(dr["I_PROEZD_TO_21_N_YCH_PROEZD"]);
+                nd["DG03Length"] = dr["I_PROEZD_TO_21_L_PROEZD"];
+                nd["DG04Width"] = dr["I_PROEZD_TO_21_B_PROEZD"];
+                nd["DG05LeftWidth"] = dr["I_PROEZD_TO_21_B_LPB"];
+                nd["DG06RightWidth"] = dr["I_PROEZD_TO_21_B_RPB"];
+                nd.DG07HasPedestrian = BooleanValue(dr["I_PROEZD_TO_21_Y_TROT"], "есть");
+                nd.DG08Extra = dr["I_PROEZD_TO_21_PRIM"].ToString();
 
                 dsReports.DrivewayGeometry.Rows.Add(nd);
             }

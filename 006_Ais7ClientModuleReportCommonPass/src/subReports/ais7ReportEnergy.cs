@@ -28,12 +28,12 @@ namespace Ais7ClientModuleReportCommon.Passport.subReports
             ais7ReportDataSetPasport dsReports = new ais7ReportDataSetPasport();
 
             short i = 0;
-            foreach (DataRow cw in tabEnergy.Rows)
+            foreach (DataRow dr in tabEnergy.Rows)
             {
                 ais7ReportDataSetPasport.EnergyRow nd = dsReports.Energy.NewEnergyRow();
                 nd.N = (++i).ToString() + ".";
-                nd.EType = Convert.ToString(cw["I_S_SVET_C_S_SVET_S_S_SVET_N_S_SVET"]);
-                nd.EExtra = Convert.ToString(cw["I_S_SVET_48_PRIM"]);
+                nd.EType = Convert.ToString(dr["I_S_SVET_C_S_SVET_S_S_SVET_N_S_SVET"]);
+                nd.EExtra = Convert.ToString(dr["I_S_SVET_48_PRIM"]);
                 dsReports.Energy.Rows.Add(nd);
             }
             return base.Execute(rParams.Clone(dsReports));

@@ -28,12 +28,12 @@ namespace Ais7ClientModuleReportCommon.Passport.subReports
             ais7ReportDataSetPasport dsReports = new ais7ReportDataSetPasport();
 
             short i = 0;
-            foreach (DataRow cw in tabFire.Rows)
+            foreach (DataRow dr in tabFire.Rows)
             {
                 ais7ReportDataSetPasport.FireRow nd = dsReports.Fire.NewFireRow();
                 nd.N = (++i).ToString() + ".";
-                nd.FType = Convert.ToString(cw["I_S_FIRE_C_S_FIRE_S_S_FIRE_N_S_FIRE"]);
-                nd.FExtra = Convert.ToString(cw["I_S_FIRE_50_PRIM"]);
+                nd.FType = Convert.ToString(dr["I_S_FIRE_C_S_FIRE_S_S_FIRE_N_S_FIRE"]);
+                nd.FExtra = Convert.ToString(dr["I_S_FIRE_50_PRIM"]);
                 dsReports.Fire.Rows.Add(nd);
             }
             return base.Execute(rParams.Clone(dsReports));

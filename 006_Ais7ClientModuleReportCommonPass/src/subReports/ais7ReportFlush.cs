@@ -28,12 +28,12 @@ namespace Ais7ClientModuleReportCommon.Passport.subReports
             ais7ReportDataSetPasport dsReports = new ais7ReportDataSetPasport();
 
             short i = 0;
-            foreach (DataRow cw in tabFlush.Rows)
+            foreach (DataRow dr in tabFlush.Rows)
             {
                 ais7ReportDataSetPasport.FlushRow nd = dsReports.Flush.NewFlushRow();
                 nd.N = (++i).ToString() + ".";
-                nd.FType = Convert.ToString(cw["I_VODOTV_C_VODOTV_S_VODOTV_N_VODOTV"]);
-                nd.FExtra = Convert.ToString(cw["I_VODOTV_39_VODOOTV"]);
+                nd.FType = Convert.ToString(dr["I_VODOTV_C_VODOTV_S_VODOTV_N_VODOTV"]);
+                nd.FExtra = Convert.ToString(dr["I_VODOTV_39_VODOOTV"]);
                 dsReports.Flush.Rows.Add(nd);
             }
             return base.Execute(rParams.Clone(dsReports));

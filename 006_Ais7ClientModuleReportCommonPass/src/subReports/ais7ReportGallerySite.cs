@@ -28,20 +28,20 @@ namespace Ais7ClientModuleReportCommon.Passport.subReports
             ais7ReportDataSetPasport dsReports = new ais7ReportDataSetPasport();
 
 
-            foreach (DataRow cw in tabGallerySite.Rows)
+            foreach (DataRow dr in tabGallerySite.Rows)
             {
                 ais7ReportDataSetPasport.GallerySiteRow nd = dsReports.GallerySite.NewGallerySiteRow();
-                nd.GS01N = Convert.ToInt16(cw["I_YCH_GAL_16_N"]);
-                nd["GS02Year"] = cw["I_YCH_GAL_16_GOD_P"];
-                nd["GS03Length"] = cw["I_YCH_GAL_16_L_YCH_GAL"];
-                nd["GS04Height"] = cw["I_YCH_GAL_16_H_OTVT"];
-                nd["GS05Width"] = cw["I_YCH_GAL_16_B_OTVT"];
-                nd.GS06MatSlope = cw["I_YCH_GAL_C_MATSTEN1_S_MATIZD_N_MATIZD"].ToString();
-                nd.GS07MatFence = cw["I_YCH_GAL_C_MATSTEN2_S_MATIZD_N_MATIZD"].ToString();
-                nd.GS08MatOverlap = cw["I_YCH_GAL_C_MATPER_S_MATIZD_N_MATIZD"].ToString();
-                nd.GS09HydroType = cw["I_YCH_GAL_C_TYPIZOL_S_TYPIZOL_N_TYPIZOL"].ToString();
-                nd.GS10HydroMat = cw["I_YCH_GAL_16_MATIZOL"].ToString();
-                nd.GS11Extra = cw["I_YCH_GAL_16_PRIM"].ToString();
+                nd.GS01N = Convert.ToInt16(dr["I_YCH_GAL_16_N"]);
+                nd["GS02Year"] = dr["I_YCH_GAL_16_GOD_P"];
+                nd["GS03Length"] = dr["I_YCH_GAL_16_L_YCH_GAL"];
+                nd["GS04Height"] = dr["I_YCH_GAL_16_H_OTVT"];
+                nd["GS05Width"] = dr["I_YCH_GAL_16_B_OTVT"];
+                nd.GS06MatSlope = dr["I_YCH_GAL_C_MATSTEN1_S_MATIZD_N_MATIZD"].ToString();
+                nd.GS07MatFence = dr["I_YCH_GAL_C_MATSTEN2_S_MATIZD_N_MATIZD"].ToString();
+                nd.GS08MatOverlap = dr["I_YCH_GAL_C_MATPER_S_MATIZD_N_MATIZD"].ToString();
+                nd.GS09HydroType = dr["I_YCH_GAL_C_TYPIZOL_S_TYPIZOL_N_TYPIZOL"].ToString();
+                nd.GS10HydroMat = dr["I_YCH_GAL_16_MATIZOL"].ToString();
+                nd.GS11Extra = dr["I_YCH_GAL_16_PRIM"].ToString();
                 dsReports.GallerySite.Rows.Add(nd);
             }
             return base.Execute(rParams.Clone(dsReports));

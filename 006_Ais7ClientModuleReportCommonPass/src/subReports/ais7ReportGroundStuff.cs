@@ -29,12 +29,12 @@ namespace Ais7ClientModuleReportCommon.Passport.subReports
             ais7ReportDataSetPasport dsReports = new ais7ReportDataSetPasport();
 
             short i = 0;
-            foreach (DataRow cw in tabGroundStuff.Rows)
+            foreach (DataRow dr in tabGroundStuff.Rows)
             {
                 ais7ReportDataSetPasport.GroundStuffRow nd = dsReports.GroundStuff.NewGroundStuffRow();
                 nd.N = (++i).ToString() + ".";
-                nd.GSType = Convert.ToString(cw["I_S_UPCON_C_S_UPCON_S_S_UPCON_N_S_UPCON"]);
-                nd.GSExtra = Convert.ToString(cw["I_S_UPCON_47_PRIM"]);
+                nd.GSType = Convert.ToString(dr["I_S_UPCON_C_S_UPCON_S_S_UPCON_N_S_UPCON"]);
+                nd.GSExtra = Convert.ToString(dr["I_S_UPCON_47_PRIM"]);
                 dsReports.GroundStuff.Rows.Add(nd);
             }
             return base.Execute(rParams.Clone(dsReports));

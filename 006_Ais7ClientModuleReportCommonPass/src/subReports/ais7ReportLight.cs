@@ -29,12 +29,12 @@ namespace Ais7ClientModuleReportCommon.Passport.subReports
             ais7ReportDataSetPasport dsReports = new ais7ReportDataSetPasport();
 
             short i = 0;
-            foreach (DataRow cw in tabLight.Rows)
+            foreach (DataRow dr in tabLight.Rows)
             {
                 ais7ReportDataSetPasport.LightRow nd = dsReports.Light.NewLightRow();
                 nd.N = (++i).ToString() + ".";
-                nd.LType = Convert.ToString(cw["I_S_SVET_C_S_SVET_S_S_SVET_N_S_SVET"]);
-                nd.LExtra = Convert.ToString(cw["I_S_SVET_48_PRIM"]);
+                nd.LType = Convert.ToString(dr["I_S_SVET_C_S_SVET_S_S_SVET_N_S_SVET"]);
+                nd.LExtra = Convert.ToString(dr["I_S_SVET_48_PRIM"]);
                 dsReports.Light.Rows.Add(nd);
             }
             return base.Execute(rParams.Clone(dsReports));

@@ -28,15 +28,15 @@ namespace Ais7ClientModuleReportCommon.Passport.subReports
             ais7ReportDataSetPasport dsReports = new ais7ReportDataSetPasport();
 
 
-            foreach (DataRow cw in tabPedestrian.Rows)
+            foreach (DataRow dr in tabPedestrian.Rows)
             {
                 ais7ReportDataSetPasport.PedestrianRow nd = dsReports.Pedestrian.NewPedestrianRow();
-                nd.P01N = Convert.ToInt16(cw["I_TON_TROT_36_N"]);
-                nd.P02Pos = cw["I_TON_TROT_W_TROT_S_WHE_N_WHE"].ToString();
-                nd["P03Length"] = cw["I_TON_TROT_36_L_TROT"];
-                nd["P04Width"] = cw["I_TON_TROT_36_B_TR"];
-                nd.P05Mat = cw["I_TON_TROT_C_MATTR_S_MATIZD_N_MATIZD"].ToString();
-                nd.P06Extra = cw["I_TON_TROT_36_PRIM"].ToString();
+                nd.P01N = Convert.ToInt16(dr["I_TON_TROT_36_N"]);
+                nd.P02Pos = dr["I_TON_TROT_W_TROT_S_WHE_N_WHE"].ToString();
+                nd["P03Length"] = dr["I_TON_TROT_36_L_TROT"];
+                nd["P04Width"] = dr["I_TON_TROT_36_B_TR"];
+                nd.P05Mat = dr["I_TON_TROT_C_MATTR_S_MATIZD_N_MATIZD"].ToString();
+                nd.P06Extra = dr["I_TON_TROT_36_PRIM"].ToString();
                 dsReports.Pedestrian.Rows.Add(nd);
             }
             return base.Execute(rParams.Clone(dsReports));
