@@ -30,26 +30,26 @@ namespace Ais7ClientModuleReportCommon.Passport.subReports
 
             foreach (DataRow dr in tabDrivewaySafe.Rows)
             {
-                ais7ReportDataSetPasport.DrivewaySafeRow nd = dsReports.DrivewaySafe.NewDrivewaySafeRow();
-                nd.DS01Pos = dr["N_WHE"].ToString();
-                nd.DS02N = Convert.ToInt16(dr["I_PROEZD_TO_21_N_YCH_PROEZD"]);
+                ais7ReportDataSetPasport.DrivewaySafeRow newRow = dsReports.DrivewaySafe.NewDrivewaySafeRow();
+                newRow.DS01Pos = dr["N_WHE"].ToString();
+                newRow.DS02N = Convert.ToInt16(dr["I_PROEZD_TO_21_N_YCH_PROEZD"]);
 
                 if (Convert.ToString(dr["I_PROEZD_TO_C_TYPOG_L_S_TYPOG_N_TYPOG"]) == "" && Convert.ToString(dr["I_PROEZD_TO_C_WHE_L_S_WHE_OB_N_WHE_OB"]) == "")
-                    nd.DS03LeftConstr = ""; else
-                    nd.DS03LeftConstr = Convert.ToString(dr["I_PROEZD_TO_C_TYPOG_L_S_TYPOG_N_TYPOG"]) + " / " + Convert.ToString(dr["I_PROEZD_TO_C_WHE_L_S_WHE_OB_N_WHE_OB"]);
+                    newRow.DS03LeftConstr = ""; else
+                    newRow.DS03LeftConstr = Convert.ToString(dr["I_PROEZD_TO_C_TYPOG_L_S_TYPOG_N_TYPOG"]) + " / " + Convert.ToString(dr["I_PROEZD_TO_C_WHE_L_S_WHE_OB_N_WHE_OB"]);
                 
-                nd["DS04LeftWidth"] = dr["I_PROEZD_TO_21_B_OGR_L"];
-                nd["DS05LeftHeight"] = dr["I_PROEZD_TO_21_H_OGR_L"];
-                nd["DS06LeftEnergy"] = dr["I_PROEZD_TO_21_M_OGR_L"];
+                newRow["DS04LeftWidth"] = dr["I_PROEZD_TO_21_B_OGR_L"];
+                newRow["DS05LeftHeight"] = dr["I_PROEZD_TO_21_H_OGR_L"];
+                newRow["DS06LeftEnergy"] = dr["I_PROEZD_TO_21_M_OGR_L"];
 
                 if (Convert.ToString(dr["I_PROEZD_TO_C_TYPOG_R_S_TYPOG_N_TYPOG"]) == "" && Convert.ToString(dr["I_PROEZD_TO_C_WHE_R_S_WHE_OB_N_WHE_OB"]) == "")
-                    nd.DS07RightConstr = ""; else
-                    nd.DS07RightConstr = Convert.ToString(dr["I_PROEZD_TO_C_TYPOG_R_S_TYPOG_N_TYPOG"]) + " / " + Convert.ToString(dr["I_PROEZD_TO_C_WHE_R_S_WHE_OB_N_WHE_OB"]);
+                    newRow.DS07RightConstr = ""; else
+                    newRow.DS07RightConstr = Convert.ToString(dr["I_PROEZD_TO_C_TYPOG_R_S_TYPOG_N_TYPOG"]) + " / " + Convert.ToString(dr["I_PROEZD_TO_C_WHE_R_S_WHE_OB_N_WHE_OB"]);
 
-                nd["DS08RightWidth"] = dr["I_PROEZD_TO_21_B_OGR_R"];
-                nd["DS09RightHeight"] = dr["I_PROEZD_TO_21_H_OGR_R"];
-                nd["DS10RightEnergy"] = dr["I_PROEZD_TO_21_M_OGR_R"];
-                dsReports.DrivewaySafe.Rows.Add(nd);
+                newRow["DS08RightWidth"] = dr["I_PROEZD_TO_21_B_OGR_R"];
+                newRow["DS09RightHeight"] = dr["I_PROEZD_TO_21_H_OGR_R"];
+                newRow["DS10RightEnergy"] = dr["I_PROEZD_TO_21_M_OGR_R"];
+                dsReports.DrivewaySafe.Rows.Add(newRow);
             }
             return base.Execute(rParams.Clone(dsReports));
         }

@@ -30,15 +30,15 @@ namespace Ais7ClientModuleReportCommon.Passport.subReports
 
             foreach (DataRow dr in tabDrivewaySlope.Rows)
             {
-                ais7ReportDataSetPasport.DrivewaySlopeRow nd = dsReports.DrivewaySlope.NewDrivewaySlopeRow();
-                nd.DS01N = Convert.ToInt16(dr["I_TON_YKL_35_N"]);
-                nd["DS02Length"] = dr["I_TON_YKL_35_L_PRTYPYKL"];
-                nd["DS03MainSlope"] = dr["I_TON_YKL_35_PRYKL"];
-                nd["DS04MaxSlope"] = dr["I_TON_YKL_35_PRYKL_MAX"];
-                nd.DS05SlopeType = dr["I_TON_YKL_C_POPTYPYKL_S_TYPYKL_N_TYPYKL"].ToString();
-                nd["DS06CrossSlope"] = dr["I_TON_YKL_35_POPYKL"];
-                nd.DS07Extra = dr["I_TON_YKL_35_PRIM"].ToString();
-                dsReports.DrivewaySlope.Rows.Add(nd);
+                ais7ReportDataSetPasport.DrivewaySlopeRow newRow = dsReports.DrivewaySlope.NewDrivewaySlopeRow();
+                newRow.DS01N = Convert.ToInt16(dr["I_TON_YKL_35_N"]);
+                newRow["DS02Length"] = dr["I_TON_YKL_35_L_PRTYPYKL"];
+                newRow["DS03MainSlope"] = dr["I_TON_YKL_35_PRYKL"];
+                newRow["DS04MaxSlope"] = dr["I_TON_YKL_35_PRYKL_MAX"];
+                newRow.DS05SlopeType = dr["I_TON_YKL_C_POPTYPYKL_S_TYPYKL_N_TYPYKL"].ToString();
+                newRow["DS06CrossSlope"] = dr["I_TON_YKL_35_POPYKL"];
+                newRow.DS07Extra = dr["I_TON_YKL_35_PRIM"].ToString();
+                dsReports.DrivewaySlope.Rows.Add(newRow);
             }
             return base.Execute(rParams.Clone(dsReports));
         }

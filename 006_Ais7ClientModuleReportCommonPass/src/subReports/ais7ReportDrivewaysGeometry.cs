@@ -30,18 +30,18 @@ namespace Ais7ClientModuleReportCommon.Passport.subReports
 
             foreach (DataRow dr in tabDrivewaysGeometry.Rows)
             {
-                ais7ReportDataSetPasport.DrivewayGeometryRow nd = dsReports.DrivewayGeometry.NewDrivewayGeometryRow();
-                nd.DG01Pos = dr["N_WHE"].ToString();
+                ais7ReportDataSetPasport.DrivewayGeometryRow newRow = dsReports.DrivewayGeometry.NewDrivewayGeometryRow();
+                newRow.DG01Pos = dr["N_WHE"].ToString();
 
-                nd.DG02N = Convert.ToInt16(dr["I_PROEZD_TO_21_N_YCH_PROEZD"]);
-                nd["DG03Length"] = dr["I_PROEZD_TO_21_L_PROEZD"];
-                nd["DG04Width"] = dr["I_PROEZD_TO_21_B_PROEZD"];
-                nd["DG05LeftWidth"] = dr["I_PROEZD_TO_21_B_LPB"];
-                nd["DG06RightWidth"] = dr["I_PROEZD_TO_21_B_RPB"];
-                nd.DG07HasPedestrian = BooleanValue(dr["I_PROEZD_TO_21_Y_TROT"], "есть");
-                nd.DG08Extra = dr["I_PROEZD_TO_21_PRIM"].ToString();
+                newRow.DG02N = Convert.ToInt16(dr["I_PROEZD_TO_21_N_YCH_PROEZD"]);
+                newRow["DG03Length"] = dr["I_PROEZD_TO_21_L_PROEZD"];
+                newRow["DG04Width"] = dr["I_PROEZD_TO_21_B_PROEZD"];
+                newRow["DG05LeftWidth"] = dr["I_PROEZD_TO_21_B_LPB"];
+                newRow["DG06RightWidth"] = dr["I_PROEZD_TO_21_B_RPB"];
+                newRow.DG07HasPedestrian = BooleanValue(dr["I_PROEZD_TO_21_Y_TROT"], "есть");
+                newRow.DG08Extra = dr["I_PROEZD_TO_21_PRIM"].ToString();
 
-                dsReports.DrivewayGeometry.Rows.Add(nd);
+                dsReports.DrivewayGeometry.Rows.Add(newRow);
             }
             return base.Execute(rParams.Clone(dsReports));
         }

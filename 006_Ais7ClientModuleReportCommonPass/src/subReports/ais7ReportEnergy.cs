@@ -30,11 +30,11 @@ namespace Ais7ClientModuleReportCommon.Passport.subReports
             short i = 0;
             foreach (DataRow dr in tabEnergy.Rows)
             {
-                ais7ReportDataSetPasport.EnergyRow nd = dsReports.Energy.NewEnergyRow();
-                nd.N = (++i).ToString() + ".";
-                nd.EType = Convert.ToString(dr["I_S_SVET_C_S_SVET_S_S_SVET_N_S_SVET"]);
-                nd.EExtra = Convert.ToString(dr["I_S_SVET_48_PRIM"]);
-                dsReports.Energy.Rows.Add(nd);
+                ais7ReportDataSetPasport.EnergyRow newRow = dsReports.Energy.NewEnergyRow();
+                newRow.N = (++i).ToString() + ".";
+                newRow.EType = Convert.ToString(dr["I_S_SVET_C_S_SVET_S_S_SVET_N_S_SVET"]);
+                newRow.EExtra = Convert.ToString(dr["I_S_SVET_48_PRIM"]);
+                dsReports.Energy.Rows.Add(newRow);
             }
             return base.Execute(rParams.Clone(dsReports));
         }

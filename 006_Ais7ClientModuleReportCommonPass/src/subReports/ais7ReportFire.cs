@@ -30,11 +30,11 @@ namespace Ais7ClientModuleReportCommon.Passport.subReports
             short i = 0;
             foreach (DataRow dr in tabFire.Rows)
             {
-                ais7ReportDataSetPasport.FireRow nd = dsReports.Fire.NewFireRow();
-                nd.N = (++i).ToString() + ".";
-                nd.FType = Convert.ToString(dr["I_S_FIRE_C_S_FIRE_S_S_FIRE_N_S_FIRE"]);
-                nd.FExtra = Convert.ToString(dr["I_S_FIRE_50_PRIM"]);
-                dsReports.Fire.Rows.Add(nd);
+                ais7ReportDataSetPasport.FireRow newRow = dsReports.Fire.NewFireRow();
+                newRow.N = (++i).ToString() + ".";
+                newRow.FType = Convert.ToString(dr["I_S_FIRE_C_S_FIRE_S_S_FIRE_N_S_FIRE"]);
+                newRow.FExtra = Convert.ToString(dr["I_S_FIRE_50_PRIM"]);
+                dsReports.Fire.Rows.Add(newRow);
             }
             return base.Execute(rParams.Clone(dsReports));
         }

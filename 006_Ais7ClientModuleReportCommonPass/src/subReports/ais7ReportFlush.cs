@@ -30,11 +30,11 @@ namespace Ais7ClientModuleReportCommon.Passport.subReports
             short i = 0;
             foreach (DataRow dr in tabFlush.Rows)
             {
-                ais7ReportDataSetPasport.FlushRow nd = dsReports.Flush.NewFlushRow();
-                nd.N = (++i).ToString() + ".";
-                nd.FType = Convert.ToString(dr["I_VODOTV_C_VODOTV_S_VODOTV_N_VODOTV"]);
-                nd.FExtra = Convert.ToString(dr["I_VODOTV_39_VODOOTV"]);
-                dsReports.Flush.Rows.Add(nd);
+                ais7ReportDataSetPasport.FlushRow newRow = dsReports.Flush.NewFlushRow();
+                newRow.N = (++i).ToString() + ".";
+                newRow.FType = Convert.ToString(dr["I_VODOTV_C_VODOTV_S_VODOTV_N_VODOTV"]);
+                newRow.FExtra = Convert.ToString(dr["I_VODOTV_39_VODOOTV"]);
+                dsReports.Flush.Rows.Add(newRow);
             }
             return base.Execute(rParams.Clone(dsReports));
         }

@@ -30,19 +30,19 @@ namespace Ais7ClientModuleReportCommon.Passport.subReports
 
             foreach (DataRow dr in tabGallerySite.Rows)
             {
-                ais7ReportDataSetPasport.GallerySiteRow nd = dsReports.GallerySite.NewGallerySiteRow();
-                nd.GS01N = Convert.ToInt16(dr["I_YCH_GAL_16_N"]);
-                nd["GS02Year"] = dr["I_YCH_GAL_16_GOD_P"];
-                nd["GS03Length"] = dr["I_YCH_GAL_16_L_YCH_GAL"];
-                nd["GS04Height"] = dr["I_YCH_GAL_16_H_OTVT"];
-                nd["GS05Width"] = dr["I_YCH_GAL_16_B_OTVT"];
-                nd.GS06MatSlope = dr["I_YCH_GAL_C_MATSTEN1_S_MATIZD_N_MATIZD"].ToString();
-                nd.GS07MatFence = dr["I_YCH_GAL_C_MATSTEN2_S_MATIZD_N_MATIZD"].ToString();
-                nd.GS08MatOverlap = dr["I_YCH_GAL_C_MATPER_S_MATIZD_N_MATIZD"].ToString();
-                nd.GS09HydroType = dr["I_YCH_GAL_C_TYPIZOL_S_TYPIZOL_N_TYPIZOL"].ToString();
-                nd.GS10HydroMat = dr["I_YCH_GAL_16_MATIZOL"].ToString();
-                nd.GS11Extra = dr["I_YCH_GAL_16_PRIM"].ToString();
-                dsReports.GallerySite.Rows.Add(nd);
+                ais7ReportDataSetPasport.GallerySiteRow newRow = dsReports.GallerySite.NewGallerySiteRow();
+                newRow.GS01N = Convert.ToInt16(dr["I_YCH_GAL_16_N"]);
+                newRow["GS02Year"] = dr["I_YCH_GAL_16_GOD_P"];
+                newRow["GS03Length"] = dr["I_YCH_GAL_16_L_YCH_GAL"];
+                newRow["GS04Height"] = dr["I_YCH_GAL_16_H_OTVT"];
+                newRow["GS05Width"] = dr["I_YCH_GAL_16_B_OTVT"];
+                newRow.GS06MatSlope = dr["I_YCH_GAL_C_MATSTEN1_S_MATIZD_N_MATIZD"].ToString();
+                newRow.GS07MatFence = dr["I_YCH_GAL_C_MATSTEN2_S_MATIZD_N_MATIZD"].ToString();
+                newRow.GS08MatOverlap = dr["I_YCH_GAL_C_MATPER_S_MATIZD_N_MATIZD"].ToString();
+                newRow.GS09HydroType = dr["I_YCH_GAL_C_TYPIZOL_S_TYPIZOL_N_TYPIZOL"].ToString();
+                newRow.GS10HydroMat = dr["I_YCH_GAL_16_MATIZOL"].ToString();
+                newRow.GS11Extra = dr["I_YCH_GAL_16_PRIM"].ToString();
+                dsReports.GallerySite.Rows.Add(newRow);
             }
             return base.Execute(rParams.Clone(dsReports));
         }

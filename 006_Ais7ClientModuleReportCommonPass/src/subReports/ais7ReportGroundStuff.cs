@@ -31,11 +31,11 @@ namespace Ais7ClientModuleReportCommon.Passport.subReports
             short i = 0;
             foreach (DataRow dr in tabGroundStuff.Rows)
             {
-                ais7ReportDataSetPasport.GroundStuffRow nd = dsReports.GroundStuff.NewGroundStuffRow();
-                nd.N = (++i).ToString() + ".";
-                nd.GSType = Convert.ToString(dr["I_S_UPCON_C_S_UPCON_S_S_UPCON_N_S_UPCON"]);
-                nd.GSExtra = Convert.ToString(dr["I_S_UPCON_47_PRIM"]);
-                dsReports.GroundStuff.Rows.Add(nd);
+                ais7ReportDataSetPasport.GroundStuffRow newRow = dsReports.GroundStuff.NewGroundStuffRow();
+                newRow.N = (++i).ToString() + ".";
+                newRow.GSType = Convert.ToString(dr["I_S_UPCON_C_S_UPCON_S_S_UPCON_N_S_UPCON"]);
+                newRow.GSExtra = Convert.ToString(dr["I_S_UPCON_47_PRIM"]);
+                dsReports.GroundStuff.Rows.Add(newRow);
             }
             return base.Execute(rParams.Clone(dsReports));
         }

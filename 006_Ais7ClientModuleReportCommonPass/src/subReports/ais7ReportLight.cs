@@ -31,11 +31,11 @@ namespace Ais7ClientModuleReportCommon.Passport.subReports
             short i = 0;
             foreach (DataRow dr in tabLight.Rows)
             {
-                ais7ReportDataSetPasport.LightRow nd = dsReports.Light.NewLightRow();
-                nd.N = (++i).ToString() + ".";
-                nd.LType = Convert.ToString(dr["I_S_SVET_C_S_SVET_S_S_SVET_N_S_SVET"]);
-                nd.LExtra = Convert.ToString(dr["I_S_SVET_48_PRIM"]);
-                dsReports.Light.Rows.Add(nd);
+                ais7ReportDataSetPasport.LightRow newRow = dsReports.Light.NewLightRow();
+                newRow.N = (++i).ToString() + ".";
+                newRow.LType = Convert.ToString(dr["I_S_SVET_C_S_SVET_S_S_SVET_N_S_SVET"]);
+                newRow.LExtra = Convert.ToString(dr["I_S_SVET_48_PRIM"]);
+                dsReports.Light.Rows.Add(newRow);
             }
             return base.Execute(rParams.Clone(dsReports));
         }

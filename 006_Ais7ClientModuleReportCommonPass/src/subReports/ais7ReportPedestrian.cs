@@ -30,14 +30,14 @@ namespace Ais7ClientModuleReportCommon.Passport.subReports
 
             foreach (DataRow dr in tabPedestrian.Rows)
             {
-                ais7ReportDataSetPasport.PedestrianRow nd = dsReports.Pedestrian.NewPedestrianRow();
-                nd.P01N = Convert.ToInt16(dr["I_TON_TROT_36_N"]);
-                nd.P02Pos = dr["I_TON_TROT_W_TROT_S_WHE_N_WHE"].ToString();
-                nd["P03Length"] = dr["I_TON_TROT_36_L_TROT"];
-                nd["P04Width"] = dr["I_TON_TROT_36_B_TR"];
-                nd.P05Mat = dr["I_TON_TROT_C_MATTR_S_MATIZD_N_MATIZD"].ToString();
-                nd.P06Extra = dr["I_TON_TROT_36_PRIM"].ToString();
-                dsReports.Pedestrian.Rows.Add(nd);
+                ais7ReportDataSetPasport.PedestrianRow newRow = dsReports.Pedestrian.NewPedestrianRow();
+                newRow.P01N = Convert.ToInt16(dr["I_TON_TROT_36_N"]);
+                newRow.P02Pos = dr["I_TON_TROT_W_TROT_S_WHE_N_WHE"].ToString();
+                newRow["P03Length"] = dr["I_TON_TROT_36_L_TROT"];
+                newRow["P04Width"] = dr["I_TON_TROT_36_B_TR"];
+                newRow.P05Mat = dr["I_TON_TROT_C_MATTR_S_MATIZD_N_MATIZD"].ToString();
+                newRow.P06Extra = dr["I_TON_TROT_36_PRIM"].ToString();
+                dsReports.Pedestrian.Rows.Add(newRow);
             }
             return base.Execute(rParams.Clone(dsReports));
         }
