@@ -19,8 +19,8 @@ namespace Ais7ClientModuleReportCommon.Passport.subReports
 
         public override XtraReport Execute(ais7ReportParams rParams)
         {
-            var aiSdatabase = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
-            var dataRow = aiSdatabase.ExecSQLReader(
+            var aisDatabase = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
+            var dataRow = aisDatabase.ExecSQLReader(
                 "select V_ISSO_UPR_S_SORG.SNAM as V_ISSO_UPR_S_SORG_SNAM, V_ISSO_C_TYPISSO_S_TYPISSO.N_TYPISSO as V_ISSO_C_TYPISSO_S_TYPISSO_N_TYPISSO, V_ISSO_0.NAME_ISSO as V_ISSO_0_NAME_ISSO, V_ISSO_0.VREM as V_ISSO_0_VREM, V_ISSO_0.N_obl as V_ISSO_KRA_S_RA_NRA, V_ISSO_C_DOR_S_DOR.N_DOR as V_ISSO_C_DOR_S_DOR_N_DOR, V_ISSO_0.W_ISSO as V_ISSO_0_W_ISSO, V_ISSO_C_KAT_S_KAT.N_KAT as V_ISSO_C_KAT_S_KAT_N_KAT, V_ISSO_0.NAME_NAS as V_ISSO_0_NAME_NAS, V_ISSO_0.RAST as V_ISSO_0_RAST, V_ISSO_C_ORGPRO_S_SORG.SNAM as V_ISSO_C_ORGPRO_S_SORG_SNAM, " +
                     " V_ISSO_C_ORGSTR_S_SORG.SNAM as V_ISSO_C_ORGSTR_S_SORG_SNAM, " +
                     " V_ISSO_0.GOD as V_ISSO_0_GOD, V_ISSO_0.GOD_END as V_ISSO_0_GOD_END, V_ISSO_OTC_EXP_S_OTC_EXP.N_OTC_EXP as V_ISSO_OTC_EXP_S_OTC_EXP_N_OTC_EXP, V_ISSO_0.DOP_INF as V_ISSO_0_DOP_INF, " +
