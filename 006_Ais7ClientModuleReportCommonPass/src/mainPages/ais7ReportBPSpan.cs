@@ -55,7 +55,7 @@ namespace Ais7ClientModuleReportCommon.Passport.mainPages
 			}
 			for(int i = 0; i < dt.Rows.Count; i++)
 			{
-				List<int> newRow = new List<int>();
+				List<int> sameAs = new List<int>();
 				for(int j = i; j < dt.Rows.Count; j++)
 				{
 					bool equals = true;
@@ -72,11 +72,11 @@ namespace Ais7ClientModuleReportCommon.Passport.mainPages
 					if(!cheked[j] && equals)
 					{
 						cheked[j] = true;
-						newRow.Add(Convert.ToInt32(dt.Rows[j]["I_PS_N_PS"]));
+						sameAs.Add(Convert.ToInt32(dt.Rows[j]["I_PS_N_PS"]));
 					}
 				}
-				if(newRow.Count > 0)
-					rolls.Add(newRow);
+				if(sameAs.Count > 0)
+					rolls.Add(sameAs);
 			}
 			for(int i = 0; i < rolls.Count; i++)
 			{
@@ -154,7 +154,7 @@ namespace Ais7ClientModuleReportCommon.Passport.mainPages
 		
 		protected virtual void finish(ais7ReportParams rParams) {
 			var rep = new ais7XtraReportBPSpan { IssoInfo = { Format = "Код сооружения: " + rParams.SingleIsso } };
-			rParams[0] = rep;
+			rParams[ais7ReportExParam.XtraReportObject] = rep;
 		}
 		protected virtual void fillExtra(ais7ReportDataSetPasport.BPSpanRow newRow, DataRow Row) {
 			newRow["PS19WalkWidth"] = Row["I_PS_PEM_30_B_XOD"];

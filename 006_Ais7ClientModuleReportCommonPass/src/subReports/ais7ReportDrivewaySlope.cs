@@ -22,23 +22,23 @@ namespace Ais7ClientModuleReportCommon.Passport.subReports
         /// </summary>
         public override XtraReport Execute(ais7ReportParams rParams)
         {
-            IaisDatabase IPR;
-            IPR = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
-            DataTable tabDrivewaySlope = IPR.ExecSQLReader(@"select I_TON_YKL_35.N as I_TON_YKL_35_N,I_TON_YKL_35.L_PRTYPYKL as I_TON_YKL_35_L_PRTYPYKL,I_TON_YKL_35.PRYKL as I_TON_YKL_35_PRYKL,I_TON_YKL_35.PRYKL_MAX as I_TON_YKL_35_PRYKL_MAX,I_TON_YKL_C_POPTYPYKL_S_TYPYKL.N_TYPYKL as I_TON_YKL_C_POPTYPYKL_S_TYPYKL_N_TYPYKL,I_TON_YKL_35.POPYKL as I_TON_YKL_35_POPYKL,I_TON_YKL_35.PRIM as I_TON_YKL_35_PRIM,I_TON_YKL_35.C_ISSO as I_TON_YKL_35_C_ISSO from I_TON_YKL I_TON_YKL_35 left outer join S_TYPYKL I_TON_YKL_C_POPTYPYKL_S_TYPYKL on (I_TON_YKL_C_POPTYPYKL_S_TYPYKL.C_TYPYKL = I_TON_YKL_35.C_POPTYPYKL)where I_TON_YKL_35.C_ISSO = " + Convert.ToString(rParams.SingleIsso) + @" order by 1 ");
+            IaisDatabase db;
+            db = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
+            DataTable tabDrivewaySlope = db.ExecSQLReader(@"select I_TON_YKL_35.N as I_TON_YKL_35_N,I_TON_YKL_35.L_PRTYPYKL as I_TON_YKL_35_L_PRTYPYKL,I_TON_YKL_35.PRYKL as I_TON_YKL_35_PRYKL,I_TON_YKL_35.PRYKL_MAX as I_TON_YKL_35_PRYKL_MAX,I_TON_YKL_C_POPTYPYKL_S_TYPYKL.N_TYPYKL as I_TON_YKL_C_POPTYPYKL_S_TYPYKL_N_TYPYKL,I_TON_YKL_35.POPYKL as I_TON_YKL_35_POPYKL,I_TON_YKL_35.PRIM as I_TON_YKL_35_PRIM,I_TON_YKL_35.C_ISSO as I_TON_YKL_35_C_ISSO from I_TON_YKL I_TON_YKL_35 left outer join S_TYPYKL I_TON_YKL_C_POPTYPYKL_S_TYPYKL on (I_TON_YKL_C_POPTYPYKL_S_TYPYKL.C_TYPYKL = I_TON_YKL_35.C_POPTYPYKL)where I_TON_YKL_35.C_ISSO = " + Convert.ToString(rParams.SingleIsso) + @" order by 1 ");
             ais7ReportDataSetPasport dsReports = new ais7ReportDataSetPasport();
 
 
-            foreach (DataRow cw in tabDrivewaySlope.Rows)
+            foreach (DataRow dr in tabDrivewaySlope.Rows)
             {
-                ais7ReportDataSetPasport.DrivewaySlopeRow nd = dsReports.DrivewaySlope.NewDrivewaySlopeRow();
-                nd.DS01N = Convert.ToInt16(cw["I_TON_YKL_35_N"]);
-                nd["DS02Length"] = cw["I_TON_YKL_35_L_PRTYPYKL"];
-                nd["DS03MainSlope"] = cw["I_TON_YKL_35_PRYKL"];
-                nd["DS04MaxSlope"] = cw["I_TON_YKL_35_PRYKL_MAX"];
-                nd.DS05SlopeType = cw["I_TON_YKL_C_POPTYPYKL_S_TYPYKL_N_TYPYKL"].ToString();
-                nd["DS06CrossSlope"] = cw["I_TON_YKL_35_POPYKL"];
-                nd.DS07Extra = cw["I_TON_YKL_35_PRIM"].ToString();
-                dsReports.DrivewaySlope.Rows.Add(nd);
+                ais7ReportDataSetPasport.DrivewaySlopeRow newRow = dsReports.DrivewaySlope.NewDrivewaySlopeRow();
+                newRow.DS01N = Convert.ToInt16(dr["I_TON_YKL_35_N"]);
+                newRow["DS02Length"] = dr["I_TON_YKL_35_L_PRTYPYKL"];
+                newRow["DS03MainSlope"] = dr["I_TON_YKL_35_PRYKL"];
+                newRow["DS04MaxSlope"] = dr["I_TON_YKL_35_PRYKL_MAX"];
+                newRow.DS05SlopeType = dr["I_TON_YKL_C_POPTYPYKL_S_TYPYKL_N_TYPYKL"].ToString();
+                newRow["DS06CrossSlope"] = dr["I_TON_YKL_35_POPYKL"];
+                newRow.DS07Extra = dr["I_TON_YKL_35_PRIM"].ToString();
+                dsReports.DrivewaySlope.Rows.Add(newRow);
             }
             return base.Execute(rParams.Clone(dsReports));
         }

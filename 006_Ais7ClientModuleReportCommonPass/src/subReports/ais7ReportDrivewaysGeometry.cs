@@ -22,26 +22,26 @@ namespace Ais7ClientModuleReportCommon.Passport.subReports
         /// </summary>
         public override XtraReport Execute(ais7ReportParams rParams)
         {
-            IaisDatabase IPR;
-            IPR = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
-            DataTable tabDrivewaysGeometry = IPR.ExecSQLReader(@"select N_WHE, I_PROEZD_TO_21.N_YCH_PROEZD as I_PROEZD_TO_21_N_YCH_PROEZD,I_PROEZD_TO_21.L_PROEZD as I_PROEZD_TO_21_L_PROEZD,I_PROEZD_TO_21.B_PROEZD as I_PROEZD_TO_21_B_PROEZD,I_PROEZD_TO_21.B_LPB as I_PROEZD_TO_21_B_LPB,I_PROEZD_TO_21.B_RPB as I_PROEZD_TO_21_B_RPB,I_PROEZD_TO_21.Y_TROT as I_PROEZD_TO_21_Y_TROT,I_PROEZD_TO_21.PRIM as I_PROEZD_TO_21_PRIM,I_PROEZD_TO_C_ISSO_I_PROEZD.W_PROEZD as I_PROEZD_TO_C_ISSO_I_PROEZD_W_PROEZD from I_PROEZD_TO I_PROEZD_TO_21 left outer join s_whe on s_whe.c_whe = w_proezd left outer join I_PROEZD I_PROEZD_TO_C_ISSO_I_PROEZD on (I_PROEZD_TO_C_ISSO_I_PROEZD.C_ISSO = I_PROEZD_TO_21.C_ISSO)where I_PROEZD_TO_21.C_ISSO = " + Convert.ToString(rParams.SingleIsso) + @" order by 1,2 ");
+            IaisDatabase db;
+            db = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
+            DataTable tabDrivewaysGeometry = db.ExecSQLReader(@"select N_WHE, I_PROEZD_TO_21.N_YCH_PROEZD as I_PROEZD_TO_21_N_YCH_PROEZD,I_PROEZD_TO_21.L_PROEZD as I_PROEZD_TO_21_L_PROEZD,I_PROEZD_TO_21.B_PROEZD as I_PROEZD_TO_21_B_PROEZD,I_PROEZD_TO_21.B_LPB as I_PROEZD_TO_21_B_LPB,I_PROEZD_TO_21.B_RPB as I_PROEZD_TO_21_B_RPB,I_PROEZD_TO_21.Y_TROT as I_PROEZD_TO_21_Y_TROT,I_PROEZD_TO_21.PRIM as I_PROEZD_TO_21_PRIM,I_PROEZD_TO_C_ISSO_I_PROEZD.W_PROEZD as I_PROEZD_TO_C_ISSO_I_PROEZD_W_PROEZD from I_PROEZD_TO I_PROEZD_TO_21 left outer join s_whe on s_whe.c_whe = w_proezd left outer join I_PROEZD I_PROEZD_TO_C_ISSO_I_PROEZD on (I_PROEZD_TO_C_ISSO_I_PROEZD.C_ISSO = I_PROEZD_TO_21.C_ISSO)where I_PROEZD_TO_21.C_ISSO = " + Convert.ToString(rParams.SingleIsso) + @" order by 1,2 ");
             ais7ReportDataSetPasport dsReports = new ais7ReportDataSetPasport();
 
 
-            foreach (DataRow cw in tabDrivewaysGeometry.Rows)
+            foreach (DataRow dr in tabDrivewaysGeometry.Rows)
             {
-                ais7ReportDataSetPasport.DrivewayGeometryRow nd = dsReports.DrivewayGeometry.NewDrivewayGeometryRow();
-                nd.DG01Pos = cw["N_WHE"].ToString();
+                ais7ReportDataSetPasport.DrivewayGeometryRow newRow = dsReports.DrivewayGeometry.NewDrivewayGeometryRow();
+                newRow.DG01Pos = dr["N_WHE"].ToString();
 
-                nd.DG02N = Convert.ToInt16(cw["I_PROEZD_TO_21_N_YCH_PROEZD"]);
-                nd["DG03Length"] = cw["I_PROEZD_TO_21_L_PROEZD"];
-                nd["DG04Width"] = cw["I_PROEZD_TO_21_B_PROEZD"];
-                nd["DG05LeftWidth"] = cw["I_PROEZD_TO_21_B_LPB"];
-                nd["DG06RightWidth"] = cw["I_PROEZD_TO_21_B_RPB"];
-                nd.DG07HasPedestrian = BooleanValue(cw["I_PROEZD_TO_21_Y_TROT"], "есть");
-                nd.DG08Extra = cw["I_PROEZD_TO_21_PRIM"].ToString();
+                newRow.DG02N = Convert.ToInt16(dr["I_PROEZD_TO_21_N_YCH_PROEZD"]);
+                newRow["DG03Length"] = dr["I_PROEZD_TO_21_L_PROEZD"];
+                newRow["DG04Width"] = dr["I_PROEZD_TO_21_B_PROEZD"];
+                newRow["DG05LeftWidth"] = dr["I_PROEZD_TO_21_B_LPB"];
+                newRow["DG06RightWidth"] = dr["I_PROEZD_TO_21_B_RPB"];
+                newRow.DG07HasPedestrian = BooleanValue(dr["I_PROEZD_TO_21_Y_TROT"], "есть");
+                newRow.DG08Extra = dr["I_PROEZD_TO_21_PRIM"].ToString();
 
-                dsReports.DrivewayGeometry.Rows.Add(nd);
+                dsReports.DrivewayGeometry.Rows.Add(newRow);
             }
             return base.Execute(rParams.Clone(dsReports));
         }

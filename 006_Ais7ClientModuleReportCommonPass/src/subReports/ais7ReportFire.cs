@@ -22,19 +22,19 @@ namespace Ais7ClientModuleReportCommon.Passport.subReports
         /// </summary>
         public override XtraReport Execute(ais7ReportParams rParams)
         {
-            IaisDatabase IPR;
-            IPR = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
-            DataTable tabFire = IPR.ExecSQLReader(@"select I_S_FIRE_50.N as I_S_FIRE_50_N,I_S_FIRE_C_S_FIRE_S_S_FIRE.N_S_FIRE as I_S_FIRE_C_S_FIRE_S_S_FIRE_N_S_FIRE,I_S_FIRE_50.PRIM as I_S_FIRE_50_PRIM,I_S_FIRE_50.C_ISSO as I_S_FIRE_50_C_ISSO from I_S_FIRE I_S_FIRE_50 left outer join S_S_FIRE I_S_FIRE_C_S_FIRE_S_S_FIRE on (I_S_FIRE_C_S_FIRE_S_S_FIRE.C_S_FIRE = I_S_FIRE_50.C_S_FIRE)where I_S_FIRE_50.C_ISSO = " + Convert.ToString(rParams.SingleIsso) + @" order by 1 ");
+            IaisDatabase db;
+            db = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
+            DataTable tabFire = db.ExecSQLReader(@"select I_S_FIRE_50.N as I_S_FIRE_50_N,I_S_FIRE_C_S_FIRE_S_S_FIRE.N_S_FIRE as I_S_FIRE_C_S_FIRE_S_S_FIRE_N_S_FIRE,I_S_FIRE_50.PRIM as I_S_FIRE_50_PRIM,I_S_FIRE_50.C_ISSO as I_S_FIRE_50_C_ISSO from I_S_FIRE I_S_FIRE_50 left outer join S_S_FIRE I_S_FIRE_C_S_FIRE_S_S_FIRE on (I_S_FIRE_C_S_FIRE_S_S_FIRE.C_S_FIRE = I_S_FIRE_50.C_S_FIRE)where I_S_FIRE_50.C_ISSO = " + Convert.ToString(rParams.SingleIsso) + @" order by 1 ");
             ais7ReportDataSetPasport dsReports = new ais7ReportDataSetPasport();
 
             short i = 0;
-            foreach (DataRow cw in tabFire.Rows)
+            foreach (DataRow dr in tabFire.Rows)
             {
-                ais7ReportDataSetPasport.FireRow nd = dsReports.Fire.NewFireRow();
-                nd.N = (++i).ToString() + ".";
-                nd.FType = Convert.ToString(cw["I_S_FIRE_C_S_FIRE_S_S_FIRE_N_S_FIRE"]);
-                nd.FExtra = Convert.ToString(cw["I_S_FIRE_50_PRIM"]);
-                dsReports.Fire.Rows.Add(nd);
+                ais7ReportDataSetPasport.FireRow newRow = dsReports.Fire.NewFireRow();
+                newRow.N = (++i).ToString() + ".";
+                newRow.FType = Convert.ToString(dr["I_S_FIRE_C_S_FIRE_S_S_FIRE_N_S_FIRE"]);
+                newRow.FExtra = Convert.ToString(dr["I_S_FIRE_50_PRIM"]);
+                dsReports.Fire.Rows.Add(newRow);
             }
             return base.Execute(rParams.Clone(dsReports));
         }

@@ -22,27 +22,27 @@ namespace Ais7ClientModuleReportCommon.Passport.subReports
         /// </summary>
         public override XtraReport Execute(ais7ReportParams rParams)
         {
-            IaisDatabase IPR;
-            IPR = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
-            DataTable tabGallerySite = IPR.ExecSQLReader(@"select I_YCH_GAL_16.N as I_YCH_GAL_16_N,I_YCH_GAL_16.GOD_P as I_YCH_GAL_16_GOD_P,I_YCH_GAL_16.L_YCH_GAL as I_YCH_GAL_16_L_YCH_GAL,I_YCH_GAL_16.H_OTVT as I_YCH_GAL_16_H_OTVT,I_YCH_GAL_16.B_OTVT as I_YCH_GAL_16_B_OTVT,I_YCH_GAL_C_MATSTEN1_S_MATIZD.N_MATIZD as I_YCH_GAL_C_MATSTEN1_S_MATIZD_N_MATIZD,I_YCH_GAL_C_MATSTEN2_S_MATIZD.N_MATIZD as I_YCH_GAL_C_MATSTEN2_S_MATIZD_N_MATIZD,I_YCH_GAL_C_MATPER_S_MATIZD.N_MATIZD as I_YCH_GAL_C_MATPER_S_MATIZD_N_MATIZD,I_YCH_GAL_C_TYPIZOL_S_TYPIZOL.N_TYPIZOL as I_YCH_GAL_C_TYPIZOL_S_TYPIZOL_N_TYPIZOL,I_YCH_GAL_16.MATIZOL as I_YCH_GAL_16_MATIZOL,I_YCH_GAL_16.PRIM as I_YCH_GAL_16_PRIM from I_YCH_GAL I_YCH_GAL_16 left outer join S_MATIZD I_YCH_GAL_C_MATSTEN1_S_MATIZD on (I_YCH_GAL_C_MATSTEN1_S_MATIZD.C_MATIZD = I_YCH_GAL_16.C_MATSTEN1)left outer join S_MATIZD I_YCH_GAL_C_MATSTEN2_S_MATIZD on (I_YCH_GAL_C_MATSTEN2_S_MATIZD.C_MATIZD = I_YCH_GAL_16.C_MATSTEN2)left outer join S_MATIZD I_YCH_GAL_C_MATPER_S_MATIZD on (I_YCH_GAL_C_MATPER_S_MATIZD.C_MATIZD = I_YCH_GAL_16.C_MATPER)left outer join S_TYPIZOL I_YCH_GAL_C_TYPIZOL_S_TYPIZOL on (I_YCH_GAL_C_TYPIZOL_S_TYPIZOL.C_TYPIZOL = I_YCH_GAL_16.C_TYPIZOL)where C_ISSO = " + Convert.ToString(rParams.SingleIsso) + @" order by 2 ");
+            IaisDatabase db;
+            db = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
+            DataTable tabGallerySite = db.ExecSQLReader(@"select I_YCH_GAL_16.N as I_YCH_GAL_16_N,I_YCH_GAL_16.GOD_P as I_YCH_GAL_16_GOD_P,I_YCH_GAL_16.L_YCH_GAL as I_YCH_GAL_16_L_YCH_GAL,I_YCH_GAL_16.H_OTVT as I_YCH_GAL_16_H_OTVT,I_YCH_GAL_16.B_OTVT as I_YCH_GAL_16_B_OTVT,I_YCH_GAL_C_MATSTEN1_S_MATIZD.N_MATIZD as I_YCH_GAL_C_MATSTEN1_S_MATIZD_N_MATIZD,I_YCH_GAL_C_MATSTEN2_S_MATIZD.N_MATIZD as I_YCH_GAL_C_MATSTEN2_S_MATIZD_N_MATIZD,I_YCH_GAL_C_MATPER_S_MATIZD.N_MATIZD as I_YCH_GAL_C_MATPER_S_MATIZD_N_MATIZD,I_YCH_GAL_C_TYPIZOL_S_TYPIZOL.N_TYPIZOL as I_YCH_GAL_C_TYPIZOL_S_TYPIZOL_N_TYPIZOL,I_YCH_GAL_16.MATIZOL as I_YCH_GAL_16_MATIZOL,I_YCH_GAL_16.PRIM as I_YCH_GAL_16_PRIM from I_YCH_GAL I_YCH_GAL_16 left outer join S_MATIZD I_YCH_GAL_C_MATSTEN1_S_MATIZD on (I_YCH_GAL_C_MATSTEN1_S_MATIZD.C_MATIZD = I_YCH_GAL_16.C_MATSTEN1)left outer join S_MATIZD I_YCH_GAL_C_MATSTEN2_S_MATIZD on (I_YCH_GAL_C_MATSTEN2_S_MATIZD.C_MATIZD = I_YCH_GAL_16.C_MATSTEN2)left outer join S_MATIZD I_YCH_GAL_C_MATPER_S_MATIZD on (I_YCH_GAL_C_MATPER_S_MATIZD.C_MATIZD = I_YCH_GAL_16.C_MATPER)left outer join S_TYPIZOL I_YCH_GAL_C_TYPIZOL_S_TYPIZOL on (I_YCH_GAL_C_TYPIZOL_S_TYPIZOL.C_TYPIZOL = I_YCH_GAL_16.C_TYPIZOL)where C_ISSO = " + Convert.ToString(rParams.SingleIsso) + @" order by 2 ");
             ais7ReportDataSetPasport dsReports = new ais7ReportDataSetPasport();
 
 
-            foreach (DataRow cw in tabGallerySite.Rows)
+            foreach (DataRow dr in tabGallerySite.Rows)
             {
-                ais7ReportDataSetPasport.GallerySiteRow nd = dsReports.GallerySite.NewGallerySiteRow();
-                nd.GS01N = Convert.ToInt16(cw["I_YCH_GAL_16_N"]);
-                nd["GS02Year"] = cw["I_YCH_GAL_16_GOD_P"];
-                nd["GS03Length"] = cw["I_YCH_GAL_16_L_YCH_GAL"];
-                nd["GS04Height"] = cw["I_YCH_GAL_16_H_OTVT"];
-                nd["GS05Width"] = cw["I_YCH_GAL_16_B_OTVT"];
-                nd.GS06MatSlope = cw["I_YCH_GAL_C_MATSTEN1_S_MATIZD_N_MATIZD"].ToString();
-                nd.GS07MatFence = cw["I_YCH_GAL_C_MATSTEN2_S_MATIZD_N_MATIZD"].ToString();
-                nd.GS08MatOverlap = cw["I_YCH_GAL_C_MATPER_S_MATIZD_N_MATIZD"].ToString();
-                nd.GS09HydroType = cw["I_YCH_GAL_C_TYPIZOL_S_TYPIZOL_N_TYPIZOL"].ToString();
-                nd.GS10HydroMat = cw["I_YCH_GAL_16_MATIZOL"].ToString();
-                nd.GS11Extra = cw["I_YCH_GAL_16_PRIM"].ToString();
-                dsReports.GallerySite.Rows.Add(nd);
+                ais7ReportDataSetPasport.GallerySiteRow newRow = dsReports.GallerySite.NewGallerySiteRow();
+                newRow.GS01N = Convert.ToInt16(dr["I_YCH_GAL_16_N"]);
+                newRow["GS02Year"] = dr["I_YCH_GAL_16_GOD_P"];
+                newRow["GS03Length"] = dr["I_YCH_GAL_16_L_YCH_GAL"];
+                newRow["GS04Height"] = dr["I_YCH_GAL_16_H_OTVT"];
+                newRow["GS05Width"] = dr["I_YCH_GAL_16_B_OTVT"];
+                newRow.GS06MatSlope = dr["I_YCH_GAL_C_MATSTEN1_S_MATIZD_N_MATIZD"].ToString();
+                newRow.GS07MatFence = dr["I_YCH_GAL_C_MATSTEN2_S_MATIZD_N_MATIZD"].ToString();
+                newRow.GS08MatOverlap = dr["I_YCH_GAL_C_MATPER_S_MATIZD_N_MATIZD"].ToString();
+                newRow.GS09HydroType = dr["I_YCH_GAL_C_TYPIZOL_S_TYPIZOL_N_TYPIZOL"].ToString();
+                newRow.GS10HydroMat = dr["I_YCH_GAL_16_MATIZOL"].ToString();
+                newRow.GS11Extra = dr["I_YCH_GAL_16_PRIM"].ToString();
+                dsReports.GallerySite.Rows.Add(newRow);
             }
             return base.Execute(rParams.Clone(dsReports));
         }

@@ -22,22 +22,22 @@ namespace Ais7ClientModuleReportCommon.Passport.subReports
         /// </summary>
         public override XtraReport Execute(ais7ReportParams rParams)
         {
-            IaisDatabase IPR;
-            IPR = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
-            DataTable tabPedestrian = IPR.ExecSQLReader(@"select I_TON_TROT_36.N as I_TON_TROT_36_N,I_TON_TROT_W_TROT_S_WHE.N_WHE as I_TON_TROT_W_TROT_S_WHE_N_WHE,I_TON_TROT_36.L_TROT as I_TON_TROT_36_L_TROT,I_TON_TROT_36.B_TR as I_TON_TROT_36_B_TR,I_TON_TROT_C_MATTR_S_MATIZD.N_MATIZD as I_TON_TROT_C_MATTR_S_MATIZD_N_MATIZD,I_TON_TROT_36.PRIM as I_TON_TROT_36_PRIM,I_TON_TROT_36.C_ISSO as I_TON_TROT_36_C_ISSO from I_TON_TROT I_TON_TROT_36 left outer join S_WHE I_TON_TROT_W_TROT_S_WHE on (I_TON_TROT_W_TROT_S_WHE.C_WHE = I_TON_TROT_36.W_TROT)left outer join S_MATIZD I_TON_TROT_C_MATTR_S_MATIZD on (I_TON_TROT_C_MATTR_S_MATIZD.C_MATIZD = I_TON_TROT_36.C_MATTR)where I_TON_TROT_36.C_ISSO = " + Convert.ToString(rParams.SingleIsso) + @" order by 1 ");
+            IaisDatabase db;
+            db = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
+            DataTable tabPedestrian = db.ExecSQLReader(@"select I_TON_TROT_36.N as I_TON_TROT_36_N,I_TON_TROT_W_TROT_S_WHE.N_WHE as I_TON_TROT_W_TROT_S_WHE_N_WHE,I_TON_TROT_36.L_TROT as I_TON_TROT_36_L_TROT,I_TON_TROT_36.B_TR as I_TON_TROT_36_B_TR,I_TON_TROT_C_MATTR_S_MATIZD.N_MATIZD as I_TON_TROT_C_MATTR_S_MATIZD_N_MATIZD,I_TON_TROT_36.PRIM as I_TON_TROT_36_PRIM,I_TON_TROT_36.C_ISSO as I_TON_TROT_36_C_ISSO from I_TON_TROT I_TON_TROT_36 left outer join S_WHE I_TON_TROT_W_TROT_S_WHE on (I_TON_TROT_W_TROT_S_WHE.C_WHE = I_TON_TROT_36.W_TROT)left outer join S_MATIZD I_TON_TROT_C_MATTR_S_MATIZD on (I_TON_TROT_C_MATTR_S_MATIZD.C_MATIZD = I_TON_TROT_36.C_MATTR)where I_TON_TROT_36.C_ISSO = " + Convert.ToString(rParams.SingleIsso) + @" order by 1 ");
             ais7ReportDataSetPasport dsReports = new ais7ReportDataSetPasport();
 
 
-            foreach (DataRow cw in tabPedestrian.Rows)
+            foreach (DataRow dr in tabPedestrian.Rows)
             {
-                ais7ReportDataSetPasport.PedestrianRow nd = dsReports.Pedestrian.NewPedestrianRow();
-                nd.P01N = Convert.ToInt16(cw["I_TON_TROT_36_N"]);
-                nd.P02Pos = cw["I_TON_TROT_W_TROT_S_WHE_N_WHE"].ToString();
-                nd["P03Length"] = cw["I_TON_TROT_36_L_TROT"];
-                nd["P04Width"] = cw["I_TON_TROT_36_B_TR"];
-                nd.P05Mat = cw["I_TON_TROT_C_MATTR_S_MATIZD_N_MATIZD"].ToString();
-                nd.P06Extra = cw["I_TON_TROT_36_PRIM"].ToString();
-                dsReports.Pedestrian.Rows.Add(nd);
+                ais7ReportDataSetPasport.PedestrianRow newRow = dsReports.Pedestrian.NewPedestrianRow();
+                newRow.P01N = Convert.ToInt16(dr["I_TON_TROT_36_N"]);
+                newRow.P02Pos = dr["I_TON_TROT_W_TROT_S_WHE_N_WHE"].ToString();
+                newRow["P03Length"] = dr["I_TON_TROT_36_L_TROT"];
+                newRow["P04Width"] = dr["I_TON_TROT_36_B_TR"];
+                newRow.P05Mat = dr["I_TON_TROT_C_MATTR_S_MATIZD_N_MATIZD"].ToString();
+                newRow.P06Extra = dr["I_TON_TROT_36_PRIM"].ToString();
+                dsReports.Pedestrian.Rows.Add(newRow);
             }
             return base.Execute(rParams.Clone(dsReports));
         }
