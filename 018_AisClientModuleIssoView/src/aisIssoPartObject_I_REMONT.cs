@@ -133,11 +133,11 @@ namespace AisClientModuleIssoView
             myGroups.Add(new RibbonPageGroup("Представление") { ShowCaptionButton = false });
             myGroups.Add(new RibbonPageGroup("Фотографии дефектов") { ShowCaptionButton = false });
 
-            defectFilter = new ais7RibbonListFilter((RibbonControl)aisUICoordinator.Instance.ApplicationRibbon,
+            defectFilter = new ais7RibbonListFilter(aisUICoordinator.Instance.ApplicationRibbon,
                 "Дефекты", "Настройка фильтра для отображения дефектов сооружения");
             defectFilter.AllItemsText = "Все дефекты в т.ч. устраненные";
 
-            remontFilter = new ais7RibbonListFilter((RibbonControl)aisUICoordinator.Instance.ApplicationRibbon,
+            remontFilter = new ais7RibbonListFilter(aisUICoordinator.Instance.ApplicationRibbon,
                 "Рем. работы", "Настройка фильтра для отображения ремонтных работ сооружения");
             remontFilter.AllItemsVisible = false;
             remontFilter.Multiselect = false;
