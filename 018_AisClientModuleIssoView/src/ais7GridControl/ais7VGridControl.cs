@@ -225,7 +225,7 @@ namespace AisClientModuleIssoView.ais7GridControl
         /// <returns></returns>
         public BaseRow VColumnParent(string fieldName)
         {
-            foreach (BaseRow cRow in ((DevExpress.XtraVerticalGrid.VGridControlBase)grid.VerticalGrid).Rows)
+            foreach (BaseRow cRow in grid.VerticalGrid.Rows)
             {
                 foreach (BaseRow childRow in cRow.ChildRows)
                 {
@@ -456,7 +456,7 @@ namespace AisClientModuleIssoView.ais7GridControl
         public void First()
         {
             DataTable dataTable = dataSet.Tables[TableObject.NodeTable.Name];
-            DataRow[] rows = (dataTable as DataTable).Select("c_isso>0", sortOrder);
+            DataRow[] rows = dataTable.Select("c_isso>0", sortOrder);
             if (rows.Length > 0)
                 FocusedRecord = rows[0];
 
@@ -627,7 +627,7 @@ namespace AisClientModuleIssoView.ais7GridControl
             {
                 pMenu.Items[0].Enabled = FlipEnabled;
             };
-            ((System.Windows.Forms.Control)grid.HorizontalGrid).ContextMenuStrip = pMenu;
+            grid.HorizontalGrid.ContextMenuStrip = pMenu;
 
 
             grid.HorizontalGridView.Columns.Clear();
