@@ -55,7 +55,7 @@ namespace AisClientModuleIssoView.ais7GridControl
         {
             get
             {
-                foreach (ais7VGridControl item in this) if (((AisDatabaseCore.aisDbObject)item.TableObject.NodeTable).Name.ToLower() == tableName.ToLower()) return item;
+                foreach (ais7VGridControl item in this) if (item.TableObject.NodeTable.Name.ToLower() == tableName.ToLower()) return item;
                 return null;
             }
         }
