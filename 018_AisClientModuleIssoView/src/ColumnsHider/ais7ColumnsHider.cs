@@ -1024,7 +1024,7 @@ namespace AisClientModuleIssoView.ColumnsHider
             {
                 // Asks on a change to null, DBNull, 130 or 120 while a fence field is filled,
                 // whatever the old value was.
-                return (newValue == DBNull.Value || newValue == null || (short)newValue == 130 || (short)newValue == 120) && IsChildColumnsHasValues(row);
+                return (newValue == DBNull.Value || newValue == null || (short)newValue == (short)ais7EnumS_TYPOG._130ВР || (short)newValue == (short)ais7EnumS_TYPOG._120ВР) && IsChildColumnsHasValues(row);
             }
 
             return false;
@@ -1045,7 +1045,7 @@ namespace AisClientModuleIssoView.ColumnsHider
                 // reached because the left part is already true.
                 return row != null && (
                     !(row["C_TYPOG_" + psx] != DBNull.Value &&
-                        (short)row["C_TYPOG_" + psx] != 130) || (short)row["C_TYPOG_" + psx] == 120);
+                        (short)row["C_TYPOG_" + psx] != (short)ais7EnumS_TYPOG._130ВР) || (short)row["C_TYPOG_" + psx] == (short)ais7EnumS_TYPOG._120ВР);
             }
             catch (Exception exc)
             {
@@ -1123,7 +1123,7 @@ namespace AisClientModuleIssoView.ColumnsHider
         {
             if (editedColumn == "C_TYPOG_".ToLower() + psx)
             {
-                return (newValue == DBNull.Value || newValue == null || (short)newValue == 130 || (short)newValue == 120) && IsChildColumnsHasValues(row);
+                return (newValue == DBNull.Value || newValue == null || (short)newValue == (short)ais7EnumS_TYPOG._130ВР || (short)newValue == (short)ais7EnumS_TYPOG._120ВР) && IsChildColumnsHasValues(row);
             }
 
             return false;
@@ -1142,7 +1142,7 @@ namespace AisClientModuleIssoView.ColumnsHider
             {
                 return row != null && (
                     !(row["C_TYPOG_" + psx] != DBNull.Value &&
-                        (short)row["C_TYPOG_" + psx] != 130) || (short)row["C_TYPOG_" + psx] == 120);
+                        (short)row["C_TYPOG_" + psx] != (short)ais7EnumS_TYPOG._130ВР) || (short)row["C_TYPOG_" + psx] == (short)ais7EnumS_TYPOG._120ВР);
             }
             catch (Exception exc)
             {
@@ -1225,7 +1225,7 @@ namespace AisClientModuleIssoView.ColumnsHider
         {
             if (editedColumn == "C_TYPOG_".ToLower() + psx)
             {
-                return (newValue == DBNull.Value || newValue == null || (short)newValue == 130 || (short)newValue == 120) && IsChildColumnsHasValues(row);
+                return (newValue == DBNull.Value || newValue == null || (short)newValue == (short)ais7EnumS_TYPOG._130ВР || (short)newValue == (short)ais7EnumS_TYPOG._120ВР) && IsChildColumnsHasValues(row);
             }
 
             return false;
@@ -1244,7 +1244,7 @@ namespace AisClientModuleIssoView.ColumnsHider
             {
                 return row != null && (
                     !(row["C_TYPOG_" + psx] != DBNull.Value &&
-                        (short)row["C_TYPOG_" + psx] != 130) || (short)row["C_TYPOG_" + psx] == 120);
+                        (short)row["C_TYPOG_" + psx] != (short)ais7EnumS_TYPOG._130ВР) || (short)row["C_TYPOG_" + psx] == (short)ais7EnumS_TYPOG._120ВР);
             }
             catch (Exception exc)
             {
