@@ -74,9 +74,9 @@ namespace Ais7ClientModuleIssoList
         /// </summary>
         DevExpress.XtraBars.BarButtonItem bDiff = ais7ClientInterfaceControls.CreateButton("Сравнить списки", "Сравнить 2 рабочих списка между собой", null, Resources.edit_diff);
         /// <summary>
-        /// List that was current just before the last tab switch. It is set in
-        /// TabControl_SelectedPageChanging, and the grid's drop handler uses it as the source of a
-        /// move.
+        /// List that was current when a drag started from the grid, or just before the last tab
+        /// switch. It is set there and in TabControl_SelectedPageChanging, and the grid's drop
+        /// handler uses it as the source of a move.
         /// </summary>
         ais7Table prevTable = null;
 
@@ -425,12 +425,12 @@ namespace Ais7ClientModuleIssoList
                     e.Effect = DragDropEffects.None;
             };
 
-            // A move first removes the dragged codes from prevTable, the list shown before the
-            // drag switched tabs. Both move and copy then add the codes to the current list
-            // without a list prompt.
+            // A move first removes the dragged codes from prevTable, the list the drag started
+            // from, unless they are dropped back onto it. Both move and copy then add the codes to
+            // the current list without a list prompt.
             grid.DragDrop += (sender, e) =>
             {
-                if (e.Effect == DragDropEffects.Move)
+                if (e.Effect == DragDropEffects.Move && prevTable != CurrentTable)
                     addIssoList((e.Data.GetData(typeof(ais7DragDrop)) as ais7DragDrop).IssoList, ais7TableAddIssoMode.Minus, prevTable);
                 if (e.Effect == DragDropEffects.Move || e.Effect == DragDropEffects.Copy)
                     AddIssoList((e.Data.GetData(typeof(ais7DragDrop)) as ais7DragDrop).IssoList, ais7TableAddIssoMode.Add, false, true);
@@ -447,7 +447,10 @@ namespace Ais7ClientModuleIssoList
                 if (hitInfo.InRow && e.Button == System.Windows.Forms.MouseButtons.Left)
                 {
                     if (Math.Abs(mouseDownPoint.X - e.X) + Math.Abs(mouseDownPoint.Y - e.Y) > 2)
+                    {
+                        prevTable = CurrentTable;
                         grid.DoDragDrop(new ais7DragDrop(GetType(), GetSelectedList(grid, aisGetIssoListType.Feasible)), (Control.ModifierKeys & Keys.Shift) > 0 ? DragDropEffects.Move : DragDropEffects.Copy);
+                    }
                 }
             };
 
