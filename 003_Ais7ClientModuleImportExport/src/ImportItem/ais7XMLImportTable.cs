@@ -61,6 +61,10 @@ namespace Ais7ClientModuleImportExport.ImportItem
                         FillConstraints(table);
                         if (!tables.ContainsKey(table.tableName))
                             tables.Add(table.tableName, pos);
+                        // фрагмент каждого ИССО - под именем таблицы с кодом ИССО
+                        int issoCol = Array.IndexOf(table.columns, "C_ISSO");
+                        if (issoCol >= 0 && table.rows.Length > 0)
+                            tables[table.tableName + ":" + table.rows[0].value[issoCol]] = pos;
                     }
                 }
             }
@@ -269,7 +273,8 @@ namespace Ais7ClientModuleImportExport.ImportItem
                 double deltaVal = 100d / operationParams.issoList.Count();
                 foreach (int currentIsso in operationParams.issoList)
                 {
-                    string tableFragment = GetFragment(TableInfo.Name);
+                    string tableFragment = GetFragment(TableInfo.Name + ":" + currentIsso);
+                    if (tableFragment == null) continue;
 
                     XmlSerializer xs = new XmlSerializer(typeof(ExportItem.XMLExportTable));
                     ExportItem.XMLExportTable sourceTable;
