@@ -105,9 +105,11 @@ namespace Ais7ImportExportCore.FileContents
             Console.WriteLine(tableName);
             if(!(table is aisDbView))
             {
-                if (table.DependsOn.Count > 0)
+                // в logged сначала переводятся таблицы, на которые ссылается эта, в unlogged - ссылающиеся на нее
+                var depends = logged == "logged" ? table.Depends : table.DependsOn;
+                if (depends.Count > 0)
                 {
-                    foreach (var dependTableName in table.DependsOn)
+                    foreach (var dependTableName in depends)
                     {
                         if (!alreadyLogged.Contains(dependTableName))
                             RecursiveChangeLogTable(dependTableName, logged, alreadyLogged, aisDatabase);
