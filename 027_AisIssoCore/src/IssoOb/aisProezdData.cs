@@ -204,11 +204,11 @@ namespace AisIssoCore.IssoOb {
     public static string getSQL(int cIsso) {
       // The structure id is formatted straight into the SQL text as an integer. Rows are kept only
       // when c_kat, approach k_polos and b_gab are non-null. Sidewalk rows join with w_trot 20 for
-      // the left side and 30 for the right, and each side is reduced to its widest width. The
-      // unjoined i_proezd ipz2 is cross joined over every roadway of the structure, so adp_w_speed
-      // sums section counts across all of them within each group.
+      // the left side and 30 for the right, and each side is reduced to its widest width. A
+      // subquery over i_proezd ipz2 gives adp_w_speed, the section counts summed once across every
+      // roadway of the structure, so repeated sidewalk or approach rows do not multiply it.
       return string.Format(@"select i_mp_proezd.n_ps, n_whe, c_kat, c_grdu, i_adp.k_polos adp_polos, i_proezd.k_polos, i_proezd.w_speed,  i_proezd.w_proezd, 
-				sum(case when ipz2.w_speed in (20,30) then 1 when ipz2.w_speed = 40 then 2 else 0 end) as adp_w_speed,
+				(select sum(case when ipz2.w_speed in (20,30) then 1 when ipz2.w_speed = 40 then 2 else 0 end) from i_proezd ipz2 where ipz2.c_isso = {0}) as adp_w_speed,
 				b_lp, b_pb as b_rp, c_whe_l, m_ogr_l, c_whe_r, m_ogr_r, s_whe_ob_l.n_whe_ob as n_whe_ob_l, s_whe_ob_r.n_whe_ob as n_whe_ob_r, c_typog_l, c_typog_r,
                     max(i_mp_trot_l.b_ltr) as b_ltr_l, max(i_mp_trot_r.b_ltr) as b_ltr_r, h_ogr_l, h_ogr_r, i_proezd.C_NAPRAV, i_proezd.w_proezd
                                     from i_isso  
@@ -219,9 +219,8 @@ namespace AisIssoCore.IssoOb {
                     left outer join i_mp_trot i_mp_trot_l on (i_mp_trot_l.c_isso = i_isso.c_isso and i_mp_trot_l.n_ps = i_mp_proezd.n_ps and i_mp_trot_l.w_trot = 20) 
                     left outer join i_mp_trot i_mp_trot_r on (i_mp_trot_r.c_isso = i_isso.c_isso and i_mp_trot_r.n_ps = i_mp_proezd.n_ps and i_mp_trot_r.w_trot = 30) 
                     left outer join s_whe_ob s_whe_ob_l on s_whe_ob_l.c_whe_ob = i_mp_proezd.c_whe_l 
-                    left outer join s_whe_ob s_whe_ob_r on s_whe_ob_r.c_whe_ob = i_mp_proezd.c_whe_r , 
-					i_proezd ipz2 
-                                    where c_kat is not null and i_adp.k_polos is not null and b_gab is not null and i_isso.c_isso={0} and ipz2.c_isso = i_isso.c_isso 
+                    left outer join s_whe_ob s_whe_ob_r on s_whe_ob_r.c_whe_ob = i_mp_proezd.c_whe_r 
+                                    where c_kat is not null and i_adp.k_polos is not null and b_gab is not null and i_isso.c_isso={0} 
                     group by i_mp_proezd.n_ps, n_whe, c_kat, i_adp.k_polos, c_grdu, i_proezd.k_polos, i_proezd.w_speed,  i_proezd.w_proezd, b_lp, b_pb, 
 							c_whe_l, m_ogr_l, c_whe_r, m_ogr_r, s_whe_ob_l.n_whe_ob, s_whe_ob_r.n_whe_ob, h_ogr_l, h_ogr_r, c_typog_l, c_typog_r, i_proezd.C_NAPRAV", cIsso);
     }
