@@ -156,6 +156,16 @@ namespace AisTests
       // 10/11·11/100 + 11/10·10/100 = 0.21: напряжения ниже критических дают запас больше единицы
       Assert.Equal(1 / 0.21, k, 6);
     }
+
+    // ортотропная плита: коэффициент v горизонтальной полки уголкового ребра по таблице bf/hw 0 - 0.5 - 0.667 (100 - 10 - 5.2)
+    [Fact]
+    public void OrthoPlateAngleRibShelfCoefficient()
+    {
+      var cp = new ais7CheckPoint_OrthoPlate(CpSubType.st510) { plateElementType = ais7CheckPoint_OrthoPlate.OrthoPlateElementType.LongitudinalRib,
+        ribShape = TorvoTra.PsModels.ais7OrthoLongRibShape.LShape, plateElementPart = ais7CheckPoint_OrthoPlate.OrthoPlateElementPart.HorizontShelf, hw_r = 0.3, bf_r = 0.18 };
+      var v = (double)typeof(ais7CheckPoint_OrthoPlate).GetMethod("Get_v", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(cp, null);
+      Assert.Equal(10 + (5.2 - 10) * (0.6 - 0.5) / (0.667 - 0.5), v, 6);
+    }
   }
 
   /// <summary>

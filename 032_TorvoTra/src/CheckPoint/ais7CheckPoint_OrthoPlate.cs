@@ -655,7 +655,7 @@ namespace TorvoTra.CheckPoint
                     case ais7OrthoLongRibShape.LShape:
                         if (plateElementPart == OrthoPlateElementPart.HorizontShelf)
                         {
-                            double[] fi_ar = new double[] { 0.0, 0.667, 0.5 };
+                            double[] fi_ar = new double[] { 0.0, 0.5, 0.667 };
                             double[] bo_ar = new double[] { 100.0, 10, 5.2 };
                             var fi = bf_r / hw_r;
                             return aisMathUtils.InterpolAr(fi_ar, bo_ar, fi);
