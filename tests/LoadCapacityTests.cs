@@ -166,6 +166,16 @@ namespace AisTests
       var v = (double)typeof(ais7CheckPoint_OrthoPlate).GetMethod("Get_v", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(cp, null);
       Assert.Equal(10 + (5.2 - 10) * (0.6 - 0.5) / (0.667 - 0.5), v, 6);
     }
+
+    // поверхность момента плиты по нагрузке: у обеих осей Н-30 (6 и 12 т) вершина 0.7·L/4, множитель 0.7 - по разу
+    [Fact]
+    public void PlateSurfaceFromLoadScalesEachAxleOnce()
+    {
+      var cp = new ais7CheckPoint_Plate { cpVid = ais7EnumCpTypePs.BeamM, CalcType = ais7PlateCalcType.Beam00, Lb = 3 };
+      var sf = new ais7SurfaceAutoFromN();
+      sf.Prepare(cp, ais7Nagruzka.Create(ais7PcNItemId.N_30));
+      Assert.Equal(new[] { 0.525 }, sf.SourceSurface.PointsList.Where(p => p.Z > 0).Select(p => System.Math.Round(p.Z, 6)).Distinct());
+    }
   }
 
   /// <summary>

@@ -30,6 +30,7 @@ namespace TorvoTra.SfData
 
                 foreach( var axle in axles)
                 {
+                    int first = pointsList.Count;
                     double axleWidth = axle.Wy + 2 * cpPlate.CoverHeight;
                     double axleLength = axle.Wx + 2 * cpPlate.CoverHeight;
 
@@ -117,7 +118,7 @@ namespace TorvoTra.SfData
                                     pointsList.Add(new aisVector3D(ktB / 2, l1 / 2 - l+0.01, 0));
                                     pointsList.Add(new aisVector3D(ktB / 2 - l+0.01, l1 / 2, 0));
                                     
-                                    for (int i = pointsList.Count - 1; i >= 0; i--)
+                                    for (int i = pointsList.Count - 1; i >= first; i--)
                                         pointsList.Add(new aisVector3D(pointsList[i].X, -pointsList[i].Y, pointsList[i].Z));
 
                                 }
@@ -141,8 +142,8 @@ namespace TorvoTra.SfData
                         z = 0.7d;
                     else z = 0.5d;                
 
-                    foreach(aisVector3D p in pointsList)
-                        p.Z *= z;                   
+                    for (int i = first; i < pointsList.Count; i++)
+                        pointsList[i].Z *= z;                   
                 }
 
                 LoadFromPoints(pointsList.ToArray(), true);
