@@ -67,11 +67,16 @@ namespace AisTests
       Assert.Equal(3, otc.IssoKat[clc, all]);
     }
 
-    // объемы работ плана (018 ais7FormCalcVolume, 012): у сооружения без опор площадь ригелей - 0
+    // объемы работ плана (018 ais7FormCalcVolume, 012): у сооружения без опор площадь ригелей - 0;
+    // работа 1035 у моста 5 с двумя ограждениями по 0.5 м - их общая ширина на длину моста + 12 м, один раз
     [Fact]
-    public void WorkVolumeOfStructureWithoutSupportsIsZero()
+    public void WorkVolumesFollowStructureData()
     {
       Assert.Equal(0, ais7RemWorkVolume.GetVolume(4, 1120, out _));
+      var db = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
+      db.ExecSQL("update i_mp_proezd set c_typog_l = 10, c_typog_r = 10 where c_isso = 5 and n_ps = 1");
+      try { Assert.Equal(1.0 * (42 + 12), ais7RemWorkVolume.GetVolume(bridge, 1035, out _)); }
+      finally { db.ExecSQL("update i_mp_proezd set c_typog_l = null, c_typog_r = null where c_isso = 5 and n_ps = 1"); }
     }
 
     // цена работы по индексам (012): последняя цена не позже года; год без индекса зоны - по общему индексу (db/27_repairs.sql)

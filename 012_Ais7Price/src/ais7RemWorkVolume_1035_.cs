@@ -33,10 +33,10 @@ namespace Ais7Price
             switch (new AisIssoCore.aisIssoManagement().GetCGrConstr(cIsso))
             {
                 case 70:
-                    return wWidth * num * Convert.ToDouble(database.ExecSQLScalar(string.Format("select coalesce(L_MOST, 0) + 12 from I_ADP where C_ISSO = {0} ", cIsso)));
+                    return wWidth * Convert.ToDouble(database.ExecSQLScalar(string.Format("select coalesce(L_MOST, 0) + 12 from I_ADP where C_ISSO = {0} ", cIsso)));
 
                 case 100:
-                    return wWidth *num * Convert.ToDouble(database.ExecSQLScalar(string.Format("select coalesce(L_PM, 0) + 12 from I_PE_M where C_ISSO = {0} ", cIsso)));
+                    return wWidth * Convert.ToDouble(database.ExecSQLScalar(string.Format("select coalesce(L_PM, 0) + 12 from I_PE_M where C_ISSO = {0} ", cIsso)));
             }
             return base.Calculate(cIsso);
         }
