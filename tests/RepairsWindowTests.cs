@@ -225,6 +225,35 @@ namespace AisTests
     }
 
     /// <summary>
+    /// Объем работы, сохраненный кнопкой "Сохранить", остается после отмены последующих правок и нового сохранения
+    /// </summary>
+    [Fact]
+    public void RepairWorkSavedVolumeSurvivesCancel()
+    {
+      ClientTests.inClientDomain(null, () => inMainWindow(() =>
+      {
+        var db = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
+        db.ExecSQL("delete from i_def_rem where c_isso = 2700; delete from i_remont where c_isso = 2700");
+        db.ExecSQL("insert into i_remont (c_isso, n_rem, c_rem, vol) values (2700, 1, 502, 2)");
+        var form = (aisIssoViewForm)IssoCardWindowTests.open(2700, true).ModuleForm;
+        try
+        {
+          var rem = section(form, "i_remont");
+          field<DataSet>(rem, "myDataSet").Tables["I_REMONT"].Rows[0]["vol"] = 5;
+          Assert.True(rem.DoSaveAll());
+          typeof(BarItem).GetMethod("OnClick", any).Invoke(field<BarButtonItem>(rem, "bUndoChanges"), new object[] { null });
+          Assert.True(rem.DoSaveAll());
+          Assert.Equal(5.0, Convert.ToDouble(db.ExecSQLScalar("select vol from i_remont where c_isso = 2700")));
+        }
+        finally
+        {
+          form.Close();
+          db.ExecSQL("delete from i_remont where c_isso = 2700");
+        }
+      }));
+    }
+
+    /// <summary>
     /// Отмена выполнения: среди выполненных работ (фильтр "Выполненные") кнопка "Отменить" снимает дату выполнения с
     /// работы и восстанавливает дефект, который она устранила
     /// </summary>

@@ -1063,6 +1063,7 @@ namespace AisClientModuleIssoView
                         return false;
                     }
             }
+            myDataSet.Tables["I_REMONT"].AcceptChanges();
             bSaveChanges.Enabled = false;
             bUndoChanges.Enabled = false;
 
