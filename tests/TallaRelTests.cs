@@ -43,5 +43,13 @@ namespace AisTests
       var line = new aisPoints2D(new[] { new aisVector2D(1, -1), new aisVector2D(3, 1) });
       Assert.Equal(0.5, line.Surface, 6);
     }
+
+    [Fact]
+    public void IntervalsSpanFromFirstStartToLastEnd()
+    {
+      var list = new aisIntervals(new[] { new aisInterval(1, 2), new aisInterval(4, 7) });
+      Assert.Equal(1, list.MinX, 6);
+      Assert.Equal(7, list.MaxX, 6);
+    }
   }
 }

@@ -248,7 +248,7 @@ namespace TallaRel
 
         public double MinX { get { return Count > 0 ? this.ConvertAll(i => i.X1).Min() : double.MinValue; } }
 
-        public double MaxX { get { return Count > 0 ? this.ConvertAll(i => i.X1).Max() : double.MaxValue; } }
+        public double MaxX { get { return Count > 0 ? this.ConvertAll(i => i.X2).Max() : double.MaxValue; } }
         public void Divide(double[] exList, double[] pExList, double minDy)
         {
             foreach (double ex in exList)
