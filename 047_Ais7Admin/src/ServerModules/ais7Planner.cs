@@ -127,16 +127,16 @@ namespace Ais7Admin.ServerModules
       if (thread == null)
       {
           thread = new System.Threading.Thread(this.threadAction);
-          thread.Start();
           started = true;
+          thread.Start();
       }
       else
       {
           if (!started)
           {
               thread = new System.Threading.Thread(this.threadAction);
-              thread.Start();
               started = true;
+              thread.Start();
           }
           else
               aisLogger.Write($"Задача планировщика \"{PlannerName}\" уже выполняется", aisLogItemType.Warning);
