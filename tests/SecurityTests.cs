@@ -66,6 +66,18 @@ namespace AisTests
 
       command("users kick force,petrov");
       Assert.DoesNotContain(users.ConnectedUsers, u => u.userName == "petrov");
+
+      // опрос клиента, пока подключаются другие пользователи, не падает на изменении списка
+      var connecting = System.Threading.Tasks.Task.Run(() => { for (int i = 0; i < 200; i++) users.Connect("S-1-5-21-9", "sidorov" + i, "10.1.1." + i, new ais7UserRoleList(), 1); });
+      try
+      {
+        while (!connecting.IsCompleted) users.KeepConnect("S-1-5-21-8", "10.1.1.8", 1);
+      }
+      finally
+      {
+        connecting.Wait();
+        command("users kick force," + string.Join(",", Enumerable.Range(0, 200).Select(i => "sidorov" + i)));
+      }
     }
 
     [Fact]

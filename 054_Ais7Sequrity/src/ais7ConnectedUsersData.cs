@@ -46,7 +46,8 @@ namespace Ais7Sequrity
     public void ClearConnects()
     {
       aisLogger.Write("Очистка всех подключений", aisLogItemType.COMMON, aisLogVerbosity.IMPORTANT);
-      data.Clear();
+      lock (data)
+        data.Clear();
     }
 
     /// <summary>
@@ -61,6 +62,7 @@ namespace Ais7Sequrity
     {
       DateTime curTime = DateTime.Now;
       int itemInd = 0;
+      lock (data)
       while (itemInd < data.Count)
         if ((curTime - data[itemInd].lastActivity).TotalSeconds > 60)
         {
@@ -125,12 +127,15 @@ namespace Ais7Sequrity
     public Queue<IAis7Connect.aisMessage4User> KeepConnect(string sid, string ipAddress, int dbId)
     {
       Queue<IAis7Connect.aisMessage4User> res = new Queue<IAis7Connect.aisMessage4User>();
-      ais7ConnectedUser item = data.FirstOrDefault(item => item.userSid == sid && item.ipAddress == ipAddress && item.dbId == dbId);
-      if (item != null)
+      lock (data)
       {
-        item.lastActivity = DateTime.Now;
-        while (item.Messages.Count > 0)
-          res.Enqueue(item.Messages.Dequeue());
+        ais7ConnectedUser item = data.FirstOrDefault(item => item.userSid == sid && item.ipAddress == ipAddress && item.dbId == dbId);
+        if (item != null)
+        {
+          item.lastActivity = DateTime.Now;
+          while (item.Messages.Count > 0)
+            res.Enqueue(item.Messages.Dequeue());
+        }
       }
       return res;
     }
@@ -157,7 +162,9 @@ namespace Ais7Sequrity
     /// <param name="dbId"></param>
     public void Disconnect(string sid, string ipAddress, int dbId)
     {
-      ais7ConnectedUser item = data.FirstOrDefault(item => item.userSid == sid && item.ipAddress == ipAddress && item.dbId == dbId);
+      ais7ConnectedUser item;
+      lock (data)
+        item = data.FirstOrDefault(item => item.userSid == sid && item.ipAddress == ipAddress && item.dbId == dbId);
       if (item != null)
       {
         //сделано для оптимизации. В действительности можно не запускать поток, а удалить базу какнить без паралельности. 
