@@ -644,7 +644,8 @@ namespace Ais7ClientModuleQuery {
 
     /// <summary>
     /// Compares two values of the same type. Short, int, long, float and double use Math.Min and
-    /// DateTime returns the earlier one; any other type returns null. v2 is cast to v1's type.
+    /// DateTime returns the earlier one; other values of one comparable type (text, decimal) are
+    /// compared with CompareTo; anything else returns null. v2 is cast to v1's type.
     /// </summary>
     public static object Min(object v1, object v2) {
       if (v1 is short) return Math.Min((short)v1, (short)v2);
@@ -658,6 +659,8 @@ namespace Ais7ClientModuleQuery {
         else
           return v1;
       }
+      if (v1 is IComparable && v2 != null && v1.GetType() == v2.GetType())
+        return ((IComparable)v1).CompareTo(v2) > 0 ? v2 : v1;
       return null;
     }
 
