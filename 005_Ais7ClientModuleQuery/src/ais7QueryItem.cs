@@ -160,12 +160,10 @@ namespace Ais7ClientModuleQuery {
     /// Поддерживает указанный тип WHERE или нет
     /// </summary>
     public bool IsWhereTypeValid(ais7QueryColumnWhereType value) {
-      // The allowed condition types depend only on the column's data type. Text-like and
+      // The allowed condition types depend only on the column's data type. Binary and
       // identifier types accept everything except Like, date-time accepts only Between and In,
-      // date/time/boolean accept a fixed subset, and any other type accepts all.
+      // date/time/boolean accept a fixed subset, and any other type (text too) accepts all.
       switch (Column.Column.DataType) {
-        case aisDbDataType.dtText:
-        case aisDbDataType.dtMemo:
         case aisDbDataType.dtBlob:
         case aisDbDataType.dtSID:
         case aisDbDataType.dtKeys:
@@ -178,6 +176,8 @@ namespace Ais7ClientModuleQuery {
         case aisDbDataType.dtTime:
         case aisDbDataType.dtBoolean:
           return (value == ais7QueryColumnWhereType.WhereEq) || (value == ais7QueryColumnWhereType.WhereNull) || (value == ais7QueryColumnWhereType.WhereNotNull) || (value == ais7QueryColumnWhereType.WhereNotEq) || (value == ais7QueryColumnWhereType.WhereLike) || (value == ais7QueryColumnWhereType.WhereBetween) || (value == ais7QueryColumnWhereType.WhereIn);
+        case aisDbDataType.dtText:
+        case aisDbDataType.dtMemo:
         default:
           return true;
       }
