@@ -41,12 +41,7 @@ namespace AisLog
         {
 
 
-            string Directory = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetModules()[0].FullyQualifiedName);
-            if (!WindowsIdentity.GetCurrent().IsSystem)
-            {
-                Directory = GetDataPath();
-                if (!System.IO.Directory.Exists(Directory)) System.IO.Directory.CreateDirectory(Directory);
-            }
+            string Directory = getDefDirectory();
 
             File.WriteAllText(Path.Combine(Directory, filename), string.Empty);
         }
@@ -208,12 +203,7 @@ namespace AisLog
         public static MemoryStream GetFullLog(string logFile)
         {
 
-            string Directory = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetModules()[0].FullyQualifiedName);
-            if (!WindowsIdentity.GetCurrent().IsSystem)
-            {
-                Directory = GetDataPath();
-                if (!System.IO.Directory.Exists(Directory)) return null;
-            }
+            string Directory = getDefDirectory();
 
             try
             {
