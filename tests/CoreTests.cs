@@ -1,4 +1,5 @@
 using AisConfig;
+using AisModuleCore;
 using Xunit;
 
 // модули и координатор - общие для процесса: тесты идут по одному
@@ -15,6 +16,17 @@ namespace AisTests
       Assert.Equal("127.0.0.1", aisConfig.keyValue("DbConnect_Main.dbHost"));
       Assert.Equal("9992", aisConfig.keyValue("MasterPort"));
       Assert.Null(aisConfig.keyValue("noSuchKey"));
+    }
+  }
+
+  public class AppCoordinatorTests
+  {
+    [Fact]
+    public void ModuleOfUnresolvedTypeIsNull()
+    {
+      if (aisAppCoordinator.Instance == null) aisAppCoordinator.Init();
+      // модуля видео в поставке нет
+      Assert.Null(aisAppCoordinator.Instance.GetModule(aisModuleEnum.Video));
     }
   }
 }

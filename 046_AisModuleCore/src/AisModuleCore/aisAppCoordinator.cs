@@ -372,7 +372,10 @@ namespace AisModuleCore
             Type type = GetType(getEnumDescription(moduleType));
 
             if (type == null)
+            {
                 aisLogger.Write("Error creating module " + getEnumDescription(moduleType), aisLogItemType.Error, aisLogVerbosity.Normal);
+                return null;
+            }
 
             return (IaisModule)typeof(aisAppCoordinator).GetMethod("GetModule", new Type[] { typeof(aisModuleParams), typeof(bool), typeof(bool) }).MakeGenericMethod(type).Invoke(instance, new object[] { mParams, noActive, withSubclass });
         }
