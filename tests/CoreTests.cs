@@ -1,3 +1,4 @@
+using System;
 using AisConfig;
 using AisModuleCore;
 using Xunit;
@@ -27,6 +28,17 @@ namespace AisTests
       if (aisAppCoordinator.Instance == null) aisAppCoordinator.Init();
       // модуля видео в поставке нет
       Assert.Null(aisAppCoordinator.Instance.GetModule(aisModuleEnum.Video));
+    }
+
+    [Fact]
+    public void AppTypeNoneIsNotServer()
+    {
+      if (aisAppCoordinator.Instance == null) aisAppCoordinator.Init();
+      var was = aisAppCoordinator.Instance.AppType;
+      // "нет доступа" - тип приложения по умолчанию ключа appType
+      aisAppCoordinator.Instance.AppType = (aisApplicationType)Enum.Parse(typeof(aisApplicationType), aisConfig.keyValue("appType"), true);
+      try { Assert.False(aisAppCoordinator.Instance.IsServer); }
+      finally { aisAppCoordinator.Instance.AppType = was; }
     }
   }
 }

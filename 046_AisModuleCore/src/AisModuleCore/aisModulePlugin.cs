@@ -101,7 +101,7 @@ namespace AisModuleCore
     /// <summary>
     /// Нет доступа
     /// </summary>
-    None = 3,
+    None = 0,
     /// <summary>
     /// Утилита генерации всяких данных для ИССО
     /// </summary>
