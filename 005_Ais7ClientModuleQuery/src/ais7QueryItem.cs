@@ -160,12 +160,10 @@ namespace Ais7ClientModuleQuery {
     /// Поддерживает указанный тип WHERE или нет
     /// </summary>
     public bool IsWhereTypeValid(ais7QueryColumnWhereType value) {
-      // The allowed condition types depend only on the column's data type. Text-like and
+      // The allowed condition types depend only on the column's data type. Binary and
       // identifier types accept everything except Like, date-time accepts only Between and In,
-      // date/time/boolean accept a fixed subset, and any other type accepts all.
+      // date/time/boolean accept a fixed subset, and any other type (text too) accepts all.
       switch (Column.Column.DataType) {
-        case aisDbDataType.dtText:
-        case aisDbDataType.dtMemo:
         case aisDbDataType.dtBlob:
         case aisDbDataType.dtSID:
         case aisDbDataType.dtKeys:
@@ -178,6 +176,8 @@ namespace Ais7ClientModuleQuery {
         case aisDbDataType.dtTime:
         case aisDbDataType.dtBoolean:
           return (value == ais7QueryColumnWhereType.WhereEq) || (value == ais7QueryColumnWhereType.WhereNull) || (value == ais7QueryColumnWhereType.WhereNotNull) || (value == ais7QueryColumnWhereType.WhereNotEq) || (value == ais7QueryColumnWhereType.WhereLike) || (value == ais7QueryColumnWhereType.WhereBetween) || (value == ais7QueryColumnWhereType.WhereIn);
+        case aisDbDataType.dtText:
+        case aisDbDataType.dtMemo:
         default:
           return true;
       }
@@ -644,7 +644,8 @@ namespace Ais7ClientModuleQuery {
 
     /// <summary>
     /// Compares two values of the same type. Short, int, long, float and double use Math.Min and
-    /// DateTime returns the earlier one; any other type returns null. v2 is cast to v1's type.
+    /// DateTime returns the earlier one; other values of one comparable type (text, decimal) are
+    /// compared with CompareTo; anything else returns null. v2 is cast to v1's type.
     /// </summary>
     public static object Min(object v1, object v2) {
       if (v1 is short) return Math.Min((short)v1, (short)v2);
@@ -658,6 +659,8 @@ namespace Ais7ClientModuleQuery {
         else
           return v1;
       }
+      if (v1 is IComparable && v2 != null && v1.GetType() == v2.GetType())
+        return ((IComparable)v1).CompareTo(v2) > 0 ? v2 : v1;
       return null;
     }
 
