@@ -117,6 +117,19 @@ namespace AisTests
       Assert.Equal("Наименование дороги", view.Columns["n_dor"].Caption);
     }
 
+    [Fact]
+    public void InsertSqlLeavesMissingKeyColumnToItsDefault()
+    {
+      aisDbTable access = f.Client.GetTableInfo("sys_roleaccess");
+      var data = new DataTable("sys_roleaccess");
+      data.Columns.Add("c_role", typeof(int));
+      data.Columns.Add("c_gr_constr", typeof(int));
+      data.Columns.Add("c_access", typeof(short));
+      data.Rows.Add(1, 2, (short)3);
+      // поля n_field (ключ, not null default '') в данных нет: его значение дает база
+      Assert.Equal("insert into sys_roleaccess (c_role,c_gr_constr,n_field,c_access) values (1,2,default,3);", access.GetInsertSQL(data.Rows[0]));
+    }
+
     /// <summary>
     /// История изменений: триггеры, которые сервер создает за проверкой ключа (triggersThread; с ключом 0 он возвращается сразу),
     /// записывают изменения сооружения и новую оценку, Restore через контракт возвращает прежние значения

@@ -194,7 +194,7 @@ namespace AisDatabaseCore.dbObjects
         {
             var columns = Columns.OfType<aisDbColumn>().Where(i => i.PrimaryKey || i.NotNull || rows.First().Table.Columns.Contains(i.Name));
             string fields = string.Join(",", columns.Select(i => i.Name));
-            string values = string.Join("," + Environment.NewLine, rows.Select(row => "(" + string.Join(",", columns.Select(j => aisDbDataTypeEnumerator.ValueToSQLString(j.DataType, row[j.Name], aisDbValueString.SQLquery))) + ")")); ;
+            string values = string.Join("," + Environment.NewLine, rows.Select(row => "(" + string.Join(",", columns.Select(j => row.Table.Columns.Contains(j.Name) ? aisDbDataTypeEnumerator.ValueToSQLString(j.DataType, row[j.Name], aisDbValueString.SQLquery) : "default")) + ")")); ;
             return "insert into " + Name + " (" + fields + ") values " + values + ";";
         }
 
