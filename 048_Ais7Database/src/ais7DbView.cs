@@ -271,6 +271,7 @@ namespace Ais7Database
                 catch( Exception ex)
                 {
                     ais7Console.WriteLine(aisLogger.Write(ex), ConsoleColor.Yellow);
+                    throw;
                 }
                 finally
                 {
