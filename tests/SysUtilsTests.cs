@@ -20,5 +20,17 @@ namespace AisTests
       Assert.Equal(DateTime.Today, loaded[0].dateEnd);
       File.Delete(file);
     }
+
+    [Fact]
+    public void LogWithFolderPartIsWrittenWhereGetFullLogReadsIt()
+    {
+      string folder = Path.Combine(Path.GetDirectoryName(AisLog.aisLogger.LogFileName), "logpart");
+      Directory.CreateDirectory(folder);
+      AisLog.aisLogger.Write(Path.Combine("logpart", "part.log"), "line in a log subfolder");
+      var log = AisLog.aisLogger.GetFullLog(Path.Combine("logpart", "part.log"));
+      Directory.Delete(folder, true);
+      Assert.NotNull(log);
+      Assert.Contains("line in a log subfolder", new StreamReader(log).ReadToEnd());
+    }
   }
 }

@@ -144,7 +144,7 @@ namespace AisLog
             ConsoleWrite(line, color);
 
             {
-                var directory = !string.IsNullOrEmpty(System.IO.Path.GetDirectoryName(logFile)) ? Path.GetDirectoryName(logFile) : getDefDirectory();
+                var directory = System.IO.Path.IsPathRooted(logFile) ? Path.GetDirectoryName(logFile) : getDefDirectory();
                 UInt16 count = 0;
                 while (count < maxRetryCount)
                 {
