@@ -40,5 +40,16 @@ namespace AisTests
       try { Assert.False(aisAppCoordinator.Instance.IsServer); }
       finally { aisAppCoordinator.Instance.AppType = was; }
     }
+
+    class NotStoredModule : aisModule { public override bool StoreItInCollection() => false; }
+
+    [Fact]
+    public void StartedModuleNotStoredIsReturned()
+    {
+      if (aisAppCoordinator.Instance == null) aisAppCoordinator.Init();
+      aisAppCoordinator.Instance.AddMouleType(typeof(NotStoredModule));
+      Assert.NotNull(aisAppCoordinator.Instance.GetModule<NotStoredModule>());
+      Assert.False(aisAppCoordinator.Instance.IsModuleStarted<NotStoredModule>());
+    }
   }
 }

@@ -332,12 +332,13 @@ namespace AisModuleCore
                 }
 
                 IaisModule newModule = (IaisModule)Activator.CreateInstance(tp);
-                if (newModule.Start(mParams) && newModule.StoreItInCollection())
+                if (newModule.Start(mParams))
                 {
-                    lock (modulesLock)
-                    {
-                        modules.Add(newModule);
-                    }
+                    if (newModule.StoreItInCollection())
+                        lock (modulesLock)
+                        {
+                            modules.Add(newModule);
+                        }
                     if (ModuleStarted != null)
                         ModuleStarted(newModule, new EventArgs());
                     return (T)newModule;
