@@ -51,5 +51,14 @@ namespace AisTests
       Assert.Equal(1, list.MinX, 6);
       Assert.Equal(7, list.MaxX, 6);
     }
+
+    [Fact]
+    public void IntervalsFromPointsSplitAtEveryGap()
+    {
+      // последний шаг 3 > 1.5: интервал 0-2, за конец массива не выходим
+      Assert.Equal("0.00:2.00", aisIntervals.FromArray(new double[] { 0, 1, 2, 5 }, 1.5).ToString());
+      // два разрыва подряд (1-5 и 5-10): точка 5 с точкой 10 не соединяется
+      Assert.Equal("0.00:1.00; 10.00:11.00", aisIntervals.FromArray(new double[] { 0, 1, 5, 10, 11 }, 1.5).ToString());
+    }
   }
 }

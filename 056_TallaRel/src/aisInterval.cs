@@ -234,9 +234,10 @@ namespace TallaRel
             for (int i = 0; i < array.Length - 1; i++)
             {
                 double dx = array[i + 1] - array[i];
-                if (dx > maxStep || current == null)
+                if (dx > maxStep)
+                    current = null;
+                else if (current == null)
                 {
-                    if (current != null) i += 1;
                     current = new aisInterval { X1 = array[i], X2 = array[i + 1] };
                     res.Add(current);
                 }
