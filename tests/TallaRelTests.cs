@@ -60,5 +60,14 @@ namespace AisTests
       // два разрыва подряд (1-5 и 5-10): точка 5 с точкой 10 не соединяется
       Assert.Equal("0.00:1.00; 10.00:11.00", aisIntervals.FromArray(new double[] { 0, 1, 5, 10, 11 }, 1.5).ToString());
     }
+
+    [Fact]
+    public void IntervalsOrKeepsDisjointInterval()
+    {
+      var list = new aisIntervals(new aisInterval(0, 2));
+      list.Or(new aisInterval(1, 3));
+      list.Or(new aisInterval(5, 6));
+      Assert.Equal("0.00:3.00; 5.00:6.00", list.ToString());
+    }
   }
 }

@@ -168,6 +168,7 @@ namespace TallaRel
                 aisInterval et = interval.Or(source);
                 inter.Add((et != null && et.Length > 0.001) ? et : interval);
             }
+            if (!this.Any(interval => interval.Or(source) != null)) inter.Add(source);
             Clear();
             if (inter.Count() > 0) AddRange(inter);
         }
