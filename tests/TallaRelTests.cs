@@ -69,5 +69,12 @@ namespace AisTests
       list.Or(new aisInterval(5, 6));
       Assert.Equal("0.00:3.00; 5.00:6.00", list.ToString());
     }
+
+    [Fact]
+    public void ColumnsStandInsideTheirIntervals()
+    {
+      var strips = new aisIntervals(new[] { new aisInterval(10, 13), new aisInterval(20, 22) });
+      Assert.Equal(new[] { 10.5, 11.5, 12.5, 20.5, 21.5 }, strips.ColumnsLocation(1));
+    }
   }
 }

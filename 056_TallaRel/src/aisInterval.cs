@@ -207,7 +207,7 @@ namespace TallaRel
             List<double> res = new List<double>();
             foreach (aisInterval interval in this)
             {
-                for (int i = 0; i < Convert.ToInt32(Math.Truncate(interval.Length / (NWidth))); i++) res.Add((i * NWidth) + NWidth / 2);
+                for (int i = 0; i < Convert.ToInt32(Math.Truncate(interval.Length / (NWidth))); i++) res.Add(interval.X1 + (i * NWidth) + NWidth / 2);
             }
             return res.ToArray();
         }
