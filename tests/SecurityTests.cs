@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Ais7Admin;
 using Ais7Sequrity;
 using AisModuleCore;
@@ -101,6 +102,28 @@ namespace AisTests
         sequrity.UnLockIssoHRestore(new[] { 1 });
       }
       Assert.Equal(noKey, sequrity.GetIssoAccess(1, null).Item2);
+    }
+
+    static bool setGroupLock(issoAccessLockGroup rule, string user, bool state)
+    {
+      return (bool)typeof(issoAccessLockGroup).GetMethod(state ? "addLock" : "removeLock", BindingFlags.NonPublic | BindingFlags.Instance)
+        .Invoke(rule, new object[] { 1, "I_DEFECT", user, "10.1.1.1" });
+    }
+
+    static aisAccess groupAccess(issoAccessLockGroup rule, string user)
+    {
+      return rule.Match(1, new aisSequrityServerModule.accessParams { groupName = "I_DEFECT", userName = user }).Item1;
+    }
+
+    [Fact]
+    public void GroupLockReleasedAfterOpenSaveAndClose()
+    {
+      var rule = new issoAccessLockGroup();
+      // открытие, сохранение и отмена ставят блокировку заново, закрытие снимает ее
+      Assert.True(setGroupLock(rule, "ivanov", true) && setGroupLock(rule, "ivanov", true) && setGroupLock(rule, "ivanov", true));
+      Assert.Equal(aisAccess.DENY_NoRenew, groupAccess(rule, "petrov"));
+      Assert.True(setGroupLock(rule, "ivanov", false));
+      Assert.Equal(aisAccess.ACCESS, groupAccess(rule, "petrov"));
     }
   }
 }

@@ -188,7 +188,8 @@ namespace Ais7Sequrity
         var item = new lockData() { cIsso = cIsso, grpName = group, userName = user, hUserName = locateUserName(user), ip = ip };
         lock (lockInData)
         {
-          inData.Add(item);
+          var own = inData.FirstOrDefault(i => i.Equals(cIsso, group, user, ip));
+          if (own != null) own.update(); else inData.Add(item);
         }
         aisLogger.Write(string.Format("Установка блокировки {0}.{1} пользователем {2}", cIsso, group, item.hUserName));
         return true;
