@@ -125,5 +125,17 @@ namespace AisTests
       Assert.True(setGroupLock(rule, "ivanov", false));
       Assert.Equal(aisAccess.ACCESS, groupAccess(rule, "petrov"));
     }
+
+    [Fact]
+    public void ExpiredGroupLockDoesNotHideActiveLockOfAnotherUser()
+    {
+      var rule = new issoAccessLockGroup();
+      Assert.True(setGroupLock(rule, "ivanov", true));
+      // блокировка ivanov просрочена (старше 20 минут)
+      var entry = ((System.Collections.IList)typeof(issoAccessLockGroup).GetField("inData", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(rule))[0];
+      entry.GetType().GetField("lockDate").SetValue(entry, DateTime.Now.AddMinutes(-21));
+      Assert.True(setGroupLock(rule, "sidorov", true));
+      Assert.Equal(aisAccess.DENY_NoRenew, groupAccess(rule, "petrov"));
+    }
   }
 }

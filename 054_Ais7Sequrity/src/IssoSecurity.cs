@@ -107,7 +107,7 @@ namespace Ais7Sequrity
       lockData fItem = null;
       lock (lockInData)
       {
-        fItem = inData.FirstOrDefault(i => i.Equals(cIsso, exData.groupName) && !(i.userName.Equals(exData.userName, StringComparison.OrdinalIgnoreCase)));
+        fItem = inData.FirstOrDefault(i => i.Equals(cIsso, exData.groupName) && !(i.userName.Equals(exData.userName, StringComparison.OrdinalIgnoreCase)) && i.Actual);
       }
       if ((fItem != null) && (fItem.Actual))
       {
