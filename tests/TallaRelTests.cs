@@ -51,5 +51,30 @@ namespace AisTests
       Assert.Equal(1, list.MinX, 6);
       Assert.Equal(7, list.MaxX, 6);
     }
+
+    [Fact]
+    public void IntervalsFromPointsSplitAtEveryGap()
+    {
+      // последний шаг 3 > 1.5: интервал 0-2, за конец массива не выходим
+      Assert.Equal("0.00:2.00", aisIntervals.FromArray(new double[] { 0, 1, 2, 5 }, 1.5).ToString());
+      // два разрыва подряд (1-5 и 5-10): точка 5 с точкой 10 не соединяется
+      Assert.Equal("0.00:1.00; 10.00:11.00", aisIntervals.FromArray(new double[] { 0, 1, 5, 10, 11 }, 1.5).ToString());
+    }
+
+    [Fact]
+    public void IntervalsOrKeepsDisjointInterval()
+    {
+      var list = new aisIntervals(new aisInterval(0, 2));
+      list.Or(new aisInterval(1, 3));
+      list.Or(new aisInterval(5, 6));
+      Assert.Equal("0.00:3.00; 5.00:6.00", list.ToString());
+    }
+
+    [Fact]
+    public void ColumnsStandInsideTheirIntervals()
+    {
+      var strips = new aisIntervals(new[] { new aisInterval(10, 13), new aisInterval(20, 22) });
+      Assert.Equal(new[] { 10.5, 11.5, 12.5, 20.5, 21.5 }, strips.ColumnsLocation(1));
+    }
   }
 }

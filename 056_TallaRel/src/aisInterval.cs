@@ -168,6 +168,7 @@ namespace TallaRel
                 aisInterval et = interval.Or(source);
                 inter.Add((et != null && et.Length > 0.001) ? et : interval);
             }
+            if (!this.Any(interval => interval.Or(source) != null)) inter.Add(source);
             Clear();
             if (inter.Count() > 0) AddRange(inter);
         }
@@ -206,7 +207,7 @@ namespace TallaRel
             List<double> res = new List<double>();
             foreach (aisInterval interval in this)
             {
-                for (int i = 0; i < Convert.ToInt32(Math.Truncate(interval.Length / (NWidth))); i++) res.Add((i * NWidth) + NWidth / 2);
+                for (int i = 0; i < Convert.ToInt32(Math.Truncate(interval.Length / (NWidth))); i++) res.Add(interval.X1 + (i * NWidth) + NWidth / 2);
             }
             return res.ToArray();
         }
@@ -234,9 +235,10 @@ namespace TallaRel
             for (int i = 0; i < array.Length - 1; i++)
             {
                 double dx = array[i + 1] - array[i];
-                if (dx > maxStep || current == null)
+                if (dx > maxStep)
+                    current = null;
+                else if (current == null)
                 {
-                    if (current != null) i += 1;
                     current = new aisInterval { X1 = array[i], X2 = array[i + 1] };
                     res.Add(current);
                 }
