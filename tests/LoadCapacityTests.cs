@@ -176,6 +176,15 @@ namespace AisTests
       sf.Prepare(cp, ais7Nagruzka.Create(ais7PcNItemId.N_30));
       Assert.Equal(new[] { 0.525 }, sf.SourceSurface.PointsList.Where(p => p.Z > 0).Select(p => System.Math.Round(p.Z, 6)).Distinct());
     }
+
+    // коэффициент надежности нагрузки, не заданный для типа нагрузки и норм (одиночная по ГОСТ 2014), - единица, а не ноль
+    [Fact]
+    public void LoadFactorOfUncoveredLoadTypeIsOne()
+    {
+      var g = new ais7PcGDFactorCalculate().getG(ais7EnumS_TYPNK.KT_10, ais7PcNType.Single, ais7PcSnip.gost2014, false).GetValue(null);
+      Assert.Equal(1, g.cValue, 6);
+      Assert.Equal(1, g.dValue, 6);
+    }
   }
 
   /// <summary>

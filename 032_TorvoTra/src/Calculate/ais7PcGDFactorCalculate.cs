@@ -664,7 +664,7 @@ namespace TorvoTra.Calculate
 					break;
 			}
 
-			return new GDFormula( nType, snip, mn, new GDValue( 0.0 ) );
+			return new GDFormula( nType, snip, mn, new GDValue( 1.0 ) );
 		}
 	
 		public Type getWCFInterface()
