@@ -249,6 +249,24 @@ namespace AisTests
       Assert.Equal(cp.Class(ais7Nagruzka.Create(ais7PcNItemId.N11), ais7PcSnip.sn84).Class, r.kNk, 3);
       Assert.True(r.kAk > 0 && r.kNk > 0);
     }
+
+    // схема пролетного строения из нескольких частей через "+": консоли и шаг балок - из схемы, расчетный пролет - из поля l_rps (20.4 м)
+    [Fact]
+    public void BeamSchemeTakesDesignSpanFromItsField()
+    {
+      var db = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
+      db.ExecSQL("update i_ps set lsxema_ps = 'К0.8+1.8+1.8+К0.8', k_gbal = 3 where c_isso = 5 and n_ps = 1");
+      try
+      {
+        var general = (TorvoTra.PsModels.ais7GeneralBeamSxema)typeof(TorvoTra.PsModels.ais7GeneralBeamSxema)
+          .GetMethod("ParseFromDb", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, new object[] { 5, (short)1 });
+        Assert.Equal(0.8, general.K1, 6);
+        Assert.Equal(1.8, general.b, 6);
+        Assert.Equal(20.4, general.Lrps, 6);
+        Assert.Equal(20.4, TorvoTra.PsModels.ais7StGbBeamSxemaPlate.ParseFromDb(5, 1).Lrps, 6);
+      }
+      finally { db.ExecSQL("update i_ps set lsxema_ps = null, k_gbal = null where c_isso = 5 and n_ps = 1"); }
+    }
   }
 }
 

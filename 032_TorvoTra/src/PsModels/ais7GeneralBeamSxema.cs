@@ -117,7 +117,7 @@ namespace TorvoTra.PsModels
 			}
 			catch { }
 			BeamCount = Convert.ToInt32(row["K_GBAL"]);
-			if (Double.TryParse(row["LSXEMA_PS"].ToString(), out lsxemLRV))
+			if (Double.TryParse(row["L_RPS"].ToString(), out lsxemLRV))
 				Lrps = lsxemLRV;
 			Lps = Convert.ToDouble(row["L_PS"]);
 			CrossUnion = row["C_POKPS"] != DBNull.Value ? (ais7CrossUnionType)Convert.ToInt16(row["C_POKPS"]) : ais7CrossUnionType.unknown;

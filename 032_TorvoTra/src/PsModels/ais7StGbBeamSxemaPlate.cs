@@ -553,7 +553,7 @@ namespace TorvoTra.PsModels
             while (list.Count > b) list.RemoveAt(list.Count - 1);
             Балки = list.ToArray();
 
-            if (double.TryParse(sxemaRow["LSXEMA_PS"].ToString(), out double res)) Lrps = res;
+            if (double.TryParse(sxemaRow["L_RPS"].ToString(), out double res)) Lrps = res;
             Lps = Convert.ToDouble(sxemaRow["L_PS"]);
 
             Obliquity = System.Convert.ToDouble(dbModule.ExecSQLScalar($"select coalesce(YGOL, 0.0) from I_ADP where C_ISSO = {C_isso}"));
