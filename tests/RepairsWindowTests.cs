@@ -225,6 +225,39 @@ namespace AisTests
     }
 
     /// <summary>
+    /// Фильтр дефектов по конструкции: дефект, выбранный в отобранном списке, остается выбранным после обновления списка
+    /// (дефект другой конструкции перед ним не сдвигает выбор)
+    /// </summary>
+    [Fact]
+    public void FocusedDefectKeptUnderConstructionFilter()
+    {
+      ClientTests.inClientDomain(null, () => inMainWindow(() =>
+      {
+        var db = aisAppCoordinator.Instance.GetModule<IaisDatabase>();
+        db.ExecSQL("delete from i_def_rem where c_isso = 2700; delete from i_remont where c_isso = 2700; delete from i_def_mod where c_isso = 2700; delete from i_defect where c_isso = 2700");
+        db.ExecSQL("insert into i_defect (c_isso, n_def, c_gr_constr, c_defect, date) values (2700, 1, 12, 1, '2025-03-01'), (2700, 2, 110, 1, '2025-03-01'), (2700, 3, 110, 1, '2025-03-01'), (2700, 4, 110, 1, '2025-03-01')");
+        db.ExecSQL("insert into i_def_mod (c_isso, n_def, date, l_def) select c_isso, n_def, date, 'у опоры 1' from i_defect where c_isso = 2700");
+        var form = (aisIssoViewForm)IssoCardWindowTests.open(2700, true).ModuleForm;
+        try
+        {
+          var rem = section(form, "i_remont");
+          var view = (DevExpress.XtraGrid.Views.Grid.GridView)field<DevExpress.XtraGrid.GridControl>(rem, "gridDefects").MainView;
+          // только пролетные строения (100): дефекты 2, 3, 4; выбран дефект 3
+          field<Ais7UI.ClientInterface.ais7RibbonListFilter>(rem, "defectFilter").SelectItems(100);
+          view.FocusedRowHandle = 1;
+          Assert.Equal(3, ((ais7DefectRowInTable)view.GetFocusedRow()).NDef);
+          typeof(BarItem).GetMethod("OnClick", any).Invoke(field<BarButtonItem>(rem, "bFilterLinkOff"), new object[] { null });
+          Assert.Equal(3, ((ais7DefectRowInTable)view.GetFocusedRow()).NDef);
+        }
+        finally
+        {
+          form.Close();
+          db.ExecSQL("delete from i_def_mod where c_isso = 2700; delete from i_defect where c_isso = 2700");
+        }
+      }));
+    }
+
+    /// <summary>
     /// Объем работы, сохраненный кнопкой "Сохранить", остается после отмены последующих правок и нового сохранения
     /// </summary>
     [Fact]

@@ -1209,9 +1209,9 @@ namespace AisClientModuleIssoView
                 else
                     newList.Add(row);
 
-                if (nDef != -1 && nDef == row.NDef)
+                if (nDef != -1 && nDef == row.NDef && newList.Count > i)
                     ind = i;
-                i++;
+                i = newList.Count;
             }
             gridDefects.DataSource = newList;
             if (ind != -1)
