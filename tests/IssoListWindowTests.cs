@@ -294,6 +294,45 @@ namespace AisTests
     }
 
     /// <summary>
+    /// Команда ADDTOLIST KEEPTHIS для рабочего списка, еще не показанного (вкладка не первая): в списке остаются только
+    /// названные сооружения
+    /// </summary>
+    [Fact]
+    public void CommandKeepThisTrimsListNotShownYet() => run(() => guard(CommandKeepThisTrimsListNotShownYetInClient));
+
+    static void CommandKeepThisTrimsListNotShownYetInClient()
+    {
+      open();
+      var db = aisAppCoordinator.Instance.GetModule<AisDatabaseCore.IaisDatabase>();
+      // рабочий список читает списки пользователя заново при запуске и показывает первый из них
+      if (aisAppCoordinator.Instance.IsModuleStarted<ais7ClientModuleTable>())
+        aisAppCoordinator.Instance.GetModule<ais7ClientModuleTable>().ModuleForm.Close();
+      var lists = new List<Tuple<short, string>>();
+      foreach (int n in new[] { -1000, 1000 })
+      {
+        var name = "Проверочный " + Guid.NewGuid().ToString("N").Substring(0, 8);
+        var id = Convert.ToInt16(db.ExecSQLReader("insert into s_table (c_table, n_table, user_id, n, c_database) select coalesce(max(c_table), 0) + 1, @name, @user, @n, 2 from s_table returning c_table",
+          new[] { new AisDatabaseCore.aisDbParam { PName = "name", PType = AisDatabaseCore.aisDbDataType.db_text, PValue = name },
+            new AisDatabaseCore.aisDbParam { PName = "user", PType = AisDatabaseCore.aisDbDataType.db_text, PValue = aisAppCoordinator.Instance.UserSid },
+            new AisDatabaseCore.aisDbParam { PName = "n", PType = AisDatabaseCore.aisDbDataType.db_integer, PValue = n } }).Rows[0][0]);
+        lists.Add(Tuple.Create(id, name));
+      }
+      try
+      {
+        db.ExecSQL($"insert into i_table (c_table, c_isso) values ({lists[1].Item1}, 3), ({lists[1].Item1}, 4)");
+        aisAppCoordinator.Instance.GetModule<ais7ClientModuleTable>(new aisModuleParams(aisModuleParamKey.ListIsViewedMode, ais7IssoList.DefaultStartOption));
+        answering(null, () => new ais7CommandExecutor().Execute("ADDTOLIST KEEPTHIS 3"), lists[1].Item2);
+        Assert.Equal(new object[] { 3 }, db.ExecSQLReader($"select c_isso from i_table where c_table = {lists[1].Item1}").Rows.Cast<DataRow>().Select(r => r[0]));
+      }
+      finally
+      {
+        foreach (var work in lists)
+          db.ExecSQLReader("delete from s_table where c_table = @c_table returning c_table",
+            new[] { new AisDatabaseCore.aisDbParam { PName = "c_table", PType = AisDatabaseCore.aisDbDataType.db_integer, PValue = (int)work.Item1 } });
+      }
+    }
+
+    /// <summary>
     /// "Отобразить на карте" рабочего списка: сооружение с координатами уходит на страницу карт веб-сервера, ее адрес -
     /// программе, сопоставленной адресам (здесь - своя xdg-open, записывающая адрес); страница называет сооружение и точки
     /// </summary>

@@ -1345,6 +1345,8 @@ namespace Ais7ClientModuleIssoList
                     // code is not among them is deleted.
                     case ais7TableAddIssoMode.StayThis:
                         List<int> isToDelete = new List<int>();
+                        if (target.myTable == null)
+                            target.LoadData();
                         foreach (DataRow row in target.myTable.Rows)
                             if (issoList.ToList().IndexOf((int)row["c_isso"]) == -1)
                                 isToDelete.Add((int)row["c_isso"]);
