@@ -281,10 +281,12 @@ namespace Ais7ClientModuleIssoList
                 var bNewDefect = aisUICoordinator.Instance.GetModuleButton(aisModuleEnum.ClientIssoNewDefect, aisModuleButtonType.Main);
                 rpgOper.ItemLinks.Add(bNewDefect);
                 // Reads c_isso straight from the focused data row and opens the new-defect module
-                // with that code.
+                // with that code; with no data row focused, nothing opens.
                 bNewDefect.ItemClick += (_, __) =>
                 {
                     var row = (grid.Views[0] as GridView).GetDataRow((grid.Views[0] as GridView).FocusedRowHandle);
+                    if (row == null)
+                        return;
                     var isso = (int)row["c_isso"];
                     aisAppCoordinator.Instance.GetModule(aisModuleEnum.ClientIssoNewDefect, new aisModuleParams(aisModuleParamKey.ISSOCode, isso));
                 };
