@@ -79,6 +79,7 @@ namespace Ais7Object3dView.IssoObjects
 
         public override void Draw3D(aisVector3D l, ais7OpenGlViewSettings s)
         {
+            if (!s.IsVisible(this)) return;
             Gl.glPushMatrix();
             Gl.glTranslated(l.X, l.Y, l.Z);
 

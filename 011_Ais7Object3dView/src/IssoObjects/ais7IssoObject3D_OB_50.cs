@@ -56,6 +56,7 @@ namespace Ais7Object3dView.IssoObjects
 
         public override void Draw3D(aisVector3D l, ais7OpenGlViewSettings s)
         {
+            if (!s.IsVisible(this)) return;
             Tao.OpenGl.Gl.glPushMatrix();
             Tao.OpenGl.Gl.glTranslated(l.X, l.Y, l.Z);
 
