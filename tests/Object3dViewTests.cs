@@ -52,6 +52,7 @@ namespace AisTests
         for (int i = 0; i < 250 && painted == null; i++) { Application.DoEvents(); Thread.Sleep(20); }
         // кадр дорисован до конца (ошибки рисования панель глотает) и камера нацелена в центр габарита
         Assert.NotNull(painted);
+        Assert.Equal(panel.ClientSize, painted.ClientSize);
         Assert.Equal(10, painted.ObjectSize.maxY, 6);
         Assert.Equal(5, camera.center.Y, 6);
       }

@@ -23,6 +23,8 @@ namespace Ais7Object3dView
             return viewPanel.IsVisible(obj.GetType());
         }
 
+        public override Size ClientSize { get { return viewPanel.ClientSize; } }
+
         public void PaintArrow(double x, double y, double z, Color color, double kL, double scale) 
         {
             viewPanel.PaintArrow(x, y, z, color, kL, scale, this); 

@@ -41,6 +41,6 @@ namespace Ais7Object3dView
             return viewPanel.IsVisible(obj.GetType());
         }
 
-        public Size ClientSize { get { return viewPanel.ClientSize; } }
+        public virtual Size ClientSize { get { return viewPanel.ClientSize; } }
     }
 }
