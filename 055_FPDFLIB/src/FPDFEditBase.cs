@@ -381,7 +381,7 @@ namespace FPDFLIB
         /// <param name="page">Handle to the page.</param>
         /// <returns>False for failure, True for success.</returns>
         [DllImport("fpdfsdk.dll")]
-        public static extern bool FPDFPage_Generate(Int32 page);
+        public static extern bool FPDFPage_Generate(IntPtr page);
 
         /// <summary>
         /// Transform (scale, rotate, shear, move) the page obj.
