@@ -78,6 +78,29 @@ namespace AisTests
     }
 
     [Fact]
+    public void CopyOfDrawingDrawsAfterSourceIsFreed()
+    {
+      // растровый чертеж (gif) и его копия (Clone, как в просмотрщике): освобождение исходного не трогает копию
+      byte[] gif;
+      using (var bm = new Bitmap(40, 20))
+      using (var ms = new MemoryStream())
+      {
+        using (var gr = Graphics.FromImage(bm)) gr.Clear(Color.Red);
+        bm.Save(ms, ImageFormat.Gif);
+        gif = ms.ToArray();
+      }
+      var source = new ais7ImageCad(gif, AisImageCore.aisImageType.GIF, null);
+      var copy = ais7ImageBase.Clone(source);
+      source.FreeImage();
+      using (var shot = new Bitmap(40, 20))
+      {
+        using (var gr = Graphics.FromImage(shot)) copy.Draw(gr, new RectangleF(0, 0, 40, 20));
+        Color c = shot.GetPixel(20, 10); // красный из палитры gif
+        Assert.True(c.R > 200 && c.G < 50 && c.B < 50);
+      }
+    }
+
+    [Fact]
     public void EmptyViewerHasNothingToPrint()
     {
       using (var viewer = new zaldeVex())

@@ -64,7 +64,18 @@ namespace ZaldeVex {
             this.dpiX = source.dpiX;
             this.dpiY = source.dpiY;
 
-            this.image = source.image;
+            // the copy's own drawing, read from the copied data: freeing the source leaves it whole
+            this.image = CADImage.CreateImageByExtension("image." + this.ImageExt);
+            using (MemoryStream ms = new MemoryStream(ImageData)) {
+                if (image is CADImport.RasterImage.CADRasterImage)
+                    (image as CADImport.RasterImage.CADRasterImage).LoadFromStream(ms, String.Format(".{0}", this.ImageExt));
+                else
+                    image.LoadFromStream(ms);
+            }
+            image.GetExtents();
+            image.IsWithoutMargins = source.image.IsWithoutMargins;
+            image.BorderSize = source.image.BorderSize;
+            image.DrawMode = source.image.DrawMode;
             this.ImageLoadedState = ImageState.Loaded;
             if (Viewer != null)
                 Viewer.Invalidate();
