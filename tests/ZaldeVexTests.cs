@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using AisDatabaseCore;
 using AisModuleCore;
@@ -98,6 +99,32 @@ namespace AisTests
         Color c = shot.GetPixel(20, 10); // красный из палитры gif
         Assert.True(c.R > 200 && c.G < 50 && c.B < 50);
       }
+    }
+
+    [System.Runtime.InteropServices.DllImport("libc")] static extern int readlink(string path, byte[] buf, int size);
+
+    /// <summary>Файлы pdf, открытые процессом (/proc/self/fd)</summary>
+    static int OpenPdfFiles() => Directory.GetFiles("/proc/self/fd").Count(fd =>
+    {
+      var buf = new byte[4096];
+      int n = readlink(fd, buf, buf.Length);
+      return n > 0 && System.Text.Encoding.UTF8.GetString(buf, 0, n).EndsWith(".pdf");
+    });
+
+    [Fact]
+    public void FreedPdfClosesItsDocumentAndCopyKeepsOwn()
+    {
+      // pdf в просмотрщике, его копия (Clone) и освобождение (новое изображение, закрытие): документ закрыт, копия цела
+      if (aisAppCoordinator.Instance == null) aisAppCoordinator.Init();
+      string text = "%PDF-1.1\n1 0 obj<</Type/Catalog/Pages 2 0 R>>endobj\n2 0 obj<</Type/Pages/Kids[3 0 R]/Count 1>>endobj\n"
+        + "3 0 obj<</Type/Page/Parent 2 0 R/MediaBox[0 0 100 50]>>endobj\ntrailer<</Root 1 0 R>>\n%%EOF\n";
+      int before = OpenPdfFiles();
+      var pdf = new ais7ImagePdf(System.Text.Encoding.ASCII.GetBytes(text), AisImageCore.aisImageType.PDF, null, true);
+      var copy = (ais7ImagePdf)ais7ImageBase.Clone(pdf);
+      pdf.FreeImage();
+      Assert.Equal(new TallaRel.aisPoint(100, 50), copy.AbsPageSize(0));
+      copy.FreeImage();
+      Assert.Equal(before, OpenPdfFiles());
     }
 
     [Fact]

@@ -51,10 +51,7 @@ namespace ZaldeVex
 		public ais7ImagePdf(ais7ImagePdf source, aisImageType ext) : base(source.ImageData, ext, source.Viewer)
 		{
 			ImageLoadedState = ImageState.Loaded;
-			pdf_doc = source.pdf_doc;
-			pdf_pages = source.pdf_pages;
-			pHeight = source.pHeight;
-			pWidth = source.pWidth;
+			loadFile(new MemoryStream(ImageData)); // own document and pages: freeing the source leaves them open
 		}
 
 		public ais7ImagePdf(byte[] data, aisImageType ext, zaldeVex viewer, bool wait = false) : base(data, ext, viewer)
@@ -98,6 +95,15 @@ namespace ZaldeVex
 		}
 		public override void FreeImage()
 		{
+			// a document that loadFile is still loading is not closed under it
+			if (ImageLoadedState == ImageState.Loaded && pdf_doc != IntPtr.Zero)
+			{
+				foreach (nint page in pdf_pages)
+					FPDFView.FPDF_ClosePage(page);
+				FPDFView.FPDF_CloseDocument(pdf_doc);
+				pdf_pages = null;
+				pdf_doc = IntPtr.Zero;
+			}
 			base.FreeImage();
 		}
 
@@ -376,6 +382,8 @@ namespace ZaldeVex
 		public static extern void FPDF_InitLibrary(IntPtr hInstance);
 		[DllImportAttribute("fpdfsdk.dll", EntryPoint = "FPDF_CloseDocument")]
 		public static extern void FPDF_CloseDocument(IntPtr pdf_doc);
+		[DllImportAttribute("fpdfsdk.dll", EntryPoint = "FPDF_ClosePage")]
+		public static extern void FPDF_ClosePage(IntPtr pdf_page);
 		private static readonly string LockString = string.Intern("e362349b-001d-4cb2-bf55-a71606a3e36f");
 		public static void FPDF_AddRef()
 		{
