@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using AisDatabaseCore;
 using AisModuleCore;
@@ -75,6 +76,55 @@ namespace AisTests
       var image = new ais7ImageCad(System.Text.Encoding.Default.GetBytes(dxf), AisImageCore.aisImageType.DXF, null);
       var box = System.Text.RegularExpressions.Regex.Match(System.Text.Encoding.ASCII.GetString(image.ExportToPdf()), @"/MediaBox \[0 0 ([\d.]+) ([\d.]+)\]");
       Assert.True(double.Parse(box.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture) < double.Parse(box.Groups[2].Value, System.Globalization.CultureInfo.InvariantCulture));
+    }
+
+    [Fact]
+    public void CopyOfDrawingDrawsAfterSourceIsFreed()
+    {
+      // растровый чертеж (gif) и его копия (Clone, как в просмотрщике): освобождение исходного не трогает копию
+      byte[] gif;
+      using (var bm = new Bitmap(40, 20))
+      using (var ms = new MemoryStream())
+      {
+        using (var gr = Graphics.FromImage(bm)) gr.Clear(Color.Red);
+        bm.Save(ms, ImageFormat.Gif);
+        gif = ms.ToArray();
+      }
+      var source = new ais7ImageCad(gif, AisImageCore.aisImageType.GIF, null);
+      var copy = ais7ImageBase.Clone(source);
+      source.FreeImage();
+      using (var shot = new Bitmap(40, 20))
+      {
+        using (var gr = Graphics.FromImage(shot)) copy.Draw(gr, new RectangleF(0, 0, 40, 20));
+        Color c = shot.GetPixel(20, 10); // красный из палитры gif
+        Assert.True(c.R > 200 && c.G < 50 && c.B < 50);
+      }
+    }
+
+    [System.Runtime.InteropServices.DllImport("libc")] static extern int readlink(string path, byte[] buf, int size);
+
+    /// <summary>Файлы pdf, открытые процессом (/proc/self/fd)</summary>
+    static int OpenPdfFiles() => Directory.GetFiles("/proc/self/fd").Count(fd =>
+    {
+      var buf = new byte[4096];
+      int n = readlink(fd, buf, buf.Length);
+      return n > 0 && System.Text.Encoding.UTF8.GetString(buf, 0, n).EndsWith(".pdf");
+    });
+
+    [Fact]
+    public void FreedPdfClosesItsDocumentAndCopyKeepsOwn()
+    {
+      // pdf в просмотрщике, его копия (Clone) и освобождение (новое изображение, закрытие): документ закрыт, копия цела
+      if (aisAppCoordinator.Instance == null) aisAppCoordinator.Init();
+      string text = "%PDF-1.1\n1 0 obj<</Type/Catalog/Pages 2 0 R>>endobj\n2 0 obj<</Type/Pages/Kids[3 0 R]/Count 1>>endobj\n"
+        + "3 0 obj<</Type/Page/Parent 2 0 R/MediaBox[0 0 100 50]>>endobj\ntrailer<</Root 1 0 R>>\n%%EOF\n";
+      int before = OpenPdfFiles();
+      var pdf = new ais7ImagePdf(System.Text.Encoding.ASCII.GetBytes(text), AisImageCore.aisImageType.PDF, null, true);
+      var copy = (ais7ImagePdf)ais7ImageBase.Clone(pdf);
+      pdf.FreeImage();
+      Assert.Equal(new TallaRel.aisPoint(100, 50), copy.AbsPageSize(0));
+      copy.FreeImage();
+      Assert.Equal(before, OpenPdfFiles());
     }
 
     [Fact]
