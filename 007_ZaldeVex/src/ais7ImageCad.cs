@@ -70,9 +70,8 @@ namespace ZaldeVex {
                 if (image is CADImport.RasterImage.CADRasterImage)
                     (image as CADImport.RasterImage.CADRasterImage).LoadFromStream(ms, String.Format(".{0}", this.ImageExt));
                 else
-                    image.LoadFromStream(ms);
+                    loadImage(ms);
             }
-            image.GetExtents();
             image.IsWithoutMargins = source.image.IsWithoutMargins;
             image.BorderSize = source.image.BorderSize;
             image.DrawMode = source.image.DrawMode;
