@@ -155,6 +155,24 @@ namespace AisTests
     }
 
     [Fact]
+    public void PrecachedPricesStayWithinTheirDatabase()
+    {
+      // у района 1 в базе 30 своя цена рабочего; в базе 1 ее нет - цена России с коэффициентом 1,2 региона 1
+      var item = new aisResourcePrice().GetItem4Isso(1);
+      item.ClearCache();
+      f.Client.ExecSQL("insert into s_res_price values (30, 4, 1, 1001, '2024-01-01', null, 999, null)");
+      try
+      {
+        item.PrecachePrices();
+        Assert.Equal(100 * 1.2, item.GetPrice(1001, ais7ResourcePriceType.price1, out _), 3);
+      }
+      finally
+      {
+        f.Client.ExecSQL("delete from s_res_price where c_database = 30");
+      }
+    }
+
+    [Fact]
     public void ExtendedPassportWizardBuildsFromTheChosenParts()
     {
       // мастер - как его открывает Execute (окно-владелец у координатора клиента, в домене тестов его нет); состав по умолчанию

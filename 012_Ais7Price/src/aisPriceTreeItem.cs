@@ -363,7 +363,7 @@ namespace Ais7Price
         public void PrecachePrices()
         {
             // precache ================
-            string FLT = string.Format("ID_HIERARCHY={0} and ID={1} and date_kd is null", NodeLevel + 1, Id);
+            string FLT = string.Format("ID_HIERARCHY={0} and ID={1} and date_kd is null and c_database={2}", NodeLevel + 1, Id, Owner.Db);
             int cacheCount = Convert.ToInt32(Owner.dataSet.Tables["S_RES_PRICE"].Compute("count(id)", FLT));
             if (cacheCount == 0)
             {

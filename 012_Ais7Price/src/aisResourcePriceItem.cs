@@ -287,7 +287,7 @@ namespace Ais7Price
 
         public void PrecachePrices()
         {
-            string filter = $"ID_HIERARCHY={NodeLevel + 1} and ID={Id} and date_kd is null";
+            string filter = $"ID_HIERARCHY={NodeLevel + 1} and ID={Id} and date_kd is null and c_database={Owner.Db}";
             var cnt = Convert.ToInt32(Owner.dataSet.Tables["S_RES_PRICE"].Compute("count(id)", filter));
             if (cnt == 0)
             {
